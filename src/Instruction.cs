@@ -1,0 +1,3723 @@
+using UnityEngine;
+
+public class Instruction
+{
+	public enum COMMAND
+	{
+		ELSE,
+		ELSEIF,
+		ELSEIFNOT,
+		END,
+		IF,
+		IFNOT,
+		RETURN,
+		GOTO
+	}
+
+	public Script _50;
+
+	public int _604;
+
+	public int _605;
+
+	public COMMAND _606;
+
+	public string _607;
+
+	public string _608;
+
+	public string[] _609;
+
+	public string[] _610;
+
+	public string[] _611;
+
+	public string[] _612;
+
+	public string[] _613;
+
+	public string[] _614;
+
+	/// <summary>
+	/// Runs the command named by _608 and reports whether it succeeded. Condition commands return
+	/// their test result, so a false here may mean "test not met" as well as "bad arguments". A
+	/// command name not listed falls to the default branch and counts as success.
+	/// </summary>
+	public bool __323()
+	{
+		switch (_608)
+		{
+		case "audioLanguage":
+			return __325();
+		case "textLanguage":
+			return __326();
+		case "assign":
+			return __327();
+		case "set":
+			return __328();
+		case "var":
+			return __329();
+		case "varEqual":
+			return __330();
+		case "varLess":
+			return __331();
+		case "varLessEqual":
+			return __332();
+		case "varGreater":
+			return __333();
+		case "varGreaterEqual":
+			return __334();
+		case "random":
+			return __335();
+		case "add":
+			return __336();
+		case "sub":
+			return __337();
+		case "mul":
+			return __338();
+		case "div":
+			return __339();
+		case "mod":
+			return __340();
+		case "cat":
+			return __341();
+		case "success":
+			return __342();
+		case "destiny":
+			return __343();
+		case "isResolved":
+			return __344();
+		case "isResolving":
+			return __345();
+		case "isScene":
+			return __346();
+		case "isOldScene":
+			return __347();
+		case "jump":
+			return __348();
+		case "delay":
+			return __349();
+		case "fade":
+			return __350();
+		case "shake":
+			return __351();
+		case "trackingShot":
+			return __352();
+		case "setActiveField":
+			return __353();
+		case "showBackground":
+			return __354();
+		case "hideBackground":
+			return __355();
+		case "showSceneMask":
+			return __356();
+		case "hideSceneMask":
+			return __357();
+		case "setSceneMaskOpacity":
+			return __358();
+		case "setSceneShader_post":
+			return __359();
+		case "setSceneShader_back":
+			return __360();
+		case "setSceneShader_mask":
+			return __361();
+		case "setSceneShader_far":
+			return __362();
+		case "setDoorTitle":
+			return __363();
+		case "setLabelTitle":
+			return __364();
+		case "startGoal":
+			return __365();
+		case "stopGoal":
+			return __366();
+		case "isGoal":
+			return __367();
+		case "toState":
+			return __368();
+		case "firstState":
+			return __369();
+		case "lastState":
+			return __370();
+		case "nextState":
+			return __371();
+		case "prevState":
+			return __372();
+		case "isState":
+			return __373();
+		case "resetObjects":
+			return __374();
+		case "revive":
+			return __375();
+		case "reviveNow":
+			return __376();
+		case "kill":
+			return __377();
+		case "killNow":
+			return __378();
+		case "setFlag":
+			return __379();
+		case "hasFlag":
+			return __380();
+		case "setDefaultAnims":
+			return __381();
+		case "setDefaultStop":
+			return __382();
+		case "setDefaultWalk":
+			return __383();
+		case "setDefaultTalk":
+			return __384();
+		case "show":
+			return __385();
+		case "hide":
+			return __386();
+		case "isVisible":
+			return __387();
+		case "setPath":
+			return __388();
+		case "startPath":
+			return __389();
+		case "stopPath":
+			return __390();
+		case "pausePath":
+			return __391();
+		case "setSheet":
+			return __392();
+		case "setHeight":
+			return __393();
+		case "isCell":
+			return __394();
+		case "isCurCellFlag":
+			return __395();
+		case "isSameCell":
+			return __396();
+		case "stop":
+			return __397();
+		case "chase":
+			return __398();
+		case "walk":
+			return __399();
+		case "move":
+			return __400();
+		case "moveInCells":
+			return __401();
+		case "moveInPixels":
+			return __402();
+		case "push":
+			return __403();
+		case "anim":
+			return __404(withLock: false);
+		case "animWithLock":
+			return __404(withLock: true);
+		case "lookAt":
+			return __405();
+		case "left":
+			return __406();
+		case "right":
+			return __407();
+		case "front":
+			return __408();
+		case "back":
+			return __409();
+		case "isLookingAt":
+			return __410();
+		case "isAnim":
+			return __411();
+		case "isDir":
+			return __412();
+		case "isFrame":
+			return __413();
+		case "post":
+			return __414();
+		case "setColor":
+			return __415();
+		case "setTitle":
+			return __416();
+		case "isSubObj":
+			return __417();
+		case "said":
+			return __418();
+		case "hasChoice":
+			return __419();
+		case "showChoice":
+			return __420();
+		case "hideChoice":
+			return __421();
+		case "talk":
+			return __422();
+		case "shutup":
+			return __423();
+		case "isSubChoice":
+			return __424();
+		case "isTalking":
+			return __425();
+		case "setPlayerList":
+			return __426();
+		case "isPlayer":
+			return __427();
+		case "control":
+			return __428();
+		case "switch":
+			return __429();
+		case "setPlayerScene":
+			return __430();
+		case "take":
+			return __431(withFx: false);
+		case "takeWithFx":
+			return __431(withFx: true);
+		case "dump":
+			return __432();
+		case "has":
+			return __433();
+		case "selectEx":
+			return __434();
+		case "enableScrolling":
+			return __435();
+		case "disableScrolling":
+			return __436();
+		case "showMenu":
+			return __437();
+		case "load":
+			return __438();
+		case "save":
+			return __439();
+		case "lock":
+			return __440();
+		case "unlock":
+			return __441();
+		case "isLocked":
+			return __442();
+		case "lockInventory":
+			return __443();
+		case "unlockInventory":
+			return __444();
+		case "lockSaveMenu":
+			return __445();
+		case "unlockSaveMenu":
+			return __446();
+		case "showInventoryIcon":
+			return __447();
+		case "hideInventoryIcon":
+			return __448();
+		case "showCursor":
+			return __449();
+		case "hideCursor":
+			return __450();
+		case "isKey":
+			return __451();
+		case "isEarlyAccess":
+			return __452();
+		case "isWindows":
+			return __453();
+		case "isMac":
+			return __454();
+		case "isLinux":
+			return __455();
+		case "isIOS":
+			return __456();
+		case "isAndroid":
+			return __457();
+		case "isWSA":
+			return __458();
+		case "isWebGL":
+			return __459();
+		case "isMobile":
+			return __460();
+		case "playSound":
+			return __461();
+		case "stopSound":
+			return __462();
+		case "playSong":
+			return __463();
+		case "stopSong":
+			return __464();
+		case "setSongVolume":
+			return __465();
+		case "resetAchievements":
+			return __466();
+		case "lockAchievement":
+			return __467();
+		case "unlockAchievement":
+			return __468();
+		case "hasAchievement":
+			return __469();
+		case "alert":
+			return __470();
+		case "isDebug":
+			return __471();
+		case "callback":
+			return __472();
+		// Unknown command names succeed silently, so a misspelt command in a script does nothing
+		// and does not stop the script.
+		default:
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// True when any listed language matches the current audio language. The comparison ignores
+	/// case, so "en" and "EN" are equal. An empty list is always false.
+	/// </summary>
+	public bool __325()
+	{
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (_614[i].ToUpper() == G._130.__120().ToUpper())
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Same rule as the audio check, but against the text language.
+	/// </summary>
+	public bool __326()
+	{
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (_614[i].ToUpper() == G._130.__118().ToUpper())
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Copies the value of the variable named second into the variable named first, creating the
+	/// target if needed. A missing source fails and leaves the target untouched.
+	/// </summary>
+	public bool __327()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		Variable variable2 = G._130.__163(_614[1]);
+		if (variable2 == null)
+		{
+			return false;
+		}
+		if (variable == null)
+		{
+			Variable variable3 = new Variable();
+			variable3._290 = _614[0];
+			variable3._633 = variable2._633;
+			G._130._226.Add(variable3._290, variable3);
+		}
+		else
+		{
+			variable._633 = variable2._633;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Stores the literal second argument as the variable's value, creating the variable on first
+	/// use.
+	/// </summary>
+	public bool __328()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = _614[1];
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			variable._633 = _614[1];
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// True when the variable's value equals any of the listed values.
+	/// </summary>
+	public bool __329()
+	{
+		if (_614.Length < 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		// An unset variable counts as holding the empty string, so it matches only when an empty
+		// value is listed.
+		if (variable == null)
+		{
+			for (int i = 1; i < _614.Length; i++)
+			{
+				if (_614[i] == string.Empty)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+		for (int j = 1; j < _614.Length; j++)
+		{
+			if (_614[j] == variable._633)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// True when the first variable's value equals the value of any listed variable.
+	/// </summary>
+	public bool __330()
+	{
+		if (_614.Length < 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			return false;
+		}
+		for (int i = 1; i < _614.Length; i++)
+		{
+			Variable variable2 = G._130.__163(_614[i]);
+			// The first listed name that does not exist ends the whole test as false, even if a
+			// later variable would have matched.
+			if (variable2 == null)
+			{
+				return false;
+			}
+			if (variable._633 == variable2._633)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// The ordered comparisons below share one rule: true when the first variable compares as
+	/// required against any listed variable. Values are parsed as int, so non-numeric text makes
+	/// int.Parse throw a FormatException instead of returning false.
+	/// </summary>
+	public bool __331()
+	{
+		if (_614.Length < 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			return false;
+		}
+		for (int i = 1; i < _614.Length; i++)
+		{
+			Variable variable2 = G._130.__163(_614[i]);
+			if (variable2 == null)
+			{
+				return false;
+			}
+			if (int.Parse(variable._633) < int.Parse(variable2._633))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __332()
+	{
+		if (_614.Length < 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			return false;
+		}
+		for (int i = 1; i < _614.Length; i++)
+		{
+			Variable variable2 = G._130.__163(_614[i]);
+			if (variable2 == null)
+			{
+				return false;
+			}
+			if (int.Parse(variable._633) <= int.Parse(variable2._633))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __333()
+	{
+		if (_614.Length < 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			return false;
+		}
+		for (int i = 1; i < _614.Length; i++)
+		{
+			Variable variable2 = G._130.__163(_614[i]);
+			if (variable2 == null)
+			{
+				return false;
+			}
+			if (int.Parse(variable._633) > int.Parse(variable2._633))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __334()
+	{
+		if (_614.Length < 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			return false;
+		}
+		for (int i = 1; i < _614.Length; i++)
+		{
+			Variable variable2 = G._130.__163(_614[i]);
+			if (variable2 == null)
+			{
+				return false;
+			}
+			if (int.Parse(variable._633) >= int.Parse(variable2._633))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Stores a random integer drawn by G.__95 between the second and third arguments into the
+	/// first variable. Both bounds must parse as int.
+	/// </summary>
+	public bool __335()
+	{
+		if (_614.Length != 3)
+		{
+			return false;
+		}
+		string text = G.__95(int.Parse(_614[1]), int.Parse(_614[2])).ToString();
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = text;
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			variable._633 = text;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The arithmetic commands follow one pattern. An existing variable is parsed as int, combined
+	/// with the operand and written back as text. A missing variable is created holding the operand
+	/// unchanged, so "add x 5" and "sub x 5" on an unset x both leave "5".
+	/// </summary>
+	public bool __336()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = _614[1];
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			// For example, a value of "7" with operand "3" becomes "10".
+			variable._633 = (int.Parse(variable._633) + int.Parse(_614[1])).ToString();
+		}
+		return true;
+	}
+
+	public bool __337()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = _614[1];
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			variable._633 = (int.Parse(variable._633) - int.Parse(_614[1])).ToString();
+		}
+		return true;
+	}
+
+	public bool __338()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = _614[1];
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			variable._633 = (int.Parse(variable._633) * int.Parse(_614[1])).ToString();
+		}
+		return true;
+	}
+
+	public bool __339()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = _614[1];
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			// Integer division truncates toward zero, so "7" / "2" gives "3". An operand of "0"
+			// throws DivideByZeroException.
+			variable._633 = (int.Parse(variable._633) / int.Parse(_614[1])).ToString();
+		}
+		return true;
+	}
+
+	public bool __340()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = _614[1];
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			// The remainder takes the sign of the dividend, so "-7" % "3" gives "-1".
+			variable._633 = (int.Parse(variable._633) % int.Parse(_614[1])).ToString();
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Appends text. "ab" cat "cd" gives "abcd". No number parsing is done.
+	/// </summary>
+	public bool __341()
+	{
+		if (_614.Length != 2)
+		{
+			return false;
+		}
+		Variable variable = G._130.__163(_614[0]);
+		if (variable == null)
+		{
+			Variable variable2 = new Variable();
+			variable2._290 = _614[0];
+			variable2._633 = _614[1];
+			G._130._226.Add(variable2._290, variable2);
+		}
+		else
+		{
+			variable._633 += _614[1];
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Passes every listed box id to the box store's __27. Each id must parse as int. Always true
+	/// once at least one id is given.
+	/// </summary>
+	public bool __342()
+	{
+		if (_614.Length < 1)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			G._130._212.__27(int.Parse(_614[i]));
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Settles a destiny box. The box must exist, be of type DESTINY and be started (_293). On
+	/// success it is resolved and its outcome list _442 is reduced to exactly one box.
+	/// </summary>
+	public bool __343()
+	{
+		if (_614.Length < 1 || _614.Length > 2)
+		{
+			return false;
+		}
+		Box box = G._130._212.__245(int.Parse(_614[0]));
+		if (box == null || box._55 != Box.TYPE.DESTINY)
+		{
+			return false;
+		}
+		if (!box._293)
+		{
+			// Builds a comma-separated list of the ids of prerequisite boxes that are not
+			// resolved. The list is written to both logs so a failing script shows what blocks the
+			// box.
+			string text = string.Empty;
+			for (int i = 0; i < box._441.Length; i++)
+			{
+				if (!box._441[i]._446)
+				{
+					text = text + box._441[i]._34 + ",";
+				}
+			}
+			string text2 = "destiny failed (box not started) #" + box._34 + "/" + text;
+			G.__109(text2);
+			G._130.__143(text2);
+			return false;
+		}
+		G._130.__143("destiny ok #" + box._34);
+		Box box2 = null;
+		if (_614.Length > 1)
+		{
+			box2 = G._130._212.__245(int.Parse(_614[1]));
+		}
+		// With no explicit outcome id, or one that does not exist, an outcome is picked at random
+		// from the box's current candidates. An empty candidate list would make the index out of
+		// range.
+		if (box2 == null)
+		{
+			box2 = box._442[G.__95(box._442.Length)];
+		}
+		// __27 is called before _442 is replaced, so it still sees the full candidate list.
+		box.__27();
+		box._442 = new Box[1];
+		box._442[0] = box2;
+		return true;
+	}
+
+	/// <summary>
+	/// True when any listed box is resolved. Unknown ids are skipped.
+	/// </summary>
+	public bool __344()
+	{
+		if (_614.Length < 1)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			Box box = G._130._212.__245(int.Parse(_614[i]));
+			if (box != null && box._446)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// True when any listed box is started but not yet resolved.
+	/// </summary>
+	public bool __345()
+	{
+		if (_614.Length < 1)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			Box box = G._130._212.__245(int.Parse(_614[i]));
+			if (box != null && box._293 && !box._446)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// True when the current scene's name matches any listed scene. An index of -1 means no current
+	/// scene, so the test is false.
+	/// </summary>
+	public bool __346()
+	{
+		if (_609.Length == 0 || G._130._244 == -1)
+		{
+			return false;
+		}
+		for (int i = 0; i < _609.Length; i++)
+		{
+			if (G.Compare(_609[i], G._130._213[G._130._244]._1) == 0)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Same test against the previous scene index _245.
+	/// </summary>
+	public bool __347()
+	{
+		if (_609.Length == 0 || G._130._245 == -1)
+		{
+			return false;
+		}
+		for (int i = 0; i < _609.Length; i++)
+		{
+			if (G.Compare(_609[i], G._130._213[G._130._245]._1) == 0)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Switches scene. The third argument to __169 is false here.
+	/// </summary>
+	public bool __348()
+	{
+		if (_609.Length != 1)
+		{
+			return false;
+		}
+		bool flag = _50.__324();
+		// With no duration, or when __324 reports false, the switch happens at once. Otherwise a
+		// fade is started and the scene changes when it reaches its midpoint.
+		if (_614.Length == 0 || !flag)
+		{
+			G._130.__169(_609[0], flag, false);
+		}
+		else
+		{
+			G._130._262 = true;
+			G._130._263 = true;
+			G._130._264 = false;
+			G._130._265 = false;
+			G._130._261 = _609[0];
+			// The duration is given in milliseconds. For example, 1000 gives a 1 s fade with the
+			// switch at 0.5 s.
+			G._130._257 = (float)int.Parse(_614[0]) / 1000f;
+			G._130._258 = 0f;
+			G._130._259 = G._130._257 / 2f;
+			G._130._260 = 0f;
+			G._130.m_fade = 1;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Queues a named delay on the current scene. The first argument is the name and the optional
+	/// second is milliseconds. For example, "delay t 1500" fires after 1.5 s, and a lone name fires
+	/// on the next update.
+	/// </summary>
+	public bool __349()
+	{
+		if (_614.Length < 1 || _614.Length > 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		int num = ((_614.Length != 1) ? int.Parse(_614[1]) : 0);
+		Delay delay = new Delay(1, (float)num / 1000f, _614[0]);
+		scene._487.Add(delay);
+		return true;
+	}
+
+	/// <summary>
+	/// Starts a fade that does not change scene (_262 false). The duration defaults to 2 s, or is
+	/// given in milliseconds, and its midpoint is half of it. With no arguments at all, reading
+	/// _614[0] throws.
+	/// </summary>
+	public bool __350()
+	{
+		if (_614.Length > 2)
+		{
+			return false;
+		}
+		G._130._262 = false;
+		G._130._261 = (string)_614[0].Clone();
+		G._130._257 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 2f);
+		G._130._258 = G._130._257 / 2f;
+		G._130._259 = G._130._257 / 2f;
+		G._130._260 = 0f;
+		G._130.m_fade = 1;
+		return true;
+	}
+
+	/// <summary>
+	/// Shake. All arguments are optional and positional: name, count (default 1), time in
+	/// milliseconds (default 1 s), and two raw numbers that default to 1000 and 0. Elapsed time
+	/// restarts at 0.
+	/// </summary>
+	public bool __351()
+	{
+		if (_614.Length > 5)
+		{
+			return false;
+		}
+		G._130._266 = ((_614.Length == 0) ? string.Empty : ((string)_614[0].Clone()));
+		G._130.m_shake = ((_614.Length <= 1) ? 1 : int.Parse(_614[1]));
+		G._130._267 = ((_614.Length <= 2) ? 1f : ((float)int.Parse(_614[2]) / 1000f));
+		G._130._268 = ((_614.Length <= 3) ? 1000f : ((float)int.Parse(_614[3])));
+		G._130._269 = ((_614.Length <= 4) ? 0f : ((float)int.Parse(_614[4])));
+		G._130._270 = 0f;
+		return true;
+	}
+
+	/// <summary>
+	/// Moves the camera toward an object of the current scene. Argument order: name, duration in
+	/// milliseconds (default 0), zoom in percent.
+	/// </summary>
+	public bool __352()
+	{
+		if (_610.Length != 1 || _614.Length < 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		// Zoom is a percentage, so 200 gives 2.0. Anything outside 100 to 400, or no zoom given,
+		// keeps the current zoom.
+		float num = ((_614.Length < 3) ? 0f : ((float)int.Parse(_614[2]) / 100f));
+		if (num < 1f || num > 4f)
+		{
+			num = scene.m_zoom;
+		}
+		scene._473 = true;
+		scene._474 = scene._347;
+		// The start position is captured from the camera's current value before the target is
+		// stored, so the shot blends from wherever the view is now.
+		scene._475 = scene.__273(sceneObj.__287(), false);
+		scene._476 = scene.m_zoom;
+		scene._477 = num;
+		scene._478 = (string)_614[0].Clone();
+		scene._479 = ((_614.Length < 2) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
+		scene._480 = 0f;
+		scene._481 = sceneObj;
+		scene.__269();
+		return true;
+	}
+
+	/// <summary>
+	/// Sets the active field index, where -1 means none when no argument is given. The second value
+	/// is made positive with Abs and defaults to 16.
+	/// </summary>
+	public bool __353()
+	{
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		scene._482 = ((_614.Length > 0) ? int.Parse(_614[0]) : (-1));
+		scene._483 = ((_614.Length > 1) ? Mathf.Abs(int.Parse(_614[1])) : 16);
+		return true;
+	}
+
+	/// <summary>
+	/// Shows or hides the background of a named scene. The scene need not be the current one.
+	/// </summary>
+	public bool __354()
+	{
+		if (_609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		scene._448.__479(true);
+		return true;
+	}
+
+	public bool __355()
+	{
+		if (_609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		scene._448.__479(false);
+		return true;
+	}
+
+	/// <summary>
+	/// Mask slots are named A to D and map to indexes 0 to 3. Any other letter fails. A slot with
+	/// no mask also fails.
+	/// </summary>
+	public bool __356()
+	{
+		if (_614.Length < 1 || _614.Length > 2 || _609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		int num = -1;
+		switch (_614[0])
+		{
+		case "A":
+			num = 0;
+			break;
+		case "B":
+			num = 1;
+			break;
+		case "C":
+			num = 2;
+			break;
+		case "D":
+			num = 3;
+			break;
+		default:
+			return false;
+		}
+		if (scene._452[num] == null)
+		{
+			return false;
+		}
+		// The fade time is in milliseconds. A zero time, or a scene that is not on screen, applies
+		// the change at once so no fade is left pending on an inactive scene.
+		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
+		if (num2 == 0f || scene != G._130.__165())
+		{
+			scene._452[num].__479(true);
+			scene._492[num] = 0f;
+		}
+		else
+		{
+			scene._452[num].__479(true);
+			// _492 holds the fade direction: 1 fades in, -1 fades out, 0 means no fade. _493 is
+			// the elapsed time and _494 the total time.
+			scene._492[num] = 1f;
+			scene._493[num] = 0f;
+			scene._494[num] = num2;
+		}
+		return true;
+	}
+
+	public bool __357()
+	{
+		if (_614.Length < 1 || _614.Length > 2 || _609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		int num = -1;
+		switch (_614[0])
+		{
+		case "A":
+			num = 0;
+			break;
+		case "B":
+			num = 1;
+			break;
+		case "C":
+			num = 2;
+			break;
+		case "D":
+			num = 3;
+			break;
+		default:
+			return false;
+		}
+		if (scene._452[num] == null)
+		{
+			return false;
+		}
+		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
+		if (num2 == 0f || scene != G._130.__165())
+		{
+			scene._452[num].__479(false);
+			scene._492[num] = 0f;
+		}
+		else
+		{
+			// When fading out, the mask stays shown. Only the direction is set, so it remains
+			// visible until the fade completes.
+			scene._492[num] = -1f;
+			scene._493[num] = 0f;
+			scene._494[num] = num2;
+		}
+		return true;
+	}
+
+	public bool __358()
+	{
+		if (_614.Length < 1 || _614.Length > 2 || _609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		int num = -1;
+		switch (_614[0])
+		{
+		case "A":
+			num = 0;
+			break;
+		case "B":
+			num = 1;
+			break;
+		case "C":
+			num = 2;
+			break;
+		case "D":
+			num = 3;
+			break;
+		default:
+			return false;
+		}
+		if (scene._452[num] == null)
+		{
+			return false;
+		}
+		// Opacity is a percentage clamped by G.Clamp. With no value the opacity is full (1). For
+		// example, 50 gives 0.5.
+		float num2 = ((_614.Length != 1) ? G.Clamp((float)int.Parse(_614[1]) / 100f) : 1f);
+		scene._495[num] = num2;
+		return true;
+	}
+
+	/// <summary>
+	/// The shader commands release the shader in use (__54) before replacing it and acquire the new
+	/// one (__53) after. This keeps acquire and release paired. With no shader argument, the
+	/// scene's own default is restored.
+	/// </summary>
+	public bool __359()
+	{
+		if (_613.Length > 1 || _609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		if (scene._488 != null)
+		{
+			scene._488.__54();
+		}
+		scene._488 = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._454);
+		if (scene._488 != null)
+		{
+			scene._488.__53();
+		}
+		return true;
+	}
+
+	public bool __360()
+	{
+		if (_613.Length > 1 || _609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		if (scene._490 != null)
+		{
+			scene._490.__54();
+		}
+		scene._490 = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._456);
+		if (scene._490 != null)
+		{
+			scene._490.__53();
+		}
+		return true;
+	}
+
+	public bool __361()
+	{
+		if (_613.Length > 1 || _614.Length != 1 || _609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		int num = -1;
+		switch (_614[0])
+		{
+		case "A":
+			num = 0;
+			break;
+		case "B":
+			num = 1;
+			break;
+		case "C":
+			num = 2;
+			break;
+		case "D":
+			num = 3;
+			break;
+		default:
+			return false;
+		}
+		if (scene._489[num] != null)
+		{
+			scene._489[num].__54();
+		}
+		scene._489[num] = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._455[num]);
+		if (scene._489[num] != null)
+		{
+			scene._489[num].__53();
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Far layers exist only for slots A and B, so C and D fail here, unlike for the mask layers.
+	/// </summary>
+	public bool __362()
+	{
+		if (_613.Length > 1 || _614.Length != 1 || _609.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		int num = -1;
+		switch (_614[0])
+		{
+		case "A":
+			num = 0;
+			break;
+		case "B":
+			num = 1;
+			break;
+		default:
+			return false;
+		}
+		if (scene._491[num] != null)
+		{
+			scene._491[num].__54();
+		}
+		scene._491[num] = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._457[num]);
+		if (scene._491[num] != null)
+		{
+			scene._491[num].__53();
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Sets which title variant a door shows. 0 is used when no index is given.
+	/// </summary>
+	public bool __363()
+	{
+		if (_609.Length != 1 || _614.Length < 1 || _614.Length > 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneDoor sceneDoor = scene.__251(_614[0]);
+		if (sceneDoor == null)
+		{
+			return false;
+		}
+		sceneDoor._386.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
+		return true;
+	}
+
+	public bool __364()
+	{
+		if (_609.Length != 1 || _614.Length < 1 || _614.Length > 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__157(_609[0]);
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneLabel sceneLabel = scene.__252(_614[0]);
+		if (sceneLabel == null)
+		{
+			return false;
+		}
+		sceneLabel._386.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
+		return true;
+	}
+
+	/// <summary>
+	/// Starts a goal in the current scene. The optional second argument is passed to __189, or the
+	/// empty string when absent.
+	/// </summary>
+	public bool __365()
+	{
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = scene.__253(_614[0]);
+		if (goal == null)
+		{
+			return false;
+		}
+		goal.__189(_614.Length == 1 ? string.Empty : _614[1]);
+		return true;
+	}
+
+	public bool __366()
+	{
+		if (_614.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = scene.__253(_614[0]);
+		if (goal == null)
+		{
+			return false;
+		}
+		goal.__190();
+		return true;
+	}
+
+	/// <summary>
+	/// True when any listed goal is active, meaning its state index _292 is not -1.
+	/// </summary>
+	public bool __367()
+	{
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			Goal goal = scene.__253(_614[i]);
+			if (goal != null && goal._292 != -1)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// The state commands act on the named goal, or on the script's own goal _369 when no name is
+	/// given or the name is unknown. An inactive goal fails.
+	/// </summary>
+	public bool __368()
+	{
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		if (goal == null)
+		{
+			goal = _50._369;
+		}
+		if (goal == null || goal._292 == -1)
+		{
+			return false;
+		}
+		string text = ((_614.Length < 2) ? string.Empty : _614[1]);
+		// An empty state name means the goal's first state.
+		if (text == string.Empty && goal._291.Length != 0)
+		{
+			text = goal._291[0]._290;
+		}
+		int num = goal.__188(text);
+		if (num == -1)
+		{
+			return false;
+		}
+		// The optional delay is in milliseconds. Zero changes state now. Otherwise a type-2 Delay
+		// records the state the goal was in and the target state, for the scene to apply later.
+		int num2 = ((_614.Length < 3) ? 0 : int.Parse(_614[2]));
+		if (num2 == 0)
+		{
+			goal.__191(num);
+		}
+		else
+		{
+			Delay delay = new Delay(2, (float)num2 / 1000f, goal._290);
+			delay._496 = goal._292;
+			delay._497 = num;
+			scene._487.Add(delay);
+		}
+		return true;
+	}
+
+	public bool __369()
+	{
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		if (goal == null)
+		{
+			goal = _50._369;
+		}
+		if (goal == null || goal._292 == -1)
+		{
+			return false;
+		}
+		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		if (num == 0)
+		{
+			goal.__191(0);
+		}
+		else
+		{
+			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
+			delay._496 = goal._292;
+			delay._497 = 0;
+			scene._487.Add(delay);
+		}
+		return true;
+	}
+
+	public bool __370()
+	{
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		if (goal == null)
+		{
+			goal = _50._369;
+		}
+		if (goal == null || goal._292 == -1)
+		{
+			return false;
+		}
+		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		if (num == 0)
+		{
+			// The last state index is the count from __36 minus 1.
+			goal.__191(goal.__36() - 1);
+		}
+		else
+		{
+			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
+			delay._496 = goal._292;
+			delay._497 = goal.__36() - 1;
+			scene._487.Add(delay);
+		}
+		return true;
+	}
+
+	public bool __371()
+	{
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		if (goal == null)
+		{
+			goal = _50._369;
+		}
+		if (goal == null || goal._292 == -1)
+		{
+			return false;
+		}
+		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		if (num == 0)
+		{
+			goal.__192();
+		}
+		else
+		{
+			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
+			delay._496 = goal._292;
+			// A delayed "next" past the last state stores -1 as its target instead of an index
+			// past the end. A delayed "prev" before the first state does the same.
+			delay._497 = ((goal._292 + 1 >= goal.__36()) ? (-1) : (goal._292 + 1));
+			scene._487.Add(delay);
+		}
+		return true;
+	}
+
+	public bool __372()
+	{
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		if (goal == null)
+		{
+			goal = _50._369;
+		}
+		if (goal == null || goal._292 == -1)
+		{
+			return false;
+		}
+		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		if (num == 0)
+		{
+			goal.__193();
+		}
+		else
+		{
+			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
+			delay._496 = goal._292;
+			delay._497 = ((goal._292 - 1 < 0) ? (-1) : (goal._292 - 1));
+			scene._487.Add(delay);
+		}
+		return true;
+	}
+
+	public bool __373()
+	{
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Goal goal = ((_614[0].Length == 0) ? null : scene.__253(_614[0]));
+		if (goal == null)
+		{
+			goal = _50._369;
+		}
+		if (goal == null)
+		{
+			return false;
+		}
+		for (int i = 1; i < _614.Length; i++)
+		{
+			int num = goal.__188(_614[i]);
+			if (goal._292 == num)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Resets every global object's title variant to 0. Then, for each object in the current scene,
+	/// it clears the flag, the sheet and the path, restores the default STOP/TALK/WALK animations,
+	/// faces direction 1, stops it and makes it visible again.
+	/// </summary>
+	public bool __374()
+	{
+		for (int i = 0; i < G._130._215.Length; i++)
+		{
+			Obj obj = G._130._215[i];
+			obj._386.m_sub = 0;
+		}
+		Scene scene = G._130.__165();
+		if (scene != null)
+		{
+			for (int j = 0; j < scene._215.Length; j++)
+			{
+				SceneObj sceneObj = scene._215[j];
+				sceneObj._504 = string.Empty;
+				sceneObj._551 = 0;
+				sceneObj._549 = 0;
+				sceneObj._550 = false;
+				sceneObj._546 = "STOP";
+				sceneObj._548 = "TALK";
+				sceneObj._547 = "WALK";
+				sceneObj.__295(1);
+				sceneObj.__311(false);
+				G._130.__172(scene._1, sceneObj._397._1, true);
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Clears the killed flag (_396) on the listed objects. Unknown names are skipped. Nothing is
+	/// reloaded here, unlike reviveNow.
+	/// </summary>
+	public bool __375()
+	{
+		if (_610.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _610.Length; i++)
+		{
+			string text = _610[i];
+			Obj obj = G._130.__158(text);
+			if (obj != null && obj._396)
+			{
+				obj._396 = false;
+			}
+		}
+		return true;
+	}
+
+	public bool __376()
+	{
+		if (_610.Length == 0)
+		{
+			return false;
+		}
+		// One asset is opened for the whole list and closed after the loop, so each revived object
+		// reloads from it in the current scene. If the asset cannot be opened, nothing is revived.
+		Asset asset = G.__73(G._99);
+		if (asset == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < _610.Length; i++)
+		{
+			string text = _610[i];
+			Obj obj = G._130.__158(text);
+			if (obj != null && obj._396)
+			{
+				obj._396 = false;
+				obj.__53(asset, G._130.__165());
+			}
+		}
+		asset.Close();
+		return true;
+	}
+
+	public bool __377()
+	{
+		if (_610.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _610.Length; i++)
+		{
+			string text = _610[i];
+			Obj obj = G._130.__158(text);
+			if (obj != null && !obj._396)
+			{
+				obj._396 = true;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Hides each object everywhere (empty scene name) before marking it killed and releasing it
+	/// with __54.
+	/// </summary>
+	public bool __378()
+	{
+		if (_610.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _610.Length; i++)
+		{
+			string text = _610[i];
+			G._130.__172(string.Empty, text, false);
+			Obj obj = G._130.__158(text);
+			if (obj != null && !obj._396)
+			{
+				obj._396 = true;
+				obj.__54(null, null);
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Sets the same flag text on every listed object, where names are split by G.__80 into scene
+	/// and object. With no flag given, the flag is cleared to the empty string.
+	/// </summary>
+	public bool __379()
+	{
+		if (_610.Length < 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		string flag = ((_614.Length != 0) ? _614[0] : string.Empty);
+		string text = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref text, ref objName);
+			SceneObj sceneObj = G._130.__173(text, objName);
+			if (sceneObj != null)
+			{
+				sceneObj._504 = flag;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// True when any listed object that exists carries one of the listed flags.
+	/// </summary>
+	public bool __380()
+	{
+		if (_610.Length < 1 || _614.Length == 0)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref text, ref objName);
+			SceneObj sceneObj = G._130.__173(text, objName);
+			if (sceneObj == null)
+			{
+				continue;
+			}
+			for (int j = 0; j < _614.Length; j++)
+			{
+				if (sceneObj._504 == _614[j])
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Empty or missing arguments fall back to STOP, TALK and WALK.
+	/// </summary>
+	public bool __381()
+	{
+		if (_610.Length < 1)
+		{
+			return false;
+		}
+		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "STOP");
+		string text2 = ((_614.Length >= 2 && !(_614[1] == string.Empty)) ? _614[1] : "TALK");
+		string text3 = ((_614.Length >= 3 && !(_614[2] == string.Empty)) ? _614[2] : "WALK");
+		string scene = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			if (scene2 == null)
+			{
+				continue;
+			}
+			SceneObj sceneObj = scene2.__158(objName);
+			if (sceneObj != null)
+			{
+				string oldStop = sceneObj._546;
+				string oldTalk = sceneObj._548;
+				string oldWalk = sceneObj._547;
+				sceneObj._546 = text;
+				sceneObj._548 = text2;
+				sceneObj._547 = text3;
+				// The animation is replaced only if the object is not held by a pending message
+				// (_581) and is currently playing the default that just changed. Otherwise the new
+				// default takes effect the next time the object falls back to it.
+				if (sceneObj._581 == null && sceneObj._44 != null)
+				{
+					if (sceneObj._44._290 == oldStop && sceneObj._546 != oldStop)
+					{
+						sceneObj.__293(sceneObj._546);
+					}
+					if (sceneObj._44._290 == oldTalk && sceneObj._548 != oldTalk)
+					{
+						sceneObj.__293(sceneObj._548);
+					}
+					if (sceneObj._44._290 == oldWalk && sceneObj._547 != oldWalk)
+					{
+						sceneObj.__293(sceneObj._547);
+					}
+				}
+			}
+		}
+		return true;
+	}
+
+	public bool __382()
+	{
+		if (_610.Length < 1)
+		{
+			return false;
+		}
+		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "STOP");
+		string scene = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			if (scene2 == null)
+			{
+				continue;
+			}
+			SceneObj sceneObj = scene2.__158(objName);
+			if (sceneObj != null)
+			{
+				string oldStop = sceneObj._546;
+				sceneObj._546 = text;
+				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44._290 == oldStop && sceneObj._546 != oldStop)
+				{
+					sceneObj.__293(sceneObj._546);
+				}
+			}
+		}
+		return true;
+	}
+
+	public bool __383()
+	{
+		if (_610.Length < 1)
+		{
+			return false;
+		}
+		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "WALK");
+		string scene = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			if (scene2 == null)
+			{
+				continue;
+			}
+			SceneObj sceneObj = scene2.__158(objName);
+			if (sceneObj != null)
+			{
+				string oldWalk = sceneObj._547;
+				sceneObj._547 = text;
+				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44._290 == oldWalk && sceneObj._547 != oldWalk)
+				{
+					sceneObj.__293(sceneObj._547);
+				}
+			}
+		}
+		return true;
+	}
+
+	public bool __384()
+	{
+		if (_610.Length < 1)
+		{
+			return false;
+		}
+		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "TALK");
+		string scene = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			if (scene2 == null)
+			{
+				continue;
+			}
+			SceneObj sceneObj = scene2.__158(objName);
+			if (sceneObj != null)
+			{
+				string oldTalk = sceneObj._548;
+				sceneObj._548 = text;
+				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44._290 == oldTalk && sceneObj._548 != oldTalk)
+				{
+					sceneObj.__293(sceneObj._548);
+				}
+			}
+		}
+		return true;
+	}
+
+	public bool __385()
+	{
+		if (_610.Length < 1)
+		{
+			return false;
+		}
+		string scene = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref scene, ref objName);
+			G._130.__172(scene, objName, true);
+		}
+		return true;
+	}
+
+	public bool __386()
+	{
+		if (_610.Length < 1)
+		{
+			return false;
+		}
+		string scene = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref scene, ref objName);
+			G._130.__172(scene, objName, false);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// True when any listed object exists and its visibility state _545 is 1. An empty list is
+	/// false.
+	/// </summary>
+	public bool __387()
+	{
+		string scene = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref scene, ref objName);
+			SceneObj sceneObj = G._130.__173(scene, objName);
+			if (sceneObj != null && sceneObj._545 == 1)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Path slots run from 0 to 7. Selecting one does not start it, because _550 is cleared.
+	/// </summary>
+	public bool __388()
+	{
+		if (_610.Length != 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		G.__80(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G._130.__173(text, objName);
+		if (sceneObj == null || sceneObj._53 == null)
+		{
+			return false;
+		}
+		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		if (num < 0 || num >= 8)
+		{
+			return false;
+		}
+		if (sceneObj._53[num] == null)
+		{
+			return false;
+		}
+		sceneObj._549 = num;
+		sceneObj._550 = false;
+		return true;
+	}
+
+	public bool __389()
+	{
+		if (_610.Length != 1)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		G.__80(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G._130.__173(text, objName);
+		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
+		{
+			return false;
+		}
+		SpotPath spotPath = sceneObj._53[sceneObj._549];
+		spotPath.__321();
+		// Positions are kept in thousandths of a pixel, so the object's target is set to the
+		// path's current point times 1000.
+		sceneObj._588 = spotPath._594[spotPath._7]._297 * 1000;
+		sceneObj._589 = spotPath._594[spotPath._7]._298 * 1000;
+		sceneObj._550 = true;
+		return true;
+	}
+
+	public bool __390()
+	{
+		if (_610.Length != 1)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		G.__80(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G._130.__173(text, objName);
+		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
+		{
+			return false;
+		}
+		SpotPath spotPath = sceneObj._53[sceneObj._549];
+		spotPath.Stop();
+		sceneObj._588 = spotPath._594[spotPath._7]._297 * 1000;
+		sceneObj._589 = spotPath._594[spotPath._7]._298 * 1000;
+		sceneObj._550 = false;
+		return true;
+	}
+
+	public bool __391()
+	{
+		if (_610.Length != 1)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		G.__80(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G._130.__173(text, objName);
+		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
+		{
+			return false;
+		}
+		SpotPath spotPath = sceneObj._53[sceneObj._549];
+		spotPath.__322();
+		return true;
+	}
+
+	public bool __392()
+	{
+		if (_610.Length != 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		G.__80(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G._130.__173(text, objName);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		if (num < 0 || num >= 8)
+		{
+			return false;
+		}
+		sceneObj._551 = num;
+		return true;
+	}
+
+	/// <summary>
+	/// A negative height is ignored, but the command still succeeds.
+	/// </summary>
+	public bool __393()
+	{
+		if (_610.Length != 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		G.__80(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G._130.__173(text, objName);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		if (num >= 0)
+		{
+			sceneObj._532 = num;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// True when a visible object stands on any listed cell, with both coordinates equal.
+	/// </summary>
+	public bool __394()
+	{
+		if (_610.Length != 1 || _614.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._545 != 1)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			SceneCell sceneCell = sceneObj.__302(_614[i]);
+			if (sceneCell != null && sceneObj.__291() == sceneCell._498 && sceneObj.__292() == sceneCell._58)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// True when the flag of the cell under the object equals any listed value.
+	/// </summary>
+	public bool __395()
+	{
+		if (_610.Length != 1 || _614.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._545 != 1)
+		{
+			return false;
+		}
+		SceneCell sceneCell = sceneObj.__300(sceneObj.__287(), sceneObj.__288());
+		if (sceneCell == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (sceneCell._504 == _614[i])
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// True when two visible objects are within the given number of cells on both axes. The default
+	/// is 0, meaning the same cell. With 1, diagonal neighbours also count.
+	/// </summary>
+	public bool __396()
+	{
+		if (_610.Length != 2)
+		{
+			return false;
+		}
+		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._545 != 1)
+		{
+			return false;
+		}
+		SceneObj sceneObj2 = scene.__158(_610[1]);
+		if (sceneObj2 == null || sceneObj2._545 != 1)
+		{
+			return false;
+		}
+		if (Mathf.Abs(sceneObj.__291() - sceneObj2.__291()) > num)
+		{
+			return false;
+		}
+		if (Mathf.Abs(sceneObj.__292() - sceneObj2.__292()) > num)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	public bool __397()
+	{
+		if (_610.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < _610.Length; i++)
+		{
+			SceneObj sceneObj = scene.__158(_610[i]);
+			if (sceneObj != null)
+			{
+				sceneObj.__311(false);
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Sets or clears (when no second name is given) the object to chase, plus two numeric
+	/// parameters that default to 0. An existing chase is stopped first, so the old one does not
+	/// continue with the new settings.
+	/// </summary>
+	public bool __398()
+	{
+		if (_610.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj prey = ((_610.Length <= 1) ? null : scene.__158(_610[1]));
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		if (sceneObj._576 != null)
+		{
+			sceneObj.Stop();
+		}
+		sceneObj._576 = prey;
+		sceneObj._577 = ((_614.Length > 0) ? int.Parse(_614[0]) : 0);
+		sceneObj._578 = ((_614.Length > 1) ? int.Parse(_614[1]) : 0);
+		return true;
+	}
+
+	/// <summary>
+	/// Walks an object to a named cell. A message is attached only when something must happen on
+	/// arrival: an active goal, a dialog, a target to face, or a direction.
+	/// </summary>
+	public bool __399()
+	{
+		if (_610.Length == 0 || _614.Length == 0 || _611.Length > 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		SceneCell sceneCell = sceneObj.__302(_614[0]);
+		if (sceneCell == null)
+		{
+			return false;
+		}
+		int num = -1;
+		SceneObj target = ((_610.Length < 2) ? null : scene.__158(_610[1]));
+		if (target == null && _614.Length >= 3)
+		{
+			// A direction is read from the third argument only when there is no target object,
+			// since a target decides the facing itself.
+			num = G.__90(_614[2]);
+		}
+		Goal goal = ((_614.Length < 2) ? null : scene.__253(_614[1]));
+		Dialog dialog = ((_611.Length == 1) ? G._130.__159(_611[0]) : null);
+		Message message = null;
+		if ((goal != null && goal._292 != -1) || dialog != null || target != null || num != -1)
+		{
+			message = new Message();
+			message._55 = 8;
+			message._422 = target;
+			message._367 = num;
+			if (goal != null && goal._292 != -1)
+			{
+				message._369 = goal;
+				message._370 = goal._292;
+			}
+			if (dialog != null)
+			{
+				message._31 = dialog._1;
+				// The sentence index is in the third argument when a target object is given, and
+				// in the fourth otherwise, where the third is the direction.
+				message._344 = ((_610.Length >= 2) ? ((_614.Length >= 3) ? int.Parse(_614[2]) : 0) : ((_614.Length < 4) ? 0 : int.Parse(_614[3])));
+			}
+			message._292 = 1;
+		}
+		sceneObj.__310(sceneCell.__287(), sceneCell.__288(), message, false);
+		return true;
+	}
+
+	public bool __400()
+	{
+		if (_610.Length != 1 || _614.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		SceneCell sceneCell = sceneObj.__302(_614[0]);
+		if (sceneCell == null)
+		{
+			return false;
+		}
+		// Teleports to the cell. Cell coordinates are in pixels and are scaled by 1000 to the
+		// stored units.
+		sceneObj._588 = sceneCell.__287() * 1000;
+		sceneObj._589 = sceneCell.__288() * 1000;
+		sceneObj.__318();
+		return true;
+	}
+
+	public bool __401()
+	{
+		if (_610.Length != 1 || _614.Length != 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		// Cells are 16 pixels, held as 16000 units. Adding 8000 puts the object at the cell
+		// centre. For example, cell 3 gives 56000.
+		sceneObj._588 = int.Parse(_614[0]) * 16000 + 8000;
+		sceneObj._589 = int.Parse(_614[1]) * 16000 + 8000;
+		sceneObj.__318();
+		return true;
+	}
+
+	public bool __402()
+	{
+		if (_610.Length != 1 || _614.Length != 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		sceneObj._588 = int.Parse(_614[0]) * 1000;
+		sceneObj._589 = int.Parse(_614[1]) * 1000;
+		sceneObj.__318();
+		return true;
+	}
+
+	public bool __403()
+	{
+		if (_610.Length != 1 || _614.Length != 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		// Pushes by whole cells, adding 16000 units per cell to the value from G.__89.
+		sceneObj._588 = G.__89(sceneObj._588) + int.Parse(_614[0]) * 16000;
+		sceneObj._589 = G.__89(sceneObj._589) + int.Parse(_614[1]) * 16000;
+		sceneObj.__318();
+		return true;
+	}
+
+	/// <summary>
+	/// Plays an animation unless a pending message holds the object. The optional arguments are
+	/// direction, a goal to notify and a sentence of the dialog.
+	/// </summary>
+	public bool __404(bool withLock)
+	{
+		if (_610.Length != 1 || _614.Length < 1 || _614.Length > 4)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._581 != null)
+		{
+			return false;
+		}
+		Anim anim = sceneObj._397.__218(_614[0]);
+		if (anim != null)
+		{
+			sceneObj.__293(anim);
+			if (_614.Length >= 3)
+			{
+				// The lock flag _253 is raised only when there is a goal or dialog to wait for, so
+				// withLock with a bare animation locks nothing.
+				if (withLock)
+				{
+					G._130._253 = true;
+				}
+				sceneObj.m_animGoal = scene.__253(_614[2]);
+			}
+			if (_611.Length == 1)
+			{
+				if (withLock)
+				{
+					G._130._253 = true;
+				}
+				sceneObj.m_animDialog = _611[0];
+				if (_614.Length >= 4)
+				{
+					sceneObj.m_animSentence = int.Parse(_614[3]);
+				}
+			}
+		}
+		// An unknown animation name still lets the direction change below.
+		if (_614.Length == 1 || _614[1] == string.Empty)
+		{
+			return true;
+		}
+		sceneObj.__295(G.__90(_614[1]));
+		return true;
+	}
+
+	public bool __405()
+	{
+		if (_610.Length != 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._581 != null)
+		{
+			return false;
+		}
+		SceneObj sceneObj2 = scene.__158(_610[1]);
+		if (sceneObj2 == null)
+		{
+			return false;
+		}
+		sceneObj.__297(sceneObj2);
+		return true;
+	}
+
+	/// <summary>
+	/// The facing commands set direction indexes: left 0, right 1, front 2, back 3. They are
+	/// refused while a message holds the object.
+	/// </summary>
+	public bool __406()
+	{
+		if (_610.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._581 != null)
+		{
+			return false;
+		}
+		sceneObj.__295(0);
+		return true;
+	}
+
+	public bool __407()
+	{
+		if (_610.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._581 != null)
+		{
+			return false;
+		}
+		sceneObj.__295(1);
+		return true;
+	}
+
+	public bool __408()
+	{
+		if (_610.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._581 != null)
+		{
+			return false;
+		}
+		sceneObj.__295(2);
+		return true;
+	}
+
+	public bool __409()
+	{
+		if (_610.Length != 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._581 != null)
+		{
+			return false;
+		}
+		sceneObj.__295(3);
+		return true;
+	}
+
+	public bool __410()
+	{
+		if (_610.Length != 2)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		SceneObj target = scene.__158(_610[1]);
+		if (target == null)
+		{
+			return false;
+		}
+		// The side argument LEFT maps to 0 and RIGHT to 1. Anything else or no argument passes -1
+		// to __298.
+		int which = -1;
+		if (_614.Length != 0)
+		{
+			if (_614[0] == "LEFT")
+			{
+				which = 0;
+			}
+			else if (_614[0] == "RIGHT")
+			{
+				which = 1;
+			}
+		}
+		return sceneObj.__298(target, which);
+	}
+
+	public bool __411()
+	{
+		if (_610.Length != 1 || _614.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		Anim anim = sceneObj.__294();
+		if (anim == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (anim._290 == _614[i])
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __412()
+	{
+		if (_610.Length != 1 || _614.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		AnimDir animDir = sceneObj.__296();
+		if (animDir == null)
+		{
+			return false;
+		}
+		string text = animDir.__225();
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (text == _614[i])
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __413()
+	{
+		if (_610.Length != 1 || _614.Length == 0)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null)
+		{
+			return false;
+		}
+		Frame frame = sceneObj.__299();
+		if (frame == null)
+		{
+			return false;
+		}
+		string text = frame._7.ToString();
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (text == _614[i])
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __414()
+	{
+		if (_610.Length != 1 || _614.Length < 1 || _614.Length > 5)
+		{
+			return true;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		SceneObj sceneObj = scene.__158(_610[0]);
+		if (sceneObj == null || sceneObj._545 != 1)
+		{
+			return false;
+		}
+		SceneCell sceneCell = ((_614.Length > 1) ? sceneObj.__302(_614[1]) : null);
+		bool flag = false;
+		bool flag2 = false;
+		Anim anim = null;
+		if (_614.Length > 2)
+		{
+			anim = sceneObj._397.__218(_614[2]);
+			if (anim != null)
+			{
+				flag = true;
+			}
+		}
+		if (anim == null)
+		{
+			anim = sceneObj.__294();
+		}
+		else
+		{
+			flag2 = true;
+		}
+		// Argument order: post name, cell, animation, direction, frame. A frame index of -2 means
+		// no frame was given. A given frame below 0 or above _19 is clamped to _19.
+		int num = ((_614.Length <= 3) ? (-1) : G.__90(_614[3]));
+		int frameIndex = -2;
+		if (anim != null && _614.Length > 4 && _614[4] != string.Empty)
+		{
+			frameIndex = int.Parse(_614[4]);
+			if (frameIndex < 0 || frameIndex > anim._19)
+			{
+				frameIndex = anim._19;
+			}
+		}
+		if (sceneCell == null && anim == null)
+		{
+			return false;
+		}
+		Message message = new Message();
+		message._55 = 7;
+		message._422 = sceneObj;
+		message.m_post = (string)_614[0].Clone();
+		message._44 = anim;
+		message._367 = num;
+		message._368 = frameIndex;
+		// With no cell, the post happens in place. An explicitly named animation starts now, and
+		// the message is parked on the object as _581, which blocks facing and anim commands until
+		// it is handled.
+		if (sceneCell == null)
+		{
+			message._292 = 2;
+			if (flag2)
+			{
+				sceneObj.__293(anim);
+			}
+			if (num != -1)
+			{
+				sceneObj.__295(num);
+			}
+			sceneObj._581 = message;
+		}
+		else
+		{
+			message._292 = 1;
+			// When walking to a cell, an animation not named by the script is dropped, so the
+			// object does not play its current animation on arrival.
+			if (!flag)
+			{
+				message._44 = null;
+				message._367 = -1;
+				message._368 = -2;
+			}
+			sceneObj.__310(sceneCell.__287(), sceneCell.__288(), message, false);
+		}
+		return true;
+	}
+
+	public bool __415()
+	{
+		if (_610.Length != 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		Obj obj = G._130.__158(_610[0]);
+		if (obj == null)
+		{
+			return false;
+		}
+		// Colour is parsed from the upper-cased text by G.__97. 255, 255, 255 is passed alongside
+		// it, and no argument passes the empty string.
+		obj._385 = G.__97((_614.Length == 0) ? string.Empty : _614[0].ToUpper(), 255, 255, 255);
+		return true;
+	}
+
+	public bool __416()
+	{
+		if (_610.Length != 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		Obj obj = G._130.__158(_610[0]);
+		if (obj == null)
+		{
+			return false;
+		}
+		obj._386.m_sub = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
+		return true;
+	}
+
+	public bool __417()
+	{
+		if (_614.Length == 0 || G._130._286 == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (G.Compare(_614[i], G._130._286._290) == 0)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __418()
+	{
+		if (_611.Length != 1 || _614.Length != 1)
+		{
+			return false;
+		}
+		Dialog dialog = G._130.__159(_611[0]);
+		if (dialog == null)
+		{
+			return false;
+		}
+		// True when the numbered sentence has been said. A missing dialog or sentence is false.
+		Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
+		if (sentence == null)
+		{
+			return false;
+		}
+		return sentence._52;
+	}
+
+	public bool __419()
+	{
+		if (_611.Length != 1 || _614.Length != 1)
+		{
+			return false;
+		}
+		Dialog dialog = G._130.__159(_611[0]);
+		if (dialog == null)
+		{
+			return false;
+		}
+		// Only sentences marked as choices (_35) report whether they are shown.
+		Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
+		if (sentence == null || !sentence._35)
+		{
+			return false;
+		}
+		return sentence._51;
+	}
+
+	public bool __420()
+	{
+		if (_611.Length != 1 || _614.Length != 1)
+		{
+			return false;
+		}
+		Dialog dialog = G._130.__159(_611[0]);
+		if (dialog != null)
+		{
+			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
+			if (sentence != null && sentence._35)
+			{
+				sentence._51 = true;
+				Box box = G._130._212.__245(sentence.m_onShow);
+				// Showing a choice may resolve its linked puzzle box. An unstarted box fails the
+				// command and logs which prerequisites are still open. The choice stays shown
+				// anyway.
+				if (box != null && box._55 == Box.TYPE.PUZZLE)
+				{
+					if (box._293)
+					{
+						box.__27();
+						G._130.__143("success ok from ShowChoice #" + box._34);
+					}
+					else
+					{
+						string text = string.Empty;
+						for (int i = 0; i < box._441.Length; i++)
+						{
+							if (!box._441[i]._446)
+							{
+								text = text + box._441[i]._34 + ",";
+							}
+						}
+						string text2 = "success failed from ShowChoice (box not started) #" + box._34 + "/" + text;
+						G.__109(text2);
+						G._130.__143(text2);
+						return false;
+					}
+				}
+			}
+		}
+		return true;
+	}
+
+	public bool __421()
+	{
+		if (_611.Length != 1 || _614.Length != 1)
+		{
+			return false;
+		}
+		Dialog dialog = G._130.__159(_611[0]);
+		if (dialog != null)
+		{
+			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
+			if (sentence != null && sentence._35)
+			{
+				sentence._51 = false;
+			}
+		}
+		return true;
+	}
+
+	public bool __422()
+	{
+		if (_611.Length != 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		// Starts the dialog at sentence 0 unless an index is given.
+		int i = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
+		G._130.__174(_611[0], i);
+		return true;
+	}
+
+	public bool __423()
+	{
+		G._130.__175();
+		return true;
+	}
+
+	public bool __424()
+	{
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		// True when the current sub-choice number, compared as text, matches any argument.
+		string text = G._130._229._349.ToString();
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (_614[i] == text)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __425()
+	{
+		return G._130._229.__23();
+	}
+
+	public bool __426()
+	{
+		if (_612.Length == 0)
+		{
+			G._130.__171(new string[0]);
+		}
+		else
+		{
+			// A new array is passed, so the player list does not share the instruction's array.
+			string[] array = new string[_612.Length];
+			for (int i = 0; i < _612.Length; i++)
+			{
+				array[i] = _612[i];
+			}
+			G._130.__171(array);
+		}
+		return true;
+	}
+
+	public bool __427()
+	{
+		if (G._130._246 == -1)
+		{
+			return false;
+		}
+		for (int i = 0; i < _612.Length; i++)
+		{
+			if (_612[i] == G._130._221[G._130._246]._1)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __428()
+	{
+		if (_612.Length != 1 || _610.Length != 1)
+		{
+			return false;
+		}
+		Player player = G._130.__160(_612[0]);
+		if (player == null)
+		{
+			return false;
+		}
+		player._397 = G._130.__158(_610[0]);
+		player._422 = null;
+		Scene scene = G._130.__165();
+		// Only the active player in a loaded scene gets its scene object rebound and the scene
+		// refreshed. Others update when they become active.
+		if (scene != null && player == G._130.__166() && player._397 != null)
+		{
+			player._422 = scene.__158(player._397);
+			scene.__271();
+		}
+		return true;
+	}
+
+	public bool __429()
+	{
+		if (_612.Length != 1)
+		{
+			return false;
+		}
+		G._130.__170(_612[0]);
+		return true;
+	}
+
+	public bool __430()
+	{
+		if (_612.Length != 1)
+		{
+			return false;
+		}
+		Player player = G._130.__160(_612[0]);
+		if (player == null)
+		{
+			return false;
+		}
+		// The last position is reset to -1 so the player does not return to an old spot. With no
+		// scene, it is set to null.
+		player.m_lastScene = ((_609.Length == 0) ? null : G._130.__157(_609[0]));
+		player.m_lastX1K = -1;
+		player.m_lastY1K = -1;
+		return true;
+	}
+
+	public bool __431(bool withFx)
+	{
+		if (_612.Length != 1 || _610.Length == 0)
+		{
+			return false;
+		}
+		Player player = G._130.__160(_612[0]);
+		if (player == null)
+		{
+			return false;
+		}
+		// The pickup effect only plays when __324 reports true.
+		if (!_50.__324())
+		{
+			withFx = false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref text, ref objName);
+			// Each object is hidden, taken from its current owner, then given to the player. This
+			// order keeps an item from being held by two players.
+			G._130.__172(text, objName, false);
+			Obj obj = G._130.__158(objName);
+			Player player2 = obj.__166();
+			if (player2 != null)
+			{
+				player2.__228(obj);
+			}
+			player.__227(obj);
+			if (withFx && obj._389 != null)
+			{
+				G._130.__178(obj);
+			}
+		}
+		return true;
+	}
+
+	public bool __432()
+	{
+		if (_610.Length == 0)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string objName = string.Empty;
+		for (int i = 0; i < _610.Length; i++)
+		{
+			G.__80(_610[i], ref text, ref objName);
+			G._130.__172(text, objName, false);
+			Obj obj = G._130.__158(objName);
+			Player player = obj.__166();
+			if (player != null)
+			{
+				player.__228(obj);
+			}
+			// Dropped objects go to the player returned by __164, not to a named one.
+			G._130.__164().__227(obj);
+		}
+		return true;
+	}
+
+	public bool __433()
+	{
+		if (_612.Length != 1 || _610.Length < 1 || _610.Length == 0)
+		{
+			return false;
+		}
+		Player player = G._130.__160(_612[0]);
+		if (player == null)
+		{
+			return false;
+		}
+		for (int i = 0; i < _610.Length; i++)
+		{
+			if (player.__229(G._130.__158(_610[i])))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Makes a player act on a scene object in the current scene, optionally on a named sub-object.
+	/// The player's own object and objects from other scenes are refused.
+	/// </summary>
+	public bool __434()
+	{
+		if (_612.Length != 1 || _610.Length != 1 || _614.Length > 1)
+		{
+			return false;
+		}
+		Scene scene = G._130.__165();
+		if (scene == null)
+		{
+			return false;
+		}
+		Player player = G._130.__160(_612[0]);
+		if (player == null)
+		{
+			return false;
+		}
+		string text = string.Empty;
+		string text2 = string.Empty;
+		G.__80(_610[0], ref text, ref text2);
+		SceneObj sceneObj = G._130.__173(text, text2);
+		if (sceneObj == null || sceneObj == player._422 || sceneObj._529 != scene)
+		{
+			return false;
+		}
+		SubObj subObj = ((_614.Length == 0) ? null : sceneObj._397.__217(_614[0]));
+		SceneCell sceneCell = player._422.__305(sceneObj._397);
+		// With no approach cell, the player stops and acts at once. Otherwise it walks there and
+		// acts on arrival, using the cell's animation and direction.
+		if (sceneCell == null)
+		{
+			player._422.Stop();
+			G._130.__181(sceneObj._397, subObj);
+		}
+		else
+		{
+			Message message = new Message();
+			message._55 = 2;
+			message._366 = player;
+			message._422 = sceneObj;
+			message.m_subObj = subObj;
+			message._44 = player._397.__218(sceneCell._509);
+			message._367 = sceneCell._510;
+			message._368 = -2;
+			message._292 = 1;
+			player._422.__310(sceneCell.__287(), sceneCell.__288(), message, false);
+		}
+		return true;
+	}
+
+	public bool __435()
+	{
+		if (_612.Length != 1)
+		{
+			return false;
+		}
+		Player player = G._130.__160(_612[0]);
+		if (player == null)
+		{
+			return false;
+		}
+		// Enabling scrolling refreshes the scene so the view applies it straight away.
+		player._420 = true;
+		Scene scene = G._130.__165();
+		if (scene != null)
+		{
+			scene.__271();
+		}
+		return true;
+	}
+
+	public bool __436()
+	{
+		if (_612.Length != 1)
+		{
+			return false;
+		}
+		Player player = G._130.__160(_612[0]);
+		if (player == null)
+		{
+			return false;
+		}
+		player._420 = false;
+		return true;
+	}
+
+	public bool __437()
+	{
+		G._130._247 = null;
+		G._130._285 = false;
+		G._130._228.__1(1, false, G._130._251, false);
+		return true;
+	}
+
+	public bool __438()
+	{
+		if (!G.__111(0))
+		{
+			return false;
+		}
+		return G._130.__32(0, false);
+	}
+
+	public bool __439()
+	{
+		return G._130.__31(0);
+	}
+
+	/// <summary>
+	/// Locking controls, and likewise the inventory, clears _285 and _247 so nothing left open
+	/// stays active under the lock.
+	/// </summary>
+	public bool __440()
+	{
+		G._130._250 = true;
+		G._130._285 = false;
+		G._130._247 = null;
+		return true;
+	}
+
+	public bool __441()
+	{
+		G._130._250 = false;
+		G._130._285 = false;
+		return true;
+	}
+
+	public bool __442()
+	{
+		return G._130.__146();
+	}
+
+	public bool __443()
+	{
+		G._130._252 = true;
+		G._130._285 = false;
+		G._130._247 = null;
+		return true;
+	}
+
+	public bool __444()
+	{
+		G._130._252 = false;
+		G._130._285 = false;
+		return true;
+	}
+
+	public bool __445()
+	{
+		G._130._251 = true;
+		return true;
+	}
+
+	public bool __446()
+	{
+		G._130._251 = false;
+		return true;
+	}
+
+	public bool __447()
+	{
+		G._130._249 = true;
+		return true;
+	}
+
+	public bool __448()
+	{
+		G._130._249 = false;
+		return true;
+	}
+
+	public bool __449()
+	{
+		G._130._248 = true;
+		return true;
+	}
+
+	public bool __450()
+	{
+		G._130._248 = false;
+		return true;
+	}
+
+	/// <summary>
+	/// Always false on mobile. Otherwise true when any listed key is held, with names as accepted
+	/// by Input.GetKey.
+	/// </summary>
+	public bool __451()
+	{
+		if (G.__68())
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			if (Input.GetKey(_614[i]))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool __452()
+	{
+		return G._130._189;
+	}
+
+	public bool __453()
+	{
+		return false;
+	}
+
+	public bool __454()
+	{
+		return false;
+	}
+
+	public bool __455()
+	{
+		return false;
+	}
+
+	public bool __456()
+	{
+		return false;
+	}
+
+	public bool __457()
+	{
+		return true;
+	}
+
+	public bool __458()
+	{
+		return false;
+	}
+
+	public bool __459()
+	{
+		return false;
+	}
+
+	public bool __460()
+	{
+		return G.__68();
+	}
+
+	/// <summary>
+	/// Does nothing and fails when __324 reports false. Unknown sound names are skipped.
+	/// </summary>
+	public bool __461()
+	{
+		if (!_50.__324())
+		{
+			return false;
+		}
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			Sound sound = G._130.__154(_614[i]);
+			if (sound != null)
+			{
+				sound.__25(1f);
+			}
+		}
+		return true;
+	}
+
+	public bool __462()
+	{
+		if (!_50.__324())
+		{
+			return false;
+		}
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+			// An empty name stops all sounds and ends the command. Names after it are ignored.
+			if (_614[i] == string.Empty)
+			{
+				G._130.__153();
+				return true;
+			}
+			Sound sound = G._130.__154(_614[i]);
+			if (sound != null)
+			{
+				sound.Stop();
+			}
+		}
+		return true;
+	}
+
+	public bool __463()
+	{
+		if (_614.Length < 1 || _614.Length > 2)
+		{
+			return false;
+		}
+		// Volume is a percentage clamped by G.Clamp. The default is full.
+		float volume = ((_614.Length == 1) ? 1f : G.Clamp((float)int.Parse(_614[1]) / 100f));
+		return G._130.__150(_614[0], volume);
+	}
+
+	public bool __464()
+	{
+		// The fade-out time is in milliseconds. The default is 0.
+		float duration = ((_614.Length == 0) ? 0f : ((float)int.Parse(_614[0]) / 1000f));
+		G._130.__148(duration);
+		return true;
+	}
+
+	public bool __465()
+	{
+		if (_614.Length < 1 || _614.Length > 2)
+		{
+			return false;
+		}
+		float volume = G.Clamp((float)int.Parse(_614[0]) / 100f);
+		float duration = ((_614.Length == 1) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
+		G._130.__149(volume, duration);
+		return true;
+	}
+
+	public bool __466()
+	{
+		if (!G._130._211)
+		{
+			return false;
+		}
+		return false;
+	}
+
+	public bool __467()
+	{
+		if (!G._130._211)
+		{
+			return false;
+		}
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		bool result = false;
+		for (int i = 0; i < _614.Length; i++)
+		{
+		}
+		return result;
+	}
+
+	public bool __468()
+	{
+		if (!G._130._211)
+		{
+			return false;
+		}
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		bool result = false;
+		for (int i = 0; i < _614.Length; i++)
+		{
+		}
+		return result;
+	}
+
+	public bool __469()
+	{
+		if (!G._130._211)
+		{
+			return false;
+		}
+		if (_614.Length == 0)
+		{
+			return false;
+		}
+		for (int i = 0; i < _614.Length; i++)
+		{
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Writes the message to the game's log and to the Unity console.
+	/// </summary>
+	public bool __470()
+	{
+		if (_614.Length != 1)
+		{
+			return false;
+		}
+		G.__109(_614[0]);
+		Debug.Log(_614[0]);
+		return true;
+	}
+
+	public bool __471()
+	{
+		return G._130._191;
+	}
+
+	public bool __472()
+	{
+		if (_614.Length != 1)
+		{
+			return false;
+		}
+		return AgePlugin.Callback(_614[0]);
+	}
+}

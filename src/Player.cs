@@ -1,0 +1,354 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// A character with an inventory (_54), a scroll offset into it (_347), and scripted events.
+/// </summary>
+public class Player
+{
+	public string _1 = string.Empty;
+	public bool _417 = true;
+	public bool _418 = true;
+	public bool m_dump;
+	public bool _419;
+	public bool _420;
+	public bool _421;
+	public List<Obj> _54 = new List<Obj>();
+	public UserEvent[] _394;
+	public Sprite _389;
+	public Obj _397;
+	public SceneObj _422;
+	public int _347;
+	public Scene m_lastScene;
+	public int m_lastX1K = -1;
+	public int m_lastY1K = -1;
+
+	/// <summary>
+	/// Unloads inventory icons before clearing the list. Restores _420 and _421 from their defaults
+	/// _417 and _418.
+	/// </summary>
+	public void __30()
+	{
+		__54();
+		_422 = null;
+		for (int index = 0; index < _54.Count; index++) {
+			if (_54[index]._389 != null)
+				_54[index]._389.__54();
+			if (_54[index]._390 != null)
+				_54[index]._390.__54();
+		}
+		_54.Clear();
+		_397 = null;
+		_420 = _417;
+		_421 = _418;
+		m_lastScene = null;
+		m_lastX1K = -1;
+		m_lastY1K = -1;
+	}
+
+	/// <summary>
+	/// The field order must match __32. Items are stored by name, and an empty string stands for
+	/// none.
+	/// </summary>
+	public void __31(Stream stream)
+	{
+		G.__74(stream, _420);
+		G.__74(stream, _421);
+		G.__78(stream, _397 == null ? string.Empty : _397._1);
+		G.__77(stream, _54.Count);
+		for (int index = 0; index < _54.Count; index++)
+			G.__78(stream, _54[index]._1);
+		G.__78(stream, m_lastScene == null ? string.Empty : m_lastScene._1);
+		G.__77(stream, m_lastX1K);
+		G.__77(stream, m_lastY1K);
+	}
+
+	public void __32(Asset asset)
+	{
+		_420 = asset.__7();
+		_421 = asset.__7();
+		// If a stored name resolves to null, __227 skips it and that item drops out of the
+		// inventory.
+		_397 = G._130.__158(asset.__12());
+		int num = asset.__11();
+		for (int index = 0; index < num; ++index)
+			__227(G._130.__158(asset.__12()));
+		m_lastScene = G._130.__157(asset.__12());
+		m_lastX1K = asset.__11();
+		m_lastY1K = asset.__11();
+	}
+
+	public void __53()
+	{
+	}
+
+	public void __54()
+	{
+		_347 = 0;
+	}
+
+	public bool __226()
+	{
+		return _1 == string.Empty;
+	}
+
+	/// <summary>
+	/// Ignores null and duplicates. Icons are loaded unless m_dump is set. If the asset cannot be
+	/// opened, the item is still added, just without icons.
+	/// </summary>
+	public void __227(Obj obj)
+	{
+		if (obj == null || _54.IndexOf(obj) != -1)
+			return;
+		_54.Add(obj);
+		if (m_dump)
+			return;
+		Asset asset = G.__73(G._99);
+		if (asset != null)
+		{
+			if (obj._389 != null)
+				obj._389.__53(asset);
+			if (obj._390 != null)
+				obj._390.__53(asset);
+			asset.Close();
+		}
+	}
+
+	/// <summary>
+	/// Re-clamps the scroll offset after removal so it cannot point past the end of the list.
+	/// </summary>
+	public void __228(Obj obj)
+	{
+		int index = _54.IndexOf(obj);
+		if (index == -1)
+			return;
+		_54.RemoveAt(index);
+		__230();
+		if (m_dump)
+			return;
+		if (obj._389 != null)
+			obj._389.__54();
+		if (obj._390 != null)
+			obj._390.__54();
+	}
+
+	public bool __229(Obj obj)
+	{
+		return obj != null && _54.IndexOf(obj) != -1;
+	}
+
+	/// <summary>
+	/// Keeps _347 between 0 and Count minus _176 (the visible slots). Example: with 6 slots and 9
+	/// items the offset is at most 3. With 6 or fewer items it is always 0.
+	/// </summary>
+	public void __230()
+	{
+		if (_347 < 0)
+		{
+			_347 = 0;
+			return;
+		}
+		int num = G._130._176 - _54.Count;
+		if (num >= 0)
+		{
+			_347 = 0;
+			return;
+		}
+		if (_347 > -num)
+		{
+			_347 = _54.Count - G._130._176;
+			return;
+		}
+	}
+
+	/// <summary>
+	/// Returns the item under a view point. Returns null if the panel is hidden, the point is
+	/// outside it, or the slot is empty. Slot rectangles start at _175[1].
+	/// </summary>
+	public Obj __231(int xView, int yView)
+	{
+		if (!G._130._285)
+			return null;
+		if (!G._130._171.__239(xView, yView))
+			return null;
+		int num = _347;
+		for (int index = 0; index < G._130._176; ++index)
+		{
+			if (num >= _54.Count)
+				break;
+			if (G._130._175[index + 1].__239(xView, yView))
+				return _54[num];
+			++num;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Returns a router only when _419 is set and _551 indexes into the sheets of _422.
+	/// </summary>
+	public Router __167()
+	{
+		if (!_419)
+			return null;
+		if (_422 == null)
+			return null;
+		if (_422._536 == null)
+			return null;
+		if (_422._536.Length == 0 || _422._551 >= _422._536.Length)
+			return null;
+		Sheet router1 = _422._536[_422._551];
+		return router1 == null ? null : router1._602;
+	}
+
+	public void __232()
+	{
+		Router router = __167();
+		if (router == null)
+			return;
+		router.__241();
+	}
+
+	/// <summary>
+	/// Fires every type-22 event and returns true if any fired.
+	/// </summary>
+	public bool __233()
+	{
+		bool flag = false;
+		for (int index = 0; index < _394.Length; ++index)
+		{
+			if (_394[index]._55 != 22)
+				continue;
+			_394[index]._50.__323();
+			flag = true;
+		}
+		return flag;
+	}
+
+	public bool __219(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
+	{
+		bool flag = false;
+		for (int index = 0; index < _394.Length; ++index)
+		{
+			if (_394[index]._55 == type && _394[index]._631 == param1 && _394[index]._632 == param2)
+			{
+				flag = true;
+				_394[index]._50.__323();
+			}
+		}
+		if (twice && type == 5)
+		{
+			for (int index = 0; index < _394.Length; ++index)
+			{
+				if (_394[index]._55 == type && _394[index]._631 == param2 && _394[index]._632 == param1)
+				{
+					flag = true;
+					_394[index]._50.__323();
+				}
+			}
+		}
+		if (!flag && !alreadyFound)
+		{
+			for (int index = 0; index < _394.Length; ++index)
+			{
+				if (_394[index]._55 == type && _394[index]._631 == param1 && _394[index]._632 == "*")
+				{
+					flag = true;
+					_394[index]._50.__323();
+				}
+			}
+			if (!flag)
+			{
+				for (int index = 0; index < _394.Length; ++index)
+				{
+					if (_394[index]._55 == type && _394[index]._631 == "*" && _394[index]._632 == "*")
+					{
+						flag = true;
+						_394[index]._50.__323();
+					}
+				}
+			}
+		}
+		return flag;
+	}
+
+	/// <summary>
+	/// Route points in _427 are flat x,y pairs in 16-pixel cells, shifted by the scroll of __165.
+	/// Example: cell (3, 2) with scroll 10 draws at (38, 32).
+	/// </summary>
+	public void __29()
+	{
+		if (G._130.__145())
+		{
+			Router router = __167();
+			if (router != null && router._427.Count > 2)
+			{
+				G._124.color = new Color(1f, 1f, 1f);
+				Color color = new Color(0.0f, 0.5f, 1f);
+				for (int index = 0; index < router._427.Count - 2; index += 2)
+				{
+					int num1 = router._427[index];
+					int num2 = router._427[index + 1];
+					int num3 = router._427[index + 2];
+					int num4 = router._427[index + 3];
+					int x1 = num1 * 16 - G._130.__165()._347;
+					int y1 = num2 * 16;
+					int x2 = num3 * 16 - G._130.__165()._347;
+					int y2 = num4 * 16;
+					if (num3 != 0 || num4 != 0)
+					{
+						// Adjacent cells get no line; only jumps longer than one cell are drawn.
+						if (Mathf.Abs(num1 - num3) > 1 || Mathf.Abs(num2 - num4) > 1)
+						{
+							int borderSize = 7;
+							G._122.__207(x1 + borderSize, y1 + borderSize, x2 + borderSize, y2 + borderSize, color, 3);
+						}
+					}
+				}
+				// Starts at the second pair, so the first point gets no cell box. Pairs at (0, 0)
+				// are skipped.
+				for (int index = 2; index < router._427.Count; index += 2)
+				{
+					int num1 = router._427[index];
+					int num2 = router._427[index + 1];
+					int num3 = num1 * 16 - G._130.__165()._347;
+					int num4 = num2 * 16;
+					if (num1 != 0 || num2 != 0)
+					{
+						Rectangle rectangle = new Rectangle(num3, num4, 16, 16);
+						if (G._130._158 == null)
+							G._122.__204(G._124, rectangle, 1f);
+						else
+							G._122.__204(G._130._158._11, rectangle, 1f);
+					}
+				}
+				G._124.color = new Color(0.0f, 0.0f, 0.0f);
+			}
+		}
+		if (!G._130._285)
+			return;
+		int num5 = _347;
+		for (int index = 0; index < G._130._176; ++index)
+		{
+			if (num5 >= _54.Count)
+				break;
+			Obj obj = _54[num5];
+			if (obj != null && obj._389 != null && obj._389._11 != null)
+				G._122.__204(obj._389._11, G._130._175[index + 1], 1f);
+			++num5;
+		}
+		// Other players' icons follow the inventory slots after one skipped rectangle. This player
+		// takes no slot, but a null entry still uses one.
+		int index1 = G._130._176 + 2;
+		for (int index2 = 0; index2 < G._130._177.Length; index2++)
+		{
+			Player player = G._130._177[index2];
+			if (player == this)
+				continue;
+			if (player != null && player._389 != null && player._389._11 != null)
+				G._122.__204(player._389._11, G._130._175[index1], 1f);
+			++index1;
+		}
+	}
+}

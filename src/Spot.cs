@@ -1,0 +1,15 @@
+/// <summary>
+/// One timed point of a path, with a position, a frame and how long it lasts.
+/// </summary>
+public class Spot
+{
+  public string name;
+  public int x;
+  public int y;
+  public int frame;
+  public float duration;
+
+  public Spot()
+  {
+  }
+}
