@@ -81,7 +81,7 @@ public class FontType
 	}
 
 
-	public void Load(Asset asset, float scale, Localization.ALPHABET alphabet)
+	public void __51(Asset asset, float scale, Localization.ALPHABET alphabet)
 	{
 		m_alphabet = alphabet;
 		m_textureOffset = asset.__11();
@@ -130,7 +130,7 @@ public class FontType
 	}
 
 
-	public void Release()
+	public void __52()
 	{
 		for(int i = 0; i < 2; i++)
 			m_meshes[i] = null;
@@ -160,9 +160,9 @@ public class FontType
 	}
 
 
-	public void LoadTexture(Asset assetGraphics)
+	public void __53(Asset assetGraphics)
 	{
-		// LoadTexture relies on offset and size read by Load, so Load must run first.
+		// __53 relies on offset and size read by __51, so __51 must run first.
 		assetGraphics.__2(m_textureOffset);
 		byte[] imageData = assetGraphics.__6(m_textureSize);
 
@@ -178,7 +178,7 @@ public class FontType
 
 	// Force releasing the font data without releasing the font metrics.
 	// This is used to deallocate a font from video memory without uselessly holding onto it in RAM.
-	public void ReleaseTexture()
+	public void __54()
 	{
 		if(m_texture == null)
 			return;
@@ -353,7 +353,7 @@ public class FontType
 
 
 	// Display rows of text and wrap words that fall beyond the max width.
-	public void DrawWrapped(String text, Color color, int maxRowWidth, int vertMargin, bool isBottom = true)
+	public void __62(String text, Color color, int maxRowWidth, int vertMargin, bool isBottom = true)
 	{
 		List<String> texts = new List<String>();
 		List<int> wordCounts = new List<int>();

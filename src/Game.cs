@@ -294,10 +294,10 @@ public class Game
 	{
 		switch( _234 )
 		{
-		case SUBTITLE.NONE: return Localization._332.__482();
-		case SUBTITLE.SLOW: return Localization._333.__482();
-		case SUBTITLE.FAST: return Localization._334.__482();
-		case SUBTITLE.MANUAL: return Localization._335.__482();
+		case SUBTITLE.NONE: return Localization.Term29.__482();
+		case SUBTITLE.SLOW: return Localization.Term30.__482();
+		case SUBTITLE.FAST: return Localization.Term31.__482();
+		case SUBTITLE.MANUAL: return Localization.Term32.__482();
 		}
 		return string.Empty;
 	}
@@ -306,8 +306,8 @@ public class Game
 	{
 		switch( _240 )
 		{
-		case QUALITY.HIGH: return Localization._336.__482();
-		case QUALITY.LOW: return Localization._337.__482();
+		case QUALITY.HIGH: return Localization.Term33.__482();
+		case QUALITY.LOW: return Localization.Term34.__482();
 		}
 		return string.Empty;
 	}
@@ -349,12 +349,12 @@ public class Game
 		case 9: _188 = 1.7f; break;
 		}
 		if( _195 != null )
-			_195._68 = _188;
+			_195.m_scale = _188;
 		if( _196 != null )
-			_196._68 = _188;
+			_196.m_scale = _188;
 		for( int i = 0; i < _197.Length; i ++ )
 			if( _197[i] != null )
-				_197[i]._68 = _188;
+				_197[i].m_scale = _188;
 	}
 
 	public void __127( Asset assetGraphics = null )
@@ -563,7 +563,7 @@ public class Game
 				}
 			}
 		}
-		Localization.__51( asset );
+		Localization.Load( asset );
 		if( _192 ) // low graphics support ?
 		{
 			_240 = QUALITY.LOW;
@@ -1175,14 +1175,14 @@ public class Game
 			Goal goal = new Goal();
 			scene._462[i] = goal;
 			goal._290 = asset.__12();
-			goal._291 = new GoalState[asset.__10()];
-			for( int j = 0; j < goal._291.Length; j ++ )
+			goal.States = new GoalState[asset.__10()];
+			for( int j = 0; j < goal.States.Length; j ++ )
 			{
 				GoalState state = new GoalState();
-				goal._291[j] = state;
-				state._290 = asset.__12();
-				state._293 = asset.__17();
-				state._293._369 = goal;
+				goal.States[j] = state;
+				state.Name = asset.__12();
+				state.EnterScript = asset.__17();
+				state.EnterScript._369 = goal;
 				state._39 = asset.__17();
 				state._39._369 = goal;
 			}
@@ -2708,7 +2708,7 @@ public class Game
 			__29( );
 
 			if( _287.Length > 0 )
-				G.__115( ).__55( _287, 10, 10, Color.white, 1.0f );
+				G.__115( ).Draw( _287, 10, 10, Color.white, 1.0f );
 			
 			// RENDER LAYERS
 			G._122.__202();
@@ -2804,7 +2804,7 @@ public class Game
 		{
 			if( _249 )
 				G._122.__204( _156._11, _175[_175.Length - 1], 1.0f );
-			else if( isUIVisible && _137._301 && _24 - _137._302 > 0.5f )
+			else if( isUIVisible && _137.IsDown && _24 - _137.DownTime > 0.5f )
 				G._122.__204( _156._11, _175[_175.Length - 1], 1.0f );
 		}
 

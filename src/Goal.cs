@@ -3,22 +3,22 @@ using UnityEngine;
 
 public class Goal
 {
-	public string Name;
+	public string _290;
 
 	public GoalState[] States;
 
 	public bool Locked;
 
-	public int StateIndex;
+	public int _292;
 
 	public void Init()
 	{
-		StateIndex = -1;
+		_292 = -1;
 	}
 
 	public void Reset()
 	{
-		StateIndex = -1;
+		_292 = -1;
 	}
 
 	public int Count()
@@ -29,14 +29,14 @@ public class Goal
 	public string GetStateName()
 	{
 		// Returns empty while the goal is not running (-1) or the index is out of range.
-		if (StateIndex < 0 || StateIndex >= Count())
+		if (_292 < 0 || _292 >= Count())
 		{
 			return string.Empty;
 		}
-		return States[StateIndex].Name;
+		return States[_292].Name;
 	}
 
-	public int FindState(string name)
+	public int __188(string name)
 	{
 		int index = 0;
 		while (index < States.Length)
@@ -56,7 +56,7 @@ public class Goal
 	/// starts at state 0, and an unknown name leaves the goal unchanged but the scene has already
 	/// been notified.
 	/// </summary>
-	public void Start(string state = "")
+	public void __189(string state = "")
 	{
 		if (Locked)
 		{
@@ -66,69 +66,69 @@ public class Goal
 		int index = 0;
 		if (state != string.Empty)
 		{
-			index = FindState(state);
+			index = __188(state);
 			if (index == -1)
 			{
 				return;
 			}
 		}
-		StateIndex = index;
-		States[StateIndex].EnterScript.__323();
+		_292 = index;
+		States[_292].EnterScript.__323();
 	}
 
 	public void Stop()
 	{
-		if (StateIndex != -1 && !Locked)
+		if (_292 != -1 && !Locked)
 		{
-			StateIndex = -1;
+			_292 = -1;
 			OnChanged();
 		}
 	}
 
 	/// <summary>
-	/// The goal is locked while the exit script runs, so any Start, Stop, Next or SetState it calls
+	/// The goal is locked while the exit script runs, so any __189, Stop, __192 or SetState it calls
 	/// is ignored. Index -1 ends the goal without running an enter script.
 	/// </summary>
 	public void SetState(int index)
 	{
 		// Only a running goal can change state; the index must lie in -1..Count()-1.
-		if (StateIndex != -1 && !Locked && index >= -1 && index < Count())
+		if (_292 != -1 && !Locked && index >= -1 && index < Count())
 		{
 			OnChanged();
 			Locked = true;
-			States[StateIndex].ExitScript.__323();
+			States[_292]._39.__323();
 			Locked = false;
-			StateIndex = index;
-			if (StateIndex != -1)
+			_292 = index;
+			if (_292 != -1)
 			{
-				States[StateIndex].EnterScript.__323();
+				States[_292].EnterScript.__323();
 			}
 		}
 	}
 
-	public void Next()
+	public void __192()
 	{
-		if (StateIndex != -1 && !Locked)
+		if (_292 != -1 && !Locked)
 		{
-			// Advancing past the last state ends the goal, setting StateIndex to -1.
-			if (StateIndex + 1 >= Count())
+			// Advancing past the last state ends the goal, setting _292 to -1.
+			if (_292 + 1 >= Count())
 			{
 				SetState(-1);
 			}
 			else
 			{
-				SetState(StateIndex + 1);
+				SetState(_292 + 1);
 			}
 		}
 	}
 
-	public void Previous()
+	public void __193()
 	{
 		// Only goes back from index 1 or higher; at state 0 it does nothing, and it never ends the
 		// goal.
-		if (StateIndex > 0 && !Locked)
+		if (_292 > 0 && !Locked)
 		{
-			SetState(StateIndex - 1);
+			SetState(_292 - 1);
 		}
 	}
 
@@ -147,7 +147,7 @@ public class GoalState
 
 	public Script EnterScript;
 
-	public Script ExitScript;
+	public Script _39;
 }
 
 public class GraphicsDevice
@@ -288,7 +288,7 @@ public class GraphicsDevice
 			FrameUvs[3].Set(left, bottom);
 		}
 		// FrameUvs is shared and is overwritten by every call, so callers must call ResetSource
-		// after drawing, as Draw(Frame) does.
+		// after drawing, as __204(Frame) does.
 		Quad.uv = FrameUvs;
 	}
 
@@ -297,7 +297,7 @@ public class GraphicsDevice
 		Quad.uv = DefaultUvs;
 	}
 
-	public void Present()
+	public void __202()
 	{
 		SetScreenRect(G._87);
 		RenderTexture texture = G.__105(G._130._136);
@@ -371,19 +371,19 @@ public class GraphicsDevice
 		Render(material);
 	}
 
-	public void Draw(Material material, Rectangle rc, float opacity = 1f)
+	public void __204(Material material, Rectangle rc, float opacity = 1f)
 	{
 		SetRect(rc);
 		Render(material, opacity);
 	}
 
-	public void Draw(Texture2D texture, Effect fx, Rectangle rc)
+	public void __204(Texture2D texture, Effect fx, Rectangle rc)
 	{
 		SetRect(rc);
 		fx.__55(texture, rc, flipY: true);
 	}
 
-	public void Draw(Frame frame, Rectangle rc, float opacity = 1f)
+	public void __204(Frame frame, Rectangle rc, float opacity = 1f)
 	{
 		SetFineRect(rc);
 		SetSource(frame.m_source, frame.m_sprite._626, frame.m_sprite._627, frame._411, frame._412);
@@ -391,17 +391,17 @@ public class GraphicsDevice
 		ResetSource();
 	}
 
-	public void Draw(BackgroundSprite sprite, Rectangle rc, Effect fx)
+	public void __204(BackgroundSprite sprite, Rectangle rc, Effect fx)
 	{
 		if (sprite._464 == 0)
 		{
 			if (fx == null)
 			{
-				Draw(sprite._391[0]._11, rc, 1f);
+				__204(sprite._391[0]._11, rc, 1f);
 			}
 			else
 			{
-				Draw(sprite._391[0]._12, fx, rc);
+				__204(sprite._391[0]._12, fx, rc);
 			}
 			return;
 		}
@@ -490,7 +490,7 @@ public class GraphicsDevice
 		}
 	}
 
-	public void RenderMesh(Mesh mesh, Material material)
+	public void __206(Mesh mesh, Material material)
 	{
 		for (int i = 0; i < material.passCount; i++)
 		{
@@ -501,7 +501,7 @@ public class GraphicsDevice
 		}
 	}
 
-	public void DrawLine(int ax, int ay, int bx, int by, Color color, int size = 1)
+	public void __207(int ax, int ay, int bx, int by, Color color, int size = 1)
 	{
 		// A zero-length line returns early; otherwise the step would be 1/0.
 		if (ax == bx && ay == by)
@@ -523,7 +523,7 @@ public class GraphicsDevice
 			t += step;
 			rect.x = (int)vector.x;
 			rect.y = (int)vector.y;
-			Draw(G._124, rect);
+			__204(G._124, rect);
 		}
 	}
 }
@@ -550,7 +550,7 @@ public class InputManager
 
 	public float m_isRightDownTime;
 
-	public void Update()
+	public void __28()
 	{
 		bool isTouchDown = false;
 		bool isTouchMove = false;
@@ -604,7 +604,7 @@ public class InputManager
 			// Four or more fingers call G._130.__144 and skip all other input for this frame.
 			if (Input.touchCount >= 4)
 			{
-				G._130.__144(post: false);
+				G._130.__144(escapeKey: false);
 				return;
 			}
 			if (G._130._191 && G._130._229.__23() && G._130._229._40 != null && Input.touchCount == 3)
@@ -1199,7 +1199,7 @@ public static class Localization
 
 	public static Localization.ALPHABET[] Alphabets;
 
-	public static Term Term01;
+	public static Term _304;
 
 	public static Term Term02;
 
@@ -1267,9 +1267,9 @@ public static class Localization
 
 	public static Term Term34;
 
-	public static Term Term35;
+	public static Term _338;
 
-	public static Term Term36;
+	public static Term _339;
 
 	public static Term Term37;
 
@@ -1290,7 +1290,7 @@ public static class Localization
 		m_loaded = true;
 		// The terms are read in a fixed sequence from the asset stream, so the order of these
 		// assignments must match the order in which the asset stores them.
-		Term01 = asset.__15();
+		_304 = asset.__15();
 		Term02 = asset.__15();
 		Term03 = asset.__15();
 		Term04 = asset.__15();
@@ -1324,8 +1324,8 @@ public static class Localization
 		Term32 = asset.__15();
 		Term33 = asset.__15();
 		Term34 = asset.__15();
-		Term35 = asset.__15();
-		Term36 = asset.__15();
+		_338 = asset.__15();
+		_339 = asset.__15();
 		Term37 = asset.__15();
 		// Both tables have one entry per name in G._130._193, and G._130._194 must be at least
 		// that long, because entry i is read by the same index.
@@ -1364,7 +1364,7 @@ public static class Localization
 		}
 	}
 
-	public static float GetSubtitleDuration(int wordCount)
+	public static float __208(int wordCount)
 	{
 		float duration = 0f;
 		SUBTITLE mode = G._130._234;
@@ -1402,11 +1402,11 @@ public static class Localization
 }
 public class Menu
 {
-	public virtual void Update()
+	public virtual void __28()
 	{
 	}
 
-	public virtual void Draw()
+	public virtual void __29()
 	{
 	}
 }

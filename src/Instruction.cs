@@ -1482,7 +1482,7 @@ public class Instruction
 		{
 			return false;
 		}
-		goal.__190();
+		goal.Stop();
 		return true;
 	}
 
@@ -1533,9 +1533,9 @@ public class Instruction
 		}
 		string text = ((_614.Length < 2) ? string.Empty : _614[1]);
 		// An empty state name means the goal's first state.
-		if (text == string.Empty && goal._291.Length != 0)
+		if (text == string.Empty && goal.States.Length != 0)
 		{
-			text = goal._291[0]._290;
+			text = goal.States[0].Name;
 		}
 		int num = goal.__188(text);
 		if (num == -1)
@@ -1547,7 +1547,7 @@ public class Instruction
 		int num2 = ((_614.Length < 3) ? 0 : int.Parse(_614[2]));
 		if (num2 == 0)
 		{
-			goal.__191(num);
+			goal.SetState(num);
 		}
 		else
 		{
@@ -1578,7 +1578,7 @@ public class Instruction
 		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
 		if (num == 0)
 		{
-			goal.__191(0);
+			goal.SetState(0);
 		}
 		else
 		{
@@ -1609,14 +1609,14 @@ public class Instruction
 		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
 		if (num == 0)
 		{
-			// The last state index is the count from __36 minus 1.
-			goal.__191(goal.__36() - 1);
+			// The last state index is the count from Count minus 1.
+			goal.SetState(goal.Count() - 1);
 		}
 		else
 		{
 			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
 			delay._496 = goal._292;
-			delay._497 = goal.__36() - 1;
+			delay._497 = goal.Count() - 1;
 			scene._487.Add(delay);
 		}
 		return true;
@@ -1649,7 +1649,7 @@ public class Instruction
 			delay._496 = goal._292;
 			// A delayed "next" past the last state stores -1 as its target instead of an index
 			// past the end. A delayed "prev" before the first state does the same.
-			delay._497 = ((goal._292 + 1 >= goal.__36()) ? (-1) : (goal._292 + 1));
+			delay._497 = ((goal._292 + 1 >= goal.Count()) ? (-1) : (goal._292 + 1));
 			scene._487.Add(delay);
 		}
 		return true;
@@ -2137,7 +2137,7 @@ public class Instruction
 			return false;
 		}
 		SpotPath spotPath = sceneObj._53[sceneObj._549];
-		spotPath.__321();
+		spotPath.Restart();
 		// Positions are kept in thousandths of a pixel, so the object's target is set to the
 		// path's current point times 1000.
 		sceneObj._588 = spotPath._594[spotPath._7]._297 * 1000;

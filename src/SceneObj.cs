@@ -773,7 +773,7 @@ public class SceneObj
 		return scale;
 	}
 
-	public void __310(int x, int y, Message msg = null, bool byUser=true)
+	public void __310(int x, int y, Message msg = null, bool ignoreLock=true)
 	{
 		// A walk already in progress keeps its animation so re-targeting mid-walk does not restart
 		// the WALK cycle.
@@ -789,7 +789,7 @@ public class SceneObj
 		bool bUpdateDir = false;
 
 		_582 = -1;
-		_586 = byUser;
+		_586 = ignoreLock;
 
 		// Path search works in 1/1000 units for the start and in cell coordinates from the target
 		// cell; a result of 1 means a path exists and movement begins.
@@ -2172,10 +2172,10 @@ public class SceneObj
 			{
 				G._129.mainTexture = (Texture)frame.m_sprite._12;
 
-				G._122.__199(_557);
-				G._122.__200(frame.m_source, frame.m_sprite._626, frame.m_sprite._627, frame._411, frame._412);
-				G._122.__56(G._129, 1.0f);
-				G._122.__201();
+				G._122.SetFineRect(_557);
+				G._122.SetSource(frame.m_source, frame.m_sprite._626, frame.m_sprite._627, frame._411, frame._412);
+				G._122.Render(G._129, 1.0f);
+				G._122.ResetSource();
 
 				G._129.mainTexture = null;
 			}
@@ -2198,8 +2198,8 @@ public class SceneObj
 		string[] textArray = new string[cnt];
 		Point[] pointArray = new Point[cnt];
 
-		int marginScreen = G._130.__115()._62;
-		int marginUp = G._130.__115()._61 / 2; // marginUp = marginDown 와 같다고 가정하고 변수를 하나만 만듬.
+		int marginScreen = G._130.__115().m_spaceWidth;
+		int marginUp = G._130.__115().m_rowHeight / 2; // marginUp = marginDown 와 같다고 가정하고 변수를 하나만 만듬.
 
 		// NOTE: 대화할 사물의 screenPos를 구하는 부분
 		int screenX = 0;
@@ -2317,11 +2317,11 @@ public class SceneObj
 
 		if (_397 == null)
 		{
-			G._130.__115().__55( G._130._180, ref textArray, ref pointArray, 1.0f );
+			G._130.__115().Draw( G._130._180, ref textArray, ref pointArray, 1.0f );
 		}
 		else
 		{
-			G._130.__115().__55( _397._385, ref textArray, ref pointArray, 1.0f );
+			G._130.__115().Draw( _397._385, ref textArray, ref pointArray, 1.0f );
 		}
 	}
 }

@@ -5,12 +5,12 @@ using System.Collections.Generic;
 /// </summary>
 public class Sheet
 {
-  public SceneCell[] m_cells;
+  public SceneCell[] _423;
   public Dictionary<int, SceneCell> m_mapCellByIndex;
-  public Dictionary<string, SceneCell> m_mapCellByName;
-  public SceneCell[] m_extraCells;
-  public Router m_primaryRouter;
-  public Router m_secondaryRouter;
+  public Dictionary<string, SceneCell> _599;
+  public SceneCell[] _600;
+  public Router _601;
+  public Router _602;
 
   public Sheet()
   {

@@ -1,10 +1,10 @@
 public class SpotPath
 {
-  public Spot[] spots;
-  public int currentIndex;
-  public float speed;
-  public float elapsed;
-  public bool paused;
+  public Spot[] _594;
+  public int _7;
+  public float _596;
+  public float _595;
+  public bool _597;
 
   public SpotPath()
   {
@@ -15,20 +15,20 @@ public class SpotPath
   /// </summary>
   public void Restart()
   {
-    this.currentIndex = 0;
-    this.elapsed = 0.0f;
-    this.paused = false;
+    this._7 = 0;
+    this._595 = 0.0f;
+    this._597 = false;
   }
 
   public void Stop()
   {
-    this.currentIndex = 0;
-    this.elapsed = 0.0f;
-    this.paused = false;
+    this._7 = 0;
+    this._595 = 0.0f;
+    this._597 = false;
   }
 
-  public void TogglePause()
+  public void __322()
   {
-    this.paused = !this.paused;
+    this._597 = !this._597;
   }
 }

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Plays the engine's part for the game's start component: given a game folder, it makes the
+/// camera and the component, calls the component's messages as Unity does (Start once, then each
+/// frame Update and the draw callback), steps Time.deltaTime, feeds the input that its arguments
+/// give and stops after the frames asked for. Debug.Log prints what the game logs.
+///
+/// Usage: Example &lt;game folder&gt; [frames] [click:x,y@frame] [touch:x,y@frame] [key:name@frame]
+/// x and y are screen pixels from the top-left corner; key names are Unity's (escape, space...).
+/// </summary>
+public static class Example
+{
+	const float Step = 1f / 30f;
+
+	public static int Main( string[] args )
+	{
+		if( args.Length < 1 )
+		{
+			Console.Error.WriteLine( "usage: Example <game folder> [frames] [click:x,y@frame] [touch:x,y@frame] [key:name@frame]" );
+			return 2;
+		}
+		int frames = args.Length > 1 ? int.Parse( args[1] ) : 60;
+		List<string[]> inputs = new List<string[]>();
+		for( int i = 2; i < args.Length; i ++ )
+		{
+			string[] kindRest = args[i].Split( ':', 2 );
+			string[] whatFrame = kindRest[1].Split( '@' );
+			inputs.Add( new string[] { kindRest[0], whatFrame[0], whatFrame[1] } );
+		}
+
+		Application.streamingAssetsPath = Path.GetFullPath( args[0] );
+		Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "example-saves" );
+		Directory.CreateDirectory( Application.persistentDataPath );
+
+		Camera.main = new Camera();
+		Main main = new Main();
+		main.Start();
+		for( int frame = 0; frame < frames && !Application.quitRequested; frame ++ )
+		{
+			Input.SetMouseButton( 0, false );
+			Input.SetTouches();
+			foreach( string[] input in inputs )
+			{
+				if( int.Parse( input[2] ) != frame )
+					continue;
+				if( input[0] == "key" )
+				{
+					Input.SetKey( input[1], true );
+					continue;
+				}
+				string[] xy = input[1].Split( ',' );
+				Vector2 position = new Vector2( float.Parse( xy[0] ), Screen.height - float.Parse( xy[1] ) );
+				if( input[0] == "touch" )
+				{
+					Input.SetTouches( new Touch { position = position, phase = TouchPhase.Ended } );
+				}
+				else
+				{
+					Input.SetMouse( position.x, position.y );
+					Input.SetMouseButton( 0, true );
+				}
+			}
+			Time.deltaTime = Step;
+			Time.time += Step;
+			main.Update();
+			main.OnPostRender();
+			Input.NextFrame();
+			foreach( string[] input in inputs )
+				if( input[0] == "key" && int.Parse( input[2] ) == frame )
+					Input.SetKey( input[1], false );
+		}
+		Console.WriteLine( "frames run: " + frames + ", draw calls: " + Graphics.drawCalls );
+		return 0;
+	}
+}

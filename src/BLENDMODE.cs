@@ -1,0 +1,7 @@
+// NONE draws a frame with its sprite's own material; scene objects, ALPHA or OPAQUE, draw with G._129.
+public enum BLENDMODE
+{
+	NONE,
+	ALPHA,
+	OPAQUE
+}

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Video;
+
+/// <summary>
+/// Plays a cinematic (_9) full screen: its video for the text language and its sound for the audio
+/// language, both files in the game's folder, with its subtitles for the text language, each shown
+/// from its start to its end time on the video's clock. It ends with the video or when skipped.
+/// </summary>
+public class CinematicPlayer
+{
+	// Subtitles stand this far above the bottom of the view, as the command line stands below its
+	// top.
+	private const int SubtitleMargin = 16;
+
+	public Cinematic _9;
+
+	private VideoPlayer m_video;
+	private Sound m_sound;
+	// The subtitle due, null between subtitles.
+	private CinematicText m_text;
+
+	public void Init( )
+	{
+		// The game draws the frames itself, and the sound comes apart in the audio language.
+		m_video = new GameObject( "Cinematic" ).AddComponent<VideoPlayer>();
+		m_video.renderMode = VideoRenderMode.APIOnly;
+		m_video.audioOutputMode = VideoAudioOutputMode.None;
+		m_sound = new Sound( Sound.TYPE.VOICE );
+	}
+
+	/// <summary>
+	/// Starts a cinematic; false, with nothing playing, when its video file is missing.
+	/// </summary>
+	public bool __25( Cinematic cinematic )
+	{
+		Stop();
+		string folder = Path.GetDirectoryName( G._98 );
+		string video = Path.Combine( folder, cinematic._2[G._130._232] );
+		if( G.__71( video ) == false )
+			return false;
+		_9 = cinematic;
+		m_video.url = video;
+		m_video.Play();
+		m_sound._290 = cinematic._3[G._130._233];
+		m_sound.__25( 1f );
+		return true;
+	}
+
+	public void Stop( )
+	{
+		m_video.Stop();
+		m_sound.Stop();
+		m_text = null;
+		_9 = null;
+	}
+
+	public bool __23( )
+	{
+		return _9 != null;
+	}
+
+	/// <summary>
+	/// The end of the video ends the cinematic; until then the subtitle due at the video's time is
+	/// picked, none when the subtitle option is off.
+	/// </summary>
+	public void __28( )
+	{
+		m_sound.__28();
+		if( m_video.isPlaying == false )
+		{
+			Stop();
+			return;
+		}
+		m_text = null;
+		if( G._130._234 == SUBTITLE.NONE )
+			return;
+		float time = (float)m_video.time;
+		List<CinematicText> texts = _9._4[G._130._232];
+		for( int i = 0; i < texts.Count; i ++ )
+		{
+			if( time >= texts[i].m_start && time < texts[i].m_end )
+			{
+				m_text = texts[i];
+				break;
+			}
+		}
+	}
+
+	public void __29( )
+	{
+		G.__103();
+		Texture frame = m_video.texture;
+		if( frame != null )
+			G._122.DrawFull( frame );
+		if( m_text != null )
+			G.__115().__62( m_text._8, G._130._185, G._130._171.width, SubtitleMargin, true );
+	}
+
+	// The player skips the cinematic (InputManager lets it when _6 allows).
+	public void __26( )
+	{
+		Stop();
+	}
+}

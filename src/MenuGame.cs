@@ -1,0 +1,407 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's menu. It shows a page (_34) of entries laid out as rows on the view, each labelled
+/// with a menu term of the game (_357); a click on an entry does what it says with what the game
+/// has: new game from a preset, continue, save, the options (kept in the settings file), quit. The
+/// icon _362 in the top corner leaves the page, as the escape key does.
+/// </summary>
+public class MenuGame : Menu
+{
+	// Pages: 0 closed; the menu; the options; the new game and continue pages, which show the
+	// game's pictures for them (Game._159) and open first when the game starts (Game.__70).
+	private const int PageMenu = 1;
+	private const int PageOptions = 2;
+	private const int PageNewGame = 8;
+	private const int PageContinue = 9;
+
+	// The game's menu terms (_357), by position.
+	private const int TermResume = 0;
+	private const int TermNewGame = 1;
+	private const int TermContinue = 2;
+	private const int TermSave = 3;
+	private const int TermOptions = 4;
+	private const int TermQuit = 5;
+	private const int TermBack = 6;
+	private const int TermTextLanguage = 7;
+	private const int TermAudioLanguage = 8;
+	private const int TermSubtitle = 9;
+	private const int TermSound = 10;
+	private const int TermVoice = 11;
+	private const int TermSong = 12;
+	private const int TermFont = 13;
+	private const int TermIcon = 14;
+	private const int TermQuality = 15;
+	private const int TermResolution = 16;
+
+	// The sizes Game.__126 (font) and Game.__128 (icons) know.
+	private const int FontSizes = 10;
+	private const int IconSizes = 6;
+
+	// A row of the page is this part of the view's height.
+	private const int RowsPerView = 14;
+
+	private enum ACTION
+	{
+		BACK,
+		RESUME,
+		NEW_GAME,
+		PRESET,
+		CONTINUE,
+		SAVE,
+		OPTIONS,
+		QUIT,
+		TEXT_LANGUAGE,
+		AUDIO_LANGUAGE,
+		SUBTITLE,
+		SOUND,
+		VOICE,
+		SONG,
+		FONT,
+		ICON,
+		QUALITY,
+		RESOLUTION
+	}
+
+	private class Entry
+	{
+		public ACTION m_action;
+		// The preset a PRESET entry starts.
+		public int m_preset;
+		public string m_text;
+		public Rectangle m_rect;
+	}
+
+	public int _34;
+	public List<Term> _357 = new List<Term>();
+	// No game stands behind the menu, so it can't be closed.
+	public bool _358;
+	// The entries are laid out for the page and the screen (Game.__129 clears it).
+	public bool _361;
+	public Sprite _362;
+
+	// Saving is not offered (the game's interface is not available).
+	private bool m_noSave;
+	// Leaving a page closes the menu rather than going back to the menu page.
+	private bool m_exitMenu;
+	private List<Entry> m_entries = new List<Entry>();
+	// The entry under the pointer, -1 when none.
+	private int m_over = -1;
+
+	public void __1( int page, bool exitPop, bool ui, bool exitMenu )
+	{
+		_358 = exitPop;
+		m_noSave = ui;
+		m_exitMenu = exitMenu;
+		Open( page );
+	}
+
+	public void Close( )
+	{
+		_34 = 0;
+		m_entries.Clear();
+		m_over = -1;
+	}
+
+	public bool __23( )
+	{
+		return _34 != 0;
+	}
+
+	// The cursor is drawn over the menu while the mouse is in use.
+	public bool __211( )
+	{
+		return G._78 == false;
+	}
+
+	public override void __28( )
+	{
+		Layout();
+		m_over = EntryAt( G._130._142, G._130._143 );
+	}
+
+	/// <summary>
+	/// The page's picture (or the menu's background), the entries, the one under the pointer
+	/// highlighted, and the corner icon when the page can be left.
+	/// </summary>
+	public override void __29( )
+	{
+		Layout();
+		G.__103();
+		G._122.__204( Background()._11, G._130._171, 1.0f );
+		FontType font = G.__115();
+		for( int i = 0; i < m_entries.Count; i ++ )
+		{
+			Entry entry = m_entries[i];
+			if( i == m_over )
+				G._122.__204( G._130._162._11, entry.m_rect, 1.0f );
+			Point size = font.MeasureText( entry.m_text );
+			int x = entry.m_rect.x + ( entry.m_rect.width - size.x ) / 2;
+			int y = entry.m_rect.y + ( entry.m_rect.height - size.y ) / 2;
+			font.Draw( entry.m_text, x, y, i == m_over ? G._130._184 : G._130._183, 1.0f );
+		}
+		if( CanLeave() )
+			G._122.__204( _362._11, CornerRect(), 1.0f );
+	}
+
+	public void __210( int x, int y )
+	{
+		Layout();
+		if( CanLeave() && CornerRect().__239( x, y ) )
+		{
+			Back();
+			return;
+		}
+		int index = EntryAt( x, y );
+		if( index != -1 )
+			Do( m_entries[index] );
+	}
+
+	private void Open( int page )
+	{
+		_34 = page;
+		_361 = false;
+		m_over = -1;
+	}
+
+	// The menu page can be left only when a game stands behind it.
+	private bool CanLeave( )
+	{
+		return _34 != PageMenu || _358 == false;
+	}
+
+	private void Back( )
+	{
+		if( _358 == false && ( _34 == PageMenu || m_exitMenu ) )
+			Close();
+		else
+			Open( PageMenu );
+	}
+
+	private Rectangle CornerRect( )
+	{
+		return G._130._175[G._130._175.Length - 1];
+	}
+
+	private Sprite Background( )
+	{
+		if( _34 == PageNewGame && G._130._159[0] != null )
+			return G._130._159[0];
+		if( _34 == PageContinue && G._130._159[1] != null )
+			return G._130._159[1];
+		return G._130._163;
+	}
+
+	private string Text( int term )
+	{
+		if( term >= _357.Count )
+			return string.Empty;
+		return _357[term].__482();
+	}
+
+	// The presets that have a saved game to start from (Game.__70 sets the others to 0).
+	private List<int> Presets( )
+	{
+		List<int> presets = new List<int>();
+		for( int i = 0; i < G._130._207; i ++ )
+		{
+			if( G._130._208[i] != 0 )
+				presets.Add( i );
+		}
+		return presets;
+	}
+
+	private void Add( ACTION action, string text )
+	{
+		Entry entry = new Entry();
+		entry.m_action = action;
+		entry.m_text = text;
+		m_entries.Add( entry );
+	}
+
+	/// <summary>
+	/// Makes the entries of the page, in the view's terms of the moment, and stacks them as rows
+	/// across the middle two thirds of the view, centred from top to bottom.
+	/// </summary>
+	private void Layout( )
+	{
+		if( _361 )
+			return;
+		_361 = true;
+		m_entries.Clear();
+		Game game = G._130;
+		switch( _34 )
+		{
+		case PageMenu:
+			if( _358 == false )
+				Add( ACTION.RESUME, Text( TermResume ) );
+			Add( ACTION.NEW_GAME, Text( TermNewGame ) );
+			if( G.__111( 0 ) )
+				Add( ACTION.CONTINUE, Text( TermContinue ) );
+			if( _358 == false && m_noSave == false && game._251 == false )
+				Add( ACTION.SAVE, Text( TermSave ) );
+			Add( ACTION.OPTIONS, Text( TermOptions ) );
+			Add( ACTION.QUIT, Text( TermQuit ) );
+			break;
+		case PageOptions:
+			Add( ACTION.TEXT_LANGUAGE, Text( TermTextLanguage ) + " " + game.__119() );
+			Add( ACTION.AUDIO_LANGUAGE, Text( TermAudioLanguage ) + " " + game.__121() );
+			Add( ACTION.SUBTITLE, Text( TermSubtitle ) + " " + game.__122() );
+			Add( ACTION.SOUND, Text( TermSound ) + " " + game._235.ToString() );
+			Add( ACTION.VOICE, Text( TermVoice ) + " " + game._236.ToString() );
+			Add( ACTION.SONG, Text( TermSong ) + " " + game._237.ToString() );
+			Add( ACTION.FONT, Text( TermFont ) + " " + game._238.ToString() );
+			Add( ACTION.ICON, Text( TermIcon ) + " " + game._239.ToString() );
+			// A game made for low graphics stays low.
+			if( game._192 == false )
+				Add( ACTION.QUALITY, Text( TermQuality ) + " " + game.__123() );
+			if( G.__67() && game._241 != -1 )
+				Add( ACTION.RESOLUTION, Text( TermResolution ) + " " + game._134[game._241] );
+			Add( ACTION.BACK, Text( TermBack ) );
+			break;
+		case PageNewGame:
+			List<int> presets = Presets();
+			for( int i = 0; i < presets.Count; i ++ )
+			{
+				// Several presets are told apart by their number.
+				Add( ACTION.PRESET, presets.Count == 1 ? Text( TermNewGame ) : Text( TermNewGame ) + " " + ( i + 1 ).ToString() );
+				m_entries[m_entries.Count - 1].m_preset = presets[i];
+			}
+			Add( ACTION.BACK, Text( TermBack ) );
+			break;
+		case PageContinue:
+			if( G.__111( 0 ) )
+				Add( ACTION.CONTINUE, Text( TermContinue ) );
+			Add( ACTION.NEW_GAME, Text( TermNewGame ) );
+			Add( ACTION.BACK, Text( TermBack ) );
+			break;
+		}
+
+		int rowHeight = game._171.height / RowsPerView;
+		int width = game._171.width * 2 / 3;
+		int x = ( game._171.width - width ) / 2;
+		int y = ( game._171.height - rowHeight * m_entries.Count ) / 2;
+		for( int i = 0; i < m_entries.Count; i ++ )
+		{
+			m_entries[i].m_rect = new Rectangle( x, y, width, rowHeight );
+			y += rowHeight;
+		}
+	}
+
+	private int EntryAt( int x, int y )
+	{
+		for( int i = 0; i < m_entries.Count; i ++ )
+		{
+			if( m_entries[i].m_rect.__239( x, y ) )
+				return i;
+		}
+		return -1;
+	}
+
+	// A game that loaded leaves the menu; one that failed has already been reset (Game.__32), so
+	// no game stands behind the menu any more.
+	private void Started( bool loaded )
+	{
+		if( loaded )
+			Close();
+		else
+		{
+			_358 = true;
+			Open( PageMenu );
+		}
+	}
+
+	// An option changed: it is kept in the settings file and the page shows it.
+	private void Keep( )
+	{
+		G._130.__141();
+		_361 = false;
+	}
+
+	private void Do( Entry entry )
+	{
+		Game game = G._130;
+		switch( entry.m_action )
+		{
+		case ACTION.BACK:
+			Back();
+			break;
+		case ACTION.RESUME:
+			Close();
+			break;
+		case ACTION.NEW_GAME:
+			// With one preset the new game starts at once; with more the player picks one.
+			List<int> presets = Presets();
+			if( presets.Count == 1 )
+				Started( game.__32( presets[0], true ) );
+			else
+				Open( PageNewGame );
+			break;
+		case ACTION.PRESET:
+			Started( game.__32( entry.m_preset, true ) );
+			break;
+		case ACTION.CONTINUE:
+			Started( game.__32( 0 ) );
+			break;
+		case ACTION.SAVE:
+			if( game.__31( 0 ) )
+				Close();
+			break;
+		case ACTION.OPTIONS:
+			Open( PageOptions );
+			break;
+		case ACTION.QUIT:
+			Application.Quit();
+			break;
+		case ACTION.TEXT_LANGUAGE:
+			game._232 = ( game._232 + 1 ) % game._193.Length;
+			game.__127();
+			Keep();
+			break;
+		case ACTION.AUDIO_LANGUAGE:
+			game._233 = ( game._233 + 1 ) % game._193.Length;
+			Keep();
+			break;
+		case ACTION.SUBTITLE:
+			game._234 = (SUBTITLE)( ( (int)game._234 + 1 ) % Enum.GetValues( typeof( SUBTITLE ) ).Length );
+			Keep();
+			break;
+		case ACTION.SOUND:
+			game._235 = ( game._235 + 1 ) % ( Sound.VolumeSteps + 1 );
+			Keep();
+			break;
+		case ACTION.VOICE:
+			game._236 = ( game._236 + 1 ) % ( Sound.VolumeSteps + 1 );
+			Keep();
+			break;
+		case ACTION.SONG:
+			game._237 = ( game._237 + 1 ) % ( Sound.VolumeSteps + 1 );
+			Keep();
+			break;
+		case ACTION.FONT:
+			game._238 = ( game._238 + 1 ) % FontSizes;
+			game.__126();
+			Keep();
+			break;
+		case ACTION.ICON:
+			game._239 = ( game._239 + 1 ) % IconSizes;
+			game.__128();
+			game.__171( null );
+			Keep();
+			break;
+		case ACTION.QUALITY:
+			game._240 = (QUALITY)( ( (int)game._240 + 1 ) % Enum.GetValues( typeof( QUALITY ) ).Length );
+			// As the settings are read (Game.__142): quality 0 runs at G._79, any other at G._80.
+			Application.targetFrameRate = ( (int)game._240 ) == 0 ? G._79 : G._80;
+			Keep();
+			break;
+		case ACTION.RESOLUTION:
+			game._241 = ( game._241 + 1 ) % game._134.Count;
+			game.__129();
+			Keep();
+			break;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+// SceneObj.__320 compares the subtitle setting with PREV: PREV has the value of SUBTITLE.NONE.
+public enum PLAYMODE
+{
+	PREV = 0
+}

@@ -1,0 +1,5 @@
+public enum QUALITY
+{
+	HIGH,
+	LOW
+}

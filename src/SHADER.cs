@@ -1,0 +1,12 @@
+// Index of each shader in Game._135.
+public enum SHADER
+{
+	ALPHA_PREMULTIPLIED,
+	ALPHA_POSTMULTIPLIED,
+	COLOR_FILTER,
+	FADE,
+	GRAYSCALE,
+	OPAQUE,
+	TEXT,
+	BLEND_SOFTLIGHT
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+/// <summary>
+/// The boxes of the game's story, as the game data lists them (layout in
+/// notes/scenario-format.md).
+/// </summary>
+public class Scenario
+{
+	private Box[] m_boxes = new Box[0];
+	private Dictionary<int, Box> m_boxById = new Dictionary<int, Box>();
+
+	/// <summary>
+	/// Reads the boxes; the ids a box waits on may name boxes further on, so they are joined once
+	/// all are read. The outcomes of a box are the boxes that wait on it, in file order.
+	/// </summary>
+	public void __51( Asset asset )
+	{
+		m_boxes = new Box[asset.__10()];
+		m_boxById = new Dictionary<int, Box>( m_boxes.Length );
+		int[][] waitIds = new int[m_boxes.Length][];
+		for( int i = 0; i < m_boxes.Length; i ++ )
+		{
+			Box box = new Box();
+			box._34 = asset.__11();
+			box._55 = ( Box.TYPE )asset.__9();
+			box._444 = asset.__7();
+			waitIds[i] = new int[asset.__10()];
+			for( int j = 0; j < waitIds[i].Length; j ++ )
+				waitIds[i][j] = asset.__11();
+			box.m_onResolve = asset.__17();
+			box.m_onResolve.box = box;
+			m_boxes[i] = box;
+			m_boxById.Add( box._34, box );
+		}
+
+		List<Box>[] outcomes = new List<Box>[m_boxes.Length];
+		for( int i = 0; i < m_boxes.Length; i ++ )
+			outcomes[i] = new List<Box>();
+		for( int i = 0; i < m_boxes.Length; i ++ )
+		{
+			m_boxes[i]._441 = new Box[waitIds[i].Length];
+			for( int j = 0; j < waitIds[i].Length; j ++ )
+			{
+				Box wait = m_boxById[waitIds[i][j]];
+				m_boxes[i]._441[j] = wait;
+				outcomes[Array.IndexOf( m_boxes, wait )].Add( m_boxes[i] );
+			}
+		}
+		for( int i = 0; i < m_boxes.Length; i ++ )
+		{
+			m_boxes[i].m_outcomes = outcomes[i].ToArray();
+			m_boxes[i]._442 = m_boxes[i].m_outcomes;
+		}
+	}
+
+	/// <summary>
+	/// New-game state: nothing resolved, every destiny open again, the boxes that wait on nothing
+	/// started.
+	/// </summary>
+	public void __30( )
+	{
+		for( int i = 0; i < m_boxes.Length; i ++ )
+		{
+			m_boxes[i]._293 = false;
+			m_boxes[i]._446 = false;
+			m_boxes[i]._442 = m_boxes[i].m_outcomes;
+		}
+		for( int i = 0; i < m_boxes.Length; i ++ )
+			m_boxes[i].TryStart();
+	}
+
+	public void __31( Stream stream )
+	{
+		for( int i = 0; i < m_boxes.Length; i ++ )
+		{
+			Box box = m_boxes[i];
+			G.__74( stream, box._293 );
+			G.__74( stream, box._446 );
+			G.__76( stream, box._442.Length );
+			for( int j = 0; j < box._442.Length; j ++ )
+				G.__77( stream, box._442[j]._34 );
+		}
+	}
+
+	public void __32( Asset asset )
+	{
+		for( int i = 0; i < m_boxes.Length; i ++ )
+		{
+			Box box = m_boxes[i];
+			box._293 = asset.__7();
+			box._446 = asset.__7();
+			box._442 = new Box[asset.__10()];
+			for( int j = 0; j < box._442.Length; j ++ )
+				box._442[j] = __245( asset.__11() );
+		}
+	}
+
+	/// <summary>
+	/// A resolved destiny that nobody settled picks one of its outcomes at random; then the boxes
+	/// whose waits are over start.
+	/// </summary>
+	public void __28( )
+	{
+		for( int i = 0; i < m_boxes.Length; i ++ )
+		{
+			Box box = m_boxes[i];
+			if( box._55 == Box.TYPE.DESTINY && box._446 && box._442.Length > 1 )
+				box._442 = new Box[] { box._442[G.__95( box._442.Length )] };
+		}
+		for( int i = 0; i < m_boxes.Length; i ++ )
+			m_boxes[i].TryStart();
+	}
+
+	public Box __245( int id )
+	{
+		Box box;
+		if( m_boxById.TryGetValue( id, out box ) == false )
+			return null;
+		return box;
+	}
+
+	/// <summary>
+	/// The success command: resolves a started box. A box not started stays as it is and the logs
+	/// tell which boxes it still waits on.
+	/// </summary>
+	public void __27( int id )
+	{
+		Box box = __245( id );
+		if( box == null )
+			return;
+		if( box._293 == false )
+		{
+			string waits = string.Empty;
+			for( int i = 0; i < box._441.Length; i ++ )
+			{
+				if( box._441[i]._446 == false )
+					waits = waits + box._441[i]._34 + ",";
+			}
+			string text = "success failed (box not started) #" + box._34 + "/" + waits;
+			G.__109( text );
+			G._130.__143( text );
+			return;
+		}
+		G._130.__143( "success ok #" + box._34 );
+		box.__27();
+	}
+}

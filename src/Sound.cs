@@ -1,0 +1,192 @@
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// A sound: an effect whose audio data the game data holds (m_data, read by Asset.__21), or a song
+/// or a voice named by _290 in the game's folder. It plays at its volume _618 times the option
+/// volume of its type (Game._235 effects, _236 voices, _237 songs) and holds its part in the game
+/// while it plays: an effect is in Game._281, a song is Game._283 (the other music channel is
+/// Game._284), the voice of Game._49 is Game._282. It gives the part up when it stops or ends.
+/// </summary>
+public class Sound
+{
+	public enum TYPE
+	{
+		VOICE,
+		MUSIC,
+		SFX
+	}
+
+	// The option volumes run from 0 (silent) to this (full).
+	public const int VolumeSteps = 10;
+
+	public string _290 = string.Empty;
+	public bool _615;
+	public float _618 = 1f;
+	// The audio data of an effect, as the game data holds it.
+	public byte[] m_data;
+
+	private TYPE m_type;
+	private AudioSource m_source;
+	private AudioClip m_clip;
+	private string m_clipName = string.Empty;
+
+	public Sound( TYPE type )
+	{
+		m_type = type;
+		m_source = new GameObject( "Sound" ).AddComponent<AudioSource>();
+	}
+
+	/// <summary>
+	/// Plays the sound from its start at the given volume; false when there is nothing to play
+	/// (no file by that name, or audio data it can't read).
+	/// </summary>
+	public bool __25( float volume )
+	{
+		if( m_clip == null || m_clipName != _290 )
+		{
+			m_clipName = _290;
+			m_clip = LoadClip();
+		}
+		if( m_clip == null )
+			return false;
+
+		_618 = volume;
+		m_source.clip = m_clip;
+		m_source.loop = _615;
+		m_source.volume = Volume();
+		m_source.Play();
+
+		switch( m_type )
+		{
+		case TYPE.SFX:
+			if( G._130._281.Contains( this ) == false )
+				G._130._281.Add( this );
+			break;
+		case TYPE.MUSIC:
+			G._130._283 = this;
+			G._130._284 = this == G._130._279 ? G._130._280 : G._130._279;
+			break;
+		case TYPE.VOICE:
+			if( this == G._130._49 )
+				G._130._282 = this;
+			break;
+		}
+		return true;
+	}
+
+	public void Stop( )
+	{
+		m_source.Stop();
+		G._130._281.Remove( this );
+		if( G._130._282 == this )
+			G._130._282 = null;
+		if( G._130._283 == this )
+			G._130._283 = null;
+	}
+
+	/// <summary>
+	/// Each frame: while it plays it follows the option volume; once it has ended it stops as Stop
+	/// does. True when that took it out of Game._281.
+	/// </summary>
+	public bool __28( )
+	{
+		if( m_source.isPlaying )
+		{
+			m_source.volume = Volume();
+			return false;
+		}
+		bool listed = G._130._281.Contains( this );
+		Stop();
+		return listed;
+	}
+
+	public void __477( float volume )
+	{
+		_618 = volume;
+		m_source.volume = Volume();
+	}
+
+	public float __478( )
+	{
+		return _618;
+	}
+
+	// The volume the source plays at.
+	private float Volume( )
+	{
+		int option;
+		switch( m_type )
+		{
+		case TYPE.SFX: option = G._130._235; break;
+		case TYPE.VOICE: option = G._130._236; break;
+		default: option = G._130._237; break;
+		}
+		return _618 * option / VolumeSteps;
+	}
+
+	// An effect's clip comes from its data; a song's or a voice's from the file named _290 in the
+	// game's folder (the folder of the game data).
+	private AudioClip LoadClip( )
+	{
+		if( m_type == TYPE.SFX )
+			return Decode( _290, m_data );
+		string file = Path.Combine( Path.GetDirectoryName( G._98 ), _290 );
+		if( G.__71( file ) == false )
+			return null;
+		return Decode( _290, File.ReadAllBytes( file ) );
+	}
+
+	/// <summary>
+	/// Audio data is a RIFF WAVE file of 8 or 16-bit integer samples. Its chunks follow the
+	/// 12-byte header, each an id, a 32-bit size and the data padded to an even size; "fmt " gives
+	/// the format and "data" the samples, which the clip gets as floats from -1 to 1. Null for any
+	/// other data.
+	/// </summary>
+	private static AudioClip Decode( string name, byte[] data )
+	{
+		if( data.Length < 12 || Encoding.ASCII.GetString( data, 0, 4 ) != "RIFF" || Encoding.ASCII.GetString( data, 8, 4 ) != "WAVE" )
+			return null;
+		int channels = 0;
+		int frequency = 0;
+		int bits = 0;
+		int position = 12;
+		while( position + 8 <= data.Length )
+		{
+			string id = Encoding.ASCII.GetString( data, position, 4 );
+			int size = BitConverter.ToInt32( data, position + 4 );
+			position += 8;
+			if( id == "fmt " )
+			{
+				// Format 1 is integer samples.
+				if( BitConverter.ToInt16( data, position ) != 1 )
+					return null;
+				channels = BitConverter.ToInt16( data, position + 2 );
+				frequency = BitConverter.ToInt32( data, position + 4 );
+				bits = BitConverter.ToInt16( data, position + 14 );
+			}
+			else if( id == "data" )
+			{
+				if( channels == 0 || ( bits != 8 && bits != 16 ) )
+					return null;
+				int bytesPerSample = bits / 8;
+				float[] samples = new float[Math.Min( size, data.Length - position ) / bytesPerSample / channels * channels];
+				for( int i = 0; i < samples.Length; i ++ )
+				{
+					// 8-bit samples are unsigned around 128, 16-bit ones signed.
+					if( bits == 8 )
+						samples[i] = ( data[position + i] - 128 ) / 128f;
+					else
+						samples[i] = BitConverter.ToInt16( data, position + i * 2 ) / 32768f;
+				}
+				AudioClip clip = AudioClip.Create( name, samples.Length / channels, channels, frequency, false );
+				clip.SetData( samples, 0 );
+				return clip;
+			}
+			position += size + size % 2;
+		}
+		return null;
+	}
+}

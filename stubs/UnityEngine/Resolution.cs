@@ -1,0 +1,9 @@
+// Stands in for the Unity engine's Resolution: a screen mode.
+namespace UnityEngine
+{
+	public struct Resolution
+	{
+		public int width { get; set; }
+		public int height { get; set; }
+	}
+}

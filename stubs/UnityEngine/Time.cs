@@ -1,0 +1,10 @@
+// Stands in for the Unity engine's Time; the host sets the frame's step.
+namespace UnityEngine
+{
+	public class Time
+	{
+		// Seconds since the last frame.
+		public static float deltaTime { get; set; }
+		public static float time { get; set; }
+	}
+}

@@ -1,0 +1,913 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+
+/// <summary>
+/// Writes a small game (data file and graphics file) in the layout Game.__70 reads, with G's
+/// writers. Texts that hold one value per language (titles, texts, menu terms) separate languages
+/// with '^' ('|' stays inside a language: it parts a Term); the last one repeats for the rest.
+/// </summary>
+public class GameWriter
+{
+	public const string DataFile = "game.dat";
+	public const string GraphicsFile = "graphics.dat";
+
+	public class Spr
+	{
+		public int W, H;
+		public byte[] Png;
+		public Spr( int w = 16, int h = 16 ) { W = w; H = h; Png = MakePng( w, h ); }
+	}
+
+	public class Ins
+	{
+		public int T, F, Op = Plain;
+		public string Result = "", Name = "";
+		public string[][] Args = { new string[0], new string[0], new string[0], new string[0], new string[0], new string[0] };
+		public Ins S( params string[] a ) { Args[0] = a; return this; }
+		public Ins O( params string[] a ) { Args[1] = a; return this; }
+		public Ins D( params string[] a ) { Args[2] = a; return this; }
+		public Ins P( params string[] a ) { Args[3] = a; return this; }
+		public Ins X( params string[] a ) { Args[4] = a; return this; }
+	}
+
+	// A command byte past Instruction.COMMAND's values: Script.Run runs the command by its name.
+	public const int Plain = 8;
+
+	public static Ins Cmd( string name, params string[] values )
+	{
+		Ins i = new Ins { Name = name };
+		i.Args[5] = values;
+		return i;
+	}
+
+	public static Ins Flow( Instruction.COMMAND op, int t, int f, string name = "", params string[] values )
+	{
+		Ins i = Cmd( name, values );
+		i.Op = (int)op; i.T = t; i.F = f;
+		return i;
+	}
+
+	public static Ins Ret( string result )
+	{
+		Ins i = Flow( Instruction.COMMAND.RETURN, 0, 0 );
+		i.Result = result;
+		return i;
+	}
+
+	public class Ev
+	{
+		public int Type;
+		public string A = "", B = "";
+		public List<Ins> Script = new List<Ins>();
+	}
+
+	public static Ev Event( int type, string a, string b, params Ins[] script )
+	{
+		return new Ev { Type = type, A = a, B = b, Script = new List<Ins>( script ) };
+	}
+
+	public class State { public string Name; public List<Ins> Enter = new List<Ins>(), Exit = new List<Ins>(); }
+	public class Goal { public string Name; public List<State> States = new List<State>(); }
+
+	public static Goal MakeGoal( string name, params string[] states )
+	{
+		Goal g = new Goal { Name = name };
+		foreach( string s in states )
+			g.States.Add( new State { Name = s } );
+		return g;
+	}
+
+	public class Bg
+	{
+		public int W, H, Cols = 1, Rows = 1;
+		public Spr[] Pages;
+		public Bg( int w, int h ) { W = w; H = h; }
+	}
+
+	public class Layer { public Bg Back; public bool On; public string Fx = ""; public int Speed = 100; }
+	public class Spot { public string Name = ""; public int X, Y, Speed, WaitMs; }
+	public class Act { public string A = "", B = "", Anim = ""; public int N, Dir; }
+
+	public class Cell
+	{
+		public string Name, Area = "", Anim = "", Edges = "1111";
+		public int Col, Row, SpeedX = 100, SpeedY = 100;
+		public bool Extra, Walk = true;
+		public List<int> Bridges = new List<int>();
+		public Act[] Acts = { new Act(), new Act(), new Act(), new Act(), new Act() };
+	}
+
+	public class Sheet
+	{
+		public List<Cell> Cells = new List<Cell>();
+
+		// One string a row, one char a cell: '.' walkable, '#' blocked, ' ' no cell; names "col_row".
+		public static Sheet Grid( params string[] rows )
+		{
+			Sheet s = new Sheet();
+			for( int r = 0; r < rows.Length; r ++ )
+				for( int c = 0; c < rows[r].Length; c ++ )
+					if( rows[r][c] != ' ' )
+						s.Cells.Add( new Cell { Name = c + "_" + r, Col = c, Row = r, Walk = rows[r][c] == '.' } );
+			return s;
+		}
+	}
+
+	public class Place
+	{
+		public string Obj;
+		public int X, Y, W, H, Z;
+		public bool F533, Alpha, Masked;
+		public List<Spot>[] Paths;
+		public Sheet[] Sheets;
+		public List<int[]> P537 = new List<int[]>(), P539 = new List<int[]>();
+	}
+
+	public class Label { public string Name, Title = ""; public int X, Y, W, H; public bool F530, F531; }
+	public class Door { public string Name, Title = ""; public int X, Y, W, H; }
+
+	public class Scene
+	{
+		public string Name, Fx = "", PostFx = "", Music = "";
+		public bool Excluded;
+		public int W, H, Cols, Rows;
+		public Bg Back;
+		public Layer[] Far = { new Layer(), new Layer() };
+		public Layer[] Masks = { new Layer(), new Layer(), new Layer(), new Layer() };
+		public List<Place> Objects = new List<Place>();
+		public List<Label> Labels = new List<Label>();
+		public List<Door> Doors = new List<Door>();
+		public List<Ev> Events = new List<Ev>();
+		public List<Goal> Goals = new List<Goal>();
+	}
+
+	public class Frame
+	{
+		public int[] Rect = { 0, 0, 16, 16 };
+		public int SameAnim = 0xFF, SameDir, SameFrame;
+		public byte[] Mask;
+		public List<int[]> Subs = new List<int[]>();
+		public int Sprite, Same = -1;
+		public int[] Src;
+		public bool F411, F412;
+	}
+
+	public class Anim
+	{
+		public string Name;
+		public int B18, Profile, DefDir;
+		public int[] V398 = new int[5];
+		public List<Frame>[] Dirs = new List<Frame>[8];
+		public Anim() { for( int i = 0; i < 8; i ++ ) Dirs[i] = new List<Frame>(); }
+		public Anim Add( int dir, params Frame[] frames ) { Dirs[dir].AddRange( frames ); return this; }
+	}
+
+	public class SprUse { public Spr Spr; public PACKGROUP Group = PACKGROUP.NONE; public string Arg = ""; }
+
+	public class Obj
+	{
+		public string Name, Lib = "", Color = "", Title = "";
+		public int[] Box = new int[4];
+		public bool F387, F388, F379, F382;
+		public int W = 16, H = 16, S380 = 20, B381 = 8, D383 = 10;
+		public Spr Icon, Icon2;
+		public List<string[]> Subs = new List<string[]>();
+		public List<Anim> Anims = new List<Anim>();
+		public List<SprUse> Sprites = new List<SprUse>();
+		public List<Ev> Events = new List<Ev>();
+		public Anim Anim( string name )
+		{
+			Anim a = Anims.Find( x => x.Name == name );
+			if( a == null )
+				Anims.Add( a = new Anim { Name = name } );
+			return a;
+		}
+		// One frame in direction dir of animation anim, showing the whole of sprite sp.
+		public Obj Pose( string anim, int dir, Spr sp )
+		{
+			int i = Sprites.FindIndex( u => u.Spr == sp );
+			if( i == -1 )
+			{
+				i = Sprites.Count;
+				Sprites.Add( new SprUse { Spr = sp } );
+			}
+			Anim( anim ).Add( dir, new Frame { Rect = new[] { 0, 0, sp.W, sp.H }, Sprite = i } );
+			return this;
+		}
+	}
+
+	public class Player
+	{
+		public string Name;
+		public bool F417 = true, F418 = true, NeedDoors;
+		public Spr Icon;
+		public List<Ev> Events = new List<Ev>();
+	}
+
+	public class Sentence
+	{
+		public int _34, _37, OnShow, OnSuccess, _41;
+		public bool _35, _36, _39, _545, DoNotSay, NeverHide, _250, _43, _45, _46, _47;
+		public List<int> _38 = new List<int>();
+		public string _40 = "", _42 = "", _44 = "", _48 = "", Text = "";
+		public List<Ins> Script = new List<Ins>();
+		public List<string>[] Voices;
+		public List<Sentence> Children = new List<Sentence>();
+		public Sentence Add( params Sentence[] s ) { Children.AddRange( s ); return this; }
+	}
+
+	public class Dialog
+	{
+		public string Name;
+		public List<Sentence> Sentences = new List<Sentence>();
+		public List<int> _30 = new List<int>();
+		public List<Ins> Script27 = new List<Ins>(), Script28 = new List<Ins>();
+	}
+
+	public class Cinematic
+	{
+		public string Name, Files = "", Files3 = "";
+		public int Ms;
+		public bool F6;
+		public List<int[]> Subs = new List<int[]>();
+		public List<string> SubTexts = new List<string>();
+		public Cinematic Sub( int lang, int startMs, int endMs, string text )
+		{
+			Subs.Add( new[] { lang, startMs, endMs } );
+			SubTexts.Add( text );
+			return this;
+		}
+	}
+
+	public class Effect { public string Name, Filter = "", Color = ""; public SHADER Shader; public int Percent = 100; }
+	public class Box { public int Id; public bool Destiny, Silent; public List<int> WaitsOn = new List<int>(); public List<Ins> Script = new List<Ins>(); }
+
+	public class Font
+	{
+		public int Dim = 128, RowHeight = 12, SpaceWidth = 4;
+		public string Chars;
+		public List<int> Extra = new List<int>();
+		public List<int[]> Glyphs = new List<int[]>();
+		public Spr Texture;
+		public Font()
+		{
+			StringBuilder b = new StringBuilder();
+			for( char c = '!'; c <= '~'; c ++ )
+				b.Append( c );
+			Chars = b.ToString();
+			for( int i = 0; i < Chars.Length; i ++ )
+				Glyphs.Add( new[] { i % 16 * 8, i / 16 * 12, 8, 12 } );
+			Texture = new Spr( Dim, Dim );
+		}
+	}
+
+	public class Preset { public int Value; public Spr A, B; public byte[] Save; }
+	public class Sound { public string Name; public byte[] Data = MakeWav( 100 ); }
+
+	public int Magic = 1, Version, VersionMinor, VersionPatch, SaveId, Ratio;
+	public string Skipped = "", GameName = "Test", Language = "", HeaderTail = "", S200 = "";
+	public bool SaveFlag, F165, LangIsSystem, Shuffle, F199, F201, F202, F203, F204, F205, F206, HeaderTailFlag;
+	public bool[] Debug = new bool[4];
+	public int B190, DevMode;
+	public List<string> Languages = new List<string> { "english" };
+	public List<Localization.ALPHABET> Alphabets = new List<Localization.ALPHABET> { Localization.ALPHABET.LATIN };
+	public string[] Terms = new string[37];
+	public List<string> MenuTerms = new List<string> { "Resume", "New game", "Continue", "Save", "Options", "Quit", "Back", "Text",
+		"Audio", "Subtitles", "Sound", "Voice", "Song", "Font", "Icon", "Quality", "Resolution" };
+	public int ScreenW = 320, ScreenH = 200;
+	public Font Latin = new Font(), Cyrillic = new Font();
+	public Dictionary<string, Font> Cjk = new Dictionary<string, Font>();
+	public string[] Colors = { "", "", "", "", "", "" };
+	public List<Preset> Presets = new List<Preset>();
+	public List<Box> Boxes = new List<Box>();
+	public List<Effect> Effects = new List<Effect>();
+	public List<Obj> Objects = new List<Obj>();
+	public List<Player> Players = new List<Player>();
+	public List<Scene> Scenes = new List<Scene>();
+	public List<Dialog> Dialogs = new List<Dialog>();
+	public List<Cinematic> Cinematics = new List<Cinematic>();
+	public Spr[] Start = new Spr[2];
+	public int[] StartByte = new int[2];
+	public Dictionary<int, Spr> Ui = new Dictionary<int, Spr>();
+	public List<Sound> Sounds = new List<Sound>();
+
+	public GameWriter()
+	{
+		for( int i = 0; i < 37; i ++ )
+			Terms[i] = "Term" + ( i + 1 ).ToString( "00" );
+		foreach( int k in new[] { 163, 162, 144, 145, 146, 147, 149, 150, 151, 152, 153, 154, 155, 156, 157 } )
+			Ui[k] = new Spr();
+	}
+
+	public Scene AddScene( string name, int w = 320, int h = 192 )
+	{
+		Scene s = new Scene { Name = name, W = w, H = h, Cols = ( w + 15 ) / 16, Rows = ( h + 15 ) / 16, Back = new Bg( w, h ) };
+		Scenes.Add( s );
+		return s;
+	}
+
+	public Obj AddObj( string name, int w = 16, int h = 16 )
+	{
+		Obj o = new Obj { Name = name, W = w, H = h };
+		Objects.Add( o );
+		return o;
+	}
+
+	public Place Put( Scene scene, string obj, int x, int y )
+	{
+		Place p = new Place { Obj = obj, X = x, Y = y };
+		scene.Objects.Add( p );
+		return p;
+	}
+
+	Stream s;
+	MemoryStream gfx;
+	Dictionary<Spr, int> offsets = new Dictionary<Spr, int>();
+
+	public void Write( string folder )
+	{
+		Directory.CreateDirectory( folder );
+		gfx = new MemoryStream();
+		gfx.Write( new byte[4], 0, 4 );
+		offsets.Clear();
+		using( s = new FileStream( Path.Combine( folder, DataFile ), FileMode.Create ) )
+			WriteData();
+		File.WriteAllBytes( Path.Combine( folder, GraphicsFile ), gfx.ToArray() );
+	}
+
+	void WriteData()
+	{
+		G.__77( s, Magic );
+		G.__78( s, Skipped );
+		G.__78( s, GameName );
+		G.__74( s, SaveFlag );
+		G.__77( s, SaveId );
+		G.__75( s, B190 );
+		G.__75( s, DevMode );
+		G.__76( s, Version );
+		if( Version != 0 )
+		{
+			G.__75( s, VersionMinor );
+			G.__75( s, VersionPatch );
+		}
+		G.__74( s, F165 );
+		foreach( bool b in Debug )
+			G.__74( s, b );
+		G.__78( s, Language == "" ? Languages[0] : Language );
+		G.__74( s, LangIsSystem );
+		G.__75( s, Languages.Count );
+		for( int i = 0; i < Languages.Count; i ++ )
+		{
+			G.__78( s, Languages[i] );
+			G.__75( s, (int)Alphabets[i] );
+		}
+		foreach( string t in Terms )
+			Term( t );
+		for( int l = 0; l < Languages.Count; l ++ )
+		{
+			foreach( string t in MenuTerms )
+				if( Part( t, l ) != "" )
+					G.__78( s, Part( t, l ) );
+			G.__78( s, "" );
+		}
+		G.__76( s, ScreenW );
+		G.__76( s, ScreenH );
+		G.__75( s, Ratio );
+		WriteFont( Latin );
+		WriteFont( Cyrillic );
+		foreach( string c in Colors )
+			G.__78( s, c );
+		foreach( bool b in new[] { Shuffle, F199 } )
+			G.__74( s, b );
+		G.__78( s, S200 );
+		foreach( bool b in new[] { F201, F202, F203, F204, F205, F206 } )
+			G.__74( s, b );
+		G.__75( s, Presets.Count );
+		foreach( Preset p in Presets )
+		{
+			G.__77( s, p.Value );
+			Sprite( p.A );
+			Sprite( p.B );
+			G.__77( s, p.Save == null ? 0 : p.Save.Length );
+			if( p.Save != null )
+				s.Write( p.Save, 0, p.Save.Length );
+		}
+		G.__74( s, HeaderTailFlag );
+		G.__78( s, HeaderTail );
+		WriteScenario();
+		WriteEntries();
+		foreach( KeyValuePair<string, Font> f in Cjk )
+		{
+			G.__78( s, f.Key );
+			WriteFont( f.Value );
+		}
+		G.__78( s, "" );
+		for( int i = 0; i < 2; i ++ )
+		{
+			Sprite( Start[i] );
+			G.__75( s, StartByte[i] );
+		}
+		foreach( int k in new[] { 161, 163, 162, 144, 145, 146, 147, 148, 149, 150, 151, 152, 153, 154, 155, 156, 157, 158 } )
+			Sprite( Ui.ContainsKey( k ) ? Ui[k] : null );
+		G.__76( s, Sounds.Count );
+		foreach( Sound so in Sounds )
+		{
+			G.__78( s, so.Name );
+			G.__77( s, so.Data.Length );
+			s.Write( so.Data, 0, so.Data.Length );
+		}
+	}
+
+	void WriteScenario()
+	{
+		G.__76( s, Boxes.Count );
+		foreach( Box b in Boxes )
+		{
+			G.__77( s, b.Id );
+			G.__75( s, b.Destiny ? 1 : 0 );
+			G.__74( s, b.Silent );
+			G.__76( s, b.WaitsOn.Count );
+			foreach( int w in b.WaitsOn )
+				G.__77( s, w );
+			Script( b.Script );
+		}
+	}
+
+	void WriteEffect( Effect e )
+	{
+		G.__75( s, (int)e.Shader );
+		G.__78( s, e.Filter );
+		G.__78( s, e.Color );
+		G.__76( s, e.Percent );
+	}
+
+	void WriteEntries()
+	{
+		foreach( int n in new[] { Scenes.Count, Objects.Count, Dialogs.Count, Cinematics.Count, Players.Count, Effects.Count } )
+			G.__76( s, n );
+		// Effects, objects and players come first: scenes look them up while being read.
+		foreach( Effect e in Effects ) { G.__78( s, e.Name ); WriteEffect( e ); }
+		foreach( Obj o in Objects ) { G.__78( s, o.Name ); WriteObj( o ); }
+		foreach( Player p in Players )
+		{
+			G.__78( s, p.Name );
+			G.__74( s, p.F417 );
+			G.__74( s, p.F418 );
+			G.__74( s, p.NeedDoors );
+			Sprite( p.Icon );
+			Events( p.Events );
+		}
+		foreach( Scene sc in Scenes ) { G.__78( s, sc.Name ); WriteScene( sc ); }
+		foreach( Dialog d in Dialogs )
+		{
+			G.__78( s, d.Name );
+			G.__76( s, d.Sentences.Count );
+			foreach( Sentence se in d.Sentences )
+				WriteSentence( se );
+			G.__75( s, d._30.Count );
+			foreach( int v in d._30 )
+				G.__76( s, v );
+			Script( d.Script27 );
+			Script( d.Script28 );
+		}
+		foreach( Cinematic c in Cinematics )
+		{
+			G.__78( s, c.Name );
+			G.__76( s, c.Ms );
+			for( int l = 0; l < Languages.Count; l ++ )
+				G.__78( s, Part( c.Files, l ) );
+			for( int l = 0; l < Languages.Count; l ++ )
+				G.__78( s, Part( c.Files3, l ) );
+			for( int l = 0; l < Languages.Count; l ++ )
+			{
+				for( int i = 0; i < c.Subs.Count; i ++ )
+					if( c.Subs[i][0] == l )
+					{
+						G.__77( s, c.Subs[i][1] + 1 );
+						G.__77( s, c.Subs[i][2] );
+						G.__78( s, c.SubTexts[i] );
+					}
+				G.__77( s, 0 );
+			}
+			G.__74( s, c.F6 );
+		}
+		G.__78( s, "" );
+	}
+
+	void WriteScene( Scene sc )
+	{
+		G.__74( s, !sc.Excluded );
+		G.__78( s, sc.Fx );
+		G.__76( s, sc.W );
+		G.__76( s, sc.H );
+		G.__76( s, sc.Cols );
+		G.__76( s, sc.Rows );
+		Background( sc.Back );
+		G.__78( s, sc.PostFx );
+		foreach( Layer l in sc.Far )
+			WriteLayer( l );
+		foreach( Layer l in sc.Masks )
+			WriteLayer( l );
+		G.__78( s, sc.Music );
+		G.__76( s, sc.Objects.Count );
+		foreach( Place p in sc.Objects )
+		{
+			G.__78( s, p.Obj );
+			foreach( int v in new[] { p.X, p.Y, p.W, p.H, p.Z } )
+				G.__76( s, v );
+			foreach( bool b in new[] { p.F533, p.Alpha, p.Masked, p.Paths != null } )
+				G.__74( s, b );
+			if( p.Paths != null )
+				for( int j = 0; j < 8; j ++ )
+				{
+					List<Spot> path = p.Paths[j] ?? new List<Spot>();
+					G.__76( s, path.Count );
+					foreach( Spot sp in path )
+					{
+						G.__78( s, sp.Name );
+						foreach( int v in new[] { sp.X, sp.Y, sp.Speed, sp.WaitMs } )
+							G.__76( s, v );
+					}
+				}
+			G.__74( s, p.Sheets != null );
+			if( p.Sheets != null )
+				for( int j = 0; j < 8; j ++ )
+					WriteSheet( p.Sheets[j] );
+			foreach( List<int[]> list in new[] { p.P537, p.P539 } )
+			{
+				G.__75( s, list.Count );
+				foreach( int[] v in list )
+				{
+					G.__76( s, v[0] );
+					G.__76( s, v[1] );
+				}
+			}
+		}
+		G.__76( s, sc.Labels.Count );
+		foreach( Label l in sc.Labels )
+		{
+			Rect( l.Name, l.X, l.Y, l.W, l.H, l.Title );
+			G.__75( s, l.F530 ? 1 : 0 );
+			G.__75( s, l.F531 ? 1 : 0 );
+		}
+		G.__76( s, sc.Doors.Count );
+		foreach( Door d in sc.Doors )
+			Rect( d.Name, d.X, d.Y, d.W, d.H, d.Title );
+		Events( sc.Events );
+		G.__76( s, sc.Goals.Count );
+		foreach( Goal g in sc.Goals )
+		{
+			G.__78( s, g.Name );
+			G.__76( s, g.States.Count );
+			foreach( State st in g.States )
+			{
+				G.__78( s, st.Name );
+				Script( st.Enter );
+				Script( st.Exit );
+			}
+		}
+	}
+
+	void Rect( string name, int x, int y, int w, int h, string title )
+	{
+		G.__78( s, name );
+		foreach( int v in new[] { x, y, w, h } )
+			G.__76( s, v );
+		Term( title );
+	}
+
+	void WriteLayer( Layer l )
+	{
+		Background( l.Back );
+		G.__74( s, l.On );
+		G.__78( s, l.Fx );
+		G.__76( s, l.Speed );
+	}
+
+	void WriteSheet( Sheet sh )
+	{
+		if( sh == null || sh.Cells.Count == 0 )
+		{
+			G.__76( s, 0 );
+			return;
+		}
+		G.__76( s, sh.Cells.Count );
+		G.__76( s, sh.Cells.FindAll( c => c.Extra ).Count );
+		foreach( Cell c in sh.Cells )
+		{
+			G.__78( s, c.Name );
+			G.__76( s, c.Col );
+			G.__76( s, c.Row );
+			G.__75( s, c.Extra ? 1 : 0 );
+			G.__75( s, c.Walk ? 1 : 0 );
+			G.__78( s, c.Area );
+			G.__76( s, c.SpeedX );
+			G.__76( s, c.SpeedY );
+			G.__75( s, c.Bridges.Count );
+			foreach( int b in c.Bridges )
+				G.__76( s, b );
+			G.__78( s, c.Anim );
+			G.__78( s, c.Edges );
+			for( int k = 0; k < 5; k ++ )
+			{
+				G.__78( s, c.Acts[k].A );
+				if( k >= 3 )
+					G.__78( s, c.Acts[k].B );
+				G.__77( s, c.Acts[k].N );
+				G.__78( s, c.Acts[k].Anim );
+				G.__75( s, c.Acts[k].Dir );
+			}
+		}
+	}
+
+	void WriteObj( Obj o )
+	{
+		G.__78( s, o.Lib );
+		foreach( int v in o.Box )
+			G.__76( s, v );
+		G.__78( s, o.Color );
+		Term( o.Title );
+		G.__74( s, o.F387 );
+		G.__74( s, o.F388 );
+		G.__76( s, o.W );
+		G.__76( s, o.H );
+		G.__74( s, o.F379 );
+		if( o.F379 )
+		{
+			G.__76( s, o.S380 );
+			G.__75( s, o.B381 );
+		}
+		G.__74( s, o.F382 );
+		if( o.F382 )
+			G.__75( s, o.D383 );
+		Sprite( o.Icon );
+		Sprite( o.Icon2 );
+		G.__75( s, o.Subs.Count );
+		foreach( string[] sub in o.Subs )
+		{
+			G.__78( s, sub[0] );
+			Term( sub.Length > 1 ? sub[1] : "" );
+		}
+		List<Frame> frames = new List<Frame>();
+		G.__76( s, o.Anims.Count );
+		foreach( Anim a in o.Anims )
+		{
+			G.__78( s, a.Name );
+			G.__75( s, a.B18 );
+			foreach( int v in a.V398 )
+				G.__76( s, v );
+			G.__75( s, a.Profile );
+			for( int j = 0; j < 8; j ++ )
+			{
+				List<Frame> dir = a.Dirs[j == 0 ? 1 : j == 1 ? 0 : j];
+				G.__76( s, dir.Count );
+				foreach( Frame f in dir )
+				{
+					foreach( int v in f.Rect )
+						G.__76( s, v );
+					G.__75( s, f.SameAnim );
+					if( f.SameAnim != 0xFF )
+					{
+						G.__75( s, f.SameDir );
+						G.__76( s, f.SameFrame );
+						G.__77( s, 0 );
+					}
+					else if( f.Mask == null )
+					{
+						G.__77( s, 0 );
+						G.__77( s, 0 );
+					}
+					else
+					{
+						G.__77( s, (int)gfx.Position );
+						G.__77( s, f.Mask.Length );
+						gfx.Write( f.Mask, 0, f.Mask.Length );
+					}
+					for( int k = 0; k < o.Subs.Count; k ++ )
+						foreach( int v in k < f.Subs.Count ? f.Subs[k] : new int[4] )
+							G.__76( s, v );
+					frames.Add( f );
+				}
+			}
+			G.__75( s, a.DefDir );
+		}
+		G.__75( s, o.Sprites.Count );
+		foreach( SprUse u in o.Sprites )
+		{
+			Sprite( u.Spr );
+			G.__75( s, (int)u.Group );
+			if( u.Group == PACKGROUP.SCN || u.Group == PACKGROUP.FLY )
+				G.__78( s, u.Arg );
+		}
+		for( int i = 0; i < frames.Count; i ++ )
+		{
+			Frame f = frames[i];
+			G.__75( s, f.Sprite );
+			G.__76( s, i );
+			G.__76( s, f.Same );
+			G.__74( s, f.F412 );
+			if( f.Same == -1 )
+			{
+				Spr sp = o.Sprites[f.Sprite].Spr;
+				foreach( int v in f.Src ?? new[] { 0, 0, sp.W, sp.H } )
+					G.__76( s, v );
+				G.__74( s, f.F411 );
+			}
+		}
+		Events( o.Events );
+	}
+
+	void WriteSentence( Sentence se )
+	{
+		G.__76( s, se._34 );
+		G.__74( s, se._35 );
+		G.__74( s, se._36 );
+		G.__76( s, se._37 );
+		G.__75( s, se._38.Count );
+		foreach( int v in se._38 )
+			G.__76( s, v );
+		G.__74( s, se._39 );
+		G.__77( s, se.OnShow );
+		G.__77( s, se.OnSuccess );
+		G.__74( s, se._545 );
+		G.__78( s, se._40 );
+		foreach( bool b in new[] { se.DoNotSay, se.NeverHide, se._250 } )
+			G.__74( s, b );
+		G.__75( s, se._41 );
+		G.__78( s, se._42 );
+		G.__74( s, se._43 );
+		G.__78( s, se._44 );
+		G.__74( s, se._45 );
+		G.__78( s, se._48 );
+		G.__74( s, se._46 );
+		G.__74( s, se._47 );
+		Term( se.Text );
+		Script( se.Script );
+		for( int l = 0; l < Languages.Count; l ++ )
+		{
+			List<string> v = se.Voices == null || se.Voices[l] == null ? new List<string>() : se.Voices[l];
+			G.__75( s, v.Count );
+			foreach( string n in v )
+				G.__78( s, n );
+		}
+		G.__76( s, se.Children.Count );
+		foreach( Sentence c in se.Children )
+			WriteSentence( c );
+	}
+
+	void Events( List<Ev> events )
+	{
+		G.__76( s, events.Count );
+		foreach( Ev e in events )
+		{
+			G.__75( s, e.Type );
+			G.__78( s, e.A );
+			G.__78( s, e.B );
+			Script( e.Script );
+		}
+	}
+
+	void Script( List<Ins> script )
+	{
+		G.__76( s, script.Count );
+		foreach( Ins i in script )
+		{
+			G.__76( s, i.T );
+			G.__76( s, i.F );
+			G.__75( s, i.Op );
+			G.__78( s, i.Result );
+			G.__78( s, i.Name );
+			foreach( string[] a in i.Args )
+			{
+				G.__76( s, a.Length );
+				foreach( string v in a )
+					G.__78( s, v );
+			}
+		}
+	}
+
+	string Part( string text, int lang )
+	{
+		string[] p = ( text ?? "" ).Split( '^' );
+		return p[Math.Min( lang, p.Length - 1 )];
+	}
+
+	void Term( string text )
+	{
+		for( int l = 0; l < Languages.Count; l ++ )
+			G.__78( s, Part( text, l ) );
+	}
+
+	int Graphic( Spr sp )
+	{
+		int at;
+		if( offsets.TryGetValue( sp, out at ) == false )
+		{
+			offsets[sp] = at = (int)gfx.Position;
+			gfx.Write( sp.Png, 0, sp.Png.Length );
+		}
+		return at;
+	}
+
+	void Sprite( Spr sp )
+	{
+		G.__74( s, sp != null );
+		if( sp == null )
+			return;
+		G.__77( s, Graphic( sp ) );
+		G.__77( s, sp.Png.Length );
+		G.__76( s, sp.W );
+		G.__76( s, sp.H );
+	}
+
+	void Background( Bg b )
+	{
+		G.__74( s, b != null );
+		if( b == null )
+			return;
+		foreach( int v in new[] { b.W, b.H, b.Cols, b.Rows } )
+			G.__76( s, v );
+		for( int i = 0; i < ( b.Rows == 0 ? 1 : b.Cols * b.Rows ); i ++ )
+			Sprite( b.Pages != null ? b.Pages[i] : b.Rows == 0 ? new Spr( b.W, b.H ) : new Spr( b.W / b.Cols, b.H / b.Rows ) );
+	}
+
+	void WriteFont( Font f )
+	{
+		G.__77( s, Graphic( f.Texture ) );
+		G.__77( s, f.Texture.Png.Length );
+		G.__76( s, f.Dim );
+		G.__75( s, f.RowHeight );
+		G.__75( s, f.SpaceWidth );
+		G.__76( s, f.Glyphs.Count );
+		G.__78( s, f.Chars );
+		G.__76( s, f.Extra.Count );
+		foreach( int c in f.Extra )
+			G.__76( s, c );
+		foreach( int[] g in f.Glyphs )
+			foreach( int v in g )
+				G.__76( s, v );
+	}
+
+	public static byte[] MakePng( int w, int h )
+	{
+		MemoryStream raw = new MemoryStream();
+		using( ZLibStream z = new ZLibStream( raw, CompressionLevel.Optimal, true ) )
+			for( int y = 0; y < h; y ++ )
+				z.Write( new byte[1 + w * 4], 0, 1 + w * 4 );
+		MemoryStream png = new MemoryStream();
+		png.Write( new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8 );
+		Chunk( png, "IHDR", Be( w ), Be( h ), new byte[] { 8, 6, 0, 0, 0 } );
+		Chunk( png, "IDAT", raw.ToArray() );
+		Chunk( png, "IEND" );
+		return png.ToArray();
+	}
+
+	static byte[] Be( int v )
+	{
+		return new[] { (byte)( v >> 24 ), (byte)( v >> 16 ), (byte)( v >> 8 ), (byte)v };
+	}
+
+	static void Chunk( Stream png, string type, params byte[][] parts )
+	{
+		MemoryStream body = new MemoryStream();
+		body.Write( Encoding.ASCII.GetBytes( type ), 0, 4 );
+		foreach( byte[] p in parts )
+			body.Write( p, 0, p.Length );
+		byte[] b = body.ToArray();
+		png.Write( Be( b.Length - 4 ), 0, 4 );
+		png.Write( b, 0, b.Length );
+		uint crc = 0xFFFFFFFF;
+		foreach( byte x in b )
+		{
+			crc ^= x;
+			for( int k = 0; k < 8; k ++ )
+				crc = ( crc & 1 ) != 0 ? ( crc >> 1 ) ^ 0xEDB88320 : crc >> 1;
+		}
+		png.Write( Be( (int)~crc ), 0, 4 );
+	}
+
+	public static byte[] MakeWav( int samples )
+	{
+		MemoryStream m = new MemoryStream();
+		BinaryWriter b = new BinaryWriter( m );
+		b.Write( Encoding.ASCII.GetBytes( "RIFF" ) );
+		b.Write( 36 + samples );
+		b.Write( Encoding.ASCII.GetBytes( "WAVEfmt " ) );
+		b.Write( 16 );
+		b.Write( (short)1 );
+		b.Write( (short)1 );
+		b.Write( 8000 );
+		b.Write( 8000 );
+		b.Write( (short)1 );
+		b.Write( (short)8 );
+		b.Write( Encoding.ASCII.GetBytes( "data" ) );
+		b.Write( samples );
+		for( int i = 0; i < samples; i ++ )
+			b.Write( (byte)128 );
+		b.Flush();
+		return m.ToArray();
+	}
+}
