@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior( DisableTestParallelization = true )]
+
+/// <summary>
+/// Plays the engine for a test as example/ does: writes the game, starts the start component on it
+/// and steps frames with input. Screen pixels equal the game's pixels, so a click at x, y lands on
+/// the game's x, y.
+/// </summary>
+public class Host
+{
+	public const float Step = 1f / 30f;
+
+	public string Folder;
+	public Main Main;
+
+	public static Host Boot( GameWriter writer, string folder = null )
+	{
+		Host host = new Host();
+		host.Folder = folder ?? Path.Combine( Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString( "N" ) );
+		Directory.CreateDirectory( host.Folder );
+		writer.Write( host.Folder );
+		// The game's terms load once a process, as a game boots once; each test boots its own.
+		typeof( Localization ).GetField( "m_loaded", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, false );
+		Debug.messages.Clear();
+		Application.quitRequested = false;
+		Application.streamingAssetsPath = host.Folder;
+		Application.persistentDataPath = host.Folder;
+		Screen.width = writer.ScreenW;
+		Screen.height = writer.ScreenH;
+		Time.time = 0f;
+		Input.SetMouseButton( 0, false );
+		Input.SetMouseButton( 1, false );
+		Input.SetTouches();
+		Camera.main = new Camera();
+		host.Main = new Main();
+		host.Main.Start();
+		return host;
+	}
+
+	public static Game Game
+	{
+		get { return G._130; }
+	}
+
+	public void Frames( int count )
+	{
+		for( int i = 0; i < count; i ++ )
+		{
+			Time.deltaTime = Step;
+			Time.time += Step;
+			Main.Update();
+			Main.OnPostRender();
+			Input.NextFrame();
+		}
+	}
+
+	public void Seconds( float seconds )
+	{
+		Frames( (int)Math.Ceiling( seconds / Step ) );
+	}
+
+	/// <summary>A left click at game pixels x, y: pressed for a frame, then released.</summary>
+	public void Click( int x, int y, int framesAfter = 5 )
+	{
+		Input.SetMouse( x, Screen.height - y );
+		Input.SetMouseButton( 0, true );
+		Frames( 1 );
+		Input.SetMouseButton( 0, false );
+		Frames( framesAfter );
+	}
+
+	public void RightClick( int x, int y, int framesAfter = 5 )
+	{
+		Input.SetMouse( x, Screen.height - y );
+		Input.SetMouseButton( 1, true );
+		Frames( 1 );
+		Input.SetMouseButton( 1, false );
+		Frames( framesAfter );
+	}
+
+	public void Key( string name )
+	{
+		Input.SetKey( name, true );
+		Frames( 1 );
+		Input.SetKey( name, false );
+	}
+}
