@@ -33,10 +33,20 @@ public static class G
 	public static int _79 = 60;
 	public static int _80 = 30;
 
-	// Screen size and full screen.
-	public static int _82 = Screen.width;
-	public static int _83 = Screen.height;
-	public static bool _84 = Screen.fullScreen;
+	// Screen size and full screen, as the device has them when the game boots (Game.__63); read
+	// from the Screen each time, since a value kept from an earlier boot would be stale.
+	public static int _82
+	{
+		get { return Screen.width; }
+	}
+	public static int _83
+	{
+		get { return Screen.height; }
+	}
+	public static bool _84
+	{
+		get { return Screen.fullScreen; }
+	}
 
 	// Screen rectangle and its ratio; view rectangle on the screen and its ratio (Game.__129).
 	public static Rectangle _85;
@@ -469,10 +479,56 @@ public static class G
 		return __71( _97 + "game" + index.ToString() + ".sav" );
 	}
 
-	// Languages are named as the system names them (English, French...).
+	// The system language in two letters (ISO 639-1, as the game names its languages: "en", "fr"...);
+	// an unknown one gives an empty name.
 	public static string __114( )
 	{
-		return Application.systemLanguage.ToString();
+		switch( Application.systemLanguage )
+		{
+		case SystemLanguage.Afrikaans: return "af";
+		case SystemLanguage.Arabic: return "ar";
+		case SystemLanguage.Basque: return "eu";
+		case SystemLanguage.Belarusian: return "be";
+		case SystemLanguage.Bulgarian: return "bg";
+		case SystemLanguage.Catalan: return "ca";
+		case SystemLanguage.Chinese: return "zh";
+		case SystemLanguage.ChineseSimplified: return "zh";
+		case SystemLanguage.ChineseTraditional: return "zh";
+		case SystemLanguage.Czech: return "cs";
+		case SystemLanguage.Danish: return "da";
+		case SystemLanguage.Dutch: return "nl";
+		case SystemLanguage.English: return "en";
+		case SystemLanguage.Estonian: return "et";
+		case SystemLanguage.Faroese: return "fo";
+		case SystemLanguage.Finnish: return "fi";
+		case SystemLanguage.French: return "fr";
+		case SystemLanguage.German: return "de";
+		case SystemLanguage.Greek: return "el";
+		case SystemLanguage.Hebrew: return "he";
+		case SystemLanguage.Hungarian: return "hu";
+		case SystemLanguage.Icelandic: return "is";
+		case SystemLanguage.Indonesian: return "id";
+		case SystemLanguage.Italian: return "it";
+		case SystemLanguage.Japanese: return "ja";
+		case SystemLanguage.Korean: return "ko";
+		case SystemLanguage.Latvian: return "lv";
+		case SystemLanguage.Lithuanian: return "lt";
+		case SystemLanguage.Norwegian: return "no";
+		case SystemLanguage.Polish: return "pl";
+		case SystemLanguage.Portuguese: return "pt";
+		case SystemLanguage.Romanian: return "ro";
+		case SystemLanguage.Russian: return "ru";
+		case SystemLanguage.SerboCroatian: return "sh";
+		case SystemLanguage.Slovak: return "sk";
+		case SystemLanguage.Slovenian: return "sl";
+		case SystemLanguage.Spanish: return "es";
+		case SystemLanguage.Swedish: return "sv";
+		case SystemLanguage.Thai: return "th";
+		case SystemLanguage.Turkish: return "tr";
+		case SystemLanguage.Ukrainian: return "uk";
+		case SystemLanguage.Vietnamese: return "vi";
+		}
+		return string.Empty;
 	}
 
 	// The built-in font while it exists, else the game's font for the text language.

@@ -2843,7 +2843,7 @@ public class Game
 				else if( _24 - -taker._24 > 0.5f )
 					taker._24 = _24;
 			}
-			else if( _24 - _256[i - 1]._24 > i * 0.5f )
+			else if( _256[i - 1]._24 > 0f && _24 - _256[i - 1]._24 > i * 0.5f )
 				taker._24 = _24;
 			if( done )
 			{

@@ -935,13 +935,18 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Switches scene. The third argument to __169 is false here.
+	/// Switches scene, or plays the cinematic the uid names. The third argument to __169 is false here.
 	/// </summary>
 	public bool __348()
 	{
 		if (_609.Length != 1)
 		{
 			return false;
+		}
+		Cinematic cinematic = G._130.__161(_609[0]);
+		if (cinematic != null)
+		{
+			return G._130._230.__25(cinematic);
 		}
 		bool flag = _50.__324();
 		// With no duration, or when __324 reports false, the switch happens at once. Otherwise a

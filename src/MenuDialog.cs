@@ -139,16 +139,13 @@ public class MenuDialog : Menu
 		}
 	}
 
+	/// <summary>
+	/// Draws the choices offered. The speaker's subtitles are the speech of an object of the scene
+	/// (or of its voice), which the scene draws over itself (Scene.__285), once a frame.
+	/// </summary>
 	public override void __29( )
 	{
-		if( _31 == null )
-			return;
-		if( _40 != null )
-		{
-			_40.__320();
-			return;
-		}
-		if( _345 == false )
+		if( _31 == null || _345 == false )
 			return;
 		LayoutChoices();
 		FontType font = G.__115();

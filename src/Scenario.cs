@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// The boxes of the game's story, as the game data lists them (layout in
-/// notes/scenario-format.md).
+/// The boxes of the game's story, as the game data lists them: a 16-bit count, then for each box
+/// its 32-bit id, its type byte, its silent flag, a 16-bit count of the boxes it waits on and their
+/// 32-bit ids, and the script it runs when resolved.
 /// </summary>
 public class Scenario
 {

@@ -1484,10 +1484,10 @@ public class SceneObj
 				_579 = ix;
 				_580 = iy;
 
-				// Target is the leader's cell plus the (_577, _578) offset, turned back to pixels
-				// by *16; the names iy/ix are swapped but the values passed are x first, then y.
-				iy = (_576.__291() + _577) * 16;
-				ix = (_576.__292() + _578) * 16;
+				// Target is the centre of the leader's cell plus the (_577, _578) offset, in pixels;
+				// the names iy/ix are swapped but the values passed are x first, then y.
+				iy = (_576.__291() + _577) * 16 + 8;
+				ix = (_576.__292() + _578) * 16 + 8;
 
 				Message msg = new Message();
 				msg._55 = (int)CMD.TALK;

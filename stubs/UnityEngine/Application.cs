@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Application
 	{
 		public static string persistentDataPath { get; set; } = BaseFolder();
-		public static string dataPath { get; set; } = BaseFolder();
 		public static string streamingAssetsPath { get; set; } = BaseFolder();
 
 		// -1 runs at the platform's default rate.

@@ -1,32 +1,21 @@
-// Stands in for the Unity engine's Camera: an orthographic camera at the origin that fills the
-// screen. The host sets main and calls Render each frame, which calls onPostRender as the engine
-// does after it has drawn the camera.
+// Stands in for the Unity engine's Camera: the game's camera, orthographic at the origin with a
+// size of 1, filling the screen. The host sets main.
 namespace UnityEngine
 {
 	public class Camera : Object
 	{
-		public delegate void CameraCallback(Camera cam);
-
-		public static CameraCallback onPostRender;
+		// Half the height of the view in world units.
+		private const float OrthographicSize = 1f;
 
 		public static Camera main { get; set; }
-
-		// Half the height of the view in world units.
-		public float orthographicSize { get; set; } = 1f;
 
 		// Screen pixels (from the bottom-left) to world units; z is kept.
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			float aspect = (float)Screen.width / (float)Screen.height;
-			float x = (position.x / (float)Screen.width * 2f - 1f) * orthographicSize * aspect;
-			float y = (position.y / (float)Screen.height * 2f - 1f) * orthographicSize;
+			float x = (position.x / (float)Screen.width * 2f - 1f) * OrthographicSize * aspect;
+			float y = (position.y / (float)Screen.height * 2f - 1f) * OrthographicSize;
 			return new Vector3(x, y, position.z);
-		}
-
-		public void Render()
-		{
-			if( onPostRender != null )
-				onPostRender(this);
 		}
 	}
 }

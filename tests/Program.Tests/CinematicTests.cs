@@ -1,0 +1,76 @@
+using UnityEngine;
+using Xunit;
+using static GameWriter;
+
+/// <summary>
+/// Issue 11: a jump to a cinematic's uid plays it (video length from the file, on the real clock,
+/// 1/30 s a frame); a delay queued with it tells when the game goes on.
+/// </summary>
+public class CinematicTests
+{
+	static Game Game { get { return Host.Game; } }
+
+	// A video file of the given length: its movie header box ("mvhd", version 0), 1000 units a second.
+	static byte[] Video( int ms )
+	{
+		byte[] b = new byte[28];
+		System.Text.Encoding.ASCII.GetBytes( "mvhd" ).CopyTo( b, 4 );
+		b[22] = 1000 >> 8; b[23] = 1000 & 0xFF;
+		b[26] = (byte)( ms >> 8 ); b[27] = (byte)ms;
+		return b;
+	}
+
+	static Host Play( bool skippable )
+	{
+		GameWriter w = SoundTests.Room(
+			Event( 12, "Sroom", "", Cmd( "jump" ).S( "Cintro" ), Cmd( "delay", "after" ) ),
+			Event( 17, "after", "", Cmd( "set", "after", "yes" ) ) );
+		w.Cinematics.Add( new GameWriter.Cinematic { Name = "Cintro", Files = "intro.mp4", F6 = skippable }
+			.Sub( 0, 1000, 2000, "One" ).Sub( 0, 2500, 3500, "Two\nlines" ) );
+		return SoundTests.Enter( w, "intro.mp4", Video( 4000 ) );
+	}
+
+	static bool GoneOn( )
+	{
+		return Game.__163( "after" ) != null;
+	}
+
+	// Draws of the next frame: the subtitle due adds one a line.
+	static int Draws( Host host )
+	{
+		int before = Graphics.drawCalls;
+		host.Frames( 1 );
+		return Graphics.drawCalls - before;
+	}
+
+	[Fact]
+	public void ACinematicShowsEachSubtitleAtItsTimeThenTheGameGoesOn()
+	{
+		Host host = Play( false );
+		Assert.Same( Game.__161( "Cintro" ), Game._230._9 );
+		host.Frames( 14 );
+		int plain = Draws( host ); // 0.5 s
+		host.Frames( 29 );
+		Assert.Equal( plain + 1, Draws( host ) ); // 1.5 s
+		host.Frames( 44 );
+		Assert.Equal( plain + 2, Draws( host ) ); // 3 s
+		host.Frames( 20 );
+		Assert.Equal( plain, Draws( host ) ); // 3.7 s
+		host.Click( 160, 100, 0 );
+		Assert.True( Game._230.__23() );
+		Assert.False( GoneOn() );
+		host.Frames( 10 ); // past 4 s
+		Assert.False( Game._230.__23() );
+		Assert.True( GoneOn() );
+	}
+
+	[Fact]
+	public void AClickSkipsACinematicThatAllowsIt()
+	{
+		Host host = Play( true );
+		host.Frames( 5 );
+		host.Click( 160, 100, 2 );
+		Assert.False( Game._230.__23() );
+		Assert.True( GoneOn() );
+	}
+}

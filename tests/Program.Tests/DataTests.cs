@@ -1,0 +1,207 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using W = GameWriter;
+
+public class DataTests
+{
+	// A game with a record of every kind, in two languages.
+	static W Full( )
+	{
+		W w = new W { GameName = "Full" };
+		w.Languages[0] = "en";
+		w.Languages.Add( "fr" );
+		w.Alphabets.Add( Localization.ALPHABET.LATIN );
+		w.Terms[0] = "English^Francais";
+		w.Colors[0] = "#102030";
+		w.Boxes.Add( new W.Box { Id = 5 } );
+		w.Boxes.Add( new W.Box { Id = 7, Destiny = true, Silent = true, WaitsOn = { 5 }, Script = { W.Cmd( "success", "9" ) } } );
+		w.Effects.Add( new W.Effect { Name = "Xnight", Shader = SHADER.COLOR_FILTER, Filter = "Night", Color = "FF8000", Percent = 40 } );
+		W.Spr big = new W.Spr( 32, 16 ), icon = new W.Spr( 8, 8 );
+		W.Obj hero = w.AddObj( "Ohero", 16, 32 );
+		hero.Title = "Hero|Man^Heros";
+		hero.Color = "FF0000";
+		hero.Box = new[] { 1, 2, 3, 4 };
+		hero.F379 = true; hero.S380 = 500; hero.B381 = 6;
+		hero.F382 = true; hero.D383 = 4;
+		hero.Icon = icon;
+		hero.Subs.Add( new[] { "hat", "Hat^Chapeau" } );
+		hero.Pose( "walk", AnimDir.LEFT, big ).Pose( "walk", AnimDir.FRONT, big ).Pose( "talk", AnimDir.RIGHT, icon );
+		hero.Anims[0].Dirs[AnimDir.LEFT][0].Mask = new byte[] { 1, 2, 3 };
+		hero.Anims[0].Dirs[AnimDir.LEFT][0].Subs.Add( new[] { 2, 3, 4, 5 } );
+		hero.Anims[0].Dirs[AnimDir.FRONT][0].Same = 1;
+		hero.Anims[0].Profile = (int)PROFILE.CALM;
+		hero.Anims[0].DefDir = AnimDir.FRONT;
+		hero.Sprites.Add( new W.SprUse { Spr = new W.Spr(), Group = PACKGROUP.SCN, Arg = "Sroom" } );
+		hero.Sprites.Add( new W.SprUse { Spr = new W.Spr(), Group = PACKGROUP.FLY, Arg = "talk" } );
+		hero.Events.Add( W.Event( 1, "Ohero", "*", W.Cmd( "set", "a", "1" ) ) );
+		w.AddObj( "Ocopy" ).Lib = "Ohero";
+		w.Players.Add( new W.Player { Name = "Phero", NeedDoors = true, Icon = icon, Events = { W.Event( 21, "*", "*" ) } } );
+		W.Scene room = w.AddScene( "Sroom", 64, 32 );
+		room.Fx = "Xnight";
+		room.Music = "song";
+		room.Back.Cols = 2;
+		room.Masks[1] = new W.Layer { Back = new W.Bg( 64, 32 ) { Rows = 0 }, On = true, Fx = "Xnight", Speed = 50 };
+		W.Place p = w.Put( room, "Ohero", 20, 24 );
+		p.Z = 3; p.Alpha = true;
+		p.Paths = new System.Collections.Generic.List<W.Spot>[8];
+		p.Paths[2] = new System.Collections.Generic.List<W.Spot> { new W.Spot { Name = "a", X = 5, Y = 6, Speed = 2, WaitMs = 1500 } };
+		p.Sheets = new W.Sheet[8];
+		p.Sheets[0] = W.Sheet.Grid( "..#", ".#." );
+		p.Sheets[0].Cells[1].Bridges.Add( 5 );
+		p.Sheets[0].Cells[1].Acts[3] = new W.Act { A = "Ohero", B = "hat", N = 7, Anim = "talk", Dir = -1 };
+		p.P537.Add( new[] { 10, 150 } );
+		room.Labels.Add( new W.Label { Name = "sign", X = 1, Y = 2, W = 30, H = 10, Title = "Sign|Old sign^Panneau", F531 = true } );
+		room.Doors.Add( new W.Door { Name = "exit", X = 40, Y = 0, W = 8, H = 32, Title = "Out^Sortie" } );
+		room.Events.Add( W.Event( 14, "Sroom", "" ) );
+		W.Goal goal = W.MakeGoal( "quest", "begin", "end" );
+		goal.States[1].Enter.Add( W.Cmd( "set", "b", "2" ) );
+		room.Goals.Add( goal );
+		W.Sentence hello = new W.Sentence { _34 = 1, _40 = "Ohero", Text = "Hi|Bye^Salut", OnSuccess = 7, Voices = new[] { new System.Collections.Generic.List<string> { "v1" }, null } };
+		w.Dialogs.Add( new W.Dialog { Name = "Dchat", Sentences = { hello.Add( new W.Sentence { _34 = 2, _35 = true, Text = "Yes" } ) }, _30 = { 1 } } );
+		w.Cinematics.Add( new W.Cinematic { Name = "Cintro", Ms = 2500, Files = "intro.mp4^intro_fr.mp4", F6 = true }.Sub( 1, 500, 1500, "Bonjour" ) );
+		w.Sounds.Add( new W.Sound { Name = "song", Data = new byte[] { 9, 8, 7 } } );
+		return w;
+	}
+
+	[Fact]
+	public void BootGivesTheScreenItsSizeAndClicksLandOnGamePixels( )
+	{
+		Host.Boot( new W() );
+		Host host = Host.Boot( new W { ScreenW = 640, ScreenH = 400 } );
+		host.Frames( 1 );
+		Assert.Equal( new Rectangle( 0, 0, 640, 400 ), G._85 );
+		Assert.Equal( G._85, G._87 );
+		host.Click( 10, 390 );
+		Assert.Equal( ( 10, 390 ), ( Host.Game._137.ScreenX, Host.Game._137.ScreenY ) );
+		// The built-in font gave way to the game's, loaded for the text language.
+		Assert.Null( G._123 );
+		Assert.Same( Host.Game._195, G.__115() );
+		Assert.NotNull( Host.Game._195.m_texture );
+	}
+
+	[Fact]
+	public void EveryRecordComesBackAsWritten( )
+	{
+		W w = Full();
+		Host.Boot( w ).Frames( 1 );
+		Game g = Host.Game;
+		Assert.Equal( new[] { "en", "fr" }, g._193 );
+		Assert.Equal( "Francais", Localization._304._630[1] );
+		Assert.Equal( new Color( 16 / 255f, 32 / 255f, 48 / 255f ), g._180 );
+		Assert.Equal( new Color( 87 / 255f, 230 / 255f, 87 / 255f ), g._181 );
+
+		Box b5 = g._212.__245( 5 ), b7 = g._212.__245( 7 );
+		Assert.True( b5._293 && !b7._293 && b7._444 );
+		Assert.Equal( Box.TYPE.DESTINY, b7._55 );
+		Assert.Same( b5, b7._441.Single() );
+		Assert.Same( b7, b5._442.Single() );
+		Assert.Equal( "9", b7.m_onResolve.instructions[0]._614[0] );
+
+		Obj hero = g.__158( "ohero" );
+		Assert.Equal( new[] { 1, 2, 3, 4, 16, 32 }, new[] { hero._373, hero._374, hero._375, hero._376, hero._377, hero._378 } );
+		Assert.Equal( new Color( 1f, 0f, 0f ), hero._385 );
+		Assert.Equal( new[] { "Hero|Man", "Heros" }, hero._386._630 );
+		Assert.Equal( 0.5f, hero._380 );
+		Assert.Equal( 6, hero._381 );
+		Assert.Equal( 0.25f, hero._383 );
+		Assert.Equal( 8, hero._389._626 );
+		Assert.Null( hero._390 );
+		Assert.Equal( "Chapeau", hero._393[0]._386._630[1] );
+		Anim walk = hero.__218( "walk" );
+		Assert.Equal( PROFILE.CALM, walk._403 );
+		Assert.Same( walk._404[AnimDir.FRONT], walk._405 );
+		Frame left = walk._404[AnimDir.LEFT]._406[0], front = walk._404[AnimDir.FRONT]._406[0];
+		Assert.Equal( new Rectangle( 0, 0, 32, 16 ), left._408 );
+		Assert.Equal( new Rectangle( 2, 3, 4, 5 ), left._413[0] );
+		Assert.Equal( 3, left._410._415 );
+		Assert.Equal( new Rectangle( 0, 0, 32, 16 ), left.m_source );
+		Assert.Same( left.m_sprite, front.m_sprite );
+		Assert.Equal( "Sroom", hero._391[2]._629 );
+		Assert.Same( hero._391[3], hero.__218( "talk" )._391.Single() );
+		Assert.Equal( "Ohero", hero._394[0]._631 );
+		Assert.Equal( "set", hero._394[0]._50.instructions[0]._608 );
+		Assert.Same( hero._391, g.__158( "Ocopy" )._391 );
+
+		Player pl = g.__160( "Phero" );
+		Assert.Same( pl, g._221[1] );
+		Assert.True( pl._419 && g._288 );
+		Assert.Equal( 21, pl._394[0]._55 );
+
+		Scene room = g.__157( "Sroom" );
+		Effect night = g.__162( "Xnight" );
+		Assert.Equal( new[] { 64, 32, 4, 2 }, new[] { room._16, room._17, room._463, room._464 } );
+		Assert.Equal( 2, room._448._391.Length );
+		Assert.Same( night, room._454 );
+		Assert.Same( night, room._455[1] );
+		Assert.Single( room._452[1]._391 );
+		Assert.True( room._451[1] );
+		Assert.Equal( 0.5f, room.m_maskSpeeds[1] );
+		Assert.Equal( "song", room._279 );
+		SceneObj so = room._215[0];
+		Assert.Same( hero, so._397 );
+		Assert.Equal( new[] { 20, 24, 16, 32, 3 }, new[] { so._297, so._298, so._377, so._378, so._532 } );
+		Assert.Same( so, room._485.Single() );
+		Spot spot = so._53[2]._594[0];
+		Assert.Equal( ( "a", 5, 6, 2, 1.5f ), ( spot._290, spot._297, spot._298, spot._598, spot._107 ) );
+		Sheet sheet = so._536[0];
+		SceneCell c1 = sheet._599["1_0"];
+		Assert.Equal( 6, sheet._423.Length );
+		Assert.Equal( ( 1, 0, 24, 8 ), ( c1._498, c1._58, c1.__287(), c1.__288() ) );
+		Assert.Equal( ( "Ohero", "hat", 7, "talk", -1 ), ( c1._519, c1._520, c1._521, c1._522, c1._523 ) );
+		Assert.False( sheet._423[2]._500 );
+		Assert.Contains( 1, sheet._601._426[5]._423 );
+		Assert.NotNull( sheet._602 );
+		Assert.Equal( ( 10, 1.5f ), ( so._537[0], so._538[0] ) );
+		SceneLabel sign = room._459[0];
+		Assert.Equal( ( "sign", 1, 2, 30, 10, 16, false, true ), ( sign._290, sign._297, sign._298, sign._16, sign._17, sign.__290(), sign._530, sign._531 ) );
+		Assert.Equal( "Sign", sign._386.__482() );
+		sign._386.m_sub = 1;
+		Assert.Equal( "Old sign", sign._386.__482() );
+		sign._386.m_sub = 2;
+		Assert.Equal( "", sign._386.__482() );
+		Assert.Equal( ( "exit", 40, 8, "Sortie" ), ( room._460[0]._290, room._460[0]._297, room._460[0]._16, room._460[0]._386._630[1] ) );
+		Assert.True( room._461 );
+		Goal goal = room._462[0];
+		Assert.Equal( ( "quest", "end", "set" ), ( goal._290, goal.States[1].Name, goal.States[1].EnterScript.instructions[0]._608 ) );
+
+		Dialog chat = g.__159( "Dchat" );
+		Sentence hello = chat.__33( 1 );
+		Assert.Equal( ( "Ohero", 7 ), ( hello._40, hello.m_onSuccess ) );
+		Assert.Equal( new[] { "Hi", "Bye" }, hello._8.__483() );
+		Assert.Equal( "v1", hello._49.__49( 0 ) );
+		Assert.Contains( hello, g._227 );
+		Assert.Same( hello, chat.__33( 2 )._32 );
+		Assert.Equal( new[] { 1 }, chat._30 );
+
+		Cinematic intro = g.__161( "Cintro" );
+		Assert.Equal( ( 2.5f, "intro_fr.mp4", true ), ( intro._5, intro._2[1], intro._6 ) );
+		Assert.Empty( intro._4[0] );
+		CinematicText sub = intro._4[1].Single();
+		Assert.Equal( ( 0.5f, 1.5f, "Bonjour" ), ( sub.m_start, sub.m_end, sub._8 ) );
+
+		Assert.Equal( new byte[] { 9, 8, 7 }, g._225["SONG"].m_data );
+		Assert.Equal( 16, g._163._12.width );
+	}
+
+	// The data asks for the system language; the settings, read after, win over it.
+	[Fact]
+	public void SettingsComeBackOnANewBoot( )
+	{
+		W w = Full();
+		w.LangIsSystem = true;
+		Application.systemLanguage = SystemLanguage.French;
+		Host host = Host.Boot( w );
+		Game g = Host.Game;
+		Assert.Equal( ( 1, 1, "Heros" ), ( g._232, g._233, g.__158( "Ohero" )._386.__482() ) );
+		g._232 = 0; g._234 = SUBTITLE.MANUAL; g._235 = 3; g._236 = 4; g._237 = 5;
+		g._238 = 7; g._239 = 5; g._240 = QUALITY.LOW; g.m_optionNewgame = 2;
+		g.__141();
+		Host.Boot( w, host.Folder );
+		Application.systemLanguage = SystemLanguage.English;
+		g = Host.Game;
+		Assert.Equal( ( 0, 1, SUBTITLE.MANUAL, 3, 4, 5, 7, 5, QUALITY.LOW, 2 ),
+			( g._232, g._233, g._234, g._235, g._236, g._237, g._238, g._239, g._240, g.m_optionNewgame ) );
+		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g._188, g._173, g.__158( "Ohero" )._386.__482() ) );
+	}
+}

@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using static GameWriter;
+using C = Instruction.COMMAND;
+
+public class DialogTests
+{
+	static MenuDialog Menu
+	{
+		get { return Host.Game._229; }
+	}
+
+	static SceneObj Bob( )
+	{
+		return Host.Game.__165().__158( "oBob" );
+	}
+
+	static GameWriter.Sentence Line( int id, string speaker, string text, params GameWriter.Sentence[] children )
+	{
+		return new GameWriter.Sentence { _34 = id, _40 = speaker, Text = text }.Add( children );
+	}
+
+	static GameWriter.Sentence Choice( int id, bool shown, string text, params Ins[] script )
+	{
+		return new GameWriter.Sentence { _34 = id, _35 = true, _36 = shown, Text = text, Script = new List<Ins>( script ) };
+	}
+
+	// Bob says hello; then "Ask" (which Bob answers, shows "Secret" and hides "Bye"), the hidden
+	// "Secret" (which shows "Bye" again) and "Bye" (which ends the dialog) may be offered.
+	static Host Talk( bool hold = false )
+	{
+		GameWriter w = ScriptTests.Room( Cmd( "talk" ).D( "dChat" ) );
+		w.AddObj( "oBob" ).Pose( "STOP", 0, new Spr() );
+		w.Put( w.Scenes[0], "oBob", 100, 150 );
+		GameWriter.Sentence hello = Line( 1, "oBob", "Hello there",
+			Choice( 2, true, "Ask", Cmd( "showChoice", "3" ).D( "dChat" ), Cmd( "hideChoice", "4" ).D( "dChat" ) ).Add( Line( 5, "oBob", "Fine" ) ),
+			Choice( 3, false, "Secret", Cmd( "showChoice", "4" ).D( "dChat" ) ),
+			Choice( 4, true, "Bye" ) );
+		hello.Children[2]._39 = true;
+		hello._250 = hold;
+		hello.Voices = new[] { new List<string> { "hello.wav" } };
+		GameWriter.Dialog chat = new GameWriter.Dialog { Name = "dChat", Sentences = { hello } };
+		chat.Script28.AddRange( new[] { Flow( C.IF, 1, 2, "said", "2" ).D( "dChat" ), Cmd( "set", "saidAsk", "yes" ), Cmd( "set", "ended", "yes" ) } );
+		w.Dialogs.Add( chat );
+		string folder = Path.Combine( Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString( "N" ) );
+		Directory.CreateDirectory( folder );
+		File.WriteAllBytes( Path.Combine( folder, "hello.wav" ), MakeWav( 100 ) );
+		return ScriptTests.Play( w, folder );
+	}
+
+	// Steps until the choices are offered (or the dialog is over).
+	static void UntilChoices( Host host )
+	{
+		for( int i = 0; i < 1000 && Menu.__23() && Menu._345 == false; i ++ )
+			host.Frames( 1 );
+	}
+
+	// Clicks the offered choice at the given place, counting from the bottom one (0), and steps
+	// until what it leads to is said unless told not to.
+	static void Pick( Host host, int fromBottom, bool wait = true )
+	{
+		FontType font = G.__115();
+		int h = font.MeasureText( "A" ).y;
+		host.Click( font.m_spaceWidth + 2, Host.Game._171.height - font.m_spaceWidth - h * fromBottom - h / 2, 1 );
+		if( wait )
+			UntilChoices( host );
+	}
+
+	static int Draws( Host host )
+	{
+		int before = Graphics.drawCalls;
+		host.Frames( 1 );
+		return Graphics.drawCalls - before;
+	}
+
+	[Fact]
+	public void TalkSaysLinesOffersChoicesAndEnds()
+	{
+		Host host = Talk();
+		Assert.True( Menu.__23() );
+		Assert.Same( Bob(), Menu._40 );
+		Assert.True( Bob().__315() );
+		Assert.Contains( "Hello there", Bob()._565 );
+		Assert.Equal( "hello.wav", Host.Game._282._290 );
+		int talking = Draws( host );
+
+		// A frame counts 25 ms of game time at most.
+		int frames = (int)( Localization.__208( 2 ) / 0.025f );
+		host.Frames( frames - 6 );
+		Assert.True( Bob().__315() );
+		Assert.False( Menu._345 );
+		host.Frames( 10 );
+		Assert.False( Bob().__315() );
+		Assert.True( Menu._345 );
+		Assert.Equal( 1, Menu._344._34 );
+
+		// "Secret" is hidden: the choice above the bottom one is "Ask".
+		Pick( host, 1, false );
+		// The scene's voice says it, as there is no player.
+		Assert.Same( Host.Game.__165()._458, Menu._40 );
+		Assert.Contains( "Ask", Menu._40._565 );
+		UntilChoices( host );
+		Sentence ask = Host.Game.__159( "dChat" ).__33( 2 );
+		Assert.True( ask._52 );
+		Assert.False( ask._51 );
+		// Ask showed "Secret" and hid "Bye": "Secret" alone is offered now.
+		Assert.Equal( 1, Menu._344.__41() );
+		Pick( host, 0 );
+		Assert.True( Host.Game.__159( "dChat" ).__33( 3 )._52 );
+		Assert.Null( ScriptTests.Var( "ended" ) );
+		Pick( host, 0 );
+		Assert.False( Menu.__23() );
+		Assert.Equal( "yes", ScriptTests.Var( "ended" ) );
+		Assert.Equal( "yes", ScriptTests.Var( "saidAsk" ) );
+		// The line was drawn once a frame: one text draw more than a frame with nothing said.
+		int before = Graphics.drawCalls;
+		G.__115().Draw( "x", 0, 0, Color.white );
+		Assert.Equal( Graphics.drawCalls - before, talking - Draws( host ) );
+		// A save keeps what was said and shown.
+		Assert.True( Host.Game.__31( 0 ) && Host.Game.__32( 0 ) );
+		Dialog chat = Host.Game.__159( "dChat" );
+		Assert.Equal( new[] { true, false, true }, new[] { chat.__33( 2 )._52, chat.__33( 2 )._51, chat.__33( 4 )._52 } );
+	}
+
+	[Fact]
+	public void RightClickLeavesTheChoicesUnlessTheyHoldTheDialog()
+	{
+		foreach( bool hold in new[] { true, false } )
+		{
+			Host host = Talk( hold );
+			UntilChoices( host );
+			host.RightClick( 10, 10 );
+			Assert.Equal( hold, Menu.__23() );
+			Assert.Equal( hold ? null : "yes", ScriptTests.Var( "ended" ) );
+		}
+	}
+}

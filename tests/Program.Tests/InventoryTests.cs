@@ -1,0 +1,213 @@
+using Xunit;
+using static GameWriter;
+using W = GameWriter;
+
+/// <summary>
+/// Issue 8: take, takeWithFx, dump, has, the inventory bar, using items and switching player. The
+/// game is entered as a jump enters a scene (Game.__169); the scene's enter script makes the party.
+/// </summary>
+public class InventoryTests
+{
+	static Game Game { get { return Host.Game; } }
+
+	// A 1280x720 game with 160-pixel icons (the default size): Phero plays Ohero in Sroom, where
+	// Omate and Otree stand too; Ofar stands in Sfar; items O1..O5 have icons.
+	static GameWriter Writer( out W.Scene room, params Ins[] enter )
+	{
+		GameWriter w = new GameWriter { ScreenW = 1280, ScreenH = 720 };
+		w.Ui[148] = new Spr( 64, 16 );
+		Spr look = new Spr( 32, 64 );
+		foreach( string name in new[] { "Ohero", "Omate", "Otree", "Ofar" } )
+			w.AddObj( name ).Pose( "STOP", 1, look ).Title = name;
+		for( int i = 1; i <= 5; i ++ )
+			w.AddObj( "O" + i ).Icon = new Spr();
+		foreach( string name in new[] { "Phero", "Pmate", "Pfar" } )
+			w.Players.Add( new W.Player { Name = name, Icon = new Spr() } );
+		room = w.AddScene( "Sroom", 1280, 720 );
+		w.Put( room, "Ohero", 200, 300 );
+		w.Put( room, "Omate", 400, 300 );
+		w.Put( room, "Otree", 800, 300 );
+		w.Put( room, "O1", 1000, 300 );
+		w.Put( room, "O2", 1100, 300 );
+		w.Put( w.AddScene( "Sfar", 1280, 720 ), "Ofar", 600, 300 );
+		Ins[] start = { Cmd( "switch" ).P( "Phero" ), Cmd( "control" ).P( "Phero" ).O( "Ohero" ), Cmd( "show" ).O( "Ohero", "Otree" ) };
+		room.Events.Add( Event( 12, "Sroom", "", Concat( start, enter ) ) );
+		return w;
+	}
+
+	static Ins[] Concat( Ins[] a, Ins[] b )
+	{
+		Ins[] all = new Ins[a.Length + b.Length];
+		a.CopyTo( all, 0 );
+		b.CopyTo( all, a.Length );
+		return all;
+	}
+
+	static Host Enter( GameWriter w )
+	{
+		Host host = Host.Boot( w );
+		host.Frames( 2 );
+		Game._228.Close();
+		Game.__169( "Sroom" );
+		host.Frames( 2 );
+		return host;
+	}
+
+	static void Click( Host host, Rectangle r )
+	{
+		host.Click( r.__238().x, r.__238().y );
+	}
+
+	static Rectangle Bag { get { return Game._175[Game._175.Length - 1]; } }
+
+	static string Var( string name )
+	{
+		Variable v = Game.__163( name );
+		return v == null ? null : v._633;
+	}
+
+	static Obj O( string name ) { return Game.__158( name ); }
+
+	[Fact]
+	public void TakenItemsShowInTheBarAndOneUsedOnAnObjectCombines()
+	{
+		W.Scene room;
+		GameWriter w = Writer( out room, Cmd( "take" ).P( "Phero" ).O( "O1", "O2" ) );
+		// The combine asks has, dumps O1 to the built-in player, and asks has again.
+		room.Events.Add( Event( 5, "O1", "Otree",
+			Flow( Instruction.COMMAND.IF, 1, 2, "has" ).P( "Phero" ).O( "O1" ),
+			Cmd( "set", "had", "yes" ),
+			Cmd( "dump" ).O( "O1" ),
+			Flow( Instruction.COMMAND.IF, 4, 5, "has" ).P( "Phero" ).O( "O1" ),
+			Cmd( "set", "kept", "yes" ) ) );
+		Host host = Enter( w );
+		Player hero = Game.__166();
+		Assert.Equal( "Phero", hero._1 );
+		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, hero._54 );
+
+		Click( host, Bag );
+		Assert.True( Game._285 );
+		Assert.Equal( O( "O1" ), hero.__231( Game._175[1].__238().x, Game._175[1].__238().y ) );
+		Assert.Equal( O( "O2" ), hero.__231( Game._175[2].__238().x, Game._175[2].__238().y ) );
+		Assert.NotNull( O( "O2" )._389._11 );
+
+		Click( host, Game._175[1] );
+		Assert.Equal( O( "O1" ), Game._247 );
+		// The held item's icon is the cursor: it follows the pointer.
+		Assert.Equal( Game._175[1].__238(), O( "O1" )._389._21.__238() );
+
+		Click( host, Game.__165().__158( O( "Otree" ) )._408 );
+		Assert.Equal( "yes", Var( "had" ) );
+		Assert.Null( Var( "kept" ) );
+		Assert.Null( Game._247 );
+		Assert.Equal( new[] { O( "O2" ) }, hero._54 );
+		Assert.Contains( O( "O1" ), Game._221[0]._54 );
+		Assert.Null( O( "O1" )._389._12 );
+	}
+
+	[Fact]
+	public void TakeHidesAnItemAndShowBringsBackOnlyADumpedOne()
+	{
+		W.Scene room;
+		Enter( Writer( out room, Cmd( "show" ).O( "O1", "O2" ), Cmd( "take" ).P( "Phero" ).O( "O1", "O2" ),
+			Cmd( "dump" ).O( "O1" ), Cmd( "show" ).O( "O1", "O2" ) ) );
+		Scene scene = Game.__165();
+		Assert.Equal( 1, scene.__158( O( "O1" ) )._545 );
+		Assert.Empty( Game._221[0]._54 );
+		Assert.Equal( 0, scene.__158( O( "O2" ) )._545 );
+		Assert.Equal( new[] { O( "O2" ) }, Game.__166()._54 );
+	}
+
+	[Fact]
+	public void ItemsPastTheVisibleSlotsScroll()
+	{
+		W.Scene room;
+		Host host = Enter( Writer( out room, Cmd( "take" ).P( "Phero" ).O( "O1", "O2", "O3", "O4", "O5" ) ) );
+		Player hero = Game.__166();
+		Assert.Equal( 4, Game._176 );
+		host.RightClick( 640, 300 );
+		Assert.True( Game._285 );
+		Rectangle right = Game._175[Game._176 + 1];
+		Click( host, right );
+		Assert.Equal( 1, hero._347 );
+		Assert.Equal( O( "O2" ), hero.__231( Game._175[1].__238().x, Game._175[1].__238().y ) );
+		Click( host, right );
+		Assert.Equal( 1, hero._347 );
+		Click( host, Game._175[0] );
+		Assert.Equal( 0, hero._347 );
+		// The slot before the bag opens the game menu.
+		Click( host, Game._175[Game._175.Length - 2] );
+		Assert.True( Game._228.__23() );
+		Assert.False( Game._285 );
+	}
+
+	[Fact]
+	public void AnItemUsedOnAnItemMatchesEitherOrderAndOnAPartyMemberUsesItsObject()
+	{
+		W.Scene room;
+		GameWriter w = Writer( out room, Cmd( "setPlayerList" ).P( "Phero", "Pmate" ), Cmd( "control" ).P( "Pmate" ).O( "Omate" ),
+			Cmd( "take" ).P( "Phero" ).O( "O1", "O2" ) );
+		room.Events.Add( Event( 5, "O2", "O1", Cmd( "set", "items", "yes" ) ) );
+		room.Events.Add( Event( 5, "O1", "Omate", Cmd( "set", "mate", "yes" ) ) );
+		Host host = Enter( w );
+		Click( host, Bag );
+		Click( host, Game._175[1] );
+		Click( host, Game._175[2] );
+		Assert.Equal( "yes", Var( "items" ) );
+		Assert.False( Game._285 );
+		Assert.Null( Game._247 );
+
+		Click( host, Bag );
+		Click( host, Game._175[1] );
+		Click( host, Game._175[Game._176 + 2] );
+		Assert.Equal( "yes", Var( "mate" ) );
+		Assert.Equal( "Phero", Game.__166()._1 );
+	}
+
+	[Fact]
+	public void ItemsTakenWithFxFlyToTheBagInTurn()
+	{
+		W.Scene room;
+		Host host = Enter( Writer( out room, Cmd( "takeWithFx" ).P( "Phero" ).O( "O1", "O2" ) ) );
+		Assert.Equal( 2, Game._256.Count );
+		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, Game.__166()._54 );
+		for( int i = 0; i < 60 && Game._256[0]._24 <= 0f; i ++ )
+			host.Frames( 1 );
+		Assert.True( Game._256[0]._24 > 0f );
+		Assert.Equal( 0f, Game._256[1]._24 );
+		host.Seconds( 5 );
+		Assert.Empty( Game._256 );
+	}
+
+	[Fact]
+	public void ClickOnAPartySlotSwitchesPlayerAndFadesToItsScene()
+	{
+		W.Scene room;
+		GameWriter w = Writer( out room,
+			Cmd( "setPlayerList" ).P( "Phero", "Pmate", "Pfar" ),
+			Cmd( "control" ).P( "Pmate" ).O( "Omate" ),
+			Cmd( "control" ).P( "Pfar" ).O( "Ofar" ),
+			Cmd( "setPlayerScene" ).P( "Pfar" ).S( "Sfar" ) );
+		room.Events.Add( Event( 21, "Pmate", "", Cmd( "set", "switched", "Pmate" ) ) );
+		w.Scenes[1].Events.Add( Event( 13, "Sfar", "", Cmd( "set", "arrived", "Sfar" ) ) );
+		Host host = Enter( w );
+		Assert.Equal( 2, Game._176 );
+
+		Click( host, Bag );
+		Click( host, Game._175[Game._176 + 2] );
+		Assert.Equal( "Pmate", Game.__166()._1 );
+		Assert.Equal( O( "Omate" ), Game.__166()._422._397 );
+		Assert.Equal( "Pmate", Var( "switched" ) );
+		Assert.Equal( 0, Game.m_fade );
+
+		// Pmate's party now shows Phero then Pfar.
+		Click( host, Bag );
+		Click( host, Game._175[Game._176 + 3] );
+		Assert.Equal( "Pfar", Game.__166()._1 );
+		Assert.NotEqual( 0, Game.m_fade );
+		host.Seconds( 1 );
+		Assert.Equal( "Sfar", Game.__165()._1 );
+		Assert.Equal( O( "Ofar" ), Game.__166()._422._397 );
+		Assert.Equal( "Sfar", Var( "arrived" ) );
+	}
+}

@@ -1,0 +1,105 @@
+using System.IO;
+using Xunit;
+using static GameWriter;
+
+/// <summary>
+/// Issue 10: the main menu on a 320x200 game (entries stacked in rows of a 14th of the view,
+/// centred): new game from a preset, the options kept in the settings file, save and continue.
+/// </summary>
+public class MenuTests
+{
+	// The save a new game starts from: this game as Game.__31 writes it when in scene index scene.
+	static byte[] Preset( GameWriter w, int scene )
+	{
+		Host host = Host.Boot( w );
+		Host.Game._244 = scene;
+		Host.Game.__31( 0 );
+		return File.ReadAllBytes( Path.Combine( host.Folder, "game0.sav" ) );
+	}
+
+	// A click on entry i of the n entries of the page, left of the corner icon (150, 10, 160, 160).
+	static void Pick( Host host, int i, int n )
+	{
+		int row = 200 / 14;
+		host.Click( 60, ( 200 - row * n ) / 2 + row * i + row / 2 );
+	}
+
+	static string Var( string name )
+	{
+		Variable v = Host.Game.__163( name );
+		return v == null ? null : v._633;
+	}
+
+	[Fact]
+	public void BootOpensTheMenuAndNewGameStartsPresetZero()
+	{
+		GameWriter w = new GameWriter();
+		w.AddScene( "Sfirst" );
+		w.AddScene( "Sstart" ).Events.Add( Event( 16, "Sstart", "", Cmd( "set", "loaded", "yes" ) ) );
+		w.Presets.Add( new Preset { Value = 1, Save = Preset( w, 1 ) } );
+		Host host = Host.Boot( w );
+		host.Frames( 2 );
+		Assert.Equal( 1, Host.Game._228._34 );
+		Pick( host, 0, 3 ); // New game, Options, Quit
+		Assert.False( Host.Game._228.__23() );
+		Assert.Equal( "Sstart", Host.Game.__165()._1 );
+		Assert.Equal( "yes", Var( "loaded" ) );
+	}
+
+	[Fact]
+	public void OptionsChangedAreReadBackByTheNextBoot()
+	{
+		GameWriter w = new GameWriter();
+		w.Languages.Add( "french" );
+		w.Alphabets.Add( Localization.ALPHABET.LATIN );
+		Host host = Host.Boot( w );
+		host.Frames( 2 );
+		Pick( host, 1, 3 );   // Options: text, audio, subtitles, sound, voice, song, font, icon,
+		Pick( host, 0, 11 );  // quality, resolution, back
+		Pick( host, 2, 11 );
+		Assert.Equal( 1, Host.Game._232 );
+		Pick( host, 10, 11 );
+		Assert.Equal( 1, Host.Game._228._34 );
+		Host.Boot( w, host.Folder ).Frames( 1 );
+		Assert.Equal( 1, Host.Game._232 );
+		Assert.Equal( 0, Host.Game._233 );
+		Assert.Equal( SUBTITLE.MANUAL, Host.Game._234 );
+	}
+
+	[Fact]
+	public void SaveThenContinueBringsBackVariablesSceneAndInventory()
+	{
+		GameWriter w = new GameWriter();
+		w.AddObj( "Okey" );
+		w.Players.Add( new GameWriter.Player { Name = "Phero" } );
+		w.AddScene( "Sfirst" ).Events.Add( Event( 16, "Sfirst", "",
+			Cmd( "set", "v", "7" ), Cmd( "take" ).P( "Phero" ).O( "Okey" ), Cmd( "jump" ).S( "Snext" ) ) );
+		GameWriter.Scene next = w.AddScene( "Snext" );
+		next.Events.Add( Event( 12, "Snext", "", Cmd( "delay", "menu" ) ) );
+		next.Events.Add( Event( 17, "menu", "", Cmd( "showMenu" ) ) );
+		w.Presets.Add( new Preset { Value = 1, Save = Preset( w, 0 ) } );
+		Host host = Host.Boot( w );
+		host.Frames( 2 );
+		Pick( host, 0, 3 );
+		Assert.Equal( 1, Host.Game._228._34 );
+		Pick( host, 2, 5 ); // Resume, New game, Save, Options, Quit
+		Assert.False( Host.Game._228.__23() );
+		host = Host.Boot( w, host.Folder );
+		host.Frames( 2 );
+		Assert.Null( Host.Game.__165() );
+		Pick( host, 1, 4 ); // New game, Continue, Options, Quit
+		Assert.Equal( "Snext", Host.Game.__165()._1 );
+		Assert.Equal( "7", Var( "v" ) );
+		Assert.Contains( Host.Game.__158( "Okey" ), Host.Game.__160( "Phero" )._54 );
+	}
+
+	[Fact]
+	public void TheMenuOffersNoSaveWhileTheSaveMenuIsLocked()
+	{
+		Host host = SoundTests.Enter( SoundTests.Room( Event( 12, "Sroom", "", Cmd( "lockSaveMenu" ), Cmd( "showMenu" ) ) ) );
+		host.Frames( 1 );
+		Pick( host, 1, 4 ); // Resume, New game, Options, Quit: where Save would be with 5 entries
+		Assert.Equal( 8, Host.Game._228._34 );
+		Assert.False( G.__111( 0 ) );
+	}
+}

@@ -1,0 +1,219 @@
+using System.IO;
+using Xunit;
+using static GameWriter;
+using W = GameWriter;
+
+// Issue 5. Sintro (where the new game starts) jumps to S1 once loaded; S1's door leads to S2.
+public class SceneTests
+{
+	static Game Game { get { return Host.Game; } }
+
+	static string Var( string name )
+	{
+		Variable v = Game.__163( name );
+		return v == null ? null : v._633;
+	}
+
+	static GameWriter World( )
+	{
+		W w = new W();
+		Spr look = new Spr( 16, 32 );
+		foreach( string name in new[] { "Ohero", "Obox" } )
+			w.AddObj( name ).Pose( "STOP", AnimDir.RIGHT, look );
+		w.Objects[1].Subs.Add( new[] { "lid" } );
+		w.Objects[1].Anims[0].Dirs[AnimDir.RIGHT][0].Subs.Add( new[] { 0, 0, 16, 8 } );
+		w.Players.Add( new W.Player { Name = "Phero" } );
+		W.Scene intro = w.AddScene( "Sintro" );
+		intro.Events.Add( Event( 16, "Sintro", "", Cmd( "jump" ).S( "S1" ) ) );
+		intro.Events.Add( Event( 15, "Sintro", "", Cmd( "cat", "order", "x0" ) ) );
+		W.Scene s1 = w.AddScene( "S1", 640, 192 );
+		w.Put( s1, "Ohero", 40, 120 );
+		w.Put( s1, "Obox", 100, 100 );
+		s1.Doors.Add( new W.Door { Name = "out", X = 0, Y = 40, W = 30, H = 60 } );
+		s1.Labels.Add( new W.Label { Name = "sign", X = 400, Y = 0, W = 40, H = 40 } );
+		s1.Labels.Add( new W.Label { Name = "tag", X = 400, Y = 20, W = 40, H = 40, F530 = true } );
+		s1.Events.Add( Event( 12, "S1", "", Cmd( "cat", "order", "e1" ), Cmd( "switch" ).P( "Phero" ),
+			Cmd( "control" ).P( "Phero" ).O( "Ohero" ), Cmd( "show" ).O( "Ohero" ) ) );
+		s1.Events.Add( Event( 15, "S1", "", Cmd( "cat", "order", "x1" ) ) );
+		s1.Events.Add( Event( 6, "out", "", Cmd( "jump" ).S( "S2" ) ) );
+		W.Scene s2 = w.AddScene( "S2" );
+		w.Put( s2, "Ohero", 100, 100 );
+		s2.Events.Add( Event( 12, "S2", "", Cmd( "cat", "order", "e2" ) ) );
+		s2.Events.Add( Event( 16, "S2", "", Cmd( "set", "loaded", "S2" ) ) );
+		W.Goal goal = MakeGoal( "quest", "a", "b", "c" );
+		goal.States[1].Enter.Add( Cmd( "cat", "log", "B" ) );
+		goal.States[2].Enter.Add( Cmd( "cat", "log", "C" ) );
+		s2.Goals.Add( goal );
+		s2.Events.Add( Event( 17, "tick", "", Cmd( "cat", "log", "T" ) ) );
+		s2.Events.Add( Event( 18, "quest", "", Cmd( "cat", "log", "g" ) ) );
+		return w;
+	}
+
+	// A new game as the menu starts one: from a preset save, written by the program itself in the
+	// scene named (the editor exports these).
+	static Host NewGame( GameWriter w, string scene )
+	{
+		Host first = Host.Boot( w );
+		Game.__140();
+		Game._244 = System.Array.FindIndex( Game._213, s => s._1 == scene );
+		Assert.True( Game.__31( 0 ) );
+		w.Presets.Add( new Preset { Value = 1, Save = File.ReadAllBytes( Path.Combine( first.Folder, "game0.sav" ) ) } );
+		Host host = Host.Boot( w );
+		host.Frames( 1 );
+		// The menu page: New game, Options, Quit as rows in the middle of the view.
+		int row = Game._171.height / 14;
+		host.Click( Game._171.width / 2, ( Game._171.height - row * 3 ) / 2 + row / 2 );
+		return host;
+	}
+
+	// Enters a scene as a jump does, the menu closed.
+	static Host Enter( GameWriter w, string scene )
+	{
+		Host host = Host.Boot( w );
+		host.Frames( 1 );
+		Game._228.Close();
+		Game.__169( scene );
+		host.Frames( 1 );
+		return host;
+	}
+
+	[Fact]
+	public void NewGameEntersTheFirstSceneAndItsDoorLeadsToTheSecond( )
+	{
+		Host host = NewGame( World(), "Sintro" );
+		Assert.False( Game._228.__23() );
+		Assert.Equal( "S1", Game.__165()._1 );
+		Assert.Equal( "x0e1", Var( "order" ) );
+		Assert.Equal( "Sintro", Game._213[Game._245]._1 );
+		// The door is taken where it stands: the player has no cell to walk to it from.
+		host.Click( 15, 70 );
+		Assert.Equal( "S2", Game.__165()._1 );
+		Assert.Equal( "x0e1x1e2", Var( "order" ) );
+		Assert.Same( Game.__165().__158( "Ohero" ), Game.__166()._422 );
+	}
+
+	[Fact]
+	public void DelaysAndDelayedGoalChangesHappenWhenDue( )
+	{
+		W w = World();
+		w.Scenes[2].Events[0].Script.AddRange( new[] { Cmd( "delay", "tick", "200" ), Cmd( "startGoal", "quest" ),
+			Cmd( "toState", "quest", "c", "300" ), Cmd( "toState", "quest", "b", "100" ) } );
+		Host host = Enter( w, "S2" );
+		// Frames count at most 25 ms of game time.
+		Assert.Equal( "g", Var( "log" ) );
+		host.Frames( 5 );
+		Assert.Equal( "ggB", Var( "log" ) );
+		host.Frames( 4 );
+		Assert.Equal( "ggBT", Var( "log" ) );
+		// The change to c was queued from state a: the goal has left a, so it is dropped.
+		host.Frames( 10 );
+		Assert.Equal( "ggBT", Var( "log" ) );
+		Assert.Equal( 1, Game.__165().__253( "quest" )._292 );
+		Assert.Empty( Game.__165()._487 );
+	}
+
+	[Fact]
+	public void TheScenesVoiceSaysALineThatEnds( )
+	{
+		W w = World();
+		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { _34 = 1, Text = "Far away" } } } );
+		w.Scenes[2].Events[0].Script.Add( Cmd( "talk" ).D( "Dvoice" ) );
+		Host host = Enter( w, "S2" );
+		Assert.True( Game.__165()._458.__315() );
+		host.Seconds( 10 );
+		Assert.False( Game.__165()._458.__315() );
+		Assert.False( Game._229.__23() );
+	}
+
+	[Fact]
+	public void ASaveTakenInTheSecondSceneLoadsBackIntoIt( )
+	{
+		W w = World();
+		w.Scenes[2].Events[0].Script.AddRange( new[] { Cmd( "startGoal", "quest", "b" ), Cmd( "hideBackground" ).S( "S2" ) } );
+		Host host = Enter( w, "S1" );
+		Game.__169( "S2" );
+		host.Frames( 1 );
+		Game.__165().__158( "Ohero" )._588 = 150000;
+		Assert.True( Game.__31( 3 ) );
+		Game.__169( "S1" );
+		Game.__140();
+		Assert.Null( Game.__165() );
+		Assert.True( Game.__32( 3 ) );
+		Scene scene = Game.__165();
+		Assert.Equal( "S2", scene._1 );
+		Assert.Equal( "S2", Var( "loaded" ) );
+		Assert.Equal( 1, scene.__253( "quest" )._292 );
+		Assert.False( scene._448.m_visible );
+		Assert.True( Game.__157( "S1" )._448.m_visible );
+		Assert.Equal( 150, scene.__158( "Ohero" ).__287() );
+		Assert.Same( scene.__158( "Ohero" ), Game.__166()._422 );
+	}
+
+	[Fact]
+	public void WorldViewAndScreenRoundTripWithinTheScene( )
+	{
+		Host host = Enter( World(), "S1" );
+		Scene s = Game.__165();
+		// Entering centres the camera on the player, kept within the scene.
+		Assert.Equal( 0, s._347 );
+		Assert.Equal( 320, s.__273( 600, true ) );
+		Assert.Equal( 320, s._347 );
+		foreach( float zoom in new[] { 1f, 2f } )
+		{
+			s.m_zoom = zoom;
+			foreach( int x in new[] { 330, 400, 500, 630 } )
+				Assert.Equal( x, s.__266( s.__264( x ) ) );
+			Assert.Equal( 150, s.__267( s.__265( 150 ) ) );
+		}
+		Assert.Equal( 0, s.__264( 400 ) );
+		// At zoom 2 a quarter of the view shows on each side of the centre: the scroll may reach
+		// 400 and the world's right edge sits on the screen's.
+		Assert.Equal( 400, s.__273( 639, true ) );
+		Assert.Equal( 320, s.__264( 640 ) );
+		Assert.Equal( -80, s.__273( 0, false ) );
+		s.__270( 100, true );
+		Assert.Equal( 0, s.__264( 100 ) );
+		Assert.True( s.__274( 330, 10 ) );
+		Assert.False( s.__274( 150, 10 ) );
+		s.m_zoom = 1f;
+		s._347 = 320;
+		Point p = new Point( -50, 300 );
+		s.__263( ref p );
+		Assert.Equal( 270, p.x );
+		Assert.Equal( 191, p.y );
+		Assert.Equal( 10, s.__258( 330, true ) );
+		Assert.Equal( 330, s.__258( 330, false ) );
+		// The camera brings the player back into the middle third of the screen (from 106).
+		Game.__166()._422._588 = 200000;
+		host.Frames( 1 );
+		Assert.Equal( 94, s._347 );
+	}
+
+	[Fact]
+	public void HitTestsFindTheTopObjectItsSubObjectLabelsAndDoors( )
+	{
+		Host host = Enter( World(), "S1" );
+		Scene s = Game.__165();
+		SceneObj hero = s.__158( "Ohero" ), box = s.__158( "Obox" );
+		Assert.Null( s.__254( 105, 105, false ) );
+		Game.__172( "S1", "Obox", true );
+		host.Frames( 1 );
+		Assert.Same( box, s.__254( 105, 105, false ) );
+		Assert.Equal( "lid", s.__255( box, 105, 105 )._290 );
+		Assert.Null( s.__255( box, 105, 120 ) );
+		// Standing lower on the screen, the player is drawn over the box; the flag looks past it.
+		hero._588 = 104000;
+		hero._589 = 110000;
+		host.Frames( 1 );
+		Assert.Same( hero, s.__254( 110, 115, false ) );
+		Assert.Same( box, s.__254( 110, 115, true ) );
+		Assert.Null( s.__254( 110, 145, true ) );
+		s._347 = 320;
+		Assert.Equal( "sign", s.__256( 90, 10, false )._290 );
+		Assert.Null( s.__256( 90, 10, true ) );
+		Assert.Equal( "tag", s.__256( 90, 50, true )._290 );
+		Assert.Null( s.__257( 15, 70 ) );
+		s._347 = 0;
+		Assert.Equal( "out", s.__257( 15, 70 )._290 );
+	}
+}

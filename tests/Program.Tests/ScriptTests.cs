@@ -1,0 +1,163 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static GameWriter;
+using C = Instruction.COMMAND;
+
+public class ScriptTests
+{
+	// Boots the game, leaves its menu and enters the scene as a jump does, so its enter event runs.
+	public static Host Play( GameWriter w, string folder = null )
+	{
+		Host host = Host.Boot( w, folder );
+		host.Frames( 1 );
+		Host.Game._228.Close();
+		Host.Game.__169( "sRoom" );
+		return host;
+	}
+
+	// A game of one scene "sRoom" whose enter event runs the script.
+	public static GameWriter Room( params Ins[] enter )
+	{
+		GameWriter w = new GameWriter();
+		w.AddScene( "sRoom" ).Events.Add( Event( 12, "sRoom", "", enter ) );
+		return w;
+	}
+
+	public static string Var( string name )
+	{
+		Variable v = Host.Game.__163( name );
+		return v == null ? null : v._633;
+	}
+
+	static Box Box( int id )
+	{
+		return Host.Game._212.__245( id );
+	}
+
+	static Goal Door( )
+	{
+		return Host.Game.__165().__253( "door" );
+	}
+
+	[Fact]
+	public void EnterScriptRunsItsFlowAndVariableCommands()
+	{
+		Play( Room(
+			/* 0*/ Cmd( "set", "n", "0" ),
+			/* 1*/ Cmd( "add", "n", "1" ),
+			/* 2*/ Flow( C.IFNOT, 3, 4, "var", "n", "3" ),
+			/* 3*/ Flow( C.GOTO, 1, 0 ),
+			/* 4*/ Flow( C.IF, 5, 7, "var", "n", "9" ),
+			/* 5*/ Cmd( "set", "r", "wrong" ),
+			/* 6*/ Flow( C.ELSE, 0, 8 ),
+			/* 7*/ Cmd( "set", "r", "right" ),
+			/* 8*/ Flow( C.END, 0, 9 ),
+			/* 9*/ Cmd( "assign", "m", "n" ),
+			/*10*/ Cmd( "mul", "m", "7" ),
+			/*11*/ Cmd( "sub", "m", "1" ),
+			/*12*/ Cmd( "div", "m", "6" ),
+			/*13*/ Cmd( "cat", "r", "!" ),
+			/*14*/ Ret( "" ),
+			/*15*/ Cmd( "set", "r", "after return" ) ) );
+		Assert.Equal( "3", Var( "n" ) );
+		Assert.Equal( "3", Var( "m" ) );
+		Assert.Equal( "right!", Var( "r" ) );
+	}
+
+	static GameWriter DoorRoom( params Ins[] enter )
+	{
+		GameWriter w = Room( enter );
+		GameWriter.Goal door = MakeGoal( "door", "closed", "open" );
+		door.States[0].Enter.Add( Cmd( "cat", "log", "E1" ) );
+		door.States[0].Exit.Add( Cmd( "cat", "log", "X1" ) );
+		door.States[1].Enter.Add( Cmd( "cat", "log", "E2" ) );
+		door.States[1].Exit.Add( Cmd( "cat", "log", "X2" ) );
+		w.Scenes[0].Goals.Add( door );
+		return w;
+	}
+
+	[Fact]
+	public void GoalRunsStateScriptsAndADelayedStateLandsWhenDue()
+	{
+		Host host = Play( DoorRoom( Cmd( "set", "log", "" ), Cmd( "startGoal", "door" ), Cmd( "nextState", "door" ),
+			Cmd( "toState", "door", "closed", "500" ) ) );
+		Assert.Equal( "E1X1E2", Var( "log" ) );
+		Assert.Equal( 1, Door()._292 );
+		host.Frames( 15 ); // 0.375 s of game time (a frame counts at most 25 ms)
+		Assert.Equal( 1, Door()._292 );
+		host.Frames( 6 );
+		Assert.Equal( 0, Door()._292 );
+		Assert.Equal( "E1X1E2X2E1", Var( "log" ) );
+	}
+
+	static GameWriter Boxes( params Ins[] enter )
+	{
+		GameWriter w = DoorRoom( enter );
+		w.Boxes.Add( new GameWriter.Box { Id = 1, Script = { Cmd( "set", "solved", "1" ) } } );
+		w.Boxes.Add( new GameWriter.Box { Id = 2, Destiny = true, WaitsOn = { 1 } } );
+		w.Boxes.Add( new GameWriter.Box { Id = 3, WaitsOn = { 2 } } );
+		w.Boxes.Add( new GameWriter.Box { Id = 4, WaitsOn = { 2 } } );
+		w.Boxes.Add( new GameWriter.Box { Id = 5, WaitsOn = { 1, 3 } } );
+		w.Boxes.Add( new GameWriter.Box { Id = 6, Destiny = true } );
+		w.Boxes.Add( new GameWriter.Box { Id = 7, WaitsOn = { 6 } } );
+		w.Boxes.Add( new GameWriter.Box { Id = 8, WaitsOn = { 6 } } );
+		return w;
+	}
+
+	[Fact]
+	public void SuccessStartsTheWaitingBoxesAndDestinyPicksItsOutcome()
+	{
+		Host host = Play( Boxes( Cmd( "success", "2" ), Cmd( "success", "1" ), Cmd( "destiny", "2", "4" ), Cmd( "success", "6" ) ) );
+		host.Frames( 1 );
+		Assert.True( Box( 1 )._446 );
+		Assert.Equal( "1", Var( "solved" ) );
+		// Box 2 was not started when its first success came: only the destiny resolved it.
+		Assert.True( Box( 2 )._446 );
+		Assert.Equal( new[] { Box( 4 ) }, Box( 2 )._442 );
+		Assert.True( Box( 4 )._293 );
+		Assert.False( Box( 3 )._293 );
+		// A destiny resolved by success settles at random on one of the boxes that wait on it.
+		Assert.Single( Box( 6 )._442 );
+		Assert.NotEqual( Box( 7 )._293, Box( 8 )._293 );
+		// A box starts only once all it waits on are resolved.
+		Assert.False( Box( 5 )._293 );
+	}
+
+	[Fact]
+	public void SaveKeepsVariablesGoalsAndBoxes()
+	{
+		Host host = Play( Boxes( Cmd( "set", "log", "" ), Cmd( "startGoal", "door", "open" ), Cmd( "success", "1" ),
+			Cmd( "destiny", "2", "3" ) ) );
+		host.Frames( 1 );
+		Assert.True( Host.Game.__31( 0 ) );
+		Host.Game.__140();
+		Assert.Null( Var( "solved" ) );
+		Assert.True( Host.Game.__32( 0 ) );
+		Assert.Equal( "1", Var( "solved" ) );
+		Assert.Equal( "E2", Var( "log" ) );
+		Assert.Equal( 1, Door()._292 );
+		Assert.True( Box( 1 )._446 );
+		Assert.Equal( new[] { Box( 3 ) }, Box( 2 )._442 );
+		Assert.True( Box( 3 )._293 );
+		Assert.False( Box( 4 )._293 );
+	}
+
+	[Fact]
+	public void PluginAndAlertCommandsReachTheirTargets()
+	{
+		AndroidJavaObject.calls.Clear();
+		AndroidJavaObject.answers["callback"] = true;
+		try
+		{
+			Play( Room( Flow( C.IF, 1, 2, "callback", "hello" ), Cmd( "set", "taken", "yes" ), Cmd( "alert", "hi there" ) ) );
+		}
+		finally
+		{
+			AndroidJavaObject.answers.Remove( "callback" );
+		}
+		Assert.Equal( new[] { "com.plugin.AgePlugin.callback(hello)" }, AndroidJavaObject.calls );
+		Assert.Equal( "yes", Var( "taken" ) );
+		Assert.Contains( "hi there", Debug.messages );
+	}
+}
