@@ -39,6 +39,12 @@ public class Main : MonoBehaviour
 		G._130.__185();
 	}
 
+	// The platform's plug-in sends its events to this component by name, as the engine's messages.
+	public void OnPluginEvent( string name )
+	{
+		G._130.__184( name );
+	}
+
 	public void OnApplicationPause( bool pause )
 	{
 		G._130.__186( pause );

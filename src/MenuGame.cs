@@ -392,7 +392,7 @@ public class MenuGame : Menu
 			Keep();
 			break;
 		case ACTION.QUALITY:
-			game._240 = (QUALITY)( ( (int)game._240 + 1 ) % Enum.GetValues( typeof( QUALITY ) ).Length );
+			game._240 = game.__124() ? QUALITY.LOW : QUALITY.HIGH;
 			// As the settings are read (Game.__142): quality 0 runs at G._79, any other at G._80.
 			Application.targetFrameRate = ( (int)game._240 ) == 0 ? G._79 : G._80;
 			Keep();

@@ -155,7 +155,7 @@ public class Scene
 		for( int i = 0; i < _215.Length; i ++ )
 			_215[i].__31( stream );
 		for( int i = 0; i < _462.Length; i ++ )
-			G.__76( stream, _462[i]._292 );
+			G.__78( stream, _462[i].GetStateName() );
 
 		G.__74( stream, _448 != null && _448.m_visible );
 		for( int j = 0; j < _453.Length; j ++ )
@@ -180,7 +180,7 @@ public class Scene
 		for( int i = 0; i < _215.Length; i ++ )
 			_215[i].__32( asset );
 		for( int i = 0; i < _462.Length; i ++ )
-			_462[i]._292 = asset.__10();
+			_462[i]._292 = _462[i].__188( asset.__12() );
 
 		bool shown = asset.__7();
 		if( _448 != null )
@@ -239,7 +239,7 @@ public class Scene
 
 		SortByDepth();
 
-		if( _279 != string.Empty && ( G._130._283 == null || G.Compare( G._130._283._290, _279 ) != 0 ) )
+		if( _279 != string.Empty && ( !G._130.__147() || G.Compare( G._130._283._290, _279 ) != 0 ) )
 			G._130.__150( _279 );
 	}
 

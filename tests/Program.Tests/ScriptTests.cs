@@ -160,4 +160,16 @@ public class ScriptTests
 		Assert.Equal( "yes", Var( "taken" ) );
 		Assert.Contains( "hi there", Debug.messages );
 	}
+
+	[Fact]
+	public void APlugInEventRunsTheScenesHandler()
+	{
+		GameWriter w = Room();
+		w.Scenes[0].Events.Add( Event( 23, "paid", "", Cmd( "set", "got", "paid" ) ) );
+		Host host = Play( w );
+		host.Main.OnPluginEvent( "other" );
+		Assert.Null( Var( "got" ) );
+		host.Main.OnPluginEvent( "paid" );
+		Assert.Equal( "paid", Var( "got" ) );
+	}
 }
