@@ -39,7 +39,8 @@ public static class Example
 		Camera.main = new Camera();
 		Main main = new Main();
 		main.Start();
-		for( int frame = 0; frame < frames && !Application.quitRequested; frame ++ )
+		int frame = 0;
+		for( ; frame < frames && !Application.quitRequested; frame ++ )
 		{
 			Input.SetMouseButton( 0, false );
 			Input.SetTouches();
@@ -73,7 +74,7 @@ public static class Example
 				if( input[0] == "key" && int.Parse( input[2] ) == frame )
 					Input.SetKey( input[1], false );
 		}
-		Console.WriteLine( "frames run: " + frames + ", draw calls: " + Graphics.drawCalls );
+		Console.WriteLine( "frames run: " + frame + ", draw calls: " + Graphics.drawCalls + ( Application.quitRequested ? ", the game quit" : string.Empty ) );
 		return 0;
 	}
 }
