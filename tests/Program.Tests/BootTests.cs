@@ -10,4 +10,18 @@ public class BootTests
 		Assert.True( Host.Game._228.__23() );
 		Assert.Equal( 1, Host.Game._228._34 );
 	}
+
+	// With the developer flag off the menu opens on the first of new game and continue that has
+	// a sprite.
+	[Fact]
+	public void BootOpensOnThePageTheStartSpritesChoose()
+	{
+		GameWriter w = new GameWriter();
+		w.Start[1] = new GameWriter.Spr();
+		Host.Boot( w ).Frames( 1 );
+		Assert.Equal( 9, Host.Game._228._34 );
+		w.Start[0] = new GameWriter.Spr();
+		Host.Boot( w ).Frames( 1 );
+		Assert.Equal( 8, Host.Game._228._34 );
+	}
 }
