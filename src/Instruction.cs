@@ -2855,7 +2855,7 @@ public class Instruction
 	{
 		if (_610.Length != 1 || _614.Length < 1 || _614.Length > 5)
 		{
-			return true;
+			return false;
 		}
 		Scene scene = G._130.__165();
 		if (scene == null)

@@ -172,4 +172,35 @@ public class ScriptTests
 		host.Main.OnPluginEvent( "paid" );
 		Assert.Equal( "paid", Var( "got" ) );
 	}
+
+	[Fact]
+	public void AnimCommandsPlayFaceAndFollowANewDefault()
+	{
+		GameWriter w = Room(
+			/* 0*/ Cmd( "show" ).O( "Oa" ),
+			/* 1*/ Cmd( "set", "log", "" ),
+			/* 2*/ Cmd( "anim", "JUMP", "LEFT" ).O( "Oa" ),
+			/* 3*/ Flow( C.IF, 4, 5, "isAnim", "JUMP" ).O( "Oa" ),
+			/* 4*/ Cmd( "cat", "log", "A" ),
+			/* 5*/ Flow( C.IF, 6, 7, "isDir", "LEFT" ).O( "Oa" ),
+			/* 6*/ Cmd( "cat", "log", "L" ),
+			/* 7*/ Cmd( "anim", "STOP" ).O( "Oa" ),
+			/* 8*/ Cmd( "setDefaultStop", "IDLE" ).O( "Oa" ),
+			/* 9*/ Flow( C.IF, 10, 11, "isAnim", "IDLE" ).O( "Oa" ),
+			/*10*/ Cmd( "cat", "log", "I" ) );
+		Spr look = new Spr();
+		w.AddObj( "Oa" ).Pose( "STOP", AnimDir.RIGHT, look ).Pose( "STOP", AnimDir.LEFT, look ).Pose( "JUMP", AnimDir.LEFT, look )
+			.Pose( "IDLE", AnimDir.LEFT, look );
+		w.Put( w.Scenes[0], "Oa", 40, 40 );
+		Play( w );
+		Assert.Equal( "ALI", Var( "log" ) );
+	}
+
+	[Fact]
+	public void PostWithBadArgumentsReportsFailure()
+	{
+		// Every command answers false to arguments it cannot use; an IF on it takes the false way.
+		Play( Room( Cmd( "set", "r", "no" ), Flow( C.IF, 2, 3, "post" ), Cmd( "set", "r", "yes" ) ) );
+		Assert.Equal( "no", Var( "r" ) );
+	}
 }
