@@ -2073,10 +2073,11 @@ public class SceneObj
 			}
 
 			// The frames are split into three equal groups; fewer than 3 frames leaves the frame
-			// unchanged.
+			// unchanged, and the run stays at its end so the next call tries again.
 			int splitCnt = animDir.__224() / 3;
 			if(splitCnt == 0)
 			{
+				_556--;
 				return;
 			}
 			int idNow = _25 / splitCnt;
@@ -2119,13 +2120,13 @@ public class SceneObj
 				{
 					m = idSpecial * splitCnt + G.__95(splitCnt);
 					// No frame repeats twice in a row; NEUTRAL also avoids the same position
-					// within a group.
-					if(i > 0 && m == _555[i-1])
+					// within a group. A group of one frame has no other to pick.
+					if(splitCnt > 1 && i > 0 && m == _555[i-1])
 					{
 						continue;
 					}
 
-					if( _44._403 == PROFILE.NEUTRAL &&
+					if( _44._403 == PROFILE.NEUTRAL && splitCnt > 1 &&
 						i>0 && _555[i-1] % splitCnt == m % splitCnt)
 					{
 						continue;

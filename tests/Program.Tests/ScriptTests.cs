@@ -203,4 +203,30 @@ public class ScriptTests
 		Play( Room( Cmd( "set", "r", "no" ), Flow( C.IF, 2, 3, "post" ), Cmd( "set", "r", "yes" ) ) );
 		Assert.Equal( "no", Var( "r" ) );
 	}
+
+	// A talking profile plays its frames in runs drawn from three groups; with one frame or none
+	// in a group the runs must still end.
+	[Fact]
+	public void AnimsOfFewFramesPlayOn()
+	{
+		GameWriter w = Room( Cmd( "show" ).O( "Oa" ), Cmd( "anim", "WALK", "LEFT" ).O( "Oa" ) );
+		Spr look = new Spr();
+		GameWriter.Obj oa = w.AddObj( "Oa" );
+		for( int i = 0; i < 4; i ++ )
+			oa.Pose( "WALK", AnimDir.LEFT, look ).Pose( "TALK", AnimDir.LEFT, look );
+		oa.Pose( "MUTE", AnimDir.LEFT, look ).Pose( "MUTE", AnimDir.LEFT, look );
+		oa.Anim( "TALK" ).Profile = (int)PROFILE.CALM;
+		oa.Anim( "MUTE" ).Profile = (int)PROFILE.ANGRY;
+		oa.Anim( "TALK" ).B18 = oa.Anim( "MUTE" ).B18 = 20;
+		w.Put( w.Scenes[0], "Oa", 40, 40 );
+		Assert.True( System.Threading.Tasks.Task.Run( () =>
+		{
+			Host host = Play( w );
+			SceneObj so = Host.Game.__165().__158( "Oa" );
+			so.__293( "TALK" );
+			host.Seconds( 2f );
+			so.__293( "MUTE" );
+			host.Seconds( 2f );
+		} ).Wait( 20000 ) );
+	}
 }
