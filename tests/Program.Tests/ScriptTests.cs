@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static GameWriter;
@@ -207,7 +208,7 @@ public class ScriptTests
 	// A talking profile plays its frames in runs drawn from three groups; with one frame or none
 	// in a group the runs must still end.
 	[Fact]
-	public void AnimsOfFewFramesPlayOn()
+	public async Task AnimsOfFewFramesPlayOn()
 	{
 		GameWriter w = Room( Cmd( "show" ).O( "Oa" ), Cmd( "anim", "WALK", "LEFT" ).O( "Oa" ) );
 		Spr look = new Spr();
@@ -219,7 +220,7 @@ public class ScriptTests
 		oa.Anim( "MUTE" ).Profile = (int)PROFILE.ANGRY;
 		oa.Anim( "TALK" ).B18 = oa.Anim( "MUTE" ).B18 = 20;
 		w.Put( w.Scenes[0], "Oa", 40, 40 );
-		Assert.True( System.Threading.Tasks.Task.Run( () =>
+		Task run = Task.Run( () =>
 		{
 			Host host = Play( w );
 			SceneObj so = Host.Game.__165().__158( "Oa" );
@@ -227,6 +228,8 @@ public class ScriptTests
 			host.Seconds( 2f );
 			so.__293( "MUTE" );
 			host.Seconds( 2f );
-		} ).Wait( 20000 ) );
+		} );
+		Assert.Same( run, await Task.WhenAny( run, Task.Delay( 20000 ) ) );
+		await run;
 	}
 }
