@@ -16,7 +16,7 @@ public class Box
 	public int _34;
 	public TYPE _55;
 	// The resolve script runs quietly: no sounds, no pick-up effect, a jump cuts without fade and
-	// without enter/exit events (Script.IsBoxInactive reads it together with __248).
+	// without enter/exit events (Script.__324 reads it together with __248).
 	public bool _444;
 	public Box[] _441 = new Box[0];
 	// A destiny keeps its candidates here until it is settled; then only the chosen one is left.

@@ -93,7 +93,10 @@ public class MenuGame : Menu
 	public void __1( int page, bool exitPop, bool ui, bool exitMenu )
 	{
 		_358 = exitPop;
-		m_noSave = ui;
+		// Only a menu opening over the game decides it: while the menu is open the game's
+		// interface reads as unavailable.
+		if( _34 == 0 )
+			m_noSave = ui;
 		m_exitMenu = exitMenu;
 		Open( page );
 	}

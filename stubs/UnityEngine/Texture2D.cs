@@ -10,10 +10,7 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
-			format = textureFormat;
 		}
-
-		public TextureFormat format { get; private set; }
 
 		// Takes PNG bytes; on success the texture gets the image's width and height (the IHDR
 		// chunk, which follows the signature) and true is returned.

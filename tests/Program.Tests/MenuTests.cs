@@ -82,6 +82,8 @@ public class MenuTests
 		host.Frames( 2 );
 		Pick( host, 0, 3 );
 		Assert.Equal( 1, Host.Game._228._34 );
+		Pick( host, 3, 5 );
+		host.Key( "escape" ); // from the options back to the menu page, which still offers Save
 		Pick( host, 2, 5 ); // Resume, New game, Save, Options, Quit
 		Assert.False( Host.Game._228.__23() );
 		host = Host.Boot( w, host.Folder );
