@@ -287,7 +287,11 @@ public class Scene
 		float elapsed = G._130._289;
 
 		for( int i = 0; i < _215.Length; i ++ )
+		{
 			_215[i].__289();
+			if( G._130.__165() != this )
+				return;
+		}
 		_458.__289();
 		SortByDepth();
 
@@ -301,7 +305,8 @@ public class Scene
 		// Only the delays queued before this frame are counted down, so one queued by a script run
 		// here waits for the next frame.
 		int count = _487.Count;
-		for( int i = 0; i < count; )
+		// A script that loads a save resets the scene and empties the list.
+		for( int i = 0; i < count && i < _487.Count; )
 		{
 			Delay delay = _487[i];
 			delay.m_time -= elapsed;

@@ -216,4 +216,45 @@ public class SceneTests
 		s._347 = 0;
 		Assert.Equal( "out", s.__257( 15, 70 )._290 );
 	}
+
+	// What runs in a frame may leave or reset the scene: the rest of the frame must not go on
+	// with what the scene has let go.
+	[Fact]
+	public void AFrameStopsWhereItsSceneIsLeftOrReset( )
+	{
+		GameWriter w = new GameWriter { ScreenW = 1280, ScreenH = 720 };
+		Spr look = new Spr();
+		string[] rows = new string[12];
+		for( int r = 0; r < 12; r ++ )
+			rows[r] = new string( '.', 20 );
+		GameWriter.Scene scene = w.AddScene( "Swalk", 320, 192 );
+		foreach( string n in new[] { "Ohero", "Obox", "Odog" } )
+		{
+			w.AddObj( n ).Pose( "STOP", AnimDir.RIGHT, look );
+			Place p = w.Put( scene, n, n == "Ohero" ? 24 : n == "Obox" ? 200 : 280, n == "Ohero" ? 24 : 100 );
+			p.W = p.H = 320;
+			p.Sheets = new GameWriter.Sheet[8];
+			p.Sheets[0] = GameWriter.Sheet.Grid( rows );
+		}
+		w.Players.Add( new GameWriter.Player { Name = "Phero" } );
+		scene.Doors.Add( new Door { Name = "out", X = 250, Y = 0, W = 30, H = 30 } );
+		scene.Objects[0].Sheets[0].Cells.Find( c => c.Name == "3_1" ).Acts[2].A = "out";
+		scene.Events.Add( Event( 12, "Swalk", "", Cmd( "switch" ).P( "Phero" ), Cmd( "control" ).P( "Phero" ).O( "Ohero" ),
+			Cmd( "show" ).O( "Ohero", "Obox", "Odog" ), Cmd( "chase", "-1", "0" ).O( "Odog", "Obox" ) ) );
+		scene.Events.Add( Event( 6, "out", "", Cmd( "jump" ).S( "S2" ) ) );
+		scene.Events.Add( Event( 2, "go", "", Cmd( "delay", "a", "100" ), Cmd( "delay", "b", "500" ) ) );
+		scene.Events.Add( Event( 17, "a", "", Cmd( "load" ) ) );
+		w.AddScene( "S2" );
+		Host host = Enter( w, "Swalk" );
+		// A delay whose script loads a save of this scene, another delay still queued.
+		Assert.True( Game.__31( 0 ) );
+		Game.__165().__219( 2, "go", "", false, false, null );
+		host.Frames( 10 );
+		Assert.Equal( "Swalk", Game.__165()._1 );
+		// The player takes a door on arrival while an object after it in the scene chases another.
+		host.Click( 260, 10, 1 );
+		for( int i = 0; i < 100 && Game.__165()._1 == "Swalk"; i ++ )
+			host.Frames( 1 );
+		Assert.Equal( "S2", Game.__165()._1 );
+	}
 }
