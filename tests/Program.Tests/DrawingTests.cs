@@ -25,10 +25,7 @@ public class DrawingTests
 
 	static Host Enter( W w )
 	{
-		Host host = Host.Boot( w );
-		host.Frames( 1 );
-		Game._228.Close();
-		Game.__169( "Sroom" );
+		Host host = Host.Enter( w, "Sroom" );
 		host.Frames( 1 );
 		return host;
 	}

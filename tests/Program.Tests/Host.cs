@@ -42,6 +42,19 @@ public class Host
 		return host;
 	}
 
+	/// <summary>
+	/// Boots the game in the folder (a new one when none is given), leaves its menu and enters the
+	/// scene as a jump does, so its enter event runs.
+	/// </summary>
+	public static Host Enter( GameWriter writer, string scene, string folder = null )
+	{
+		Host host = Boot( writer, folder );
+		host.Frames( 1 );
+		Game._228.Close();
+		Game.__169( scene );
+		return host;
+	}
+
 	public static Game Game
 	{
 		get { return G._130; }

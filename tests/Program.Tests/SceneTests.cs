@@ -69,10 +69,7 @@ public class SceneTests
 	// Enters a scene as a jump does, the menu closed.
 	static Host Enter( GameWriter w, string scene )
 	{
-		Host host = Host.Boot( w );
-		host.Frames( 1 );
-		Game._228.Close();
-		Game.__169( scene );
+		Host host = Host.Enter( w, scene );
 		host.Frames( 1 );
 		return host;
 	}
@@ -224,9 +221,6 @@ public class SceneTests
 	{
 		GameWriter w = new GameWriter { ScreenW = 1280, ScreenH = 720 };
 		Spr look = new Spr();
-		string[] rows = new string[12];
-		for( int r = 0; r < 12; r ++ )
-			rows[r] = new string( '.', 20 );
 		GameWriter.Scene scene = w.AddScene( "Swalk", 320, 192 );
 		foreach( string n in new[] { "Ohero", "Obox", "Odog" } )
 		{
@@ -234,7 +228,7 @@ public class SceneTests
 			Place p = w.Put( scene, n, n == "Ohero" ? 24 : n == "Obox" ? 200 : 280, n == "Ohero" ? 24 : 100 );
 			p.W = p.H = 320;
 			p.Sheets = new GameWriter.Sheet[8];
-			p.Sheets[0] = GameWriter.Sheet.Grid( rows );
+			p.Sheets[0] = GameWriter.Sheet.Grid( WalkTests.Open() );
 		}
 		w.Players.Add( new GameWriter.Player { Name = "Phero" } );
 		scene.Doors.Add( new Door { Name = "out", X = 250, Y = 0, W = 30, H = 30 } );

@@ -10,11 +10,7 @@ public class ScriptTests
 	// Boots the game, leaves its menu and enters the scene as a jump does, so its enter event runs.
 	public static Host Play( GameWriter w, string folder = null )
 	{
-		Host host = Host.Boot( w, folder );
-		host.Frames( 1 );
-		Host.Game._228.Close();
-		Host.Game.__169( "sRoom" );
-		return host;
+		return Host.Enter( w, "sRoom", folder );
 	}
 
 	// A game of one scene "sRoom" whose enter event runs the script.

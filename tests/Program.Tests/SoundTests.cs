@@ -19,11 +19,7 @@ public class SoundTests
 		Directory.CreateDirectory( folder );
 		for( int i = 0; i < files.Length; i += 2 )
 			File.WriteAllBytes( Path.Combine( folder, (string)files[i] ), (byte[])files[i + 1] );
-		Host host = Host.Boot( w, folder );
-		host.Frames( 1 );
-		Game._228.Close();
-		Game.__169( w.Scenes[0].Name );
-		return host;
+		return Host.Enter( w, w.Scenes[0].Name, folder );
 	}
 
 	internal static GameWriter Room( params Ev[] events )

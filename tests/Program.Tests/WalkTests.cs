@@ -37,7 +37,7 @@ public class WalkTests
 		return w;
 	}
 
-	static string[] Open( )
+	internal static string[] Open( )
 	{
 		string[] rows = new string[12];
 		for( int r = 0; r < 12; r ++ )
@@ -52,10 +52,7 @@ public class WalkTests
 
 	static Host Enter( GameWriter w )
 	{
-		Host host = Host.Boot( w );
-		host.Frames( 1 );
-		Game._228.Close();
-		Game.__169( "Swalk" );
+		Host host = Host.Enter( w, "Swalk" );
 		host.Frames( 1 );
 		return host;
 	}
