@@ -36,23 +36,13 @@ public class Scenario
 			m_boxById.Add( box._34, box );
 		}
 
-		List<Box>[] outcomes = new List<Box>[m_boxes.Length];
 		for( int i = 0; i < m_boxes.Length; i ++ )
-			outcomes[i] = new List<Box>();
-		for( int i = 0; i < m_boxes.Length; i ++ )
-		{
-			m_boxes[i]._441 = new Box[waitIds[i].Length];
-			for( int j = 0; j < waitIds[i].Length; j ++ )
-			{
-				Box wait = m_boxById[waitIds[i][j]];
-				m_boxes[i]._441[j] = wait;
-				outcomes[Array.IndexOf( m_boxes, wait )].Add( m_boxes[i] );
-			}
-		}
+			m_boxes[i]._441 = Array.ConvertAll( waitIds[i], id => m_boxById[id] );
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
-			m_boxes[i].m_outcomes = outcomes[i].ToArray();
-			m_boxes[i]._442 = m_boxes[i].m_outcomes;
+			Box box = m_boxes[i];
+			box.m_outcomes = Array.FindAll( m_boxes, b => Array.IndexOf( b._441, box ) != -1 );
+			box._442 = box.m_outcomes;
 		}
 	}
 
