@@ -9,8 +9,11 @@ using UnityEngine;
 /// frame Update and the draw callback), steps Time.deltaTime, feeds the input that its arguments
 /// give and stops after the frames asked for. Debug.Log prints what the game logs.
 ///
-/// Usage: Example &lt;game folder&gt; [frames] [click:x,y@frame] [touch:x,y@frame] [key:name@frame]
+/// Usage: Example &lt;game folder&gt; [frames] [click:x,y@frame] [right:x,y@frame] [press:x,y@frame] [drag:x,y@frame] [touch:x,y@frame] [fingers:n@frame] [key:name@frame] [plugin:name@frame]
 /// x and y are screen pixels from the top-left corner; key names are Unity's (escape, space...).
+/// right holds the right mouse button; press, drag and touch give one finger that begins, moves or
+/// lifts; fingers puts n fingers, still, at the last touch position; plugin hands the plug-in's event
+/// to the component before Update. After the run, each call the game made to the plug-in is printed.
 /// </summary>
 public static class Example
 {
@@ -20,7 +23,7 @@ public static class Example
 	{
 		if( args.Length < 1 )
 		{
-			Console.Error.WriteLine( "usage: Example <game folder> [frames] [click:x,y@frame] [touch:x,y@frame] [key:name@frame]" );
+			Console.Error.WriteLine( "usage: Example <game folder> [frames] [click:x,y@frame] [right:x,y@frame] [press:x,y@frame] [drag:x,y@frame] [touch:x,y@frame] [fingers:n@frame] [key:name@frame] [plugin:name@frame]" );
 			return 2;
 		}
 		int frames = args.Length > 1 ? int.Parse( args[1] ) : 60;
@@ -40,9 +43,11 @@ public static class Example
 		Main main = new Main();
 		main.Start();
 		int frame = 0;
+		Vector2 lastTouch = new Vector2( 0f, 0f );
 		for( ; frame < frames && !Application.quitRequested; frame ++ )
 		{
 			Input.SetMouseButton( 0, false );
+			Input.SetMouseButton( 1, false );
 			Input.SetTouches();
 			foreach( string[] input in inputs )
 			{
@@ -53,16 +58,31 @@ public static class Example
 					Input.SetKey( input[1], true );
 					continue;
 				}
+				if( input[0] == "plugin" )
+				{
+					main.OnPluginEvent( input[1] );
+					continue;
+				}
+				if( input[0] == "fingers" )
+				{
+					Touch[] touches = new Touch[int.Parse( input[1] )];
+					for( int t = 0; t < touches.Length; t ++ )
+						touches[t] = new Touch { position = lastTouch, phase = TouchPhase.Stationary };
+					Input.SetTouches( touches );
+					continue;
+				}
 				string[] xy = input[1].Split( ',' );
 				Vector2 position = new Vector2( float.Parse( xy[0] ), Screen.height - float.Parse( xy[1] ) );
-				if( input[0] == "touch" )
+				if( input[0] == "touch" || input[0] == "press" || input[0] == "drag" )
 				{
-					Input.SetTouches( new Touch { position = position, phase = TouchPhase.Ended } );
+					TouchPhase phase = input[0] == "press" ? TouchPhase.Began : input[0] == "drag" ? TouchPhase.Moved : TouchPhase.Ended;
+					Input.SetTouches( new Touch { position = position, phase = phase } );
+					lastTouch = position;
 				}
 				else
 				{
 					Input.SetMouse( position.x, position.y );
-					Input.SetMouseButton( 0, true );
+					Input.SetMouseButton( input[0] == "right" ? 1 : 0, true );
 				}
 			}
 			Time.deltaTime = Step;
@@ -74,6 +94,8 @@ public static class Example
 				if( input[0] == "key" && int.Parse( input[2] ) == frame )
 					Input.SetKey( input[1], false );
 		}
+		foreach( string call in AndroidJavaObject.calls )
+			Console.WriteLine( "plug-in call: " + call );
 		Console.WriteLine( "frames run: " + frame + ", draw calls: " + Graphics.drawCalls + ( Application.quitRequested ? ", the game quit" : string.Empty ) );
 		return 0;
 	}
