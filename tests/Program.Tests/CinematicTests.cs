@@ -35,27 +35,19 @@ public class CinematicTests
 		return Game.__163( "after" ) != null;
 	}
 
-	// Draws of the next frame: the subtitle due adds one a line.
-	static int Draws( Host host )
-	{
-		int before = Graphics.drawCalls;
-		host.Frames( 1 );
-		return Graphics.drawCalls - before;
-	}
-
 	[Fact]
 	public void ACinematicShowsEachSubtitleAtItsTimeThenTheGameGoesOn()
 	{
 		Host host = Play( false );
 		Assert.Same( Game.__161( "Cintro" ), Game._230._9 );
 		host.Frames( 14 );
-		int plain = Draws( host ); // 0.5 s
+		int plain = host.Draws(); // 0.5 s: the subtitle due adds a draw a line
 		host.Frames( 29 );
-		Assert.Equal( plain + 1, Draws( host ) ); // 1.5 s
+		Assert.Equal( plain + 1, host.Draws() ); // 1.5 s
 		host.Frames( 44 );
-		Assert.Equal( plain + 2, Draws( host ) ); // 3 s
+		Assert.Equal( plain + 2, host.Draws() ); // 3 s
 		host.Frames( 20 );
-		Assert.Equal( plain, Draws( host ) ); // 3.7 s
+		Assert.Equal( plain, host.Draws() ); // 3.7 s
 		host.Click( 160, 100, 0 );
 		Assert.True( Game._230.__23() );
 		Assert.False( GoneOn() );

@@ -68,13 +68,6 @@ public class DialogTests
 			UntilChoices( host );
 	}
 
-	static int Draws( Host host )
-	{
-		int before = Graphics.drawCalls;
-		host.Frames( 1 );
-		return Graphics.drawCalls - before;
-	}
-
 	[Fact]
 	public void TalkSaysLinesOffersChoicesAndEnds()
 	{
@@ -84,7 +77,7 @@ public class DialogTests
 		Assert.True( Bob().__315() );
 		Assert.Contains( "Hello there", Bob()._565 );
 		Assert.Equal( "hello.wav", Host.Game._282._290 );
-		int talking = Draws( host );
+		int talking = host.Draws();
 
 		// A frame counts 25 ms of game time at most.
 		int frames = (int)( Localization.__208( 2 ) / 0.025f );
@@ -109,15 +102,15 @@ public class DialogTests
 		Assert.Equal( 1, Menu._344.__41() );
 		Pick( host, 0 );
 		Assert.True( Host.Game.__159( "dChat" ).__33( 3 )._52 );
-		Assert.Null( ScriptTests.Var( "ended" ) );
+		Assert.Null( Host.Var( "ended" ) );
 		Pick( host, 0 );
 		Assert.False( Menu.__23() );
-		Assert.Equal( "yes", ScriptTests.Var( "ended" ) );
-		Assert.Equal( "yes", ScriptTests.Var( "saidAsk" ) );
+		Assert.Equal( "yes", Host.Var( "ended" ) );
+		Assert.Equal( "yes", Host.Var( "saidAsk" ) );
 		// The line was drawn once a frame: one text draw more than a frame with nothing said.
 		int before = Graphics.drawCalls;
 		G.__115().Draw( "x", 0, 0, Color.white );
-		Assert.Equal( Graphics.drawCalls - before, talking - Draws( host ) );
+		Assert.Equal( Graphics.drawCalls - before, talking - host.Draws() );
 		// A save keeps what was said and shown.
 		Assert.True( Host.Game.__31( 0 ) && Host.Game.__32( 0 ) );
 		Dialog chat = Host.Game.__159( "dChat" );
@@ -131,9 +124,9 @@ public class DialogTests
 		{
 			Host host = Talk( hold );
 			UntilChoices( host );
-			host.RightClick( 10, 10 );
+			host.Click( 10, 10, 5, 1 );
 			Assert.Equal( hold, Menu.__23() );
-			Assert.Equal( hold ? null : "yes", ScriptTests.Var( "ended" ) );
+			Assert.Equal( hold ? null : "yes", Host.Var( "ended" ) );
 		}
 	}
 }

@@ -30,13 +30,6 @@ public class DrawingTests
 		return host;
 	}
 
-	static int DrawsOfAFrame( Host host )
-	{
-		int before = Graphics.drawCalls;
-		host.Frames( 1 );
-		return Graphics.drawCalls - before;
-	}
-
 	[Fact]
 	public void AFrameDrawsTheSceneTheInventoryBarAndASpeaker( )
 	{
@@ -46,18 +39,18 @@ public class DrawingTests
 		w.Dialogs.Add( new W.Dialog { Name = "Dchat", Sentences = { line } } );
 		Room( w, W.Cmd( "delay", "talk", "400" ) ).Events.Add( W.Event( 17, "talk", "", W.Cmd( "talk", "1" ).D( "Dchat" ) ) );
 		Host host = Enter( w );
-		int scene = DrawsOfAFrame( host );
+		int scene = host.Draws();
 		Assert.True( scene > 0 );
 
 		Rectangle bag = Game._175[Game._175.Length - 1];
 		host.Click( bag.__238().x, bag.__238().y, 0 );
 		Assert.True( Game._285 );
-		Assert.True( DrawsOfAFrame( host ) > scene );
+		Assert.True( host.Draws() > scene );
 
 		host.Seconds( 0.4f );
 		SceneObj mate = Game.__165()._215[1];
 		Assert.True( mate.__315() );
-		Assert.True( DrawsOfAFrame( host ) > scene );
+		Assert.True( host.Draws() > scene );
 	}
 
 	// The scene and its background draw through one effect; the post shader goes off, then the back.
@@ -71,13 +64,13 @@ public class DrawingTests
 		room.Events.Add( W.Event( 17, "post", "", W.Cmd( "setSceneShader_post" ).S( "Sroom" ).X( "" ) ) );
 		room.Events.Add( W.Event( 17, "back", "", W.Cmd( "setSceneShader_back" ).S( "Sroom" ).X( "" ) ) );
 		Host host = Enter( w );
-		int both = DrawsOfAFrame( host );
+		int both = host.Draws();
 		host.Seconds( 0.3f );
 		Assert.Null( Game.__165()._488 );
-		int back = DrawsOfAFrame( host );
+		int back = host.Draws();
 		host.Seconds( 0.4f );
 		Assert.Null( Game.__165()._490 );
-		int none = DrawsOfAFrame( host );
+		int none = host.Draws();
 		Assert.Equal( ( 3, 1 ), ( both - back, back - none ) );
 	}
 

@@ -77,23 +77,31 @@ public class Host
 		Frames( (int)Math.Ceiling( seconds / Step ) );
 	}
 
-	/// <summary>A left click at game pixels x, y: pressed for a frame, then released.</summary>
-	public void Click( int x, int y, int framesAfter = 5 )
+	/// <summary>
+	/// A click at game pixels x, y (button 0 left, 1 right): pressed for a frame, then released.
+	/// </summary>
+	public void Click( int x, int y, int framesAfter = 5, int button = 0 )
 	{
 		Input.SetMouse( x, Screen.height - y );
-		Input.SetMouseButton( 0, true );
+		Input.SetMouseButton( button, true );
 		Frames( 1 );
-		Input.SetMouseButton( 0, false );
+		Input.SetMouseButton( button, false );
 		Frames( framesAfter );
 	}
 
-	public void RightClick( int x, int y, int framesAfter = 5 )
+	/// <summary>The draw calls of the next frame.</summary>
+	public int Draws( )
 	{
-		Input.SetMouse( x, Screen.height - y );
-		Input.SetMouseButton( 1, true );
+		int before = Graphics.drawCalls;
 		Frames( 1 );
-		Input.SetMouseButton( 1, false );
-		Frames( framesAfter );
+		return Graphics.drawCalls - before;
+	}
+
+	/// <summary>The value of the game variable, or null when it is not set.</summary>
+	public static string Var( string name )
+	{
+		Variable v = Game.__163( name );
+		return v == null ? null : v._633;
 	}
 
 	public void Key( string name )

@@ -1,5 +1,6 @@
 using Xunit;
 using static GameWriter;
+using static Host;
 using W = GameWriter;
 
 /// <summary>
@@ -60,12 +61,6 @@ public class InventoryTests
 
 	static Rectangle Bag { get { return Game._175[Game._175.Length - 1]; } }
 
-	static string Var( string name )
-	{
-		Variable v = Game.__163( name );
-		return v == null ? null : v._633;
-	}
-
 	static Obj O( string name ) { return Game.__158( name ); }
 
 	[Fact]
@@ -125,7 +120,7 @@ public class InventoryTests
 		Host host = Enter( Writer( out room, Cmd( "take" ).P( "Phero" ).O( "O1", "O2", "O3", "O4", "O5" ) ) );
 		Player hero = Game.__166();
 		Assert.Equal( 4, Game._176 );
-		host.RightClick( 640, 300 );
+		host.Click( 640, 300, 5, 1 );
 		Assert.True( Game._285 );
 		Rectangle right = Game._175[Game._176 + 1];
 		Click( host, right );

@@ -1,6 +1,7 @@
 using System.IO;
 using Xunit;
 using static GameWriter;
+using static Host;
 
 /// <summary>
 /// Issue 10: the main menu on a 320x200 game (entries stacked in rows of a 14th of the view,
@@ -22,12 +23,6 @@ public class MenuTests
 	{
 		int row = 200 / 14;
 		host.Click( 60, ( 200 - row * n ) / 2 + row * i + row / 2 );
-	}
-
-	static string Var( string name )
-	{
-		Variable v = Host.Game.__163( name );
-		return v == null ? null : v._633;
 	}
 
 	[Fact]

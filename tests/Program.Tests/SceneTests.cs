@@ -1,18 +1,13 @@
 using System.IO;
 using Xunit;
 using static GameWriter;
+using static Host;
 using W = GameWriter;
 
 // Issue 5. Sintro (where the new game starts) jumps to S1 once loaded; S1's door leads to S2.
 public class SceneTests
 {
 	static Game Game { get { return Host.Game; } }
-
-	static string Var( string name )
-	{
-		Variable v = Game.__163( name );
-		return v == null ? null : v._633;
-	}
 
 	static GameWriter World( )
 	{

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static GameWriter;
+using static Host;
 using C = Instruction.COMMAND;
 
 public class ScriptTests
@@ -19,12 +20,6 @@ public class ScriptTests
 		GameWriter w = new GameWriter();
 		w.AddScene( "sRoom" ).Events.Add( Event( 12, "sRoom", "", enter ) );
 		return w;
-	}
-
-	public static string Var( string name )
-	{
-		Variable v = Host.Game.__163( name );
-		return v == null ? null : v._633;
 	}
 
 	static Box Box( int id )

@@ -1,5 +1,6 @@
 using Xunit;
 using static GameWriter;
+using static Host;
 using C = Instruction.COMMAND;
 using W = GameWriter;
 
@@ -7,12 +8,6 @@ using W = GameWriter;
 public class WalkTests
 {
 	static Game Game { get { return Host.Game; } }
-
-	static string Var( string name )
-	{
-		Variable v = Game.__163( name );
-		return v == null ? null : v._633;
-	}
 
 	static SceneObj Hero { get { return Game.__166()._422; } }
 
