@@ -133,7 +133,10 @@ public class FontType
 	public void __52()
 	{
 		for(int i = 0; i < 2; i++)
+		{
+			G.__108(m_meshes[i]);
 			m_meshes[i] = null;
+		}
 
 		m_vertices = null;
 		m_uvs = null;

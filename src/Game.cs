@@ -199,7 +199,7 @@ public class Game
 				{
 					_134.Add( v );
 					if( res[i].width == G._82 && res[i].height == G._83 )
-						_241 = i;
+						_241 = _134.Count - 1;
 				}
 			}
 		}
@@ -643,7 +643,7 @@ public class Game
 			{
 				string sfile = G._97 + "newgame" + i.ToString() + ".sav";
 				byte[] k = asset.__6( iMemorySetSize );
-				Stream sstream = new FileStream( sfile, FileMode.OpenOrCreate, FileAccess.Write );
+				Stream sstream = new FileStream( sfile, FileMode.Create, FileAccess.Write );
 				if( sstream != null )
 				{
 					sstream.Write( k, 0, iMemorySetSize );

@@ -788,7 +788,7 @@ public class InputManager
 		else if (isTouchDown || isMoved)
 		{
 			Router router = G._130.__167();
-			if (router != null)
+			if (router != null && scene != null)
 			{
 				Point point = new Point(SceneX, SceneY);
 				scene.__263(ref point);

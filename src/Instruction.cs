@@ -1698,7 +1698,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = ((_614[0].Length == 0) ? null : scene.__253(_614[0]));
+		Goal goal = ((_614.Length == 0 || _614[0].Length == 0) ? null : scene.__253(_614[0]));
 		if (goal == null)
 		{
 			goal = _50._369;

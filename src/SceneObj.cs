@@ -1738,6 +1738,7 @@ public class SceneObj
 				if (_558.Count > _397._381)
 				{
 					_558.RemoveRange( _397._381, _558.Count - _397._381 );
+					_559.RemoveRange( _397._381, _559.Count - _397._381 );
 				}
 
 				_560 = G._130._24;
