@@ -1,5 +1,5 @@
 /// <summary>
-/// One facing of an animation. _34 holds one of the eight constants below.
+/// One facing of an animation. m_direction holds one of the eight constants below.
 /// </summary>
 public class AnimDir
 {
@@ -12,20 +12,20 @@ public class AnimDir
 	public const int FR = 5;
 	public const int BL = 6;
 	public const int BR = 7;
-	public int _34;
-	public Frame[] _406;
+	public int m_direction;
+	public Frame[] m_frames;
 
-	public int __224()
+	public int GetFrameCount()
 	{
-		return _406.Length;
+		return m_frames.Length;
 	}
 
 	/// <summary>
-	/// An unknown _34 yields an empty name.
+	/// An unknown m_direction yields an empty name.
 	/// </summary>
-	public string __225()
+	public string GetName()
 	{
-		switch (_34)
+		switch (m_direction)
 		{
 			case LEFT:
 				return "LEFT";

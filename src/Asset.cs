@@ -9,7 +9,7 @@ using UnityEngine;
 public class Asset
 {
 	// Set while a save is read (Game.__32); saves use the same encoding as the game data.
-	public bool _0;
+	public bool m_isSave;
 
 	private FileStream m_stream;
 
@@ -23,118 +23,118 @@ public class Asset
 		m_stream.Dispose();
 	}
 
-	public void __2( int position )
+	public void Seek( int position )
 	{
 		m_stream.Position = position;
 	}
 
 	// A 32-bit header value.
-	public int __5( )
+	public int ReadHeader( )
 	{
-		return __11();
+		return ReadInt();
 	}
 
-	public byte[] __6( int count )
+	public byte[] ReadBytes( int count )
 	{
 		byte[] data = new byte[count];
 		m_stream.ReadExactly( data, 0, count );
 		return data;
 	}
 
-	public bool __7( )
+	public bool ReadBool( )
 	{
-		return __9() != 0;
+		return ReadByte() != 0;
 	}
 
-	public int __8( )
+	public int ReadSByte( )
 	{
 		return (sbyte)m_stream.ReadByte();
 	}
 
-	public int __9( )
+	public int ReadByte( )
 	{
 		return m_stream.ReadByte();
 	}
 
-	public int __10( )
+	public int ReadShort( )
 	{
-		byte[] b = __6( 2 );
+		byte[] b = ReadBytes( 2 );
 		return (short)( b[0] | ( b[1] << 8 ) );
 	}
 
-	public int __11( )
+	public int ReadInt( )
 	{
-		return G.__11( m_stream );
+		return G.ReadInt( m_stream );
 	}
 
-	public string __12( )
+	public string ReadString( )
 	{
-		return G.__12( m_stream );
+		return G.ReadString( m_stream );
 	}
 
 	// One text per language.
-	public Term __15( )
+	public Term ReadTerm( )
 	{
 		Term term = new Term();
-		for( int i = 0; i < G._130._193.Length; i ++ )
-			term._630[i] = __12();
+		for( int i = 0; i < G.Game._193.Length; i ++ )
+			term._630[i] = ReadString();
 		return term;
 	}
 
-	public Color __16( int r, int g, int b )
+	public Color ReadColor( int r, int g, int b )
 	{
-		return G.__97( __12(), r, g, b );
+		return G.ParseColor( ReadString(), r, g, b );
 	}
 
-	public Script __17( )
+	public Script ReadScript( )
 	{
 		Script script = new Script();
 		script.__51( this );
 		return script;
 	}
 
-	// A sprite is present or not; its PNG bytes stay in the graphics file until Sprite.__53.
-	public Sprite __18( )
+	// A sprite is present or not; its PNG bytes stay in the graphics file until Sprite.LoadContent.
+	public Sprite ReadSprite( )
 	{
-		if( __7() == false )
+		if( ReadBool() == false )
 			return null;
 		Sprite sprite = new Sprite();
-		sprite.m_offset = __11();
-		sprite.m_size = __11();
-		sprite._626 = __10();
-		sprite._627 = __10();
+		sprite.m_offset = ReadInt();
+		sprite.m_size = ReadInt();
+		sprite.m_width = ReadShort();
+		sprite.m_height = ReadShort();
 		return sprite;
 	}
 
 	// A background of _463 columns and _464 rows of pages; with no rows it is one sprite.
-	public BackgroundSprite __19( )
+	public BackgroundSprite ReadBackground( )
 	{
-		if( __7() == false )
+		if( ReadBool() == false )
 			return null;
 		BackgroundSprite background = new BackgroundSprite();
-		background._16 = __10();
-		background._17 = __10();
-		background._463 = __10();
-		background._464 = __10();
-		background._391 = new Sprite[background._464 == 0 ? 1 : background._463 * background._464];
-		for( int i = 0; i < background._391.Length; i ++ )
-			background._391[i] = __18();
+		background.m_width = ReadShort();
+		background.m_height = ReadShort();
+		background.m_columns = ReadShort();
+		background.m_rows = ReadShort();
+		background.m_sprites = new Sprite[background.m_rows == 0 ? 1 : background.m_columns * background.m_rows];
+		for( int i = 0; i < background.m_sprites.Length; i ++ )
+			background.m_sprites[i] = ReadSprite();
 		return background;
 	}
 
-	public Mask __20( )
+	public Mask ReadMask( )
 	{
 		Mask mask = new Mask();
-		mask._414 = __11();
-		mask._415 = __11();
+		mask.m_offset = ReadInt();
+		mask.m_size = ReadInt();
 		return mask;
 	}
 
-	public Sound __21( Sound.TYPE type )
+	public Sound ReadSound( Sound.TYPE type )
 	{
 		Sound sound = new Sound( type );
-		sound._290 = __12();
-		sound.m_data = __6( __11() );
+		sound._290 = ReadString();
+		sound.m_data = ReadBytes( ReadInt() );
 		return sound;
 	}
 }

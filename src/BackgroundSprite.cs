@@ -1,32 +1,32 @@
 /// <summary>
-/// A scene image of _16 x _17 pixels in pages (_391) of 1024 pixels, _463 columns by _464 rows;
-/// with no rows it is one page. __479 shows or hides it (m_visible).
+/// A scene image of m_width x m_height pixels in pages (m_sprites) of 1024 pixels, m_columns columns by m_rows rows;
+/// with no rows it is one page. SetVisible shows or hides it (m_visible).
 /// </summary>
 public class BackgroundSprite
 {
-	public int _16;
-	public int _17;
-	public Sprite[] _391;
-	public int _463;
-	public int _464;
+	public int m_width;
+	public int m_height;
+	public Sprite[] m_sprites;
+	public int m_columns;
+	public int m_rows;
 	public bool m_visible = true;
 
-	public void __479( bool visible )
+	public void SetVisible( bool visible )
 	{
 		m_visible = visible;
 	}
 
-	public void __53( Asset asset )
+	public void LoadContent( Asset asset )
 	{
-		for( int i = 0; i < _391.Length; i ++ )
-			if( _391[i] != null )
-				_391[i].__53( asset );
+		for( int i = 0; i < m_sprites.Length; i ++ )
+			if( m_sprites[i] != null )
+				m_sprites[i].LoadContent( asset );
 	}
 
-	public void __54( )
+	public void UnloadContent( )
 	{
-		for( int i = 0; i < _391.Length; i ++ )
-			if( _391[i] != null )
-				_391[i].__54();
+		for( int i = 0; i < m_sprites.Length; i ++ )
+			if( m_sprites[i] != null )
+				m_sprites[i].UnloadContent();
 	}
 }

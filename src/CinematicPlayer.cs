@@ -36,14 +36,14 @@ public class CinematicPlayer
 	public bool __25( Cinematic cinematic )
 	{
 		Stop();
-		string folder = Path.GetDirectoryName( G._98 );
-		string video = Path.Combine( folder, cinematic._2[G._130._232] );
-		if( G.__71( video ) == false )
+		string folder = Path.GetDirectoryName( G.GameDataFile );
+		string video = Path.Combine( folder, cinematic._2[G.Game._232] );
+		if( G.FileExists( video ) == false )
 			return false;
 		_9 = cinematic;
 		m_video.url = video;
 		m_video.Play();
-		m_sound._290 = cinematic._3[G._130._233];
+		m_sound._290 = cinematic._3[G.Game._233];
 		m_sound.__25( 1f );
 		return true;
 	}
@@ -74,10 +74,10 @@ public class CinematicPlayer
 			return;
 		}
 		m_text = null;
-		if( G._130._234 == SUBTITLE.NONE )
+		if( G.Game._234 == SUBTITLE.NONE )
 			return;
 		float time = (float)m_video.time;
-		List<CinematicText> texts = _9._4[G._130._232];
+		List<CinematicText> texts = _9._4[G.Game._232];
 		for( int i = 0; i < texts.Count; i ++ )
 		{
 			if( time >= texts[i].m_start && time < texts[i].m_end )
@@ -90,12 +90,12 @@ public class CinematicPlayer
 
 	public void __29( )
 	{
-		G.__103();
+		G.ClearFrame();
 		Texture frame = m_video.texture;
 		if( frame != null )
-			G._122.DrawFull( frame );
+			G.Device.DrawFull( frame );
 		if( m_text != null )
-			G.__115().__62( m_text._8, G._130._185, G._130._171.width, SubtitleMargin, true );
+			G.GetFont().DrawWrapped( m_text._8, G.Game._185, G.Game._171.width, SubtitleMargin, true );
 	}
 
 	// The player skips the cinematic (InputManager lets it when _6 allows).

@@ -37,23 +37,23 @@ public class Dialog
 	public void __31( Stream stream )
 	{
 		List<Sentence> sentences = Sentences();
-		G.__76( stream, sentences.Count );
+		G.WriteShort( stream, sentences.Count );
 		for( int i = 0; i < sentences.Count; i ++ )
 		{
-			G.__76( stream, sentences[i]._34 );
-			G.__74( stream, sentences[i]._51 );
-			G.__74( stream, sentences[i]._52 );
+			G.WriteShort( stream, sentences[i]._34 );
+			G.WriteBool( stream, sentences[i]._51 );
+			G.WriteBool( stream, sentences[i]._52 );
 		}
 	}
 
 	public void __32( Asset asset )
 	{
-		int count = asset.__10();
+		int count = asset.ReadShort();
 		for( int i = 0; i < count; i ++ )
 		{
-			Sentence sentence = __33( asset.__10() );
-			sentence._51 = asset.__7();
-			sentence._52 = asset.__7();
+			Sentence sentence = __33( asset.ReadShort() );
+			sentence._51 = asset.ReadBool();
+			sentence._52 = asset.ReadBool();
 		}
 	}
 

@@ -46,13 +46,13 @@ public class FontType
 
 		int offset = 0;
 		TextAsset data = (TextAsset)Resources.Load("Texts/font", typeof(TextAsset));
-		m_textureDim = G.__10(data.bytes, ref offset);
-		m_rowHeight = G.__9(data.bytes, ref offset);
-		m_spaceWidth = G.__9(data.bytes, ref offset);
+		m_textureDim = G.ReadShort(data.bytes, ref offset);
+		m_rowHeight = G.ReadByte(data.bytes, ref offset);
+		m_spaceWidth = G.ReadByte(data.bytes, ref offset);
 		// Built-in font never adds spacing after characters, unlike CJK fonts loaded from assets.
 		m_charSpacing = 0;
-		m_glyphCount = G.__9(data.bytes, ref offset);
-		m_characters = G.__12(data.bytes, ref offset);
+		m_glyphCount = G.ReadByte(data.bytes, ref offset);
+		m_characters = G.ReadString(data.bytes, ref offset);
 		// The two bytes after the character string are skipped before glyph rectangles begin.
 		offset += 2;
 		for(int i = 0; i < m_characters.Length; i++)
@@ -63,10 +63,10 @@ public class FontType
 		for(int i = 0; i < m_glyphCount; i++)
 		{
 			m_glyphs[i] = new Rectangle();
-			m_glyphs[i].x = G.__10(data.bytes, ref offset);
-			m_glyphs[i].y = G.__10(data.bytes, ref offset);
-			m_glyphs[i].width = G.__10(data.bytes, ref offset);
-			m_glyphs[i].height = G.__10(data.bytes, ref offset);
+			m_glyphs[i].x = G.ReadShort(data.bytes, ref offset);
+			m_glyphs[i].y = G.ReadShort(data.bytes, ref offset);
+			m_glyphs[i].width = G.ReadShort(data.bytes, ref offset);
+			m_glyphs[i].height = G.ReadShort(data.bytes, ref offset);
 		}
 
 		// Two dynamic meshes are kept so that each Draw call fills the one not used by the
@@ -81,43 +81,43 @@ public class FontType
 	}
 
 
-	public void __51(Asset asset, float scale, Localization.ALPHABET alphabet)
+	public void Load(Asset asset, float scale, Localization.ALPHABET alphabet)
 	{
 		m_alphabet = alphabet;
-		m_textureOffset = asset.__11();
-		m_textureSize = asset.__11();
+		m_textureOffset = asset.ReadInt();
+		m_textureSize = asset.ReadInt();
 
 		m_texture = null;
 		m_shader = Shader.Find("AGE/Text");
 		m_material = new Material(m_shader);
 
-		m_textureDim = asset.__10();
-		m_rowHeight = asset.__9();
-		m_spaceWidth = asset.__9();
+		m_textureDim = asset.ReadShort();
+		m_rowHeight = asset.ReadByte();
+		m_spaceWidth = asset.ReadByte();
 		// CJK text adds half a space width after every glyph, so with a space width of 8 each CJK
 		// character advances 4 extra pixels in both measuring and drawing.
 		m_charSpacing = (m_alphabet == Localization.ALPHABET.CJK) ? (m_spaceWidth / 2) : 0;	// Extra spacing after each character is used for CJK to split string lines.
-		m_glyphCount = asset.__10();
-		m_characters = asset.__12();
+		m_glyphCount = asset.ReadShort();
+		m_characters = asset.ReadString();
 		for(int i = 0; i < m_characters.Length; i++)
 		{
 			m_charIndices.Add(m_characters[i], i);
 		}
-		int count = asset.__10();
+		int count = asset.ReadShort();
 		for(int i = 0; i < count; i++)
 		{
 			// Extra characters map to glyph indices after those of the character string, so glyph
 			// count must cover both lists or lookups will index past the glyph array.
-			m_charIndices.Add((char)asset.__10(), m_characters.Length + i);
+			m_charIndices.Add((char)asset.ReadShort(), m_characters.Length + i);
 		}
 		m_glyphs = new Rectangle[m_glyphCount];
 		for(int i = 0; i < m_glyphCount; i++)
 		{
 			m_glyphs[i] = new Rectangle();
-			m_glyphs[i].x = asset.__10();
-			m_glyphs[i].y = asset.__10();
-			m_glyphs[i].width = asset.__10();
-			m_glyphs[i].height = asset.__10();
+			m_glyphs[i].x = asset.ReadShort();
+			m_glyphs[i].y = asset.ReadShort();
+			m_glyphs[i].width = asset.ReadShort();
+			m_glyphs[i].height = asset.ReadShort();
 		}
 
 		for(int i = 0; i < 2; i++)
@@ -130,11 +130,11 @@ public class FontType
 	}
 
 
-	public void __52()
+	public void Release()
 	{
 		for(int i = 0; i < 2; i++)
 		{
-			G.__108(m_meshes[i]);
+			G.Destroy(m_meshes[i]);
 			m_meshes[i] = null;
 		}
 
@@ -142,9 +142,9 @@ public class FontType
 		m_uvs = null;
 		m_indices = null;
 
-		G.__108(m_material);
+		G.Destroy(m_material);
 		m_material = null;
-		G.__108(m_texture);
+		G.Destroy(m_texture);
 		m_texture = null;
 		m_shader = null;
 
@@ -163,11 +163,11 @@ public class FontType
 	}
 
 
-	public void __53(Asset assetGraphics)
+	public void LoadTexture(Asset assetGraphics)
 	{
-		// __53 relies on offset and size read by __51, so __51 must run first.
-		assetGraphics.__2(m_textureOffset);
-		byte[] imageData = assetGraphics.__6(m_textureSize);
+		// LoadTexture relies on offset and size read by Load, so Load must run first.
+		assetGraphics.Seek(m_textureOffset);
+		byte[] imageData = assetGraphics.ReadBytes(m_textureSize);
 
 		// The texture size given here is only a placeholder; LoadImage resizes it to the decoded
 		// image.
@@ -181,7 +181,7 @@ public class FontType
 
 	// Force releasing the font data without releasing the font metrics.
 	// This is used to deallocate a font from video memory without uselessly holding onto it in RAM.
-	public void __54()
+	public void ReleaseTexture()
 	{
 		if(m_texture == null)
 			return;
@@ -190,7 +190,7 @@ public class FontType
 		// texture.
 		m_material.mainTexture = null;
 
-		G.__108(m_texture);
+		G.Destroy(m_texture);
 		m_texture = null;
 	}
 
@@ -251,9 +251,9 @@ public class FontType
 	{
 		//	Divide pixels by screen size to make everything pixel perfect on the current screen.
 		//	By default specify coords in screen height, and generate width as needed.
-		float scale = G._86;
-		float screen_width = (float)G._130._171.width;
-		float screen_height = (float)G._130._171.height;
+		float scale = G.ScreenRatio;
+		float screen_width = (float)G.Game._171.width;
+		float screen_height = (float)G.Game._171.height;
 		float row_height = ((float)m_rowHeight * GetScale()) / screen_height * 2f;
 		float character_space = ((float)m_spaceWidth * GetScale()) / screen_width * 2f * scale;
 		float character_extra_space = ((float)m_charSpacing * GetScale()) / screen_width * 2f * scale;
@@ -321,12 +321,12 @@ public class FontType
 				// Texture V is flipped because glyph rectangles are measured from the top of the
 				// texture.
 				m_uvs[q + 0].y = 1f - (float)m_glyphs[idx].y / (float)m_textureDim;
-				m_uvs[q + 1].x = m_glyphs[idx].__236() / (float)m_textureDim;
+				m_uvs[q + 1].x = m_glyphs[idx].Right() / (float)m_textureDim;
 				m_uvs[q + 1].y = 1f - (float)m_glyphs[idx].y / (float)m_textureDim;
-				m_uvs[q + 2].x = m_glyphs[idx].__236() / (float)m_textureDim;
-				m_uvs[q + 2].y = 1f - m_glyphs[idx].__237() / (float)m_textureDim;
+				m_uvs[q + 2].x = m_glyphs[idx].Right() / (float)m_textureDim;
+				m_uvs[q + 2].y = 1f - m_glyphs[idx].Bottom() / (float)m_textureDim;
 				m_uvs[q + 3].x = m_glyphs[idx].x / (float)m_textureDim;
-				m_uvs[q + 3].y = 1f - m_glyphs[idx].__237() / (float)m_textureDim;
+				m_uvs[q + 3].y = 1f - m_glyphs[idx].Bottom() / (float)m_textureDim;
 				// Two triangles per quad share vertices q and q + 2.
 				m_indices[index + 0] = q;
 				m_indices[index + 1] = q + 1;
@@ -348,7 +348,7 @@ public class FontType
 
 		m_material.color = new Color(color.r, color.g, color.b, opacity);
 		if(m_meshes[m_meshIndex] != null)
-			G._122.__206(m_meshes[m_meshIndex], m_material);
+			G.Device.RenderMesh(m_meshes[m_meshIndex], m_material);
 
 		// Alternating meshes lets a mesh submitted this call remain untouched by the next Draw.
 		m_meshIndex = 1 - m_meshIndex;
@@ -356,7 +356,7 @@ public class FontType
 
 
 	// Display rows of text and wrap words that fall beyond the max width.
-	public void __62(String text, Color color, int maxRowWidth, int vertMargin, bool isBottom = true)
+	public void DrawWrapped(String text, Color color, int maxRowWidth, int vertMargin, bool isBottom = true)
 	{
 		List<String> texts = new List<String>();
 		List<int> wordCounts = new List<int>();
@@ -364,20 +364,20 @@ public class FontType
 		List<Point> positions = new List<Point>();
 		// The helper fills the parallel lists with line texts, word counts, sizes and positions
 		// for the given maximum row width.
-		G.__96(texts, wordCounts, sizes, positions, text, this, maxRowWidth);
+		G.WrapText(texts, wordCounts, sizes, positions, text, this, maxRowWidth);
 
 		if(isBottom)
 		{
 			// At the bottom, the total height of all lines is subtracted first so the last line
 			// ends at the margin.
-			int y = G._130._171.height - vertMargin;
+			int y = G.Game._171.height - vertMargin;
 			for(int i = 0; i < texts.Count; i++)
 				y -= sizes[i].height;
 
 			for(int i = 0; i < texts.Count; i++)
 			{
 				// Each line is centred: on a 1280 pixel screen a 200 pixel line starts at x = 540.
-				int x = G._130._171.width / 2 - sizes[i].width / 2;
+				int x = G.Game._171.width / 2 - sizes[i].width / 2;
 				Draw(texts[i], x, y, color);
 				y += sizes[i].height;
 			}
@@ -387,7 +387,7 @@ public class FontType
 			int y = vertMargin;
 			for(int i = 0; i < texts.Count; i++)
 			{
-				int x = G._130._171.width / 2 - sizes[i].width / 2;
+				int x = G.Game._171.width / 2 - sizes[i].width / 2;
 				Draw(texts[i], x, y, color);
 				y += sizes[i].height;
 			}

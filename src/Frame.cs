@@ -1,16 +1,16 @@
 /// <summary>
-/// One animation frame. Obj loads and unloads its mask only while _409 is false.
+/// One animation frame. Obj loads and unloads its mask only while m_isMaskShared is false.
 /// </summary>
 public class Frame
 {
-	public int _7;
-	public int _407;
-	public Rectangle _408;
-	public bool _409;
-	public Mask _410;
+	public int m_index;
+	public int m_sameFrameIndex;
+	public Rectangle m_rect;
+	public bool m_isMaskShared;
+	public Mask m_mask;
 	public Sprite m_sprite;
 	public Rectangle m_source;
-	public bool _411;
-	public bool _412;
-	public Rectangle[] _413;
+	public bool m_isRotated;
+	public bool m_isFlipped;
+	public Rectangle[] m_subObjRects;
 }

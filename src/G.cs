@@ -10,55 +10,55 @@ using UnityEngine;
 /// </summary>
 public static class G
 {
-	public static Game _130;
-	public static GraphicsDevice _122;
+	public static Game Game;
+	public static GraphicsDevice Device;
 	// The built-in font, kept until the game's fonts are read (Game.__70 releases it).
-	public static FontType _123;
-	public static Material _124;
-	public static Material _126;
-	public static Material _127;
-	public static Material _128;
-	public static Material _129;
+	public static FontType BuiltInFont;
+	public static Material FillMaterial;
+	public static Material OpaqueMaterial;
+	public static Material TextureMaterial;
+	public static Material FadeMaterial;
+	public static Material BlendMaterial;
 
 	// Version of this program; game data that asks for a newer one sets Game._189.
-	public static int[] _74 = new int[3] { 1, 0, 0 };
+	public static int[] Version = new int[3] { 1, 0, 0 };
 
-	// Input modes: _76 is the one this build takes (0 mouse, 1 touch, 2 both); with _77, mouse and
-	// touch both, InputManager follows whichever the player uses. _78 is true while touch is in use.
-	public static int _76 = 2;
-	public static int _77 = 2;
-	public static bool _78 = true;
+	// Input modes: InputMode is the one this build takes (0 mouse, 1 touch, 2 both); with InputModeBoth, mouse and
+	// touch both, InputManager follows whichever the player uses. IsTouchMode is true while touch is in use.
+	public static int InputMode = 2;
+	public static int InputModeBoth = 2;
+	public static bool IsTouchMode = true;
 
 	// Frame rates for high and low quality.
-	public static int _79 = 60;
-	public static int _80 = 30;
+	public static int HighFrameRate = 60;
+	public static int LowFrameRate = 30;
 
 	// Screen size and full screen, as the device has them when the game boots (Game.__63); read
 	// from the Screen each time, since a value kept from an earlier boot would be stale.
-	public static int _82
+	public static int DeviceWidth
 	{
 		get { return Screen.width; }
 	}
-	public static int _83
+	public static int DeviceHeight
 	{
 		get { return Screen.height; }
 	}
-	public static bool _84
+	public static bool IsDeviceFullScreen
 	{
 		get { return Screen.fullScreen; }
 	}
 
 	// Screen rectangle and its ratio; view rectangle on the screen and its ratio (Game.__129).
-	public static Rectangle _85;
-	public static float _86;
-	public static Rectangle _87;
-	public static float _88;
+	public static Rectangle ScreenRect;
+	public static float ScreenRatio;
+	public static Rectangle ViewRect;
+	public static float ViewRatio;
 
 	// Save folder (with its trailing separator), game data file, graphics file, settings file.
-	public static string _97 = string.Empty;
-	public static string _98 = string.Empty;
-	public static string _99 = string.Empty;
-	public static string _101 = string.Empty;
+	public static string SaveFolder = string.Empty;
+	public static string GameDataFile = string.Empty;
+	public static string GraphicsFile = string.Empty;
+	public static string SettingsFile = string.Empty;
 
 	private static System.Random m_random = new System.Random();
 
@@ -79,21 +79,21 @@ public static class G
 		return string.Compare( a, b, StringComparison.OrdinalIgnoreCase );
 	}
 
-	public static int __9( byte[] data, ref int offset )
+	public static int ReadByte( byte[] data, ref int offset )
 	{
 		int value = data[offset];
 		offset += 1;
 		return value;
 	}
 
-	public static int __10( byte[] data, ref int offset )
+	public static int ReadShort( byte[] data, ref int offset )
 	{
 		int value = (short)( data[offset] | ( data[offset + 1] << 8 ) );
 		offset += 2;
 		return value;
 	}
 
-	public static string __12( byte[] data, ref int offset )
+	public static string ReadString( byte[] data, ref int offset )
 	{
 		int count = data[offset] | ( data[offset + 1] << 8 );
 		offset += 2;
@@ -102,14 +102,14 @@ public static class G
 		return value;
 	}
 
-	public static int __11( Stream stream )
+	public static int ReadInt( Stream stream )
 	{
 		byte[] b = new byte[4];
 		stream.ReadExactly( b, 0, 4 );
 		return b[0] | ( b[1] << 8 ) | ( b[2] << 16 ) | ( b[3] << 24 );
 	}
 
-	public static string __12( Stream stream )
+	public static string ReadString( Stream stream )
 	{
 		byte[] b = new byte[2];
 		stream.ReadExactly( b, 0, 2 );
@@ -119,46 +119,46 @@ public static class G
 	}
 
 	// This is the Android build: a handheld device with touch input.
-	public static bool __67( )
+	public static bool IsHandheld( )
 	{
 		return true;
 	}
 
 	// This is the Android build: a mobile platform, with one screen resolution and no keyboard.
-	public static bool __68( )
+	public static bool IsMobile( )
 	{
 		return true;
 	}
 
-	public static bool __71( string file )
+	public static bool FileExists( string file )
 	{
 		return File.Exists( file );
 	}
 
-	public static Asset __73( string file )
+	public static Asset OpenAsset( string file )
 	{
-		if( __71( file ) == false )
+		if( FileExists( file ) == false )
 			return null;
 		return new Asset( file );
 	}
 
-	public static void __74( Stream stream, bool value )
+	public static void WriteBool( Stream stream, bool value )
 	{
 		stream.WriteByte( (byte)( value ? 1 : 0 ) );
 	}
 
-	public static void __75( Stream stream, int value )
+	public static void WriteByte( Stream stream, int value )
 	{
 		stream.WriteByte( (byte)value );
 	}
 
-	public static void __76( Stream stream, int value )
+	public static void WriteShort( Stream stream, int value )
 	{
 		stream.WriteByte( (byte)value );
 		stream.WriteByte( (byte)( value >> 8 ) );
 	}
 
-	public static void __77( Stream stream, int value )
+	public static void WriteInt( Stream stream, int value )
 	{
 		stream.WriteByte( (byte)value );
 		stream.WriteByte( (byte)( value >> 8 ) );
@@ -166,15 +166,15 @@ public static class G
 		stream.WriteByte( (byte)( value >> 24 ) );
 	}
 
-	public static void __78( Stream stream, string value )
+	public static void WriteString( Stream stream, string value )
 	{
 		byte[] text = Encoding.UTF8.GetBytes( value );
-		__76( stream, text.Length );
+		WriteShort( stream, text.Length );
 		stream.Write( text, 0, text.Length );
 	}
 
 	// "scene/object" gives both names; an object alone leaves the scene empty.
-	public static void __80( string value, ref string scene, ref string obj )
+	public static void SplitSceneObject( string value, ref string scene, ref string obj )
 	{
 		int slash = value.IndexOf( '/' );
 		if( slash == -1 )
@@ -189,13 +189,13 @@ public static class G
 		}
 	}
 
-	public static float __81( float t, float from, float to )
+	public static float Lerp( float t, float from, float to )
 	{
 		return from + ( to - from ) * t;
 	}
 
 	// Eases t (0..1) from 'from' to 'to': slow at the start with easeIn, slow at the end with easeOut.
-	public static float __84( float t, float from, float to, bool easeIn, bool easeOut )
+	public static float Ease( float t, float from, float to, bool easeIn, bool easeOut )
 	{
 		if( easeIn && easeOut )
 			t = t * t * ( 3f - 2f * t );
@@ -203,17 +203,17 @@ public static class G
 			t = t * t;
 		else if( easeOut )
 			t = 1f - ( 1f - t ) * ( 1f - t );
-		return __81( t, from, to );
+		return Lerp( t, from, to );
 	}
 
-	public static float __85( int x1, int y1, int x2, int y2 )
+	public static float Distance( int x1, int y1, int x2, int y2 )
 	{
 		float dx = x2 - x1;
 		float dy = y2 - y1;
 		return Mathf.Sqrt( dx * dx + dy * dy );
 	}
 
-	public static int __86( int x1, int y1, int x2, int y2 )
+	public static int DistanceSquared( int x1, int y1, int x2, int y2 )
 	{
 		int dx = x2 - x1;
 		int dy = y2 - y1;
@@ -222,7 +222,7 @@ public static class G
 
 	// The angle (0..2 pi) whose sine steps x and cosine steps y from the first point to the second:
 	// 0 goes down the screen, pi / 2 to the right. The same point gives -1.
-	public static float __87( int x1, int y1, int x2, int y2 )
+	public static float GetAngle( int x1, int y1, int x2, int y2 )
 	{
 		if( x1 == x2 && y1 == y2 )
 			return -1f;
@@ -233,12 +233,12 @@ public static class G
 	}
 
 	// A position in thousandths of a pixel moved to the centre of its 16-pixel cell.
-	public static int __89( int value )
+	public static int CentreInCell( int value )
 	{
 		return value / 16000 * 16000 + 8000;
 	}
 
-	public static int __90( string name )
+	public static int ParseDirection( string name )
 	{
 		switch( name.ToUpper() )
 		{
@@ -256,9 +256,9 @@ public static class G
 
 	// The side to face when the direction of an angle is missing: right or left by the way it goes,
 	// the current direction when it goes straight down or up.
-	public static int __91( float angle, int current )
+	public static int GetSideOfAngle( float angle, int current )
 	{
-		int position = __94( __92( angle ) );
+		int position = GetRingPosition( GetDirectionOfAngle( angle ) );
 		if( position >= 1 && position <= 3 )
 			return AnimDir.RIGHT;
 		if( position >= 5 && position <= 7 )
@@ -266,18 +266,18 @@ public static class G
 		return current;
 	}
 
-	// The nearest of the eight directions to an angle of __87; -1 (no angle) gives -1.
-	public static int __92( float angle )
+	// The nearest of the eight directions to an angle of GetAngle; -1 (no angle) gives -1.
+	public static int GetDirectionOfAngle( float angle )
 	{
 		if( angle < 0f )
 			return -1;
 		int position = (int)Mathf.Round( angle / ( Mathf.PI / 4f ) ) % 8;
-		return __93( position );
+		return GetDirectionAtRing( position );
 	}
 
 	// The eight-step ring turns clockwise on screen from the front:
 	// 0 FRONT, 1 FR, 2 RIGHT, 3 BR, 4 BACK, 5 BL, 6 LEFT, 7 FL.
-	public static int __93( int position )
+	public static int GetDirectionAtRing( int position )
 	{
 		switch( position )
 		{
@@ -293,8 +293,8 @@ public static class G
 		return -1;
 	}
 
-	// A direction's position on the ring of __93.
-	public static int __94( int dir )
+	// A direction's position on the ring of GetDirectionAtRing.
+	public static int GetRingPosition( int dir )
 	{
 		switch( dir )
 		{
@@ -311,18 +311,18 @@ public static class G
 	}
 
 	// 0 up to n - 1.
-	public static int __95( int n )
+	public static int Random( int n )
 	{
 		return m_random.Next( n );
 	}
 
 	// min up to max, both included.
-	public static int __95( int min, int max )
+	public static int Random( int min, int max )
 	{
 		return m_random.Next( min, max + 1 );
 	}
 
-	public static float __95( float min, float max )
+	public static float Random( float min, float max )
 	{
 		return min + (float)m_random.NextDouble() * ( max - min );
 	}
@@ -333,7 +333,7 @@ public static class G
 	/// page's size (x width, y height). An empty line of the text parts pages and is added as an
 	/// empty line of size 0. A word wider than a line is cut between characters.
 	/// </summary>
-	public static void __96( List<string> lines, List<int> wordCounts, List<Rectangle> sizes, List<Point> positions, string text, FontType font, int maxWidth )
+	public static void WrapText( List<string> lines, List<int> wordCounts, List<Rectangle> sizes, List<Point> positions, string text, FontType font, int maxWidth )
 	{
 		string[] rows = text.Replace( "\r", string.Empty ).Split( '\n' );
 		int pageStart = lines.Count;
@@ -415,7 +415,7 @@ public static class G
 	}
 
 	// A colour written "RRGGBB" in hexadecimal, with or without a leading '#'; empty text gives r, g, b.
-	public static Color __97( string text, int r, int g, int b )
+	public static Color ParseColor( string text, int r, int g, int b )
 	{
 		if( text == string.Empty )
 			return new Color( r / 255f, g / 255f, b / 255f );
@@ -426,32 +426,32 @@ public static class G
 		return new Color( red / 255f, green / 255f, blue / 255f );
 	}
 
-	// A new frame to draw into (released by __101).
-	public static RenderTexture __98( )
+	// A new frame to draw into (released by ReleaseFrameTexture).
+	public static RenderTexture GetFrameTexture( )
 	{
 		return RenderTexture.GetTemporary( Screen.width, Screen.height, 24 );
 	}
 
-	public static void __101( RenderTexture texture )
+	public static void ReleaseFrameTexture( RenderTexture texture )
 	{
 		RenderTexture.ReleaseTemporary( texture );
 	}
 
 	// Draw on the screen.
-	public static void __102( )
+	public static void DrawToScreen( )
 	{
 		RenderTexture.active = null;
 	}
 
 	// Clears the frame to black.
-	public static void __103( )
+	public static void ClearFrame( )
 	{
-		_124.color = Color.black;
-		_122.DrawFull( _124 );
+		FillMaterial.color = Color.black;
+		Device.DrawFull( FillMaterial );
 	}
 
 	// Draw into texture; returns the texture drawn into before.
-	public static RenderTexture __105( RenderTexture texture )
+	public static RenderTexture SetRenderTarget( RenderTexture texture )
 	{
 		RenderTexture before = RenderTexture.active;
 		RenderTexture.active = texture;
@@ -459,29 +459,29 @@ public static class G
 	}
 
 	// The game's render target.
-	public static RenderTexture __106( )
+	public static RenderTexture CreateRenderTarget( )
 	{
 		return new RenderTexture( Screen.width, Screen.height, 24 );
 	}
 
-	public static void __108( UnityEngine.Object obj )
+	public static void Destroy( UnityEngine.Object obj )
 	{
 		UnityEngine.Object.Destroy( obj );
 	}
 
-	public static void __109( string text )
+	public static void Log( string text )
 	{
 		Debug.Log( text );
 	}
 
-	public static bool __111( int index )
+	public static bool SaveExists( int index )
 	{
-		return __71( _97 + "game" + index.ToString() + ".sav" );
+		return FileExists( SaveFolder + "game" + index.ToString() + ".sav" );
 	}
 
 	// The system language in two letters (ISO 639-1, as the game names its languages: "en", "fr"...);
 	// an unknown one gives an empty name.
-	public static string __114( )
+	public static string GetSystemLanguage( )
 	{
 		switch( Application.systemLanguage )
 		{
@@ -532,10 +532,10 @@ public static class G
 	}
 
 	// The built-in font while it exists, else the game's font for the text language.
-	public static FontType __115( )
+	public static FontType GetFont( )
 	{
-		if( _123 != null )
-			return _123;
-		return _130.__115();
+		if( BuiltInFont != null )
+			return BuiltInFont;
+		return Game.__115();
 	}
 }

@@ -181,11 +181,11 @@ public class Game
 	public void __63( )
 	{
 		_241 = -1;
-		_242 = G._84;
+		_242 = G.IsDeviceFullScreen;
 		_134.Clear();
-		if( G.__68() )
+		if( G.IsMobile() )
 		{
-			_134.Add( G._82.ToString() + "*" + G._83.ToString() );
+			_134.Add( G.DeviceWidth.ToString() + "*" + G.DeviceHeight.ToString() );
 			_241 = 0;
 			_242 = true;
 		}
@@ -198,7 +198,7 @@ public class Game
 				if( _134.IndexOf( v ) == -1 )
 				{
 					_134.Add( v );
-					if( res[i].width == G._82 && res[i].height == G._83 )
+					if( res[i].width == G.DeviceWidth && res[i].height == G.DeviceHeight )
 						_241 = _134.Count - 1;
 				}
 			}
@@ -244,14 +244,14 @@ public class Game
 		__70( );
 		__140();
 
-		_136 = G.__106();
+		_136 = G.CreateRenderTarget();
 
 		__129(true);
 	}
 	
 	public void __52( )
 	{
-		G.__108( _186 );
+		G.Destroy( _186 );
 		_186 = null;
 	}
 	
@@ -277,7 +277,7 @@ public class Game
 
 	public string __119( )
 	{
-		return Localization._304._630[G._130._232];
+		return Localization.LanguageNames._630[G.Game._232];
 	}
 
 	public string __120( )
@@ -287,17 +287,17 @@ public class Game
 
 	public string __121( )
 	{
-		return Localization._304._630[G._130._233];
+		return Localization.LanguageNames._630[G.Game._233];
 	}
 
 	public string __122( )
 	{
 		switch( _234 )
 		{
-		case SUBTITLE.NONE: return Localization.Term29.__482();
-		case SUBTITLE.SLOW: return Localization.Term30.__482();
-		case SUBTITLE.FAST: return Localization.Term31.__482();
-		case SUBTITLE.MANUAL: return Localization.Term32.__482();
+		case SUBTITLE.NONE: return Localization.SubtitlesNone.__482();
+		case SUBTITLE.SLOW: return Localization.SubtitlesSlow.__482();
+		case SUBTITLE.FAST: return Localization.SubtitlesFast.__482();
+		case SUBTITLE.MANUAL: return Localization.SubtitlesManual.__482();
 		}
 		return string.Empty;
 	}
@@ -306,8 +306,8 @@ public class Game
 	{
 		switch( _240 )
 		{
-		case QUALITY.HIGH: return Localization.Term33.__482();
-		case QUALITY.LOW: return Localization.Term34.__482();
+		case QUALITY.HIGH: return Localization.QualityHigh.__482();
+		case QUALITY.LOW: return Localization.QualityLow.__482();
 		}
 		return string.Empty;
 	}
@@ -363,28 +363,28 @@ public class Game
 		if( assetGraphics == null )
 		{
 			del = true;
-			assetGraphics = G.__73(G._99 );
+			assetGraphics = G.OpenAsset(G.GraphicsFile );
 		}
 		if( _195 != null )
-			_195.__54();
+			_195.ReleaseTexture();
 		if( _196 != null )
-			_196.__54();
+			_196.ReleaseTexture();
 		for( int i = 0; i < _197.Length; i ++ )
 			if( _197[i] != null )
-				_197[i].__54();
+				_197[i].ReleaseTexture();
 		switch( __125( ) )
 		{
 		case Localization.ALPHABET.LATIN:
 			if( _195 != null )
-				_195.__53( assetGraphics );
+				_195.LoadTexture( assetGraphics );
 			break;
 		case Localization.ALPHABET.CYRILLIC:
 			if( _196 != null )
-				_196.__53( assetGraphics );
+				_196.LoadTexture( assetGraphics );
 			break;
 		case Localization.ALPHABET.CJK:
 			if( _197[_232] != null )
-				_197[_232].__53( assetGraphics);
+				_197[_232].LoadTexture( assetGraphics);
 			break;
 		}
 		if( del )
@@ -407,9 +407,9 @@ public class Game
 	public void __129( bool atStart = false )
 	{
 		_228._361 = false;
-		int width = G._85.width;
-		int height = G._85.height;
-		if( G.__67() && _241 != -1 )
+		int width = G.ScreenRect.width;
+		int height = G.ScreenRect.height;
+		if( G.IsHandheld() && _241 != -1 )
 		{
 			string n = _134[_241];
 			string[] wh = n.Split(new char[] { '*' });
@@ -419,22 +419,22 @@ public class Game
 				Screen.SetResolution( width, height, _242 );
 		}
 		
-		G._85 = new Rectangle( 0, 0, width, height );
-		G._86 = (float)width / height;
+		G.ScreenRect = new Rectangle( 0, 0, width, height );
+		G.ScreenRatio = (float)width / height;
 		if( _164 == RATIOMODE.NONE )
 		{
-			G._87 = G._85;
-			G._88 = G._86;
-			_171.width = (int)(_166.height * G._86);
+			G.ViewRect = G.ScreenRect;
+			G.ViewRatio = G.ScreenRatio;
+			_171.width = (int)(_166.height * G.ScreenRatio);
 			_171.height = _166.height;
 			_172 = (float)_171.width / _171.height;
 			if( _172 > _170 )
 			{
 				_171.width = _166.width;
 				_172 = _170;
-				G._87.width = (int)(G._87.height * _172);
-				G._87.x = (G._85.width - G._87.width) / 2;
-				G._88 = _172;
+				G.ViewRect.width = (int)(G.ViewRect.height * _172);
+				G.ViewRect.x = (G.ScreenRect.width - G.ViewRect.width) / 2;
+				G.ViewRatio = _172;
 			}
 		}
 		else
@@ -442,32 +442,32 @@ public class Game
 			_172 = _170;
 			_171.width = _166.width;
 			_171.height = _166.height;
-			G._88 = _170;
-			if( G._86 <= _170 ) // tall
+			G.ViewRatio = _170;
+			if( G.ScreenRatio <= _170 ) // tall
 			{
-				G._87.x = 0;
-				G._87.width = G._85.width;
-				G._87.height = (int)(G._87.width / G._88);
+				G.ViewRect.x = 0;
+				G.ViewRect.width = G.ScreenRect.width;
+				G.ViewRect.height = (int)(G.ViewRect.width / G.ViewRatio);
 				switch( _164 )
 				{
 				case RATIOMODE.BOTH:
-					G._87.y = (G._85.height - G._87.height) / 2;
+					G.ViewRect.y = (G.ScreenRect.height - G.ViewRect.height) / 2;
 					break;
 				case RATIOMODE.BOTTOM:
-					G._87.y = 0;
+					G.ViewRect.y = 0;
 					break;
 				case RATIOMODE.TOP:
-					G._87.y = G._85.height - G._87.height;
+					G.ViewRect.y = G.ScreenRect.height - G.ViewRect.height;
 					break;
 				}
 			}
 			else
 			{
-				G._87.y = 0;
-				G._87.height = G._85.height;
-				G._87.width = (int)(G._87.height * G._88);
-				G._87.width += G._87.width % 2;
-				G._87.x = (G._85.width - G._87.width) / 2;
+				G.ViewRect.y = 0;
+				G.ViewRect.height = G.ScreenRect.height;
+				G.ViewRect.width = (int)(G.ViewRect.height * G.ViewRatio);
+				G.ViewRect.width += G.ViewRect.width % 2;
+				G.ViewRect.x = (G.ScreenRect.width - G.ViewRect.width) / 2;
 			}
 		}
 		__171(null);
@@ -478,13 +478,13 @@ public class Game
 	
 	public bool __70( )
 	{
-		Asset asset = G.__73(G._98 );
+		Asset asset = G.OpenAsset(G.GameDataFile );
 		if( asset == null )
 		{
 			return false;
 		}
 		
-		Asset assetGraphics = G.__73(G._99 );
+		Asset assetGraphics = G.OpenAsset(G.GraphicsFile );
 		if( assetGraphics == null )
 		{
 			asset.Close();
@@ -492,53 +492,53 @@ public class Game
 		}
 
 		// The skipped reads are header values this method does not keep.
-		asset.__5();
-		asset.__12();
-		_167 = asset.__12();
-		_168 = asset.__7();
-		_169 = asset.__11();
+		asset.ReadHeader();
+		asset.ReadString();
+		_167 = asset.ReadString();
+		_168 = asset.ReadBool();
+		_169 = asset.ReadInt();
 		// Two bytes are read one after the other; the first goes to _190 and the second to _191.
-		_190 = asset.__9() == 0 ? false : true;
-		_191 = asset.__9() == 0 ? false : true;
+		_190 = asset.ReadByte() == 0 ? false : true;
+		_191 = asset.ReadByte() == 0 ? false : true;
 		_189 = false;
-		int dn = asset.__10();
+		int dn = asset.ReadShort();
 		if( dn != 0 )
 		{
 			_189 = true;
-			int mm = asset.__9();
-			int nn = asset.__9();
+			int mm = asset.ReadByte();
+			int nn = asset.ReadByte();
 			
 			// is version ok?
-			if( G._74[0] > dn )
+			if( G.Version[0] > dn )
 				_189 = false;
-			else if( G._74[0] == dn )
+			else if( G.Version[0] == dn )
 			{
-				if( G._74[1] > mm )
+				if( G.Version[1] > mm )
 					_189 = false;
-				else if( G._74[1] == mm )
+				else if( G.Version[1] == mm )
 				{
-					if( G._74[2] >= nn )
+					if( G.Version[2] >= nn )
 						_189 = false;
 				}
 			}
 		}
-		_165 = asset.__7();
+		_165 = asset.ReadBool();
 		
 		bool[] debug = new bool[4];
 		for( int i = 0; i < 4; i ++ )
-			debug[i] = asset.__7();
+			debug[i] = asset.ReadBool();
 		_192 = debug[1];
 
-		string lang = asset.__12();
-		bool langIsSystem = asset.__7();
+		string lang = asset.ReadString();
+		bool langIsSystem = asset.ReadBool();
 
-		_193 = new string[asset.__9()];
+		_193 = new string[asset.ReadByte()];
 		_194 = new Localization.ALPHABET[_193.Length];
 		_197 = new FontType[_193.Length];
 		for( int i = 0; i < _193.Length; i ++ )
 		{
-			_193[i] = asset.__12();
-			_194[i] = (Localization.ALPHABET)asset.__9();
+			_193[i] = asset.ReadString();
+			_194[i] = (Localization.ALPHABET)asset.ReadByte();
 			if( _193[i] == lang )
 			{
 				_231 = i;
@@ -550,7 +550,7 @@ public class Game
 		if( langIsSystem )
 		{
 			// get device language in 2 letters
-			string systemLang = G.__114();
+			string systemLang = G.GetSystemLanguage();
 			// assign language name if same
 			for( int i = 0; i < _193.Length; i ++ )
 			{
@@ -567,7 +567,7 @@ public class Game
 		if( _192 ) // low graphics support ?
 		{
 			_240 = QUALITY.LOW;
-			Application.targetFrameRate = G._80;
+			Application.targetFrameRate = G.LowFrameRate;
 		}
 
 		__142(); // settings
@@ -579,7 +579,7 @@ public class Game
 			int me = 0;
 			while( true )
 			{
-				string s = asset.__12( );
+				string s = asset.ReadString( );
 				if( s == string.Empty )
 					break;
 				Term you;
@@ -595,7 +595,7 @@ public class Game
 			}
 		}
 
-		_166 = new Rectangle( 0, 0, asset.__10(), asset.__10() );
+		_166 = new Rectangle( 0, 0, asset.ReadShort(), asset.ReadShort() );
 		_170 = (float)_166.width / _166.height;
 		_171 = _166;
 		_172 = _170;
@@ -605,44 +605,44 @@ public class Game
 		__126( );
 		__128( );
 		
-		_164 = (RATIOMODE)asset.__9();
+		_164 = (RATIOMODE)asset.ReadByte();
 		_195 = new FontType();
-		_195.__51(asset, _188, Localization.ALPHABET.LATIN );
+		_195.Load(asset, _188, Localization.ALPHABET.LATIN );
 		_196 = new FontType();
-		_196.__51(asset, _188, Localization.ALPHABET.CYRILLIC );
+		_196.Load(asset, _188, Localization.ALPHABET.CYRILLIC );
 
-		_180 = asset.__16( 255, 255, 255 );
-		_181 = asset.__16( 87, 230, 87 );
-		_182 = asset.__16( 87, 230, 87 );
-		_183 = asset.__16( 255, 255, 255 );
-		_184 = asset.__16( 87, 230, 87 );
-		_185 = asset.__16( 255, 255, 96 );
+		_180 = asset.ReadColor( 255, 255, 255 );
+		_181 = asset.ReadColor( 87, 230, 87 );
+		_182 = asset.ReadColor( 87, 230, 87 );
+		_183 = asset.ReadColor( 255, 255, 255 );
+		_184 = asset.ReadColor( 87, 230, 87 );
+		_185 = asset.ReadColor( 255, 255, 96 );
 		
-		_198 = asset.__7();
-		_199 = asset.__7();
-		_200 = asset.__12();
-		_201 = asset.__7();
-		_202 = asset.__7();
-		_203 = asset.__7();
-		_204 = asset.__7();
-		_205 = asset.__7();
-		_206 = asset.__7();
-		_207 = asset.__9();
+		_198 = asset.ReadBool();
+		_199 = asset.ReadBool();
+		_200 = asset.ReadString();
+		_201 = asset.ReadBool();
+		_202 = asset.ReadBool();
+		_203 = asset.ReadBool();
+		_204 = asset.ReadBool();
+		_205 = asset.ReadBool();
+		_206 = asset.ReadBool();
+		_207 = asset.ReadByte();
 		_208 = new int[_207];
 		_209 = new Sprite[_207];
 		_210 = new Sprite[_207];
 		for( int i = 0; i < _207; i ++ )
 		{
-			_208[i] = asset.__11();
-			_209[i] = asset.__18();
-			_210[i] = asset.__18();
-			int iMemorySetSize = asset.__11();
+			_208[i] = asset.ReadInt();
+			_209[i] = asset.ReadSprite();
+			_210[i] = asset.ReadSprite();
+			int iMemorySetSize = asset.ReadInt();
 			// A size of 0 marks the slot as having no preset save; otherwise the embedded bytes
 			// are written to newgame<i>.sav for __32 to load.
 			if( iMemorySetSize > 0 )
 			{
-				string sfile = G._97 + "newgame" + i.ToString() + ".sav";
-				byte[] k = asset.__6( iMemorySetSize );
+				string sfile = G.SaveFolder + "newgame" + i.ToString() + ".sav";
+				byte[] k = asset.ReadBytes( iMemorySetSize );
 				Stream sstream = new FileStream( sfile, FileMode.Create, FileAccess.Write );
 				if( sstream != null )
 				{
@@ -653,8 +653,8 @@ public class Game
 			else
 				_208[i] = 0;
 		}
-		asset.__7();
-		asset.__12();
+		asset.ReadBool();
+		asset.ReadString();
 
 		
 		_227 = new List<Sentence>();
@@ -669,87 +669,87 @@ public class Game
 		// name also ends the list.
 		for( ; ; )
 		{
-			int cc = __117( asset.__12() );
+			int cc = __117( asset.ReadString() );
 			if( cc == -1 )
 				break;
 			_197[cc] = new FontType();
-			_197[cc].__51( asset,_188, Localization.ALPHABET.CJK );
+			_197[cc].Load( asset,_188, Localization.ALPHABET.CJK );
 		}
 		
 		for( int i = 0; i < _159.Length; i ++ )
 		{
-			_159[i] = asset.__18();
-			_160[i] = asset.__9();
+			_159[i] = asset.ReadSprite();
+			_160[i] = asset.ReadByte();
 			if( _159[i] != null )
-				_159[i].__53( assetGraphics );
+				_159[i].LoadContent( assetGraphics );
 		}
 		
-		_161 = asset.__18();
-		_163 = asset.__18();
-		_163.__53( assetGraphics );
+		_161 = asset.ReadSprite();
+		_163 = asset.ReadSprite();
+		_163.LoadContent( assetGraphics );
 		
-		_162 = asset.__18();
-		_162.__53( assetGraphics );
+		_162 = asset.ReadSprite();
+		_162.LoadContent( assetGraphics );
 
 		// icons
-		_144 = asset.__18();
-		_145 = asset.__18();
-		_146 = asset.__18();
-		_147 = asset.__18();
-		if( G.__67() )
+		_144 = asset.ReadSprite();
+		_145 = asset.ReadSprite();
+		_146 = asset.ReadSprite();
+		_147 = asset.ReadSprite();
+		if( G.IsHandheld() )
 		{
-			_144.__53( assetGraphics );
-			_145.__53( assetGraphics );
-			_146.__53( assetGraphics );
-			_147.__53( assetGraphics );
+			_144.LoadContent( assetGraphics );
+			_145.LoadContent( assetGraphics );
+			_146.LoadContent( assetGraphics );
+			_147.LoadContent( assetGraphics );
 		}
 
-		_148 = asset.__18();
+		_148 = asset.ReadSprite();
 		if( _148 != null )
-			_148.__53( assetGraphics );
+			_148.LoadContent( assetGraphics );
 		
-		_149 = asset.__18();
-		_149.__53( assetGraphics );
-		_150 = asset.__18();
-		_150.__53( assetGraphics );
-		_151 = asset.__18();
-		_151.__53( assetGraphics );
-		_152 = asset.__18();
-		_152.__53( assetGraphics );
-		_153 = asset.__18();
-		_153.__53( assetGraphics );
-		_154 = asset.__18();
-		_154.__53( assetGraphics );
-		_155 = asset.__18();
-		_155.__53( assetGraphics );
-		_156 = asset.__18();
-		_156.__53( assetGraphics );
-		_157 = asset.__18();
+		_149 = asset.ReadSprite();
+		_149.LoadContent( assetGraphics );
+		_150 = asset.ReadSprite();
+		_150.LoadContent( assetGraphics );
+		_151 = asset.ReadSprite();
+		_151.LoadContent( assetGraphics );
+		_152 = asset.ReadSprite();
+		_152.LoadContent( assetGraphics );
+		_153 = asset.ReadSprite();
+		_153.LoadContent( assetGraphics );
+		_154 = asset.ReadSprite();
+		_154.LoadContent( assetGraphics );
+		_155 = asset.ReadSprite();
+		_155.LoadContent( assetGraphics );
+		_156 = asset.ReadSprite();
+		_156.LoadContent( assetGraphics );
+		_157 = asset.ReadSprite();
 		if( _205 ) // skip visible
-			_157.__53( assetGraphics );
+			_157.LoadContent( assetGraphics );
 		
-		_158 = asset.__18();
+		_158 = asset.ReadSprite();
 		if( _158 != null )
-			_158.__53( assetGraphics );
+			_158.LoadContent( assetGraphics );
 		
 		for( int i = 0; i < _221.Length; i ++ )
 			if( _221[i] != null && _221[i]._389 != null )
-				_221[i]._389.__53( assetGraphics);
+				_221[i]._389.LoadContent( assetGraphics);
 					
 		_228._362 = _156;
 		
-		int soundCount = asset.__10();
+		int soundCount = asset.ReadShort();
 		for( int i = 0; i < soundCount; i ++ )
 		{
-			Sound so = asset.__21( Sound.TYPE.SFX );
+			Sound so = asset.ReadSound( Sound.TYPE.SFX );
 			_225.Add( so._290, so );
 		}
 		
 		// extra
-		if( G._123 != null )
+		if( G.BuiltInFont != null )
 		{
-			G._123.__52();
-			G._123 = null;
+			G.BuiltInFont.Release();
+			G.BuiltInFont = null;
 		}
 		
 		__127( assetGraphics );
@@ -775,35 +775,35 @@ public class Game
 	public UserEvent __130( Asset asset )
 	{
 		UserEvent userEvent = new UserEvent();
-		userEvent._55 = asset.__9();
-		userEvent._631 = asset.__12();
-		userEvent._632 = asset.__12();
+		userEvent._55 = asset.ReadByte();
+		userEvent._631 = asset.ReadString();
+		userEvent._632 = asset.ReadString();
 		userEvent._50.__51( asset );
 		return userEvent;
 	}
 
 	public void __131( Asset asset )
 	{
-		_213 = new Scene[asset.__10()];
+		_213 = new Scene[asset.ReadShort()];
 		_214 = new Dictionary<string, Scene>( _213.Length, StringComparer.OrdinalIgnoreCase );
-		_215 = new Obj[asset.__10()];
+		_215 = new Obj[asset.ReadShort()];
 		_216 = new Dictionary<string,Obj>( _215.Length, StringComparer.OrdinalIgnoreCase );
-		_217 = new Dialog[asset.__10()];
+		_217 = new Dialog[asset.ReadShort()];
 		_218 = new Dictionary<string,Dialog>( _217.Length, StringComparer.OrdinalIgnoreCase );
-		_219 = new Cinematic[asset.__10()];
+		_219 = new Cinematic[asset.ReadShort()];
 		_220 = new Dictionary<string,Cinematic>( _219.Length, StringComparer.OrdinalIgnoreCase );
 		// Slot 0 is a built-in player, so loaded players start at index 1 and the array is one
 		// larger than the stored count.
-		_221 = new Player[asset.__10() + 1];
+		_221 = new Player[asset.ReadShort() + 1];
 		_222 = new Dictionary<string,Player>( _221.Length, StringComparer.OrdinalIgnoreCase );
 		_221[0] = new Player();
 		_221[0].m_dump = true;
-		_223 = new Effect[asset.__10()];
+		_223 = new Effect[asset.ReadShort()];
 		_224 = new Dictionary<string, Effect>( _223.Length, StringComparer.OrdinalIgnoreCase );
 		int ii = 0, ij = 0, il = 0, im = 0, io = 1, iu = 0;
 		// An entry's kind comes from the first letter of its name. Names with any other first
 		// letter are read past by nothing, so the stream would lose alignment.
-		for( string name; ( name = asset.__12() ) != string.Empty; )
+		for( string name; ( name = asset.ReadString() ) != string.Empty; )
 		{
 			switch( name[0] )
 			{
@@ -861,41 +861,41 @@ public class Game
 	{
 		Scene scene = new Scene();
 		scene._1 = uid;
-		scene._447 = !asset.__7();
-		scene._454 = __162(asset.__12());
+		scene._447 = !asset.ReadBool();
+		scene._454 = __162(asset.ReadString());
 
 		// image original size
-		scene._16 = asset.__10();
-		scene._17 = asset.__10();
+		scene._16 = asset.ReadShort();
+		scene._17 = asset.ReadShort();
 		// image original pages
-		scene._463 = asset.__10();
-		scene._464 = asset.__10();
-		scene._448 = asset.__19();
+		scene._463 = asset.ReadShort();
+		scene._464 = asset.ReadShort();
+		scene._448 = asset.ReadBackground();
 		scene._449 = true;
-		scene._456 = __162(asset.__12());
+		scene._456 = __162(asset.ReadString());
 		
 		for( int j = 0; j < 2; j ++ )
 		{
-			scene._453[j] = asset.__19();
-			scene._450[j] = asset.__7();
-			scene._457[j] = __162(asset.__12());
-			scene.m_farSpeeds[j] = (float)asset.__10() / 100f;
+			scene._453[j] = asset.ReadBackground();
+			scene._450[j] = asset.ReadBool();
+			scene._457[j] = __162(asset.ReadString());
+			scene.m_farSpeeds[j] = (float)asset.ReadShort() / 100f;
 		}
 		
 		for( int j = 0; j < 4; j ++ )
 		{
-			scene._452[j] = asset.__19();
-			scene._451[j] = asset.__7();
-			scene._455[j] = __162(asset.__12());
-			scene.m_maskSpeeds[j] = (float)asset.__10() / 100f;
+			scene._452[j] = asset.ReadBackground();
+			scene._451[j] = asset.ReadBool();
+			scene._455[j] = __162(asset.ReadString());
+			scene.m_maskSpeeds[j] = (float)asset.ReadShort() / 100f;
 		}
 
-		scene._279 = asset.__12();
+		scene._279 = asset.ReadString();
 
 		scene._458 = new SceneObj();
 		scene._458._529 = scene;
 		scene._458._397 = null;
-		scene._215 = new SceneObj[asset.__10()];
+		scene._215 = new SceneObj[asset.ReadShort()];
 		scene._484 = new SceneObj[scene._215.Length];
 
 		int ih = 0; int mh = 0;
@@ -904,30 +904,30 @@ public class Game
 			SceneObj me = new SceneObj();
 			scene._215[h] = me;
 			me._529 = scene;
-			me._397 = __158(asset.__12());
-			me._297 = asset.__10();
-			me._298 = asset.__10();
-			me._377 = asset.__10();
+			me._397 = __158(asset.ReadString());
+			me._297 = asset.ReadShort();
+			me._298 = asset.ReadShort();
+			me._377 = asset.ReadShort();
 			if (me._377 == 0)
 				me._377 = me._397._377;
-			me._378 = asset.__10();
+			me._378 = asset.ReadShort();
 			if (me._378 == 0)
 				me._378 = me._397._378;
-			me._532 = asset.__10();
-			me._533 = asset.__7();
-			me._534 = asset.__7() == true ? BLENDMODE.ALPHA : BLENDMODE.OPAQUE;
+			me._532 = asset.ReadShort();
+			me._533 = asset.ReadBool();
+			me._534 = asset.ReadBool() == true ? BLENDMODE.ALPHA : BLENDMODE.OPAQUE;
 			if( me._534 == BLENDMODE.ALPHA)
 				ih ++;
-			me._535 = asset.__7();
+			me._535 = asset.ReadBool();
 			if( me._535 )
 				mh ++;
-			bool paths = asset.__7();
+			bool paths = asset.ReadBool();
 			if( paths )
 			{
 				me._53 = new SpotPath[8];
 				for( int j = 0; j < 8; j ++ )
 				{
-					int c = asset.__10();
+					int c = asset.ReadShort();
 					if( c == 0 )
 						me._53[j] = null;
 					else
@@ -939,22 +939,22 @@ public class Game
 						for( int k = 0; k < e._594.Length; k ++ )
 						{
 							e._594[k] = new Spot();
-							e._594[k]._290 = asset.__12();
-							e._594[k]._297 = asset.__10();
-							e._594[k]._298 = asset.__10();
-							e._594[k]._598 = asset.__10();
-							e._594[k]._107 = (float)asset.__10() / 1000f;
+							e._594[k]._290 = asset.ReadString();
+							e._594[k]._297 = asset.ReadShort();
+							e._594[k]._298 = asset.ReadShort();
+							e._594[k]._598 = asset.ReadShort();
+							e._594[k]._107 = (float)asset.ReadShort() / 1000f;
 						}
 					}
 				}
 			}
-			bool cells = asset.__7();
+			bool cells = asset.ReadBool();
 			if( cells )
 			{
 				me._536 = new Sheet[8];
 				for( int j = 0; j < 8; j ++ )
 				{
-					int g = asset.__10();
+					int g = asset.ReadShort();
 					if( g == 0 )
 						me._536[j] = null;
 					else
@@ -964,7 +964,7 @@ public class Game
 						u._423 = new SceneCell[g];
 						u.m_mapCellByIndex = new Dictionary<int, SceneCell>();
 						u._599 = new Dictionary<string,SceneCell>( StringComparer.OrdinalIgnoreCase );
-						u._600 = new SceneCell[asset.__10()];
+						u._600 = new SceneCell[asset.ReadShort()];
 						u._601 = new Router();
 						u._601. Init( scene._463, scene._464 );
 						// The second router exists only when some player set the needDoors flag.
@@ -983,9 +983,9 @@ public class Game
 							SceneCell d = new SceneCell();
 							u._423[p] = d;
 							d._422 = me;
-							d._290 = asset.__12();
-							d._498 = asset.__10();
-							d._58 = asset.__10();
+							d._290 = asset.ReadString();
+							d._498 = asset.ReadShort();
+							d._58 = asset.ReadShort();
 							// Cells are addressed row-major over the scene page grid, for example
 							// column 3 in row 2 of a 10-wide grid gives 2 * 10 + 3 = 23.
 							int m = d._58 * scene._463 + d._498;
@@ -996,25 +996,25 @@ public class Game
 								u.m_mapCellByIndex.Add( m, d );
 							if( u._599.ContainsKey( d._290 ) == false )
 								u._599.Add( d._290, d );
-							d._499 = asset.__9() == 0 ? false : true;
-							d._500 = asset.__9() == 0 ? false : true;
-							d._504 = asset.__12();
-							d._505 = (float)asset.__10() / 100;
-							d._506 = (float)asset.__10() / 100;
-							int bridgesCount = asset.__9();
+							d._499 = asset.ReadByte() == 0 ? false : true;
+							d._500 = asset.ReadByte() == 0 ? false : true;
+							d._504 = asset.ReadString();
+							d._505 = (float)asset.ReadShort() / 100;
+							d._506 = (float)asset.ReadShort() / 100;
+							int bridgesCount = asset.ReadByte();
 							if( bridgesCount > 0 )
 							{
 								d._501 = new List<int>();
 								for( int bi = 0; bi < bridgesCount; bi ++ )
 								{
-									int doorCellIndex = asset.__10();
+									int doorCellIndex = asset.ReadShort();
 									d._501.Add( doorCellIndex );
 									bridgeDoors.Add( doorCellIndex );
 									bridgeCells.Add( m );
 								}
 							}
-							d._502 = asset.__12();
-							string edges = asset.__12();
+							d._502 = asset.ReadString();
+							string edges = asset.ReadString();
 							// Only the first four edge flags come from the data, so the edge
 							// string must be at least four characters; flags 4 to 7 are always on.
 							d._503[0] = edges[0] == '1';
@@ -1025,28 +1025,28 @@ public class Game
 							d._503[5] = true;
 							d._503[6] = true;
 							d._503[7] = true;
-							d._507 = asset.__12();
-							d._508 = asset.__11();
-							d._509 = asset.__12();
-							d._510 = (sbyte)asset.__8();
-							d._511 = asset.__12();
-							d._512 = asset.__11();
-							d._513 = asset.__12();
-							d._514 = (sbyte)asset.__8();
-							d._515 = asset.__12();
-							d._516 = asset.__11();
-							d._517 = asset.__12();
-							d._518 = (sbyte)asset.__8();
-							d._519 = asset.__12();
-							d._520 = asset.__12();
-							d._521 = asset.__11();
-							d._522 = asset.__12();
-							d._523 = (sbyte)asset.__8();
-							d._524 = asset.__12();
-							d._525 = asset.__12();
-							d._526 = asset.__11();
-							d._527 = asset.__12();
-							d._528 = (sbyte)asset.__8();
+							d._507 = asset.ReadString();
+							d._508 = asset.ReadInt();
+							d._509 = asset.ReadString();
+							d._510 = (sbyte)asset.ReadSByte();
+							d._511 = asset.ReadString();
+							d._512 = asset.ReadInt();
+							d._513 = asset.ReadString();
+							d._514 = (sbyte)asset.ReadSByte();
+							d._515 = asset.ReadString();
+							d._516 = asset.ReadInt();
+							d._517 = asset.ReadString();
+							d._518 = (sbyte)asset.ReadSByte();
+							d._519 = asset.ReadString();
+							d._520 = asset.ReadString();
+							d._521 = asset.ReadInt();
+							d._522 = asset.ReadString();
+							d._523 = (sbyte)asset.ReadSByte();
+							d._524 = asset.ReadString();
+							d._525 = asset.ReadString();
+							d._526 = asset.ReadInt();
+							d._527 = asset.ReadString();
+							d._528 = (sbyte)asset.ReadSByte();
 							// Out-of-grid cells are kept in the sheet but left out of the router.
 							if( m >= 0 && m < u._601._425.Length )
 							{
@@ -1094,21 +1094,21 @@ public class Game
 					}
 				}
 			}
-			int pb = asset.__9();
+			int pb = asset.ReadByte();
 			me._537 = new int[pb];
 			me._538 = new float[pb];
 			for( int pp = 0; pp < pb; pp ++ )
 			{
-				me._537[pp] = asset.__10();
-				me._538[pp] = (float)asset.__10() / 100;
+				me._537[pp] = asset.ReadShort();
+				me._538[pp] = (float)asset.ReadShort() / 100;
 			}
-			int qq = asset.__9();
+			int qq = asset.ReadByte();
 			me._539 = new int[qq];
 			me._540 = new float[qq];
 			for( int rr = 0; rr < qq; rr ++ )
 			{
-				me._539[rr] = asset.__10();
-				me._540[rr] = (float)asset.__10() / 100;
+				me._539[rr] = asset.ReadShort();
+				me._540[rr] = (float)asset.ReadShort() / 100;
 			}
 		}
 
@@ -1132,35 +1132,35 @@ public class Game
 				ie ++;
 			}
 
-		scene._459 = new SceneLabel[asset.__10()];
+		scene._459 = new SceneLabel[asset.ReadShort()];
 		for( int i = 0; i < scene._459.Length; i ++ )
 		{
 			scene._459[i] = new SceneLabel();
 			scene._459[i]._529 = scene;
-			scene._459[i]._290 = asset.__12();
-			scene._459[i]._297 = asset.__10();
-			scene._459[i]._298 = asset.__10();
-			scene._459[i]._16 = asset.__10();
-			scene._459[i]._17 = asset.__10();
-			scene._459[i]._386 = asset.__15();
-			scene._459[i]._530 = asset.__9() == 1;
-			scene._459[i]._531 = asset.__9() == 1;
+			scene._459[i]._290 = asset.ReadString();
+			scene._459[i]._297 = asset.ReadShort();
+			scene._459[i]._298 = asset.ReadShort();
+			scene._459[i]._16 = asset.ReadShort();
+			scene._459[i]._17 = asset.ReadShort();
+			scene._459[i]._386 = asset.ReadTerm();
+			scene._459[i]._530 = asset.ReadByte() == 1;
+			scene._459[i]._531 = asset.ReadByte() == 1;
 		}
 
-		scene._460 = new SceneDoor[asset.__10()];
+		scene._460 = new SceneDoor[asset.ReadShort()];
 		for( int q = 0; q < scene._460.Length; q ++ )
 		{
 			scene._460[q] = new SceneDoor();
 			scene._460[q]._529 = scene;
-			scene._460[q]._290 = asset.__12();
-			scene._460[q]._297 = asset.__10();
-			scene._460[q]._298 = asset.__10();
-			scene._460[q]._16 = asset.__10();
-			scene._460[q]._17 = asset.__10();
-			scene._460[q]._386 = asset.__15();
+			scene._460[q]._290 = asset.ReadString();
+			scene._460[q]._297 = asset.ReadShort();
+			scene._460[q]._298 = asset.ReadShort();
+			scene._460[q]._16 = asset.ReadShort();
+			scene._460[q]._17 = asset.ReadShort();
+			scene._460[q]._386 = asset.ReadTerm();
 		}
 
-		scene._394 = new UserEvent[asset.__10()];
+		scene._394 = new UserEvent[asset.ReadShort()];
 		for( int i = 0; i < scene._394.Length; i ++ )
 		{
 			scene._394[i] = __130( asset );
@@ -1169,22 +1169,22 @@ public class Game
 				scene._461 = true;
 		}
 
-		scene._462 = new Goal[asset.__10()];
+		scene._462 = new Goal[asset.ReadShort()];
 		for( int i = 0; i < scene._462.Length; i ++ )
 		{
 			Goal goal = new Goal();
 			scene._462[i] = goal;
-			goal._290 = asset.__12();
-			goal.States = new GoalState[asset.__10()];
+			goal.Name = asset.ReadString();
+			goal.States = new GoalState[asset.ReadShort()];
 			for( int j = 0; j < goal.States.Length; j ++ )
 			{
 				GoalState state = new GoalState();
 				goal.States[j] = state;
-				state.Name = asset.__12();
-				state.EnterScript = asset.__17();
+				state.Name = asset.ReadString();
+				state.EnterScript = asset.ReadScript();
 				state.EnterScript._369 = goal;
-				state._39 = asset.__17();
-				state._39._369 = goal;
+				state.ExitScript = asset.ReadScript();
+				state.ExitScript._369 = goal;
 			}
 		}
 
@@ -1196,150 +1196,150 @@ public class Game
 		Obj obj = new Obj();
 		obj._1 = uid;
 
-		obj._371 = asset.__12();
-		obj._373 = asset.__10();
-		obj._374 = asset.__10();
-		obj._375 = asset.__10();
-		obj._376 = asset.__10();
+		obj._371 = asset.ReadString();
+		obj._373 = asset.ReadShort();
+		obj._374 = asset.ReadShort();
+		obj._375 = asset.ReadShort();
+		obj._376 = asset.ReadShort();
 		obj._384 = false;
-		obj._385 = asset.__16( 255, 255, 255 );
-		obj._386 = asset.__15();
-		obj._387 = asset.__7();
-		obj._388 = asset.__7();
-		obj._377 = asset.__10();
-		obj._378 = asset.__10();
+		obj._385 = asset.ReadColor( 255, 255, 255 );
+		obj._386 = asset.ReadTerm();
+		obj._387 = asset.ReadBool();
+		obj._388 = asset.ReadBool();
+		obj._377 = asset.ReadShort();
+		obj._378 = asset.ReadShort();
 
-		obj._379 = asset.__7();
+		obj._379 = asset.ReadBool();
 		// Frame rectangles are read for every sprite frame even when a later record points the
 		// frame at another frame's pose, so the stream stays aligned whatever the flags say.
 		if (obj._379)
 		{
-			obj._380 = (float)asset.__10() / 1000f;
-			obj._381 = asset.__9();
+			obj._380 = (float)asset.ReadShort() / 1000f;
+			obj._381 = asset.ReadByte();
 		}
 
-		obj._382 = asset.__7();
+		obj._382 = asset.ReadBool();
 		if (obj._382)
 		{
 			// The stored value is a divisor, so a value of 4 gives 0.25; a stored zero would make
 			// this infinity.
-			obj._383 = 1f / (float)asset.__9();
+			obj._383 = 1f / (float)asset.ReadByte();
 		}
 
-		obj._389 = asset.__18();
-		obj._390 = asset.__18();
+		obj._389 = asset.ReadSprite();
+		obj._390 = asset.ReadSprite();
 		
-		obj._393 = new SubObj[asset.__9()];
+		obj._393 = new SubObj[asset.ReadByte()];
 		for( int i = 0; i < obj._393.Length; i ++ )
 		{
 			obj._393[i] = new SubObj();
 			obj._393[i]._397 = obj;
-			obj._393[i]._290 = asset.__12();
-			obj._393[i]._386 = asset.__15();
+			obj._393[i]._290 = asset.ReadString();
+			obj._393[i]._386 = asset.ReadTerm();
 		}
 		List<Frame> iframes = new List<Frame>();
-		obj._392 = new Anim[asset.__10()];
+		obj._392 = new Anim[asset.ReadShort()];
 		for( int i = 0; i < obj._392.Length; i ++ )
 		{
 			obj._392[i] = new Anim();
-			obj._392[i]._290 = asset.__12();
-			obj._392[i]._18 = asset.__9();
-			obj._392[i]._398 = asset.__10();
-			obj._392[i]._399 = asset.__10();
-			obj._392[i]._400 = asset.__10();
-			obj._392[i]._401 = asset.__10();
-			obj._392[i]._402 = asset.__10();
-			obj._392[i]._403 = (PROFILE)asset.__9();
-			obj._392[i]._19 = 0;
+			obj._392[i].m_name = asset.ReadString();
+			obj._392[i].m_frameRate = asset.ReadByte();
+			obj._392[i].m_triggerFrame = asset.ReadShort();
+			obj._392[i].m_repeatCount = asset.ReadShort();
+			obj._392[i].m_loopStart = asset.ReadShort();
+			obj._392[i].m_loopEnd = asset.ReadShort();
+			obj._392[i].m_loopRepeatCount = asset.ReadShort();
+			obj._392[i].m_profile = (PROFILE)asset.ReadByte();
+			obj._392[i].m_maxFrameCount = 0;
 			
-			obj._392[i]._404 = new AnimDir[8];
+			obj._392[i].m_dirs = new AnimDir[8];
 			for( int j = 0; j < 8; j ++ )
 			{
 				// Directions 0 and 1 are stored swapped in the data file: stream slot 0 fills
 				// direction 1 and slot 1 fills direction 0; slots 2 to 7 map straight through.
 				int me = j == 0 ? 1 : j == 1 ? 0 : j;
-				obj._392[i]._404[me] = new AnimDir();
-				obj._392[i]._404[me]._34 = me;
+				obj._392[i].m_dirs[me] = new AnimDir();
+				obj._392[i].m_dirs[me].m_direction = me;
 				
-				int framesCount = asset.__10();
-				if( framesCount > obj._392[i]._19 )
-					obj._392[i]._19 = framesCount;
+				int framesCount = asset.ReadShort();
+				if( framesCount > obj._392[i].m_maxFrameCount )
+					obj._392[i].m_maxFrameCount = framesCount;
 				
-				obj._392[i]._404[me]._406 = new Frame[framesCount];
+				obj._392[i].m_dirs[me].m_frames = new Frame[framesCount];
 				for( int k = 0; k < framesCount; k ++ )
 				{
-					obj._392[i]._404[me]._406[k] = new Frame();
-					obj._392[i]._404[me]._406[k]._7 = k;
-					obj._392[i]._404[me]._406[k]._407 = -1;
-					obj._392[i]._404[me]._406[k]._408.x = asset.__10();
-					obj._392[i]._404[me]._406[k]._408.y = asset.__10();
-					obj._392[i]._404[me]._406[k]._408.width = asset.__10();
-					obj._392[i]._404[me]._406[k]._408.height = asset.__10();
+					obj._392[i].m_dirs[me].m_frames[k] = new Frame();
+					obj._392[i].m_dirs[me].m_frames[k].m_index = k;
+					obj._392[i].m_dirs[me].m_frames[k].m_sameFrameIndex = -1;
+					obj._392[i].m_dirs[me].m_frames[k].m_rect.x = asset.ReadShort();
+					obj._392[i].m_dirs[me].m_frames[k].m_rect.y = asset.ReadShort();
+					obj._392[i].m_dirs[me].m_frames[k].m_rect.width = asset.ReadShort();
+					obj._392[i].m_dirs[me].m_frames[k].m_rect.height = asset.ReadShort();
 					int samePoseDirIndex = -1;
 					int samePoseFrameIndex = -1;
-					int samePoseAnimIndex = asset.__9();
+					int samePoseAnimIndex = asset.ReadByte();
 					// 0xFF marks a frame with its own pose data. Any other value is an earlier
 					// animation index, followed by a frame byte and a direction word.
 					if( samePoseAnimIndex != 0xFF )
 					{
-						samePoseFrameIndex = asset.__9();
-						samePoseDirIndex = asset.__10();
+						samePoseFrameIndex = asset.ReadByte();
+						samePoseDirIndex = asset.ReadShort();
 					}
 					
 					if( samePoseAnimIndex == 0xFF )
 					{
-						obj._392[i]._404[me]._406[k]._409 = false;
-						obj._392[i]._404[me]._406[k]._410 = asset.__20();
+						obj._392[i].m_dirs[me].m_frames[k].m_isMaskShared = false;
+						obj._392[i].m_dirs[me].m_frames[k].m_mask = asset.ReadMask();
 					}
 					else
 					{
-						obj._392[i]._404[me]._406[k]._409 = true;
+						obj._392[i].m_dirs[me].m_frames[k].m_isMaskShared = true;
 						// Indexes run animation, then direction table, then frame, so the
 						// referenced animation must already be loaded, meaning it has a lower
 						// index than this one.
-						obj._392[i]._404[me]._406[k]._410 = obj._392[samePoseAnimIndex]._404[samePoseFrameIndex]._406[samePoseDirIndex]._410;
+						obj._392[i].m_dirs[me].m_frames[k].m_mask = obj._392[samePoseAnimIndex].m_dirs[samePoseFrameIndex].m_frames[samePoseDirIndex].m_mask;
 						// The skipped int keeps the stream aligned with frames that store their
 						// own pose here.
-						asset.__11();
+						asset.ReadInt();
 					}
 					
-					obj._392[i]._404[me]._406[k]._413 = new Rectangle[obj._393.Length];
+					obj._392[i].m_dirs[me].m_frames[k].m_subObjRects = new Rectangle[obj._393.Length];
 					for( int s = 0; s < obj._393.Length; s ++ )
 					{
-						obj._392[i]._404[me]._406[k]._413[s] = new Rectangle();
-						obj._392[i]._404[me]._406[k]._413[s].x = asset.__10();
-						obj._392[i]._404[me]._406[k]._413[s].y = asset.__10();
-						obj._392[i]._404[me]._406[k]._413[s].width = asset.__10();
-						obj._392[i]._404[me]._406[k]._413[s].height = asset.__10();
+						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s] = new Rectangle();
+						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].x = asset.ReadShort();
+						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].y = asset.ReadShort();
+						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].width = asset.ReadShort();
+						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].height = asset.ReadShort();
 					}
 					
-					iframes.Add ( obj._392[i]._404[me]._406[k] );
+					iframes.Add ( obj._392[i].m_dirs[me].m_frames[k] );
 				}
 			}
 			
 			// The byte picks the default direction after all eight directions exist.
-			obj._392[i]._405 = obj._392[i]._404[asset.__9()];
+			obj._392[i].m_defaultDir = obj._392[i].m_dirs[asset.ReadByte()];
 		}
 		
-		obj._391 = new Sprite[asset.__9()];
+		obj._391 = new Sprite[asset.ReadByte()];
 		for( int i = 0; i < obj._391.Length; i ++ )
 		{
-			Sprite value = asset.__18();
+			Sprite value = asset.ReadSprite();
 			obj._391[i] = value;
-			value._628 = (PACKGROUP)asset.__9 ();
+			value.m_packGroup = (PACKGROUP)asset.ReadByte ();
 			// A scene-group sprite stores a scene name; a fly-group sprite names an animation of
 			// this object and is attached to it when that animation exists.
-			if( value._628 == PACKGROUP.SCN ) // scene
-				value._629 = asset.__12 ();
-			else if( value._628 == PACKGROUP.FLY ) // fly
+			if( value.m_packGroup == PACKGROUP.SCN ) // scene
+				value.m_sceneUid = asset.ReadString ();
+			else if( value.m_packGroup == PACKGROUP.FLY ) // fly
 			{
-				string v = asset.__12 ();
+				string v = asset.ReadString ();
 				Anim anim = obj.__218( v );
 				if( anim != null )
 				{
-					if( anim._391 == null )
-						anim._391 = new List<Sprite>();
-					anim._391.Add( value );
+					if( anim.m_sprites == null )
+						anim.m_sprites = new List<Sprite>();
+					anim.m_sprites.Add( value );
 				}
 			}
 		}
@@ -1348,39 +1348,39 @@ public class Game
 		// they may come in any order and every frame is reached only by that index.
 		for( int i = 0; i < iframes.Count; i ++ )
 		{
-			int spriteIndex = asset.__9();
-			int frameIndex = asset.__10();
-			int frameSameIndex = asset.__10();
+			int spriteIndex = asset.ReadByte();
+			int frameIndex = asset.ReadShort();
+			int frameSameIndex = asset.ReadShort();
 			// The flag is read before the same-frame check because every record carries it.
-			iframes[frameIndex]._412 = asset.__7();
+			iframes[frameIndex].m_isFlipped = asset.ReadBool();
 			iframes[frameIndex].m_sprite = obj._391[spriteIndex];
 			if( frameSameIndex == -1 )
 			{
-				iframes[frameIndex].m_source.x = asset.__10();
-				iframes[frameIndex].m_source.y = asset.__10();
-				iframes[frameIndex].m_source.width = asset.__10();
-				iframes[frameIndex].m_source.height = asset.__10();
-				iframes[frameIndex]._411 = asset.__7();
+				iframes[frameIndex].m_source.x = asset.ReadShort();
+				iframes[frameIndex].m_source.y = asset.ReadShort();
+				iframes[frameIndex].m_source.width = asset.ReadShort();
+				iframes[frameIndex].m_source.height = asset.ReadShort();
+				iframes[frameIndex].m_isRotated = asset.ReadBool();
 			}
 			else
 			{
-				iframes[frameIndex]._407 = frameSameIndex;
+				iframes[frameIndex].m_sameFrameIndex = frameSameIndex;
 			}
 		}
 		// Shared frames are resolved in a second pass because a frame may point at one whose
 		// record comes later in the stream.
 		for( int ia = 0; ia < iframes.Count; ia ++ )
 		{
-			if( iframes[ia]._407 != -1 )
+			if( iframes[ia].m_sameFrameIndex != -1 )
 			{
-				int frameSameIndex = iframes[ia]._407;
+				int frameSameIndex = iframes[ia].m_sameFrameIndex;
 				iframes[ia].m_sprite = iframes[frameSameIndex].m_sprite;
 				iframes[ia].m_source = iframes[frameSameIndex].m_source;
-				iframes[ia]._411 = iframes[frameSameIndex]._411;
+				iframes[ia].m_isRotated = iframes[frameSameIndex].m_isRotated;
 			}
 		}
 		
-		obj._394 = new UserEvent[asset.__10()];
+		obj._394 = new UserEvent[asset.ReadShort()];
 		for( int i = 0; i < obj._394.Length; i ++ )
 		{
 			obj._394[i] = __130( asset );
@@ -1395,71 +1395,71 @@ public class Game
 		
 		dialog._29 = new Sentence();
 		dialog._29._31 = dialog;
-		int sentenceCount = asset.__10();
+		int sentenceCount = asset.ReadShort();
 		if( sentenceCount > 0 )
 		{
 			dialog._29._4 = new Sentence[sentenceCount];
 			__136(asset, dialog._29 );
 		}
 
-		dialog._30 = new int[asset.__9()];
+		dialog._30 = new int[asset.ReadByte()];
 		for( int i = 0; i < dialog._30.Length; i ++ )
-			dialog._30[i] = asset.__10();
+			dialog._30[i] = asset.ReadShort();
 		
-		dialog._27 = asset.__17();
-		dialog._28 = asset.__17();
+		dialog._27 = asset.ReadScript();
+		dialog._28 = asset.ReadScript();
 		
 		return dialog;
 	}
 
 	public void __135( Asset asset, Sentence sentence )
 	{
-		sentence._34 = asset.__10();
-		sentence._35 = asset.__7();
-		sentence._36 = asset.__7();
-		sentence._37 = asset.__10();
-		int mdv = asset.__9();
+		sentence._34 = asset.ReadShort();
+		sentence._35 = asset.ReadBool();
+		sentence._36 = asset.ReadBool();
+		sentence._37 = asset.ReadShort();
+		int mdv = asset.ReadByte();
 		if( mdv != 0 )
 		{
 			sentence._38 = new int[mdv];
 			for( int kdv = 0; kdv < mdv; kdv ++ )
-				sentence._38[kdv] = asset.__10();
+				sentence._38[kdv] = asset.ReadShort();
 		}
-		sentence._39 = asset.__7();
-		sentence.m_onShow = asset.__11();
-		sentence.m_onSuccess = asset.__11();
+		sentence._39 = asset.ReadBool();
+		sentence.m_onShow = asset.ReadInt();
+		sentence.m_onSuccess = asset.ReadInt();
 		if( sentence.m_onSuccess != 0 )
 			_227.Add( sentence );
-		sentence._545 = asset.__7();
-		sentence._40 = asset.__12();
-		sentence.m_doNotSay = asset.__7();
-		sentence.m_neverHide = asset.__7();
-		sentence._250 = asset.__7();
-		sentence._41 = asset.__8();
-		sentence._42 = asset.__12();
-		sentence._43 = asset.__7();
-		sentence._44 = asset.__12();
-		sentence._45 = asset.__7();
-		sentence._48 = asset.__12();
-		sentence._46 = asset.__7();
-		sentence._47 = asset.__7();
+		sentence._545 = asset.ReadBool();
+		sentence._40 = asset.ReadString();
+		sentence.m_doNotSay = asset.ReadBool();
+		sentence.m_neverHide = asset.ReadBool();
+		sentence._250 = asset.ReadBool();
+		sentence._41 = asset.ReadSByte();
+		sentence._42 = asset.ReadString();
+		sentence._43 = asset.ReadBool();
+		sentence._44 = asset.ReadString();
+		sentence._45 = asset.ReadBool();
+		sentence._48 = asset.ReadString();
+		sentence._46 = asset.ReadBool();
+		sentence._47 = asset.ReadBool();
 
-		sentence._8 = asset.__15();
+		sentence._8 = asset.ReadTerm();
 		if( sentence._35 == false )
 		{
 			for( int kk = 0; kk < sentence._8._630.Length; kk ++ )
 				if( sentence._8._630[kk] == string.Empty ) // blank line
 					sentence._8._630[kk] += '\u0001';
 		}
-		sentence._50 = asset.__17();
+		sentence._50 = asset.ReadScript();
 		sentence._49 = new SentenceVoice();
 		for( int i = 0; i < _193.Length; i ++ )
 		{
-			int vc = asset.__9();
+			int vc = asset.ReadByte();
 			for( int j = 0; j < vc; j ++ )
-				sentence._49._53[i].Add( asset.__12() );
+				sentence._49._53[i].Add( asset.ReadString() );
 		}
-		int childsCount = asset.__10(); // childs
+		int childsCount = asset.ReadShort(); // childs
 		if( childsCount > 0 )
 		{
 			sentence._4 = new Sentence[childsCount];
@@ -1497,7 +1497,7 @@ public class Game
 			int o = 0;
 			while( o < l )
 			{
-				int k = has ? o : G.__95( conds.Count );
+				int k = has ? o : G.Random( conds.Count );
 				parent._4[o ++] = conds[k];
 				if( has == false )
 					conds.RemoveAt( k );
@@ -1522,20 +1522,20 @@ public class Game
 	{
 		Cinematic cinematic = new Cinematic();
 		cinematic._1 = uid;
-		cinematic._5 = (float)asset.__10() / 1000f;
+		cinematic._5 = (float)asset.ReadShort() / 1000f;
 		cinematic._2 = new string[_193.Length];
 		for( int i = 0; i < _193.Length; i ++ )
-			cinematic._2[i] = asset.__12();
+			cinematic._2[i] = asset.ReadString();
 		cinematic._3 = new string[_193.Length];
 		for( int i = 0; i < _193.Length; i ++ )
-			cinematic._3[i] = asset.__12();
+			cinematic._3[i] = asset.ReadString();
 		cinematic._4 = new List<CinematicText>[_193.Length];
 		for( int i = 0; i < _193.Length; i ++ )
 		{
 			cinematic._4[i] = new List<CinematicText>();
 			for( ; ; )
 			{
-				int start = asset.__11();
+				int start = asset.ReadInt();
 				if( start == 0 )
 					break;
 				CinematicText text = new CinematicText();
@@ -1543,12 +1543,12 @@ public class Game
 				// A start of 0 ends the list, so starts are stored plus one millisecond; for
 				// example 1501 means 1.5 s.
 				text.m_start = (float)(start - 1) / 1000f;
-				text.m_end = (float)asset.__11() / 1000f;
-				text._8 = asset.__12();
+				text.m_end = (float)asset.ReadInt() / 1000f;
+				text._8 = asset.ReadString();
 				cinematic._4[i].Add( text );
 			}
 		}
-		cinematic._6 = asset.__7();
+		cinematic._6 = asset.ReadBool();
 		return cinematic;
 	}
 
@@ -1557,15 +1557,15 @@ public class Game
 		Player player = new Player();
 		player._1 = uid;
 
-		player._417 = asset.__7();
-		player._418 = asset.__7();
-		player._419 = asset.__7();
+		player._417 = asset.ReadBool();
+		player._418 = asset.ReadBool();
+		player._419 = asset.ReadBool();
 		if( player._419 )
 			_288 = true;
 
-		player._389 = asset.__18();
+		player._389 = asset.ReadSprite();
 		
-		player._394 = new UserEvent[asset.__10()];
+		player._394 = new UserEvent[asset.ReadShort()];
 		for( int i = 0; i < player._394.Length; i ++ )
 		{
 			player._394[i] = __130( asset );
@@ -1577,8 +1577,8 @@ public class Game
 	public Effect __139( Asset asset, string uid )
 	{
 		Effect effect = new Effect();
-		effect._1 = uid;
-		effect.__51( asset );
+		effect.m_uid = uid;
+		effect.Load( asset );
 		return effect;
 	}
 
@@ -1599,7 +1599,7 @@ public class Game
 		for( int i = 0; i < _221.Length; i ++ )
 			_221[i].__30();
 		for( int i = 0; i < _223.Length; i ++ )
-			_223[i].__30();
+			_223[i].Reset();
 		
 		var values = _226.ToArray();
 		for( int i = 0; i < values.Length; i ++ )
@@ -1635,7 +1635,7 @@ public class Game
 
 	public bool __31( int index )
 	{
-		string file = G._97 + "game" + index.ToString() + ".sav";
+		string file = G.SaveFolder + "game" + index.ToString() + ".sav";
 
 		Stream stream = new FileStream( file, FileMode.OpenOrCreate, FileAccess.Write );
 		if( stream == null )
@@ -1643,35 +1643,35 @@ public class Game
 		stream.SetLength( 0 );
 		
 		// 25 is the save format number; __32 refuses any other.
-		G.__77( stream, 25 );
-		G.__78( stream, _167 );
-		G.__74( stream, _168 );
-		G.__77( stream, _169 );
+		G.WriteInt( stream, 25 );
+		G.WriteString( stream, _167 );
+		G.WriteBool( stream, _168 );
+		G.WriteInt( stream, _169 );
 		
 		string date = DateTime.Now.ToString();
-		G.__78( stream, date );
+		G.WriteString( stream, date );
 		
-		G.__77( stream, _226.Count );
+		G.WriteInt( stream, _226.Count );
 		var values = _226.ToArray();
 		for( int i = 0; i < values.Length; i ++ )
 		{
-			G.__78( stream, values[i].Value._290 );
-			G.__78( stream, values[i].Value._633 );
+			G.WriteString( stream, values[i].Value._290 );
+			G.WriteString( stream, values[i].Value._633 );
 		}
 		values = null;
 
 		// Scene indices are saved counting only scenes whose _447 flag is false, so saves skip
 		// those scenes; __155 maps them back.
-		G.__77( stream, __156(_244) );
-		G.__77( stream, __156(_245) );
-		G.__77( stream, _246 );
+		G.WriteInt( stream, __156(_244) );
+		G.WriteInt( stream, __156(_245) );
+		G.WriteInt( stream, _246 );
 
-		G.__77( stream, _177.Length );
+		G.WriteInt( stream, _177.Length );
 		for( int i = 0; i < _177.Length; i ++ )
-			G.__78( stream, _177[i]._1 );
-		G.__74( stream, _250 );
-		G.__74( stream, _252 );
-		G.__74( stream, _253 );
+			G.WriteString( stream, _177[i]._1 );
+		G.WriteBool( stream, _250 );
+		G.WriteBool( stream, _252 );
+		G.WriteBool( stream, _253 );
 
 		for( int i = 0; i < _221.Length; i ++ )
 			_221[i].__31( stream );
@@ -1689,14 +1689,14 @@ public class Game
 		
 		if( _283 == null )
 		{
-			G.__78( stream, string.Empty );
-			G.__75( stream, 0 );
+			G.WriteString( stream, string.Empty );
+			G.WriteByte( stream, 0 );
 		}
 		else
 		{
-			G.__78( stream, _283._290 );
+			G.WriteString( stream, _283._290 );
 			// The volume is stored as a percent in one byte, for example 0.8 is stored as 80.
-			G.__75( stream, ( byte )( _283._618 * 100 ) );
+			G.WriteByte( stream, ( byte )( _283._618 * 100 ) );
 		}
 		
 		stream.Dispose();
@@ -1708,49 +1708,49 @@ public class Game
 		// All state is reset first, so a failed load still leaves a fresh game.
 		__140();
 		string t = isNewgame ? "newgame" : "game";
-		string file = G._97 + t + index.ToString() + ".sav";
-		if( G.__71( file ) == false )
+		string file = G.SaveFolder + t + index.ToString() + ".sav";
+		if( G.FileExists( file ) == false )
 			return false;
 
-		Asset asset = G.__73(file );
+		Asset asset = G.OpenAsset(file );
 		if( asset == null )
 			return false;
 		// Save files are read with compression on, although __31 writes through a plain stream.
-		asset._0 = true; // compression=on
+		asset.m_isSave = true; // compression=on
 
-		if( asset.__11() != 25 )
+		if( asset.ReadInt() != 25 )
 		{
 			asset.Close();
 			return false;
 		}
-		asset.__12();
+		asset.ReadString();
 		// A save is rejected when its header values differ from the loaded game's _168 and _169.
-		if( asset.__7() != _168 || asset.__11( ) != _169 )
+		if( asset.ReadBool() != _168 || asset.ReadInt( ) != _169 )
 		{
 			asset.Close();
 			return false;
 		}
-		asset.__12();
-		int vars = asset.__11();
+		asset.ReadString();
+		int vars = asset.ReadInt();
 		for( int i = 0; i < vars; i ++ )
 		{
 			Variable vb = new Variable();
-			vb._290 = asset.__12();
-			vb._633 = asset.__12();
+			vb._290 = asset.ReadString();
+			vb._633 = asset.ReadString();
 			_226.Add( vb._290, vb );
 		}
 
-		_244 = __155( asset.__11() );
-		_245 = __155( asset.__11() );
-		_246 = asset.__11();
+		_244 = __155( asset.ReadInt() );
+		_245 = __155( asset.ReadInt() );
+		_246 = asset.ReadInt();
 		
-		string[] players = new string[asset.__11()];
+		string[] players = new string[asset.ReadInt()];
 		for( int i = 0; i < players.Length; i ++ )
-			players[i] = asset.__12();
+			players[i] = asset.ReadString();
 		// These three flags are read only to keep the stream aligned; they are not restored.
-		asset.__7();
-		asset.__7();
-		asset.__7();
+		asset.ReadBool();
+		asset.ReadBool();
+		asset.ReadBool();
 
 		for( int i = 0; i < _221.Length; i ++ )
 			_221[i].__32(asset);
@@ -1770,8 +1770,8 @@ public class Game
 		// entered.
 		__171( players );
 		
-		string musicName = asset.__12();
-		float musicVolume = (float)asset.__9() / 100f;
+		string musicName = asset.ReadString();
+		float musicVolume = (float)asset.ReadByte() / 100f;
 		if( musicName != string.Empty )
 		{
 			__150( musicName, musicVolume );
@@ -1790,53 +1790,53 @@ public class Game
 
 	public void __141( )
 	{
-		if( G._101 == string.Empty )
+		if( G.SettingsFile == string.Empty )
 			return;
 		
-		Stream stream = new FileStream( G._101, FileMode.OpenOrCreate, FileAccess.Write );
+		Stream stream = new FileStream( G.SettingsFile, FileMode.OpenOrCreate, FileAccess.Write );
 		if( stream == null )
 			return;
 		stream.SetLength( 0 );
 		
-		G.__77( stream, 1 );
+		G.WriteInt( stream, 1 );
 
-		G.__78( stream, "audioLanguage" );
-		G.__78( stream, _193[_233] );
-		G.__78( stream, "textLanguage" );
-		G.__78( stream, _193[_232] );
-		G.__78( stream, "subtitle" );
-		G.__78( stream, ( ( int )( _234 ) ).ToString() );
-		G.__78( stream, "sound" );
-		G.__78( stream, _235.ToString() );
-		G.__78( stream, "voice" );
-		G.__78( stream, _236.ToString() );
-		G.__78( stream, "song" );
-		G.__78( stream, _237.ToString() );
-		G.__78( stream, "font" );
-		G.__78( stream, _238.ToString() );
-		G.__78( stream, "icon" );
-		G.__78( stream, _239.ToString() );
-		G.__78( stream, "quality" );
-		G.__78( stream, ( ( int )( _240 ) ).ToString() );
-		G.__78( stream, "newgame" );
-		G.__78( stream, m_optionNewgame.ToString() );
+		G.WriteString( stream, "audioLanguage" );
+		G.WriteString( stream, _193[_233] );
+		G.WriteString( stream, "textLanguage" );
+		G.WriteString( stream, _193[_232] );
+		G.WriteString( stream, "subtitle" );
+		G.WriteString( stream, ( ( int )( _234 ) ).ToString() );
+		G.WriteString( stream, "sound" );
+		G.WriteString( stream, _235.ToString() );
+		G.WriteString( stream, "voice" );
+		G.WriteString( stream, _236.ToString() );
+		G.WriteString( stream, "song" );
+		G.WriteString( stream, _237.ToString() );
+		G.WriteString( stream, "font" );
+		G.WriteString( stream, _238.ToString() );
+		G.WriteString( stream, "icon" );
+		G.WriteString( stream, _239.ToString() );
+		G.WriteString( stream, "quality" );
+		G.WriteString( stream, ( ( int )( _240 ) ).ToString() );
+		G.WriteString( stream, "newgame" );
+		G.WriteString( stream, m_optionNewgame.ToString() );
 
 		stream.Dispose();
 	}
 	
 	public void __142( )
 	{
-		if( G._101 == string.Empty )
+		if( G.SettingsFile == string.Empty )
 			return;
 		
-		if( G.__71( G._101 ) == false )
+		if( G.FileExists( G.SettingsFile ) == false )
 			return;
 		
-		Stream stream = new FileStream( G._101, FileMode.Open, FileAccess.Read );
+		Stream stream = new FileStream( G.SettingsFile, FileMode.Open, FileAccess.Read );
 		if( stream == null )
 			return;
 
-		if( G.__11( stream ) != 1 )
+		if( G.ReadInt( stream ) != 1 )
 		{
 			stream.Dispose();
 			return;
@@ -1845,8 +1845,8 @@ public class Game
 		// language not found falls back to index 0.
 		for( ; stream.Position < stream.Length; )
 		{
-			string s = G.__12( stream );
-			string t = G.__12( stream );
+			string s = G.ReadString( stream );
+			string t = G.ReadString( stream );
 			switch( s )
 			{
 			case "audioLanguage": //listener language
@@ -1887,8 +1887,8 @@ public class Game
 				break;
 			case "quality":
 				_240 = (QUALITY)int.Parse( t );
-				// Quality 0 picks frame rate G._79 and any other value picks G._80.
-				Application.targetFrameRate = ( ( int )( _240 ) ) == 0 ? G._79 : G._80;
+				// Quality 0 picks frame rate G.HighFrameRate and any other value picks G.LowFrameRate.
+				Application.targetFrameRate = ( ( int )( _240 ) ) == 0 ? G.HighFrameRate : G.LowFrameRate;
 				break;
 			case "newgame":
 				m_optionNewgame = int.Parse( t );
@@ -1932,9 +1932,9 @@ public class Game
 			return false;
 		if( _230.__23() )
 			return false;
-		if( G._130._228.__23() )
+		if( G.Game._228.__23() )
 			return false;
-		if( G._130._229.__23() )
+		if( G.Game._229.__23() )
 			return false;
 		if( __146() )
 			return false;
@@ -1958,7 +1958,7 @@ public class Game
 			return false;
 		if( pr._422._44 != null )
 		{
-			string n = pr._422._44._290;
+			string n = pr._422._44.m_name;
 			if( n != pr._422._546 && n != pr._422._547 )
 				return false;
 		}
@@ -2175,9 +2175,9 @@ public class Game
 
 	public Router __167( )
 	{
-		if( !G._130._288 )
+		if( !G.Game._288 )
 			return null;
-		Player player = G._130.__166();
+		Player player = G.Game.__166();
 		if( player == null || player._422 == null )
 			return null;
 		return player.__167();
@@ -2384,12 +2384,12 @@ public class Game
 		_175[0].width = _173;
 		for( int i = 0; i < _176; i ++ )
 		{
-			_175[i + 1].x = _175[i].__236();
+			_175[i + 1].x = _175[i].Right();
 			_175[i + 1].width = _173;
 		}
 		if( _176 + 1 < iSlots )
 		{
-			_175[_176 + 1].x = _175[_176].__236();
+			_175[_176 + 1].x = _175[_176].Right();
 			_175[_176 + 1].width = _173;
 		}
 		// Party slots follow the right arrow and keep _177's order without the main player; __179
@@ -2398,7 +2398,7 @@ public class Game
 		{
 			if( _177[j] == mainPlayer )
 				continue;
-			_175[i].x = _175[i - 1].__236();
+			_175[i].x = _175[i - 1].Right();
 			_175[i].width = _173;
 			i ++;
 		}
@@ -2406,7 +2406,7 @@ public class Game
 		// where taken items fly.
 		if( iSlots - 3 >= 0 )
 		{
-			_175[iSlots - 2].x = _175[iSlots - 3].__236();
+			_175[iSlots - 2].x = _175[iSlots - 3].Right();
 			_175[iSlots - 2].width = _173;
 		}
 		if( _202 )
@@ -2416,8 +2416,8 @@ public class Game
 		_175[iSlots - 1].width = _173;
 		_175[iSlots - 1].y = 10;
 		
-		_254 = _175[iSlots - 1].__238().x;
-		_255 = _175[iSlots - 1].__238().y;
+		_254 = _175[iSlots - 1].Centre().x;
+		_255 = _175[iSlots - 1].Centre().y;
 	}
 
 	public void __172( string uidScene, string uidObj, bool visible )
@@ -2491,7 +2491,7 @@ public class Game
 		if( _229._344 == d._29 && d._29.__41() == 0 && d._30.Length > 0 )
 		{
 			// choosePreset
-			int sId = d._30[G.__95(d._30.Length)];
+			int sId = d._30[G.Random(d._30.Length)];
 			_229._344 = d.__33(sId);
 		}
 		_229._343 ++;
@@ -2528,7 +2528,7 @@ public class Game
 		Player player = __166();
 		if( scene != null && player != null && player._422 != null )
 		{
-			Point point = player._422._557.__238();
+			Point point = player._422._557.Centre();
 			// The start point is stored divided by 10.
 			entity._297 = point.x / 10;
 			entity._298 = point.y / 10;
@@ -2540,7 +2540,7 @@ public class Game
 	{
 		if( _285 == false )
 			return null;
-		if( G._130._171.__239( xView, yView ) == false )
+		if( G.Game._171.Contains( xView, yView ) == false )
 			return null;
 		
 		Player x = __166();
@@ -2560,7 +2560,7 @@ public class Game
 			if( _177[i] == mainPlayer )
 				continue;
 			Rectangle k = _175[j++];
-			if( k.__239( xView, yView ) == true )
+			if( k.Contains( xView, yView ) == true )
 				return _177[i];
 		}
 		return null;
@@ -2679,10 +2679,10 @@ public class Game
 			if( _281[i].__28() )
 				i --;
 		}
-		_137.__28();
+		_137.Update();
 		if( _228.__23() )
 		{
-			_228.__28();
+			_228.Update();
 		}
 		else if( _230.__23() )
 		{
@@ -2691,7 +2691,7 @@ public class Game
 		else
 		{
 			_212.__28( );
-			_229.__28();
+			_229.Update();
 			if( _244 != -1 )
 				_213[_244].__28();
 		}
@@ -2701,17 +2701,17 @@ public class Game
 	{
 		if( Camera.main != null )
 		{
-			RenderTexture frameBefore = G.__98( );
-			G.__105(frameBefore);
+			RenderTexture frameBefore = G.GetFrameTexture( );
+			G.SetRenderTarget(frameBefore);
 
 			// STATE
 			__29( );
 
 			if( _287.Length > 0 )
-				G.__115( ).Draw( _287, 10, 10, Color.white, 1.0f );
+				G.GetFont( ).Draw( _287, 10, 10, Color.white, 1.0f );
 			
 			// RENDER LAYERS
-			G._122.__202();
+			G.Device.Present();
 		}
 	}
 
@@ -2719,9 +2719,9 @@ public class Game
 	{
 		if( _228.__23() )
 		{
-			_228.__29();
-			if( _228.__211() && _144._11 != null )
-				G._122.__204( _144._11, _144._21, 1.0f );
+			_228.Draw();
+			if( _228.__211() && _144.m_material != null )
+				G.Device.Draw( _144.m_material, _144.m_rect, 1.0f );
 			return;
 		}
 		if( _230.__23() )
@@ -2732,7 +2732,7 @@ public class Game
 
 		Scene scene = __165();
 		if( scene == null )
-			G.__103();
+			G.ClearFrame();
 		else
 		{
 			scene.__29();
@@ -2747,13 +2747,13 @@ public class Game
 		{
 			if( _148 != null )
 			{
-				int tiles = _148._626 / _148._627;
+				int tiles = _148.m_width / _148.m_height;
 				int tileWidth = _173 * tiles;
 				int tileX = 0;
 				while( tileX < _171.width )
 				{
 					Rectangle tileRect = new Rectangle( tileX, _171.height - _174 - 10, tileWidth, _174 );
-					G._122.__204( _148._11, tileRect, 1.0f );
+					G.Device.Draw( _148.m_material, tileRect, 1.0f );
 					tileX += tileWidth;
 				}
 			}
@@ -2792,20 +2792,20 @@ public class Game
 					icon = _150;
 				else
 					icon = _149;
-				G._122.__204( icon._11, _175[i], 1.0f );
+				G.Device.Draw( icon.m_material, _175[i], 1.0f );
 			}
 		}
 		else if( _229.__23() )
 		{
 			if( _205 && _229._345 && _229._250 == false && _175[_175.Length - 1].width > 0 )
-				G._122.__204( _157._11, _175[_175.Length - 1], 1.0f );
+				G.Device.Draw( _157.m_material, _175[_175.Length - 1], 1.0f );
 		}
 		else if( _252 == false && _175[_175.Length - 1].width > 0 )
 		{
 			if( _249 )
-				G._122.__204( _156._11, _175[_175.Length - 1], 1.0f );
+				G.Device.Draw( _156.m_material, _175[_175.Length - 1], 1.0f );
 			else if( isUIVisible && _137.IsDown && _24 - _137.DownTime > 0.5f )
-				G._122.__204( _156._11, _175[_175.Length - 1], 1.0f );
+				G.Device.Draw( _156.m_material, _175[_175.Length - 1], 1.0f );
 		}
 
 		if( player != null )
@@ -2816,21 +2816,21 @@ public class Game
 		{
 			bool done = false;
 			Taker taker = _256[i];
-			if( taker._397._389._12 == null )
+			if( taker._397._389.m_texture == null )
 				done = true;
 			else if( taker._24 > 0f )
 			{
 				float duration = 2f;
 				float progress = G.Clamp( ( _24 - taker._24 ) / duration );
-				progress = G.__84( progress, 0f, 1f, true, true );
+				progress = G.Ease( progress, 0f, 1f, true, true );
 				// Scale grows then shrinks, from 0.5 up to 1.25 at the midpoint and back to 0.5.
 				float scale = 0.5f + Mathf.Sin( progress * Mathf.PI ) * 0.75f;
 				int takerX = taker._297 + (int)( ( _254 - taker._297 ) * progress );
 				int takerY = taker._298 + (int)( ( _255 - taker._298 ) * progress );
-				int takerWidth = (int)( G._130._173 * 2 * scale );
-				int takerHeight = (int)( G._130._174 * 2 * scale );
+				int takerWidth = (int)( G.Game._173 * 2 * scale );
+				int takerHeight = (int)( G.Game._174 * 2 * scale );
 				Rectangle takerRect = new Rectangle( takerX - takerWidth / 2, takerY - takerHeight / 2, takerWidth, takerHeight );
-				G._122.__204( taker._397._389._11, takerRect, 1f - progress );
+				G.Device.Draw( taker._397._389.m_material, takerRect, 1f - progress );
 				if( progress == 1f )
 					done = true;
 			}
@@ -2922,24 +2922,24 @@ public class Game
 			}
 		}
 
-		_229.__29();
+		_229.Draw();
 		
 		Material toolImage = null;
 		Rectangle toolRect;
 		if( _247 == null )
 		{
-			toolRect = _144._21;
+			toolRect = _144.m_rect;
 			
 			if( isUIVisible == false && _229.__23() == false )
-				toolImage = _147._11;
+				toolImage = _147.m_material;
 			else if( commandText == string.Empty )
-				toolImage = _144._11;
+				toolImage = _144.m_material;
 			else
 			{
 				if( door == null )
-					toolImage = _145._11;
+					toolImage = _145.m_material;
 				else
-					toolImage = _146._11;
+					toolImage = _146.m_material;
 			}
 		}
 		else
@@ -2950,34 +2950,34 @@ public class Game
 			{
 				has = true;
 				commandText =
-					Localization._338.__482() + " « " + _247._386.__482() + " » " +
-					Localization._339.__482() + " « " + commandText + " »";
+					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UsePreposition.__482() + " « " + commandText + " »";
 			}
 			else if( label != null )
 			{
 				has = true;
 				commandText =
-					Localization._338.__482() + " « " + _247._386.__482() + " » " +
-					Localization._339.__482() + " « " + commandText + " »";
+					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UsePreposition.__482() + " « " + commandText + " »";
 			}
 			else if( playerHov != null )
 			{
 				has = true;
 				commandText =
-					Localization._338.__482() + " « " + _247._386.__482() + " » " +
-					Localization._339.__482() + " « " + commandText + " »";
+					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UsePreposition.__482() + " « " + commandText + " »";
 			}
 			else
 				commandText =
-					Localization._338.__482() + " « " + _247._386.__482() + " » " +
-					Localization._339.__482();
+					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UsePreposition.__482();
 			
 			if( has == true )
 			{
 				if( _247._390 == null )
 				{
-					toolImage = _247._389._11;
-					toolRect = _247._389._21;
+					toolImage = _247._389.m_material;
+					toolRect = _247._389.m_rect;
 					toolRect.x += toolRect.width / 2;
 					toolRect.y += toolRect.height / 2;
 					float znv = 1f - Mathf.Sin( _24 * 5 ) * 0.05f;
@@ -2990,14 +2990,14 @@ public class Game
 				}
 				else
 				{
-					toolImage = _247._390._11;
-					toolRect = _247._390._21;
+					toolImage = _247._390.m_material;
+					toolRect = _247._390.m_rect;
 				}
 			}
 			else
 			{
-				toolImage = _247._389._11;
-				toolRect = _247._389._21;
+				toolImage = _247._389.m_material;
+				toolRect = _247._389.m_rect;
 			}
 		}
 		// The cursor rectangle is raised by half its height.
@@ -3025,14 +3025,14 @@ public class Game
 				commandText = _272;
 				commandColor = _273;
 				_271 += _289;
-				commandAlpha = G.__81( G.Clamp( _271 / 0.4f ), 1f, 0f );
+				commandAlpha = G.Lerp( G.Clamp( _271 / 0.4f ), 1f, 0f );
 				if( commandAlpha == 0 )
 					_271 = -1;
 			}
 			if( doDraw )
 			{
 				FontType f = __115( );
-				f.__62( commandText, commandColor, _171.width, 16, false );
+				f.DrawWrapped( commandText, commandColor, _171.width, 16, false );
 			}
 		}
 
@@ -3048,8 +3048,8 @@ public class Game
 				_260 += _289;
 				if( _260 >= t )
 					_260 = t;
-				G._128.color = new Color( 0.0f, 0.0f, 0.0f, G.__84(_260 / t, 0.0f, 1.0f, true, true ) );
-				G._122.__204( G._128, _171, 1.0f);
+				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, G.Ease(_260 / t, 0.0f, 1.0f, true, true ) );
+				G.Device.Draw( G.FadeMaterial, _171, 1.0f);
 				if( _260 == t)
 				{
 					m_fade ++;
@@ -3082,8 +3082,8 @@ public class Game
 				{
 					scene.__219( 19, _261, "ENTER", false, false, null );
 				}
-				G._128.color = new Color( 0.0f, 0.0f, 0.0f, 1f );
-				G._122.__204( G._128, _171, 1.0f);
+				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1f );
+				G.Device.Draw( G.FadeMaterial, _171, 1.0f);
 				m_fade ++;
 				_260 = 0;
 				break; 
@@ -3094,8 +3094,8 @@ public class Game
 				_260 += _289;
 				if( _260 >= t )
 					_260 = t;
-				G._128.color = new Color( 0.0f, 0.0f, 0.0f, 1.0f );
-				G._122.__204( G._128, _171, 1.0f);
+				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1.0f );
+				G.Device.Draw( G.FadeMaterial, _171, 1.0f);
 				if( _260 == t)
 				{
 					m_fade ++;
@@ -3117,8 +3117,8 @@ public class Game
 				}
 				else
 				{
-					G._128.color = new Color( 0.0f, 0.0f, 0.0f, 1 - G.__84(_260 / t, 0.0f, 1.0f, true, true ) );
-					G._122.__204( G._128, _171, 1.0f);
+					G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1 - G.Ease(_260 / t, 0.0f, 1.0f, true, true ) );
+					G.Device.Draw( G.FadeMaterial, _171, 1.0f);
 				}
 				break; 
 			}
@@ -3129,25 +3129,25 @@ public class Game
 			_270 += _289;
 			float progress = G.Clamp(_270 / _267);
 			// Amplitude is scaled by frame time, so the shake is the same at any frame rate.
-			float amplitude = G.__81( progress, _268, _269) * _289;
+			float amplitude = G.Lerp( progress, _268, _269) * _289;
 			
-			Rectangle shaken = G._130._171;
+			Rectangle shaken = G.Game._171;
 			if( m_shake == 1 )
 			{
-				shaken.y += ( int )( G.__95( -amplitude, amplitude ) );
+				shaken.y += ( int )( G.Random( -amplitude, amplitude ) );
 			}
 			else
 			{
-				shaken.x += ( int )( G.__95( -amplitude, amplitude ) );
+				shaken.x += ( int )( G.Random( -amplitude, amplitude ) );
 			}
 			
-			RenderTexture before = G.__98();
-			RenderTexture frame = G.__105(before);
-			G.__103();
-			G._126.mainTexture = frame;
-			G._122.__204( G._126, shaken, 1.0f);
-			G._126.mainTexture = null;
-			G.__101(frame);
+			RenderTexture before = G.GetFrameTexture();
+			RenderTexture frame = G.SetRenderTarget(before);
+			G.ClearFrame();
+			G.OpaqueMaterial.mainTexture = frame;
+			G.Device.Draw( G.OpaqueMaterial, shaken, 1.0f);
+			G.OpaqueMaterial.mainTexture = null;
+			G.ReleaseFrameTexture(frame);
 
 			if( progress == 1 )
 			{
@@ -3190,7 +3190,7 @@ public class Game
 		if( _138 && _248 )
 		{
 			if( toolImage != null )
-				G._122.__204( toolImage, toolRect, 1.0f );
+				G.Device.Draw( toolImage, toolRect, 1.0f );
 		}
 	}
 

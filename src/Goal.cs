@@ -3,22 +3,22 @@ using UnityEngine;
 
 public class Goal
 {
-	public string _290;
+	public string Name;
 
 	public GoalState[] States;
 
 	public bool Locked;
 
-	public int _292;
+	public int StateIndex;
 
 	public void Init()
 	{
-		_292 = -1;
+		StateIndex = -1;
 	}
 
 	public void Reset()
 	{
-		_292 = -1;
+		StateIndex = -1;
 	}
 
 	public int Count()
@@ -29,14 +29,14 @@ public class Goal
 	public string GetStateName()
 	{
 		// Returns empty while the goal is not running (-1) or the index is out of range.
-		if (_292 < 0 || _292 >= Count())
+		if (StateIndex < 0 || StateIndex >= Count())
 		{
 			return string.Empty;
 		}
-		return States[_292].Name;
+		return States[StateIndex].Name;
 	}
 
-	public int __188(string name)
+	public int FindState(string name)
 	{
 		int index = 0;
 		while (index < States.Length)
@@ -56,7 +56,7 @@ public class Goal
 	/// starts at state 0, and an unknown name leaves the goal unchanged but the scene has already
 	/// been notified.
 	/// </summary>
-	public void __189(string state = "")
+	public void Start(string state = "")
 	{
 		if (Locked)
 		{
@@ -66,75 +66,75 @@ public class Goal
 		int index = 0;
 		if (state != string.Empty)
 		{
-			index = __188(state);
+			index = FindState(state);
 			if (index == -1)
 			{
 				return;
 			}
 		}
-		_292 = index;
-		States[_292].EnterScript.__323();
+		StateIndex = index;
+		States[StateIndex].EnterScript.__323();
 	}
 
 	public void Stop()
 	{
-		if (_292 != -1 && !Locked)
+		if (StateIndex != -1 && !Locked)
 		{
-			_292 = -1;
+			StateIndex = -1;
 			OnChanged();
 		}
 	}
 
 	/// <summary>
-	/// The goal is locked while the exit script runs, so any __189, Stop, __192 or SetState it calls
+	/// The goal is locked while the exit script runs, so any Start, Stop, Next or SetState it calls
 	/// is ignored. Index -1 ends the goal without running an enter script.
 	/// </summary>
 	public void SetState(int index)
 	{
 		// Only a running goal can change state; the index must lie in -1..Count()-1.
-		if (_292 != -1 && !Locked && index >= -1 && index < Count())
+		if (StateIndex != -1 && !Locked && index >= -1 && index < Count())
 		{
 			OnChanged();
 			Locked = true;
-			States[_292]._39.__323();
+			States[StateIndex].ExitScript.__323();
 			Locked = false;
-			_292 = index;
-			if (_292 != -1)
+			StateIndex = index;
+			if (StateIndex != -1)
 			{
-				States[_292].EnterScript.__323();
+				States[StateIndex].EnterScript.__323();
 			}
 		}
 	}
 
-	public void __192()
+	public void Next()
 	{
-		if (_292 != -1 && !Locked)
+		if (StateIndex != -1 && !Locked)
 		{
-			// Advancing past the last state ends the goal, setting _292 to -1.
-			if (_292 + 1 >= Count())
+			// Advancing past the last state ends the goal, setting StateIndex to -1.
+			if (StateIndex + 1 >= Count())
 			{
 				SetState(-1);
 			}
 			else
 			{
-				SetState(_292 + 1);
+				SetState(StateIndex + 1);
 			}
 		}
 	}
 
-	public void __193()
+	public void Previous()
 	{
 		// Only goes back from index 1 or higher; at state 0 it does nothing, and it never ends the
 		// goal.
-		if (_292 > 0 && !Locked)
+		if (StateIndex > 0 && !Locked)
 		{
-			SetState(_292 - 1);
+			SetState(StateIndex - 1);
 		}
 	}
 
 	public void OnChanged()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene != null)
 		{
 			scene.__194(this);
@@ -147,7 +147,7 @@ public class GoalState
 
 	public Script EnterScript;
 
-	public Script _39;
+	public Script ExitScript;
 }
 
 public class GraphicsDevice
@@ -209,10 +209,10 @@ public class GraphicsDevice
 
 	public void SetScreenRect(Rectangle rc)
 	{
-		// The width is scaled by G._86 so that x fills the horizontal extent of -G._86..G._86;
+		// The width is scaled by G.ScreenRatio so that x fills the horizontal extent of -G.ScreenRatio..G.ScreenRatio;
 		// both sizes double because the target range is 2 units wide.
-		float scaleX = (float)rc.width / (float)G._85.width * G._86 * 2f;
-		float scaleY = (float)rc.height / (float)G._85.height * 2f;
+		float scaleX = (float)rc.width / (float)G.ScreenRect.width * G.ScreenRatio * 2f;
+		float scaleY = (float)rc.height / (float)G.ScreenRect.height * 2f;
 		Vector3 vector = new Vector3(rc.x, rc.y, 0f);
 		vector = Camera.main.ScreenToWorldPoint(vector);
 		// The y is negated because rect y counts downward while world y counts upward.
@@ -221,14 +221,14 @@ public class GraphicsDevice
 
 	public void SetRect(Rectangle rc)
 	{
-		float scaleX = (float)rc.width / (float)G._130._171.width * G._86 * 2f;
-		float scaleY = (float)rc.height / (float)G._130._171.height * 2f;
+		float scaleX = (float)rc.width / (float)G.Game._171.width * G.ScreenRatio * 2f;
+		float scaleY = (float)rc.height / (float)G.Game._171.height * 2f;
 		Vector3 position;
-		// Converts a pixel x in G._130._171 to -1..1 and then scales it by G._86. For example,
-		// with width 800, x = 400 gives 0 and x = 0 gives -G._86.
-		position.x = (float)rc.x / (float)G._130._171.width * 2f - 1f;
-		position.x *= G._86;
-		position.y = (float)(-rc.y) / (float)G._130._171.height * 2f + 1f;
+		// Converts a pixel x in G.Game._171 to -1..1 and then scales it by G.ScreenRatio. For example,
+		// with width 800, x = 400 gives 0 and x = 0 gives -G.ScreenRatio.
+		position.x = (float)rc.x / (float)G.Game._171.width * 2f - 1f;
+		position.x *= G.ScreenRatio;
+		position.y = (float)(-rc.y) / (float)G.Game._171.height * 2f + 1f;
 		position.z = 0f;
 		World.SetTRS(position, Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
 	}
@@ -237,12 +237,12 @@ public class GraphicsDevice
 	{
 		// Same mapping as SetRect, but rect values are in tenths of a pixel, so 4000 here equals
 		// 400 in SetRect.
-		float scaleX = (float)rc.width / 10f / (float)G._130._171.width * G._86 * 2f;
-		float scaleY = (float)rc.height / 10f / (float)G._130._171.height * 2f;
+		float scaleX = (float)rc.width / 10f / (float)G.Game._171.width * G.ScreenRatio * 2f;
+		float scaleY = (float)rc.height / 10f / (float)G.Game._171.height * 2f;
 		Vector3 position;
-		position.x = (float)rc.x / 10f / (float)G._130._171.width * 2f - 1f;
-		position.x *= G._86;
-		position.y = (float)(-rc.y) / 10f / (float)G._130._171.height * 2f + 1f;
+		position.x = (float)rc.x / 10f / (float)G.Game._171.width * 2f - 1f;
+		position.x *= G.ScreenRatio;
+		position.y = (float)(-rc.y) / 10f / (float)G.Game._171.height * 2f + 1f;
 		position.z = 0f;
 		World.SetTRS(position, Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
 	}
@@ -252,8 +252,8 @@ public class GraphicsDevice
 		float left = (float)rc.x / (float)width;
 		// V is flipped because texture v grows upward while rect y grows downward.
 		float top = 1f - (float)rc.y / (float)height;
-		float right = (float)rc.__236() / (float)width;
-		float bottom = 1f - (float)rc.__237() / (float)height;
+		float right = (float)rc.Right() / (float)width;
+		float bottom = 1f - (float)rc.Bottom() / (float)height;
 		// Rotated and flipped frames only change which UV corner each vertex gets; the quad
 		// geometry stays the same.
 		if (rotated)
@@ -288,7 +288,7 @@ public class GraphicsDevice
 			FrameUvs[3].Set(left, bottom);
 		}
 		// FrameUvs is shared and is overwritten by every call, so callers must call ResetSource
-		// after drawing, as __204(Frame) does.
+		// after drawing, as Draw(Frame) does.
 		Quad.uv = FrameUvs;
 	}
 
@@ -297,55 +297,55 @@ public class GraphicsDevice
 		Quad.uv = DefaultUvs;
 	}
 
-	public void __202()
+	public void Present()
 	{
-		SetScreenRect(G._87);
-		RenderTexture texture = G.__105(G._130._136);
-		G.__102();
-		G._126.mainTexture = texture;
-		Render(G._126);
-		G._126.mainTexture = null;
-		G.__101(texture);
+		SetScreenRect(G.ViewRect);
+		RenderTexture texture = G.SetRenderTarget(G.Game._136);
+		G.DrawToScreen();
+		G.OpaqueMaterial.mainTexture = texture;
+		Render(G.OpaqueMaterial);
+		G.OpaqueMaterial.mainTexture = null;
+		G.ReleaseFrameTexture(texture);
 		// Pillarbox bars: any odd leftover pixel goes to the right bar. For example, a border of 5
 		// gives bars of 2 on the left and 3 on the right.
-		if (G._87.x > 0)
+		if (G.ViewRect.x > 0)
 		{
-			int border = G._85.width - G._87.width;
+			int border = G.ScreenRect.width - G.ViewRect.width;
 			int leftWidth = border / 2;
 			int rightWidth = border / 2 + border % 2;
-			SetScreenRect(new Rectangle(0, 0, leftWidth, G._85.height));
-			Render(G._124);
-			SetScreenRect(new Rectangle(G._85.width - rightWidth, 0, rightWidth, G._85.height));
-			Render(G._124);
+			SetScreenRect(new Rectangle(0, 0, leftWidth, G.ScreenRect.height));
+			Render(G.FillMaterial);
+			SetScreenRect(new Rectangle(G.ScreenRect.width - rightWidth, 0, rightWidth, G.ScreenRect.height));
+			Render(G.FillMaterial);
 		}
-		// Letterbox bands are drawn only when G._86 does not exceed G._130._170.
-		if (G._86 > G._130._170)
+		// Letterbox bands are drawn only when G.ScreenRatio does not exceed G.Game._170.
+		if (G.ScreenRatio > G.Game._170)
 		{
 			return;
 		}
-		switch (G._130._164)
+		switch (G.Game._164)
 		{
 		case RATIOMODE.BOTH:
 		{
-			int bandHeight = (G._85.height - G._87.height) / 2;
-			SetScreenRect(new Rectangle(0, 0, G._85.width, bandHeight));
-			Render(G._124);
-			SetScreenRect(new Rectangle(0, G._85.height - bandHeight, G._85.width, bandHeight));
-			Render(G._124);
+			int bandHeight = (G.ScreenRect.height - G.ViewRect.height) / 2;
+			SetScreenRect(new Rectangle(0, 0, G.ScreenRect.width, bandHeight));
+			Render(G.FillMaterial);
+			SetScreenRect(new Rectangle(0, G.ScreenRect.height - bandHeight, G.ScreenRect.width, bandHeight));
+			Render(G.FillMaterial);
 			break;
 		}
 		case RATIOMODE.TOP:
 		{
-			int bandHeight = G._85.height - G._87.height;
-			SetScreenRect(new Rectangle(0, 0, G._85.width, bandHeight));
-			Render(G._124);
+			int bandHeight = G.ScreenRect.height - G.ViewRect.height;
+			SetScreenRect(new Rectangle(0, 0, G.ScreenRect.width, bandHeight));
+			Render(G.FillMaterial);
 			break;
 		}
 		case RATIOMODE.BOTTOM:
 		{
-			int bandHeight = G._85.height - G._87.height;
-			SetScreenRect(new Rectangle(0, G._85.height - bandHeight, G._85.width, bandHeight));
-			Render(G._124);
+			int bandHeight = G.ScreenRect.height - G.ViewRect.height;
+			SetScreenRect(new Rectangle(0, G.ScreenRect.height - bandHeight, G.ScreenRect.width, bandHeight));
+			Render(G.FillMaterial);
 			break;
 		}
 		}
@@ -353,55 +353,55 @@ public class GraphicsDevice
 
 	public void DrawFull(Texture texture)
 	{
-		SetRect(G._130._171);
-		G._127.mainTexture = texture;
-		Render(G._127);
-		G._127.mainTexture = null;
+		SetRect(G.Game._171);
+		G.TextureMaterial.mainTexture = texture;
+		Render(G.TextureMaterial);
+		G.TextureMaterial.mainTexture = null;
 	}
 
 	public void DrawFull(Texture texture, Effect fx)
 	{
-		SetRect(G._130._171);
-		fx.__55(texture, G._130._171, flipY: false);
+		SetRect(G.Game._171);
+		fx.Draw(texture, G.Game._171, flipY: false);
 	}
 
 	public void DrawFull(Material material)
 	{
-		SetRect(G._130._171);
+		SetRect(G.Game._171);
 		Render(material);
 	}
 
-	public void __204(Material material, Rectangle rc, float opacity = 1f)
+	public void Draw(Material material, Rectangle rc, float opacity = 1f)
 	{
 		SetRect(rc);
 		Render(material, opacity);
 	}
 
-	public void __204(Texture2D texture, Effect fx, Rectangle rc)
+	public void Draw(Texture2D texture, Effect fx, Rectangle rc)
 	{
 		SetRect(rc);
-		fx.__55(texture, rc, flipY: true);
+		fx.Draw(texture, rc, flipY: true);
 	}
 
-	public void __204(Frame frame, Rectangle rc, float opacity = 1f)
+	public void Draw(Frame frame, Rectangle rc, float opacity = 1f)
 	{
 		SetFineRect(rc);
-		SetSource(frame.m_source, frame.m_sprite._626, frame.m_sprite._627, frame._411, frame._412);
-		Render(frame.m_sprite._11, opacity);
+		SetSource(frame.m_source, frame.m_sprite.m_width, frame.m_sprite.m_height, frame.m_isRotated, frame.m_isFlipped);
+		Render(frame.m_sprite.m_material, opacity);
 		ResetSource();
 	}
 
-	public void __204(BackgroundSprite sprite, Rectangle rc, Effect fx)
+	public void Draw(BackgroundSprite sprite, Rectangle rc, Effect fx)
 	{
-		if (sprite._464 == 0)
+		if (sprite.m_rows == 0)
 		{
 			if (fx == null)
 			{
-				__204(sprite._391[0]._11, rc, 1f);
+				Draw(sprite.m_sprites[0].m_material, rc, 1f);
 			}
 			else
 			{
-				__204(sprite._391[0]._12, fx, rc);
+				Draw(sprite.m_sprites[0].m_texture, fx, rc);
 			}
 			return;
 		}
@@ -409,22 +409,22 @@ public class GraphicsDevice
 		// Integer division can truncate, so tiles may leave small gaps.
 		int tileWidth = 1024 * rc.width;
 		int tileHeight = 1024 * rc.height;
-		tileWidth /= sprite._16;
-		tileHeight /= sprite._17;
-		for (int i = 0; i < sprite._464; i++)
+		tileWidth /= sprite.m_width;
+		tileHeight /= sprite.m_height;
+		for (int i = 0; i < sprite.m_rows; i++)
 		{
-			for (int j = 0; j < sprite._463; j++)
+			for (int j = 0; j < sprite.m_columns; j++)
 			{
-				int index = i * sprite._463 + j;
+				int index = i * sprite.m_columns + j;
 				Rectangle rect = new Rectangle(rc.x + j * tileWidth, rc.y + i * tileHeight, tileWidth, tileHeight);
 				SetRect(rect);
 				if (fx == null)
 				{
-					Render(sprite._391[index]._11, 1f);
+					Render(sprite.m_sprites[index].m_material, 1f);
 				}
 				else
 				{
-					fx.__55(sprite._391[index]._12, rect, flipY: true);
+					fx.Draw(sprite.m_sprites[index].m_texture, rect, flipY: true);
 				}
 			}
 		}
@@ -437,11 +437,11 @@ public class GraphicsDevice
 			return;
 		}
 		// The tint is set only for non-opaque draws and is reset to opaque white afterwards, so a
-		// shared material never keeps a faded colour. When G._130._190 is true only alpha is
+		// shared material never keeps a faded colour. When G.Game._190 is true only alpha is
 		// tinted; otherwise RGB is multiplied too, as premultiplied alpha needs.
 		if (opacity != 1f)
 		{
-			if (G._130._190)
+			if (G.Game._190)
 			{
 				material.color = new Color(1f, 1f, 1f, opacity);
 			}
@@ -471,7 +471,7 @@ public class GraphicsDevice
 		}
 		if (opacity != 1f)
 		{
-			if (G._130._190)
+			if (G.Game._190)
 			{
 				material.color = new Color(1f, 1f, 1f, opacity);
 			}
@@ -490,7 +490,7 @@ public class GraphicsDevice
 		}
 	}
 
-	public void __206(Mesh mesh, Material material)
+	public void RenderMesh(Mesh mesh, Material material)
 	{
 		for (int i = 0; i < material.passCount; i++)
 		{
@@ -501,14 +501,14 @@ public class GraphicsDevice
 		}
 	}
 
-	public void __207(int ax, int ay, int bx, int by, Color color, int size = 1)
+	public void DrawLine(int ax, int ay, int bx, int by, Color color, int size = 1)
 	{
 		// A zero-length line returns early; otherwise the step would be 1/0.
 		if (ax == bx && ay == by)
 		{
 			return;
 		}
-		G._124.color = color;
+		G.FillMaterial.color = color;
 		Rectangle rect = new Rectangle(0, 0, size, size);
 		Vector2 a = new Vector2(ax, ay);
 		Vector2 b = new Vector2(bx, by);
@@ -523,7 +523,7 @@ public class GraphicsDevice
 			t += step;
 			rect.x = (int)vector.x;
 			rect.y = (int)vector.y;
-			__204(G._124, rect);
+			Draw(G.FillMaterial, rect);
 		}
 	}
 }
@@ -550,7 +550,7 @@ public class InputManager
 
 	public float m_isRightDownTime;
 
-	public void __28()
+	public void Update()
 	{
 		bool isTouchDown = false;
 		bool isTouchMove = false;
@@ -560,29 +560,29 @@ public class InputManager
 		bool isSkip = false;
 		bool isMoved = false;
 		// Switches between mouse and touch input: a mouse button press leaves touch mode and any
-		// touch enters it. This happens only when G._76 == G._77.
-		if (G._76 == G._77)
+		// touch enters it. This happens only when G.InputMode == G.InputModeBoth.
+		if (G.InputMode == G.InputModeBoth)
 		{
-			if (G._78)
+			if (G.IsTouchMode)
 			{
 				if (Input.GetMouseButton(0) || Input.GetMouseButton(1))
 				{
-					G._78 = false;
+					G.IsTouchMode = false;
 				}
 			}
 			else if (Input.touchCount > 0)
 			{
-				G._78 = true;
+				G.IsTouchMode = true;
 			}
 		}
-		if (!G._78)
+		if (!G.IsTouchMode)
 		{
 			bool leftDown = Input.GetMouseButton(0);
 			if (IsDown)
 			{
 				// The release is held back for 0.1 s after the press, so a very short click still
 				// counts as down for a few frames.
-				if (!leftDown && G._130._24 - DownTime > 0.1f)
+				if (!leftDown && G.Game._24 - DownTime > 0.1f)
 				{
 					IsDown = false;
 					DownTime = 0f;
@@ -591,23 +591,23 @@ public class InputManager
 			else if (leftDown)
 			{
 				IsDown = true;
-				DownTime = G._130._24;
+				DownTime = G.Game._24;
 				isClick = true;
 			}
-			if (G._130._191 && G._130._229.__23() && G._130._229._40 != null && (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X)))
+			if (G.Game._191 && G.Game._229.__23() && G.Game._229._40 != null && (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X)))
 			{
 				isSkip = true;
 			}
 		}
 		else
 		{
-			// Four or more fingers call G._130.__144 and skip all other input for this frame.
+			// Four or more fingers call G.Game.__144 and skip all other input for this frame.
 			if (Input.touchCount >= 4)
 			{
-				G._130.__144(escapeKey: false);
+				G.Game.__144(escapeKey: false);
 				return;
 			}
-			if (G._130._191 && G._130._229.__23() && G._130._229._40 != null && Input.touchCount == 3)
+			if (G.Game._191 && G.Game._229.__23() && G.Game._229._40 != null && Input.touchCount == 3)
 			{
 				isSkip = true;
 			}
@@ -618,7 +618,7 @@ public class InputManager
 				if (m_isSecondDownTime == 0f)
 				{
 					isTouchSecond = true;
-					m_isSecondDownTime = G._130._24;
+					m_isSecondDownTime = G.Game._24;
 				}
 			}
 			else
@@ -649,7 +649,7 @@ public class InputManager
 					if (!IsDown)
 					{
 						IsDown = true;
-						DownTime = G._130._24;
+						DownTime = G.Game._24;
 					}
 					break;
 				default:
@@ -664,12 +664,12 @@ public class InputManager
 				DownTime = 0f;
 			}
 		}
-		if (!G._78)
+		if (!G.IsTouchMode)
 		{
 			bool rightDown = Input.GetMouseButton(1);
 			if (m_isRightDown)
 			{
-				if (!rightDown && G._130._24 - m_isRightDownTime > 0.1f)
+				if (!rightDown && G.Game._24 - m_isRightDownTime > 0.1f)
 				{
 					m_isRightDown = false;
 					m_isRightDownTime = 0f;
@@ -678,29 +678,29 @@ public class InputManager
 			else if (rightDown)
 			{
 				m_isRightDown = true;
-				m_isRightDownTime = G._130._24;
+				m_isRightDownTime = G.Game._24;
 				onAlt = true;
 			}
 		}
-		Scene scene = G._130.__165();
-		if (!G._78)
+		Scene scene = G.Game.__165();
+		if (!G.IsTouchMode)
 		{
-			// Converts mouse pixels into the letterboxed game area and then into G._130._171
+			// Converts mouse pixels into the letterboxed game area and then into G.Game._171
 			// units. Screen y is flipped because Unity's mouse origin is the bottom-left.
-			ScreenX = (int)((Input.mousePosition.x / (float)G._87.width - (float)G._87.x / (float)G._87.width) * (float)G._130._171.width);
-			switch (G._130._164)
+			ScreenX = (int)((Input.mousePosition.x / (float)G.ViewRect.width - (float)G.ViewRect.x / (float)G.ViewRect.width) * (float)G.Game._171.width);
+			switch (G.Game._164)
 			{
 			case RATIOMODE.BOTH:
-				ScreenY = G._130._171.height - (int)((Input.mousePosition.y / (float)G._87.height - (float)G._87.y / (float)G._87.height) * (float)G._130._171.height);
+				ScreenY = G.Game._171.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)G.ViewRect.y / (float)G.ViewRect.height) * (float)G.Game._171.height);
 				break;
 			case RATIOMODE.TOP:
-				ScreenY = G._130._171.height - (int)(Input.mousePosition.y / (float)G._87.height * (float)G._130._171.height);
+				ScreenY = G.Game._171.height - (int)(Input.mousePosition.y / (float)G.ViewRect.height * (float)G.Game._171.height);
 				break;
 			case RATIOMODE.BOTTOM:
-				ScreenY = G._130._171.height - (int)((Input.mousePosition.y / (float)G._87.height - (float)(G._85.height - G._87.height) / (float)G._87.height) * (float)G._130._171.height);
+				ScreenY = G.Game._171.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)(G.ScreenRect.height - G.ViewRect.height) / (float)G.ViewRect.height) * (float)G.Game._171.height);
 				break;
 			default:
-				ScreenY = G._130._171.height - (int)(Input.mousePosition.y / (float)G._85.height * (float)G._130._171.height);
+				ScreenY = G.Game._171.height - (int)(Input.mousePosition.y / (float)G.ScreenRect.height * (float)G.Game._171.height);
 				break;
 			}
 			if (scene == null)
@@ -723,8 +723,8 @@ public class InputManager
 		else if (Input.touchCount > 0)
 		{
 			Vector2 position = Input.GetTouch(0).position;
-			ScreenX = (int)((position.x - (float)G._87.x) / (float)G._87.width * (float)G._130._171.width);
-			ScreenY = G._130._171.height - (int)((position.y - (float)G._87.y) / (float)G._87.height * (float)G._130._171.height);
+			ScreenX = (int)((position.x - (float)G.ViewRect.x) / (float)G.ViewRect.width * (float)G.Game._171.width);
+			ScreenY = G.Game._171.height - (int)((position.y - (float)G.ViewRect.y) / (float)G.ViewRect.height * (float)G.Game._171.height);
 			if (scene == null)
 			{
 				SceneX = ScreenX;
@@ -744,19 +744,19 @@ public class InputManager
 			SceneX = ScreenX;
 			SceneY = ScreenY;
 		}
-		G._130._142 = ScreenX;
-		G._130._143 = ScreenY;
-		G._130._140 = SceneX;
-		G._130._141 = SceneY;
+		G.Game._142 = ScreenX;
+		G.Game._143 = ScreenY;
+		G.Game._140 = SceneX;
+		G.Game._141 = SceneY;
 		// The cursor rectangle is centred on the pointer. The held inventory item (_247) follows
 		// it.
-		G._130._144.Set(ScreenX - G._130._173 / 2, ScreenY - G._130._174 / 2, G._130._173, G._130._174);
-		if (G._130._247 != null)
+		G.Game._144.Set(ScreenX - G.Game._173 / 2, ScreenY - G.Game._174 / 2, G.Game._173, G.Game._174);
+		if (G.Game._247 != null)
 		{
-			G._130._247._389.Set(ScreenX - G._130._173 / 2, ScreenY - G._130._174 / 2, G._130._173, G._130._174);
-			if (G._130._247._390 != null)
+			G.Game._247._389.Set(ScreenX - G.Game._173 / 2, ScreenY - G.Game._174 / 2, G.Game._173, G.Game._174);
+			if (G.Game._247._390 != null)
 			{
-				G._130._247._390.Set(ScreenX - G._130._173 / 2, ScreenY - G._130._174 / 2, G._130._173, G._130._174);
+				G.Game._247._390.Set(ScreenX - G.Game._173 / 2, ScreenY - G.Game._174 / 2, G.Game._173, G.Game._174);
 			}
 		}
 		// The primary click takes priority; the alternate action runs only when there was no click
@@ -771,14 +771,14 @@ public class InputManager
 		}
 		if (isSkip)
 		{
-			G._130._229._40.__314();
-			G._130._229._346 = -1;
+			G.Game._229._40.__314();
+			G.Game._229._346 = -1;
 		}
 		if (isClick)
 		{
-			if (G._130._288)
+			if (G.Game._288)
 			{
-				Player player = G._130.__166();
+				Player player = G.Game.__166();
 				if (player != null)
 				{
 					player.__232();
@@ -787,12 +787,12 @@ public class InputManager
 		}
 		else if (isTouchDown || isMoved)
 		{
-			Router router = G._130.__167();
+			Router router = G.Game.__167();
 			if (router != null && scene != null)
 			{
 				Point point = new Point(SceneX, SceneY);
 				scene.__263(ref point);
-				Player player = G._130.__166();
+				Player player = G.Game.__166();
 				SceneObj sceneObj = player._422;
 				SceneCell sceneCell = sceneObj.__304(point.x, point.y);
 				if (sceneCell != null && router.__242(sceneObj._588, sceneObj._589, sceneObj._590, sceneObj._591, sceneCell.__287(), sceneCell.__288()) == 1)
@@ -805,40 +805,40 @@ public class InputManager
 	private void OnClick(bool isTouchDown, bool isTouchMove, bool isTouchSecond)
 	{
 		bool isTouch = isTouchDown || isTouchMove || isTouchSecond;
-		if (G._130._107)
+		if (G.Game._107)
 		{
 			return;
 		}
-		if (G._130._230.__23())
+		if (G.Game._230.__23())
 		{
-			if (!isTouch && !G._130.__146() && G._130._230._9._6)
+			if (!isTouch && !G.Game.__146() && G.Game._230._9._6)
 			{
-				G._130._230.__26();
+				G.Game._230.__26();
 			}
 			return;
 		}
-		if (G._130._228.__23())
+		if (G.Game._228.__23())
 		{
 			if (!isTouch)
 			{
-				G._130._228.__210(ScreenX, ScreenY);
+				G.Game._228.__210(ScreenX, ScreenY);
 			}
 			return;
 		}
-		if (G._130._229.__23())
+		if (G.Game._229.__23())
 		{
 			if (!isTouch)
 			{
-				G._130._229.__210(ScreenX, ScreenY);
+				G.Game._229.__210(ScreenX, ScreenY);
 			}
 			return;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return;
 		}
-		Player player = G._130.__166();
+		Player player = G.Game.__166();
 		if (player == null || player._422 == null)
 		{
 			return;
@@ -847,46 +847,46 @@ public class InputManager
 		{
 			player.__233();
 		}
-		if (!G._130.__145())
+		if (!G.Game.__145())
 		{
 			return;
 		}
 		if (isTouchSecond)
 		{
-			if (G._130._247 != null)
+			if (G.Game._247 != null)
 			{
-				G._130._285 = !G._130._285;
+				G.Game._285 = !G.Game._285;
 			}
 			return;
 		}
-		if (!G._130._252 && ScreenY < G._130._174 && G._130._175[G._130._175.Length - 1].__239(ScreenX, ScreenY))
+		if (!G.Game._252 && ScreenY < G.Game._174 && G.Game._175[G.Game._175.Length - 1].Contains(ScreenX, ScreenY))
 		{
 			if (!isTouch)
 			{
-				G._130._285 = !G._130._285;
+				G.Game._285 = !G.Game._285;
 			}
-			else if (isTouchMove && G._130._247 != null)
+			else if (isTouchMove && G.Game._247 != null)
 			{
-				G._130._285 = false;
+				G.Game._285 = false;
 			}
 			return;
 		}
 		// When dragging over the inventory strip by touch, scrolling is throttled to once per 0.5
 		// s.
-		if (G._78 && isTouchMove && G._130._247 != null && ScreenY > G._130._171.height - G._130._174 && G._130._285 && G._130._24 - LastScrollTime > 0.5f)
+		if (G.IsTouchMode && isTouchMove && G.Game._247 != null && ScreenY > G.Game._171.height - G.Game._174 && G.Game._285 && G.Game._24 - LastScrollTime > 0.5f)
 		{
-			if (G._130._175[0].__239(ScreenX, ScreenY))
+			if (G.Game._175[0].Contains(ScreenX, ScreenY))
 			{
 				player._347--;
 				player.__230();
-				LastScrollTime = G._130._24;
+				LastScrollTime = G.Game._24;
 				return;
 			}
-			if (G._130._175[G._130._176 + 1].__239(ScreenX, ScreenY))
+			if (G.Game._175[G.Game._176 + 1].Contains(ScreenX, ScreenY))
 			{
 				player._347++;
 				player.__230();
-				LastScrollTime = G._130._24;
+				LastScrollTime = G.Game._24;
 				return;
 			}
 		}
@@ -895,24 +895,24 @@ public class InputManager
 		{
 			return;
 		}
-		if (ScreenY > G._130._171.height - G._130._174 && G._130._285)
+		if (ScreenY > G.Game._171.height - G.Game._174 && G.Game._285)
 		{
 			Obj obj = player.__231(ScreenX, ScreenY);
 			if (obj != null)
 			{
-				if (G._130._247 == null)
+				if (G.Game._247 == null)
 				{
-					G._130._247 = obj;
-					G._130._247._389.Set(0, 0, 0, 0);
-					if (G._130._247._390 != null)
+					G.Game._247 = obj;
+					G.Game._247._389.Set(0, 0, 0, 0);
+					if (G.Game._247._390 != null)
 					{
-						G._130._247._390.Set(0, 0, 0, 0);
+						G.Game._247._390.Set(0, 0, 0, 0);
 					}
 				}
-				else if (!isTouch && obj != G._130._247)
+				else if (!isTouch && obj != G.Game._247)
 				{
-					G._130._285 = false;
-					CallUseEvent(player, G._130._247, obj, null, null, twice: true, null);
+					G.Game._285 = false;
+					CallUseEvent(player, G.Game._247, obj, null, null, twice: true, null);
 				}
 				return;
 			}
@@ -920,53 +920,53 @@ public class InputManager
 			{
 				return;
 			}
-			Player otherPlayer = G._130.__179(ScreenX, ScreenY);
+			Player otherPlayer = G.Game.__179(ScreenX, ScreenY);
 			if (otherPlayer != null)
 			{
-				if (G._130._247 == null)
+				if (G.Game._247 == null)
 				{
-					G._130.__170(otherPlayer._1);
+					G.Game.__170(otherPlayer._1);
 				}
 				else if (otherPlayer._397 != null)
 				{
-					CallUseEvent(player, G._130._247, otherPlayer._397, null, null, twice: false, null);
+					CallUseEvent(player, G.Game._247, otherPlayer._397, null, null, twice: false, null);
 				}
 				return;
 			}
-			if (G._130._175[G._130._175.Length - 2].__239(ScreenX, ScreenY))
+			if (G.Game._175[G.Game._175.Length - 2].Contains(ScreenX, ScreenY))
 			{
-				G._130._247 = null;
-				G._130._285 = false;
-				G._130._228.__1(1, exitPop: false, G._130._251, exitMenu: false);
+				G.Game._247 = null;
+				G.Game._285 = false;
+				G.Game._228.__1(1, exitPop: false, G.Game._251, exitMenu: false);
 				return;
 			}
-			if (G._130._175[0].__239(ScreenX, ScreenY))
+			if (G.Game._175[0].Contains(ScreenX, ScreenY))
 			{
-				if (G._78)
+				if (G.IsTouchMode)
 				{
-					G._130._247 = null;
+					G.Game._247 = null;
 				}
 				player._347--;
 				player.__230();
 				return;
 			}
-			if (G._130._175[G._130._176 + 1].__239(ScreenX, ScreenY))
+			if (G.Game._175[G.Game._176 + 1].Contains(ScreenX, ScreenY))
 			{
-				if (G._78)
+				if (G.IsTouchMode)
 				{
-					G._130._247 = null;
+					G.Game._247 = null;
 				}
 				player._347++;
 				player.__230();
 				return;
 			}
-			if (G._78)
+			if (G.IsTouchMode)
 			{
-				for (int i = 0; i < G._130._176; i++)
+				for (int i = 0; i < G.Game._176; i++)
 				{
-					if (G._130._175[i + 1].__239(ScreenX, ScreenY))
+					if (G.Game._175[i + 1].Contains(ScreenX, ScreenY))
 					{
-						G._130._247 = null;
+						G.Game._247 = null;
 						break;
 					}
 				}
@@ -978,7 +978,7 @@ public class InputManager
 			{
 				return;
 			}
-			G._130._285 = false;
+			G.Game._285 = false;
 			// Tagged labels are checked first, then objects, then untagged labels, then doors, and
 			// finally a plain walk.
 			SceneLabel sceneLabel = scene.__256(SceneX, SceneY, true);
@@ -986,21 +986,21 @@ public class InputManager
 			SubObj subObj = null;
 			if (sceneLabel == null)
 			{
-				sceneObj = scene.__254(SceneX, SceneY, G._130._247 == null);
+				sceneObj = scene.__254(SceneX, SceneY, G.Game._247 == null);
 				if (sceneObj != null)
 				{
 					subObj = scene.__255(sceneObj, SceneX, SceneY);
 					if (sceneObj == player._422)
 					{
-						if (G._130._247 != null)
+						if (G.Game._247 != null)
 						{
-							CallUseEvent(player, G._130._247, sceneObj._397, sceneObj, subObj, twice: false, null);
+							CallUseEvent(player, G.Game._247, sceneObj._397, sceneObj, subObj, twice: false, null);
 							return;
 						}
 					}
 					else
 					{
-						if (G._130._247 == null)
+						if (G.Game._247 == null)
 						{
 							// A null cell means no approach spot applies, so the action runs in
 							// place. Otherwise the player walks to the cell and a message runs the
@@ -1009,7 +1009,7 @@ public class InputManager
 							if (sceneCell == null)
 							{
 								player._422.__311(false);
-								G._130.__180(sceneObj._397, subObj);
+								G.Game.__180(sceneObj._397, subObj);
 							}
 							else
 							{
@@ -1020,7 +1020,7 @@ public class InputManager
 								message.m_subObj = subObj;
 								// The arrival direction and animation apply only when the cell has
 								// no condition (_508 == 0) or its condition holds.
-								if (sceneCell._508 == 0 || G._130.__177(sceneCell._508))
+								if (sceneCell._508 == 0 || G.Game.__177(sceneCell._508))
 								{
 									message._44 = player._397.__218(sceneCell._509);
 									message._367 = sceneCell._510;
@@ -1032,7 +1032,7 @@ public class InputManager
 						}
 						else
 						{
-							CallUseEvent(player, G._130._247, sceneObj._397, sceneObj, subObj, twice: false, null);
+							CallUseEvent(player, G.Game._247, sceneObj._397, sceneObj, subObj, twice: false, null);
 						}
 						return;
 					}
@@ -1044,7 +1044,7 @@ public class InputManager
 			}
 			if (sceneLabel != null)
 			{
-				if (G._130._247 == null)
+				if (G.Game._247 == null)
 				{
 					SceneCell labelCell = player._422.__305(sceneLabel);
 					if (labelCell == null)
@@ -1058,7 +1058,7 @@ public class InputManager
 						labelMessage._366 = player;
 						labelMessage._55 = 5;
 						labelMessage.m_label = sceneLabel;
-						if (labelCell._512 == 0 || G._130.__177(labelCell._512))
+						if (labelCell._512 == 0 || G.Game.__177(labelCell._512))
 						{
 							labelMessage._44 = player._397.__218(labelCell._513);
 							labelMessage._367 = labelCell._514;
@@ -1070,12 +1070,12 @@ public class InputManager
 				}
 				else
 				{
-					CallUseEvent(player, G._130._247, null, null, null, twice: false, sceneLabel);
+					CallUseEvent(player, G.Game._247, null, null, null, twice: false, sceneLabel);
 				}
 			}
-			else if (G._130._247 != null)
+			else if (G.Game._247 != null)
 			{
-				G._130._247 = null;
+				G.Game._247 = null;
 			}
 			else
 			{
@@ -1094,7 +1094,7 @@ public class InputManager
 						doorMessage._366 = player;
 						doorMessage._55 = 6;
 						doorMessage.m_door = sceneDoor;
-						if (doorCell._516 == 0 || G._130.__177(doorCell._516))
+						if (doorCell._516 == 0 || G.Game.__177(doorCell._516))
 						{
 							doorMessage._44 = player._397.__218(doorCell._517);
 							doorMessage._367 = doorCell._518;
@@ -1117,19 +1117,19 @@ public class InputManager
 	{
 		// A right click closes _229 only when _345 is set and _250 is not; otherwise it toggles
 		// the inventory in a playable scene.
-		if (G._130._229.__23() && G._130._229._345)
+		if (G.Game._229.__23() && G.Game._229._345)
 		{
-			if (!G._130._229._250)
+			if (!G.Game._229._250)
 			{
-				G._130._229.Quit();
+				G.Game._229.Quit();
 			}
 		}
-		else if (G._130.__165() != null)
+		else if (G.Game.__165() != null)
 		{
-			Player player = G._130.__166();
-			if (player != null && player._422 != null && G._130.__145() && !G._130._252)
+			Player player = G.Game.__166();
+			if (player != null && player._422 != null && G.Game.__145() && !G.Game._252)
 			{
-				G._130._285 = !G._130._285;
+				G.Game._285 = !G.Game._285;
 			}
 		}
 	}
@@ -1142,13 +1142,13 @@ public class InputManager
 		if (sceneCell == null)
 		{
 			player._422.__311(false);
-			G._130._247 = null;
+			G.Game._247 = null;
 			if (objTrg != null)
 			{
-				G._130.__182(objCursor, objTrg, subObjTrg, twice);
+				G.Game.__182(objCursor, objTrg, subObjTrg, twice);
 				return;
 			}
-			Scene scene = G._130.__165();
+			Scene scene = G.Game.__165();
 			if (scene != null)
 			{
 				scene.__277(objCursor, labelTrg);
@@ -1168,16 +1168,16 @@ public class InputManager
 		message.m_twice = twice;
 		// The held item is cleared before the walk starts, so the message keeps the cursor object
 		// in m_objA.
-		G._130._247 = null;
+		G.Game._247 = null;
 		if (objTrg == null)
 		{
-			if (sceneCell._526 == 0 || G._130.__177(sceneCell._526))
+			if (sceneCell._526 == 0 || G.Game.__177(sceneCell._526))
 			{
 				message._44 = player._397.__218(sceneCell._527);
 				message._367 = sceneCell._528;
 			}
 		}
-		else if (sceneCell._521 == 0 || G._130.__177(sceneCell._521))
+		else if (sceneCell._521 == 0 || G.Game.__177(sceneCell._521))
 		{
 			message._44 = player._397.__218(sceneCell._522);
 			message._367 = sceneCell._523;
@@ -1199,7 +1199,7 @@ public static class Localization
 
 	public static Localization.ALPHABET[] Alphabets;
 
-	public static Term _304;
+	public static Term LanguageNames;
 
 	public static Term Term02;
 
@@ -1255,21 +1255,21 @@ public static class Localization
 
 	public static Term Term28;
 
-	public static Term Term29;
+	public static Term SubtitlesNone;
 
-	public static Term Term30;
+	public static Term SubtitlesSlow;
 
-	public static Term Term31;
+	public static Term SubtitlesFast;
 
-	public static Term Term32;
+	public static Term SubtitlesManual;
 
-	public static Term Term33;
+	public static Term QualityHigh;
 
-	public static Term Term34;
+	public static Term QualityLow;
 
-	public static Term _338;
+	public static Term UseVerb;
 
-	public static Term _339;
+	public static Term UsePreposition;
 
 	public static Term Term37;
 
@@ -1290,57 +1290,57 @@ public static class Localization
 		m_loaded = true;
 		// The terms are read in a fixed sequence from the asset stream, so the order of these
 		// assignments must match the order in which the asset stores them.
-		_304 = asset.__15();
-		Term02 = asset.__15();
-		Term03 = asset.__15();
-		Term04 = asset.__15();
-		Term05 = asset.__15();
-		Term06 = asset.__15();
-		Term07 = asset.__15();
-		Term08 = asset.__15();
-		Term09 = asset.__15();
-		Term10 = asset.__15();
-		Term11 = asset.__15();
-		Term12 = asset.__15();
-		Term13 = asset.__15();
-		Term14 = asset.__15();
-		Term15 = asset.__15();
-		Term16 = asset.__15();
-		Term17 = asset.__15();
-		Term18 = asset.__15();
-		Term19 = asset.__15();
-		Term20 = asset.__15();
-		Term21 = asset.__15();
-		Term22 = asset.__15();
-		Term23 = asset.__15();
-		Term24 = asset.__15();
-		Term25 = asset.__15();
-		Term26 = asset.__15();
-		Term27 = asset.__15();
-		Term28 = asset.__15();
-		Term29 = asset.__15();
-		Term30 = asset.__15();
-		Term31 = asset.__15();
-		Term32 = asset.__15();
-		Term33 = asset.__15();
-		Term34 = asset.__15();
-		_338 = asset.__15();
-		_339 = asset.__15();
-		Term37 = asset.__15();
-		// Both tables have one entry per name in G._130._193, and G._130._194 must be at least
+		LanguageNames = asset.ReadTerm();
+		Term02 = asset.ReadTerm();
+		Term03 = asset.ReadTerm();
+		Term04 = asset.ReadTerm();
+		Term05 = asset.ReadTerm();
+		Term06 = asset.ReadTerm();
+		Term07 = asset.ReadTerm();
+		Term08 = asset.ReadTerm();
+		Term09 = asset.ReadTerm();
+		Term10 = asset.ReadTerm();
+		Term11 = asset.ReadTerm();
+		Term12 = asset.ReadTerm();
+		Term13 = asset.ReadTerm();
+		Term14 = asset.ReadTerm();
+		Term15 = asset.ReadTerm();
+		Term16 = asset.ReadTerm();
+		Term17 = asset.ReadTerm();
+		Term18 = asset.ReadTerm();
+		Term19 = asset.ReadTerm();
+		Term20 = asset.ReadTerm();
+		Term21 = asset.ReadTerm();
+		Term22 = asset.ReadTerm();
+		Term23 = asset.ReadTerm();
+		Term24 = asset.ReadTerm();
+		Term25 = asset.ReadTerm();
+		Term26 = asset.ReadTerm();
+		Term27 = asset.ReadTerm();
+		Term28 = asset.ReadTerm();
+		SubtitlesNone = asset.ReadTerm();
+		SubtitlesSlow = asset.ReadTerm();
+		SubtitlesFast = asset.ReadTerm();
+		SubtitlesManual = asset.ReadTerm();
+		QualityHigh = asset.ReadTerm();
+		QualityLow = asset.ReadTerm();
+		UseVerb = asset.ReadTerm();
+		UsePreposition = asset.ReadTerm();
+		Term37 = asset.ReadTerm();
+		// Both tables have one entry per name in G.Game._193, and G.Game._194 must be at least
 		// that long, because entry i is read by the same index.
-		SlowWordTimes = new float[G._130._193.Length];
-		FastWordTimes = new float[G._130._193.Length];
-		for (int i = 0; i < G._130._193.Length; i++)
+		SlowWordTimes = new float[G.Game._193.Length];
+		FastWordTimes = new float[G.Game._193.Length];
+		for (int i = 0; i < G.Game._193.Length; i++)
 		{
 			// Default per-word seconds for any language or alphabet not matched below; for
 			// example, a 10-word line is shown for 4.4 s slow and 4.0 s fast.
 			SlowWordTimes[i] = 0.44f;
 			FastWordTimes[i] = 0.4f;
-			switch (G._130._194[i])
+			switch (G.Game._194[i])
 			{
 			case Localization.ALPHABET.LATIN:
-				switch (G._130._193[i].ToLower())
+				switch (G.Game._193[i].ToLower())
 				{
 				case "french":
 					SlowWordTimes[i] = 0.42f;
@@ -1364,19 +1364,19 @@ public static class Localization
 		}
 	}
 
-	public static float __208(int wordCount)
+	public static float GetSubtitleDuration(int wordCount)
 	{
 		float duration = 0f;
-		SUBTITLE mode = G._130._234;
+		SUBTITLE mode = G.Game._234;
 		switch (mode)
 		{
 		case SUBTITLE.SLOW:
-			// Seconds per word are indexed by G._130._232, which must be a valid index into the
+			// Seconds per word are indexed by G.Game._232, which must be a valid index into the
 			// arrays built in Load; calling this before Load throws on the null arrays.
-			duration = (float)wordCount * SlowWordTimes[G._130._232];
+			duration = (float)wordCount * SlowWordTimes[G.Game._232];
 			break;
 		case SUBTITLE.FAST:
-			duration = (float)wordCount * FastWordTimes[G._130._232];
+			duration = (float)wordCount * FastWordTimes[G.Game._232];
 			break;
 		case SUBTITLE.MANUAL:
 			duration = 0f;
@@ -1402,11 +1402,11 @@ public static class Localization
 }
 public class Menu
 {
-	public virtual void __28()
+	public virtual void Update()
 	{
 	}
 
-	public virtual void __29()
+	public virtual void Draw()
 	{
 	}
 }

@@ -366,7 +366,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (_614[i].ToUpper() == G._130.__120().ToUpper())
+			if (_614[i].ToUpper() == G.Game.__120().ToUpper())
 			{
 				return true;
 			}
@@ -385,7 +385,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (_614[i].ToUpper() == G._130.__118().ToUpper())
+			if (_614[i].ToUpper() == G.Game.__118().ToUpper())
 			{
 				return true;
 			}
@@ -403,8 +403,8 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
-		Variable variable2 = G._130.__163(_614[1]);
+		Variable variable = G.Game.__163(_614[0]);
+		Variable variable2 = G.Game.__163(_614[1]);
 		if (variable2 == null)
 		{
 			return false;
@@ -414,7 +414,7 @@ public class Instruction
 			Variable variable3 = new Variable();
 			variable3._290 = _614[0];
 			variable3._633 = variable2._633;
-			G._130._226.Add(variable3._290, variable3);
+			G.Game._226.Add(variable3._290, variable3);
 		}
 		else
 		{
@@ -433,13 +433,13 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -457,7 +457,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		// An unset variable counts as holding the empty string, so it matches only when an empty
 		// value is listed.
 		if (variable == null)
@@ -490,14 +490,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G._130.__163(_614[i]);
+			Variable variable2 = G.Game.__163(_614[i]);
 			// The first listed name that does not exist ends the whole test as false, even if a
 			// later variable would have matched.
 			if (variable2 == null)
@@ -523,14 +523,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G._130.__163(_614[i]);
+			Variable variable2 = G.Game.__163(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -549,14 +549,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G._130.__163(_614[i]);
+			Variable variable2 = G.Game.__163(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -575,14 +575,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G._130.__163(_614[i]);
+			Variable variable2 = G.Game.__163(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -601,14 +601,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G._130.__163(_614[i]);
+			Variable variable2 = G.Game.__163(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -622,7 +622,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Stores a random integer drawn by G.__95 between the second and third arguments into the
+	/// Stores a random integer drawn by G.Random between the second and third arguments into the
 	/// first variable. Both bounds must parse as int.
 	/// </summary>
 	public bool __335()
@@ -631,14 +631,14 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = G.__95(int.Parse(_614[1]), int.Parse(_614[2])).ToString();
-		Variable variable = G._130.__163(_614[0]);
+		string text = G.Random(int.Parse(_614[1]), int.Parse(_614[2])).ToString();
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = text;
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -658,13 +658,13 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -680,13 +680,13 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -701,13 +701,13 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -722,13 +722,13 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -745,13 +745,13 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -770,13 +770,13 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G._130.__163(_614[0]);
+		Variable variable = G.Game.__163(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G._130._226.Add(variable2._290, variable2);
+			G.Game._226.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -797,7 +797,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			G._130._212.__27(int.Parse(_614[i]));
+			G.Game._212.__27(int.Parse(_614[i]));
 		}
 		return true;
 	}
@@ -812,7 +812,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Box box = G._130._212.__245(int.Parse(_614[0]));
+		Box box = G.Game._212.__245(int.Parse(_614[0]));
 		if (box == null || box._55 != Box.TYPE.DESTINY)
 		{
 			return false;
@@ -831,22 +831,22 @@ public class Instruction
 				}
 			}
 			string text2 = "destiny failed (box not started) #" + box._34 + "/" + text;
-			G.__109(text2);
-			G._130.__143(text2);
+			G.Log(text2);
+			G.Game.__143(text2);
 			return false;
 		}
-		G._130.__143("destiny ok #" + box._34);
+		G.Game.__143("destiny ok #" + box._34);
 		Box box2 = null;
 		if (_614.Length > 1)
 		{
-			box2 = G._130._212.__245(int.Parse(_614[1]));
+			box2 = G.Game._212.__245(int.Parse(_614[1]));
 		}
 		// With no explicit outcome id, or one that does not exist, an outcome is picked at random
 		// from the box's current candidates. An empty candidate list would make the index out of
 		// range.
 		if (box2 == null)
 		{
-			box2 = box._442[G.__95(box._442.Length)];
+			box2 = box._442[G.Random(box._442.Length)];
 		}
 		// __27 is called before _442 is replaced, so it still sees the full candidate list.
 		box.__27();
@@ -866,7 +866,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Box box = G._130._212.__245(int.Parse(_614[i]));
+			Box box = G.Game._212.__245(int.Parse(_614[i]));
 			if (box != null && box._446)
 			{
 				return true;
@@ -886,7 +886,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Box box = G._130._212.__245(int.Parse(_614[i]));
+			Box box = G.Game._212.__245(int.Parse(_614[i]));
 			if (box != null && box._293 && !box._446)
 			{
 				return true;
@@ -901,13 +901,13 @@ public class Instruction
 	/// </summary>
 	public bool __346()
 	{
-		if (_609.Length == 0 || G._130._244 == -1)
+		if (_609.Length == 0 || G.Game._244 == -1)
 		{
 			return false;
 		}
 		for (int i = 0; i < _609.Length; i++)
 		{
-			if (G.Compare(_609[i], G._130._213[G._130._244]._1) == 0)
+			if (G.Compare(_609[i], G.Game._213[G.Game._244]._1) == 0)
 			{
 				return true;
 			}
@@ -920,13 +920,13 @@ public class Instruction
 	/// </summary>
 	public bool __347()
 	{
-		if (_609.Length == 0 || G._130._245 == -1)
+		if (_609.Length == 0 || G.Game._245 == -1)
 		{
 			return false;
 		}
 		for (int i = 0; i < _609.Length; i++)
 		{
-			if (G.Compare(_609[i], G._130._213[G._130._245]._1) == 0)
+			if (G.Compare(_609[i], G.Game._213[G.Game._245]._1) == 0)
 			{
 				return true;
 			}
@@ -943,32 +943,32 @@ public class Instruction
 		{
 			return false;
 		}
-		Cinematic cinematic = G._130.__161(_609[0]);
+		Cinematic cinematic = G.Game.__161(_609[0]);
 		if (cinematic != null)
 		{
-			return G._130._230.__25(cinematic);
+			return G.Game._230.__25(cinematic);
 		}
 		bool flag = _50.__324();
 		// With no duration, or when __324 reports false, the switch happens at once. Otherwise a
 		// fade is started and the scene changes when it reaches its midpoint.
 		if (_614.Length == 0 || !flag)
 		{
-			G._130.__169(_609[0], flag, false);
+			G.Game.__169(_609[0], flag, false);
 		}
 		else
 		{
-			G._130._262 = true;
-			G._130._263 = true;
-			G._130._264 = false;
-			G._130._265 = false;
-			G._130._261 = _609[0];
+			G.Game._262 = true;
+			G.Game._263 = true;
+			G.Game._264 = false;
+			G.Game._265 = false;
+			G.Game._261 = _609[0];
 			// The duration is given in milliseconds. For example, 1000 gives a 1 s fade with the
 			// switch at 0.5 s.
-			G._130._257 = (float)int.Parse(_614[0]) / 1000f;
-			G._130._258 = 0f;
-			G._130._259 = G._130._257 / 2f;
-			G._130._260 = 0f;
-			G._130.m_fade = 1;
+			G.Game._257 = (float)int.Parse(_614[0]) / 1000f;
+			G.Game._258 = 0f;
+			G.Game._259 = G.Game._257 / 2f;
+			G.Game._260 = 0f;
+			G.Game.m_fade = 1;
 		}
 		return true;
 	}
@@ -984,7 +984,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1006,13 +1006,13 @@ public class Instruction
 		{
 			return false;
 		}
-		G._130._262 = false;
-		G._130._261 = (string)_614[0].Clone();
-		G._130._257 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 2f);
-		G._130._258 = G._130._257 / 2f;
-		G._130._259 = G._130._257 / 2f;
-		G._130._260 = 0f;
-		G._130.m_fade = 1;
+		G.Game._262 = false;
+		G.Game._261 = (string)_614[0].Clone();
+		G.Game._257 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 2f);
+		G.Game._258 = G.Game._257 / 2f;
+		G.Game._259 = G.Game._257 / 2f;
+		G.Game._260 = 0f;
+		G.Game.m_fade = 1;
 		return true;
 	}
 
@@ -1027,12 +1027,12 @@ public class Instruction
 		{
 			return false;
 		}
-		G._130._266 = ((_614.Length == 0) ? string.Empty : ((string)_614[0].Clone()));
-		G._130.m_shake = ((_614.Length <= 1) ? 1 : int.Parse(_614[1]));
-		G._130._267 = ((_614.Length <= 2) ? 1f : ((float)int.Parse(_614[2]) / 1000f));
-		G._130._268 = ((_614.Length <= 3) ? 1000f : ((float)int.Parse(_614[3])));
-		G._130._269 = ((_614.Length <= 4) ? 0f : ((float)int.Parse(_614[4])));
-		G._130._270 = 0f;
+		G.Game._266 = ((_614.Length == 0) ? string.Empty : ((string)_614[0].Clone()));
+		G.Game.m_shake = ((_614.Length <= 1) ? 1 : int.Parse(_614[1]));
+		G.Game._267 = ((_614.Length <= 2) ? 1f : ((float)int.Parse(_614[2]) / 1000f));
+		G.Game._268 = ((_614.Length <= 3) ? 1000f : ((float)int.Parse(_614[3])));
+		G.Game._269 = ((_614.Length <= 4) ? 0f : ((float)int.Parse(_614[4])));
+		G.Game._270 = 0f;
 		return true;
 	}
 
@@ -1046,7 +1046,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1084,7 +1084,7 @@ public class Instruction
 	/// </summary>
 	public bool __353()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1103,12 +1103,12 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
 		}
-		scene._448.__479(true);
+		scene._448.SetVisible(true);
 		return true;
 	}
 
@@ -1118,12 +1118,12 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
 		}
-		scene._448.__479(false);
+		scene._448.SetVisible(false);
 		return true;
 	}
 
@@ -1137,7 +1137,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1167,14 +1167,14 @@ public class Instruction
 		// The fade time is in milliseconds. A zero time, or a scene that is not on screen, applies
 		// the change at once so no fade is left pending on an inactive scene.
 		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
-		if (num2 == 0f || scene != G._130.__165())
+		if (num2 == 0f || scene != G.Game.__165())
 		{
-			scene._452[num].__479(true);
+			scene._452[num].SetVisible(true);
 			scene._492[num] = 0f;
 		}
 		else
 		{
-			scene._452[num].__479(true);
+			scene._452[num].SetVisible(true);
 			// _492 holds the fade direction: 1 fades in, -1 fades out, 0 means no fade. _493 is
 			// the elapsed time and _494 the total time.
 			scene._492[num] = 1f;
@@ -1190,7 +1190,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1218,9 +1218,9 @@ public class Instruction
 			return false;
 		}
 		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
-		if (num2 == 0f || scene != G._130.__165())
+		if (num2 == 0f || scene != G.Game.__165())
 		{
-			scene._452[num].__479(false);
+			scene._452[num].SetVisible(false);
 			scene._492[num] = 0f;
 		}
 		else
@@ -1240,7 +1240,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1285,19 +1285,19 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
 		}
 		if (scene._488 != null)
 		{
-			scene._488.__54();
+			scene._488.UnloadContent();
 		}
-		scene._488 = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._454);
+		scene._488 = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._454);
 		if (scene._488 != null)
 		{
-			scene._488.__53();
+			scene._488.LoadContent();
 		}
 		return true;
 	}
@@ -1308,19 +1308,19 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
 		}
 		if (scene._490 != null)
 		{
-			scene._490.__54();
+			scene._490.UnloadContent();
 		}
-		scene._490 = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._456);
+		scene._490 = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._456);
 		if (scene._490 != null)
 		{
-			scene._490.__53();
+			scene._490.LoadContent();
 		}
 		return true;
 	}
@@ -1331,7 +1331,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1356,12 +1356,12 @@ public class Instruction
 		}
 		if (scene._489[num] != null)
 		{
-			scene._489[num].__54();
+			scene._489[num].UnloadContent();
 		}
-		scene._489[num] = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._455[num]);
+		scene._489[num] = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._455[num]);
 		if (scene._489[num] != null)
 		{
-			scene._489[num].__53();
+			scene._489[num].LoadContent();
 		}
 		return true;
 	}
@@ -1375,7 +1375,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1394,12 +1394,12 @@ public class Instruction
 		}
 		if (scene._491[num] != null)
 		{
-			scene._491[num].__54();
+			scene._491[num].UnloadContent();
 		}
-		scene._491[num] = ((_613.Length != 0) ? G._130.__162(_613[0]) : scene._457[num]);
+		scene._491[num] = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._457[num]);
 		if (scene._491[num] != null)
 		{
-			scene._491[num].__53();
+			scene._491[num].LoadContent();
 		}
 		return true;
 	}
@@ -1413,7 +1413,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1433,7 +1433,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__157(_609[0]);
+		Scene scene = G.Game.__157(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1448,7 +1448,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Starts a goal in the current scene. The optional second argument is passed to __189, or the
+	/// Starts a goal in the current scene. The optional second argument is passed to Start, or the
 	/// empty string when absent.
 	/// </summary>
 	public bool __365()
@@ -1457,7 +1457,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1467,7 +1467,7 @@ public class Instruction
 		{
 			return false;
 		}
-		goal.__189(_614.Length == 1 ? string.Empty : _614[1]);
+		goal.Start(_614.Length == 1 ? string.Empty : _614[1]);
 		return true;
 	}
 
@@ -1477,7 +1477,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1500,7 +1500,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1508,7 +1508,7 @@ public class Instruction
 		for (int i = 0; i < _614.Length; i++)
 		{
 			Goal goal = scene.__253(_614[i]);
-			if (goal != null && goal._292 != -1)
+			if (goal != null && goal.StateIndex != -1)
 			{
 				return true;
 			}
@@ -1522,7 +1522,7 @@ public class Instruction
 	/// </summary>
 	public bool __368()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1532,7 +1532,7 @@ public class Instruction
 		{
 			goal = _50._369;
 		}
-		if (goal == null || goal._292 == -1)
+		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
@@ -1542,7 +1542,7 @@ public class Instruction
 		{
 			text = goal.States[0].Name;
 		}
-		int num = goal.__188(text);
+		int num = goal.FindState(text);
 		if (num == -1)
 		{
 			return false;
@@ -1556,8 +1556,8 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num2 / 1000f, goal._290);
-			delay._496 = goal._292;
+			Delay delay = new Delay(2, (float)num2 / 1000f, goal.Name);
+			delay._496 = goal.StateIndex;
 			delay._497 = num;
 			scene._487.Add(delay);
 		}
@@ -1566,7 +1566,7 @@ public class Instruction
 
 	public bool __369()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1576,7 +1576,7 @@ public class Instruction
 		{
 			goal = _50._369;
 		}
-		if (goal == null || goal._292 == -1)
+		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
@@ -1587,8 +1587,8 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
-			delay._496 = goal._292;
+			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			delay._496 = goal.StateIndex;
 			delay._497 = 0;
 			scene._487.Add(delay);
 		}
@@ -1597,7 +1597,7 @@ public class Instruction
 
 	public bool __370()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1607,7 +1607,7 @@ public class Instruction
 		{
 			goal = _50._369;
 		}
-		if (goal == null || goal._292 == -1)
+		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
@@ -1619,8 +1619,8 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
-			delay._496 = goal._292;
+			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			delay._496 = goal.StateIndex;
 			delay._497 = goal.Count() - 1;
 			scene._487.Add(delay);
 		}
@@ -1629,7 +1629,7 @@ public class Instruction
 
 	public bool __371()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1639,22 +1639,22 @@ public class Instruction
 		{
 			goal = _50._369;
 		}
-		if (goal == null || goal._292 == -1)
+		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
 		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
 		if (num == 0)
 		{
-			goal.__192();
+			goal.Next();
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
-			delay._496 = goal._292;
+			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			delay._496 = goal.StateIndex;
 			// A delayed "next" past the last state stores -1 as its target instead of an index
 			// past the end. A delayed "prev" before the first state does the same.
-			delay._497 = ((goal._292 + 1 >= goal.Count()) ? (-1) : (goal._292 + 1));
+			delay._497 = ((goal.StateIndex + 1 >= goal.Count()) ? (-1) : (goal.StateIndex + 1));
 			scene._487.Add(delay);
 		}
 		return true;
@@ -1662,7 +1662,7 @@ public class Instruction
 
 	public bool __372()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1672,20 +1672,20 @@ public class Instruction
 		{
 			goal = _50._369;
 		}
-		if (goal == null || goal._292 == -1)
+		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
 		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
 		if (num == 0)
 		{
-			goal.__193();
+			goal.Previous();
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal._290);
-			delay._496 = goal._292;
-			delay._497 = ((goal._292 - 1 < 0) ? (-1) : (goal._292 - 1));
+			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			delay._496 = goal.StateIndex;
+			delay._497 = ((goal.StateIndex - 1 < 0) ? (-1) : (goal.StateIndex - 1));
 			scene._487.Add(delay);
 		}
 		return true;
@@ -1693,7 +1693,7 @@ public class Instruction
 
 	public bool __373()
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -1709,8 +1709,8 @@ public class Instruction
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			int num = goal.__188(_614[i]);
-			if (goal._292 == num)
+			int num = goal.FindState(_614[i]);
+			if (goal.StateIndex == num)
 			{
 				return true;
 			}
@@ -1725,12 +1725,12 @@ public class Instruction
 	/// </summary>
 	public bool __374()
 	{
-		for (int i = 0; i < G._130._215.Length; i++)
+		for (int i = 0; i < G.Game._215.Length; i++)
 		{
-			Obj obj = G._130._215[i];
+			Obj obj = G.Game._215[i];
 			obj._386.m_sub = 0;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene != null)
 		{
 			for (int j = 0; j < scene._215.Length; j++)
@@ -1745,7 +1745,7 @@ public class Instruction
 				sceneObj._547 = "WALK";
 				sceneObj.__295(1);
 				sceneObj.__311(false);
-				G._130.__172(scene._1, sceneObj._397._1, true);
+				G.Game.__172(scene._1, sceneObj._397._1, true);
 			}
 		}
 		return true;
@@ -1764,7 +1764,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			Obj obj = G._130.__158(text);
+			Obj obj = G.Game.__158(text);
 			if (obj != null && obj._396)
 			{
 				obj._396 = false;
@@ -1781,7 +1781,7 @@ public class Instruction
 		}
 		// One asset is opened for the whole list and closed after the loop, so each revived object
 		// reloads from it in the current scene. If the asset cannot be opened, nothing is revived.
-		Asset asset = G.__73(G._99);
+		Asset asset = G.OpenAsset(G.GraphicsFile);
 		if (asset == null)
 		{
 			return false;
@@ -1789,11 +1789,11 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			Obj obj = G._130.__158(text);
+			Obj obj = G.Game.__158(text);
 			if (obj != null && obj._396)
 			{
 				obj._396 = false;
-				obj.__53(asset, G._130.__165());
+				obj.__53(asset, G.Game.__165());
 			}
 		}
 		asset.Close();
@@ -1809,7 +1809,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			Obj obj = G._130.__158(text);
+			Obj obj = G.Game.__158(text);
 			if (obj != null && !obj._396)
 			{
 				obj._396 = true;
@@ -1831,8 +1831,8 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			G._130.__172(string.Empty, text, false);
-			Obj obj = G._130.__158(text);
+			G.Game.__172(string.Empty, text, false);
+			Obj obj = G.Game.__158(text);
 			if (obj != null && !obj._396)
 			{
 				obj._396 = true;
@@ -1843,7 +1843,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Sets the same flag text on every listed object, where names are split by G.__80 into scene
+	/// Sets the same flag text on every listed object, where names are split by G.SplitSceneObject into scene
 	/// and object. With no flag given, the flag is cleared to the empty string.
 	/// </summary>
 	public bool __379()
@@ -1857,8 +1857,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref text, ref objName);
-			SceneObj sceneObj = G._130.__173(text, objName);
+			G.SplitSceneObject(_610[i], ref text, ref objName);
+			SceneObj sceneObj = G.Game.__173(text, objName);
 			if (sceneObj != null)
 			{
 				sceneObj._504 = flag;
@@ -1880,8 +1880,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref text, ref objName);
-			SceneObj sceneObj = G._130.__173(text, objName);
+			G.SplitSceneObject(_610[i], ref text, ref objName);
+			SceneObj sceneObj = G.Game.__173(text, objName);
 			if (sceneObj == null)
 			{
 				continue;
@@ -1913,8 +1913,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -1933,15 +1933,15 @@ public class Instruction
 				// default takes effect the next time the object falls back to it.
 				if (sceneObj._581 == null && sceneObj._44 != null)
 				{
-					if (sceneObj._44._290 == oldStop && sceneObj._546 != oldStop)
+					if (sceneObj._44.m_name == oldStop && sceneObj._546 != oldStop)
 					{
 						sceneObj.__293(sceneObj._546);
 					}
-					if (sceneObj._44._290 == oldTalk && sceneObj._548 != oldTalk)
+					if (sceneObj._44.m_name == oldTalk && sceneObj._548 != oldTalk)
 					{
 						sceneObj.__293(sceneObj._548);
 					}
-					if (sceneObj._44._290 == oldWalk && sceneObj._547 != oldWalk)
+					if (sceneObj._44.m_name == oldWalk && sceneObj._547 != oldWalk)
 					{
 						sceneObj.__293(sceneObj._547);
 					}
@@ -1962,8 +1962,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -1973,7 +1973,7 @@ public class Instruction
 			{
 				string oldStop = sceneObj._546;
 				sceneObj._546 = text;
-				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44._290 == oldStop && sceneObj._546 != oldStop)
+				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44.m_name == oldStop && sceneObj._546 != oldStop)
 				{
 					sceneObj.__293(sceneObj._546);
 				}
@@ -1993,8 +1993,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -2004,7 +2004,7 @@ public class Instruction
 			{
 				string oldWalk = sceneObj._547;
 				sceneObj._547 = text;
-				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44._290 == oldWalk && sceneObj._547 != oldWalk)
+				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44.m_name == oldWalk && sceneObj._547 != oldWalk)
 				{
 					sceneObj.__293(sceneObj._547);
 				}
@@ -2024,8 +2024,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G._130.__165() : G._130.__157(scene));
+			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -2035,7 +2035,7 @@ public class Instruction
 			{
 				string oldTalk = sceneObj._548;
 				sceneObj._548 = text;
-				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44._290 == oldTalk && sceneObj._548 != oldTalk)
+				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44.m_name == oldTalk && sceneObj._548 != oldTalk)
 				{
 					sceneObj.__293(sceneObj._548);
 				}
@@ -2054,8 +2054,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref scene, ref objName);
-			G._130.__172(scene, objName, true);
+			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.Game.__172(scene, objName, true);
 		}
 		return true;
 	}
@@ -2070,8 +2070,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref scene, ref objName);
-			G._130.__172(scene, objName, false);
+			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.Game.__172(scene, objName, false);
 		}
 		return true;
 	}
@@ -2086,8 +2086,8 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref scene, ref objName);
-			SceneObj sceneObj = G._130.__173(scene, objName);
+			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			SceneObj sceneObj = G.Game.__173(scene, objName);
 			if (sceneObj != null && sceneObj._545 == 1)
 			{
 				return true;
@@ -2107,8 +2107,8 @@ public class Instruction
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.__80(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G._130.__173(text, objName);
+		G.SplitSceneObject(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G.Game.__173(text, objName);
 		if (sceneObj == null || sceneObj._53 == null)
 		{
 			return false;
@@ -2135,8 +2135,8 @@ public class Instruction
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.__80(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G._130.__173(text, objName);
+		G.SplitSceneObject(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G.Game.__173(text, objName);
 		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
 		{
 			return false;
@@ -2159,8 +2159,8 @@ public class Instruction
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.__80(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G._130.__173(text, objName);
+		G.SplitSceneObject(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G.Game.__173(text, objName);
 		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
 		{
 			return false;
@@ -2181,8 +2181,8 @@ public class Instruction
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.__80(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G._130.__173(text, objName);
+		G.SplitSceneObject(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G.Game.__173(text, objName);
 		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
 		{
 			return false;
@@ -2200,8 +2200,8 @@ public class Instruction
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.__80(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G._130.__173(text, objName);
+		G.SplitSceneObject(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G.Game.__173(text, objName);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2226,8 +2226,8 @@ public class Instruction
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.__80(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G._130.__173(text, objName);
+		G.SplitSceneObject(_610[0], ref text, ref objName);
+		SceneObj sceneObj = G.Game.__173(text, objName);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2249,7 +2249,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2279,7 +2279,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2315,7 +2315,7 @@ public class Instruction
 			return false;
 		}
 		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2347,7 +2347,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2374,7 +2374,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2405,7 +2405,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2426,21 +2426,21 @@ public class Instruction
 		{
 			// A direction is read from the third argument only when there is no target object,
 			// since a target decides the facing itself.
-			num = G.__90(_614[2]);
+			num = G.ParseDirection(_614[2]);
 		}
 		Goal goal = ((_614.Length < 2) ? null : scene.__253(_614[1]));
-		Dialog dialog = ((_611.Length == 1) ? G._130.__159(_611[0]) : null);
+		Dialog dialog = ((_611.Length == 1) ? G.Game.__159(_611[0]) : null);
 		Message message = null;
-		if ((goal != null && goal._292 != -1) || dialog != null || target != null || num != -1)
+		if ((goal != null && goal.StateIndex != -1) || dialog != null || target != null || num != -1)
 		{
 			message = new Message();
 			message._55 = 8;
 			message._422 = target;
 			message._367 = num;
-			if (goal != null && goal._292 != -1)
+			if (goal != null && goal.StateIndex != -1)
 			{
 				message._369 = goal;
-				message._370 = goal._292;
+				message._370 = goal.StateIndex;
 			}
 			if (dialog != null)
 			{
@@ -2461,7 +2461,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2490,7 +2490,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2514,7 +2514,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2536,7 +2536,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2546,9 +2546,9 @@ public class Instruction
 		{
 			return false;
 		}
-		// Pushes by whole cells, adding 16000 units per cell to the value from G.__89.
-		sceneObj._588 = G.__89(sceneObj._588) + int.Parse(_614[0]) * 16000;
-		sceneObj._589 = G.__89(sceneObj._589) + int.Parse(_614[1]) * 16000;
+		// Pushes by whole cells, adding 16000 units per cell to the value from G.CentreInCell.
+		sceneObj._588 = G.CentreInCell(sceneObj._588) + int.Parse(_614[0]) * 16000;
+		sceneObj._589 = G.CentreInCell(sceneObj._589) + int.Parse(_614[1]) * 16000;
 		sceneObj.__318();
 		return true;
 	}
@@ -2563,7 +2563,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2583,7 +2583,7 @@ public class Instruction
 				// withLock with a bare animation locks nothing.
 				if (withLock)
 				{
-					G._130._253 = true;
+					G.Game._253 = true;
 				}
 				sceneObj.m_animGoal = scene.__253(_614[2]);
 			}
@@ -2591,7 +2591,7 @@ public class Instruction
 			{
 				if (withLock)
 				{
-					G._130._253 = true;
+					G.Game._253 = true;
 				}
 				sceneObj.m_animDialog = _611[0];
 				if (_614.Length >= 4)
@@ -2605,7 +2605,7 @@ public class Instruction
 		{
 			return true;
 		}
-		sceneObj.__295(G.__90(_614[1]));
+		sceneObj.__295(G.ParseDirection(_614[1]));
 		return true;
 	}
 
@@ -2615,7 +2615,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2644,7 +2644,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2664,7 +2664,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2684,7 +2684,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2704,7 +2704,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2724,7 +2724,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2762,7 +2762,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2779,7 +2779,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (anim._290 == _614[i])
+			if (anim.m_name == _614[i])
 			{
 				return true;
 			}
@@ -2793,7 +2793,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2808,7 +2808,7 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = animDir.__225();
+		string text = animDir.GetName();
 		for (int i = 0; i < _614.Length; i++)
 		{
 			if (text == _614[i])
@@ -2825,7 +2825,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2840,7 +2840,7 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = frame._7.ToString();
+		string text = frame.m_index.ToString();
 		for (int i = 0; i < _614.Length; i++)
 		{
 			if (text == _614[i])
@@ -2857,7 +2857,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
@@ -2888,15 +2888,15 @@ public class Instruction
 			flag2 = true;
 		}
 		// Argument order: post name, cell, animation, direction, frame. A frame index of -2 means
-		// no frame was given. A given frame below 0 or above _19 is clamped to _19.
-		int num = ((_614.Length <= 3) ? (-1) : G.__90(_614[3]));
+		// no frame was given. A given frame below 0 or above m_maxFrameCount is clamped to m_maxFrameCount.
+		int num = ((_614.Length <= 3) ? (-1) : G.ParseDirection(_614[3]));
 		int frameIndex = -2;
 		if (anim != null && _614.Length > 4 && _614[4] != string.Empty)
 		{
 			frameIndex = int.Parse(_614[4]);
-			if (frameIndex < 0 || frameIndex > anim._19)
+			if (frameIndex < 0 || frameIndex > anim.m_maxFrameCount)
 			{
-				frameIndex = anim._19;
+				frameIndex = anim.m_maxFrameCount;
 			}
 		}
 		if (sceneCell == null && anim == null)
@@ -2948,14 +2948,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Obj obj = G._130.__158(_610[0]);
+		Obj obj = G.Game.__158(_610[0]);
 		if (obj == null)
 		{
 			return false;
 		}
-		// Colour is parsed from the upper-cased text by G.__97. 255, 255, 255 is passed alongside
+		// Colour is parsed from the upper-cased text by G.ParseColor. 255, 255, 255 is passed alongside
 		// it, and no argument passes the empty string.
-		obj._385 = G.__97((_614.Length == 0) ? string.Empty : _614[0].ToUpper(), 255, 255, 255);
+		obj._385 = G.ParseColor((_614.Length == 0) ? string.Empty : _614[0].ToUpper(), 255, 255, 255);
 		return true;
 	}
 
@@ -2965,7 +2965,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Obj obj = G._130.__158(_610[0]);
+		Obj obj = G.Game.__158(_610[0]);
 		if (obj == null)
 		{
 			return false;
@@ -2976,13 +2976,13 @@ public class Instruction
 
 	public bool __417()
 	{
-		if (_614.Length == 0 || G._130._286 == null)
+		if (_614.Length == 0 || G.Game._286 == null)
 		{
 			return false;
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (G.Compare(_614[i], G._130._286._290) == 0)
+			if (G.Compare(_614[i], G.Game._286._290) == 0)
 			{
 				return true;
 			}
@@ -2996,7 +2996,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G._130.__159(_611[0]);
+		Dialog dialog = G.Game.__159(_611[0]);
 		if (dialog == null)
 		{
 			return false;
@@ -3016,7 +3016,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G._130.__159(_611[0]);
+		Dialog dialog = G.Game.__159(_611[0]);
 		if (dialog == null)
 		{
 			return false;
@@ -3036,14 +3036,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G._130.__159(_611[0]);
+		Dialog dialog = G.Game.__159(_611[0]);
 		if (dialog != null)
 		{
 			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
 			if (sentence != null && sentence._35)
 			{
 				sentence._51 = true;
-				Box box = G._130._212.__245(sentence.m_onShow);
+				Box box = G.Game._212.__245(sentence.m_onShow);
 				// Showing a choice may resolve its linked puzzle box. An unstarted box fails the
 				// command and logs which prerequisites are still open. The choice stays shown
 				// anyway.
@@ -3052,7 +3052,7 @@ public class Instruction
 					if (box._293)
 					{
 						box.__27();
-						G._130.__143("success ok from ShowChoice #" + box._34);
+						G.Game.__143("success ok from ShowChoice #" + box._34);
 					}
 					else
 					{
@@ -3065,8 +3065,8 @@ public class Instruction
 							}
 						}
 						string text2 = "success failed from ShowChoice (box not started) #" + box._34 + "/" + text;
-						G.__109(text2);
-						G._130.__143(text2);
+						G.Log(text2);
+						G.Game.__143(text2);
 						return false;
 					}
 				}
@@ -3081,7 +3081,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G._130.__159(_611[0]);
+		Dialog dialog = G.Game.__159(_611[0]);
 		if (dialog != null)
 		{
 			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
@@ -3101,13 +3101,13 @@ public class Instruction
 		}
 		// Starts the dialog at sentence 0 unless an index is given.
 		int i = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
-		G._130.__174(_611[0], i);
+		G.Game.__174(_611[0], i);
 		return true;
 	}
 
 	public bool __423()
 	{
-		G._130.__175();
+		G.Game.__175();
 		return true;
 	}
 
@@ -3118,7 +3118,7 @@ public class Instruction
 			return false;
 		}
 		// True when the current sub-choice number, compared as text, matches any argument.
-		string text = G._130._229._349.ToString();
+		string text = G.Game._229._349.ToString();
 		for (int i = 0; i < _614.Length; i++)
 		{
 			if (_614[i] == text)
@@ -3131,14 +3131,14 @@ public class Instruction
 
 	public bool __425()
 	{
-		return G._130._229.__23();
+		return G.Game._229.__23();
 	}
 
 	public bool __426()
 	{
 		if (_612.Length == 0)
 		{
-			G._130.__171(new string[0]);
+			G.Game.__171(new string[0]);
 		}
 		else
 		{
@@ -3148,20 +3148,20 @@ public class Instruction
 			{
 				array[i] = _612[i];
 			}
-			G._130.__171(array);
+			G.Game.__171(array);
 		}
 		return true;
 	}
 
 	public bool __427()
 	{
-		if (G._130._246 == -1)
+		if (G.Game._246 == -1)
 		{
 			return false;
 		}
 		for (int i = 0; i < _612.Length; i++)
 		{
-			if (_612[i] == G._130._221[G._130._246]._1)
+			if (_612[i] == G.Game._221[G.Game._246]._1)
 			{
 				return true;
 			}
@@ -3175,17 +3175,17 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G._130.__160(_612[0]);
+		Player player = G.Game.__160(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
-		player._397 = G._130.__158(_610[0]);
+		player._397 = G.Game.__158(_610[0]);
 		player._422 = null;
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		// Only the active player in a loaded scene gets its scene object rebound and the scene
 		// refreshed. Others update when they become active.
-		if (scene != null && player == G._130.__166() && player._397 != null)
+		if (scene != null && player == G.Game.__166() && player._397 != null)
 		{
 			player._422 = scene.__158(player._397);
 			scene.__271();
@@ -3199,7 +3199,7 @@ public class Instruction
 		{
 			return false;
 		}
-		G._130.__170(_612[0]);
+		G.Game.__170(_612[0]);
 		return true;
 	}
 
@@ -3209,14 +3209,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G._130.__160(_612[0]);
+		Player player = G.Game.__160(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		// The last position is reset to -1 so the player does not return to an old spot. With no
 		// scene, it is set to null.
-		player.m_lastScene = ((_609.Length == 0) ? null : G._130.__157(_609[0]));
+		player.m_lastScene = ((_609.Length == 0) ? null : G.Game.__157(_609[0]));
 		player.m_lastX1K = -1;
 		player.m_lastY1K = -1;
 		return true;
@@ -3228,7 +3228,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G._130.__160(_612[0]);
+		Player player = G.Game.__160(_612[0]);
 		if (player == null)
 		{
 			return false;
@@ -3242,11 +3242,11 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref text, ref objName);
+			G.SplitSceneObject(_610[i], ref text, ref objName);
 			// Each object is hidden, taken from its current owner, then given to the player. This
 			// order keeps an item from being held by two players.
-			G._130.__172(text, objName, false);
-			Obj obj = G._130.__158(objName);
+			G.Game.__172(text, objName, false);
+			Obj obj = G.Game.__158(objName);
 			Player player2 = obj.__166();
 			if (player2 != null)
 			{
@@ -3255,7 +3255,7 @@ public class Instruction
 			player.__227(obj);
 			if (withFx && obj._389 != null)
 			{
-				G._130.__178(obj);
+				G.Game.__178(obj);
 			}
 		}
 		return true;
@@ -3271,16 +3271,16 @@ public class Instruction
 		string objName = string.Empty;
 		for (int i = 0; i < _610.Length; i++)
 		{
-			G.__80(_610[i], ref text, ref objName);
-			G._130.__172(text, objName, false);
-			Obj obj = G._130.__158(objName);
+			G.SplitSceneObject(_610[i], ref text, ref objName);
+			G.Game.__172(text, objName, false);
+			Obj obj = G.Game.__158(objName);
 			Player player = obj.__166();
 			if (player != null)
 			{
 				player.__228(obj);
 			}
 			// Dropped objects go to the player returned by __164, not to a named one.
-			G._130.__164().__227(obj);
+			G.Game.__164().__227(obj);
 		}
 		return true;
 	}
@@ -3291,14 +3291,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G._130.__160(_612[0]);
+		Player player = G.Game.__160(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		for (int i = 0; i < _610.Length; i++)
 		{
-			if (player.__229(G._130.__158(_610[i])))
+			if (player.__229(G.Game.__158(_610[i])))
 			{
 				return true;
 			}
@@ -3316,20 +3316,20 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null)
 		{
 			return false;
 		}
-		Player player = G._130.__160(_612[0]);
+		Player player = G.Game.__160(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string text2 = string.Empty;
-		G.__80(_610[0], ref text, ref text2);
-		SceneObj sceneObj = G._130.__173(text, text2);
+		G.SplitSceneObject(_610[0], ref text, ref text2);
+		SceneObj sceneObj = G.Game.__173(text, text2);
 		if (sceneObj == null || sceneObj == player._422 || sceneObj._529 != scene)
 		{
 			return false;
@@ -3341,7 +3341,7 @@ public class Instruction
 		if (sceneCell == null)
 		{
 			player._422.Stop();
-			G._130.__181(sceneObj._397, subObj);
+			G.Game.__181(sceneObj._397, subObj);
 		}
 		else
 		{
@@ -3365,14 +3365,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G._130.__160(_612[0]);
+		Player player = G.Game.__160(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		// Enabling scrolling refreshes the scene so the view applies it straight away.
 		player._420 = true;
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene != null)
 		{
 			scene.__271();
@@ -3386,7 +3386,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G._130.__160(_612[0]);
+		Player player = G.Game.__160(_612[0]);
 		if (player == null)
 		{
 			return false;
@@ -3397,24 +3397,24 @@ public class Instruction
 
 	public bool __437()
 	{
-		G._130._247 = null;
-		G._130._285 = false;
-		G._130._228.__1(1, false, G._130._251, false);
+		G.Game._247 = null;
+		G.Game._285 = false;
+		G.Game._228.__1(1, false, G.Game._251, false);
 		return true;
 	}
 
 	public bool __438()
 	{
-		if (!G.__111(0))
+		if (!G.SaveExists(0))
 		{
 			return false;
 		}
-		return G._130.__32(0, false);
+		return G.Game.__32(0, false);
 	}
 
 	public bool __439()
 	{
-		return G._130.__31(0);
+		return G.Game.__31(0);
 	}
 
 	/// <summary>
@@ -3423,72 +3423,72 @@ public class Instruction
 	/// </summary>
 	public bool __440()
 	{
-		G._130._250 = true;
-		G._130._285 = false;
-		G._130._247 = null;
+		G.Game._250 = true;
+		G.Game._285 = false;
+		G.Game._247 = null;
 		return true;
 	}
 
 	public bool __441()
 	{
-		G._130._250 = false;
-		G._130._285 = false;
+		G.Game._250 = false;
+		G.Game._285 = false;
 		return true;
 	}
 
 	public bool __442()
 	{
-		return G._130.__146();
+		return G.Game.__146();
 	}
 
 	public bool __443()
 	{
-		G._130._252 = true;
-		G._130._285 = false;
-		G._130._247 = null;
+		G.Game._252 = true;
+		G.Game._285 = false;
+		G.Game._247 = null;
 		return true;
 	}
 
 	public bool __444()
 	{
-		G._130._252 = false;
-		G._130._285 = false;
+		G.Game._252 = false;
+		G.Game._285 = false;
 		return true;
 	}
 
 	public bool __445()
 	{
-		G._130._251 = true;
+		G.Game._251 = true;
 		return true;
 	}
 
 	public bool __446()
 	{
-		G._130._251 = false;
+		G.Game._251 = false;
 		return true;
 	}
 
 	public bool __447()
 	{
-		G._130._249 = true;
+		G.Game._249 = true;
 		return true;
 	}
 
 	public bool __448()
 	{
-		G._130._249 = false;
+		G.Game._249 = false;
 		return true;
 	}
 
 	public bool __449()
 	{
-		G._130._248 = true;
+		G.Game._248 = true;
 		return true;
 	}
 
 	public bool __450()
 	{
-		G._130._248 = false;
+		G.Game._248 = false;
 		return true;
 	}
 
@@ -3498,7 +3498,7 @@ public class Instruction
 	/// </summary>
 	public bool __451()
 	{
-		if (G.__68())
+		if (G.IsMobile())
 		{
 			return false;
 		}
@@ -3514,7 +3514,7 @@ public class Instruction
 
 	public bool __452()
 	{
-		return G._130._189;
+		return G.Game._189;
 	}
 
 	public bool __453()
@@ -3554,7 +3554,7 @@ public class Instruction
 
 	public bool __460()
 	{
-		return G.__68();
+		return G.IsMobile();
 	}
 
 	/// <summary>
@@ -3572,7 +3572,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Sound sound = G._130.__154(_614[i]);
+			Sound sound = G.Game.__154(_614[i]);
 			if (sound != null)
 			{
 				sound.__25(1f);
@@ -3596,10 +3596,10 @@ public class Instruction
 			// An empty name stops all sounds and ends the command. Names after it are ignored.
 			if (_614[i] == string.Empty)
 			{
-				G._130.__153();
+				G.Game.__153();
 				return true;
 			}
-			Sound sound = G._130.__154(_614[i]);
+			Sound sound = G.Game.__154(_614[i]);
 			if (sound != null)
 			{
 				sound.Stop();
@@ -3616,14 +3616,14 @@ public class Instruction
 		}
 		// Volume is a percentage clamped by G.Clamp. The default is full.
 		float volume = ((_614.Length == 1) ? 1f : G.Clamp((float)int.Parse(_614[1]) / 100f));
-		return G._130.__150(_614[0], volume);
+		return G.Game.__150(_614[0], volume);
 	}
 
 	public bool __464()
 	{
 		// The fade-out time is in milliseconds. The default is 0.
 		float duration = ((_614.Length == 0) ? 0f : ((float)int.Parse(_614[0]) / 1000f));
-		G._130.__148(duration);
+		G.Game.__148(duration);
 		return true;
 	}
 
@@ -3635,13 +3635,13 @@ public class Instruction
 		}
 		float volume = G.Clamp((float)int.Parse(_614[0]) / 100f);
 		float duration = ((_614.Length == 1) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
-		G._130.__149(volume, duration);
+		G.Game.__149(volume, duration);
 		return true;
 	}
 
 	public bool __466()
 	{
-		if (!G._130._211)
+		if (!G.Game._211)
 		{
 			return false;
 		}
@@ -3650,7 +3650,7 @@ public class Instruction
 
 	public bool __467()
 	{
-		if (!G._130._211)
+		if (!G.Game._211)
 		{
 			return false;
 		}
@@ -3667,7 +3667,7 @@ public class Instruction
 
 	public bool __468()
 	{
-		if (!G._130._211)
+		if (!G.Game._211)
 		{
 			return false;
 		}
@@ -3684,7 +3684,7 @@ public class Instruction
 
 	public bool __469()
 	{
-		if (!G._130._211)
+		if (!G.Game._211)
 		{
 			return false;
 		}
@@ -3707,14 +3707,14 @@ public class Instruction
 		{
 			return false;
 		}
-		G.__109(_614[0]);
+		G.Log(_614[0]);
 		Debug.Log(_614[0]);
 		return true;
 	}
 
 	public bool __471()
 	{
-		return G._130._191;
+		return G.Game._191;
 	}
 
 	public bool __472()

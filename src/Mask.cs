@@ -1,23 +1,23 @@
 public class Mask
 {
-	public int _414;
-	public int _415;
-	public byte[] _416;
+	public int m_offset;
+	public int m_size;
+	public byte[] m_data;
 
 	/// <summary>
-	/// Clearing first means a zero _414 leaves no data from an earlier load.
+	/// Clearing first means a zero m_offset leaves no data from an earlier load.
 	/// </summary>
-	public void __53(Asset asset)
+	public void LoadContent(Asset asset)
 	{
-		_416 = null;
-		if (_414 == 0)
+		m_data = null;
+		if (m_offset == 0)
 			return;
-		asset.__2(_414);
-		_416 = asset.__6(_415);
+		asset.Seek(m_offset);
+		m_data = asset.ReadBytes(m_size);
 	}
 
-	public void __54()
+	public void UnloadContent()
 	{
-		_416 = null;
+		m_data = null;
 	}
 }

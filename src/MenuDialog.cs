@@ -120,7 +120,7 @@ public class MenuDialog : Menu
 	/// The speaker's pages advance on their own (SceneObj.__289); once the line is over what
 	/// follows the sentence comes. While choices are offered the one under the pointer is marked.
 	/// </summary>
-	public override void __28( )
+	public override void Update( )
 	{
 		if( _31 == null )
 			return;
@@ -135,7 +135,7 @@ public class MenuDialog : Menu
 		if( _345 )
 		{
 			LayoutChoices();
-			_346 = ChoiceAt( G._130._142, G._130._143 );
+			_346 = ChoiceAt( G.Game._142, G.Game._143 );
 		}
 	}
 
@@ -143,17 +143,17 @@ public class MenuDialog : Menu
 	/// Draws the choices offered. The speaker's subtitles are the speech of an object of the scene
 	/// (or of its voice), which the scene draws over itself (Scene.__285), once a frame.
 	/// </summary>
-	public override void __29( )
+	public override void Draw( )
 	{
 		if( _31 == null || _345 == false )
 			return;
 		LayoutChoices();
-		FontType font = G.__115();
+		FontType font = G.GetFont();
 		for( int i = 0; i < m_choices.Count; i ++ )
 		{
 			string[] lines = m_choiceLines[i];
 			Point[] points = m_choicePoints[i];
-			font.Draw( i == _346 ? G._130._184 : G._130._183, ref lines, ref points, 1.0f );
+			font.Draw( i == _346 ? G.Game._184 : G.Game._183, ref lines, ref points, 1.0f );
 		}
 	}
 
@@ -165,13 +165,13 @@ public class MenuDialog : Menu
 	{
 		if( _40 != null )
 		{
-			if( G._130._24 - _348 > SkipDelay )
+			if( G.Game._24 - _348 > SkipDelay )
 				_40.__314();
 			return;
 		}
 		if( _345 == false )
 			return;
-		if( G._130._205 && _250 == false && G._130._175[G._130._175.Length - 1].__239( x, y ) )
+		if( G.Game._205 && _250 == false && G.Game._175[G.Game._175.Length - 1].Contains( x, y ) )
 		{
 			Quit();
 			return;
@@ -233,7 +233,7 @@ public class MenuDialog : Menu
 	/// </summary>
 	private SceneObj Speaker( Sentence sentence )
 	{
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if( scene == null )
 			return null;
 		SceneObj speaker = scene.__158( sentence._40 );
@@ -241,7 +241,7 @@ public class MenuDialog : Menu
 			return speaker;
 		if( sentence._35 )
 		{
-			Player player = G._130.__166();
+			Player player = G.Game.__166();
 			if( player != null && player._422 != null )
 				return player._422;
 		}
@@ -259,9 +259,9 @@ public class MenuDialog : Menu
 		m_choicePoints.Clear();
 		m_choiceRects.Clear();
 
-		FontType font = G.__115();
+		FontType font = G.GetFont();
 		int margin = font.m_spaceWidth;
-		int width = G._130._171.width - margin * 2;
+		int width = G.Game._171.width - margin * 2;
 		List<List<Rectangle>> sizes = new List<List<Rectangle>>();
 		int total = 0;
 		for( int i = 0; i < _344._4.Length; i ++ )
@@ -273,7 +273,7 @@ public class MenuDialog : Menu
 			List<int> wordCounts = new List<int>();
 			List<Rectangle> lineSizes = new List<Rectangle>();
 			List<Point> positions = new List<Point>();
-			G.__96( texts, wordCounts, lineSizes, positions, choice._8.__482(), font, width );
+			G.WrapText( texts, wordCounts, lineSizes, positions, choice._8.__482(), font, width );
 			m_choices.Add( choice );
 			m_choiceLines.Add( texts.ToArray() );
 			sizes.Add( lineSizes );
@@ -281,7 +281,7 @@ public class MenuDialog : Menu
 				total += lineSizes[j].height;
 		}
 
-		int y = G._130._171.height - margin - total;
+		int y = G.Game._171.height - margin - total;
 		for( int i = 0; i < m_choices.Count; i ++ )
 		{
 			int top = y;
@@ -300,7 +300,7 @@ public class MenuDialog : Menu
 	{
 		for( int i = 0; i < m_choiceRects.Count; i ++ )
 		{
-			if( m_choiceRects[i].__239( x, y ) )
+			if( m_choiceRects[i].Contains( x, y ) )
 				return i;
 		}
 		return -1;

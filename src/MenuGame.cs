@@ -116,43 +116,43 @@ public class MenuGame : Menu
 	// The cursor is drawn over the menu while the mouse is in use.
 	public bool __211( )
 	{
-		return G._78 == false;
+		return G.IsTouchMode == false;
 	}
 
-	public override void __28( )
+	public override void Update( )
 	{
 		Layout();
-		m_over = EntryAt( G._130._142, G._130._143 );
+		m_over = EntryAt( G.Game._142, G.Game._143 );
 	}
 
 	/// <summary>
 	/// The page's picture (or the menu's background), the entries, the one under the pointer
 	/// highlighted, and the corner icon when the page can be left.
 	/// </summary>
-	public override void __29( )
+	public override void Draw( )
 	{
 		Layout();
-		G.__103();
-		G._122.__204( Background()._11, G._130._171, 1.0f );
-		FontType font = G.__115();
+		G.ClearFrame();
+		G.Device.Draw( Background().m_material, G.Game._171, 1.0f );
+		FontType font = G.GetFont();
 		for( int i = 0; i < m_entries.Count; i ++ )
 		{
 			Entry entry = m_entries[i];
 			if( i == m_over )
-				G._122.__204( G._130._162._11, entry.m_rect, 1.0f );
+				G.Device.Draw( G.Game._162.m_material, entry.m_rect, 1.0f );
 			Point size = font.MeasureText( entry.m_text );
 			int x = entry.m_rect.x + ( entry.m_rect.width - size.x ) / 2;
 			int y = entry.m_rect.y + ( entry.m_rect.height - size.y ) / 2;
-			font.Draw( entry.m_text, x, y, i == m_over ? G._130._184 : G._130._183, 1.0f );
+			font.Draw( entry.m_text, x, y, i == m_over ? G.Game._184 : G.Game._183, 1.0f );
 		}
 		if( CanLeave() )
-			G._122.__204( _362._11, CornerRect(), 1.0f );
+			G.Device.Draw( _362.m_material, CornerRect(), 1.0f );
 	}
 
 	public void __210( int x, int y )
 	{
 		Layout();
-		if( CanLeave() && CornerRect().__239( x, y ) )
+		if( CanLeave() && CornerRect().Contains( x, y ) )
 		{
 			Back();
 			return;
@@ -185,16 +185,16 @@ public class MenuGame : Menu
 
 	private Rectangle CornerRect( )
 	{
-		return G._130._175[G._130._175.Length - 1];
+		return G.Game._175[G.Game._175.Length - 1];
 	}
 
 	private Sprite Background( )
 	{
-		if( _34 == PageNewGame && G._130._159[0] != null )
-			return G._130._159[0];
-		if( _34 == PageContinue && G._130._159[1] != null )
-			return G._130._159[1];
-		return G._130._163;
+		if( _34 == PageNewGame && G.Game._159[0] != null )
+			return G.Game._159[0];
+		if( _34 == PageContinue && G.Game._159[1] != null )
+			return G.Game._159[1];
+		return G.Game._163;
 	}
 
 	private string Text( int term )
@@ -208,9 +208,9 @@ public class MenuGame : Menu
 	private List<int> Presets( )
 	{
 		List<int> presets = new List<int>();
-		for( int i = 0; i < G._130._207; i ++ )
+		for( int i = 0; i < G.Game._207; i ++ )
 		{
-			if( G._130._208[i] != 0 )
+			if( G.Game._208[i] != 0 )
 				presets.Add( i );
 		}
 		return presets;
@@ -234,14 +234,14 @@ public class MenuGame : Menu
 			return;
 		_361 = true;
 		m_entries.Clear();
-		Game game = G._130;
+		Game game = G.Game;
 		switch( _34 )
 		{
 		case PageMenu:
 			if( _358 == false )
 				Add( ACTION.RESUME, Text( TermResume ) );
 			Add( ACTION.NEW_GAME, Text( TermNewGame ) );
-			if( G.__111( 0 ) )
+			if( G.SaveExists( 0 ) )
 				Add( ACTION.CONTINUE, Text( TermContinue ) );
 			if( _358 == false && m_noSave == false && game._251 == false )
 				Add( ACTION.SAVE, Text( TermSave ) );
@@ -260,7 +260,7 @@ public class MenuGame : Menu
 			// A game made for low graphics stays low.
 			if( game._192 == false )
 				Add( ACTION.QUALITY, Text( TermQuality ) + " " + game.__123() );
-			if( G.__67() && game._241 != -1 )
+			if( G.IsHandheld() && game._241 != -1 )
 				Add( ACTION.RESOLUTION, Text( TermResolution ) + " " + game._134[game._241] );
 			Add( ACTION.BACK, Text( TermBack ) );
 			break;
@@ -275,7 +275,7 @@ public class MenuGame : Menu
 			Add( ACTION.BACK, Text( TermBack ) );
 			break;
 		case PageContinue:
-			if( G.__111( 0 ) )
+			if( G.SaveExists( 0 ) )
 				Add( ACTION.CONTINUE, Text( TermContinue ) );
 			Add( ACTION.NEW_GAME, Text( TermNewGame ) );
 			Add( ACTION.BACK, Text( TermBack ) );
@@ -297,7 +297,7 @@ public class MenuGame : Menu
 	{
 		for( int i = 0; i < m_entries.Count; i ++ )
 		{
-			if( m_entries[i].m_rect.__239( x, y ) )
+			if( m_entries[i].m_rect.Contains( x, y ) )
 				return i;
 		}
 		return -1;
@@ -319,13 +319,13 @@ public class MenuGame : Menu
 	// An option changed: it is kept in the settings file and the page shows it.
 	private void Keep( )
 	{
-		G._130.__141();
+		G.Game.__141();
 		_361 = false;
 	}
 
 	private void Do( Entry entry )
 	{
-		Game game = G._130;
+		Game game = G.Game;
 		switch( entry.m_action )
 		{
 		case ACTION.BACK:
@@ -396,8 +396,8 @@ public class MenuGame : Menu
 			break;
 		case ACTION.QUALITY:
 			game._240 = game.__124() ? QUALITY.LOW : QUALITY.HIGH;
-			// As the settings are read (Game.__142): quality 0 runs at G._79, any other at G._80.
-			Application.targetFrameRate = ( (int)game._240 ) == 0 ? G._79 : G._80;
+			// As the settings are read (Game.__142): quality 0 runs at G.HighFrameRate, any other at G.LowFrameRate.
+			Application.targetFrameRate = ( (int)game._240 ) == 0 ? G.HighFrameRate : G.LowFrameRate;
 			Keep();
 			break;
 		case ACTION.RESOLUTION:

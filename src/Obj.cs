@@ -50,14 +50,14 @@ public class Obj
 	/// </summary>
 	public void __31(Stream stream)
 	{
-		G.__75(stream, _386.m_sub);
-		G.__74(stream, _396);
+		G.WriteByte(stream, _386.m_sub);
+		G.WriteBool(stream, _396);
 	}
 
 	public void __32(Asset asset)
 	{
-		_386.m_sub = asset.__9();
-		_396 = asset.__7();
+		_386.m_sub = asset.ReadByte();
+		_396 = asset.ReadBool();
 	}
 
 	/// <summary>
@@ -71,24 +71,24 @@ public class Obj
 		if (_395) {
 			if (_372 == null) {
 				for (int index = 0; index < _391.Length; index++) {
-					if ((_391[index] != null) && (_391[index]._628 == PACKGROUP.SCN) && (_391[index]._629 == scene._1)) {
-						_391[index].__53(asset);
+					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene._1)) {
+						_391[index].LoadContent(asset);
 					}
 				}
 			}
 		} else {
 			if (_372 == null) {
 				for (int index = 0; index < _391.Length; ++index) {
-					if ((_391[index] != null) && ((_391[index]._628 == PACKGROUP.NONE) || ((_391[index]._628 == PACKGROUP.SCN) && (_391[index]._629 == scene._1))))
-						_391[index].__53(asset);
+					if ((_391[index] != null) && ((_391[index].m_packGroup == PACKGROUP.NONE) || ((_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene._1))))
+						_391[index].LoadContent(asset);
 				}
 			}
 			if (_372 == null) {
 				for (int index = 0; index < _392.Length; ++index) {
-					for (int index2 = 0; index2 < _392[index]._404.Length; ++index2) {
-						for (int index3 = 0; index3 < _392[index]._404[index2].__224(); ++index3) {
-							if ((_392[index]._404[index2]._406[index3]._410 != null) && (!_392[index]._404[index2]._406[index3]._409))
-								_392[index]._404[index2]._406[index3]._410.__53(asset);
+					for (int index2 = 0; index2 < _392[index].m_dirs.Length; ++index2) {
+						for (int index3 = 0; index3 < _392[index].m_dirs[index2].GetFrameCount(); ++index3) {
+							if ((_392[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!_392[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
+								_392[index].m_dirs[index2].m_frames[index3].m_mask.LoadContent(asset);
 						}
 					}
 				}
@@ -106,8 +106,8 @@ public class Obj
 		if (!_396 && (nextScene != null) && (nextScene.__158(this) != null)) {
 			if (_372 == null) {
 				for (int index = 0; index < _391.Length; index++) {
-					if ((_391[index] != null) && (_391[index]._628 == PACKGROUP.SCN) && (_391[index]._629 == scene._1)) {
-						_391[index].__54();
+					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene._1)) {
+						_391[index].UnloadContent();
 					}
 				}
 			}
@@ -116,15 +116,15 @@ public class Obj
 		if (_372 == null) {
 			for (int index = 0; index < _391.Length; index++) {
 				if (_391[index] != null)
-					_391[index].__54();
+					_391[index].UnloadContent();
 			}
 		}
 		if (_372 == null) {
 			for (int index = 0; index < _392.Length; index++) {
-				for (int index2 = 0; index2 < _392[index]._404.Length; ++index2) {
-					for (int index3 = 0; index3 < _392[index]._404[index2].__224(); ++index3) {
-						if ((_392[index]._404[index2]._406[index3]._410 != null) && (!_392[index]._404[index2]._406[index3]._409))
-							_392[index]._404[index2]._406[index3]._410.__54();
+				for (int index2 = 0; index2 < _392[index].m_dirs.Length; ++index2) {
+					for (int index3 = 0; index3 < _392[index].m_dirs[index2].GetFrameCount(); ++index3) {
+						if ((_392[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!_392[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
+							_392[index].m_dirs[index2].m_frames[index3].m_mask.UnloadContent();
 					}
 				}
 			}
@@ -151,7 +151,7 @@ public class Obj
 		if (name == string.Empty)
 			return null;
 		for (int index = 0; index < _392.Length; index++) {
-			if (G.Compare(_392[index]._290, name) == 0)
+			if (G.Compare(_392[index].m_name, name) == 0)
 				return _392[index];
 		}
 		return null;
@@ -163,10 +163,10 @@ public class Obj
 	/// </summary>
 	public Player __166()
 	{
-		for (int index1 = 0; index1 < G._130._221.Length; index1++) {
-			for (int index2 = 0; index2 < G._130._221[index1]._54.Count; index2++) {
-				if (G._130._221[index1]._54[index2] == this)
-					return G._130._221[index1];
+		for (int index1 = 0; index1 < G.Game._221.Length; index1++) {
+			for (int index2 = 0; index2 < G.Game._221[index1]._54.Count; index2++) {
+				if (G.Game._221[index1]._54[index2] == this)
+					return G.Game._221[index1];
 			}
 		}
 		return null;

@@ -35,9 +35,9 @@ public class Player
 		_422 = null;
 		for (int index = 0; index < _54.Count; index++) {
 			if (_54[index]._389 != null)
-				_54[index]._389.__54();
+				_54[index]._389.UnloadContent();
 			if (_54[index]._390 != null)
-				_54[index]._390.__54();
+				_54[index]._390.UnloadContent();
 		}
 		_54.Clear();
 		_397 = null;
@@ -54,30 +54,30 @@ public class Player
 	/// </summary>
 	public void __31(Stream stream)
 	{
-		G.__74(stream, _420);
-		G.__74(stream, _421);
-		G.__78(stream, _397 == null ? string.Empty : _397._1);
-		G.__77(stream, _54.Count);
+		G.WriteBool(stream, _420);
+		G.WriteBool(stream, _421);
+		G.WriteString(stream, _397 == null ? string.Empty : _397._1);
+		G.WriteInt(stream, _54.Count);
 		for (int index = 0; index < _54.Count; index++)
-			G.__78(stream, _54[index]._1);
-		G.__78(stream, m_lastScene == null ? string.Empty : m_lastScene._1);
-		G.__77(stream, m_lastX1K);
-		G.__77(stream, m_lastY1K);
+			G.WriteString(stream, _54[index]._1);
+		G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene._1);
+		G.WriteInt(stream, m_lastX1K);
+		G.WriteInt(stream, m_lastY1K);
 	}
 
 	public void __32(Asset asset)
 	{
-		_420 = asset.__7();
-		_421 = asset.__7();
+		_420 = asset.ReadBool();
+		_421 = asset.ReadBool();
 		// If a stored name resolves to null, __227 skips it and that item drops out of the
 		// inventory.
-		_397 = G._130.__158(asset.__12());
-		int num = asset.__11();
+		_397 = G.Game.__158(asset.ReadString());
+		int num = asset.ReadInt();
 		for (int index = 0; index < num; ++index)
-			__227(G._130.__158(asset.__12()));
-		m_lastScene = G._130.__157(asset.__12());
-		m_lastX1K = asset.__11();
-		m_lastY1K = asset.__11();
+			__227(G.Game.__158(asset.ReadString()));
+		m_lastScene = G.Game.__157(asset.ReadString());
+		m_lastX1K = asset.ReadInt();
+		m_lastY1K = asset.ReadInt();
 	}
 
 	public void __53()
@@ -105,13 +105,13 @@ public class Player
 		_54.Add(obj);
 		if (m_dump)
 			return;
-		Asset asset = G.__73(G._99);
+		Asset asset = G.OpenAsset(G.GraphicsFile);
 		if (asset != null)
 		{
 			if (obj._389 != null)
-				obj._389.__53(asset);
+				obj._389.LoadContent(asset);
 			if (obj._390 != null)
-				obj._390.__53(asset);
+				obj._390.LoadContent(asset);
 			asset.Close();
 		}
 	}
@@ -129,9 +129,9 @@ public class Player
 		if (m_dump)
 			return;
 		if (obj._389 != null)
-			obj._389.__54();
+			obj._389.UnloadContent();
 		if (obj._390 != null)
-			obj._390.__54();
+			obj._390.UnloadContent();
 	}
 
 	public bool __229(Obj obj)
@@ -150,7 +150,7 @@ public class Player
 			_347 = 0;
 			return;
 		}
-		int num = G._130._176 - _54.Count;
+		int num = G.Game._176 - _54.Count;
 		if (num >= 0)
 		{
 			_347 = 0;
@@ -158,7 +158,7 @@ public class Player
 		}
 		if (_347 > -num)
 		{
-			_347 = _54.Count - G._130._176;
+			_347 = _54.Count - G.Game._176;
 			return;
 		}
 	}
@@ -169,16 +169,16 @@ public class Player
 	/// </summary>
 	public Obj __231(int xView, int yView)
 	{
-		if (!G._130._285)
+		if (!G.Game._285)
 			return null;
-		if (!G._130._171.__239(xView, yView))
+		if (!G.Game._171.Contains(xView, yView))
 			return null;
 		int num = _347;
-		for (int index = 0; index < G._130._176; ++index)
+		for (int index = 0; index < G.Game._176; ++index)
 		{
 			if (num >= _54.Count)
 				break;
-			if (G._130._175[index + 1].__239(xView, yView))
+			if (G.Game._175[index + 1].Contains(xView, yView))
 				return _54[num];
 			++num;
 		}
@@ -279,12 +279,12 @@ public class Player
 	/// </summary>
 	public void __29()
 	{
-		if (G._130.__145())
+		if (G.Game.__145())
 		{
 			Router router = __167();
 			if (router != null && router._427.Count > 2)
 			{
-				G._124.color = new Color(1f, 1f, 1f);
+				G.FillMaterial.color = new Color(1f, 1f, 1f);
 				Color color = new Color(0.0f, 0.5f, 1f);
 				for (int index = 0; index < router._427.Count - 2; index += 2)
 				{
@@ -292,9 +292,9 @@ public class Player
 					int num2 = router._427[index + 1];
 					int num3 = router._427[index + 2];
 					int num4 = router._427[index + 3];
-					int x1 = num1 * 16 - G._130.__165()._347;
+					int x1 = num1 * 16 - G.Game.__165()._347;
 					int y1 = num2 * 16;
-					int x2 = num3 * 16 - G._130.__165()._347;
+					int x2 = num3 * 16 - G.Game.__165()._347;
 					int y2 = num4 * 16;
 					if (num3 != 0 || num4 != 0)
 					{
@@ -302,7 +302,7 @@ public class Player
 						if (Mathf.Abs(num1 - num3) > 1 || Mathf.Abs(num2 - num4) > 1)
 						{
 							int borderSize = 7;
-							G._122.__207(x1 + borderSize, y1 + borderSize, x2 + borderSize, y2 + borderSize, color, 3);
+							G.Device.DrawLine(x1 + borderSize, y1 + borderSize, x2 + borderSize, y2 + borderSize, color, 3);
 						}
 					}
 				}
@@ -312,42 +312,42 @@ public class Player
 				{
 					int num1 = router._427[index];
 					int num2 = router._427[index + 1];
-					int num3 = num1 * 16 - G._130.__165()._347;
+					int num3 = num1 * 16 - G.Game.__165()._347;
 					int num4 = num2 * 16;
 					if (num1 != 0 || num2 != 0)
 					{
 						Rectangle rectangle = new Rectangle(num3, num4, 16, 16);
-						if (G._130._158 == null)
-							G._122.__204(G._124, rectangle, 1f);
+						if (G.Game._158 == null)
+							G.Device.Draw(G.FillMaterial, rectangle, 1f);
 						else
-							G._122.__204(G._130._158._11, rectangle, 1f);
+							G.Device.Draw(G.Game._158.m_material, rectangle, 1f);
 					}
 				}
-				G._124.color = new Color(0.0f, 0.0f, 0.0f);
+				G.FillMaterial.color = new Color(0.0f, 0.0f, 0.0f);
 			}
 		}
-		if (!G._130._285)
+		if (!G.Game._285)
 			return;
 		int num5 = _347;
-		for (int index = 0; index < G._130._176; ++index)
+		for (int index = 0; index < G.Game._176; ++index)
 		{
 			if (num5 >= _54.Count)
 				break;
 			Obj obj = _54[num5];
-			if (obj != null && obj._389 != null && obj._389._11 != null)
-				G._122.__204(obj._389._11, G._130._175[index + 1], 1f);
+			if (obj != null && obj._389 != null && obj._389.m_material != null)
+				G.Device.Draw(obj._389.m_material, G.Game._175[index + 1], 1f);
 			++num5;
 		}
 		// Other players' icons follow the inventory slots after one skipped rectangle. This player
 		// takes no slot, but a null entry still uses one.
-		int index1 = G._130._176 + 2;
-		for (int index2 = 0; index2 < G._130._177.Length; index2++)
+		int index1 = G.Game._176 + 2;
+		for (int index2 = 0; index2 < G.Game._177.Length; index2++)
 		{
-			Player player = G._130._177[index2];
+			Player player = G.Game._177[index2];
 			if (player == this)
 				continue;
-			if (player != null && player._389 != null && player._389._11 != null)
-				G._122.__204(player._389._11, G._130._175[index1], 1f);
+			if (player != null && player._389 != null && player._389.m_material != null)
+				G.Device.Draw(player._389.m_material, G.Game._175[index1], 1f);
 			++index1;
 		}
 	}

@@ -14,12 +14,12 @@ public struct Rectangle
 		height = h;
 	}
 
-	public int __236()
+	public int Right()
 	{
 		return x + width;
 	}
 
-	public int __237()
+	public int Bottom()
 	{
 		return y + height;
 	}
@@ -27,7 +27,7 @@ public struct Rectangle
 	/// <summary>
 	/// The centre uses integer division, so width 5 at x 0 gives 2.
 	/// </summary>
-	public Point __238()
+	public Point Centre()
 	{
 		return new Point(x + width / 2, y + height / 2);
 	}
@@ -36,7 +36,7 @@ public struct Rectangle
 	/// The rectangle is half-open: right and bottom edges are excluded. For example, (0, 0, 5, 5)
 	/// holds 4 but not 5.
 	/// </summary>
-	public bool __239(int xx, int yy)
+	public bool Contains(int xx, int yy)
 	{
 		if (xx >= x && xx < x + width && (yy >= y && yy < y + height))
 			return true;

@@ -1,4 +1,4 @@
-// NONE comes first: Localization.__208 holds every other mode at least two seconds.
+// NONE comes first: Localization.GetSubtitleDuration holds every other mode at least two seconds.
 public enum SUBTITLE
 {
 	NONE,

@@ -18,19 +18,19 @@ public class Scenario
 	/// </summary>
 	public void __51( Asset asset )
 	{
-		m_boxes = new Box[asset.__10()];
+		m_boxes = new Box[asset.ReadShort()];
 		m_boxById = new Dictionary<int, Box>( m_boxes.Length );
 		int[][] waitIds = new int[m_boxes.Length][];
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = new Box();
-			box._34 = asset.__11();
-			box._55 = ( Box.TYPE )asset.__9();
-			box._444 = asset.__7();
-			waitIds[i] = new int[asset.__10()];
+			box._34 = asset.ReadInt();
+			box._55 = ( Box.TYPE )asset.ReadByte();
+			box._444 = asset.ReadBool();
+			waitIds[i] = new int[asset.ReadShort()];
 			for( int j = 0; j < waitIds[i].Length; j ++ )
-				waitIds[i][j] = asset.__11();
-			box.m_onResolve = asset.__17();
+				waitIds[i][j] = asset.ReadInt();
+			box.m_onResolve = asset.ReadScript();
 			box.m_onResolve.box = box;
 			m_boxes[i] = box;
 			m_boxById.Add( box._34, box );
@@ -67,11 +67,11 @@ public class Scenario
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = m_boxes[i];
-			G.__74( stream, box._293 );
-			G.__74( stream, box._446 );
-			G.__76( stream, box._442.Length );
+			G.WriteBool( stream, box._293 );
+			G.WriteBool( stream, box._446 );
+			G.WriteShort( stream, box._442.Length );
 			for( int j = 0; j < box._442.Length; j ++ )
-				G.__77( stream, box._442[j]._34 );
+				G.WriteInt( stream, box._442[j]._34 );
 		}
 	}
 
@@ -80,11 +80,11 @@ public class Scenario
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = m_boxes[i];
-			box._293 = asset.__7();
-			box._446 = asset.__7();
-			box._442 = new Box[asset.__10()];
+			box._293 = asset.ReadBool();
+			box._446 = asset.ReadBool();
+			box._442 = new Box[asset.ReadShort()];
 			for( int j = 0; j < box._442.Length; j ++ )
-				box._442[j] = __245( asset.__11() );
+				box._442[j] = __245( asset.ReadInt() );
 		}
 	}
 
@@ -98,7 +98,7 @@ public class Scenario
 		{
 			Box box = m_boxes[i];
 			if( box._55 == Box.TYPE.DESTINY && box._446 && box._442.Length > 1 )
-				box._442 = new Box[] { box._442[G.__95( box._442.Length )] };
+				box._442 = new Box[] { box._442[G.Random( box._442.Length )] };
 		}
 		for( int i = 0; i < m_boxes.Length; i ++ )
 			m_boxes[i].TryStart();
@@ -130,11 +130,11 @@ public class Scenario
 					waits = waits + box._441[i]._34 + ",";
 			}
 			string text = "success failed (box not started) #" + box._34 + "/" + waits;
-			G.__109( text );
-			G._130.__143( text );
+			G.Log( text );
+			G.Game.__143( text );
 			return;
 		}
-		G._130.__143( "success ok #" + box._34 );
+		G.Game.__143( "success ok #" + box._34 );
 		box.__27();
 	}
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// far layers behind it, its objects, mask layers in front, labels, doors, events and goals.
 ///
 /// Three spaces: the world (scene pixels), the view (the world scrolled by _347, which objects are
-/// drawn in) and the screen (the view zoomed by m_zoom about the centre of G._130._171, which the
+/// drawn in) and the screen (the view zoomed by m_zoom about the centre of G.Game._171, which the
 /// player sees and what is drawn over the scene uses). Positions of objects are in 1/1000 pixel.
 /// </summary>
 public class Scene
@@ -106,13 +106,13 @@ public class Scene
 			_462[i].Reset();
 
 		if( _448 != null )
-			_448.__479( _449 );
+			_448.SetVisible( _449 );
 		for( int j = 0; j < _453.Length; j ++ )
 			if( _453[j] != null )
-				_453[j].__479( _450[j] );
+				_453[j].SetVisible( _450[j] );
 		for( int j = 0; j < _452.Length; j ++ )
 			if( _452[j] != null )
-				_452[j].__479( _451[j] );
+				_452[j].SetVisible( _451[j] );
 
 		_488 = _454;
 		_490 = _456;
@@ -155,20 +155,20 @@ public class Scene
 		for( int i = 0; i < _215.Length; i ++ )
 			_215[i].__31( stream );
 		for( int i = 0; i < _462.Length; i ++ )
-			G.__78( stream, _462[i].GetStateName() );
+			G.WriteString( stream, _462[i].GetStateName() );
 
-		G.__74( stream, _448 != null && _448.m_visible );
+		G.WriteBool( stream, _448 != null && _448.m_visible );
 		for( int j = 0; j < _453.Length; j ++ )
-			G.__74( stream, _453[j] != null && _453[j].m_visible );
+			G.WriteBool( stream, _453[j] != null && _453[j].m_visible );
 		for( int j = 0; j < _452.Length; j ++ )
-			G.__74( stream, _452[j] != null && _452[j].m_visible );
+			G.WriteBool( stream, _452[j] != null && _452[j].m_visible );
 
-		G.__78( stream, _488 == null ? string.Empty : _488._1 );
-		G.__78( stream, _490 == null ? string.Empty : _490._1 );
+		G.WriteString( stream, _488 == null ? string.Empty : _488.m_uid );
+		G.WriteString( stream, _490 == null ? string.Empty : _490.m_uid );
 		for( int j = 0; j < _489.Length; j ++ )
-			G.__78( stream, _489[j] == null ? string.Empty : _489[j]._1 );
+			G.WriteString( stream, _489[j] == null ? string.Empty : _489[j].m_uid );
 		for( int j = 0; j < _491.Length; j ++ )
-			G.__78( stream, _491[j] == null ? string.Empty : _491[j]._1 );
+			G.WriteString( stream, _491[j] == null ? string.Empty : _491[j].m_uid );
 	}
 
 	/// <summary>
@@ -180,30 +180,30 @@ public class Scene
 		for( int i = 0; i < _215.Length; i ++ )
 			_215[i].__32( asset );
 		for( int i = 0; i < _462.Length; i ++ )
-			_462[i]._292 = _462[i].__188( asset.__12() );
+			_462[i].StateIndex = _462[i].FindState( asset.ReadString() );
 
-		bool shown = asset.__7();
+		bool shown = asset.ReadBool();
 		if( _448 != null )
-			_448.__479( shown );
+			_448.SetVisible( shown );
 		for( int j = 0; j < _453.Length; j ++ )
 		{
-			shown = asset.__7();
+			shown = asset.ReadBool();
 			if( _453[j] != null )
-				_453[j].__479( shown );
+				_453[j].SetVisible( shown );
 		}
 		for( int j = 0; j < _452.Length; j ++ )
 		{
-			shown = asset.__7();
+			shown = asset.ReadBool();
 			if( _452[j] != null )
-				_452[j].__479( shown );
+				_452[j].SetVisible( shown );
 		}
 
-		_488 = G._130.__162( asset.__12() );
-		_490 = G._130.__162( asset.__12() );
+		_488 = G.Game.__162( asset.ReadString() );
+		_490 = G.Game.__162( asset.ReadString() );
 		for( int j = 0; j < _489.Length; j ++ )
-			_489[j] = G._130.__162( asset.__12() );
+			_489[j] = G.Game.__162( asset.ReadString() );
 		for( int j = 0; j < _491.Length; j ++ )
-			_491[j] = G._130.__162( asset.__12() );
+			_491[j] = G.Game.__162( asset.ReadString() );
 	}
 
 	/// <summary>
@@ -212,35 +212,35 @@ public class Scene
 	/// </summary>
 	public void __53( )
 	{
-		Asset asset = G.__73( G._99 );
+		Asset asset = G.OpenAsset( G.GraphicsFile );
 		if( _448 != null )
-			_448.__53( asset );
+			_448.LoadContent( asset );
 		for( int j = 0; j < _453.Length; j ++ )
 			if( _453[j] != null )
-				_453[j].__53( asset );
+				_453[j].LoadContent( asset );
 		for( int j = 0; j < _452.Length; j ++ )
 			if( _452[j] != null )
-				_452[j].__53( asset );
+				_452[j].LoadContent( asset );
 		for( int i = 0; i < _215.Length; i ++ )
 			_215[i].__53( asset );
 		asset.Close();
 
 		if( _488 != null )
-			_488.__53();
+			_488.LoadContent();
 		if( _490 != null )
-			_490.__53();
+			_490.LoadContent();
 		for( int j = 0; j < _489.Length; j ++ )
 			if( _489[j] != null )
-				_489[j].__53();
+				_489[j].LoadContent();
 		for( int j = 0; j < _491.Length; j ++ )
 			if( _491[j] != null )
-				_491[j].__53();
+				_491[j].LoadContent();
 		m_loaded = true;
 
 		SortByDepth();
 
-		if( _279 != string.Empty && ( !G._130.__147() || G.Compare( G._130._283._290, _279 ) != 0 ) )
-			G._130.__150( _279 );
+		if( _279 != string.Empty && ( !G.Game.__147() || G.Compare( G.Game._283._290, _279 ) != 0 ) )
+			G.Game.__150( _279 );
 	}
 
 	/// <summary>
@@ -257,24 +257,24 @@ public class Scene
 		if( nextScene != this )
 		{
 			if( _448 != null )
-				_448.__54();
+				_448.UnloadContent();
 			for( int j = 0; j < _453.Length; j ++ )
 				if( _453[j] != null )
-					_453[j].__54();
+					_453[j].UnloadContent();
 			for( int j = 0; j < _452.Length; j ++ )
 				if( _452[j] != null )
-					_452[j].__54();
+					_452[j].UnloadContent();
 		}
 		if( _488 != null )
-			_488.__54();
+			_488.UnloadContent();
 		if( _490 != null )
-			_490.__54();
+			_490.UnloadContent();
 		for( int j = 0; j < _489.Length; j ++ )
 			if( _489[j] != null )
-				_489[j].__54();
+				_489[j].UnloadContent();
 		for( int j = 0; j < _491.Length; j ++ )
 			if( _491[j] != null )
-				_491[j].__54();
+				_491[j].UnloadContent();
 	}
 
 	/// <summary>
@@ -284,12 +284,12 @@ public class Scene
 	/// </summary>
 	public void __28( )
 	{
-		float elapsed = G._130._289;
+		float elapsed = G.Game._289;
 
 		for( int i = 0; i < _215.Length; i ++ )
 		{
 			_215[i].__289();
-			if( G._130.__165() != this )
+			if( G.Game.__165() != this )
 				return;
 		}
 		_458.__289();
@@ -298,7 +298,7 @@ public class Scene
 		if( _461 )
 		{
 			__219( EVENT_FRAME, _1, string.Empty, false, false, null );
-			if( G._130.__165() != this )
+			if( G.Game.__165() != this )
 				return;
 		}
 
@@ -322,10 +322,10 @@ public class Scene
 			else if( delay._55 == 2 )
 			{
 				Goal goal = __253( delay._290 );
-				if( goal != null && goal._292 == delay._496 )
+				if( goal != null && goal.StateIndex == delay._496 )
 					goal.SetState( delay._497 );
 			}
-			if( G._130.__165() != this )
+			if( G.Game.__165() != this )
 				return;
 		}
 
@@ -338,7 +338,7 @@ public class Scene
 			{
 				// A mask fading out stays shown until its fade is over.
 				if( _492[j] < 0f )
-					_452[j].__479( false );
+					_452[j].SetVisible( false );
 				_492[j] = 0f;
 			}
 		}
@@ -350,14 +350,14 @@ public class Scene
 		}
 		else
 		{
-			Player player = G._130.__166();
+			Player player = G.Game.__166();
 			if( player != null && player._420 && player._422 != null && player._422._529 == this )
 			{
 				// The player is kept in the middle third of the screen.
 				int x = player._422.__287();
 				int screenX = __264( x );
-				int left = G._130._171.width / 3;
-				int right = G._130._171.width - left;
+				int left = G.Game._171.width / 3;
+				int right = G.Game._171.width - left;
 				if( screenX < left )
 					_347 = ClampScroll( ScrollFor( x, left, m_zoom ), m_zoom );
 				else if( screenX > right )
@@ -373,16 +373,16 @@ public class Scene
 	/// </summary>
 	public void __29( )
 	{
-		G.__103();
+		G.ClearFrame();
 		for( int j = 0; j < _453.Length; j ++ )
 		{
 			BackgroundSprite far = _453[j];
 			if( far == null || far.m_visible == false )
 				continue;
-			G._122.__204( far, new Rectangle( -(int)( _347 * m_farSpeeds[j] ), 0, far._16, far._17 ), _491[j] );
+			G.Device.Draw( far, new Rectangle( -(int)( _347 * m_farSpeeds[j] ), 0, far.m_width, far.m_height ), _491[j] );
 		}
 		if( _448 != null && _448.m_visible )
-			G._122.__204( _448, new Rectangle( -_347, 0, _448._16, _448._17 ), _490 );
+			G.Device.Draw( _448, new Rectangle( -_347, 0, _448.m_width, _448.m_height ), _490 );
 
 		for( int i = 0; i < _484.Length; i ++ )
 		{
@@ -408,9 +408,9 @@ public class Scene
 				float t = _494[j] > 0f ? G.Clamp( _493[j] / _494[j] ) : 1f;
 				opacity *= _492[j] > 0f ? t : 1f - t;
 			}
-			Rectangle rc = new Rectangle( -(int)( _347 * m_maskSpeeds[j] ), 0, mask._16, mask._17 );
+			Rectangle rc = new Rectangle( -(int)( _347 * m_maskSpeeds[j] ), 0, mask.m_width, mask.m_height );
 			if( _489[j] != null || opacity == 1f )
-				G._122.__204( mask, rc, _489[j] );
+				G.Device.Draw( mask, rc, _489[j] );
 			else
 				DrawLayer( mask, rc, opacity );
 		}
@@ -419,25 +419,25 @@ public class Scene
 
 		if( _488 != null )
 		{
-			RenderTexture before = G.__98();
-			RenderTexture frame = G.__105( before );
-			G.__103();
-			G._122.DrawFull( frame, _488 );
-			G.__101( frame );
+			RenderTexture before = G.GetFrameTexture();
+			RenderTexture frame = G.SetRenderTarget( before );
+			G.ClearFrame();
+			G.Device.DrawFull( frame, _488 );
+			G.ReleaseFrameTexture( frame );
 		}
 
 		if( m_zoom != 1f )
 		{
-			int width = (int)( G._130._171.width * m_zoom );
-			int height = (int)( G._130._171.height * m_zoom );
-			Rectangle zoomed = new Rectangle( ( G._130._171.width - width ) / 2, ( G._130._171.height - height ) / 2, width, height );
-			RenderTexture before = G.__98();
-			RenderTexture frame = G.__105( before );
-			G.__103();
-			G._126.mainTexture = frame;
-			G._122.__204( G._126, zoomed, 1.0f );
-			G._126.mainTexture = null;
-			G.__101( frame );
+			int width = (int)( G.Game._171.width * m_zoom );
+			int height = (int)( G.Game._171.height * m_zoom );
+			Rectangle zoomed = new Rectangle( ( G.Game._171.width - width ) / 2, ( G.Game._171.height - height ) / 2, width, height );
+			RenderTexture before = G.GetFrameTexture();
+			RenderTexture frame = G.SetRenderTarget( before );
+			G.ClearFrame();
+			G.OpaqueMaterial.mainTexture = frame;
+			G.Device.Draw( G.OpaqueMaterial, zoomed, 1.0f );
+			G.OpaqueMaterial.mainTexture = null;
+			G.ReleaseFrameTexture( frame );
 		}
 	}
 
@@ -449,15 +449,15 @@ public class Scene
 	{
 		if( m_walkMarked )
 		{
-			Player player = G._130.__166();
+			Player player = G.Game.__166();
 			if( player == null || player._422 == null || player._422._529 != this || player._422._587 == 0 )
 				m_walkMarked = false;
-			else if( G._130._158 != null )
+			else if( G.Game._158 != null )
 			{
 				int x = __264( m_walkX / 16 * 16 );
 				int y = __265( m_walkY / 16 * 16 );
 				int size = (int)( 16 * m_zoom );
-				G._122.__204( G._130._158._11, new Rectangle( x, y, size, size ), 1f );
+				G.Device.Draw( G.Game._158.m_material, new Rectangle( x, y, size, size ), 1f );
 			}
 		}
 		for( int i = 0; i < _215.Length; i ++ )
@@ -500,25 +500,25 @@ public class Scene
 
 	public int __264( int x )
 	{
-		float centre = G._130._171.width / 2f;
+		float centre = G.Game._171.width / 2f;
 		return (int)( centre + ( x - _347 - centre ) * m_zoom );
 	}
 
 	public int __265( int y )
 	{
-		float centre = G._130._171.height / 2f;
+		float centre = G.Game._171.height / 2f;
 		return (int)( centre + ( y - centre ) * m_zoom );
 	}
 
 	public int __266( int x )
 	{
-		float centre = G._130._171.width / 2f;
+		float centre = G.Game._171.width / 2f;
 		return (int)( centre + ( x - centre ) / m_zoom ) + _347;
 	}
 
 	public int __267( int y )
 	{
-		float centre = G._130._171.height / 2f;
+		float centre = G.Game._171.height / 2f;
 		return (int)( centre + ( y - centre ) / m_zoom );
 	}
 
@@ -527,7 +527,7 @@ public class Scene
 	/// </summary>
 	public void __270( int x, bool left )
 	{
-		_347 = ClampScroll( ScrollFor( x, left ? 0 : G._130._171.width, m_zoom ), m_zoom );
+		_347 = ClampScroll( ScrollFor( x, left ? 0 : G.Game._171.width, m_zoom ), m_zoom );
 	}
 
 	/// <summary>
@@ -535,7 +535,7 @@ public class Scene
 	/// </summary>
 	public int __273( int x, bool apply )
 	{
-		int scroll = ClampScroll( ScrollFor( x, G._130._171.width / 2, m_zoom ), m_zoom );
+		int scroll = ClampScroll( ScrollFor( x, G.Game._171.width / 2, m_zoom ), m_zoom );
 		if( apply )
 			_347 = scroll;
 		return scroll;
@@ -546,7 +546,7 @@ public class Scene
 	/// </summary>
 	public void __271( )
 	{
-		Player player = G._130.__166();
+		Player player = G.Game.__166();
 		if( player == null || player._420 == false || player._422 == null || player._422._529 != this )
 			return;
 		__273( player._422.__287(), true );
@@ -557,7 +557,7 @@ public class Scene
 	/// </summary>
 	public bool __274( int x, int width )
 	{
-		float centre = G._130._171.width / 2f;
+		float centre = G.Game._171.width / 2f;
 		float half = centre / m_zoom;
 		return x + width < centre - half || x > centre + half;
 	}
@@ -570,10 +570,10 @@ public class Scene
 	public void __269( )
 	{
 		float t = _479 > 0f ? G.Clamp( _480 / _479 ) : 1f;
-		float eased = G.__84( t, 0f, 1f, true, true );
-		_475 = ClampScroll( ScrollFor( _481.__287(), G._130._171.width / 2, _477 ), _477 );
-		m_zoom = G.__81( eased, _476, _477 );
-		_347 = ClampScroll( (int)G.__81( eased, _474, _475 ), m_zoom );
+		float eased = G.Ease( t, 0f, 1f, true, true );
+		_475 = ClampScroll( ScrollFor( _481.__287(), G.Game._171.width / 2, _477 ), _477 );
+		m_zoom = G.Lerp( eased, _476, _477 );
+		_347 = ClampScroll( (int)G.Lerp( eased, _474, _475 ), m_zoom );
 		if( t < 1f )
 			return;
 		_473 = false;
@@ -596,7 +596,7 @@ public class Scene
 	public void __281( )
 	{
 		SortByDepth();
-		Player player = G._130.__166();
+		Player player = G.Game.__166();
 		if( player != null && player._422 != null && player._422._529 == this )
 			__273( player._422.__287(), true );
 	}
@@ -648,7 +648,7 @@ public class Scene
 	public Goal __253( string name )
 	{
 		for( int i = 0; i < _462.Length; i ++ )
-			if( G.Compare( _462[i]._290, name ) == 0 )
+			if( G.Compare( _462[i].Name, name ) == 0 )
 				return _462[i];
 		return null;
 	}
@@ -659,7 +659,7 @@ public class Scene
 	/// </summary>
 	public SceneObj __254( int x, int y, bool ignorePlayer )
 	{
-		Player player = G._130.__166();
+		Player player = G.Game.__166();
 		SceneObj skip = ignorePlayer && player != null ? player._422 : null;
 		for( int i = _486.Length - 1; i >= 0; i -- )
 			if( _486[i] != skip && Covers( _486[i], x, y ) )
@@ -679,7 +679,7 @@ public class Scene
 	}
 
 	/// <summary>
-	/// The sub-object of an object under a view point, by the current frame's rectangles (_413, in
+	/// The sub-object of an object under a view point, by the current frame's rectangles (m_subObjRects, in
 	/// the object's frame space as the frame's own _408).
 	/// </summary>
 	public SubObj __255( SceneObj sceneObj, int x, int y )
@@ -690,15 +690,15 @@ public class Scene
 		int viewX = __258( sceneObj.__287(), !sceneObj._535 );
 		int viewY = __259( sceneObj.__288() );
 		float scale = sceneObj._68;
-		for( int s = 0; s < frame._413.Length; s ++ )
+		for( int s = 0; s < frame.m_subObjRects.Length; s ++ )
 		{
-			Rectangle r = frame._413[s];
+			Rectangle r = frame.m_subObjRects[s];
 			Rectangle rc = new Rectangle(
 				viewX + (int)Mathf.Round( ( r.x - sceneObj._397._373 ) * scale ),
 				viewY + (int)Mathf.Round( ( r.y - sceneObj._397._374 ) * scale ),
 				(int)Mathf.Round( r.width * scale ),
 				(int)Mathf.Round( r.height * scale ) );
-			if( rc.__239( x, y ) )
+			if( rc.Contains( x, y ) )
 				return sceneObj._397._393[s];
 		}
 		return null;
@@ -715,7 +715,7 @@ public class Scene
 			SceneLabel label = _459[i];
 			if( label._530 != tag )
 				continue;
-			if( new Rectangle( label._297, label._298, label._16, label._17 ).__239( worldX, y ) )
+			if( new Rectangle( label._297, label._298, label._16, label._17 ).Contains( worldX, y ) )
 				return label;
 		}
 		return null;
@@ -727,7 +727,7 @@ public class Scene
 		for( int i = 0; i < _460.Length; i ++ )
 		{
 			SceneDoor door = _460[i];
-			if( new Rectangle( door._297, door._298, door._16, door._17 ).__239( worldX, y ) )
+			if( new Rectangle( door._297, door._298, door._16, door._17 ).Contains( worldX, y ) )
 				return door;
 		}
 		return null;
@@ -827,7 +827,7 @@ public class Scene
 	// A goal of the scene is about to change state (or has stopped).
 	public void __194( Goal goal )
 	{
-		__219( EVENT_GOAL, goal._290, string.Empty, false, false, null );
+		__219( EVENT_GOAL, goal.Name, string.Empty, false, false, null );
 	}
 
 	private void Run( UserEvent userEvent, Variable variable )
@@ -854,7 +854,7 @@ public class Scene
 		Frame frame = sceneObj.__299();
 		if( frame == null || frame.m_sprite == null )
 			return false;
-		return sceneObj._408.__239( x, y );
+		return sceneObj._408.Contains( x, y );
 	}
 
 	// _484 is every object ordered by depth: its y (the placed one for a fixed depth) plus its
@@ -883,7 +883,7 @@ public class Scene
 	// The scroll that puts world x at screen x at the given zoom.
 	private int ScrollFor( int x, int screenX, float zoom )
 	{
-		float centre = G._130._171.width / 2f;
+		float centre = G.Game._171.width / 2f;
 		return (int)( x - centre - ( screenX - centre ) / zoom );
 	}
 
@@ -891,7 +891,7 @@ public class Scene
 	// the left.
 	private int ClampScroll( int scroll, float zoom )
 	{
-		float centre = G._130._171.width / 2f;
+		float centre = G.Game._171.width / 2f;
 		int most = (int)( _16 - centre - centre / zoom );
 		int least = (int)( centre / zoom - centre );
 		if( scroll > most )
@@ -904,19 +904,19 @@ public class Scene
 	// A layer at an opacity, page by page as GraphicsDevice draws a BackgroundSprite.
 	private void DrawLayer( BackgroundSprite sprite, Rectangle rc, float opacity )
 	{
-		if( sprite._464 == 0 )
+		if( sprite.m_rows == 0 )
 		{
-			G._122.__204( sprite._391[0]._11, rc, opacity );
+			G.Device.Draw( sprite.m_sprites[0].m_material, rc, opacity );
 			return;
 		}
-		int tileWidth = 1024 * rc.width / sprite._16;
-		int tileHeight = 1024 * rc.height / sprite._17;
-		for( int i = 0; i < sprite._464; i ++ )
+		int tileWidth = 1024 * rc.width / sprite.m_width;
+		int tileHeight = 1024 * rc.height / sprite.m_height;
+		for( int i = 0; i < sprite.m_rows; i ++ )
 		{
-			for( int j = 0; j < sprite._463; j ++ )
+			for( int j = 0; j < sprite.m_columns; j ++ )
 			{
 				Rectangle page = new Rectangle( rc.x + j * tileWidth, rc.y + i * tileHeight, tileWidth, tileHeight );
-				G._122.__204( sprite._391[i * sprite._463 + j]._11, page, opacity );
+				G.Device.Draw( sprite.m_sprites[i * sprite.m_columns + j].m_material, page, opacity );
 			}
 		}
 	}

@@ -134,96 +134,96 @@ public class SceneObj
 
 	public void __31(Stream stream)
 	{
-		G.__78(stream, _546);
-		G.__78(stream, _547);
-		G.__78(stream, _548);
-		G.__78(stream, _504);
-		G.__75(stream, _545);
-		G.__75(stream, _549);
-		G.__74(stream, _550);
-		G.__75(stream, _551);
+		G.WriteString(stream, _546);
+		G.WriteString(stream, _547);
+		G.WriteString(stream, _548);
+		G.WriteString(stream, _504);
+		G.WriteByte(stream, _545);
+		G.WriteByte(stream, _549);
+		G.WriteBool(stream, _550);
+		G.WriteByte(stream, _551);
 
 		// WALK and TALK are saved as STOP so a restored object does not resume a move or speech
 		// that is gone.
 		if (_44 == null)
 		{
-			G.__78(stream, _546);
+			G.WriteString(stream, _546);
 		}
 		else
 		{
-			if (_44._290 == _547 || _44._290 == _548)
+			if (_44.m_name == _547 || _44.m_name == _548)
 			{
-				G.__78(stream, _546);
+				G.WriteString(stream, _546);
 			}
 			else
 			{
-				G.__78(stream, _44._290);
+				G.WriteString(stream, _44.m_name);
 			}
 		}
 
 		if (m_animGoal == null)
 		{
-			G.__78(stream, string.Empty);
+			G.WriteString(stream, string.Empty);
 		}
 		else
 		{
-			G.__78(stream, m_animGoal._290);
+			G.WriteString(stream, m_animGoal.Name);
 		}
 
-		G.__78(stream, m_animDialog);
-		G.__76(stream, m_animSentence);
-		G.__75(stream, _41);
+		G.WriteString(stream, m_animDialog);
+		G.WriteShort(stream, m_animSentence);
+		G.WriteByte(stream, _41);
 
-		G.__78(stream, (_576 != null && _576._397 != null) ? _576._397._1 : string.Empty);
-		G.__76(stream, _577);
-		G.__76(stream, _578);
+		G.WriteString(stream, (_576 != null && _576._397 != null) ? _576._397._1 : string.Empty);
+		G.WriteShort(stream, _577);
+		G.WriteShort(stream, _578);
 
 		// Position is written only for the current scene; other scenes restore from their
 		// placement data.
-		if(G._130.__165() == _529)
+		if(G.Game.__165() == _529)
 		{
-			G.__74(stream, true);
-			G.__76(stream, __287());
-			G.__76(stream, __288());
-			G.__76(stream, _590);
-			G.__76(stream, _591);
+			G.WriteBool(stream, true);
+			G.WriteShort(stream, __287());
+			G.WriteShort(stream, __288());
+			G.WriteShort(stream, _590);
+			G.WriteShort(stream, _591);
 		}
 		else
 		{
-			G.__74(stream, false);
+			G.WriteBool(stream, false);
 		}
 	}
 
 	public void __32(Asset asset)
 	{
-		_546 = asset.__12();
-		_547 = asset.__12();
-		_548 = asset.__12();
+		_546 = asset.ReadString();
+		_547 = asset.ReadString();
+		_548 = asset.ReadString();
 
-		_504 = asset.__12();
-		_545 = asset.__8();
+		_504 = asset.ReadString();
+		_545 = asset.ReadSByte();
 
-		_549 = asset.__8();
-		_550 = asset.__7();
-		_551 = asset.__8();
+		_549 = asset.ReadSByte();
+		_550 = asset.ReadBool();
+		_551 = asset.ReadSByte();
 
-		__293(asset.__12());
-		m_animGoal = _529.__253(asset.__12());
-		m_animDialog = asset.__12();
-		m_animSentence = asset.__10();
-		__295(asset.__8());
+		__293(asset.ReadString());
+		m_animGoal = _529.__253(asset.ReadString());
+		m_animDialog = asset.ReadString();
+		m_animSentence = asset.ReadShort();
+		__295(asset.ReadSByte());
 
-		_576 = G._130.__173(_529._1, asset.__12());
-		_577 = asset.__10();
-		_578 = asset.__10();
+		_576 = G.Game.__173(_529._1, asset.ReadString());
+		_577 = asset.ReadShort();
+		_578 = asset.ReadShort();
 
-		m_dataLoaded = asset.__7();
+		m_dataLoaded = asset.ReadBool();
 		if(m_dataLoaded)
 		{
-			_541 = asset.__10();
-			_542 = asset.__10();
-			_543 = asset.__10();
-			_544 = asset.__10();
+			_541 = asset.ReadShort();
+			_542 = asset.ReadShort();
+			_543 = asset.ReadShort();
+			_544 = asset.ReadShort();
 		}
 	}
 
@@ -360,15 +360,15 @@ public class SceneObj
 	{
 		bool animated = _44 == anim;
 
-		if (_44 != null && _44._391 != null && !animated)
+		if (_44 != null && _44.m_sprites != null && !animated)
 		{
-			for (int i = 0; i < _44._391.Count; i++)
+			for (int i = 0; i < _44.m_sprites.Count; i++)
 			{
-				_44._391[i].__54();
+				_44.m_sprites[i].UnloadContent();
 			}
 		}
 
-		G._130._253 = false;
+		G.Game._253 = false;
 
 		m_animGoal = null;
 		m_animDialog = string.Empty;
@@ -388,18 +388,18 @@ public class SceneObj
 		}
 		else
 		{
-			bool shouldLoad = _44._391 != null && _44._391.Count > 0 && _44._391[0]._11 == null;
+			bool shouldLoad = _44.m_sprites != null && _44.m_sprites.Count > 0 && _44.m_sprites[0].m_material == null;
 
-			if (_44._391 != null)
+			if (_44.m_sprites != null)
 			{
 				if (!animated || shouldLoad)
 				{
-					Asset asset = G.__73(G._99);
+					Asset asset = G.OpenAsset(G.GraphicsFile);
 					if (asset != null)
 					{
-						for (int i = 0; i < _44._391.Count; i++)
+						for (int i = 0; i < _44.m_sprites.Count; i++)
 						{
-							_44._391[i].__53(asset);
+							_44.m_sprites[i].LoadContent(asset);
 						}
 					}
 				}
@@ -418,13 +418,13 @@ public class SceneObj
 	{
 		if (_44 == null || dir == -1) return;
 
-		if (_44.__220(dir))
+		if (_44.HasDir(dir))
 		{
 			_41 = dir;
 		}
-		else if (!_44.__220(_41))
+		else if (!_44.HasDir(_41))
 		{
-			_41 = _44._405._34;
+			_41 = _44.m_defaultDir.m_direction;
 		}
 
 		_25 = 0;
@@ -442,7 +442,7 @@ public class SceneObj
 		if (_44 == null) return null;
 		if (_41 == -1) return null;
 
-		return _44._404[_41];
+		return _44.m_dirs[_41];
 	}
 
 	public void __297(SceneObj sceneObj)
@@ -491,10 +491,10 @@ public class SceneObj
 	public Frame __299()
 	{
 		if (_44 == null) return null;
-		if (_41 == -1 || _41 >= _44._404.Length) return null;
-		if (_25 >= _44._404[_41].__224()) return null;
+		if (_41 == -1 || _41 >= _44.m_dirs.Length) return null;
+		if (_25 >= _44.m_dirs[_41].GetFrameCount()) return null;
 
-		return _44._404[_41]._406[_25];
+		return _44.m_dirs[_41].m_frames[_25];
 	}
 
 	public SceneCell __300(int x, int y)
@@ -569,7 +569,7 @@ public class SceneObj
 			int _x = cell.__287();
 			int _y = cell.__288();
 
-			int dist = G.__86(x, y, _x, _y);
+			int dist = G.DistanceSquared(x, y, _x, _y);
 			if (dist < minDist)
 			{
 				minDist = dist;
@@ -707,7 +707,7 @@ public class SceneObj
 							localSpanT = (float)(y - y1) / (float)(y2 - y1);
 						}
 
-						scale = G.__81(localSpanT, _538[i], _538[i + 1]);
+						scale = G.Lerp(localSpanT, _538[i], _538[i + 1]);
 						break;
 					}
 				}
@@ -760,7 +760,7 @@ public class SceneObj
 							localSpanT = (float)(y - y1) / (float)(y2 - y1);
 						}
 
-						scale = G.__81(localSpanT, _540[i], _540[i + 1]);
+						scale = G.Lerp(localSpanT, _540[i], _540[i + 1]);
 						break;
 					}
 				}
@@ -777,7 +777,7 @@ public class SceneObj
 	{
 		// A walk already in progress keeps its animation so re-targeting mid-walk does not restart
 		// the WALK cycle.
-		bool keepCurAnim = (_44 != null && _44._290 == _547);
+		bool keepCurAnim = (_44 != null && _44.m_name == _547);
 
 		__311(keepCurAnim);
 		if (_536 == null || _536[_551] == null  || _536[_551]._601 == null) return;
@@ -802,7 +802,7 @@ public class SceneObj
 			{
 				bUpdateDir = true;
 				Anim anim = _397.__218(_547);
-				if(anim == null || anim._19 == 0)
+				if(anim == null || anim.m_maxFrameCount == 0)
 				{
 					_585 = false;
 					__293(_546);
@@ -817,7 +817,7 @@ public class SceneObj
 			_581 = msg;
 
 			sheet._601.__243(_588, _589, 0);
-			_593 = G.__87(_588, _589, sheet._601._431, sheet._601._432);
+			_593 = G.GetAngle(_588, _589, sheet._601._431, sheet._601._432);
 			if (_593 == -1.0f)
 			{
 				_593 = 0.0f;
@@ -840,18 +840,18 @@ public class SceneObj
 				AnimDir dir1 = __296(); // 현재 방향
 				Anim anim_wait = _397.__218(_546);
 
-				if (dir1 != null && anim_wait != null && anim_wait._19 > 0)
+				if (dir1 != null && anim_wait != null && anim_wait.m_maxFrameCount > 0)
 				{
 					// 움직이기 시작할 때 방향을 바꾸도록 변경!
-					int dirNow = dir1._34;
-					int dir2 = G.__92(_593); // 걸어갈 방향을 의미하는 360도 기준 각도로 변환하기.
-					if (dir2 == -1 || !anim_wait.__220(dir2)) {
-						dir2 = G.__91(_593, dirNow);
+					int dirNow = dir1.m_direction;
+					int dir2 = G.GetDirectionOfAngle(_593); // 걸어갈 방향을 의미하는 360도 기준 각도로 변환하기.
+					if (dir2 == -1 || !anim_wait.HasDir(dir2)) {
+						dir2 = G.GetSideOfAngle(_593, dirNow);
 					}
 
 					// 두 방향으로 돌아서 이동해본 후, 짧은 경로로 둘 중 하나를 선택하자!
-					List<AnimDir> animDirs1 = anim_wait.__222(dirNow, dir2);
-					List<AnimDir> animDirs2 = anim_wait.__223(dirNow, dir2);
+					List<AnimDir> animDirs1 = anim_wait.GetTurnClockwise(dirNow, dir2);
+					List<AnimDir> animDirs2 = anim_wait.GetTurnCounterClockwise(dirNow, dir2);
 
 					// Both turn directions are tried and the shorter list of intermediate facings
 					// is used; on a tie, turning from 1 to 0 takes the first list, otherwise the
@@ -879,7 +879,7 @@ public class SceneObj
 							this._583 = new int[nTurnCnt];
 							for (int i = 0; i < nTurnCnt; i++)
 							{
-								_583[i] = animDirs[i+1]._34;
+								_583[i] = animDirs[i+1].m_direction;
 							}
 							_582 = 0;
 							_584 = 0.0f;
@@ -894,7 +894,7 @@ public class SceneObj
 
 			__316();
 
-			Scene scene = G._130.__165();
+			Scene scene = G.Game.__165();
 			// Scene event kind 7 with "BEGIN" is raised after movement is set up, so handlers see
 			// the new path state.
 			scene.__219(7, _397._1, "BEGIN", false, false, null);
@@ -918,7 +918,7 @@ public class SceneObj
 		// started.
 		if(_581 != null && _581._292 == 1)
 		{
-			Scene scene = G._130.__165();
+			Scene scene = G.Game.__165();
 			if (scene == null)
 			{
 				_581 = null;
@@ -942,7 +942,7 @@ public class SceneObj
 							{
 								__295(_msg._367);
 							}
-							G._130.__180(_msg._422._397, _msg.m_subObj);
+							G.Game.__180(_msg._422._397, _msg.m_subObj);
 						}
 						else
 						{
@@ -972,7 +972,7 @@ public class SceneObj
 							{
 								__295(_msg._367);
 							}
-							G._130.__181(_msg._422._397, _msg.m_subObj);
+							G.Game.__181(_msg._422._397, _msg.m_subObj);
 						}
 						else
 						{
@@ -1002,7 +1002,7 @@ public class SceneObj
 							{
 								__295(_msg._367);
 							}
-							G._130.__182(_msg.m_objA, _msg.m_objB, _msg.m_subObj, _msg.m_twice);
+							G.Game.__182(_msg.m_objA, _msg.m_objB, _msg.m_subObj, _msg.m_twice);
 						}
 						else
 						{
@@ -1154,13 +1154,13 @@ public class SceneObj
 							}
 							// The goal only advances if it is still at the step this message was
 							// made for.
-							if (_msg._369 != null && _msg._369._292 == _msg._370)
+							if (_msg._369 != null && _msg._369.StateIndex == _msg._370)
 							{
-								_msg._369.__192();
+								_msg._369.Next();
 							}
 							if (_msg._31 != string.Empty)
 							{
-								G._130.__174(_msg._31, _msg._344);
+								G.Game.__174(_msg._31, _msg._344);
 							}
 						}
 						else
@@ -1226,7 +1226,7 @@ public class SceneObj
 				{
 					__293(_547);
 				}
-				else if (__294() == null || __294()._290 != _546)
+				else if (__294() == null || __294().m_name != _546)
 				{
 					__293(_546);
 				}
@@ -1244,7 +1244,7 @@ public class SceneObj
 			}
 		}
 
-		G._130.__151();
+		G.Game.__151();
 	}
 
 	public int __313(Sentence sentence, int indexParagraph)
@@ -1252,16 +1252,16 @@ public class SceneObj
 		// A new speech line is ignored while one is still active.
 		if (_563 != -1) return 0;
 
-		int width = G._130._171.width / 2;
+		int width = G.Game._171.width / 2;
 
 		if(_397 == null)
 		{
-			width = (int)(G._130._171.width / 1.5f);
+			width = (int)(G.Game._171.width / 1.5f);
 		}
 		else
 		{
 			AnimDir dir = __296();
-			_573 = dir == null ? -1 : dir._34;
+			_573 = dir == null ? -1 : dir.m_direction;
 			_575 = false;
 			_574 = false;
 
@@ -1269,12 +1269,12 @@ public class SceneObj
 			if (sentence._44 != string.Empty)
 			{
 				anim = _397.__218(sentence._44);
-				if (anim != null && anim._19 > 0 && anim._399 != -1 && anim._402 != -1)
+				if (anim != null && anim.m_maxFrameCount > 0 && anim.m_repeatCount != -1 && anim.m_loopRepeatCount != -1)
 				{
 					_575 = true;
 				}
 			}
-			if (anim == null || anim._19 == 0)
+			if (anim == null || anim.m_maxFrameCount == 0)
 			{
 				anim = _397.__218(_548);
 			}
@@ -1283,16 +1283,16 @@ public class SceneObj
 				_574 = sentence._45;
 			}
 
-			if (anim == null || anim._19 == 0)
+			if (anim == null || anim.m_maxFrameCount == 0)
 			{
-				if (__294() == null || __294()._290 != _546)
+				if (__294() == null || __294().m_name != _546)
 				{
 					__293(_546);
 				}
 			}
 			else 
 			{
-				__293(anim._290);
+				__293(anim.m_name);
 			}
 
 			// Facing a named object takes precedence over a fixed direction in the sentence.
@@ -1325,23 +1325,23 @@ public class SceneObj
 		// set.
 		if (sentence._35 == false && sentence._46 == true)
 		{
-			indexParagraph = G.__95(lines.Length);
+			indexParagraph = G.Random(lines.Length);
 		}
 
 		_563 = 0;
 		_564 = 0;
 
-		G.__96(_565, _566, _567, _568, lines[indexParagraph], G._130.__115(), width);
+		G.WrapText(_565, _566, _567, _568, lines[indexParagraph], G.Game.__115(), width);
 
 		__314();
 
 		if (sentence._49 == null)
 		{
-			G._130.__152(string.Empty);
+			G.Game.__152(string.Empty);
 		}
 		else
 		{
-			G._130.__152(sentence._49.__49(indexParagraph));
+			G.Game.__152(sentence._49.__49(indexParagraph));
 		}
 
 		return indexParagraph;
@@ -1351,7 +1351,7 @@ public class SceneObj
 	{
 		if (_563 == -1) return;
 
-		G._130._229._348 = G._130._24;
+		G.Game._229._348 = G.Game._24;
 
 		// Move past the lines just shown; when none are left the speech ends.
 		_563 += _564;
@@ -1396,13 +1396,13 @@ public class SceneObj
 		_571 = 0;
 
 		// CJK reading time counts characters; other scripts use the summed line widths.
-		if( G._130.__125() == Localization.ALPHABET.CJK )
+		if( G.Game.__125() == Localization.ALPHABET.CJK )
 		{
-			_572 = Localization.__208( length1 );
+			_572 = Localization.GetSubtitleDuration( length1 );
 		}
 		else
 		{
-			_572 = Localization.__208( length2 );
+			_572 = Localization.GetSubtitleDuration( length2 );
 		}
 	}
 
@@ -1417,12 +1417,12 @@ public class SceneObj
 
 		if (__315())
 		{
-			_571 += G._130._289;
+			_571 += G.Game._289;
 			// A duration of -1 keeps the page up until something else advances it.
 			if (_571 >= _572 && _572 != -1)
 			{
 				// The last page stays while _282 is set; earlier pages always advance.
-				if (G._130._282 == null || _563 + _564 < _565.Count)
+				if (G.Game._282 == null || _563 + _564 < _565.Count)
 				{
 					if (!_575)
 					{
@@ -1442,7 +1442,7 @@ public class SceneObj
 		{
 			if (_582 != -1)
 			{
-				_584 += G._130._289;
+				_584 += G.Game._289;
 				if (_584 >= _397._383)
 				{
 					_584 = 0.0f;
@@ -1506,8 +1506,8 @@ public class SceneObj
 
 		bool frameTick = false;
 
-		_552 += G._130._289;
-		if (_552 >= 1.0f / anim._18)
+		_552 += G.Game._289;
+		if (_552 >= 1.0f / anim.m_frameRate)
 		{
 			_552 = 0.0f;
 			frameTick = true;
@@ -1517,7 +1517,7 @@ public class SceneObj
 		bool outFrameForBegin = false;
 		if (frameTick)
 		{
-			if (anim._403 != PROFILE.NEUTRAL)
+			if (anim.m_profile != PROFILE.NEUTRAL)
 			{
 				__319();
 			}
@@ -1534,21 +1534,21 @@ public class SceneObj
 				int _animSentence = m_animSentence;
 
 				// A last frame of -1 means the loop range ends at the direction's final frame.
-				int finalFrame = (anim._401 == -1) ? dir.__224() - 1 : anim._401;
-				// _554 == -1 marks the inner loop (frames _400.._401) as done; _402 == -1 loops it
+				int finalFrame = (anim.m_loopEnd == -1) ? dir.GetFrameCount() - 1 : anim.m_loopEnd;
+				// _554 == -1 marks the inner loop (frames m_loopStart..m_loopEnd) as done; m_loopRepeatCount == -1 loops it
 				// forever, a positive value repeats it that many times, 0 never repeats.
 				if (_25 > finalFrame && _554 != -1)
 				{
-					if (anim._402 == -1)
+					if (anim.m_loopRepeatCount == -1)
 					{
-						_25 = anim._400;
+						_25 = anim.m_loopStart;
 					}
-					else if (anim._402 > 0)
+					else if (anim.m_loopRepeatCount > 0)
 					{
 						_554++;
-						if (_554 <= anim._402)
+						if (_554 <= anim.m_loopRepeatCount)
 						{
-							_25 = anim._400;
+							_25 = anim.m_loopStart;
 						}
 						else
 						{
@@ -1561,19 +1561,19 @@ public class SceneObj
 					}
 				}
 
-				// After the last frame the whole clip restarts if _399 is -1, or up to _399 more
+				// After the last frame the whole clip restarts if m_repeatCount is -1, or up to m_repeatCount more
 				// times; otherwise the clip ends.
-				if (_25 >= dir.__224())
+				if (_25 >= dir.GetFrameCount())
 				{
-					if (anim._399 == -1)
+					if (anim.m_repeatCount == -1)
 					{
 						_25 = 0;
 						_554 = 0;
 					}
-					else if (anim._399 > 0)
+					else if (anim.m_repeatCount > 0)
 					{
 						_553++;
-						if (_553 <= anim._399)
+						if (_553 <= anim.m_repeatCount)
 						{
 							_25 = 0;
 							_554 = 0;
@@ -1598,7 +1598,7 @@ public class SceneObj
 					// animation.
 					if (!flag && __315())
 					{
-						if (G._130._282 == null || _563 + _564 < _565.Count)
+						if (G.Game._282 == null || _563 + _564 < _565.Count)
 						{
 							__314();
 						}
@@ -1606,16 +1606,16 @@ public class SceneObj
 
 					if (_animGoal != null)
 					{
-						G._130._253 = false;
+						G.Game._253 = false;
 						m_animGoal = null;
-						_animGoal.__192();
+						_animGoal.Next();
 					}
 					if (_animDialog != string.Empty)
 					{
-						G._130._253 = false;
+						G.Game._253 = false;
 						m_animDialog = string.Empty;
 						m_animSentence = 0;
-						G._130.__174(_animDialog, _animSentence);
+						G.Game.__174(_animDialog, _animSentence);
 					}
 				}
 			}
@@ -1625,15 +1625,15 @@ public class SceneObj
 		// Stage 2 message: the action animation is playing and the command fires at a trigger
 		// frame; -2 uses the animation's own trigger frame, -1 waits for the clip to end, any
 		// other value is a frame index.
-		if (_581 != null && _581._292 == 2 && G._130.__165() != null)
+		if (_581 != null && _581._292 == 2 && G.Game.__165() != null)
 		{
 			bool flagEnd = false;
 			switch (_581._368)
 			{
 				case -2:
-					if (_581._44._398 == -1)
+					if (_581._44.m_triggerFrame == -1)
 					{
-						if (prevIndexFrame >= dir.__224() && outFrameForBegin)
+						if (prevIndexFrame >= dir.GetFrameCount() && outFrameForBegin)
 						{
 							flagEnd = true;
 						}
@@ -1641,14 +1641,14 @@ public class SceneObj
 					}
 					else
 					{
-						if (prevIndexFrame >= _581._44._398)
+						if (prevIndexFrame >= _581._44.m_triggerFrame)
 						{
 							flagEnd = true;
 						}
 					}
 					break;
 				case -1:
-					if (prevIndexFrame >= dir.__224() && outFrameForBegin)
+					if (prevIndexFrame >= dir.GetFrameCount() && outFrameForBegin)
 					{
 						flagEnd = true;
 					}
@@ -1662,7 +1662,7 @@ public class SceneObj
 			}
 			if (flagEnd)
 			{
-				Scene scene = G._130.__165();
+				Scene scene = G.Game.__165();
 
 				int m_cmd = _581._55;
 				SceneObj m_sceneObj = _581._422;
@@ -1685,13 +1685,13 @@ public class SceneObj
 				switch (m_cmd)
 				{
 					case (int)CMD.TOUCH:
-						G._130.__180(m_sceneObj._397, m_subObj);
+						G.Game.__180(m_sceneObj._397, m_subObj);
 						break;
 					case (int)CMD.USE:
-						G._130.__181(m_sceneObj._397, m_subObj);
+						G.Game.__181(m_sceneObj._397, m_subObj);
 						break;
 					case (int)CMD.GIVE:
-						G._130.__182(m_objA, m_objB, m_subObj, m_twice);
+						G.Game.__182(m_objA, m_objB, m_subObj, m_twice);
 						break;
 					case (int)CMD.USE_ON:
 						scene.__277(m_objA, m_label);
@@ -1707,13 +1707,13 @@ public class SceneObj
 						break;
 					case (int)CMD.TALK:
 						{
-							if (m_goalA != null && m_goalA._292 == m_goalNextFrame)
+							if (m_goalA != null && m_goalA.StateIndex == m_goalNextFrame)
 							{
-								m_goalA.__192();
+								m_goalA.Next();
 							}
 							if (m_filename != string.Empty)
 							{
-								G._130.__174(m_filename, m_sentence);
+								G.Game.__174(m_filename, m_sentence);
 							}
 						}
 						break;
@@ -1723,7 +1723,7 @@ public class SceneObj
 
 		// A trail frame is kept every _380 seconds; the list is trimmed to _381 entries, newest
 		// first.
-		if (_397._379 && (G._130._24 - _560) > _397._380)
+		if (_397._379 && (G.Game._24 - _560) > _397._380)
 		{
 			Frame frame = __299();
 			if (frame != null)
@@ -1741,7 +1741,7 @@ public class SceneObj
 					_559.RemoveRange( _397._381, _559.Count - _397._381 );
 				}
 
-				_560 = G._130._24;
+				_560 = G.Game._24;
 			}
 		}
 	}
@@ -1785,7 +1785,7 @@ public class SceneObj
 		float fScaledSpeed = speedMutiplyResult * _68;
 		// Step length in 1/1000 units for this frame: speed times depth scale times frame time,
 		// e.g. speed 60, scale 0.5, dt 0.02 gives 600.
-		int speedPower8 = (int)(fScaledSpeed * G._130._289 * 1000.0f);
+		int speedPower8 = (int)(fScaledSpeed * G.Game._289 * 1000.0f);
 		// NOTE: radianDegree가 0,90,180,270도 일 때, Mathf.Sin과 Mathf.Cos 이 계산은 같은 결과를 리턴하지 못해, 16000 값을 초과하여
 		// _lastX와 _lastY엔 16000이 고정으로 남아, 어디서 막혔는지 문제 파악이 어려웠었다!
 		// (단, 정확히 0, 90, 180, 270도는 잘 되었나, 그 근처 (예: 0.00001245) 각도 일 때 안되었다!
@@ -1811,7 +1811,7 @@ public class SceneObj
 			_590 = _588 / 16000;
 			_591 = _589 / 16000;
 
-			_593 = G.__87( _588, _589, sheet._601._431, sheet._601._432 );
+			_593 = G.GetAngle( _588, _589, sheet._601._431, sheet._601._432 );
 			if (_593 == -1.0f)
 			{
 				_593 = 0.0f;
@@ -1829,31 +1829,31 @@ public class SceneObj
 			_591 = _589 / 16000;
 
 			// HACK: 최종 위치가 Scene의 벽 너머일 수 있으니 좌표값을 보정해준다!
-			_588 = G.__89(_588);
-			_589 = G.__89(_589);
+			_588 = G.CentreInCell(_588);
+			_589 = G.CentreInCell(_589);
 			Stop();
 
-			Scene scene = G._130.__165();
+			Scene scene = G.Game.__165();
 			scene.__219(7, _397._1, "END", false, false, null);
 		}
 		else
 		{
 			SceneCell cell = __300( __287(), __288() );
 			if (cell != null && cell._502 != string.Empty &&
-				_44 != null && _44._290 != cell._502)
+				_44 != null && _44.m_name != cell._502)
 			{
 				__293(cell._502);
 			}
 
-			float finalRadian = G.__87( ( G.__89(_588) ), G.__89(_589), sheet._601._431, sheet._601._432 );
+			float finalRadian = G.GetAngle( ( G.CentreInCell(_588) ), G.CentreInCell(_589), sheet._601._431, sheet._601._432 );
 			if (finalRadian != -1.0f)
 			{
-				int dir = G.__92( finalRadian );
-				if (dir != _41 && _44 != null && !_44.__220( dir ))
+				int dir = G.GetDirectionOfAngle( finalRadian );
+				if (dir != _41 && _44 != null && !_44.HasDir( dir ))
 				{
-					dir = G.__91( finalRadian, _41 );
+					dir = G.GetSideOfAngle( finalRadian, _41 );
 				}
-				if (dir != _41 && _44 != null && _44.__220( dir ))
+				if (dir != _41 && _44 != null && _44.HasDir( dir ))
 				{
 					if (cell == null || cell._503[dir])
 					{
@@ -1868,8 +1868,8 @@ public class SceneObj
 		if (!__318())
 		{
 			__311(false);
-			_588 = G.__89(_lastX16000);
-			_589 = G.__89(_lastY16000);
+			_588 = G.CentreInCell(_lastX16000);
+			_589 = G.CentreInCell(_lastY16000);
 			_590 = _588 / 16000;
 			_591 = _589 / 16000;
 			_593 = 0.0f;
@@ -1887,13 +1887,13 @@ public class SceneObj
 		Spot spot1 = path._594[path._7];
 		if (path._596 > 0.0f)
 		{
-			path._595 += G._130._289;
+			path._595 += G.Game._289;
 			if (path._595 < path._596) return;
 
 			path._596 = 0.0f;
 		}
 
-		float tickSpeed = spot1._598 * G._130._289;
+		float tickSpeed = spot1._598 * G.Game._289;
 
 		float x1 = _588 / 1000.0f;
 		float y1 = _589 / 1000.0f;
@@ -1914,8 +1914,8 @@ public class SceneObj
 			}
 
 			Spot spot2 = path._594[prevIndexSpot];
-			float finalRadian = G.__87((int)x1, (int)y1, spot2._297, spot2._298);
-			float dist = G.__85((int)x1, (int)y1, spot2._297, spot2._298);
+			float finalRadian = G.GetAngle((int)x1, (int)y1, spot2._297, spot2._298);
+			float dist = G.Distance((int)x1, (int)y1, spot2._297, spot2._298);
 
 			if (tickSpeed < dist)
 			{
@@ -1963,7 +1963,7 @@ public class SceneObj
 		// new one.
 		if (_592 == keyBefore) return true;
 
-		Scene scene = G._130.__165();
+		Scene scene = G.Game.__165();
 		if (scene == null) return true;
 
 		if (keyBefore != string.Empty)
@@ -2002,7 +2002,7 @@ public class SceneObj
 		}
 		else
 		{
-			aniRect = frame._408;
+			aniRect = frame.m_rect;
 			topRect = aniRect;
 		}
 
@@ -2034,14 +2034,14 @@ public class SceneObj
 	public void __319()
 	{
 		AnimDir animDir = __296();
-		if (animDir == null || animDir.__224() == 0) return;
+		if (animDir == null || animDir.GetFrameCount() == 0) return;
 
 		_556++;
 		// Playback of a prebuilt random frame sequence; -1 ends it and a new one is built below.
 		int nFrameIndex = _555[_556];
 		if (nFrameIndex != -1)
 		{
-			if (nFrameIndex < animDir.__224())
+			if (nFrameIndex < animDir.GetFrameCount())
 			{
 				_25 = nFrameIndex;
 			}
@@ -2054,28 +2054,28 @@ public class SceneObj
 
 		{
 			int valN = 0;
-			switch (_44._403)
+			switch (_44.m_profile)
 			{
 				case PROFILE.ARROGANT:
 				case PROFILE.CALM:
 				case PROFILE.MODEST:
-					valN = G.__95(4, 6);
+					valN = G.Random(4, 6);
 					break;
 				case PROFILE.NEUTRAL:
 				case PROFILE.PROUD:
 				case PROFILE.SHY:
-					valN = G.__95(2, 5);
+					valN = G.Random(2, 5);
 					break;
 				case PROFILE.ANGRY:
 				case PROFILE.HYSTERIC:
 				case PROFILE.NERVOUS:
-					valN = G.__95(1, 3);
+					valN = G.Random(1, 3);
 					break;
 			}
 
 			// The frames are split into three equal groups; fewer than 3 frames leaves the frame
 			// unchanged, and the run stays at its end so the next call tries again.
-			int splitCnt = animDir.__224() / 3;
+			int splitCnt = animDir.GetFrameCount() / 3;
 			if(splitCnt == 0)
 			{
 				_556--;
@@ -2086,24 +2086,24 @@ public class SceneObj
 			int idSpecial = 0;
 			if (idNow == 0)
 			{
-				switch (_44._403)
+				switch (_44.m_profile)
 				{
 					case PROFILE.MODEST:
 					case PROFILE.NERVOUS:
 					case PROFILE.SHY:
 						// Only from the first group does the next run move to group 1 or 2, with
 						// odds set by the profile.
-						idSpecial = G.__95(6) == 0 ? 2 : 1;
+						idSpecial = G.Random(6) == 0 ? 2 : 1;
 						break;
 					case PROFILE.NEUTRAL:
 					case PROFILE.CALM:
 					case PROFILE.HYSTERIC:
-						idSpecial = G.__95(2) == 0 ? 1 : 2;
+						idSpecial = G.Random(2) == 0 ? 1 : 2;
 						break;
 					case PROFILE.ANGRY:
 					case PROFILE.ARROGANT:
 					case PROFILE.PROUD:
-						idSpecial = G.__95(6) == 0 ? 1 : 2;
+						idSpecial = G.Random(6) == 0 ? 1 : 2;
 						break;
 				}
 			}
@@ -2119,7 +2119,7 @@ public class SceneObj
 			{
 				do
 				{
-					m = idSpecial * splitCnt + G.__95(splitCnt);
+					m = idSpecial * splitCnt + G.Random(splitCnt);
 					// No frame repeats twice in a row; NEUTRAL also avoids the same position
 					// within a group. A group of one frame has no other to pick.
 					if(splitCnt > 1 && i > 0 && m == _555[i-1])
@@ -2127,7 +2127,7 @@ public class SceneObj
 						continue;
 					}
 
-					if( _44._403 == PROFILE.NEUTRAL && splitCnt > 1 &&
+					if( _44.m_profile == PROFILE.NEUTRAL && splitCnt > 1 &&
 						i>0 && _555[i-1] % splitCnt == m % splitCnt)
 					{
 						continue;
@@ -2159,7 +2159,7 @@ public class SceneObj
 
 				Rectangle r = _559[i];
 				r.x -= _529._347 * 10;
-				G._122.__204(trFrame, r, transparency);
+				G.Device.Draw(trFrame, r, transparency);
 			}
 		}
 
@@ -2168,25 +2168,25 @@ public class SceneObj
 		{
 			if ((int)_534 == (int)BLENDMODE.NONE)
 			{
-				G._122.__204(frame, _557, 1.0f);
+				G.Device.Draw(frame, _557, 1.0f);
 			}
 			else
 			{
-				G._129.mainTexture = (Texture)frame.m_sprite._12;
+				G.BlendMaterial.mainTexture = (Texture)frame.m_sprite.m_texture;
 
-				G._122.SetFineRect(_557);
-				G._122.SetSource(frame.m_source, frame.m_sprite._626, frame.m_sprite._627, frame._411, frame._412);
-				G._122.Render(G._129, 1.0f);
-				G._122.ResetSource();
+				G.Device.SetFineRect(_557);
+				G.Device.SetSource(frame.m_source, frame.m_sprite.m_width, frame.m_sprite.m_height, frame.m_isRotated, frame.m_isFlipped);
+				G.Device.Render(G.BlendMaterial, 1.0f);
+				G.Device.ResetSource();
 
-				G._129.mainTexture = null;
+				G.BlendMaterial.mainTexture = null;
 			}
 		}
 	}
 
 	public void __320()
 	{
-		if (_563 == -1 || (int)G._130._234 == (int)PLAYMODE.PREV || !G._130._139) return;
+		if (_563 == -1 || (int)G.Game._234 == (int)PLAYMODE.PREV || !G.Game._139) return;
 
 		int cnt = 0;
 		for (int i = 0; i < _564; i++)
@@ -2200,16 +2200,16 @@ public class SceneObj
 		string[] textArray = new string[cnt];
 		Point[] pointArray = new Point[cnt];
 
-		int marginScreen = G._130.__115().m_spaceWidth;
-		int marginUp = G._130.__115().m_rowHeight / 2; // marginUp = marginDown 와 같다고 가정하고 변수를 하나만 만듬.
+		int marginScreen = G.Game.__115().m_spaceWidth;
+		int marginUp = G.Game.__115().m_rowHeight / 2; // marginUp = marginDown 와 같다고 가정하고 변수를 하나만 만듬.
 
 		// NOTE: 대화할 사물의 screenPos를 구하는 부분
 		int screenX = 0;
 		int screenY = 0;
 		if (_397 == null)
 		{
-			screenX = G._130._171.width / 2;
-			screenY = G._130._171.height; // NOTE: 사운드 형태로 출력되는 대사의 스크린Y 값을 찾고 있으므로, height가 기준이다!
+			screenX = G.Game._171.width / 2;
+			screenY = G.Game._171.height; // NOTE: 사운드 형태로 출력되는 대사의 스크린Y 값을 찾고 있으므로, height가 기준이다!
 		}
 		else
 		{
@@ -2217,9 +2217,9 @@ public class SceneObj
 			screenY = _529.__265( _569.y );
 		}
 		// Keep the bubble above the bottom margin so text is not cut off the screen.
-		if (screenY > G._130._171.height - marginUp) // margin값이 아직 화면아래에 텍스트가 잘리지 않는가?
+		if (screenY > G.Game._171.height - marginUp) // margin값이 아직 화면아래에 텍스트가 잘리지 않는가?
 		{
-			screenY = G._130._171.height - marginUp; // 텍스트가 화면밖으로 날아가지 않도록 하드코어딩~
+			screenY = G.Game._171.height - marginUp; // 텍스트가 화면밖으로 날아가지 않도록 하드코어딩~
 		}
 
 		int worldMinX = _529._16;
@@ -2237,7 +2237,7 @@ public class SceneObj
 				}
 
 				// 내용 중 가장 화면 밖으로 넘어간 우측 부분의 값을 얻어옴.
-				worldX = _529.__266( screenX - _568[index].x / 2 + _567[index].__236() );
+				worldX = _529.__266( screenX - _568[index].x / 2 + _567[index].Right() );
 				if (worldX > worldMaxX)
 				{
 					worldMaxX = worldX;
@@ -2255,7 +2255,7 @@ public class SceneObj
 			{
 				_529.__270(worldMinX, true);
 			}
-			else if (screenMaxX > G._130._171.width)
+			else if (screenMaxX > G.Game._171.width)
 			{
 				_529.__270(worldMaxX, false);
 			}
@@ -2285,9 +2285,9 @@ public class SceneObj
 					diffX = _x;
 				}
 			}
-			else if (_x + _567[index].width > G._130._171.width - marginScreen)
+			else if (_x + _567[index].width > G.Game._171.width - marginScreen)
 			{
-				_x = _x + _567[index].width - (G._130._171.width - marginScreen);
+				_x = _x + _567[index].width - (G.Game._171.width - marginScreen);
 				if (_x > diffX2)
 				{
 					diffX2 = _x;
@@ -2319,11 +2319,11 @@ public class SceneObj
 
 		if (_397 == null)
 		{
-			G._130.__115().Draw( G._130._180, ref textArray, ref pointArray, 1.0f );
+			G.Game.__115().Draw( G.Game._180, ref textArray, ref pointArray, 1.0f );
 		}
 		else
 		{
-			G._130.__115().Draw( _397._385, ref textArray, ref pointArray, 1.0f );
+			G.Game.__115().Draw( _397._385, ref textArray, ref pointArray, 1.0f );
 		}
 	}
 }

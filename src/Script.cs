@@ -18,42 +18,42 @@ public class Script
   /// </summary>
   public void __51(Asset asset)
   {
-    int num2 = asset.__10();
+    int num2 = asset.ReadShort();
     this.instructions = new Instruction[num2];
     for (int index = 0; index < num2; ++index)
     {
       this.instructions[index] = new Instruction();
       // Each instruction keeps a reference back to its owning script.
       this.instructions[index]._50 = this;
-      this.instructions[index]._604 = asset.__10();
-      this.instructions[index]._605 = asset.__10();
-      this.instructions[index]._606 = (Instruction.COMMAND) asset.__9();
-      this.instructions[index]._607 = asset.__12();
-      this.instructions[index]._608 = asset.__12();
-      int num3 = asset.__10();
+      this.instructions[index]._604 = asset.ReadShort();
+      this.instructions[index]._605 = asset.ReadShort();
+      this.instructions[index]._606 = (Instruction.COMMAND) asset.ReadByte();
+      this.instructions[index]._607 = asset.ReadString();
+      this.instructions[index]._608 = asset.ReadString();
+      int num3 = asset.ReadShort();
       this.instructions[index]._609 = new string[num3];
       for (int index1 = 0; index1 < num3; ++index1)
-        this.instructions[index]._609[index1] = asset.__12();
-      int num4 = asset.__10();
+        this.instructions[index]._609[index1] = asset.ReadString();
+      int num4 = asset.ReadShort();
       this.instructions[index]._610 = new string[num4];
       for (int index2 = 0; index2 < num4; ++index2)
-        this.instructions[index]._610[index2] = asset.__12();
-      int num5 = asset.__10();
+        this.instructions[index]._610[index2] = asset.ReadString();
+      int num5 = asset.ReadShort();
       this.instructions[index]._611 = new string[num5];
       for (int index3 = 0; index3 < num5; ++index3)
-        this.instructions[index]._611[index3] = asset.__12();
-      int num6 = asset.__10();
+        this.instructions[index]._611[index3] = asset.ReadString();
+      int num6 = asset.ReadShort();
       this.instructions[index]._612 = new string[num6];
       for (int index4 = 0; index4 < num6; ++index4)
-        this.instructions[index]._612[index4] = asset.__12();
-      int num7 = asset.__10();
+        this.instructions[index]._612[index4] = asset.ReadString();
+      int num7 = asset.ReadShort();
       this.instructions[index]._613 = new string[num7];
       for (int index5 = 0; index5 < num7; ++index5)
-        this.instructions[index]._613[index5] = asset.__12();
-      int num8 = asset.__10();
+        this.instructions[index]._613[index5] = asset.ReadString();
+      int num8 = asset.ReadShort();
       this.instructions[index]._614 = new string[num8];
       for (int index6 = 0; index6 < num8; ++index6)
-        this.instructions[index]._614[index6] = asset.__12();
+        this.instructions[index]._614[index6] = asset.ReadString();
     }
   }
 

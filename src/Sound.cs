@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// A sound: an effect whose audio data the game data holds (m_data, read by Asset.__21), or a song
+/// A sound: an effect whose audio data the game data holds (m_data, read by Asset.ReadSound), or a song
 /// or a voice named by _290 in the game's folder. It plays at its volume _618 times the option
 /// volume of its type (Game._235 effects, _236 voices, _237 songs) and holds its part in the game
 /// while it plays: an effect is in Game._281, a song is Game._283 (the other music channel is
@@ -62,16 +62,16 @@ public class Sound
 		switch( m_type )
 		{
 		case TYPE.SFX:
-			if( G._130._281.Contains( this ) == false )
-				G._130._281.Add( this );
+			if( G.Game._281.Contains( this ) == false )
+				G.Game._281.Add( this );
 			break;
 		case TYPE.MUSIC:
-			G._130._283 = this;
-			G._130._284 = this == G._130._279 ? G._130._280 : G._130._279;
+			G.Game._283 = this;
+			G.Game._284 = this == G.Game._279 ? G.Game._280 : G.Game._279;
 			break;
 		case TYPE.VOICE:
-			if( this == G._130._49 )
-				G._130._282 = this;
+			if( this == G.Game._49 )
+				G.Game._282 = this;
 			break;
 		}
 		return true;
@@ -80,11 +80,11 @@ public class Sound
 	public void Stop( )
 	{
 		m_source.Stop();
-		G._130._281.Remove( this );
-		if( G._130._282 == this )
-			G._130._282 = null;
-		if( G._130._283 == this )
-			G._130._283 = null;
+		G.Game._281.Remove( this );
+		if( G.Game._282 == this )
+			G.Game._282 = null;
+		if( G.Game._283 == this )
+			G.Game._283 = null;
 	}
 
 	/// <summary>
@@ -98,7 +98,7 @@ public class Sound
 			m_source.volume = Volume();
 			return false;
 		}
-		bool listed = G._130._281.Contains( this );
+		bool listed = G.Game._281.Contains( this );
 		Stop();
 		return listed;
 	}
@@ -120,9 +120,9 @@ public class Sound
 		int option;
 		switch( m_type )
 		{
-		case TYPE.SFX: option = G._130._235; break;
-		case TYPE.VOICE: option = G._130._236; break;
-		default: option = G._130._237; break;
+		case TYPE.SFX: option = G.Game._235; break;
+		case TYPE.VOICE: option = G.Game._236; break;
+		default: option = G.Game._237; break;
 		}
 		return _618 * option / VolumeSteps;
 	}
@@ -133,8 +133,8 @@ public class Sound
 	{
 		if( m_type == TYPE.SFX )
 			return Decode( _290, m_data );
-		string file = Path.Combine( Path.GetDirectoryName( G._98 ), _290 );
-		if( G.__71( file ) == false )
+		string file = Path.Combine( Path.GetDirectoryName( G.GameDataFile ), _290 );
+		if( G.FileExists( file ) == false )
 			return null;
 		return Decode( _290, File.ReadAllBytes( file ) );
 	}

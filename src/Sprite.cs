@@ -2,52 +2,52 @@ using UnityEngine;
 
 /// <summary>
 /// An image of the graphics file: its PNG bytes are m_size bytes at m_offset there, loaded into
-/// _12 (drawn through _11) by __53 and freed by __54. _21 is where Set places it on screen.
+/// m_texture (drawn through m_material) by LoadContent and freed by UnloadContent. m_rect is where Set places it on screen.
 /// </summary>
 public class Sprite
 {
-	public Material _11;
-	public Texture2D _12;
-	public Rectangle _21;
-	public int _626;
-	public int _627;
-	public PACKGROUP _628;
-	public string _629 = string.Empty;
+	public Material m_material;
+	public Texture2D m_texture;
+	public Rectangle m_rect;
+	public int m_width;
+	public int m_height;
+	public PACKGROUP m_packGroup;
+	public string m_sceneUid = string.Empty;
 	public int m_offset;
 	public int m_size;
 
 	// A sprite already loaded stays as it is.
-	public void __53( Asset asset )
+	public void LoadContent( Asset asset )
 	{
-		if( _12 != null )
+		if( m_texture != null )
 			return;
-		asset.__2( m_offset );
-		byte[] imageData = asset.__6( m_size );
+		asset.Seek( m_offset );
+		byte[] imageData = asset.ReadBytes( m_size );
 
 		// LoadImage gives the texture the size of the decoded image.
-		_12 = new Texture2D( 4, 4, TextureFormat.RGBA32, false );
-		_12.LoadImage( imageData );
-		_12.filterMode = FilterMode.Bilinear;
-		_12.wrapMode = TextureWrapMode.Clamp;
+		m_texture = new Texture2D( 4, 4, TextureFormat.RGBA32, false );
+		m_texture.LoadImage( imageData );
+		m_texture.filterMode = FilterMode.Bilinear;
+		m_texture.wrapMode = TextureWrapMode.Clamp;
 
 		// Images of a game with straight alpha (_190) are drawn post-multiplied, others
 		// premultiplied, as GraphicsDevice tints them.
-		_11 = new Material( G._130.__116( G._130._190 ? SHADER.ALPHA_POSTMULTIPLIED : SHADER.ALPHA_PREMULTIPLIED ) );
-		_11.mainTexture = _12;
+		m_material = new Material( G.Game.__116( G.Game._190 ? SHADER.ALPHA_POSTMULTIPLIED : SHADER.ALPHA_PREMULTIPLIED ) );
+		m_material.mainTexture = m_texture;
 	}
 
-	public void __54( )
+	public void UnloadContent( )
 	{
-		if( _12 == null )
+		if( m_texture == null )
 			return;
-		G.__108( _11 );
-		_11 = null;
-		G.__108( _12 );
-		_12 = null;
+		G.Destroy( m_material );
+		m_material = null;
+		G.Destroy( m_texture );
+		m_texture = null;
 	}
 
 	public void Set( int x, int y, int width, int height )
 	{
-		_21 = new Rectangle( x, y, width, height );
+		m_rect = new Rectangle( x, y, width, height );
 	}
 }

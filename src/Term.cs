@@ -13,7 +13,7 @@ public class Term
 	public Term()
 	{
 		// Languages with no text for this term keep an empty one.
-		_630 = new string[G._130._193.Length];
+		_630 = new string[G.Game._193.Length];
 		for( int i = 0; i < _630.Length; i ++ )
 			_630[i] = string.Empty;
 	}
@@ -31,6 +31,6 @@ public class Term
 	// The paragraphs of the text in the text language.
 	public string[] __483( )
 	{
-		return _630[G._130._232].Split( PartSeparator );
+		return _630[G.Game._232].Split( PartSeparator );
 	}
 }

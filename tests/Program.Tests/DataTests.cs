@@ -70,13 +70,13 @@ public class DataTests
 		Host.Boot( new W() );
 		Host host = Host.Boot( new W { ScreenW = 640, ScreenH = 400 } );
 		host.Frames( 1 );
-		Assert.Equal( new Rectangle( 0, 0, 640, 400 ), G._85 );
-		Assert.Equal( G._85, G._87 );
+		Assert.Equal( new Rectangle( 0, 0, 640, 400 ), G.ScreenRect );
+		Assert.Equal( G.ScreenRect, G.ViewRect );
 		host.Click( 10, 390 );
 		Assert.Equal( ( 10, 390 ), ( Host.Game._137.ScreenX, Host.Game._137.ScreenY ) );
 		// The built-in font gave way to the game's, loaded for the text language.
-		Assert.Null( G._123 );
-		Assert.Same( Host.Game._195, G.__115() );
+		Assert.Null( G.BuiltInFont );
+		Assert.Same( Host.Game._195, G.GetFont() );
 		Assert.NotNull( Host.Game._195.m_texture );
 	}
 
@@ -87,7 +87,7 @@ public class DataTests
 		Host.Boot( w ).Frames( 1 );
 		Game g = Host.Game;
 		Assert.Equal( new[] { "en", "fr" }, g._193 );
-		Assert.Equal( "Francais", Localization._304._630[1] );
+		Assert.Equal( "Francais", Localization.LanguageNames._630[1] );
 		Assert.Equal( new Color( 16 / 255f, 32 / 255f, 48 / 255f ), g._180 );
 		Assert.Equal( new Color( 87 / 255f, 230 / 255f, 87 / 255f ), g._181 );
 
@@ -105,20 +105,20 @@ public class DataTests
 		Assert.Equal( 0.5f, hero._380 );
 		Assert.Equal( 6, hero._381 );
 		Assert.Equal( 0.25f, hero._383 );
-		Assert.Equal( 8, hero._389._626 );
+		Assert.Equal( 8, hero._389.m_width );
 		Assert.Null( hero._390 );
 		Assert.Equal( "Chapeau", hero._393[0]._386._630[1] );
 		Anim walk = hero.__218( "walk" );
-		Assert.Equal( PROFILE.CALM, walk._403 );
-		Assert.Same( walk._404[AnimDir.FRONT], walk._405 );
-		Frame left = walk._404[AnimDir.LEFT]._406[0], front = walk._404[AnimDir.FRONT]._406[0];
-		Assert.Equal( new Rectangle( 0, 0, 32, 16 ), left._408 );
-		Assert.Equal( new Rectangle( 2, 3, 4, 5 ), left._413[0] );
-		Assert.Equal( 3, left._410._415 );
+		Assert.Equal( PROFILE.CALM, walk.m_profile );
+		Assert.Same( walk.m_dirs[AnimDir.FRONT], walk.m_defaultDir );
+		Frame left = walk.m_dirs[AnimDir.LEFT].m_frames[0], front = walk.m_dirs[AnimDir.FRONT].m_frames[0];
+		Assert.Equal( new Rectangle( 0, 0, 32, 16 ), left.m_rect );
+		Assert.Equal( new Rectangle( 2, 3, 4, 5 ), left.m_subObjRects[0] );
+		Assert.Equal( 3, left.m_mask.m_size );
 		Assert.Equal( new Rectangle( 0, 0, 32, 16 ), left.m_source );
 		Assert.Same( left.m_sprite, front.m_sprite );
-		Assert.Equal( "Sroom", hero._391[2]._629 );
-		Assert.Same( hero._391[3], hero.__218( "talk" )._391.Single() );
+		Assert.Equal( "Sroom", hero._391[2].m_sceneUid );
+		Assert.Same( hero._391[3], hero.__218( "talk" ).m_sprites.Single() );
 		Assert.Equal( "Ohero", hero._394[0]._631 );
 		Assert.Equal( "set", hero._394[0]._50.instructions[0]._608 );
 		Assert.Same( hero._391, g.__158( "Ocopy" )._391 );
@@ -131,10 +131,10 @@ public class DataTests
 		Scene room = g.__157( "Sroom" );
 		Effect night = g.__162( "Xnight" );
 		Assert.Equal( new[] { 64, 32, 4, 2 }, new[] { room._16, room._17, room._463, room._464 } );
-		Assert.Equal( 2, room._448._391.Length );
+		Assert.Equal( 2, room._448.m_sprites.Length );
 		Assert.Same( night, room._454 );
 		Assert.Same( night, room._455[1] );
-		Assert.Single( room._452[1]._391 );
+		Assert.Single( room._452[1].m_sprites );
 		Assert.True( room._451[1] );
 		Assert.Equal( 0.5f, room.m_maskSpeeds[1] );
 		Assert.Equal( "song", room._279 );
@@ -163,7 +163,7 @@ public class DataTests
 		Assert.Equal( ( "exit", 40, 8, "Sortie" ), ( room._460[0]._290, room._460[0]._297, room._460[0]._16, room._460[0]._386._630[1] ) );
 		Assert.True( room._461 );
 		Goal goal = room._462[0];
-		Assert.Equal( ( "quest", "end", "set" ), ( goal._290, goal.States[1].Name, goal.States[1].EnterScript.instructions[0]._608 ) );
+		Assert.Equal( ( "quest", "end", "set" ), ( goal.Name, goal.States[1].Name, goal.States[1].EnterScript.instructions[0]._608 ) );
 
 		Dialog chat = g.__159( "Dchat" );
 		Sentence hello = chat.__33( 1 );
@@ -181,7 +181,7 @@ public class DataTests
 		Assert.Equal( ( 0.5f, 1.5f, "Bonjour" ), ( sub.m_start, sub.m_end, sub._8 ) );
 
 		Assert.Equal( new byte[] { 9, 8, 7 }, g._225["SONG"].m_data );
-		Assert.Equal( 16, g._163._12.width );
+		Assert.Equal( 16, g._163.m_texture.width );
 	}
 
 	// The data asks for the system language; the settings, read after, win over it.

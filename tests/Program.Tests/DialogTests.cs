@@ -61,7 +61,7 @@ public class DialogTests
 	// until what it leads to is said unless told not to.
 	static void Pick( Host host, int fromBottom, bool wait = true )
 	{
-		FontType font = G.__115();
+		FontType font = G.GetFont();
 		int h = font.MeasureText( "A" ).y;
 		host.Click( font.m_spaceWidth + 2, Host.Game._171.height - font.m_spaceWidth - h * fromBottom - h / 2, 1 );
 		if( wait )
@@ -80,7 +80,7 @@ public class DialogTests
 		int talking = host.Draws();
 
 		// A frame counts 25 ms of game time at most.
-		int frames = (int)( Localization.__208( 2 ) / 0.025f );
+		int frames = (int)( Localization.GetSubtitleDuration( 2 ) / 0.025f );
 		host.Frames( frames - 6 );
 		Assert.True( Bob().__315() );
 		Assert.False( Menu._345 );
@@ -109,7 +109,7 @@ public class DialogTests
 		Assert.Equal( "yes", Host.Var( "saidAsk" ) );
 		// The line was drawn once a frame: one text draw more than a frame with nothing said.
 		int before = Graphics.drawCalls;
-		G.__115().Draw( "x", 0, 0, Color.white );
+		G.GetFont().Draw( "x", 0, 0, Color.white );
 		Assert.Equal( Graphics.drawCalls - before, talking - host.Draws() );
 		// A save keeps what was said and shown.
 		Assert.True( Host.Game.__31( 0 ) && Host.Game.__32( 0 ) );

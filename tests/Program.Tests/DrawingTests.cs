@@ -43,7 +43,7 @@ public class DrawingTests
 		Assert.True( scene > 0 );
 
 		Rectangle bag = Game._175[Game._175.Length - 1];
-		host.Click( bag.__238().x, bag.__238().y, 0 );
+		host.Click( bag.Centre().x, bag.Centre().y, 0 );
 		Assert.True( Game._285 );
 		Assert.True( host.Draws() > scene );
 
@@ -86,7 +86,7 @@ public class DrawingTests
 		List<Rectangle> sizes = new List<Rectangle>();
 		List<Point> pages = new List<Point>();
 		string first = "the quick brown fox jumps over the lazy dog and runs far away";
-		G.__96( lines, words, sizes, pages, first + "\n\nnext page Supercalifragilistic", font, 96 );
+		G.WrapText( lines, words, sizes, pages, first + "\n\nnext page Supercalifragilistic", font, 96 );
 
 		int gap = lines.IndexOf( "" );
 		Assert.True( gap > 1 );
@@ -116,10 +116,10 @@ public class DrawingTests
 		Host host = Enter( w );
 		Assert.Equal( 1, Game.m_fade );
 		host.Seconds( 0.5f );
-		Assert.InRange( G._128.color.a, 0.05f, 0.95f );
+		Assert.InRange( G.FadeMaterial.color.a, 0.05f, 0.95f );
 		Assert.Null( Game.__163( "enter" ) );
 		host.Seconds( 0.9f );
-		Assert.Equal( 1f, G._128.color.a );
+		Assert.Equal( 1f, G.FadeMaterial.color.a );
 		Assert.Equal( "1", Game.__163( "enter" )._633 );
 		Assert.Null( Game.__163( "exit" ) );
 		host.Seconds( 1.5f );

@@ -340,29 +340,29 @@ public class GameWriter
 
 	void WriteData()
 	{
-		G.__77( s, Magic );
-		G.__78( s, Skipped );
-		G.__78( s, GameName );
-		G.__74( s, SaveFlag );
-		G.__77( s, SaveId );
-		G.__75( s, B190 );
-		G.__75( s, DevMode );
-		G.__76( s, Version );
+		G.WriteInt( s, Magic );
+		G.WriteString( s, Skipped );
+		G.WriteString( s, GameName );
+		G.WriteBool( s, SaveFlag );
+		G.WriteInt( s, SaveId );
+		G.WriteByte( s, B190 );
+		G.WriteByte( s, DevMode );
+		G.WriteShort( s, Version );
 		if( Version != 0 )
 		{
-			G.__75( s, VersionMinor );
-			G.__75( s, VersionPatch );
+			G.WriteByte( s, VersionMinor );
+			G.WriteByte( s, VersionPatch );
 		}
-		G.__74( s, F165 );
+		G.WriteBool( s, F165 );
 		foreach( bool b in Debug )
-			G.__74( s, b );
-		G.__78( s, Language == "" ? Languages[0] : Language );
-		G.__74( s, LangIsSystem );
-		G.__75( s, Languages.Count );
+			G.WriteBool( s, b );
+		G.WriteString( s, Language == "" ? Languages[0] : Language );
+		G.WriteBool( s, LangIsSystem );
+		G.WriteByte( s, Languages.Count );
 		for( int i = 0; i < Languages.Count; i ++ )
 		{
-			G.__78( s, Languages[i] );
-			G.__75( s, (int)Alphabets[i] );
+			G.WriteString( s, Languages[i] );
+			G.WriteByte( s, (int)Alphabets[i] );
 		}
 		foreach( string t in Terms )
 			Term( t );
@@ -370,201 +370,201 @@ public class GameWriter
 		{
 			foreach( string t in MenuTerms )
 				if( Part( t, l ) != "" )
-					G.__78( s, Part( t, l ) );
-			G.__78( s, "" );
+					G.WriteString( s, Part( t, l ) );
+			G.WriteString( s, "" );
 		}
-		G.__76( s, ScreenW );
-		G.__76( s, ScreenH );
-		G.__75( s, Ratio );
+		G.WriteShort( s, ScreenW );
+		G.WriteShort( s, ScreenH );
+		G.WriteByte( s, Ratio );
 		WriteFont( Latin );
 		WriteFont( Cyrillic );
 		foreach( string c in Colors )
-			G.__78( s, c );
+			G.WriteString( s, c );
 		foreach( bool b in new[] { Shuffle, F199 } )
-			G.__74( s, b );
-		G.__78( s, S200 );
+			G.WriteBool( s, b );
+		G.WriteString( s, S200 );
 		foreach( bool b in new[] { F201, F202, F203, F204, F205, F206 } )
-			G.__74( s, b );
-		G.__75( s, Presets.Count );
+			G.WriteBool( s, b );
+		G.WriteByte( s, Presets.Count );
 		foreach( Preset p in Presets )
 		{
-			G.__77( s, p.Value );
+			G.WriteInt( s, p.Value );
 			Sprite( p.A );
 			Sprite( p.B );
-			G.__77( s, p.Save == null ? 0 : p.Save.Length );
+			G.WriteInt( s, p.Save == null ? 0 : p.Save.Length );
 			if( p.Save != null )
 				s.Write( p.Save, 0, p.Save.Length );
 		}
-		G.__74( s, HeaderTailFlag );
-		G.__78( s, HeaderTail );
+		G.WriteBool( s, HeaderTailFlag );
+		G.WriteString( s, HeaderTail );
 		WriteScenario();
 		WriteEntries();
 		foreach( KeyValuePair<string, Font> f in Cjk )
 		{
-			G.__78( s, f.Key );
+			G.WriteString( s, f.Key );
 			WriteFont( f.Value );
 		}
-		G.__78( s, "" );
+		G.WriteString( s, "" );
 		for( int i = 0; i < 2; i ++ )
 		{
 			Sprite( Start[i] );
-			G.__75( s, StartByte[i] );
+			G.WriteByte( s, StartByte[i] );
 		}
 		foreach( int k in new[] { 161, 163, 162, 144, 145, 146, 147, 148, 149, 150, 151, 152, 153, 154, 155, 156, 157, 158 } )
 			Sprite( Ui.ContainsKey( k ) ? Ui[k] : null );
-		G.__76( s, Sounds.Count );
+		G.WriteShort( s, Sounds.Count );
 		foreach( Sound so in Sounds )
 		{
-			G.__78( s, so.Name );
-			G.__77( s, so.Data.Length );
+			G.WriteString( s, so.Name );
+			G.WriteInt( s, so.Data.Length );
 			s.Write( so.Data, 0, so.Data.Length );
 		}
 	}
 
 	void WriteScenario()
 	{
-		G.__76( s, Boxes.Count );
+		G.WriteShort( s, Boxes.Count );
 		foreach( Box b in Boxes )
 		{
-			G.__77( s, b.Id );
-			G.__75( s, b.Destiny ? 1 : 0 );
-			G.__74( s, b.Silent );
-			G.__76( s, b.WaitsOn.Count );
+			G.WriteInt( s, b.Id );
+			G.WriteByte( s, b.Destiny ? 1 : 0 );
+			G.WriteBool( s, b.Silent );
+			G.WriteShort( s, b.WaitsOn.Count );
 			foreach( int w in b.WaitsOn )
-				G.__77( s, w );
+				G.WriteInt( s, w );
 			Script( b.Script );
 		}
 	}
 
 	void WriteEffect( Effect e )
 	{
-		G.__75( s, (int)e.Shader );
-		G.__78( s, e.Filter );
-		G.__78( s, e.Color );
-		G.__76( s, e.Percent );
+		G.WriteByte( s, (int)e.Shader );
+		G.WriteString( s, e.Filter );
+		G.WriteString( s, e.Color );
+		G.WriteShort( s, e.Percent );
 	}
 
 	void WriteEntries()
 	{
 		foreach( int n in new[] { Scenes.Count, Objects.Count, Dialogs.Count, Cinematics.Count, Players.Count, Effects.Count } )
-			G.__76( s, n );
+			G.WriteShort( s, n );
 		// Effects, objects and players come first: scenes look them up while being read.
-		foreach( Effect e in Effects ) { G.__78( s, e.Name ); WriteEffect( e ); }
-		foreach( Obj o in Objects ) { G.__78( s, o.Name ); WriteObj( o ); }
+		foreach( Effect e in Effects ) { G.WriteString( s, e.Name ); WriteEffect( e ); }
+		foreach( Obj o in Objects ) { G.WriteString( s, o.Name ); WriteObj( o ); }
 		foreach( Player p in Players )
 		{
-			G.__78( s, p.Name );
-			G.__74( s, p.F417 );
-			G.__74( s, p.F418 );
-			G.__74( s, p.NeedDoors );
+			G.WriteString( s, p.Name );
+			G.WriteBool( s, p.F417 );
+			G.WriteBool( s, p.F418 );
+			G.WriteBool( s, p.NeedDoors );
 			Sprite( p.Icon );
 			Events( p.Events );
 		}
-		foreach( Scene sc in Scenes ) { G.__78( s, sc.Name ); WriteScene( sc ); }
+		foreach( Scene sc in Scenes ) { G.WriteString( s, sc.Name ); WriteScene( sc ); }
 		foreach( Dialog d in Dialogs )
 		{
-			G.__78( s, d.Name );
-			G.__76( s, d.Sentences.Count );
+			G.WriteString( s, d.Name );
+			G.WriteShort( s, d.Sentences.Count );
 			foreach( Sentence se in d.Sentences )
 				WriteSentence( se );
-			G.__75( s, d._30.Count );
+			G.WriteByte( s, d._30.Count );
 			foreach( int v in d._30 )
-				G.__76( s, v );
+				G.WriteShort( s, v );
 			Script( d.Script27 );
 			Script( d.Script28 );
 		}
 		foreach( Cinematic c in Cinematics )
 		{
-			G.__78( s, c.Name );
-			G.__76( s, c.Ms );
+			G.WriteString( s, c.Name );
+			G.WriteShort( s, c.Ms );
 			for( int l = 0; l < Languages.Count; l ++ )
-				G.__78( s, Part( c.Files, l ) );
+				G.WriteString( s, Part( c.Files, l ) );
 			for( int l = 0; l < Languages.Count; l ++ )
-				G.__78( s, Part( c.Files3, l ) );
+				G.WriteString( s, Part( c.Files3, l ) );
 			for( int l = 0; l < Languages.Count; l ++ )
 			{
 				for( int i = 0; i < c.Subs.Count; i ++ )
 					if( c.Subs[i][0] == l )
 					{
-						G.__77( s, c.Subs[i][1] + 1 );
-						G.__77( s, c.Subs[i][2] );
-						G.__78( s, c.SubTexts[i] );
+						G.WriteInt( s, c.Subs[i][1] + 1 );
+						G.WriteInt( s, c.Subs[i][2] );
+						G.WriteString( s, c.SubTexts[i] );
 					}
-				G.__77( s, 0 );
+				G.WriteInt( s, 0 );
 			}
-			G.__74( s, c.F6 );
+			G.WriteBool( s, c.F6 );
 		}
-		G.__78( s, "" );
+		G.WriteString( s, "" );
 	}
 
 	void WriteScene( Scene sc )
 	{
-		G.__74( s, !sc.Excluded );
-		G.__78( s, sc.Fx );
-		G.__76( s, sc.W );
-		G.__76( s, sc.H );
-		G.__76( s, sc.Cols );
-		G.__76( s, sc.Rows );
+		G.WriteBool( s, !sc.Excluded );
+		G.WriteString( s, sc.Fx );
+		G.WriteShort( s, sc.W );
+		G.WriteShort( s, sc.H );
+		G.WriteShort( s, sc.Cols );
+		G.WriteShort( s, sc.Rows );
 		Background( sc.Back );
-		G.__78( s, sc.PostFx );
+		G.WriteString( s, sc.PostFx );
 		foreach( Layer l in sc.Far )
 			WriteLayer( l );
 		foreach( Layer l in sc.Masks )
 			WriteLayer( l );
-		G.__78( s, sc.Music );
-		G.__76( s, sc.Objects.Count );
+		G.WriteString( s, sc.Music );
+		G.WriteShort( s, sc.Objects.Count );
 		foreach( Place p in sc.Objects )
 		{
-			G.__78( s, p.Obj );
+			G.WriteString( s, p.Obj );
 			foreach( int v in new[] { p.X, p.Y, p.W, p.H, p.Z } )
-				G.__76( s, v );
+				G.WriteShort( s, v );
 			foreach( bool b in new[] { p.F533, p.Alpha, p.Masked, p.Paths != null } )
-				G.__74( s, b );
+				G.WriteBool( s, b );
 			if( p.Paths != null )
 				for( int j = 0; j < 8; j ++ )
 				{
 					List<Spot> path = p.Paths[j] ?? new List<Spot>();
-					G.__76( s, path.Count );
+					G.WriteShort( s, path.Count );
 					foreach( Spot sp in path )
 					{
-						G.__78( s, sp.Name );
+						G.WriteString( s, sp.Name );
 						foreach( int v in new[] { sp.X, sp.Y, sp.Speed, sp.WaitMs } )
-							G.__76( s, v );
+							G.WriteShort( s, v );
 					}
 				}
-			G.__74( s, p.Sheets != null );
+			G.WriteBool( s, p.Sheets != null );
 			if( p.Sheets != null )
 				for( int j = 0; j < 8; j ++ )
 					WriteSheet( p.Sheets[j] );
 			foreach( List<int[]> list in new[] { p.P537, p.P539 } )
 			{
-				G.__75( s, list.Count );
+				G.WriteByte( s, list.Count );
 				foreach( int[] v in list )
 				{
-					G.__76( s, v[0] );
-					G.__76( s, v[1] );
+					G.WriteShort( s, v[0] );
+					G.WriteShort( s, v[1] );
 				}
 			}
 		}
-		G.__76( s, sc.Labels.Count );
+		G.WriteShort( s, sc.Labels.Count );
 		foreach( Label l in sc.Labels )
 		{
 			Rect( l.Name, l.X, l.Y, l.W, l.H, l.Title );
-			G.__75( s, l.F530 ? 1 : 0 );
-			G.__75( s, l.F531 ? 1 : 0 );
+			G.WriteByte( s, l.F530 ? 1 : 0 );
+			G.WriteByte( s, l.F531 ? 1 : 0 );
 		}
-		G.__76( s, sc.Doors.Count );
+		G.WriteShort( s, sc.Doors.Count );
 		foreach( Door d in sc.Doors )
 			Rect( d.Name, d.X, d.Y, d.W, d.H, d.Title );
 		Events( sc.Events );
-		G.__76( s, sc.Goals.Count );
+		G.WriteShort( s, sc.Goals.Count );
 		foreach( Goal g in sc.Goals )
 		{
-			G.__78( s, g.Name );
-			G.__76( s, g.States.Count );
+			G.WriteString( s, g.Name );
+			G.WriteShort( s, g.States.Count );
 			foreach( State st in g.States )
 			{
-				G.__78( s, st.Name );
+				G.WriteString( s, st.Name );
 				Script( st.Enter );
 				Script( st.Exit );
 			}
@@ -573,148 +573,148 @@ public class GameWriter
 
 	void Rect( string name, int x, int y, int w, int h, string title )
 	{
-		G.__78( s, name );
+		G.WriteString( s, name );
 		foreach( int v in new[] { x, y, w, h } )
-			G.__76( s, v );
+			G.WriteShort( s, v );
 		Term( title );
 	}
 
 	void WriteLayer( Layer l )
 	{
 		Background( l.Back );
-		G.__74( s, l.On );
-		G.__78( s, l.Fx );
-		G.__76( s, l.Speed );
+		G.WriteBool( s, l.On );
+		G.WriteString( s, l.Fx );
+		G.WriteShort( s, l.Speed );
 	}
 
 	void WriteSheet( Sheet sh )
 	{
 		if( sh == null || sh.Cells.Count == 0 )
 		{
-			G.__76( s, 0 );
+			G.WriteShort( s, 0 );
 			return;
 		}
-		G.__76( s, sh.Cells.Count );
-		G.__76( s, sh.Cells.FindAll( c => c.Extra ).Count );
+		G.WriteShort( s, sh.Cells.Count );
+		G.WriteShort( s, sh.Cells.FindAll( c => c.Extra ).Count );
 		foreach( Cell c in sh.Cells )
 		{
-			G.__78( s, c.Name );
-			G.__76( s, c.Col );
-			G.__76( s, c.Row );
-			G.__75( s, c.Extra ? 1 : 0 );
-			G.__75( s, c.Walk ? 1 : 0 );
-			G.__78( s, c.Area );
-			G.__76( s, c.SpeedX );
-			G.__76( s, c.SpeedY );
-			G.__75( s, c.Bridges.Count );
+			G.WriteString( s, c.Name );
+			G.WriteShort( s, c.Col );
+			G.WriteShort( s, c.Row );
+			G.WriteByte( s, c.Extra ? 1 : 0 );
+			G.WriteByte( s, c.Walk ? 1 : 0 );
+			G.WriteString( s, c.Area );
+			G.WriteShort( s, c.SpeedX );
+			G.WriteShort( s, c.SpeedY );
+			G.WriteByte( s, c.Bridges.Count );
 			foreach( int b in c.Bridges )
-				G.__76( s, b );
-			G.__78( s, c.Anim );
-			G.__78( s, c.Edges );
+				G.WriteShort( s, b );
+			G.WriteString( s, c.Anim );
+			G.WriteString( s, c.Edges );
 			for( int k = 0; k < 5; k ++ )
 			{
-				G.__78( s, c.Acts[k].A );
+				G.WriteString( s, c.Acts[k].A );
 				if( k >= 3 )
-					G.__78( s, c.Acts[k].B );
-				G.__77( s, c.Acts[k].N );
-				G.__78( s, c.Acts[k].Anim );
-				G.__75( s, c.Acts[k].Dir );
+					G.WriteString( s, c.Acts[k].B );
+				G.WriteInt( s, c.Acts[k].N );
+				G.WriteString( s, c.Acts[k].Anim );
+				G.WriteByte( s, c.Acts[k].Dir );
 			}
 		}
 	}
 
 	void WriteObj( Obj o )
 	{
-		G.__78( s, o.Lib );
+		G.WriteString( s, o.Lib );
 		foreach( int v in o.Box )
-			G.__76( s, v );
-		G.__78( s, o.Color );
+			G.WriteShort( s, v );
+		G.WriteString( s, o.Color );
 		Term( o.Title );
-		G.__74( s, o.F387 );
-		G.__74( s, o.F388 );
-		G.__76( s, o.W );
-		G.__76( s, o.H );
-		G.__74( s, o.F379 );
+		G.WriteBool( s, o.F387 );
+		G.WriteBool( s, o.F388 );
+		G.WriteShort( s, o.W );
+		G.WriteShort( s, o.H );
+		G.WriteBool( s, o.F379 );
 		if( o.F379 )
 		{
-			G.__76( s, o.S380 );
-			G.__75( s, o.B381 );
+			G.WriteShort( s, o.S380 );
+			G.WriteByte( s, o.B381 );
 		}
-		G.__74( s, o.F382 );
+		G.WriteBool( s, o.F382 );
 		if( o.F382 )
-			G.__75( s, o.D383 );
+			G.WriteByte( s, o.D383 );
 		Sprite( o.Icon );
 		Sprite( o.Icon2 );
-		G.__75( s, o.Subs.Count );
+		G.WriteByte( s, o.Subs.Count );
 		foreach( string[] sub in o.Subs )
 		{
-			G.__78( s, sub[0] );
+			G.WriteString( s, sub[0] );
 			Term( sub.Length > 1 ? sub[1] : "" );
 		}
 		List<Frame> frames = new List<Frame>();
-		G.__76( s, o.Anims.Count );
+		G.WriteShort( s, o.Anims.Count );
 		foreach( Anim a in o.Anims )
 		{
-			G.__78( s, a.Name );
-			G.__75( s, a.B18 );
+			G.WriteString( s, a.Name );
+			G.WriteByte( s, a.B18 );
 			foreach( int v in a.V398 )
-				G.__76( s, v );
-			G.__75( s, a.Profile );
+				G.WriteShort( s, v );
+			G.WriteByte( s, a.Profile );
 			for( int j = 0; j < 8; j ++ )
 			{
 				List<Frame> dir = a.Dirs[j == 0 ? 1 : j == 1 ? 0 : j];
-				G.__76( s, dir.Count );
+				G.WriteShort( s, dir.Count );
 				foreach( Frame f in dir )
 				{
 					foreach( int v in f.Rect )
-						G.__76( s, v );
-					G.__75( s, f.SameAnim );
+						G.WriteShort( s, v );
+					G.WriteByte( s, f.SameAnim );
 					if( f.SameAnim != 0xFF )
 					{
-						G.__75( s, f.SameDir );
-						G.__76( s, f.SameFrame );
-						G.__77( s, 0 );
+						G.WriteByte( s, f.SameDir );
+						G.WriteShort( s, f.SameFrame );
+						G.WriteInt( s, 0 );
 					}
 					else if( f.Mask == null )
 					{
-						G.__77( s, 0 );
-						G.__77( s, 0 );
+						G.WriteInt( s, 0 );
+						G.WriteInt( s, 0 );
 					}
 					else
 					{
-						G.__77( s, (int)gfx.Position );
-						G.__77( s, f.Mask.Length );
+						G.WriteInt( s, (int)gfx.Position );
+						G.WriteInt( s, f.Mask.Length );
 						gfx.Write( f.Mask, 0, f.Mask.Length );
 					}
 					for( int k = 0; k < o.Subs.Count; k ++ )
 						foreach( int v in k < f.Subs.Count ? f.Subs[k] : new int[4] )
-							G.__76( s, v );
+							G.WriteShort( s, v );
 					frames.Add( f );
 				}
 			}
-			G.__75( s, a.DefDir );
+			G.WriteByte( s, a.DefDir );
 		}
-		G.__75( s, o.Sprites.Count );
+		G.WriteByte( s, o.Sprites.Count );
 		foreach( SprUse u in o.Sprites )
 		{
 			Sprite( u.Spr );
-			G.__75( s, (int)u.Group );
+			G.WriteByte( s, (int)u.Group );
 			if( u.Group == PACKGROUP.SCN || u.Group == PACKGROUP.FLY )
-				G.__78( s, u.Arg );
+				G.WriteString( s, u.Arg );
 		}
 		for( int i = 0; i < frames.Count; i ++ )
 		{
 			Frame f = frames[i];
-			G.__75( s, f.Sprite );
-			G.__76( s, i );
-			G.__76( s, f.Same );
-			G.__74( s, f.F412 );
+			G.WriteByte( s, f.Sprite );
+			G.WriteShort( s, i );
+			G.WriteShort( s, f.Same );
+			G.WriteBool( s, f.F412 );
 			if( f.Same == -1 )
 			{
 				Spr sp = o.Sprites[f.Sprite].Spr;
 				foreach( int v in f.Src ?? new[] { 0, 0, sp.W, sp.H } )
-					G.__76( s, v );
-				G.__74( s, f.F411 );
+					G.WriteShort( s, v );
+				G.WriteBool( s, f.F411 );
 			}
 		}
 		Events( o.Events );
@@ -722,69 +722,69 @@ public class GameWriter
 
 	void WriteSentence( Sentence se )
 	{
-		G.__76( s, se._34 );
-		G.__74( s, se._35 );
-		G.__74( s, se._36 );
-		G.__76( s, se._37 );
-		G.__75( s, se._38.Count );
+		G.WriteShort( s, se._34 );
+		G.WriteBool( s, se._35 );
+		G.WriteBool( s, se._36 );
+		G.WriteShort( s, se._37 );
+		G.WriteByte( s, se._38.Count );
 		foreach( int v in se._38 )
-			G.__76( s, v );
-		G.__74( s, se._39 );
-		G.__77( s, se.OnShow );
-		G.__77( s, se.OnSuccess );
-		G.__74( s, se._545 );
-		G.__78( s, se._40 );
+			G.WriteShort( s, v );
+		G.WriteBool( s, se._39 );
+		G.WriteInt( s, se.OnShow );
+		G.WriteInt( s, se.OnSuccess );
+		G.WriteBool( s, se._545 );
+		G.WriteString( s, se._40 );
 		foreach( bool b in new[] { se.DoNotSay, se.NeverHide, se._250 } )
-			G.__74( s, b );
-		G.__75( s, se._41 );
-		G.__78( s, se._42 );
-		G.__74( s, se._43 );
-		G.__78( s, se._44 );
-		G.__74( s, se._45 );
-		G.__78( s, se._48 );
-		G.__74( s, se._46 );
-		G.__74( s, se._47 );
+			G.WriteBool( s, b );
+		G.WriteByte( s, se._41 );
+		G.WriteString( s, se._42 );
+		G.WriteBool( s, se._43 );
+		G.WriteString( s, se._44 );
+		G.WriteBool( s, se._45 );
+		G.WriteString( s, se._48 );
+		G.WriteBool( s, se._46 );
+		G.WriteBool( s, se._47 );
 		Term( se.Text );
 		Script( se.Script );
 		for( int l = 0; l < Languages.Count; l ++ )
 		{
 			List<string> v = se.Voices == null || se.Voices[l] == null ? new List<string>() : se.Voices[l];
-			G.__75( s, v.Count );
+			G.WriteByte( s, v.Count );
 			foreach( string n in v )
-				G.__78( s, n );
+				G.WriteString( s, n );
 		}
-		G.__76( s, se.Children.Count );
+		G.WriteShort( s, se.Children.Count );
 		foreach( Sentence c in se.Children )
 			WriteSentence( c );
 	}
 
 	void Events( List<Ev> events )
 	{
-		G.__76( s, events.Count );
+		G.WriteShort( s, events.Count );
 		foreach( Ev e in events )
 		{
-			G.__75( s, e.Type );
-			G.__78( s, e.A );
-			G.__78( s, e.B );
+			G.WriteByte( s, e.Type );
+			G.WriteString( s, e.A );
+			G.WriteString( s, e.B );
 			Script( e.Script );
 		}
 	}
 
 	void Script( List<Ins> script )
 	{
-		G.__76( s, script.Count );
+		G.WriteShort( s, script.Count );
 		foreach( Ins i in script )
 		{
-			G.__76( s, i.T );
-			G.__76( s, i.F );
-			G.__75( s, i.Op );
-			G.__78( s, i.Result );
-			G.__78( s, i.Name );
+			G.WriteShort( s, i.T );
+			G.WriteShort( s, i.F );
+			G.WriteByte( s, i.Op );
+			G.WriteString( s, i.Result );
+			G.WriteString( s, i.Name );
 			foreach( string[] a in i.Args )
 			{
-				G.__76( s, a.Length );
+				G.WriteShort( s, a.Length );
 				foreach( string v in a )
-					G.__78( s, v );
+					G.WriteString( s, v );
 			}
 		}
 	}
@@ -798,7 +798,7 @@ public class GameWriter
 	void Term( string text )
 	{
 		for( int l = 0; l < Languages.Count; l ++ )
-			G.__78( s, Part( text, l ) );
+			G.WriteString( s, Part( text, l ) );
 	}
 
 	int Graphic( Spr sp )
@@ -814,41 +814,41 @@ public class GameWriter
 
 	void Sprite( Spr sp )
 	{
-		G.__74( s, sp != null );
+		G.WriteBool( s, sp != null );
 		if( sp == null )
 			return;
-		G.__77( s, Graphic( sp ) );
-		G.__77( s, sp.Png.Length );
-		G.__76( s, sp.W );
-		G.__76( s, sp.H );
+		G.WriteInt( s, Graphic( sp ) );
+		G.WriteInt( s, sp.Png.Length );
+		G.WriteShort( s, sp.W );
+		G.WriteShort( s, sp.H );
 	}
 
 	void Background( Bg b )
 	{
-		G.__74( s, b != null );
+		G.WriteBool( s, b != null );
 		if( b == null )
 			return;
 		foreach( int v in new[] { b.W, b.H, b.Cols, b.Rows } )
-			G.__76( s, v );
+			G.WriteShort( s, v );
 		for( int i = 0; i < ( b.Rows == 0 ? 1 : b.Cols * b.Rows ); i ++ )
 			Sprite( b.Pages != null ? b.Pages[i] : b.Rows == 0 ? new Spr( b.W, b.H ) : new Spr( b.W / b.Cols, b.H / b.Rows ) );
 	}
 
 	void WriteFont( Font f )
 	{
-		G.__77( s, Graphic( f.Texture ) );
-		G.__77( s, f.Texture.Png.Length );
-		G.__76( s, f.Dim );
-		G.__75( s, f.RowHeight );
-		G.__75( s, f.SpaceWidth );
-		G.__76( s, f.Glyphs.Count );
-		G.__78( s, f.Chars );
-		G.__76( s, f.Extra.Count );
+		G.WriteInt( s, Graphic( f.Texture ) );
+		G.WriteInt( s, f.Texture.Png.Length );
+		G.WriteShort( s, f.Dim );
+		G.WriteByte( s, f.RowHeight );
+		G.WriteByte( s, f.SpaceWidth );
+		G.WriteShort( s, f.Glyphs.Count );
+		G.WriteString( s, f.Chars );
+		G.WriteShort( s, f.Extra.Count );
 		foreach( int c in f.Extra )
-			G.__76( s, c );
+			G.WriteShort( s, c );
 		foreach( int[] g in f.Glyphs )
 			foreach( int v in g )
-				G.__76( s, v );
+				G.WriteShort( s, v );
 	}
 
 	public static byte[] MakePng( int w, int h )

@@ -57,7 +57,7 @@ public class Host
 
 	public static Game Game
 	{
-		get { return G._130; }
+		get { return G.Game; }
 	}
 
 	public void Frames( int count )

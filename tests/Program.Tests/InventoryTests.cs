@@ -56,7 +56,7 @@ public class InventoryTests
 
 	static void Click( Host host, Rectangle r )
 	{
-		host.Click( r.__238().x, r.__238().y );
+		host.Click( r.Centre().x, r.Centre().y );
 	}
 
 	static Rectangle Bag { get { return Game._175[Game._175.Length - 1]; } }
@@ -82,14 +82,14 @@ public class InventoryTests
 
 		Click( host, Bag );
 		Assert.True( Game._285 );
-		Assert.Equal( O( "O1" ), hero.__231( Game._175[1].__238().x, Game._175[1].__238().y ) );
-		Assert.Equal( O( "O2" ), hero.__231( Game._175[2].__238().x, Game._175[2].__238().y ) );
-		Assert.NotNull( O( "O2" )._389._11 );
+		Assert.Equal( O( "O1" ), hero.__231( Game._175[1].Centre().x, Game._175[1].Centre().y ) );
+		Assert.Equal( O( "O2" ), hero.__231( Game._175[2].Centre().x, Game._175[2].Centre().y ) );
+		Assert.NotNull( O( "O2" )._389.m_material );
 
 		Click( host, Game._175[1] );
 		Assert.Equal( O( "O1" ), Game._247 );
 		// The held item's icon is the cursor: it follows the pointer.
-		Assert.Equal( Game._175[1].__238(), O( "O1" )._389._21.__238() );
+		Assert.Equal( Game._175[1].Centre(), O( "O1" )._389.m_rect.Centre() );
 
 		Click( host, Game.__165().__158( O( "Otree" ) )._408 );
 		Assert.Equal( "yes", Var( "had" ) );
@@ -97,7 +97,7 @@ public class InventoryTests
 		Assert.Null( Game._247 );
 		Assert.Equal( new[] { O( "O2" ) }, hero._54 );
 		Assert.Contains( O( "O1" ), Game._221[0]._54 );
-		Assert.Null( O( "O1" )._389._12 );
+		Assert.Null( O( "O1" )._389.m_texture );
 	}
 
 	[Fact]
@@ -125,7 +125,7 @@ public class InventoryTests
 		Rectangle right = Game._175[Game._176 + 1];
 		Click( host, right );
 		Assert.Equal( 1, hero._347 );
-		Assert.Equal( O( "O2" ), hero.__231( Game._175[1].__238().x, Game._175[1].__238().y ) );
+		Assert.Equal( O( "O2" ), hero.__231( Game._175[1].Centre().x, Game._175[1].Centre().y ) );
 		Click( host, right );
 		Assert.Equal( 1, hero._347 );
 		Click( host, Game._175[0] );

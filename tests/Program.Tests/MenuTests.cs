@@ -97,6 +97,6 @@ public class MenuTests
 		host.Frames( 1 );
 		Pick( host, 1, 4 ); // Resume, New game, Options, Quit: where Save would be with 5 entries
 		Assert.Equal( 8, Host.Game._228._34 );
-		Assert.False( G.__111( 0 ) );
+		Assert.False( G.SaveExists( 0 ) );
 	}
 }

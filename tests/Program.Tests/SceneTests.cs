@@ -100,7 +100,7 @@ public class SceneTests
 		// The change to c was queued from state a: the goal has left a, so it is dropped.
 		host.Frames( 10 );
 		Assert.Equal( "ggBT", Var( "log" ) );
-		Assert.Equal( 1, Game.__165().__253( "quest" )._292 );
+		Assert.Equal( 1, Game.__165().__253( "quest" ).StateIndex );
 		Assert.Empty( Game.__165()._487 );
 	}
 
@@ -134,7 +134,7 @@ public class SceneTests
 		Scene scene = Game.__165();
 		Assert.Equal( "S2", scene._1 );
 		Assert.Equal( "S2", Var( "loaded" ) );
-		Assert.Equal( 1, scene.__253( "quest" )._292 );
+		Assert.Equal( 1, scene.__253( "quest" ).StateIndex );
 		Assert.False( scene._448.m_visible );
 		Assert.True( Game.__157( "S1" )._448.m_visible );
 		Assert.Equal( 150, scene.__158( "Ohero" ).__287() );

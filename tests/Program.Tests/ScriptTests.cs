@@ -75,11 +75,11 @@ public class ScriptTests
 		Host host = Play( DoorRoom( Cmd( "set", "log", "" ), Cmd( "startGoal", "door" ), Cmd( "nextState", "door" ),
 			Cmd( "toState", "door", "closed", "500" ) ) );
 		Assert.Equal( "E1X1E2", Var( "log" ) );
-		Assert.Equal( 1, Door()._292 );
+		Assert.Equal( 1, Door().StateIndex );
 		host.Frames( 15 ); // 0.375 s of game time (a frame counts at most 25 ms)
-		Assert.Equal( 1, Door()._292 );
+		Assert.Equal( 1, Door().StateIndex );
 		host.Frames( 6 );
-		Assert.Equal( 0, Door()._292 );
+		Assert.Equal( 0, Door().StateIndex );
 		Assert.Equal( "E1X1E2X2E1", Var( "log" ) );
 	}
 
@@ -128,7 +128,7 @@ public class ScriptTests
 		Assert.True( Host.Game.__32( 0 ) );
 		Assert.Equal( "1", Var( "solved" ) );
 		Assert.Equal( "E2", Var( "log" ) );
-		Assert.Equal( 1, Door()._292 );
+		Assert.Equal( 1, Door().StateIndex );
 		Assert.True( Box( 1 )._446 );
 		Assert.Equal( new[] { Box( 3 ) }, Box( 2 )._442 );
 		Assert.True( Box( 3 )._293 );
