@@ -76,7 +76,7 @@ public class Asset
 	public Term ReadTerm( )
 	{
 		Term term = new Term();
-		for( int i = 0; i < G.Game._193.Length; i ++ )
+		for( int i = 0; i < G.Game.m_languages.Length; i ++ )
 			term._630[i] = ReadString();
 		return term;
 	}

@@ -48,7 +48,7 @@ public class Box
 		if( _446 )
 			return;
 		_446 = true;
-		List<Sentence> sentences = G.Game._227;
+		List<Sentence> sentences = G.Game.m_onSuccessSentences;
 		for( int i = 0; i < sentences.Count; i ++ )
 		{
 			if( sentences[i].m_onSuccess == _34 )

@@ -37,13 +37,13 @@ public class CinematicPlayer
 	{
 		Stop();
 		string folder = Path.GetDirectoryName( G.GameDataFile );
-		string video = Path.Combine( folder, cinematic._2[G.Game._232] );
+		string video = Path.Combine( folder, cinematic._2[G.Game.m_textLanguage] );
 		if( G.FileExists( video ) == false )
 			return false;
 		_9 = cinematic;
 		m_video.url = video;
 		m_video.Play();
-		m_sound._290 = cinematic._3[G.Game._233];
+		m_sound._290 = cinematic._3[G.Game.m_audioLanguage];
 		m_sound.__25( 1f );
 		return true;
 	}
@@ -74,10 +74,10 @@ public class CinematicPlayer
 			return;
 		}
 		m_text = null;
-		if( G.Game._234 == SUBTITLE.NONE )
+		if( G.Game.m_subtitle == SUBTITLE.NONE )
 			return;
 		float time = (float)m_video.time;
-		List<CinematicText> texts = _9._4[G.Game._232];
+		List<CinematicText> texts = _9._4[G.Game.m_textLanguage];
 		for( int i = 0; i < texts.Count; i ++ )
 		{
 			if( time >= texts[i].m_start && time < texts[i].m_end )
@@ -95,7 +95,7 @@ public class CinematicPlayer
 		if( frame != null )
 			G.Device.DrawFull( frame );
 		if( m_text != null )
-			G.GetFont().DrawWrapped( m_text._8, G.Game._185, G.Game._171.width, SubtitleMargin, true );
+			G.GetFont().DrawWrapped( m_text._8, G.Game.m_subtitleColor, G.Game.m_viewRect.width, SubtitleMargin, true );
 	}
 
 	// The player skips the cinematic (InputManager lets it when _6 allows).

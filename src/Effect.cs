@@ -30,7 +30,7 @@ public class Effect
 	{
 		m_shader = (SHADER)asset.ReadByte();
 		string filter = asset.ReadString();
-		if( G.Game._187.TryGetValue( filter, out m_filter ) == false )
+		if( G.Game.m_colorFilterRowByName.TryGetValue( filter, out m_filter ) == false )
 			m_filter = 0;
 		m_color = asset.ReadColor( 255, 255, 255 );
 		m_strength = (float)asset.ReadShort() / 100f;
@@ -52,8 +52,8 @@ public class Effect
 		m_material.color = m_color;
 		m_material.SetFloat( "_Strength", m_strength );
 		// The filter texture holds one row per colour filter, Grayscale first.
-		m_material.SetTexture( "_FilterTex", G.Game._186 );
-		m_material.SetFloat( "_FilterRow", ( m_filter + 0.5f ) / G.Game._187.Count );
+		m_material.SetTexture( "_FilterTex", G.Game.m_colorFilterTexture );
+		m_material.SetFloat( "_FilterRow", ( m_filter + 0.5f ) / G.Game.m_colorFilterRowByName.Count );
 	}
 
 	public void UnloadContent( )

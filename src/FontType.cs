@@ -252,8 +252,8 @@ public class FontType
 		//	Divide pixels by screen size to make everything pixel perfect on the current screen.
 		//	By default specify coords in screen height, and generate width as needed.
 		float scale = G.ScreenRatio;
-		float screen_width = (float)G.Game._171.width;
-		float screen_height = (float)G.Game._171.height;
+		float screen_width = (float)G.Game.m_viewRect.width;
+		float screen_height = (float)G.Game.m_viewRect.height;
 		float row_height = ((float)m_rowHeight * GetScale()) / screen_height * 2f;
 		float character_space = ((float)m_spaceWidth * GetScale()) / screen_width * 2f * scale;
 		float character_extra_space = ((float)m_charSpacing * GetScale()) / screen_width * 2f * scale;
@@ -370,14 +370,14 @@ public class FontType
 		{
 			// At the bottom, the total height of all lines is subtracted first so the last line
 			// ends at the margin.
-			int y = G.Game._171.height - vertMargin;
+			int y = G.Game.m_viewRect.height - vertMargin;
 			for(int i = 0; i < texts.Count; i++)
 				y -= sizes[i].height;
 
 			for(int i = 0; i < texts.Count; i++)
 			{
 				// Each line is centred: on a 1280 pixel screen a 200 pixel line starts at x = 540.
-				int x = G.Game._171.width / 2 - sizes[i].width / 2;
+				int x = G.Game.m_viewRect.width / 2 - sizes[i].width / 2;
 				Draw(texts[i], x, y, color);
 				y += sizes[i].height;
 			}
@@ -387,7 +387,7 @@ public class FontType
 			int y = vertMargin;
 			for(int i = 0; i < texts.Count; i++)
 			{
-				int x = G.Game._171.width / 2 - sizes[i].width / 2;
+				int x = G.Game.m_viewRect.width / 2 - sizes[i].width / 2;
 				Draw(texts[i], x, y, color);
 				y += sizes[i].height;
 			}

@@ -20,7 +20,7 @@ public static class G
 	public static Material FadeMaterial;
 	public static Material BlendMaterial;
 
-	// Version of this program; game data that asks for a newer one sets Game._189.
+	// Version of this program; game data that asks for a newer one sets Game.m_isEarlyAccess.
 	public static int[] Version = new int[3] { 1, 0, 0 };
 
 	// Input modes: InputMode is the one this build takes (0 mouse, 1 touch, 2 both); with InputModeBoth, mouse and

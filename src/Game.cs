@@ -6,173 +6,173 @@ using UnityEngine;
 
 public class Game
 {
-	public Shader[] _135;
-	public RenderTexture _136;
-	public List<string> _134 = new List<string>();
-	public InputManager _137;
-	public bool _138 = true;
-	public bool _139 = true;
-	public MenuGame _228 = new MenuGame();
-	public MenuDialog _229 = new MenuDialog();
-	public CinematicPlayer _230 = new CinematicPlayer();
+	public Shader[] m_shaders;
+	public RenderTexture m_renderTarget;
+	public List<string> m_resolutions = new List<string>();
+	public InputManager m_input;
+	public bool m_isCursorEnabled = true;
+	public bool m_isSpeechTextEnabled = true;
+	public MenuGame m_menuGame = new MenuGame();
+	public MenuDialog m_menuDialog = new MenuDialog();
+	public CinematicPlayer m_cinematicPlayer = new CinematicPlayer();
 
-	public QUALITY _240;
-	public int _231;
-	public int _232;
-	public int _233;
-	public SUBTITLE _234 = SUBTITLE.FAST;
-	public int _235 = 8;
-	public int _236 = 8;
-	public int _237 = 8;
-	public int _238 = 4;
-	public int _239 = 2;
-	public bool _242;
-	public int _241 = -1;
-	public int _140;
-	public int _141;
-	public int _142;
-	public int _143;
-	public Sprite _144;
-	public Sprite _145;
-	public Sprite _146;
-	public Sprite _147;
-	public Sprite _148;
-	public Sprite _149;
-	public Sprite _150;
-	public Sprite _151;
-	public Sprite _152;
-	public Sprite _153;
-	public Sprite _154;
-	public Sprite _155;
-	public Sprite _156;
-	public Sprite _157;
-	public Sprite _158;
-	public Sprite[] _159 = new Sprite[2];
-	public float[] _160 = new float[2];
-	public Sprite _161;
-	public Sprite _162;
-	public Sprite _163;
-	public RATIOMODE _164;
-	public bool _165;
-	public Rectangle _166;
-	public string _167;
-	public bool _168;
-	public int _169;
-	public float _170;
-	public Rectangle _171;
-	public float _172;
-	public int _173;
-	public int _174;
-	public Rectangle[] _175;
-	public int _176;
-	public Player[] _177 = new Player[0];
-	public int _178;
-	public int _179;
-	public Color _180 = new Color(1f, 1f, 1f);
-	public Color _181;
-	public Color _182;
-	public Color _183;
-	public Color _184;
-	public Color _185;
-	public Texture2D _186;
-	public Dictionary<string, int> _187;
-	public float _188;
-	public bool _189;
-	public bool _190;
-	public bool _191;
-	public bool _192;
-	public string[] _193;
-	public Localization.ALPHABET[] _194;
-	public FontType _195;
-	public FontType _196;
-	public FontType[] _197;
-	public bool _198;
-	public bool _199;
-	public string _200;
-	public bool _201;
-	public bool _202;
-	public bool _203;
-	public bool _204;
-	public bool _205;
-	public bool _206;
-	public int _207;
-	public int[] _208;
-	public Sprite[] _209;
-	public Sprite[] _210;
-	public bool _211;
-	public Scenario _212;
-	public Scene[] _213;
-	public Dictionary<string, Scene> _214;
-	public Obj[] _215;
-	public Dictionary<string, Obj> _216;
-	public Dialog[] _217;
-	public Dictionary<string,Dialog> _218;
-	public Cinematic[] _219;
-	public Dictionary<string,Cinematic> _220;
-	public Player[] _221;
-	public Dictionary<string,Player> _222;
-	public Effect[] _223;
-	public Dictionary<string,Effect> _224;
-	public Dictionary<string,Sound> _225 = new Dictionary<string,Sound> (StringComparer.OrdinalIgnoreCase);
-	public Dictionary<string,Variable> _226;
-	public List<Sentence> _227;
+	public QUALITY m_quality;
+	public int m_defaultLanguage;
+	public int m_textLanguage;
+	public int m_audioLanguage;
+	public SUBTITLE m_subtitle = SUBTITLE.FAST;
+	public int m_soundVolume = 8;
+	public int m_voiceVolume = 8;
+	public int m_songVolume = 8;
+	public int m_fontSize = 4;
+	public int m_iconSize = 2;
+	public bool m_isFullscreen;
+	public int m_resolutionIndex = -1;
+	public int m_sceneX;
+	public int m_sceneY;
+	public int m_screenX;
+	public int m_screenY;
+	public Sprite m_cursorSprite;
+	public Sprite m_cursorOverSprite;
+	public Sprite m_cursorDoorSprite;
+	public Sprite m_cursorInactiveSprite;
+	public Sprite m_inventoryBarSprite;
+	public Sprite m_itemSlotSprite;
+	public Sprite m_partySlotSprite;
+	public Sprite m_menuSlotSprite;
+	public Sprite m_leftArrowSprite;
+	public Sprite m_leftArrowOffSprite;
+	public Sprite m_rightArrowSprite;
+	public Sprite m_rightArrowOffSprite;
+	public Sprite m_inventoryIconSprite;
+	public Sprite m_skipIconSprite;
+	public Sprite m_walkMarkSprite;
+	public Sprite[] m_startPictures = new Sprite[2];
+	public float[] m_startPictureValues = new float[2];
+	public Sprite m_unusedSprite;
+	public Sprite m_menuHighlightSprite;
+	public Sprite m_menuBackgroundSprite;
+	public RATIOMODE m_ratioMode;
+	public bool m_unusedHeaderFlag;
+	public Rectangle m_designRect;
+	public string m_gameName;
+	public bool m_saveFlag;
+	public int m_saveId;
+	public float m_designRatio;
+	public Rectangle m_viewRect;
+	public float m_viewRatio;
+	public int m_iconWidth;
+	public int m_iconHeight;
+	public Rectangle[] m_slotRects;
+	public int m_itemSlotCount;
+	public Player[] m_party = new Player[0];
+	public int m_leftArrowSlot;
+	public int m_rightArrowSlot;
+	public Color m_textColor = new Color(1f, 1f, 1f);
+	public Color m_unusedColor;
+	public Color m_doorTextColor;
+	public Color m_menuTextColor;
+	public Color m_menuHoverColor;
+	public Color m_subtitleColor;
+	public Texture2D m_colorFilterTexture;
+	public Dictionary<string, int> m_colorFilterRowByName;
+	public float m_fontScale;
+	public bool m_isEarlyAccess;
+	public bool m_isStraightAlpha;
+	public bool m_isDebug;
+	public bool m_isLowGraphics;
+	public string[] m_languages;
+	public Localization.ALPHABET[] m_alphabets;
+	public FontType m_latinFont;
+	public FontType m_cyrillicFont;
+	public FontType[] m_cjkFonts;
+	public bool m_shuffleSentences;
+	public bool m_unusedOptionFlag1;
+	public string m_unusedOptionText;
+	public bool m_unusedOptionFlag2;
+	public bool m_isCornerSlotOnLeft;
+	public bool m_isInventoryIconVisibleAtStart;
+	public bool m_isCommandTextHidden;
+	public bool m_isSkipIconVisible;
+	public bool m_unusedOptionFlag3;
+	public int m_presetCount;
+	public int[] m_presetValues;
+	public Sprite[] m_presetSprites;
+	public Sprite[] m_presetSecondSprites;
+	public bool m_hasAchievements;
+	public Scenario m_scenario;
+	public Scene[] m_scenes;
+	public Dictionary<string, Scene> m_sceneByUid;
+	public Obj[] m_objs;
+	public Dictionary<string, Obj> m_objByUid;
+	public Dialog[] m_dialogs;
+	public Dictionary<string,Dialog> m_dialogByUid;
+	public Cinematic[] m_cinematics;
+	public Dictionary<string,Cinematic> m_cinematicByUid;
+	public Player[] m_players;
+	public Dictionary<string,Player> m_playerByUid;
+	public Effect[] m_effects;
+	public Dictionary<string,Effect> m_effectByUid;
+	public Dictionary<string,Sound> m_soundByName = new Dictionary<string,Sound> (StringComparer.OrdinalIgnoreCase);
+	public Dictionary<string,Variable> m_variableByName;
+	public List<Sentence> m_onSuccessSentences;
 
-	public bool _107;
-	public int _244 = -1;
-	public int _245 = -1;
-	public int _246 = -1;
-	public List<Taker> _256 = new List<Taker>();
-	public string _261 = string.Empty;
-	public bool _262;
-	public bool _263 = true;
-	public bool _264;
-	public bool _265;
-	public Obj _247;
-	public bool _248;
-	public bool _249;
-	public bool _250;
-	public bool _251;
-	public bool _252;
-	public bool _253;
-	public int _254;
-	public int _255;
-	public string _266 = string.Empty;
-	public float _271 = -1f;
-	public string _272 = string.Empty;
-	public Color _273;
-	public List<Sound> _281 = new List<Sound>();
+	public bool m_isPaused;
+	public int m_sceneIndex = -1;
+	public int m_previousSceneIndex = -1;
+	public int m_playerIndex = -1;
+	public List<Taker> m_takers = new List<Taker>();
+	public string m_fadeName = string.Empty;
+	public bool m_fadeSwitchesScene;
+	public bool m_fadeCallsEnterExitEvents = true;
+	public bool m_fadeCallsSwitchEvent;
+	public bool m_fadeRestoresPosition;
+	public Obj m_heldItem;
+	public bool m_isCursorVisible;
+	public bool m_isInventoryIconVisible;
+	public bool m_isLocked;
+	public bool m_isSaveMenuLocked;
+	public bool m_isInventoryLocked;
+	public bool m_isAnimationLocked;
+	public int m_takeTargetX;
+	public int m_takeTargetY;
+	public string m_shakeName = string.Empty;
+	public float m_commandFadeElapsed = -1f;
+	public string m_lastCommandText = string.Empty;
+	public Color m_lastCommandColor;
+	public List<Sound> m_playingSounds = new List<Sound>();
 	public int m_optionNewgame;
-	public bool _243;
+	public bool m_unusedFlag;
 	public int m_fade;
-	public float _257;
-	public float _258;
-	public float _259;
-	public float _260;
+	public float m_fadeDarkenDuration;
+	public float m_fadeBlackDuration;
+	public float m_fadeClearDuration;
+	public float m_fadeElapsed;
 	public int m_shake;
-	public float _267;
-	public float _268;
-	public float _269;
-	public float _270;
+	public float m_shakeDuration;
+	public float m_shakeStartAmplitude;
+	public float m_shakeEndAmplitude;
+	public float m_shakeElapsed;
 	
-	public Sound _279;
-	public Sound _280;
-	public int _274;
-	public float _275;
-	public float _276;
-	public float _277;
-	public float _278;
-	public Sound _49;
-	public Sound _282;
+	public Sound m_music;
+	public Sound m_secondMusic;
+	public int m_musicFadeMode;
+	public float m_musicFadeElapsed;
+	public float m_musicFadeDuration;
+	public float m_musicFadeFrom;
+	public float m_musicFadeTo;
+	public Sound m_voice;
+	public Sound m_playingVoice;
 
-	public Sound _283;
-	public Sound _284;
-	public bool _285;
-	public SubObj _286;
-	public string _287 = string.Empty;
-	public bool _288;
+	public Sound m_playingMusic;
+	public Sound m_otherMusic;
+	public bool m_isInventoryOpen;
+	public SubObj m_eventSubObj;
+	public string m_debugText = string.Empty;
+	public bool m_needDoors;
 
-	public float _24;
-	public float _289;
+	public float m_time;
+	public float m_deltaTime;
 
 	public Game()
 	{
@@ -180,14 +180,14 @@ public class Game
 
 	public void __63( )
 	{
-		_241 = -1;
-		_242 = G.IsDeviceFullScreen;
-		_134.Clear();
+		m_resolutionIndex = -1;
+		m_isFullscreen = G.IsDeviceFullScreen;
+		m_resolutions.Clear();
 		if( G.IsMobile() )
 		{
-			_134.Add( G.DeviceWidth.ToString() + "*" + G.DeviceHeight.ToString() );
-			_241 = 0;
-			_242 = true;
+			m_resolutions.Add( G.DeviceWidth.ToString() + "*" + G.DeviceHeight.ToString() );
+			m_resolutionIndex = 0;
+			m_isFullscreen = true;
 		}
 		else
 		{
@@ -195,104 +195,104 @@ public class Game
 			for( int i = 0; i < res.Length; i ++ )
 			{
 				string v = res[i].width.ToString() + "*" + res[i].height.ToString();
-				if( _134.IndexOf( v ) == -1 )
+				if( m_resolutions.IndexOf( v ) == -1 )
 				{
-					_134.Add( v );
+					m_resolutions.Add( v );
 					if( res[i].width == G.DeviceWidth && res[i].height == G.DeviceHeight )
-						_241 = _134.Count - 1;
+						m_resolutionIndex = m_resolutions.Count - 1;
 				}
 			}
 		}
 
-		_24 = 0;
-		_289 = 0;
+		m_time = 0;
+		m_deltaTime = 0;
 		
-		_230.Init();
+		m_cinematicPlayer.Init();
 
-		_137 = new InputManager();
+		m_input = new InputManager();
 
-		_49 = new Sound( Sound.TYPE.VOICE );
+		m_voice = new Sound( Sound.TYPE.VOICE );
 
-		_279 = new Sound( Sound.TYPE.MUSIC );
-		_279._615 = true;
+		m_music = new Sound( Sound.TYPE.MUSIC );
+		m_music._615 = true;
 		
-		_280 = new Sound( Sound.TYPE.MUSIC );
-		_280._615 = true;
+		m_secondMusic = new Sound( Sound.TYPE.MUSIC );
+		m_secondMusic._615 = true;
 		
-		_135 = new Shader[8];
-		_135[(int)(SHADER.ALPHA_PREMULTIPLIED)] = Shader.Find("AGE/AlphaPre");
-		_135[(int)(SHADER.ALPHA_POSTMULTIPLIED)] = Shader.Find("AGE/AlphaPost");
-		_135[(int)(SHADER.COLOR_FILTER)] = Shader.Find("AGE/ColorFilter");
-		_135[(int)(SHADER.FADE)] = Shader.Find("AGE/Fade");
-		_135[(int)(SHADER.GRAYSCALE)] = Shader.Find("AGE/Grayscale");
-		_135[(int)(SHADER.OPAQUE)] = Shader.Find("AGE/Opaque");
-		_135[(int)(SHADER.TEXT)] = Shader.Find("AGE/Text");
-		_135[(int)(SHADER.BLEND_SOFTLIGHT)] = Shader.Find("AGE/BlendSoftLight");
+		m_shaders = new Shader[8];
+		m_shaders[(int)(SHADER.ALPHA_PREMULTIPLIED)] = Shader.Find("AGE/AlphaPre");
+		m_shaders[(int)(SHADER.ALPHA_POSTMULTIPLIED)] = Shader.Find("AGE/AlphaPost");
+		m_shaders[(int)(SHADER.COLOR_FILTER)] = Shader.Find("AGE/ColorFilter");
+		m_shaders[(int)(SHADER.FADE)] = Shader.Find("AGE/Fade");
+		m_shaders[(int)(SHADER.GRAYSCALE)] = Shader.Find("AGE/Grayscale");
+		m_shaders[(int)(SHADER.OPAQUE)] = Shader.Find("AGE/Opaque");
+		m_shaders[(int)(SHADER.TEXT)] = Shader.Find("AGE/Text");
+		m_shaders[(int)(SHADER.BLEND_SOFTLIGHT)] = Shader.Find("AGE/BlendSoftLight");
 	}
 
 	public void __51( )
 	{
-		_186 = (Texture2D)Resources.Load( "Textures/ColorFilter", typeof(Texture2D) );
+		m_colorFilterTexture = (Texture2D)Resources.Load( "Textures/ColorFilter", typeof(Texture2D) );
 
 		TextAsset ta = (TextAsset)Resources.Load( "Texts/ColorFilter", typeof(TextAsset) );
 		string[] colorNames = ta.text.Split( new string[] { "\r\n" }, StringSplitOptions.None );
-		_187 = new Dictionary<string,int>();
-		_187.Add( "Grayscale", 0 );
+		m_colorFilterRowByName = new Dictionary<string,int>();
+		m_colorFilterRowByName.Add( "Grayscale", 0 );
 		for( int i = 0; i < colorNames.Length; i ++ )
-			_187.Add( colorNames[i], i + 1 );
+			m_colorFilterRowByName.Add( colorNames[i], i + 1 );
 
 		__70( );
 		__140();
 
-		_136 = G.CreateRenderTarget();
+		m_renderTarget = G.CreateRenderTarget();
 
 		__129(true);
 	}
 	
 	public void __52( )
 	{
-		G.Destroy( _186 );
-		_186 = null;
+		G.Destroy( m_colorFilterTexture );
+		m_colorFilterTexture = null;
 	}
 	
 	public Shader __116( SHADER type )
 	{
-		return _135[(int)(type)];
+		return m_shaders[(int)(type)];
 	}
 	
 	public int __117( string name )
 	{
 		if( name == string.Empty )
 			return -1;
-		for( int i = 0; i < _193.Length; i ++ )
-			if( G.Compare( _193[i], name ) == 0 )
+		for( int i = 0; i < m_languages.Length; i ++ )
+			if( G.Compare( m_languages[i], name ) == 0 )
 				return i;
 		return -1;
 	}
 
 	public string __118( ) 
 	{
-		return _193[_232];
+		return m_languages[m_textLanguage];
 	}
 
 	public string __119( )
 	{
-		return Localization.LanguageNames._630[G.Game._232];
+		return Localization.LanguageNames._630[G.Game.m_textLanguage];
 	}
 
 	public string __120( )
 	{
-		return _193[_233];
+		return m_languages[m_audioLanguage];
 	}
 
 	public string __121( )
 	{
-		return Localization.LanguageNames._630[G.Game._233];
+		return Localization.LanguageNames._630[G.Game.m_audioLanguage];
 	}
 
 	public string __122( )
 	{
-		switch( _234 )
+		switch( m_subtitle )
 		{
 		case SUBTITLE.NONE: return Localization.SubtitlesNone.__482();
 		case SUBTITLE.SLOW: return Localization.SubtitlesSlow.__482();
@@ -304,7 +304,7 @@ public class Game
 
 	public string __123( )
 	{
-		switch( _240 )
+		switch( m_quality )
 		{
 		case QUALITY.HIGH: return Localization.QualityHigh.__482();
 		case QUALITY.LOW: return Localization.QualityLow.__482();
@@ -314,47 +314,47 @@ public class Game
 
 	public bool __124( )
 	{
-		return _240 == QUALITY.HIGH;
+		return m_quality == QUALITY.HIGH;
 	}
 
 	public Localization.ALPHABET __125( )
 	{
-		return _194[_232];
+		return m_alphabets[m_textLanguage];
 	}
 
 	public FontType __115( )
 	{
 		switch( __125( ) )
 		{
-		case Localization.ALPHABET.LATIN: return _195;
-		case Localization.ALPHABET.CYRILLIC: return _196;
-		case Localization.ALPHABET.CJK: return _197[_232];
+		case Localization.ALPHABET.LATIN: return m_latinFont;
+		case Localization.ALPHABET.CYRILLIC: return m_cyrillicFont;
+		case Localization.ALPHABET.CJK: return m_cjkFonts[m_textLanguage];
 		}
-		return _195;
+		return m_latinFont;
 	}
 
 	public void __126( )
 	{
-		switch( _238 )
+		switch( m_fontSize )
 		{
-		case 0: _188 = 0.8f; break;
-		case 1: _188 = 0.9f; break;
-		case 2: _188 = 1; break;
-		default: _188 = 1.1f; break;
-		case 4: _188 = 1.2f; break;
-		case 5: _188 = 1.3f; break;
-		case 6: _188 = 1.4f; break;
-		case 7: _188 = 1.5f; break;
-		case 8: _188 = 1.6f; break;
-		case 9: _188 = 1.7f; break;
+		case 0: m_fontScale = 0.8f; break;
+		case 1: m_fontScale = 0.9f; break;
+		case 2: m_fontScale = 1; break;
+		default: m_fontScale = 1.1f; break;
+		case 4: m_fontScale = 1.2f; break;
+		case 5: m_fontScale = 1.3f; break;
+		case 6: m_fontScale = 1.4f; break;
+		case 7: m_fontScale = 1.5f; break;
+		case 8: m_fontScale = 1.6f; break;
+		case 9: m_fontScale = 1.7f; break;
 		}
-		if( _195 != null )
-			_195.m_scale = _188;
-		if( _196 != null )
-			_196.m_scale = _188;
-		for( int i = 0; i < _197.Length; i ++ )
-			if( _197[i] != null )
-				_197[i].m_scale = _188;
+		if( m_latinFont != null )
+			m_latinFont.m_scale = m_fontScale;
+		if( m_cyrillicFont != null )
+			m_cyrillicFont.m_scale = m_fontScale;
+		for( int i = 0; i < m_cjkFonts.Length; i ++ )
+			if( m_cjkFonts[i] != null )
+				m_cjkFonts[i].m_scale = m_fontScale;
 	}
 
 	public void __127( Asset assetGraphics = null )
@@ -365,26 +365,26 @@ public class Game
 			del = true;
 			assetGraphics = G.OpenAsset(G.GraphicsFile );
 		}
-		if( _195 != null )
-			_195.ReleaseTexture();
-		if( _196 != null )
-			_196.ReleaseTexture();
-		for( int i = 0; i < _197.Length; i ++ )
-			if( _197[i] != null )
-				_197[i].ReleaseTexture();
+		if( m_latinFont != null )
+			m_latinFont.ReleaseTexture();
+		if( m_cyrillicFont != null )
+			m_cyrillicFont.ReleaseTexture();
+		for( int i = 0; i < m_cjkFonts.Length; i ++ )
+			if( m_cjkFonts[i] != null )
+				m_cjkFonts[i].ReleaseTexture();
 		switch( __125( ) )
 		{
 		case Localization.ALPHABET.LATIN:
-			if( _195 != null )
-				_195.LoadTexture( assetGraphics );
+			if( m_latinFont != null )
+				m_latinFont.LoadTexture( assetGraphics );
 			break;
 		case Localization.ALPHABET.CYRILLIC:
-			if( _196 != null )
-				_196.LoadTexture( assetGraphics );
+			if( m_cyrillicFont != null )
+				m_cyrillicFont.LoadTexture( assetGraphics );
 			break;
 		case Localization.ALPHABET.CJK:
-			if( _197[_232] != null )
-				_197[_232].LoadTexture( assetGraphics);
+			if( m_cjkFonts[m_textLanguage] != null )
+				m_cjkFonts[m_textLanguage].LoadTexture( assetGraphics);
 			break;
 		}
 		if( del )
@@ -393,62 +393,62 @@ public class Game
 
 	public void __128( )
 	{
-		switch( _239 )
+		switch( m_iconSize )
 		{
-		case 0: _173 = _174 = 96; break;
-		default: _173 = _174 = 128; break;
-		case 2: _173 = _174 = 160; break;
-		case 3: _173 = _174 = 192; break;
-		case 4: _173 = _174 = 224; break;
-		case 5: _173 = _174 = 256; break;
+		case 0: m_iconWidth = m_iconHeight = 96; break;
+		default: m_iconWidth = m_iconHeight = 128; break;
+		case 2: m_iconWidth = m_iconHeight = 160; break;
+		case 3: m_iconWidth = m_iconHeight = 192; break;
+		case 4: m_iconWidth = m_iconHeight = 224; break;
+		case 5: m_iconWidth = m_iconHeight = 256; break;
 		}
 	}
 
 	public void __129( bool atStart = false )
 	{
-		_228._361 = false;
+		m_menuGame._361 = false;
 		int width = G.ScreenRect.width;
 		int height = G.ScreenRect.height;
-		if( G.IsHandheld() && _241 != -1 )
+		if( G.IsHandheld() && m_resolutionIndex != -1 )
 		{
-			string n = _134[_241];
+			string n = m_resolutions[m_resolutionIndex];
 			string[] wh = n.Split(new char[] { '*' });
 			width = int.Parse( wh[0] );
 			height = int.Parse( wh[1] );
 			if( atStart == false )
-				Screen.SetResolution( width, height, _242 );
+				Screen.SetResolution( width, height, m_isFullscreen );
 		}
 		
 		G.ScreenRect = new Rectangle( 0, 0, width, height );
 		G.ScreenRatio = (float)width / height;
-		if( _164 == RATIOMODE.NONE )
+		if( m_ratioMode == RATIOMODE.NONE )
 		{
 			G.ViewRect = G.ScreenRect;
 			G.ViewRatio = G.ScreenRatio;
-			_171.width = (int)(_166.height * G.ScreenRatio);
-			_171.height = _166.height;
-			_172 = (float)_171.width / _171.height;
-			if( _172 > _170 )
+			m_viewRect.width = (int)(m_designRect.height * G.ScreenRatio);
+			m_viewRect.height = m_designRect.height;
+			m_viewRatio = (float)m_viewRect.width / m_viewRect.height;
+			if( m_viewRatio > m_designRatio )
 			{
-				_171.width = _166.width;
-				_172 = _170;
-				G.ViewRect.width = (int)(G.ViewRect.height * _172);
+				m_viewRect.width = m_designRect.width;
+				m_viewRatio = m_designRatio;
+				G.ViewRect.width = (int)(G.ViewRect.height * m_viewRatio);
 				G.ViewRect.x = (G.ScreenRect.width - G.ViewRect.width) / 2;
-				G.ViewRatio = _172;
+				G.ViewRatio = m_viewRatio;
 			}
 		}
 		else
 		{
-			_172 = _170;
-			_171.width = _166.width;
-			_171.height = _166.height;
-			G.ViewRatio = _170;
-			if( G.ScreenRatio <= _170 ) // tall
+			m_viewRatio = m_designRatio;
+			m_viewRect.width = m_designRect.width;
+			m_viewRect.height = m_designRect.height;
+			G.ViewRatio = m_designRatio;
+			if( G.ScreenRatio <= m_designRatio ) // tall
 			{
 				G.ViewRect.x = 0;
 				G.ViewRect.width = G.ScreenRect.width;
 				G.ViewRect.height = (int)(G.ViewRect.width / G.ViewRatio);
-				switch( _164 )
+				switch( m_ratioMode )
 				{
 				case RATIOMODE.BOTH:
 					G.ViewRect.y = (G.ScreenRect.height - G.ViewRect.height) / 2;
@@ -472,8 +472,8 @@ public class Game
 		}
 		__171(null);
 
-		for( int i = 0; i < _213.Length; i ++ )
-			_213[i].__129();
+		for( int i = 0; i < m_scenes.Length; i ++ )
+			m_scenes[i].__129();
 	}
 	
 	public bool __70( )
@@ -494,56 +494,56 @@ public class Game
 		// The skipped reads are header values this method does not keep.
 		asset.ReadHeader();
 		asset.ReadString();
-		_167 = asset.ReadString();
-		_168 = asset.ReadBool();
-		_169 = asset.ReadInt();
-		// Two bytes are read one after the other; the first goes to _190 and the second to _191.
-		_190 = asset.ReadByte() == 0 ? false : true;
-		_191 = asset.ReadByte() == 0 ? false : true;
-		_189 = false;
+		m_gameName = asset.ReadString();
+		m_saveFlag = asset.ReadBool();
+		m_saveId = asset.ReadInt();
+		// Two bytes are read one after the other; the first goes to m_isStraightAlpha and the second to m_isDebug.
+		m_isStraightAlpha = asset.ReadByte() == 0 ? false : true;
+		m_isDebug = asset.ReadByte() == 0 ? false : true;
+		m_isEarlyAccess = false;
 		int dn = asset.ReadShort();
 		if( dn != 0 )
 		{
-			_189 = true;
+			m_isEarlyAccess = true;
 			int mm = asset.ReadByte();
 			int nn = asset.ReadByte();
 			
 			// is version ok?
 			if( G.Version[0] > dn )
-				_189 = false;
+				m_isEarlyAccess = false;
 			else if( G.Version[0] == dn )
 			{
 				if( G.Version[1] > mm )
-					_189 = false;
+					m_isEarlyAccess = false;
 				else if( G.Version[1] == mm )
 				{
 					if( G.Version[2] >= nn )
-						_189 = false;
+						m_isEarlyAccess = false;
 				}
 			}
 		}
-		_165 = asset.ReadBool();
+		m_unusedHeaderFlag = asset.ReadBool();
 		
 		bool[] debug = new bool[4];
 		for( int i = 0; i < 4; i ++ )
 			debug[i] = asset.ReadBool();
-		_192 = debug[1];
+		m_isLowGraphics = debug[1];
 
 		string lang = asset.ReadString();
 		bool langIsSystem = asset.ReadBool();
 
-		_193 = new string[asset.ReadByte()];
-		_194 = new Localization.ALPHABET[_193.Length];
-		_197 = new FontType[_193.Length];
-		for( int i = 0; i < _193.Length; i ++ )
+		m_languages = new string[asset.ReadByte()];
+		m_alphabets = new Localization.ALPHABET[m_languages.Length];
+		m_cjkFonts = new FontType[m_languages.Length];
+		for( int i = 0; i < m_languages.Length; i ++ )
 		{
-			_193[i] = asset.ReadString();
-			_194[i] = (Localization.ALPHABET)asset.ReadByte();
-			if( _193[i] == lang )
+			m_languages[i] = asset.ReadString();
+			m_alphabets[i] = (Localization.ALPHABET)asset.ReadByte();
+			if( m_languages[i] == lang )
 			{
-				_231 = i;
-				_232 = i;
-				_233 = i;
+				m_defaultLanguage = i;
+				m_textLanguage = i;
+				m_audioLanguage = i;
 			}
 		}
 		// we use os language !
@@ -552,21 +552,21 @@ public class Game
 			// get device language in 2 letters
 			string systemLang = G.GetSystemLanguage();
 			// assign language name if same
-			for( int i = 0; i < _193.Length; i ++ )
+			for( int i = 0; i < m_languages.Length; i ++ )
 			{
-				if( _193[i] == systemLang )
+				if( m_languages[i] == systemLang )
 				{
-					_231 = i;
-					_232 = i;
-					_233 = i;
+					m_defaultLanguage = i;
+					m_textLanguage = i;
+					m_audioLanguage = i;
 					break;
 				}
 			}
 		}
 		Localization.Load( asset );
-		if( _192 ) // low graphics support ?
+		if( m_isLowGraphics ) // low graphics support ?
 		{
-			_240 = QUALITY.LOW;
+			m_quality = QUALITY.LOW;
 			Application.targetFrameRate = G.LowFrameRate;
 		}
 
@@ -574,7 +574,7 @@ public class Game
 
 		// Menu terms come per language as lists that end with an empty string, and term objects
 		// are shared across languages by position.
-		for( int l = 0; l < _193.Length; l ++ )
+		for( int l = 0; l < m_languages.Length; l ++ )
 		{
 			int me = 0;
 			while( true )
@@ -583,59 +583,59 @@ public class Game
 				if( s == string.Empty )
 					break;
 				Term you;
-				if( me < _228._357.Count )
-					you = _228._357[me];
+				if( me < m_menuGame._357.Count )
+					you = m_menuGame._357[me];
 				else
 				{
 					you = new Term();
-					_228._357.Add( you );
+					m_menuGame._357.Add( you );
 				}
 				you._630[l] = s;
 				me ++;
 			}
 		}
 
-		_166 = new Rectangle( 0, 0, asset.ReadShort(), asset.ReadShort() );
-		_170 = (float)_166.width / _166.height;
-		_171 = _166;
-		_172 = _170;
+		m_designRect = new Rectangle( 0, 0, asset.ReadShort(), asset.ReadShort() );
+		m_designRatio = (float)m_designRect.width / m_designRect.height;
+		m_viewRect = m_designRect;
+		m_viewRatio = m_designRatio;
 		
 		// The font scale and icon size are worked out from the settings just read, before the
 		// fonts that use them are built.
 		__126( );
 		__128( );
 		
-		_164 = (RATIOMODE)asset.ReadByte();
-		_195 = new FontType();
-		_195.Load(asset, _188, Localization.ALPHABET.LATIN );
-		_196 = new FontType();
-		_196.Load(asset, _188, Localization.ALPHABET.CYRILLIC );
+		m_ratioMode = (RATIOMODE)asset.ReadByte();
+		m_latinFont = new FontType();
+		m_latinFont.Load(asset, m_fontScale, Localization.ALPHABET.LATIN );
+		m_cyrillicFont = new FontType();
+		m_cyrillicFont.Load(asset, m_fontScale, Localization.ALPHABET.CYRILLIC );
 
-		_180 = asset.ReadColor( 255, 255, 255 );
-		_181 = asset.ReadColor( 87, 230, 87 );
-		_182 = asset.ReadColor( 87, 230, 87 );
-		_183 = asset.ReadColor( 255, 255, 255 );
-		_184 = asset.ReadColor( 87, 230, 87 );
-		_185 = asset.ReadColor( 255, 255, 96 );
+		m_textColor = asset.ReadColor( 255, 255, 255 );
+		m_unusedColor = asset.ReadColor( 87, 230, 87 );
+		m_doorTextColor = asset.ReadColor( 87, 230, 87 );
+		m_menuTextColor = asset.ReadColor( 255, 255, 255 );
+		m_menuHoverColor = asset.ReadColor( 87, 230, 87 );
+		m_subtitleColor = asset.ReadColor( 255, 255, 96 );
 		
-		_198 = asset.ReadBool();
-		_199 = asset.ReadBool();
-		_200 = asset.ReadString();
-		_201 = asset.ReadBool();
-		_202 = asset.ReadBool();
-		_203 = asset.ReadBool();
-		_204 = asset.ReadBool();
-		_205 = asset.ReadBool();
-		_206 = asset.ReadBool();
-		_207 = asset.ReadByte();
-		_208 = new int[_207];
-		_209 = new Sprite[_207];
-		_210 = new Sprite[_207];
-		for( int i = 0; i < _207; i ++ )
+		m_shuffleSentences = asset.ReadBool();
+		m_unusedOptionFlag1 = asset.ReadBool();
+		m_unusedOptionText = asset.ReadString();
+		m_unusedOptionFlag2 = asset.ReadBool();
+		m_isCornerSlotOnLeft = asset.ReadBool();
+		m_isInventoryIconVisibleAtStart = asset.ReadBool();
+		m_isCommandTextHidden = asset.ReadBool();
+		m_isSkipIconVisible = asset.ReadBool();
+		m_unusedOptionFlag3 = asset.ReadBool();
+		m_presetCount = asset.ReadByte();
+		m_presetValues = new int[m_presetCount];
+		m_presetSprites = new Sprite[m_presetCount];
+		m_presetSecondSprites = new Sprite[m_presetCount];
+		for( int i = 0; i < m_presetCount; i ++ )
 		{
-			_208[i] = asset.ReadInt();
-			_209[i] = asset.ReadSprite();
-			_210[i] = asset.ReadSprite();
+			m_presetValues[i] = asset.ReadInt();
+			m_presetSprites[i] = asset.ReadSprite();
+			m_presetSecondSprites[i] = asset.ReadSprite();
 			int iMemorySetSize = asset.ReadInt();
 			// A size of 0 marks the slot as having no preset save; otherwise the embedded bytes
 			// are written to newgame<i>.sav for __32 to load.
@@ -651,17 +651,17 @@ public class Game
 				}
 			}
 			else
-				_208[i] = 0;
+				m_presetValues[i] = 0;
 		}
 		asset.ReadBool();
 		asset.ReadString();
 
 		
-		_227 = new List<Sentence>();
-		_226 = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
+		m_onSuccessSentences = new List<Sentence>();
+		m_variableByName = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
 
-		_212 = new Scenario( );
-		_212.__51( asset );
+		m_scenario = new Scenario( );
+		m_scenario.__51( asset );
 		
 		__131( asset );
 		
@@ -672,77 +672,77 @@ public class Game
 			int cc = __117( asset.ReadString() );
 			if( cc == -1 )
 				break;
-			_197[cc] = new FontType();
-			_197[cc].Load( asset,_188, Localization.ALPHABET.CJK );
+			m_cjkFonts[cc] = new FontType();
+			m_cjkFonts[cc].Load( asset,m_fontScale, Localization.ALPHABET.CJK );
 		}
 		
-		for( int i = 0; i < _159.Length; i ++ )
+		for( int i = 0; i < m_startPictures.Length; i ++ )
 		{
-			_159[i] = asset.ReadSprite();
-			_160[i] = asset.ReadByte();
-			if( _159[i] != null )
-				_159[i].LoadContent( assetGraphics );
+			m_startPictures[i] = asset.ReadSprite();
+			m_startPictureValues[i] = asset.ReadByte();
+			if( m_startPictures[i] != null )
+				m_startPictures[i].LoadContent( assetGraphics );
 		}
 		
-		_161 = asset.ReadSprite();
-		_163 = asset.ReadSprite();
-		_163.LoadContent( assetGraphics );
+		m_unusedSprite = asset.ReadSprite();
+		m_menuBackgroundSprite = asset.ReadSprite();
+		m_menuBackgroundSprite.LoadContent( assetGraphics );
 		
-		_162 = asset.ReadSprite();
-		_162.LoadContent( assetGraphics );
+		m_menuHighlightSprite = asset.ReadSprite();
+		m_menuHighlightSprite.LoadContent( assetGraphics );
 
 		// icons
-		_144 = asset.ReadSprite();
-		_145 = asset.ReadSprite();
-		_146 = asset.ReadSprite();
-		_147 = asset.ReadSprite();
+		m_cursorSprite = asset.ReadSprite();
+		m_cursorOverSprite = asset.ReadSprite();
+		m_cursorDoorSprite = asset.ReadSprite();
+		m_cursorInactiveSprite = asset.ReadSprite();
 		if( G.IsHandheld() )
 		{
-			_144.LoadContent( assetGraphics );
-			_145.LoadContent( assetGraphics );
-			_146.LoadContent( assetGraphics );
-			_147.LoadContent( assetGraphics );
+			m_cursorSprite.LoadContent( assetGraphics );
+			m_cursorOverSprite.LoadContent( assetGraphics );
+			m_cursorDoorSprite.LoadContent( assetGraphics );
+			m_cursorInactiveSprite.LoadContent( assetGraphics );
 		}
 
-		_148 = asset.ReadSprite();
-		if( _148 != null )
-			_148.LoadContent( assetGraphics );
+		m_inventoryBarSprite = asset.ReadSprite();
+		if( m_inventoryBarSprite != null )
+			m_inventoryBarSprite.LoadContent( assetGraphics );
 		
-		_149 = asset.ReadSprite();
-		_149.LoadContent( assetGraphics );
-		_150 = asset.ReadSprite();
-		_150.LoadContent( assetGraphics );
-		_151 = asset.ReadSprite();
-		_151.LoadContent( assetGraphics );
-		_152 = asset.ReadSprite();
-		_152.LoadContent( assetGraphics );
-		_153 = asset.ReadSprite();
-		_153.LoadContent( assetGraphics );
-		_154 = asset.ReadSprite();
-		_154.LoadContent( assetGraphics );
-		_155 = asset.ReadSprite();
-		_155.LoadContent( assetGraphics );
-		_156 = asset.ReadSprite();
-		_156.LoadContent( assetGraphics );
-		_157 = asset.ReadSprite();
-		if( _205 ) // skip visible
-			_157.LoadContent( assetGraphics );
+		m_itemSlotSprite = asset.ReadSprite();
+		m_itemSlotSprite.LoadContent( assetGraphics );
+		m_partySlotSprite = asset.ReadSprite();
+		m_partySlotSprite.LoadContent( assetGraphics );
+		m_menuSlotSprite = asset.ReadSprite();
+		m_menuSlotSprite.LoadContent( assetGraphics );
+		m_leftArrowSprite = asset.ReadSprite();
+		m_leftArrowSprite.LoadContent( assetGraphics );
+		m_leftArrowOffSprite = asset.ReadSprite();
+		m_leftArrowOffSprite.LoadContent( assetGraphics );
+		m_rightArrowSprite = asset.ReadSprite();
+		m_rightArrowSprite.LoadContent( assetGraphics );
+		m_rightArrowOffSprite = asset.ReadSprite();
+		m_rightArrowOffSprite.LoadContent( assetGraphics );
+		m_inventoryIconSprite = asset.ReadSprite();
+		m_inventoryIconSprite.LoadContent( assetGraphics );
+		m_skipIconSprite = asset.ReadSprite();
+		if( m_isSkipIconVisible ) // skip visible
+			m_skipIconSprite.LoadContent( assetGraphics );
 		
-		_158 = asset.ReadSprite();
-		if( _158 != null )
-			_158.LoadContent( assetGraphics );
+		m_walkMarkSprite = asset.ReadSprite();
+		if( m_walkMarkSprite != null )
+			m_walkMarkSprite.LoadContent( assetGraphics );
 		
-		for( int i = 0; i < _221.Length; i ++ )
-			if( _221[i] != null && _221[i]._389 != null )
-				_221[i]._389.LoadContent( assetGraphics);
+		for( int i = 0; i < m_players.Length; i ++ )
+			if( m_players[i] != null && m_players[i]._389 != null )
+				m_players[i]._389.LoadContent( assetGraphics);
 					
-		_228._362 = _156;
+		m_menuGame._362 = m_inventoryIconSprite;
 		
 		int soundCount = asset.ReadShort();
 		for( int i = 0; i < soundCount; i ++ )
 		{
 			Sound so = asset.ReadSound( Sound.TYPE.SFX );
-			_225.Add( so._290, so );
+			m_soundByName.Add( so._290, so );
 		}
 		
 		// extra
@@ -759,14 +759,14 @@ public class Game
 		
 		// With the developer flag off, the main menu opens straight on new game, continue or quit,
 		// whichever first has a sprite.
-		if( _191 == false )
+		if( m_isDebug == false )
 		{ // if devmod is off then gofast in menu main
-			if( _159[0] != null ) // new game
-				_228.__1(8, true, false, false);
-			else if( _159[1] != null ) // continue
-				_228.__1(9, true, false, false);
+			if( m_startPictures[0] != null ) // new game
+				m_menuGame.__1(8, true, false, false);
+			else if( m_startPictures[1] != null ) // continue
+				m_menuGame.__1(9, true, false, false);
 			else // quit
-				_228.__1(1, true, false, false);
+				m_menuGame.__1(1, true, false, false);
 		}
 
 		return true;
@@ -784,22 +784,22 @@ public class Game
 
 	public void __131( Asset asset )
 	{
-		_213 = new Scene[asset.ReadShort()];
-		_214 = new Dictionary<string, Scene>( _213.Length, StringComparer.OrdinalIgnoreCase );
-		_215 = new Obj[asset.ReadShort()];
-		_216 = new Dictionary<string,Obj>( _215.Length, StringComparer.OrdinalIgnoreCase );
-		_217 = new Dialog[asset.ReadShort()];
-		_218 = new Dictionary<string,Dialog>( _217.Length, StringComparer.OrdinalIgnoreCase );
-		_219 = new Cinematic[asset.ReadShort()];
-		_220 = new Dictionary<string,Cinematic>( _219.Length, StringComparer.OrdinalIgnoreCase );
+		m_scenes = new Scene[asset.ReadShort()];
+		m_sceneByUid = new Dictionary<string, Scene>( m_scenes.Length, StringComparer.OrdinalIgnoreCase );
+		m_objs = new Obj[asset.ReadShort()];
+		m_objByUid = new Dictionary<string,Obj>( m_objs.Length, StringComparer.OrdinalIgnoreCase );
+		m_dialogs = new Dialog[asset.ReadShort()];
+		m_dialogByUid = new Dictionary<string,Dialog>( m_dialogs.Length, StringComparer.OrdinalIgnoreCase );
+		m_cinematics = new Cinematic[asset.ReadShort()];
+		m_cinematicByUid = new Dictionary<string,Cinematic>( m_cinematics.Length, StringComparer.OrdinalIgnoreCase );
 		// Slot 0 is a built-in player, so loaded players start at index 1 and the array is one
 		// larger than the stored count.
-		_221 = new Player[asset.ReadShort() + 1];
-		_222 = new Dictionary<string,Player>( _221.Length, StringComparer.OrdinalIgnoreCase );
-		_221[0] = new Player();
-		_221[0].m_dump = true;
-		_223 = new Effect[asset.ReadShort()];
-		_224 = new Dictionary<string, Effect>( _223.Length, StringComparer.OrdinalIgnoreCase );
+		m_players = new Player[asset.ReadShort() + 1];
+		m_playerByUid = new Dictionary<string,Player>( m_players.Length, StringComparer.OrdinalIgnoreCase );
+		m_players[0] = new Player();
+		m_players[0].m_dump = true;
+		m_effects = new Effect[asset.ReadShort()];
+		m_effectByUid = new Dictionary<string, Effect>( m_effects.Length, StringComparer.OrdinalIgnoreCase );
 		int ii = 0, ij = 0, il = 0, im = 0, io = 1, iu = 0;
 		// An entry's kind comes from the first letter of its name. Names with any other first
 		// letter are read past by nothing, so the stream would lose alignment.
@@ -809,41 +809,41 @@ public class Game
 			{
 			case 'S':
 			case 's':
-				_213[ii ++] = __132( asset, name );
-				_214.Add( name, _213[ii - 1] );
+				m_scenes[ii ++] = __132( asset, name );
+				m_sceneByUid.Add( name, m_scenes[ii - 1] );
 				break;
 			case 'O':
 			case 'o':
-				_215[ij ++] = __133( asset, name );
-				_216.Add( name, _215[ij - 1] );
+				m_objs[ij ++] = __133( asset, name );
+				m_objByUid.Add( name, m_objs[ij - 1] );
 				break;
 			case 'D':
 			case 'd':
-				_217[il ++] = __134( asset, name );
-				_218.Add( name, _217[il - 1] );
+				m_dialogs[il ++] = __134( asset, name );
+				m_dialogByUid.Add( name, m_dialogs[il - 1] );
 				break;
 			case 'C':
 			case 'c':
-				_219[im ++] = __137( asset, name );
-				_220.Add( name, _219[im - 1] );
+				m_cinematics[im ++] = __137( asset, name );
+				m_cinematicByUid.Add( name, m_cinematics[im - 1] );
 				break;
 			case 'P':
 			case 'p':
-				_221[io ++] = __138( asset, name );
-				_222.Add( name, _221[io - 1] );
+				m_players[io ++] = __138( asset, name );
+				m_playerByUid.Add( name, m_players[io - 1] );
 				break;
 			case 'X':
 			case 'x':
-				_223[iu ++] = __139( asset, name );
-				_224.Add( name, _223[iu - 1] );
+				m_effects[iu ++] = __139( asset, name );
+				m_effectByUid.Add( name, m_effects[iu - 1] );
 				break;
 			}
 		}
 		
 		//lib objects
-		for( int ig = 0; ig < _215.Length; ig ++ )
+		for( int ig = 0; ig < m_objs.Length; ig ++ )
 		{
-			Obj lm = _215[ig];
+			Obj lm = m_objs[ig];
 			if( lm._371 == string.Empty )
 				continue;
 			lm._372 = __158(lm._371);
@@ -970,7 +970,7 @@ public class Game
 						// The second router exists only when some player set the needDoors flag.
 						// Players are loaded in the same name loop as scenes, so a scene read
 						// before such a player gets no second router.
-						if( _288 ) //needDoors
+						if( m_needDoors ) //needDoors
 						{
 							u._602 = new Router();
 							u._602. Init( scene._463, scene._464 );
@@ -1429,7 +1429,7 @@ public class Game
 		sentence.m_onShow = asset.ReadInt();
 		sentence.m_onSuccess = asset.ReadInt();
 		if( sentence.m_onSuccess != 0 )
-			_227.Add( sentence );
+			m_onSuccessSentences.Add( sentence );
 		sentence._545 = asset.ReadBool();
 		sentence._40 = asset.ReadString();
 		sentence.m_doNotSay = asset.ReadBool();
@@ -1453,7 +1453,7 @@ public class Game
 		}
 		sentence._50 = asset.ReadScript();
 		sentence._49 = new SentenceVoice();
-		for( int i = 0; i < _193.Length; i ++ )
+		for( int i = 0; i < m_languages.Length; i ++ )
 		{
 			int vc = asset.ReadByte();
 			for( int j = 0; j < vc; j ++ )
@@ -1471,8 +1471,8 @@ public class Game
 	{
 		// With shuffling on, condition sentences are placed first in random order and the rest
 		// follow in file order. If any condition sentence has empty text in the language at index
-		// _231, the original order is kept.
-		if( _198 )
+		// m_defaultLanguage, the original order is kept.
+		if( m_shuffleSentences )
 		{
 			bool has = false;
 			List<Sentence> conds = new List<Sentence>();
@@ -1487,7 +1487,7 @@ public class Game
 				if( se._35 )
 				{
 					conds.Add( se );
-					if( has == false && se._8._630[_231] == string.Empty )
+					if( has == false && se._8._630[m_defaultLanguage] == string.Empty )
 						has = true;
 				}
 				else
@@ -1523,14 +1523,14 @@ public class Game
 		Cinematic cinematic = new Cinematic();
 		cinematic._1 = uid;
 		cinematic._5 = (float)asset.ReadShort() / 1000f;
-		cinematic._2 = new string[_193.Length];
-		for( int i = 0; i < _193.Length; i ++ )
+		cinematic._2 = new string[m_languages.Length];
+		for( int i = 0; i < m_languages.Length; i ++ )
 			cinematic._2[i] = asset.ReadString();
-		cinematic._3 = new string[_193.Length];
-		for( int i = 0; i < _193.Length; i ++ )
+		cinematic._3 = new string[m_languages.Length];
+		for( int i = 0; i < m_languages.Length; i ++ )
 			cinematic._3[i] = asset.ReadString();
-		cinematic._4 = new List<CinematicText>[_193.Length];
-		for( int i = 0; i < _193.Length; i ++ )
+		cinematic._4 = new List<CinematicText>[m_languages.Length];
+		for( int i = 0; i < m_languages.Length; i ++ )
 		{
 			cinematic._4[i] = new List<CinematicText>();
 			for( ; ; )
@@ -1561,7 +1561,7 @@ public class Game
 		player._418 = asset.ReadBool();
 		player._419 = asset.ReadBool();
 		if( player._419 )
-			_288 = true;
+			m_needDoors = true;
 
 		player._389 = asset.ReadSprite();
 		
@@ -1584,53 +1584,53 @@ public class Game
 
 	public void __140( )
 	{
-		_230.Stop();
+		m_cinematicPlayer.Stop();
 		
 		__151();
 		__148( 0f );
 		__153();
 
-		for( int i = 0; i < _213.Length; i ++ )
-			_213[i].__30();
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__30();
-		for( int i = 0; i < _217.Length; i ++ )
-			_217[i].__30();
-		for( int i = 0; i < _221.Length; i ++ )
-			_221[i].__30();
-		for( int i = 0; i < _223.Length; i ++ )
-			_223[i].Reset();
+		for( int i = 0; i < m_scenes.Length; i ++ )
+			m_scenes[i].__30();
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__30();
+		for( int i = 0; i < m_dialogs.Length; i ++ )
+			m_dialogs[i].__30();
+		for( int i = 0; i < m_players.Length; i ++ )
+			m_players[i].__30();
+		for( int i = 0; i < m_effects.Length; i ++ )
+			m_effects[i].Reset();
 		
-		var values = _226.ToArray();
+		var values = m_variableByName.ToArray();
 		for( int i = 0; i < values.Length; i ++ )
 			values[i].Value.__30( );
 		values = null;
-		_226.Clear();
+		m_variableByName.Clear();
 
-		_229.__30();
-		_212.__30( );
+		m_menuDialog.__30();
+		m_scenario.__30( );
 		
 		__171( new string[0] );
 
-		_107 = false;
-		_243 = false;
-		_244 = -1;
-		_245 = -1;
-		_246 = -1;
-		_247 = null;
-		_249 = _203;
-		_248 = true;
-		_250 = false;
-		_251 = false;
-		_252 = false;
-		_253 = false;
-		_256.Clear();
+		m_isPaused = false;
+		m_unusedFlag = false;
+		m_sceneIndex = -1;
+		m_previousSceneIndex = -1;
+		m_playerIndex = -1;
+		m_heldItem = null;
+		m_isInventoryIconVisible = m_isInventoryIconVisibleAtStart;
+		m_isCursorVisible = true;
+		m_isLocked = false;
+		m_isSaveMenuLocked = false;
+		m_isInventoryLocked = false;
+		m_isAnimationLocked = false;
+		m_takers.Clear();
 		
 		m_fade = 0;
 		m_shake = 0;
-		_271 = -1;
-		_285 = false;
-		_286 = null;
+		m_commandFadeElapsed = -1;
+		m_isInventoryOpen = false;
+		m_eventSubObj = null;
 	}
 
 	public bool __31( int index )
@@ -1644,15 +1644,15 @@ public class Game
 		
 		// 25 is the save format number; __32 refuses any other.
 		G.WriteInt( stream, 25 );
-		G.WriteString( stream, _167 );
-		G.WriteBool( stream, _168 );
-		G.WriteInt( stream, _169 );
+		G.WriteString( stream, m_gameName );
+		G.WriteBool( stream, m_saveFlag );
+		G.WriteInt( stream, m_saveId );
 		
 		string date = DateTime.Now.ToString();
 		G.WriteString( stream, date );
 		
-		G.WriteInt( stream, _226.Count );
-		var values = _226.ToArray();
+		G.WriteInt( stream, m_variableByName.Count );
+		var values = m_variableByName.ToArray();
 		for( int i = 0; i < values.Length; i ++ )
 		{
 			G.WriteString( stream, values[i].Value._290 );
@@ -1662,41 +1662,41 @@ public class Game
 
 		// Scene indices are saved counting only scenes whose _447 flag is false, so saves skip
 		// those scenes; __155 maps them back.
-		G.WriteInt( stream, __156(_244) );
-		G.WriteInt( stream, __156(_245) );
-		G.WriteInt( stream, _246 );
+		G.WriteInt( stream, __156(m_sceneIndex) );
+		G.WriteInt( stream, __156(m_previousSceneIndex) );
+		G.WriteInt( stream, m_playerIndex );
 
-		G.WriteInt( stream, _177.Length );
-		for( int i = 0; i < _177.Length; i ++ )
-			G.WriteString( stream, _177[i]._1 );
-		G.WriteBool( stream, _250 );
-		G.WriteBool( stream, _252 );
-		G.WriteBool( stream, _253 );
+		G.WriteInt( stream, m_party.Length );
+		for( int i = 0; i < m_party.Length; i ++ )
+			G.WriteString( stream, m_party[i]._1 );
+		G.WriteBool( stream, m_isLocked );
+		G.WriteBool( stream, m_isInventoryLocked );
+		G.WriteBool( stream, m_isAnimationLocked );
 
-		for( int i = 0; i < _221.Length; i ++ )
-			_221[i].__31( stream );
+		for( int i = 0; i < m_players.Length; i ++ )
+			m_players[i].__31( stream );
 		
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__31( stream );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__31( stream );
 		
-		for( int i = 0; i < _213.Length; i ++ )
-			_213[i].__31( stream );
+		for( int i = 0; i < m_scenes.Length; i ++ )
+			m_scenes[i].__31( stream );
 		
-		for( int i = 0; i < _217.Length; i ++ )
-			_217[i].__31( stream );
+		for( int i = 0; i < m_dialogs.Length; i ++ )
+			m_dialogs[i].__31( stream );
 
-		_212.__31( stream );
+		m_scenario.__31( stream );
 		
-		if( _283 == null )
+		if( m_playingMusic == null )
 		{
 			G.WriteString( stream, string.Empty );
 			G.WriteByte( stream, 0 );
 		}
 		else
 		{
-			G.WriteString( stream, _283._290 );
+			G.WriteString( stream, m_playingMusic._290 );
 			// The volume is stored as a percent in one byte, for example 0.8 is stored as 80.
-			G.WriteByte( stream, ( byte )( _283._618 * 100 ) );
+			G.WriteByte( stream, ( byte )( m_playingMusic._618 * 100 ) );
 		}
 		
 		stream.Dispose();
@@ -1724,8 +1724,8 @@ public class Game
 			return false;
 		}
 		asset.ReadString();
-		// A save is rejected when its header values differ from the loaded game's _168 and _169.
-		if( asset.ReadBool() != _168 || asset.ReadInt( ) != _169 )
+		// A save is rejected when its header values differ from the loaded game's m_saveFlag and m_saveId.
+		if( asset.ReadBool() != m_saveFlag || asset.ReadInt( ) != m_saveId )
 		{
 			asset.Close();
 			return false;
@@ -1737,12 +1737,12 @@ public class Game
 			Variable vb = new Variable();
 			vb._290 = asset.ReadString();
 			vb._633 = asset.ReadString();
-			_226.Add( vb._290, vb );
+			m_variableByName.Add( vb._290, vb );
 		}
 
-		_244 = __155( asset.ReadInt() );
-		_245 = __155( asset.ReadInt() );
-		_246 = asset.ReadInt();
+		m_sceneIndex = __155( asset.ReadInt() );
+		m_previousSceneIndex = __155( asset.ReadInt() );
+		m_playerIndex = asset.ReadInt();
 		
 		string[] players = new string[asset.ReadInt()];
 		for( int i = 0; i < players.Length; i ++ )
@@ -1752,19 +1752,19 @@ public class Game
 		asset.ReadBool();
 		asset.ReadBool();
 
-		for( int i = 0; i < _221.Length; i ++ )
-			_221[i].__32(asset);
+		for( int i = 0; i < m_players.Length; i ++ )
+			m_players[i].__32(asset);
 		
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__32(asset);
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__32(asset);
 		
-		for( int i = 0; i < _213.Length; i ++ )
-			_213[i].__32(asset);
+		for( int i = 0; i < m_scenes.Length; i ++ )
+			m_scenes[i].__32(asset);
 
-		for( int i = 0; i < _217.Length; i ++ )
-			_217[i].__32(asset);
+		for( int i = 0; i < m_dialogs.Length; i ++ )
+			m_dialogs[i].__32(asset);
 
-		_212.__32(asset);
+		m_scenario.__32(asset);
 		
 		// The inventory layout is rebuilt for the saved party before music starts and the scene is
 		// entered.
@@ -1801,23 +1801,23 @@ public class Game
 		G.WriteInt( stream, 1 );
 
 		G.WriteString( stream, "audioLanguage" );
-		G.WriteString( stream, _193[_233] );
+		G.WriteString( stream, m_languages[m_audioLanguage] );
 		G.WriteString( stream, "textLanguage" );
-		G.WriteString( stream, _193[_232] );
+		G.WriteString( stream, m_languages[m_textLanguage] );
 		G.WriteString( stream, "subtitle" );
-		G.WriteString( stream, ( ( int )( _234 ) ).ToString() );
+		G.WriteString( stream, ( ( int )( m_subtitle ) ).ToString() );
 		G.WriteString( stream, "sound" );
-		G.WriteString( stream, _235.ToString() );
+		G.WriteString( stream, m_soundVolume.ToString() );
 		G.WriteString( stream, "voice" );
-		G.WriteString( stream, _236.ToString() );
+		G.WriteString( stream, m_voiceVolume.ToString() );
 		G.WriteString( stream, "song" );
-		G.WriteString( stream, _237.ToString() );
+		G.WriteString( stream, m_songVolume.ToString() );
 		G.WriteString( stream, "font" );
-		G.WriteString( stream, _238.ToString() );
+		G.WriteString( stream, m_fontSize.ToString() );
 		G.WriteString( stream, "icon" );
-		G.WriteString( stream, _239.ToString() );
+		G.WriteString( stream, m_iconSize.ToString() );
 		G.WriteString( stream, "quality" );
-		G.WriteString( stream, ( ( int )( _240 ) ).ToString() );
+		G.WriteString( stream, ( ( int )( m_quality ) ).ToString() );
 		G.WriteString( stream, "newgame" );
 		G.WriteString( stream, m_optionNewgame.ToString() );
 
@@ -1850,45 +1850,45 @@ public class Game
 			switch( s )
 			{
 			case "audioLanguage": //listener language
-				_233 = 0;
-				for( int j = 0; j < _193.Length; j ++ )
-					if( G.Compare( _193[j], t ) == 0 )
+				m_audioLanguage = 0;
+				for( int j = 0; j < m_languages.Length; j ++ )
+					if( G.Compare( m_languages[j], t ) == 0 )
 					{
-						_233 = j;
+						m_audioLanguage = j;
 						break;
 					}
 				break;
 			case "textLanguage": // text language
-				_232 = 0;
-				for( int j = 0; j < _193.Length; j ++ )
-					if( G.Compare( _193[j], t ) == 0 )
+				m_textLanguage = 0;
+				for( int j = 0; j < m_languages.Length; j ++ )
+					if( G.Compare( m_languages[j], t ) == 0 )
 					{
-						_232 = j;
+						m_textLanguage = j;
 						break;
 					}
 				break;
 			case "subtitle":
-				_234 = (SUBTITLE)int.Parse( t );
+				m_subtitle = (SUBTITLE)int.Parse( t );
 				break;
 			case "sound":
-				_235 = int.Parse( t );
+				m_soundVolume = int.Parse( t );
 				break;
 			case "voice":
-				_236 = int.Parse( t );
+				m_voiceVolume = int.Parse( t );
 				break;
 			case "song":
-				_237 = int.Parse( t );
+				m_songVolume = int.Parse( t );
 				break;
 			case "font":
-				_238 = int.Parse( t );
+				m_fontSize = int.Parse( t );
 				break;
 			case "icon":
-				_239 = int.Parse( t );
+				m_iconSize = int.Parse( t );
 				break;
 			case "quality":
-				_240 = (QUALITY)int.Parse( t );
+				m_quality = (QUALITY)int.Parse( t );
 				// Quality 0 picks frame rate G.HighFrameRate and any other value picks G.LowFrameRate.
-				Application.targetFrameRate = ( ( int )( _240 ) ) == 0 ? G.HighFrameRate : G.LowFrameRate;
+				Application.targetFrameRate = ( ( int )( m_quality ) ) == 0 ? G.HighFrameRate : G.LowFrameRate;
 				break;
 			case "newgame":
 				m_optionNewgame = int.Parse( t );
@@ -1904,37 +1904,37 @@ public class Game
 
 	public void __144( bool escapeKey )
 	{
-		if( _230.__23() )
+		if( m_cinematicPlayer.__23() )
 			return;
-		// The menu is shown over the game without the UI when the UI is hidden or _252 is set.
-		bool ui = __145() == false || _252;
-		if( escapeKey && _228.__23( ) )
+		// The menu is shown over the game without the UI when the UI is hidden or m_isInventoryLocked is set.
+		bool ui = __145() == false || m_isInventoryLocked;
+		if( escapeKey && m_menuGame.__23( ) )
 		{
-			if( _228._34 == 1 )
+			if( m_menuGame._34 == 1 )
 			{
-				if( _228._358 == false )
-					_228.Close();
+				if( m_menuGame._358 == false )
+					m_menuGame.Close();
 			}
 			else
-				_228.__1(1, _228._358, ui, false);
+				m_menuGame.__1(1, m_menuGame._358, ui, false);
 		}
 		else
 		{
-			_247 = null;
-			_285 = false;
-			_228.__1(1, false, ui, false);
+			m_heldItem = null;
+			m_isInventoryOpen = false;
+			m_menuGame.__1(1, false, ui, false);
 		}
 	}
 
 	public bool __145( )
 	{
-		if( _107 )
+		if( m_isPaused )
 			return false;
-		if( _230.__23() )
+		if( m_cinematicPlayer.__23() )
 			return false;
-		if( G.Game._228.__23() )
+		if( G.Game.m_menuGame.__23() )
 			return false;
-		if( G.Game._229.__23() )
+		if( G.Game.m_menuDialog.__23() )
 			return false;
 		if( __146() )
 			return false;
@@ -1968,47 +1968,47 @@ public class Game
 
 	public bool __146( )
 	{
-		return _250 || _253;
+		return m_isLocked || m_isAnimationLocked;
 	}
 
 	public bool __147( )
 	{
-		return _283 != null;
+		return m_playingMusic != null;
 	}
 
 	public void __148( float fadeDuration = 0 )
 	{
-		if( _283 == null )
+		if( m_playingMusic == null )
 			return;
 		if( fadeDuration > 0 )
 		{
-			_274 = 1;
-			_275 = 0;
-			_276 = fadeDuration;
-			_277 = _283.__478();
-			_278 = 0;
+			m_musicFadeMode = 1;
+			m_musicFadeElapsed = 0;
+			m_musicFadeDuration = fadeDuration;
+			m_musicFadeFrom = m_playingMusic.__478();
+			m_musicFadeTo = 0;
 		}
 		else
 		{
-			_274 = 0;
-			_283.Stop();
+			m_musicFadeMode = 0;
+			m_playingMusic.Stop();
 		}
 	}
 
 	public void __149( float volume, float fadeDuration )
 	{
-		if( _283 == null )
+		if( m_playingMusic == null )
 			return;
 		if( fadeDuration > 0 )
 		{
-			_274 = 2;
-			_275 = 0;
-			_276 = fadeDuration;
-			_277 = _283.__478();
-			_278 = volume;
+			m_musicFadeMode = 2;
+			m_musicFadeElapsed = 0;
+			m_musicFadeDuration = fadeDuration;
+			m_musicFadeFrom = m_playingMusic.__478();
+			m_musicFadeTo = volume;
 		}
 		else
-			_283.__477( volume );
+			m_playingMusic.__477( volume );
 	}
 
 	public bool __150( string name, float volume = 1.0f )
@@ -2016,17 +2016,17 @@ public class Game
 		__148(0f);
 		if( name != string.Empty )
 		{
-			_279._290 = name;
-			return _279.__25(volume);
+			m_music._290 = name;
+			return m_music.__25(volume);
 		}
 		return false;
 	}
 
 	public void __151( )
 	{
-		if( _282 != null )
+		if( m_playingVoice != null )
 		{
-			_282.Stop();
+			m_playingVoice.Stop();
 		}
 	}
 
@@ -2035,17 +2035,17 @@ public class Game
 		__151();
 		if( name != string.Empty )
 		{
-			_49._290 = name;
-			return _49.__25( 1f );
+			m_voice._290 = name;
+			return m_voice.__25( 1f );
 		}
 		return false;
 	}
 
 	public void __153( )
 	{
-		// Stop must remove the sound from _281, or this loop never ends.
-		while( _281.Count > 0 )
-			_281[_281.Count - 1].Stop( );
+		// Stop must remove the sound from m_playingSounds, or this loop never ends.
+		while( m_playingSounds.Count > 0 )
+			m_playingSounds[m_playingSounds.Count - 1].Stop( );
 	}
 
 	public Sound __154( string name )
@@ -2053,7 +2053,7 @@ public class Game
 		if( name == string.Empty )
 			return null;
 		Sound value;
-		if( _225.TryGetValue( name, out value ) == false )
+		if( m_soundByName.TryGetValue( name, out value ) == false )
 			return null;
 		return value;
 	}
@@ -2063,9 +2063,9 @@ public class Game
 		// __155 and __156 are inverses over scenes whose _447 flag is false; both return -1 when
 		// nothing matches.
 		int ic = 0;
-		for( int i = 0; i < _213.Length; i ++ )
+		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			if( _213[i]._447 )
+			if( m_scenes[i]._447 )
 				continue;
 			if( ic == iSaveScene )
 				return i;
@@ -2077,9 +2077,9 @@ public class Game
 	public int __156( int iGameScene )
 	{
 		int ic = 0;
-		for( int i = 0; i < _213.Length; i ++ )
+		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			if( _213[i]._447 )
+			if( m_scenes[i]._447 )
 				continue;
 			if( i == iGameScene )
 				return ic;
@@ -2093,7 +2093,7 @@ public class Game
 		if( uid == string.Empty )
 				return null;
 		Scene value;
-		if( _214.TryGetValue( uid, out value ) == false )
+		if( m_sceneByUid.TryGetValue( uid, out value ) == false )
 			return null;
 		return value;
 	}
@@ -2103,7 +2103,7 @@ public class Game
 		if( uid == string.Empty )
 			return null;
 		Obj value;
-		if( _216.TryGetValue( uid, out value ) == false )
+		if( m_objByUid.TryGetValue( uid, out value ) == false )
 			return null;
 		return value;
 	}
@@ -2113,7 +2113,7 @@ public class Game
 		if( uid == string.Empty )
 			return null;
 		Dialog value;
-		if( _218.TryGetValue( uid, out value ) == false )
+		if( m_dialogByUid.TryGetValue( uid, out value ) == false )
 			return null;
 		return value;
 	}
@@ -2123,7 +2123,7 @@ public class Game
 		if( uid == string.Empty )
 			return null;
 		Player value;
-		if( _222.TryGetValue( uid, out value ) == false )
+		if( m_playerByUid.TryGetValue( uid, out value ) == false )
 			return null;
 		return value;
 	}
@@ -2133,7 +2133,7 @@ public class Game
 		if( uid == string.Empty )
 			return null;
 		Cinematic value;
-		if( _220.TryGetValue( uid, out value ) == false )
+		if( m_cinematicByUid.TryGetValue( uid, out value ) == false )
 			return null;
 		return value;
 	}
@@ -2143,7 +2143,7 @@ public class Game
 		if( uid == string.Empty )
 			return null;
 		Effect value;
-		if( _224.TryGetValue( uid, out value ) == false )
+		if( m_effectByUid.TryGetValue( uid, out value ) == false )
 			return null;
 		return value;
 	}
@@ -2153,29 +2153,29 @@ public class Game
 		if( name == string.Empty )
 			return null;
 		Variable value;
-		if( _226.TryGetValue( name, out value ) == false )
+		if( m_variableByName.TryGetValue( name, out value ) == false )
 			return null;
 		return value;
 	}
 
 	public Player __164( )
 	{
-		return _221[0];
+		return m_players[0];
 	}
 
 	public Scene __165( )
 	{
-		return _244 == -1 ? null : _213[_244];
+		return m_sceneIndex == -1 ? null : m_scenes[m_sceneIndex];
 	}
 
 	public Player __166( )
 	{
-		return _246 == -1 ? null : _221[_246];
+		return m_playerIndex == -1 ? null : m_players[m_playerIndex];
 	}
 
 	public Router __167( )
 	{
-		if( !G.Game._288 )
+		if( !G.Game.m_needDoors )
 			return null;
 		Player player = G.Game.__166();
 		if( player == null || player._422 == null )
@@ -2185,103 +2185,103 @@ public class Game
 
 	public void __168( )
 	{
-		if( _244 == -1 )
+		if( m_sceneIndex == -1 )
 			return;
 
-		_213[_244].__53( );
+		m_scenes[m_sceneIndex].__53( );
 		Player player = __166();
 		if( player != null )
 		{
-			player._422 = _213[_244].__158( player._397 );
+			player._422 = m_scenes[m_sceneIndex].__158( player._397 );
 		}
 		
 		// look for obj overlaps
 		if( player != null && player._422 != null )
 		{
-			__172( _213[_244]._1, player._422._397._1, true );
+			__172( m_scenes[m_sceneIndex]._1, player._422._397._1, true );
 		}
 		
-		for( int i = 0; i < _213[_244]._215.Length; i ++ )
+		for( int i = 0; i < m_scenes[m_sceneIndex]._215.Length; i ++ )
 		{
-			_213[_244]._215[i].__24( );
+			m_scenes[m_sceneIndex]._215[i].__24( );
 		}
 	}
 
 	public void __169( string uid, bool callEnterExitEvents = true, bool callSwitchEvent = false )
 	{
 		int n = -1;
-		for( int i = 0; i < _213.Length; i ++ )
+		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			if( G.Compare( _213[i]._1, uid ) == 0 )
+			if( G.Compare( m_scenes[i]._1, uid ) == 0 )
 			{
 				n = i;
 				break;
 			}
 		}
-		Scene t = n == -1 ? null : _213[n];
+		Scene t = n == -1 ? null : m_scenes[n];
 		
 		// Order matters: the exit event fires and the old scene unloads before the index moves;
 		// the new scene loads, then the player is placed, overlaps are checked, objects refresh,
 		// and only then do the enter and switch events fire.
-		if( _244 != -1)
+		if( m_sceneIndex != -1)
 		{
 			if( callEnterExitEvents )
-				_213[_244].__219( 15, _213[_244]._1, string.Empty, false, false, null );
-			_213[_244].__54( t );
+				m_scenes[m_sceneIndex].__219( 15, m_scenes[m_sceneIndex]._1, string.Empty, false, false, null );
+			m_scenes[m_sceneIndex].__54( t );
 		}
 
-		_245 = _244;
-		_244 = n;
-		if( _244 != -1 )
+		m_previousSceneIndex = m_sceneIndex;
+		m_sceneIndex = n;
+		if( m_sceneIndex != -1 )
 		{
-			_213[_244].__53( );
+			m_scenes[m_sceneIndex].__53( );
 		}
 		
 		Player pr = __166();
 		if( pr != null )
 		{
-			if( _244 == -1 )
+			if( m_sceneIndex == -1 )
 				pr._422 = null;
 			else
-				pr._422 = _213[_244].__158(pr._397);
+				pr._422 = m_scenes[m_sceneIndex].__158(pr._397);
 		}
-		if( _244 != -1 && pr != null && pr._422 != null )
+		if( m_sceneIndex != -1 && pr != null && pr._422 != null )
 		{
-			__172( _213[_244]._1, pr._422._397._1, true );
+			__172( m_scenes[m_sceneIndex]._1, pr._422._397._1, true );
 		}
-		if( _244 != -1 )
+		if( m_sceneIndex != -1 )
 		{
-			for( int i = 0; i < _213[_244]._215.Length; i ++ )
+			for( int i = 0; i < m_scenes[m_sceneIndex]._215.Length; i ++ )
 			{
-				_213[_244]._215[i].__24( );
+				m_scenes[m_sceneIndex]._215[i].__24( );
 			}
 		}
 
-		if( _244 != -1)
+		if( m_sceneIndex != -1)
 		{
 			if( callEnterExitEvents )
-				_213[_244].__219( 12, _213[_244]._1, string.Empty, false, false, null );
+				m_scenes[m_sceneIndex].__219( 12, m_scenes[m_sceneIndex]._1, string.Empty, false, false, null );
 			if( callSwitchEvent )
-				_213[_244].__219( 13, _213[_244]._1, string.Empty, false, false, null );
+				m_scenes[m_sceneIndex].__219( 13, m_scenes[m_sceneIndex]._1, string.Empty, false, false, null );
 		}
 		
 		// Objects refresh again, since enter and switch events may have changed them.
-		if( _244 != -1 )
+		if( m_sceneIndex != -1 )
 		{
-			for( int i = 0; i < _213[_244]._215.Length; i ++ )
+			for( int i = 0; i < m_scenes[m_sceneIndex]._215.Length; i ++ )
 			{
-				_213[_244]._215[i].__24( );
+				m_scenes[m_sceneIndex]._215[i].__24( );
 			}
-			_213[_244].__281( );
+			m_scenes[m_sceneIndex].__281( );
 		}
 	}
 
 	public void __170( string uid )
 	{
 		int n = -1;
-		for( int i = 1; i < _221.Length; i ++ )
+		for( int i = 1; i < m_players.Length; i ++ )
 		{
-			if( G.Compare( _221[i]._1, uid ) == 0 )
+			if( G.Compare( m_players[i]._1, uid ) == 0 )
 			{
 				n = i;
 				break;
@@ -2291,8 +2291,8 @@ public class Game
 			return;
 
 		Scene current = __165();
-		Scene last = _221[n].m_lastScene;
-		Obj obj = _221[n]._397;
+		Scene last = m_players[n].m_lastScene;
+		Obj obj = m_players[n]._397;
 		SceneObj sceneObj = null;
 		if( last != null )
 			sceneObj = last.__158( obj );
@@ -2301,34 +2301,34 @@ public class Game
 		
 		// The outgoing player keeps its scene and position so that switching back can restore them
 		// after a fade.
-		if( _246 != -1 )
+		if( m_playerIndex != -1 )
 		{
-			_221[_246].__54();
-			_221[_246].m_lastScene = current;
-			_221[_246].m_lastX1K = _221[_246]._422._588;
-			_221[_246].m_lastY1K = _221[_246]._422._589;
-			_221[_246]._422 = null;
+			m_players[m_playerIndex].__54();
+			m_players[m_playerIndex].m_lastScene = current;
+			m_players[m_playerIndex].m_lastX1K = m_players[m_playerIndex]._422._588;
+			m_players[m_playerIndex].m_lastY1K = m_players[m_playerIndex]._422._589;
+			m_players[m_playerIndex]._422 = null;
 		}
 		
-		_246 = n;
-		_285 = false;
-		_221[_246].__53( );
-		_221[_246]._422 = sceneObj;
-		__183( _221[_246] );
+		m_playerIndex = n;
+		m_isInventoryOpen = false;
+		m_players[m_playerIndex].__53( );
+		m_players[m_playerIndex]._422 = sceneObj;
+		__183( m_players[m_playerIndex] );
 		
 		// A player in another scene starts a fade that switches scene halfway without enter or
 		// exit events, then puts back the saved position.
 		if( sceneObj != null && sceneObj._529 != current )
 		{
-			_262 = true;
-			_263 = false;
-			_264 = true;
-			_265 = true;
-			_261 = sceneObj._529._1;
-			_257 = 0.3f;
-			_258 = 0;
-			_259 = _257 / 2f;
-			_260 = 0;
+			m_fadeSwitchesScene = true;
+			m_fadeCallsEnterExitEvents = false;
+			m_fadeCallsSwitchEvent = true;
+			m_fadeRestoresPosition = true;
+			m_fadeName = sceneObj._529._1;
+			m_fadeDarkenDuration = 0.3f;
+			m_fadeBlackDuration = 0;
+			m_fadeClearDuration = m_fadeDarkenDuration / 2f;
+			m_fadeElapsed = 0;
 			m_fade = 1;
 		}
 		
@@ -2339,85 +2339,85 @@ public class Game
 	{
 		if( players != null )
 		{
-			_177 = new Player[players.Length];
-			for( int i = 0; i < _177.Length; i ++ )
-				_177[i] = __160( players[i] );
+			m_party = new Player[players.Length];
+			for( int i = 0; i < m_party.Length; i ++ )
+				m_party[i] = __160( players[i] );
 		}
 		
 		Player mainPlayer = null;
-		for( int i = 0; i < _177.Length; i ++ )
+		for( int i = 0; i < m_party.Length; i ++ )
 		{
-			if( _177[i] == __166() )
+			if( m_party[i] == __166() )
 			{
 				mainPlayer = __166();
 				break;
 			}
 		}
-		int t = _177.Length;
+		int t = m_party.Length;
 		// The main player has no slot of its own.
 		if( t > 0 && mainPlayer != null )
 			t --;
-		int m = _171.width - _173;
-		int a = _171.height;
+		int m = m_viewRect.width - m_iconWidth;
+		int a = m_viewRect.height;
 		// Slot count follows the view width. For example, a width of 1280 with 128-pixel icons
 		// gives (1152 / 128) + 1 = 10 slots.
-		int iSlots = ( m / _173 ) + 1;
+		int iSlots = ( m / m_iconWidth ) + 1;
 		int iScroll = iSlots - 1;
 		// Item slots are what is left after the party slots and 4 fixed slots (two arrows, a
 		// second-to-last slot and a last slot), never below 0.
-		_176 = iSlots - t - 4;
-		if( _176 < 0 )
-			_176 = 0;
-		int iHorizontalGap = ( _171.width - ( iScroll * _173 ) ) / 2;
+		m_itemSlotCount = iSlots - t - 4;
+		if( m_itemSlotCount < 0 )
+			m_itemSlotCount = 0;
+		int iHorizontalGap = ( m_viewRect.width - ( iScroll * m_iconWidth ) ) / 2;
 
 		int iVerticalGap = 10;
-		_178 = 0;
-		_179 = _176 + 1;
+		m_leftArrowSlot = 0;
+		m_rightArrowSlot = m_itemSlotCount + 1;
 
-		_175 = new Rectangle[iSlots];
-		for( int i = 0; i < _175.Length; i ++ )
+		m_slotRects = new Rectangle[iSlots];
+		for( int i = 0; i < m_slotRects.Length; i ++ )
 		{
-			_175[i].y = a - _174 - iVerticalGap;
-			_175[i].height = _174;
+			m_slotRects[i].y = a - m_iconHeight - iVerticalGap;
+			m_slotRects[i].height = m_iconHeight;
 		}
-		_175[0].x = iHorizontalGap;
-		_175[0].width = _173;
-		for( int i = 0; i < _176; i ++ )
+		m_slotRects[0].x = iHorizontalGap;
+		m_slotRects[0].width = m_iconWidth;
+		for( int i = 0; i < m_itemSlotCount; i ++ )
 		{
-			_175[i + 1].x = _175[i].Right();
-			_175[i + 1].width = _173;
+			m_slotRects[i + 1].x = m_slotRects[i].Right();
+			m_slotRects[i + 1].width = m_iconWidth;
 		}
-		if( _176 + 1 < iSlots )
+		if( m_itemSlotCount + 1 < iSlots )
 		{
-			_175[_176 + 1].x = _175[_176].Right();
-			_175[_176 + 1].width = _173;
+			m_slotRects[m_itemSlotCount + 1].x = m_slotRects[m_itemSlotCount].Right();
+			m_slotRects[m_itemSlotCount + 1].width = m_iconWidth;
 		}
-		// Party slots follow the right arrow and keep _177's order without the main player; __179
+		// Party slots follow the right arrow and keep m_party's order without the main player; __179
 		// counts the slots the same way.
-		for( int i = _176 + 2, j = 0; j < _177.Length && i < iSlots; j ++ )
+		for( int i = m_itemSlotCount + 2, j = 0; j < m_party.Length && i < iSlots; j ++ )
 		{
-			if( _177[j] == mainPlayer )
+			if( m_party[j] == mainPlayer )
 				continue;
-			_175[i].x = _175[i - 1].Right();
-			_175[i].width = _173;
+			m_slotRects[i].x = m_slotRects[i - 1].Right();
+			m_slotRects[i].width = m_iconWidth;
 			i ++;
 		}
-		// The last slot sits in a top corner, on the left when _202 is set, and its centre is
+		// The last slot sits in a top corner, on the left when m_isCornerSlotOnLeft is set, and its centre is
 		// where taken items fly.
 		if( iSlots - 3 >= 0 )
 		{
-			_175[iSlots - 2].x = _175[iSlots - 3].Right();
-			_175[iSlots - 2].width = _173;
+			m_slotRects[iSlots - 2].x = m_slotRects[iSlots - 3].Right();
+			m_slotRects[iSlots - 2].width = m_iconWidth;
 		}
-		if( _202 )
-			_175[iSlots - 1].x = 10;
+		if( m_isCornerSlotOnLeft )
+			m_slotRects[iSlots - 1].x = 10;
 		else
-			_175[iSlots - 1].x = _171.width - _173 - 10;
-		_175[iSlots - 1].width = _173;
-		_175[iSlots - 1].y = 10;
+			m_slotRects[iSlots - 1].x = m_viewRect.width - m_iconWidth - 10;
+		m_slotRects[iSlots - 1].width = m_iconWidth;
+		m_slotRects[iSlots - 1].y = 10;
 		
-		_254 = _175[iSlots - 1].Centre().x;
-		_255 = _175[iSlots - 1].Centre().y;
+		m_takeTargetX = m_slotRects[iSlots - 1].Centre().x;
+		m_takeTargetY = m_slotRects[iSlots - 1].Centre().y;
 	}
 
 	public void __172( string uidScene, string uidObj, bool visible )
@@ -2428,19 +2428,19 @@ public class Game
 
 		if( visible == false )
 		{
-			if( _247 == mk )
-				_247 = null;
+			if( m_heldItem == mk )
+				m_heldItem = null;
 		}
 		
-		for( int i = 0; i < _213.Length; i ++ )
+		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			for( int j = 0; j < _213[i]._215.Length; j ++ )
+			for( int j = 0; j < m_scenes[i]._215.Length; j ++ )
 			{
-				if( _213[i]._215[j]._397 == mk )
+				if( m_scenes[i]._215[j]._397 == mk )
 				{
 					// The overlap state of every scene placement of the object is cleared before
 					// the one in the given scene is set to 1.
-					_213[i]._215[j]._545 = 0;
+					m_scenes[i]._215[j]._545 = 0;
 					break;
 				}
 			}
@@ -2485,36 +2485,36 @@ public class Game
 		if( d == null )
 			return;
 		
-		_229._344 = d.__33( idSentence );
-		if( _229._344 == null )
-			_229._344 = d._29;
-		if( _229._344 == d._29 && d._29.__41() == 0 && d._30.Length > 0 )
+		m_menuDialog._344 = d.__33( idSentence );
+		if( m_menuDialog._344 == null )
+			m_menuDialog._344 = d._29;
+		if( m_menuDialog._344 == d._29 && d._29.__41() == 0 && d._30.Length > 0 )
 		{
 			// choosePreset
 			int sId = d._30[G.Random(d._30.Length)];
-			_229._344 = d.__33(sId);
+			m_menuDialog._344 = d.__33(sId);
 		}
-		_229._343 ++;
-		_229._31 = d;
-		_229._31._27.__323();
-		_229.Next(_229._344, true, true);
+		m_menuDialog._343 ++;
+		m_menuDialog._31 = d;
+		m_menuDialog._31._27.__323();
+		m_menuDialog.Next(m_menuDialog._344, true, true);
 	}
 
 	public void __175( )
 	{
-		_247 = null;
-		_285 = false;
-		_229.Quit();
+		m_heldItem = null;
+		m_isInventoryOpen = false;
+		m_menuDialog.Quit();
 	}
 
 	public bool __176( )
 	{
-		return _229.__23();
+		return m_menuDialog.__23();
 	}
 
 	public bool __177( int id )
 	{
-		Box ab = _212.__245( id );
+		Box ab = m_scenario.__245( id );
 		if( ab == null )
 			return false;
 		return ab._446;
@@ -2532,36 +2532,36 @@ public class Game
 			// The start point is stored divided by 10.
 			entity._297 = point.x / 10;
 			entity._298 = point.y / 10;
-			_256.Add( entity );
+			m_takers.Add( entity );
 		}
 	}
 
 	public Player __179( int xView, int yView )
 	{
-		if( _285 == false )
+		if( m_isInventoryOpen == false )
 			return null;
-		if( G.Game._171.Contains( xView, yView ) == false )
+		if( G.Game.m_viewRect.Contains( xView, yView ) == false )
 			return null;
 		
 		Player x = __166();
 		Player mainPlayer = null;
-		for( int i = 0; i < _177.Length; i ++ )
+		for( int i = 0; i < m_party.Length; i ++ )
 		{
-			if( _177[i] == x )
+			if( m_party[i] == x )
 			{
 				mainPlayer = x;
 				break;
 			}
 		}
 		
-		int j = _176 + 2;
-		for( int i = 0; i < _177.Length; i ++ )
+		int j = m_itemSlotCount + 2;
+		for( int i = 0; i < m_party.Length; i ++ )
 		{
-			if( _177[i] == mainPlayer )
+			if( m_party[i] == mainPlayer )
 				continue;
-			Rectangle k = _175[j++];
+			Rectangle k = m_slotRects[j++];
 			if( k.Contains( xView, yView ) == true )
-				return _177[i];
+				return m_party[i];
 		}
 		return null;
 	}
@@ -2570,52 +2570,52 @@ public class Game
 	{
 		Scene scene = __165();
 		Player player = __166();
-		_286 = subObj;
+		m_eventSubObj = subObj;
 		if( scene != null )
 			scene.__219( 1, obj._1, string.Empty, false, false, null );
 		
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__219( 1, obj._1, string.Empty, false, false );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__219( 1, obj._1, string.Empty, false, false );
 
 		if( player != null )
 			player.__219( 1, obj._1, string.Empty, false, false );
-		_286 = null;
+		m_eventSubObj = null;
 	}
 
 	public void __181( Obj obj, SubObj subObj )
 	{
 		Scene scene = __165();
 		Player player = __166();
-		_286 = subObj;
+		m_eventSubObj = subObj;
 		if( scene != null )
 			scene.__219( 2, obj._1, string.Empty, false, false, null );
 		
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__219( 2, obj._1, string.Empty, false, false );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__219( 2, obj._1, string.Empty, false, false );
 
 		if( player != null )
 			player.__219( 2, obj._1, string.Empty, false, false );
-		_286 = null;
+		m_eventSubObj = null;
 	}
 
 	public void __182( Obj objA, Obj objB, SubObj subObj, bool twice )
 	{
 		Scene scene = __165();
 		Player player = __166();
-		_286 = subObj;
+		m_eventSubObj = subObj;
 		bool ea = false;
 		// The combine event stops at the first handler that takes it: scene, then objects, then
 		// the player.
 		if( scene != null && scene.__219( 5, objA._1, objB._1, ea, twice, null ) == true )
 			ea = true;
 		if( ea == false )
-			for( int i = 0; i < _215.Length; i ++ )
-				if( _215[i].__219( 5, objA._1, objB._1, ea, twice ) == true )
+			for( int i = 0; i < m_objs.Length; i ++ )
+				if( m_objs[i].__219( 5, objA._1, objB._1, ea, twice ) == true )
 					ea = true;
 
 		if( ea == false && player != null && player.__219( 5, objA._1, objB._1, ea, twice ) == true )
 			ea = true;
-		_286 = null;
+		m_eventSubObj = null;
 	}
 
 	public void __183( Player player )
@@ -2625,8 +2625,8 @@ public class Game
 		if( scene != null )
 			scene.__219( 21, player._1, string.Empty, false, false, null );
 		
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__219( 21, player._1, string.Empty, false, false );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__219( 21, player._1, string.Empty, false, false );
 
 		if( current != null )
 			current.__219( 21, player._1, string.Empty, false, false );
@@ -2639,8 +2639,8 @@ public class Game
 		if( scene != null )
 			scene.__219( 23, name, string.Empty, false, false, null );
 		
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__219( 23, name, string.Empty, false, false );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__219( 23, name, string.Empty, false, false );
 
 		Player player = __166();
 		if( player != null )
@@ -2649,51 +2649,51 @@ public class Game
 
 	public void __28( )
 	{
-		_289 = Time.deltaTime;
+		m_deltaTime = Time.deltaTime;
 		// Frame time is capped at 25 ms so that a stall doesn't jump fades, shakes or music fades
 		// ahead.
-		if( _289 > 0.025f )
-			_289 = 0.025f;
-		_24 += _289;
+		if( m_deltaTime > 0.025f )
+			m_deltaTime = 0.025f;
+		m_time += m_deltaTime;
 		
-		if( _230.__23() == false )
+		if( m_cinematicPlayer.__23() == false )
 		{
 			if( Input.GetKeyDown( KeyCode.P ) || Input.GetKeyDown( KeyCode.Space ) )
-				_107 = !_107;
+				m_isPaused = !m_isPaused;
 		}
-		if( _107 )
+		if( m_isPaused )
 			return;
 		
 		if( Input.GetKeyDown( KeyCode.Escape ) )
 			__144(true);
-		if( _283 != null )
-			_283.__28( );
-		if( _284 != null )
-			_284.__28( );
-		if( _282 != null )
-			_282.__28();
-		for( int i = 0; i < _281.Count; i ++ )
+		if( m_playingMusic != null )
+			m_playingMusic.__28( );
+		if( m_otherMusic != null )
+			m_otherMusic.__28( );
+		if( m_playingVoice != null )
+			m_playingVoice.__28();
+		for( int i = 0; i < m_playingSounds.Count; i ++ )
 		{
 			// __28 returns true when the sound removed itself from the list, so the index steps
 			// back.
-			if( _281[i].__28() )
+			if( m_playingSounds[i].__28() )
 				i --;
 		}
-		_137.Update();
-		if( _228.__23() )
+		m_input.Update();
+		if( m_menuGame.__23() )
 		{
-			_228.Update();
+			m_menuGame.Update();
 		}
-		else if( _230.__23() )
+		else if( m_cinematicPlayer.__23() )
 		{
-			_230.__28();
+			m_cinematicPlayer.__28();
 		}
 		else
 		{
-			_212.__28( );
-			_229.Update();
-			if( _244 != -1 )
-				_213[_244].__28();
+			m_scenario.__28( );
+			m_menuDialog.Update();
+			if( m_sceneIndex != -1 )
+				m_scenes[m_sceneIndex].__28();
 		}
 	}
 
@@ -2707,8 +2707,8 @@ public class Game
 			// STATE
 			__29( );
 
-			if( _287.Length > 0 )
-				G.GetFont( ).Draw( _287, 10, 10, Color.white, 1.0f );
+			if( m_debugText.Length > 0 )
+				G.GetFont( ).Draw( m_debugText, 10, 10, Color.white, 1.0f );
 			
 			// RENDER LAYERS
 			G.Device.Present();
@@ -2717,16 +2717,16 @@ public class Game
 
 	public void __29( )
 	{
-		if( _228.__23() )
+		if( m_menuGame.__23() )
 		{
-			_228.Draw();
-			if( _228.__211() && _144.m_material != null )
-				G.Device.Draw( _144.m_material, _144.m_rect, 1.0f );
+			m_menuGame.Draw();
+			if( m_menuGame.__211() && m_cursorSprite.m_material != null )
+				G.Device.Draw( m_cursorSprite.m_material, m_cursorSprite.m_rect, 1.0f );
 			return;
 		}
-		if( _230.__23() )
+		if( m_cinematicPlayer.__23() )
 		{
-			_230.__29();
+			m_cinematicPlayer.__29();
 			return;
 		}
 
@@ -2743,92 +2743,92 @@ public class Game
 		Player player = __166();
 
 		// inventory bar
-		if( _285 )
+		if( m_isInventoryOpen )
 		{
-			if( _148 != null )
+			if( m_inventoryBarSprite != null )
 			{
-				int tiles = _148.m_width / _148.m_height;
-				int tileWidth = _173 * tiles;
+				int tiles = m_inventoryBarSprite.m_width / m_inventoryBarSprite.m_height;
+				int tileWidth = m_iconWidth * tiles;
 				int tileX = 0;
-				while( tileX < _171.width )
+				while( tileX < m_viewRect.width )
 				{
-					Rectangle tileRect = new Rectangle( tileX, _171.height - _174 - 10, tileWidth, _174 );
-					G.Device.Draw( _148.m_material, tileRect, 1.0f );
+					Rectangle tileRect = new Rectangle( tileX, m_viewRect.height - m_iconHeight - 10, tileWidth, m_iconHeight );
+					G.Device.Draw( m_inventoryBarSprite.m_material, tileRect, 1.0f );
 					tileX += tileWidth;
 				}
 			}
 			// Scrolling is offered only when the player has more items than there are item slots.
-			bool canScroll = player != null && player._54.Count > _176;
+			bool canScroll = player != null && player._54.Count > m_itemSlotCount;
 			bool canScrollLeft = false;
 			bool canScrollRight = false;
 			if( canScroll )
 			{
 				if( player._347 > 0 )
 					canScrollLeft = true;
-				if( player._54.Count - player._347 > _176 )
+				if( player._54.Count - player._347 > m_itemSlotCount )
 					canScrollRight = true;
 			}
 			int arrows = 0;
-			for( int i = 0; i < _175.Length; i ++ )
+			for( int i = 0; i < m_slotRects.Length; i ++ )
 			{
-				if( _175[i].width == 0 )
+				if( m_slotRects[i].width == 0 )
 					continue;
 				Sprite icon;
-				if( i == _178 )
+				if( i == m_leftArrowSlot )
 				{
-					icon = canScrollLeft ? _152 : _153;
+					icon = canScrollLeft ? m_leftArrowSprite : m_leftArrowOffSprite;
 					arrows ++;
 				}
-				else if( i == _179 )
+				else if( i == m_rightArrowSlot )
 				{
-					icon = canScrollRight ? _154 : _155;
+					icon = canScrollRight ? m_rightArrowSprite : m_rightArrowOffSprite;
 					arrows ++;
 				}
-				else if( i == _175.Length - 1 )
-					icon = _156;
-				else if( i == _175.Length - 2 )
-					icon = _151;
+				else if( i == m_slotRects.Length - 1 )
+					icon = m_inventoryIconSprite;
+				else if( i == m_slotRects.Length - 2 )
+					icon = m_menuSlotSprite;
 				else if( arrows == 2 )
-					icon = _150;
+					icon = m_partySlotSprite;
 				else
-					icon = _149;
-				G.Device.Draw( icon.m_material, _175[i], 1.0f );
+					icon = m_itemSlotSprite;
+				G.Device.Draw( icon.m_material, m_slotRects[i], 1.0f );
 			}
 		}
-		else if( _229.__23() )
+		else if( m_menuDialog.__23() )
 		{
-			if( _205 && _229._345 && _229._250 == false && _175[_175.Length - 1].width > 0 )
-				G.Device.Draw( _157.m_material, _175[_175.Length - 1], 1.0f );
+			if( m_isSkipIconVisible && m_menuDialog._345 && m_menuDialog._250 == false && m_slotRects[m_slotRects.Length - 1].width > 0 )
+				G.Device.Draw( m_skipIconSprite.m_material, m_slotRects[m_slotRects.Length - 1], 1.0f );
 		}
-		else if( _252 == false && _175[_175.Length - 1].width > 0 )
+		else if( m_isInventoryLocked == false && m_slotRects[m_slotRects.Length - 1].width > 0 )
 		{
-			if( _249 )
-				G.Device.Draw( _156.m_material, _175[_175.Length - 1], 1.0f );
-			else if( isUIVisible && _137.IsDown && _24 - _137.DownTime > 0.5f )
-				G.Device.Draw( _156.m_material, _175[_175.Length - 1], 1.0f );
+			if( m_isInventoryIconVisible )
+				G.Device.Draw( m_inventoryIconSprite.m_material, m_slotRects[m_slotRects.Length - 1], 1.0f );
+			else if( isUIVisible && m_input.IsDown && m_time - m_input.DownTime > 0.5f )
+				G.Device.Draw( m_inventoryIconSprite.m_material, m_slotRects[m_slotRects.Length - 1], 1.0f );
 		}
 
 		if( player != null )
 			player.__29();
 
 		// taken objects fly to the inventory
-		for( int i = 0; i < _256.Count; i ++ )
+		for( int i = 0; i < m_takers.Count; i ++ )
 		{
 			bool done = false;
-			Taker taker = _256[i];
+			Taker taker = m_takers[i];
 			if( taker._397._389.m_texture == null )
 				done = true;
 			else if( taker._24 > 0f )
 			{
 				float duration = 2f;
-				float progress = G.Clamp( ( _24 - taker._24 ) / duration );
+				float progress = G.Clamp( ( m_time - taker._24 ) / duration );
 				progress = G.Ease( progress, 0f, 1f, true, true );
 				// Scale grows then shrinks, from 0.5 up to 1.25 at the midpoint and back to 0.5.
 				float scale = 0.5f + Mathf.Sin( progress * Mathf.PI ) * 0.75f;
-				int takerX = taker._297 + (int)( ( _254 - taker._297 ) * progress );
-				int takerY = taker._298 + (int)( ( _255 - taker._298 ) * progress );
-				int takerWidth = (int)( G.Game._173 * 2 * scale );
-				int takerHeight = (int)( G.Game._174 * 2 * scale );
+				int takerX = taker._297 + (int)( ( m_takeTargetX - taker._297 ) * progress );
+				int takerY = taker._298 + (int)( ( m_takeTargetY - taker._298 ) * progress );
+				int takerWidth = (int)( G.Game.m_iconWidth * 2 * scale );
+				int takerHeight = (int)( G.Game.m_iconHeight * 2 * scale );
 				Rectangle takerRect = new Rectangle( takerX - takerWidth / 2, takerY - takerHeight / 2, takerWidth, takerHeight );
 				G.Device.Draw( taker._397._389.m_material, takerRect, 1f - progress );
 				if( progress == 1f )
@@ -2839,15 +2839,15 @@ public class Game
 				// Takers wait in turn: a negative time marks the first one as queued, it starts
 				// after 0.5 s, and each later one starts i * 0.5 s after the one before it.
 				if( taker._24 == 0f )
-					taker._24 = -_24;
-				else if( _24 - -taker._24 > 0.5f )
-					taker._24 = _24;
+					taker._24 = -m_time;
+				else if( m_time - -taker._24 > 0.5f )
+					taker._24 = m_time;
 			}
-			else if( _256[i - 1]._24 > 0f && _24 - _256[i - 1]._24 > i * 0.5f )
-				taker._24 = _24;
+			else if( m_takers[i - 1]._24 > 0f && m_time - m_takers[i - 1]._24 > i * 0.5f )
+				taker._24 = m_time;
 			if( done )
 			{
-				_256.RemoveAt( i );
+				m_takers.RemoveAt( i );
 				i --;
 			}
 		}
@@ -2864,9 +2864,9 @@ public class Game
 		if( __146() == false )
 		{
 			// labels first in order to hide objects behind texts
-			if( scene != null && _229.__23() == false )
+			if( scene != null && m_menuDialog.__23() == false )
 			{
-				label = scene.__256( _140, _141, true );
+				label = scene.__256( m_sceneX, m_sceneY, true );
 				if( label != null )
 					commandText = label._386.__482();
 			}
@@ -2874,19 +2874,19 @@ public class Game
 			// objects
 			if( label == null )
 			{
-				if( scene != null && _229.__23() == false )
+				if( scene != null && m_menuDialog.__23() == false )
 				{
-					SceneObj so = scene.__254( _140, _141, _247 == null );
+					SceneObj so = scene.__254( m_sceneX, m_sceneY, m_heldItem == null );
 					if( so != null )
 					{
 						objHov = so._397;
-						subObjHov = scene.__255( so, _140, _141 );
+						subObjHov = scene.__255( so, m_sceneX, m_sceneY );
 					}
 				}
 				
 				// look for emanations
 				if( objHov == null && player != null )
-					objHov = player.__231( _142, _143 );
+					objHov = player.__231( m_screenX, m_screenY );
 				
 				if( objHov != null )
 				{
@@ -2898,89 +2898,89 @@ public class Game
 			}
 			
 			// labels later in order to avoid hide object texts
-			if( label == null && objHov == null && scene != null && _229.__23() == false )
+			if( label == null && objHov == null && scene != null && m_menuDialog.__23() == false )
 			{
-				label = scene.__256(_140, _141, false);
+				label = scene.__256(m_sceneX, m_sceneY, false);
 				if( label != null )
 					commandText = label._386.__482();
 			}
 
 			// players
-			if( label == null && objHov == null && scene != null && _229.__23() == false )
+			if( label == null && objHov == null && scene != null && m_menuDialog.__23() == false )
 			{
-				playerHov = __179( _142, _143 );
+				playerHov = __179( m_screenX, m_screenY );
 				if( playerHov != null && playerHov._397 != null )
 					commandText = playerHov._397._386.__482();
 			}
 
 			// doors
-			if( objHov == null && label == null && playerHov == null && scene != null && _229.__23() == false )
+			if( objHov == null && label == null && playerHov == null && scene != null && m_menuDialog.__23() == false )
 			{
-				door = scene.__257(_140, _141);
+				door = scene.__257(m_sceneX, m_sceneY);
 				if( door != null )
 					commandText = door._386.__482();
 			}
 		}
 
-		_229.Draw();
+		m_menuDialog.Draw();
 		
 		Material toolImage = null;
 		Rectangle toolRect;
-		if( _247 == null )
+		if( m_heldItem == null )
 		{
-			toolRect = _144.m_rect;
+			toolRect = m_cursorSprite.m_rect;
 			
-			if( isUIVisible == false && _229.__23() == false )
-				toolImage = _147.m_material;
+			if( isUIVisible == false && m_menuDialog.__23() == false )
+				toolImage = m_cursorInactiveSprite.m_material;
 			else if( commandText == string.Empty )
-				toolImage = _144.m_material;
+				toolImage = m_cursorSprite.m_material;
 			else
 			{
 				if( door == null )
-					toolImage = _145.m_material;
+					toolImage = m_cursorOverSprite.m_material;
 				else
-					toolImage = _146.m_material;
+					toolImage = m_cursorDoorSprite.m_material;
 			}
 		}
 		else
 		{
 			bool has = false;
 			door = null;
-			if( objHov != null && objHov != _247 )
+			if( objHov != null && objHov != m_heldItem )
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
 					Localization.UsePreposition.__482() + " « " + commandText + " »";
 			}
 			else if( label != null )
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
 					Localization.UsePreposition.__482() + " « " + commandText + " »";
 			}
 			else if( playerHov != null )
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
 					Localization.UsePreposition.__482() + " « " + commandText + " »";
 			}
 			else
 				commandText =
-					Localization.UseVerb.__482() + " « " + _247._386.__482() + " » " +
+					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
 					Localization.UsePreposition.__482();
 			
 			if( has == true )
 			{
-				if( _247._390 == null )
+				if( m_heldItem._390 == null )
 				{
-					toolImage = _247._389.m_material;
-					toolRect = _247._389.m_rect;
+					toolImage = m_heldItem._389.m_material;
+					toolRect = m_heldItem._389.m_rect;
 					toolRect.x += toolRect.width / 2;
 					toolRect.y += toolRect.height / 2;
-					float znv = 1f - Mathf.Sin( _24 * 5 ) * 0.05f;
+					float znv = 1f - Mathf.Sin( m_time * 5 ) * 0.05f;
 					int v = ( int )( toolRect.width * znv );
 					int b = ( int )( toolRect.height * znv );
 					toolRect.x -= v / 2;
@@ -2990,14 +2990,14 @@ public class Game
 				}
 				else
 				{
-					toolImage = _247._390.m_material;
-					toolRect = _247._390.m_rect;
+					toolImage = m_heldItem._390.m_material;
+					toolRect = m_heldItem._390.m_rect;
 				}
 			}
 			else
 			{
-				toolImage = _247._389.m_material;
-				toolRect = _247._389.m_rect;
+				toolImage = m_heldItem._389.m_material;
+				toolRect = m_heldItem._389.m_rect;
 			}
 		}
 		// The cursor rectangle is raised by half its height.
@@ -3005,34 +3005,34 @@ public class Game
 		
 		// command
 		
-		if( _204 == false )
+		if( m_isCommandTextHidden == false )
 		{
 			float commandAlpha = 1.0f;
 			bool doDraw = false;
-			Color commandColor = door == null ? _180 : _182;
+			Color commandColor = door == null ? m_textColor : m_doorTextColor;
 			if( isUIVisible == false )
-				_271 = -1;
+				m_commandFadeElapsed = -1;
 			else if( commandText != string.Empty )
 			{
 				doDraw = true;
-				_271 = 0;
-				_272 = commandText;
-				_273 = commandColor;
+				m_commandFadeElapsed = 0;
+				m_lastCommandText = commandText;
+				m_lastCommandColor = commandColor;
 			}
-			else if( _271 != -1 )
+			else if( m_commandFadeElapsed != -1 )
 			{
 				doDraw = true;
-				commandText = _272;
-				commandColor = _273;
-				_271 += _289;
-				commandAlpha = G.Lerp( G.Clamp( _271 / 0.4f ), 1f, 0f );
+				commandText = m_lastCommandText;
+				commandColor = m_lastCommandColor;
+				m_commandFadeElapsed += m_deltaTime;
+				commandAlpha = G.Lerp( G.Clamp( m_commandFadeElapsed / 0.4f ), 1f, 0f );
 				if( commandAlpha == 0 )
-					_271 = -1;
+					m_commandFadeElapsed = -1;
 			}
 			if( doDraw )
 			{
 				FontType f = __115( );
-				f.DrawWrapped( commandText, commandColor, _171.width, 16, false );
+				f.DrawWrapped( commandText, commandColor, m_viewRect.width, 16, false );
 			}
 		}
 
@@ -3040,29 +3040,29 @@ public class Game
 		
 		switch( m_fade )
 		{
-		// Fade steps: 1 darkens over _257, 2 switches scene or sends ENTER while fully black, 3
-		// holds black for _258, and 4 clears over _259 and sends EXIT.
+		// Fade steps: 1 darkens over m_fadeDarkenDuration, 2 switches scene or sends ENTER while fully black, 3
+		// holds black for m_fadeBlackDuration, and 4 clears over m_fadeClearDuration and sends EXIT.
 		case 1:
 			{
-				float t = _257;
-				_260 += _289;
-				if( _260 >= t )
-					_260 = t;
-				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, G.Ease(_260 / t, 0.0f, 1.0f, true, true ) );
-				G.Device.Draw( G.FadeMaterial, _171, 1.0f);
-				if( _260 == t)
+				float t = m_fadeDarkenDuration;
+				m_fadeElapsed += m_deltaTime;
+				if( m_fadeElapsed >= t )
+					m_fadeElapsed = t;
+				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, G.Ease(m_fadeElapsed / t, 0.0f, 1.0f, true, true ) );
+				G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
+				if( m_fadeElapsed == t)
 				{
 					m_fade ++;
-					_260 = 0;
+					m_fadeElapsed = 0;
 				}
 				break; 
 			}
 		case 2:
 			{
-				if( _262 )
+				if( m_fadeSwitchesScene )
 				{
-					__169( _261, _263, _264 );
-					if( _265 && player != null && player._422 != null )
+					__169( m_fadeName, m_fadeCallsEnterExitEvents, m_fadeCallsSwitchEvent );
+					if( m_fadeRestoresPosition && player != null && player._422 != null )
 					{
 						if( player.m_lastX1K != -1 )
 						{
@@ -3080,45 +3080,45 @@ public class Game
 				}
 				else if( scene != null )
 				{
-					scene.__219( 19, _261, "ENTER", false, false, null );
+					scene.__219( 19, m_fadeName, "ENTER", false, false, null );
 				}
 				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1f );
-				G.Device.Draw( G.FadeMaterial, _171, 1.0f);
+				G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
 				m_fade ++;
-				_260 = 0;
+				m_fadeElapsed = 0;
 				break; 
 			}
 		case 3:
 			{
-				float t = _258;
-				_260 += _289;
-				if( _260 >= t )
-					_260 = t;
+				float t = m_fadeBlackDuration;
+				m_fadeElapsed += m_deltaTime;
+				if( m_fadeElapsed >= t )
+					m_fadeElapsed = t;
 				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1.0f );
-				G.Device.Draw( G.FadeMaterial, _171, 1.0f);
-				if( _260 == t)
+				G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
+				if( m_fadeElapsed == t)
 				{
 					m_fade ++;
-					_260 = 0;
+					m_fadeElapsed = 0;
 				}
 				break; 
 			}
 		case 4:
 			{
-				float t = _259;
-				_260 += _289;
-				if( _260 >= t)
+				float t = m_fadeClearDuration;
+				m_fadeElapsed += m_deltaTime;
+				if( m_fadeElapsed >= t)
 				{
 					m_fade = 0;
-					if( scene != null && _262 == false )
+					if( scene != null && m_fadeSwitchesScene == false )
 					{
-						scene.__219( 19, _261, "EXIT", false, false, null );
+						scene.__219( 19, m_fadeName, "EXIT", false, false, null );
 					}
 				}
 				else
 				{
-					G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1 - G.Ease(_260 / t, 0.0f, 1.0f, true, true ) );
-					G.Device.Draw( G.FadeMaterial, _171, 1.0f);
+					G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1 - G.Ease(m_fadeElapsed / t, 0.0f, 1.0f, true, true ) );
+					G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
 				}
 				break; 
 			}
@@ -3126,12 +3126,12 @@ public class Game
 		
 		if( m_shake != 0)
 		{
-			_270 += _289;
-			float progress = G.Clamp(_270 / _267);
+			m_shakeElapsed += m_deltaTime;
+			float progress = G.Clamp(m_shakeElapsed / m_shakeDuration);
 			// Amplitude is scaled by frame time, so the shake is the same at any frame rate.
-			float amplitude = G.Lerp( progress, _268, _269) * _289;
+			float amplitude = G.Lerp( progress, m_shakeStartAmplitude, m_shakeEndAmplitude) * m_deltaTime;
 			
-			Rectangle shaken = G.Game._171;
+			Rectangle shaken = G.Game.m_viewRect;
 			if( m_shake == 1 )
 			{
 				shaken.y += ( int )( G.Random( -amplitude, amplitude ) );
@@ -3153,41 +3153,41 @@ public class Game
 			{
 				m_shake = 0;
 				// The shake-end event uses the current scene without a null check.
-				scene.__219( 20, _266, string.Empty, false, false, null );
+				scene.__219( 20, m_shakeName, string.Empty, false, false, null );
 			}
 		}
 
 		// music fade
-		if( _274 != 0 )
+		if( m_musicFadeMode != 0 )
 		{
-			if( _283 == null )
+			if( m_playingMusic == null )
 			{
-				_274 = 0;
+				m_musicFadeMode = 0;
 			}
 			else
 			{
-				_275 += _289;
-				if( _275 >= _276 )
-					_275 = _276;
-				float copyval = _275 / _276;
-				float newval = _277 + ( _278 - _277 ) * copyval;
-				_283.__477( newval );
-				if( _275 == _276 )
+				m_musicFadeElapsed += m_deltaTime;
+				if( m_musicFadeElapsed >= m_musicFadeDuration )
+					m_musicFadeElapsed = m_musicFadeDuration;
+				float copyval = m_musicFadeElapsed / m_musicFadeDuration;
+				float newval = m_musicFadeFrom + ( m_musicFadeTo - m_musicFadeFrom ) * copyval;
+				m_playingMusic.__477( newval );
+				if( m_musicFadeElapsed == m_musicFadeDuration )
 				{
 					// Mode 1 fades out to silence and stops the music; mode 2 only ends at the
 					// target volume.
-					if( _274 == 1 )
+					if( m_musicFadeMode == 1 )
 					{
-						_274 = 0;
-						_283.Stop();
+						m_musicFadeMode = 0;
+						m_playingMusic.Stop();
 					}
 					else
-						_274 = 0;
+						m_musicFadeMode = 0;
 				}
 			}
 		}
 
-		if( _138 && _248 )
+		if( m_isCursorEnabled && m_isCursorVisible )
 		{
 			if( toolImage != null )
 				G.Device.Draw( toolImage, toolRect, 1.0f );

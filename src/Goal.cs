@@ -221,14 +221,14 @@ public class GraphicsDevice
 
 	public void SetRect(Rectangle rc)
 	{
-		float scaleX = (float)rc.width / (float)G.Game._171.width * G.ScreenRatio * 2f;
-		float scaleY = (float)rc.height / (float)G.Game._171.height * 2f;
+		float scaleX = (float)rc.width / (float)G.Game.m_viewRect.width * G.ScreenRatio * 2f;
+		float scaleY = (float)rc.height / (float)G.Game.m_viewRect.height * 2f;
 		Vector3 position;
-		// Converts a pixel x in G.Game._171 to -1..1 and then scales it by G.ScreenRatio. For example,
+		// Converts a pixel x in G.Game.m_viewRect to -1..1 and then scales it by G.ScreenRatio. For example,
 		// with width 800, x = 400 gives 0 and x = 0 gives -G.ScreenRatio.
-		position.x = (float)rc.x / (float)G.Game._171.width * 2f - 1f;
+		position.x = (float)rc.x / (float)G.Game.m_viewRect.width * 2f - 1f;
 		position.x *= G.ScreenRatio;
-		position.y = (float)(-rc.y) / (float)G.Game._171.height * 2f + 1f;
+		position.y = (float)(-rc.y) / (float)G.Game.m_viewRect.height * 2f + 1f;
 		position.z = 0f;
 		World.SetTRS(position, Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
 	}
@@ -237,12 +237,12 @@ public class GraphicsDevice
 	{
 		// Same mapping as SetRect, but rect values are in tenths of a pixel, so 4000 here equals
 		// 400 in SetRect.
-		float scaleX = (float)rc.width / 10f / (float)G.Game._171.width * G.ScreenRatio * 2f;
-		float scaleY = (float)rc.height / 10f / (float)G.Game._171.height * 2f;
+		float scaleX = (float)rc.width / 10f / (float)G.Game.m_viewRect.width * G.ScreenRatio * 2f;
+		float scaleY = (float)rc.height / 10f / (float)G.Game.m_viewRect.height * 2f;
 		Vector3 position;
-		position.x = (float)rc.x / 10f / (float)G.Game._171.width * 2f - 1f;
+		position.x = (float)rc.x / 10f / (float)G.Game.m_viewRect.width * 2f - 1f;
 		position.x *= G.ScreenRatio;
-		position.y = (float)(-rc.y) / 10f / (float)G.Game._171.height * 2f + 1f;
+		position.y = (float)(-rc.y) / 10f / (float)G.Game.m_viewRect.height * 2f + 1f;
 		position.z = 0f;
 		World.SetTRS(position, Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
 	}
@@ -300,7 +300,7 @@ public class GraphicsDevice
 	public void Present()
 	{
 		SetScreenRect(G.ViewRect);
-		RenderTexture texture = G.SetRenderTarget(G.Game._136);
+		RenderTexture texture = G.SetRenderTarget(G.Game.m_renderTarget);
 		G.DrawToScreen();
 		G.OpaqueMaterial.mainTexture = texture;
 		Render(G.OpaqueMaterial);
@@ -318,12 +318,12 @@ public class GraphicsDevice
 			SetScreenRect(new Rectangle(G.ScreenRect.width - rightWidth, 0, rightWidth, G.ScreenRect.height));
 			Render(G.FillMaterial);
 		}
-		// Letterbox bands are drawn only when G.ScreenRatio does not exceed G.Game._170.
-		if (G.ScreenRatio > G.Game._170)
+		// Letterbox bands are drawn only when G.ScreenRatio does not exceed G.Game.m_designRatio.
+		if (G.ScreenRatio > G.Game.m_designRatio)
 		{
 			return;
 		}
-		switch (G.Game._164)
+		switch (G.Game.m_ratioMode)
 		{
 		case RATIOMODE.BOTH:
 		{
@@ -353,7 +353,7 @@ public class GraphicsDevice
 
 	public void DrawFull(Texture texture)
 	{
-		SetRect(G.Game._171);
+		SetRect(G.Game.m_viewRect);
 		G.TextureMaterial.mainTexture = texture;
 		Render(G.TextureMaterial);
 		G.TextureMaterial.mainTexture = null;
@@ -361,13 +361,13 @@ public class GraphicsDevice
 
 	public void DrawFull(Texture texture, Effect fx)
 	{
-		SetRect(G.Game._171);
-		fx.Draw(texture, G.Game._171, flipY: false);
+		SetRect(G.Game.m_viewRect);
+		fx.Draw(texture, G.Game.m_viewRect, flipY: false);
 	}
 
 	public void DrawFull(Material material)
 	{
-		SetRect(G.Game._171);
+		SetRect(G.Game.m_viewRect);
 		Render(material);
 	}
 
@@ -437,11 +437,11 @@ public class GraphicsDevice
 			return;
 		}
 		// The tint is set only for non-opaque draws and is reset to opaque white afterwards, so a
-		// shared material never keeps a faded colour. When G.Game._190 is true only alpha is
+		// shared material never keeps a faded colour. When G.Game.m_isStraightAlpha is true only alpha is
 		// tinted; otherwise RGB is multiplied too, as premultiplied alpha needs.
 		if (opacity != 1f)
 		{
-			if (G.Game._190)
+			if (G.Game.m_isStraightAlpha)
 			{
 				material.color = new Color(1f, 1f, 1f, opacity);
 			}
@@ -471,7 +471,7 @@ public class GraphicsDevice
 		}
 		if (opacity != 1f)
 		{
-			if (G.Game._190)
+			if (G.Game.m_isStraightAlpha)
 			{
 				material.color = new Color(1f, 1f, 1f, opacity);
 			}
@@ -582,7 +582,7 @@ public class InputManager
 			{
 				// The release is held back for 0.1 s after the press, so a very short click still
 				// counts as down for a few frames.
-				if (!leftDown && G.Game._24 - DownTime > 0.1f)
+				if (!leftDown && G.Game.m_time - DownTime > 0.1f)
 				{
 					IsDown = false;
 					DownTime = 0f;
@@ -591,10 +591,10 @@ public class InputManager
 			else if (leftDown)
 			{
 				IsDown = true;
-				DownTime = G.Game._24;
+				DownTime = G.Game.m_time;
 				isClick = true;
 			}
-			if (G.Game._191 && G.Game._229.__23() && G.Game._229._40 != null && (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X)))
+			if (G.Game.m_isDebug && G.Game.m_menuDialog.__23() && G.Game.m_menuDialog._40 != null && (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X)))
 			{
 				isSkip = true;
 			}
@@ -607,7 +607,7 @@ public class InputManager
 				G.Game.__144(escapeKey: false);
 				return;
 			}
-			if (G.Game._191 && G.Game._229.__23() && G.Game._229._40 != null && Input.touchCount == 3)
+			if (G.Game.m_isDebug && G.Game.m_menuDialog.__23() && G.Game.m_menuDialog._40 != null && Input.touchCount == 3)
 			{
 				isSkip = true;
 			}
@@ -618,7 +618,7 @@ public class InputManager
 				if (m_isSecondDownTime == 0f)
 				{
 					isTouchSecond = true;
-					m_isSecondDownTime = G.Game._24;
+					m_isSecondDownTime = G.Game.m_time;
 				}
 			}
 			else
@@ -649,7 +649,7 @@ public class InputManager
 					if (!IsDown)
 					{
 						IsDown = true;
-						DownTime = G.Game._24;
+						DownTime = G.Game.m_time;
 					}
 					break;
 				default:
@@ -669,7 +669,7 @@ public class InputManager
 			bool rightDown = Input.GetMouseButton(1);
 			if (m_isRightDown)
 			{
-				if (!rightDown && G.Game._24 - m_isRightDownTime > 0.1f)
+				if (!rightDown && G.Game.m_time - m_isRightDownTime > 0.1f)
 				{
 					m_isRightDown = false;
 					m_isRightDownTime = 0f;
@@ -678,29 +678,29 @@ public class InputManager
 			else if (rightDown)
 			{
 				m_isRightDown = true;
-				m_isRightDownTime = G.Game._24;
+				m_isRightDownTime = G.Game.m_time;
 				onAlt = true;
 			}
 		}
 		Scene scene = G.Game.__165();
 		if (!G.IsTouchMode)
 		{
-			// Converts mouse pixels into the letterboxed game area and then into G.Game._171
+			// Converts mouse pixels into the letterboxed game area and then into G.Game.m_viewRect
 			// units. Screen y is flipped because Unity's mouse origin is the bottom-left.
-			ScreenX = (int)((Input.mousePosition.x / (float)G.ViewRect.width - (float)G.ViewRect.x / (float)G.ViewRect.width) * (float)G.Game._171.width);
-			switch (G.Game._164)
+			ScreenX = (int)((Input.mousePosition.x / (float)G.ViewRect.width - (float)G.ViewRect.x / (float)G.ViewRect.width) * (float)G.Game.m_viewRect.width);
+			switch (G.Game.m_ratioMode)
 			{
 			case RATIOMODE.BOTH:
-				ScreenY = G.Game._171.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)G.ViewRect.y / (float)G.ViewRect.height) * (float)G.Game._171.height);
+				ScreenY = G.Game.m_viewRect.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)G.ViewRect.y / (float)G.ViewRect.height) * (float)G.Game.m_viewRect.height);
 				break;
 			case RATIOMODE.TOP:
-				ScreenY = G.Game._171.height - (int)(Input.mousePosition.y / (float)G.ViewRect.height * (float)G.Game._171.height);
+				ScreenY = G.Game.m_viewRect.height - (int)(Input.mousePosition.y / (float)G.ViewRect.height * (float)G.Game.m_viewRect.height);
 				break;
 			case RATIOMODE.BOTTOM:
-				ScreenY = G.Game._171.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)(G.ScreenRect.height - G.ViewRect.height) / (float)G.ViewRect.height) * (float)G.Game._171.height);
+				ScreenY = G.Game.m_viewRect.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)(G.ScreenRect.height - G.ViewRect.height) / (float)G.ViewRect.height) * (float)G.Game.m_viewRect.height);
 				break;
 			default:
-				ScreenY = G.Game._171.height - (int)(Input.mousePosition.y / (float)G.ScreenRect.height * (float)G.Game._171.height);
+				ScreenY = G.Game.m_viewRect.height - (int)(Input.mousePosition.y / (float)G.ScreenRect.height * (float)G.Game.m_viewRect.height);
 				break;
 			}
 			if (scene == null)
@@ -723,8 +723,8 @@ public class InputManager
 		else if (Input.touchCount > 0)
 		{
 			Vector2 position = Input.GetTouch(0).position;
-			ScreenX = (int)((position.x - (float)G.ViewRect.x) / (float)G.ViewRect.width * (float)G.Game._171.width);
-			ScreenY = G.Game._171.height - (int)((position.y - (float)G.ViewRect.y) / (float)G.ViewRect.height * (float)G.Game._171.height);
+			ScreenX = (int)((position.x - (float)G.ViewRect.x) / (float)G.ViewRect.width * (float)G.Game.m_viewRect.width);
+			ScreenY = G.Game.m_viewRect.height - (int)((position.y - (float)G.ViewRect.y) / (float)G.ViewRect.height * (float)G.Game.m_viewRect.height);
 			if (scene == null)
 			{
 				SceneX = ScreenX;
@@ -744,19 +744,19 @@ public class InputManager
 			SceneX = ScreenX;
 			SceneY = ScreenY;
 		}
-		G.Game._142 = ScreenX;
-		G.Game._143 = ScreenY;
-		G.Game._140 = SceneX;
-		G.Game._141 = SceneY;
-		// The cursor rectangle is centred on the pointer. The held inventory item (_247) follows
+		G.Game.m_screenX = ScreenX;
+		G.Game.m_screenY = ScreenY;
+		G.Game.m_sceneX = SceneX;
+		G.Game.m_sceneY = SceneY;
+		// The cursor rectangle is centred on the pointer. The held inventory item (m_heldItem) follows
 		// it.
-		G.Game._144.Set(ScreenX - G.Game._173 / 2, ScreenY - G.Game._174 / 2, G.Game._173, G.Game._174);
-		if (G.Game._247 != null)
+		G.Game.m_cursorSprite.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
+		if (G.Game.m_heldItem != null)
 		{
-			G.Game._247._389.Set(ScreenX - G.Game._173 / 2, ScreenY - G.Game._174 / 2, G.Game._173, G.Game._174);
-			if (G.Game._247._390 != null)
+			G.Game.m_heldItem._389.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
+			if (G.Game.m_heldItem._390 != null)
 			{
-				G.Game._247._390.Set(ScreenX - G.Game._173 / 2, ScreenY - G.Game._174 / 2, G.Game._173, G.Game._174);
+				G.Game.m_heldItem._390.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
 			}
 		}
 		// The primary click takes priority; the alternate action runs only when there was no click
@@ -771,12 +771,12 @@ public class InputManager
 		}
 		if (isSkip)
 		{
-			G.Game._229._40.__314();
-			G.Game._229._346 = -1;
+			G.Game.m_menuDialog._40.__314();
+			G.Game.m_menuDialog._346 = -1;
 		}
 		if (isClick)
 		{
-			if (G.Game._288)
+			if (G.Game.m_needDoors)
 			{
 				Player player = G.Game.__166();
 				if (player != null)
@@ -805,31 +805,31 @@ public class InputManager
 	private void OnClick(bool isTouchDown, bool isTouchMove, bool isTouchSecond)
 	{
 		bool isTouch = isTouchDown || isTouchMove || isTouchSecond;
-		if (G.Game._107)
+		if (G.Game.m_isPaused)
 		{
 			return;
 		}
-		if (G.Game._230.__23())
+		if (G.Game.m_cinematicPlayer.__23())
 		{
-			if (!isTouch && !G.Game.__146() && G.Game._230._9._6)
+			if (!isTouch && !G.Game.__146() && G.Game.m_cinematicPlayer._9._6)
 			{
-				G.Game._230.__26();
+				G.Game.m_cinematicPlayer.__26();
 			}
 			return;
 		}
-		if (G.Game._228.__23())
+		if (G.Game.m_menuGame.__23())
 		{
 			if (!isTouch)
 			{
-				G.Game._228.__210(ScreenX, ScreenY);
+				G.Game.m_menuGame.__210(ScreenX, ScreenY);
 			}
 			return;
 		}
-		if (G.Game._229.__23())
+		if (G.Game.m_menuDialog.__23())
 		{
 			if (!isTouch)
 			{
-				G.Game._229.__210(ScreenX, ScreenY);
+				G.Game.m_menuDialog.__210(ScreenX, ScreenY);
 			}
 			return;
 		}
@@ -853,40 +853,40 @@ public class InputManager
 		}
 		if (isTouchSecond)
 		{
-			if (G.Game._247 != null)
+			if (G.Game.m_heldItem != null)
 			{
-				G.Game._285 = !G.Game._285;
+				G.Game.m_isInventoryOpen = !G.Game.m_isInventoryOpen;
 			}
 			return;
 		}
-		if (!G.Game._252 && ScreenY < G.Game._174 && G.Game._175[G.Game._175.Length - 1].Contains(ScreenX, ScreenY))
+		if (!G.Game.m_isInventoryLocked && ScreenY < G.Game.m_iconHeight && G.Game.m_slotRects[G.Game.m_slotRects.Length - 1].Contains(ScreenX, ScreenY))
 		{
 			if (!isTouch)
 			{
-				G.Game._285 = !G.Game._285;
+				G.Game.m_isInventoryOpen = !G.Game.m_isInventoryOpen;
 			}
-			else if (isTouchMove && G.Game._247 != null)
+			else if (isTouchMove && G.Game.m_heldItem != null)
 			{
-				G.Game._285 = false;
+				G.Game.m_isInventoryOpen = false;
 			}
 			return;
 		}
 		// When dragging over the inventory strip by touch, scrolling is throttled to once per 0.5
 		// s.
-		if (G.IsTouchMode && isTouchMove && G.Game._247 != null && ScreenY > G.Game._171.height - G.Game._174 && G.Game._285 && G.Game._24 - LastScrollTime > 0.5f)
+		if (G.IsTouchMode && isTouchMove && G.Game.m_heldItem != null && ScreenY > G.Game.m_viewRect.height - G.Game.m_iconHeight && G.Game.m_isInventoryOpen && G.Game.m_time - LastScrollTime > 0.5f)
 		{
-			if (G.Game._175[0].Contains(ScreenX, ScreenY))
+			if (G.Game.m_slotRects[0].Contains(ScreenX, ScreenY))
 			{
 				player._347--;
 				player.__230();
-				LastScrollTime = G.Game._24;
+				LastScrollTime = G.Game.m_time;
 				return;
 			}
-			if (G.Game._175[G.Game._176 + 1].Contains(ScreenX, ScreenY))
+			if (G.Game.m_slotRects[G.Game.m_itemSlotCount + 1].Contains(ScreenX, ScreenY))
 			{
 				player._347++;
 				player.__230();
-				LastScrollTime = G.Game._24;
+				LastScrollTime = G.Game.m_time;
 				return;
 			}
 		}
@@ -895,24 +895,24 @@ public class InputManager
 		{
 			return;
 		}
-		if (ScreenY > G.Game._171.height - G.Game._174 && G.Game._285)
+		if (ScreenY > G.Game.m_viewRect.height - G.Game.m_iconHeight && G.Game.m_isInventoryOpen)
 		{
 			Obj obj = player.__231(ScreenX, ScreenY);
 			if (obj != null)
 			{
-				if (G.Game._247 == null)
+				if (G.Game.m_heldItem == null)
 				{
-					G.Game._247 = obj;
-					G.Game._247._389.Set(0, 0, 0, 0);
-					if (G.Game._247._390 != null)
+					G.Game.m_heldItem = obj;
+					G.Game.m_heldItem._389.Set(0, 0, 0, 0);
+					if (G.Game.m_heldItem._390 != null)
 					{
-						G.Game._247._390.Set(0, 0, 0, 0);
+						G.Game.m_heldItem._390.Set(0, 0, 0, 0);
 					}
 				}
-				else if (!isTouch && obj != G.Game._247)
+				else if (!isTouch && obj != G.Game.m_heldItem)
 				{
-					G.Game._285 = false;
-					CallUseEvent(player, G.Game._247, obj, null, null, twice: true, null);
+					G.Game.m_isInventoryOpen = false;
+					CallUseEvent(player, G.Game.m_heldItem, obj, null, null, twice: true, null);
 				}
 				return;
 			}
@@ -923,38 +923,38 @@ public class InputManager
 			Player otherPlayer = G.Game.__179(ScreenX, ScreenY);
 			if (otherPlayer != null)
 			{
-				if (G.Game._247 == null)
+				if (G.Game.m_heldItem == null)
 				{
 					G.Game.__170(otherPlayer._1);
 				}
 				else if (otherPlayer._397 != null)
 				{
-					CallUseEvent(player, G.Game._247, otherPlayer._397, null, null, twice: false, null);
+					CallUseEvent(player, G.Game.m_heldItem, otherPlayer._397, null, null, twice: false, null);
 				}
 				return;
 			}
-			if (G.Game._175[G.Game._175.Length - 2].Contains(ScreenX, ScreenY))
+			if (G.Game.m_slotRects[G.Game.m_slotRects.Length - 2].Contains(ScreenX, ScreenY))
 			{
-				G.Game._247 = null;
-				G.Game._285 = false;
-				G.Game._228.__1(1, exitPop: false, G.Game._251, exitMenu: false);
+				G.Game.m_heldItem = null;
+				G.Game.m_isInventoryOpen = false;
+				G.Game.m_menuGame.__1(1, exitPop: false, G.Game.m_isSaveMenuLocked, exitMenu: false);
 				return;
 			}
-			if (G.Game._175[0].Contains(ScreenX, ScreenY))
+			if (G.Game.m_slotRects[0].Contains(ScreenX, ScreenY))
 			{
 				if (G.IsTouchMode)
 				{
-					G.Game._247 = null;
+					G.Game.m_heldItem = null;
 				}
 				player._347--;
 				player.__230();
 				return;
 			}
-			if (G.Game._175[G.Game._176 + 1].Contains(ScreenX, ScreenY))
+			if (G.Game.m_slotRects[G.Game.m_itemSlotCount + 1].Contains(ScreenX, ScreenY))
 			{
 				if (G.IsTouchMode)
 				{
-					G.Game._247 = null;
+					G.Game.m_heldItem = null;
 				}
 				player._347++;
 				player.__230();
@@ -962,11 +962,11 @@ public class InputManager
 			}
 			if (G.IsTouchMode)
 			{
-				for (int i = 0; i < G.Game._176; i++)
+				for (int i = 0; i < G.Game.m_itemSlotCount; i++)
 				{
-					if (G.Game._175[i + 1].Contains(ScreenX, ScreenY))
+					if (G.Game.m_slotRects[i + 1].Contains(ScreenX, ScreenY))
 					{
-						G.Game._247 = null;
+						G.Game.m_heldItem = null;
 						break;
 					}
 				}
@@ -978,7 +978,7 @@ public class InputManager
 			{
 				return;
 			}
-			G.Game._285 = false;
+			G.Game.m_isInventoryOpen = false;
 			// Tagged labels are checked first, then objects, then untagged labels, then doors, and
 			// finally a plain walk.
 			SceneLabel sceneLabel = scene.__256(SceneX, SceneY, true);
@@ -986,21 +986,21 @@ public class InputManager
 			SubObj subObj = null;
 			if (sceneLabel == null)
 			{
-				sceneObj = scene.__254(SceneX, SceneY, G.Game._247 == null);
+				sceneObj = scene.__254(SceneX, SceneY, G.Game.m_heldItem == null);
 				if (sceneObj != null)
 				{
 					subObj = scene.__255(sceneObj, SceneX, SceneY);
 					if (sceneObj == player._422)
 					{
-						if (G.Game._247 != null)
+						if (G.Game.m_heldItem != null)
 						{
-							CallUseEvent(player, G.Game._247, sceneObj._397, sceneObj, subObj, twice: false, null);
+							CallUseEvent(player, G.Game.m_heldItem, sceneObj._397, sceneObj, subObj, twice: false, null);
 							return;
 						}
 					}
 					else
 					{
-						if (G.Game._247 == null)
+						if (G.Game.m_heldItem == null)
 						{
 							// A null cell means no approach spot applies, so the action runs in
 							// place. Otherwise the player walks to the cell and a message runs the
@@ -1032,7 +1032,7 @@ public class InputManager
 						}
 						else
 						{
-							CallUseEvent(player, G.Game._247, sceneObj._397, sceneObj, subObj, twice: false, null);
+							CallUseEvent(player, G.Game.m_heldItem, sceneObj._397, sceneObj, subObj, twice: false, null);
 						}
 						return;
 					}
@@ -1044,7 +1044,7 @@ public class InputManager
 			}
 			if (sceneLabel != null)
 			{
-				if (G.Game._247 == null)
+				if (G.Game.m_heldItem == null)
 				{
 					SceneCell labelCell = player._422.__305(sceneLabel);
 					if (labelCell == null)
@@ -1070,12 +1070,12 @@ public class InputManager
 				}
 				else
 				{
-					CallUseEvent(player, G.Game._247, null, null, null, twice: false, sceneLabel);
+					CallUseEvent(player, G.Game.m_heldItem, null, null, null, twice: false, sceneLabel);
 				}
 			}
-			else if (G.Game._247 != null)
+			else if (G.Game.m_heldItem != null)
 			{
-				G.Game._247 = null;
+				G.Game.m_heldItem = null;
 			}
 			else
 			{
@@ -1115,21 +1115,21 @@ public class InputManager
 
 	private void OnAltAction()
 	{
-		// A right click closes _229 only when _345 is set and _250 is not; otherwise it toggles
+		// A right click closes m_menuDialog only when _345 is set and _250 is not; otherwise it toggles
 		// the inventory in a playable scene.
-		if (G.Game._229.__23() && G.Game._229._345)
+		if (G.Game.m_menuDialog.__23() && G.Game.m_menuDialog._345)
 		{
-			if (!G.Game._229._250)
+			if (!G.Game.m_menuDialog._250)
 			{
-				G.Game._229.Quit();
+				G.Game.m_menuDialog.Quit();
 			}
 		}
 		else if (G.Game.__165() != null)
 		{
 			Player player = G.Game.__166();
-			if (player != null && player._422 != null && G.Game.__145() && !G.Game._252)
+			if (player != null && player._422 != null && G.Game.__145() && !G.Game.m_isInventoryLocked)
 			{
-				G.Game._285 = !G.Game._285;
+				G.Game.m_isInventoryOpen = !G.Game.m_isInventoryOpen;
 			}
 		}
 	}
@@ -1142,7 +1142,7 @@ public class InputManager
 		if (sceneCell == null)
 		{
 			player._422.__311(false);
-			G.Game._247 = null;
+			G.Game.m_heldItem = null;
 			if (objTrg != null)
 			{
 				G.Game.__182(objCursor, objTrg, subObjTrg, twice);
@@ -1168,7 +1168,7 @@ public class InputManager
 		message.m_twice = twice;
 		// The held item is cleared before the walk starts, so the message keeps the cursor object
 		// in m_objA.
-		G.Game._247 = null;
+		G.Game.m_heldItem = null;
 		if (objTrg == null)
 		{
 			if (sceneCell._526 == 0 || G.Game.__177(sceneCell._526))
@@ -1327,20 +1327,20 @@ public static class Localization
 		UseVerb = asset.ReadTerm();
 		UsePreposition = asset.ReadTerm();
 		Term37 = asset.ReadTerm();
-		// Both tables have one entry per name in G.Game._193, and G.Game._194 must be at least
+		// Both tables have one entry per name in G.Game.m_languages, and G.Game.m_alphabets must be at least
 		// that long, because entry i is read by the same index.
-		SlowWordTimes = new float[G.Game._193.Length];
-		FastWordTimes = new float[G.Game._193.Length];
-		for (int i = 0; i < G.Game._193.Length; i++)
+		SlowWordTimes = new float[G.Game.m_languages.Length];
+		FastWordTimes = new float[G.Game.m_languages.Length];
+		for (int i = 0; i < G.Game.m_languages.Length; i++)
 		{
 			// Default per-word seconds for any language or alphabet not matched below; for
 			// example, a 10-word line is shown for 4.4 s slow and 4.0 s fast.
 			SlowWordTimes[i] = 0.44f;
 			FastWordTimes[i] = 0.4f;
-			switch (G.Game._194[i])
+			switch (G.Game.m_alphabets[i])
 			{
 			case Localization.ALPHABET.LATIN:
-				switch (G.Game._193[i].ToLower())
+				switch (G.Game.m_languages[i].ToLower())
 				{
 				case "french":
 					SlowWordTimes[i] = 0.42f;
@@ -1367,16 +1367,16 @@ public static class Localization
 	public static float GetSubtitleDuration(int wordCount)
 	{
 		float duration = 0f;
-		SUBTITLE mode = G.Game._234;
+		SUBTITLE mode = G.Game.m_subtitle;
 		switch (mode)
 		{
 		case SUBTITLE.SLOW:
-			// Seconds per word are indexed by G.Game._232, which must be a valid index into the
+			// Seconds per word are indexed by G.Game.m_textLanguage, which must be a valid index into the
 			// arrays built in Load; calling this before Load throws on the null arrays.
-			duration = (float)wordCount * SlowWordTimes[G.Game._232];
+			duration = (float)wordCount * SlowWordTimes[G.Game.m_textLanguage];
 			break;
 		case SUBTITLE.FAST:
-			duration = (float)wordCount * FastWordTimes[G.Game._232];
+			duration = (float)wordCount * FastWordTimes[G.Game.m_textLanguage];
 			break;
 		case SUBTITLE.MANUAL:
 			duration = 0f;

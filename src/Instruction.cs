@@ -414,7 +414,7 @@ public class Instruction
 			Variable variable3 = new Variable();
 			variable3._290 = _614[0];
 			variable3._633 = variable2._633;
-			G.Game._226.Add(variable3._290, variable3);
+			G.Game.m_variableByName.Add(variable3._290, variable3);
 		}
 		else
 		{
@@ -439,7 +439,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -638,7 +638,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = text;
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -664,7 +664,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -686,7 +686,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -707,7 +707,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -728,7 +728,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -751,7 +751,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -776,7 +776,7 @@ public class Instruction
 			Variable variable2 = new Variable();
 			variable2._290 = _614[0];
 			variable2._633 = _614[1];
-			G.Game._226.Add(variable2._290, variable2);
+			G.Game.m_variableByName.Add(variable2._290, variable2);
 		}
 		else
 		{
@@ -797,7 +797,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			G.Game._212.__27(int.Parse(_614[i]));
+			G.Game.m_scenario.__27(int.Parse(_614[i]));
 		}
 		return true;
 	}
@@ -812,7 +812,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Box box = G.Game._212.__245(int.Parse(_614[0]));
+		Box box = G.Game.m_scenario.__245(int.Parse(_614[0]));
 		if (box == null || box._55 != Box.TYPE.DESTINY)
 		{
 			return false;
@@ -839,7 +839,7 @@ public class Instruction
 		Box box2 = null;
 		if (_614.Length > 1)
 		{
-			box2 = G.Game._212.__245(int.Parse(_614[1]));
+			box2 = G.Game.m_scenario.__245(int.Parse(_614[1]));
 		}
 		// With no explicit outcome id, or one that does not exist, an outcome is picked at random
 		// from the box's current candidates. An empty candidate list would make the index out of
@@ -866,7 +866,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Box box = G.Game._212.__245(int.Parse(_614[i]));
+			Box box = G.Game.m_scenario.__245(int.Parse(_614[i]));
 			if (box != null && box._446)
 			{
 				return true;
@@ -886,7 +886,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Box box = G.Game._212.__245(int.Parse(_614[i]));
+			Box box = G.Game.m_scenario.__245(int.Parse(_614[i]));
 			if (box != null && box._293 && !box._446)
 			{
 				return true;
@@ -901,13 +901,13 @@ public class Instruction
 	/// </summary>
 	public bool __346()
 	{
-		if (_609.Length == 0 || G.Game._244 == -1)
+		if (_609.Length == 0 || G.Game.m_sceneIndex == -1)
 		{
 			return false;
 		}
 		for (int i = 0; i < _609.Length; i++)
 		{
-			if (G.Compare(_609[i], G.Game._213[G.Game._244]._1) == 0)
+			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_sceneIndex]._1) == 0)
 			{
 				return true;
 			}
@@ -916,17 +916,17 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Same test against the previous scene index _245.
+	/// Same test against the previous scene index m_previousSceneIndex.
 	/// </summary>
 	public bool __347()
 	{
-		if (_609.Length == 0 || G.Game._245 == -1)
+		if (_609.Length == 0 || G.Game.m_previousSceneIndex == -1)
 		{
 			return false;
 		}
 		for (int i = 0; i < _609.Length; i++)
 		{
-			if (G.Compare(_609[i], G.Game._213[G.Game._245]._1) == 0)
+			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_previousSceneIndex]._1) == 0)
 			{
 				return true;
 			}
@@ -946,7 +946,7 @@ public class Instruction
 		Cinematic cinematic = G.Game.__161(_609[0]);
 		if (cinematic != null)
 		{
-			return G.Game._230.__25(cinematic);
+			return G.Game.m_cinematicPlayer.__25(cinematic);
 		}
 		bool flag = _50.__324();
 		// With no duration, or when __324 reports false, the switch happens at once. Otherwise a
@@ -957,17 +957,17 @@ public class Instruction
 		}
 		else
 		{
-			G.Game._262 = true;
-			G.Game._263 = true;
-			G.Game._264 = false;
-			G.Game._265 = false;
-			G.Game._261 = _609[0];
+			G.Game.m_fadeSwitchesScene = true;
+			G.Game.m_fadeCallsEnterExitEvents = true;
+			G.Game.m_fadeCallsSwitchEvent = false;
+			G.Game.m_fadeRestoresPosition = false;
+			G.Game.m_fadeName = _609[0];
 			// The duration is given in milliseconds. For example, 1000 gives a 1 s fade with the
 			// switch at 0.5 s.
-			G.Game._257 = (float)int.Parse(_614[0]) / 1000f;
-			G.Game._258 = 0f;
-			G.Game._259 = G.Game._257 / 2f;
-			G.Game._260 = 0f;
+			G.Game.m_fadeDarkenDuration = (float)int.Parse(_614[0]) / 1000f;
+			G.Game.m_fadeBlackDuration = 0f;
+			G.Game.m_fadeClearDuration = G.Game.m_fadeDarkenDuration / 2f;
+			G.Game.m_fadeElapsed = 0f;
 			G.Game.m_fade = 1;
 		}
 		return true;
@@ -996,7 +996,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Starts a fade that does not change scene (_262 false). The duration defaults to 2 s, or is
+	/// Starts a fade that does not change scene (m_fadeSwitchesScene false). The duration defaults to 2 s, or is
 	/// given in milliseconds, and its midpoint is half of it. With no arguments at all, reading
 	/// _614[0] throws.
 	/// </summary>
@@ -1006,12 +1006,12 @@ public class Instruction
 		{
 			return false;
 		}
-		G.Game._262 = false;
-		G.Game._261 = (string)_614[0].Clone();
-		G.Game._257 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 2f);
-		G.Game._258 = G.Game._257 / 2f;
-		G.Game._259 = G.Game._257 / 2f;
-		G.Game._260 = 0f;
+		G.Game.m_fadeSwitchesScene = false;
+		G.Game.m_fadeName = (string)_614[0].Clone();
+		G.Game.m_fadeDarkenDuration = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 2f);
+		G.Game.m_fadeBlackDuration = G.Game.m_fadeDarkenDuration / 2f;
+		G.Game.m_fadeClearDuration = G.Game.m_fadeDarkenDuration / 2f;
+		G.Game.m_fadeElapsed = 0f;
 		G.Game.m_fade = 1;
 		return true;
 	}
@@ -1027,12 +1027,12 @@ public class Instruction
 		{
 			return false;
 		}
-		G.Game._266 = ((_614.Length == 0) ? string.Empty : ((string)_614[0].Clone()));
+		G.Game.m_shakeName = ((_614.Length == 0) ? string.Empty : ((string)_614[0].Clone()));
 		G.Game.m_shake = ((_614.Length <= 1) ? 1 : int.Parse(_614[1]));
-		G.Game._267 = ((_614.Length <= 2) ? 1f : ((float)int.Parse(_614[2]) / 1000f));
-		G.Game._268 = ((_614.Length <= 3) ? 1000f : ((float)int.Parse(_614[3])));
-		G.Game._269 = ((_614.Length <= 4) ? 0f : ((float)int.Parse(_614[4])));
-		G.Game._270 = 0f;
+		G.Game.m_shakeDuration = ((_614.Length <= 2) ? 1f : ((float)int.Parse(_614[2]) / 1000f));
+		G.Game.m_shakeStartAmplitude = ((_614.Length <= 3) ? 1000f : ((float)int.Parse(_614[3])));
+		G.Game.m_shakeEndAmplitude = ((_614.Length <= 4) ? 0f : ((float)int.Parse(_614[4])));
+		G.Game.m_shakeElapsed = 0f;
 		return true;
 	}
 
@@ -1725,9 +1725,9 @@ public class Instruction
 	/// </summary>
 	public bool __374()
 	{
-		for (int i = 0; i < G.Game._215.Length; i++)
+		for (int i = 0; i < G.Game.m_objs.Length; i++)
 		{
-			Obj obj = G.Game._215[i];
+			Obj obj = G.Game.m_objs[i];
 			obj._386.m_sub = 0;
 		}
 		Scene scene = G.Game.__165();
@@ -2579,11 +2579,11 @@ public class Instruction
 			sceneObj.__293(anim);
 			if (_614.Length >= 3)
 			{
-				// The lock flag _253 is raised only when there is a goal or dialog to wait for, so
+				// The lock flag m_isAnimationLocked is raised only when there is a goal or dialog to wait for, so
 				// withLock with a bare animation locks nothing.
 				if (withLock)
 				{
-					G.Game._253 = true;
+					G.Game.m_isAnimationLocked = true;
 				}
 				sceneObj.m_animGoal = scene.__253(_614[2]);
 			}
@@ -2591,7 +2591,7 @@ public class Instruction
 			{
 				if (withLock)
 				{
-					G.Game._253 = true;
+					G.Game.m_isAnimationLocked = true;
 				}
 				sceneObj.m_animDialog = _611[0];
 				if (_614.Length >= 4)
@@ -2976,13 +2976,13 @@ public class Instruction
 
 	public bool __417()
 	{
-		if (_614.Length == 0 || G.Game._286 == null)
+		if (_614.Length == 0 || G.Game.m_eventSubObj == null)
 		{
 			return false;
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (G.Compare(_614[i], G.Game._286._290) == 0)
+			if (G.Compare(_614[i], G.Game.m_eventSubObj._290) == 0)
 			{
 				return true;
 			}
@@ -3043,7 +3043,7 @@ public class Instruction
 			if (sentence != null && sentence._35)
 			{
 				sentence._51 = true;
-				Box box = G.Game._212.__245(sentence.m_onShow);
+				Box box = G.Game.m_scenario.__245(sentence.m_onShow);
 				// Showing a choice may resolve its linked puzzle box. An unstarted box fails the
 				// command and logs which prerequisites are still open. The choice stays shown
 				// anyway.
@@ -3118,7 +3118,7 @@ public class Instruction
 			return false;
 		}
 		// True when the current sub-choice number, compared as text, matches any argument.
-		string text = G.Game._229._349.ToString();
+		string text = G.Game.m_menuDialog._349.ToString();
 		for (int i = 0; i < _614.Length; i++)
 		{
 			if (_614[i] == text)
@@ -3131,7 +3131,7 @@ public class Instruction
 
 	public bool __425()
 	{
-		return G.Game._229.__23();
+		return G.Game.m_menuDialog.__23();
 	}
 
 	public bool __426()
@@ -3155,13 +3155,13 @@ public class Instruction
 
 	public bool __427()
 	{
-		if (G.Game._246 == -1)
+		if (G.Game.m_playerIndex == -1)
 		{
 			return false;
 		}
 		for (int i = 0; i < _612.Length; i++)
 		{
-			if (_612[i] == G.Game._221[G.Game._246]._1)
+			if (_612[i] == G.Game.m_players[G.Game.m_playerIndex]._1)
 			{
 				return true;
 			}
@@ -3397,9 +3397,9 @@ public class Instruction
 
 	public bool __437()
 	{
-		G.Game._247 = null;
-		G.Game._285 = false;
-		G.Game._228.__1(1, false, G.Game._251, false);
+		G.Game.m_heldItem = null;
+		G.Game.m_isInventoryOpen = false;
+		G.Game.m_menuGame.__1(1, false, G.Game.m_isSaveMenuLocked, false);
 		return true;
 	}
 
@@ -3418,21 +3418,21 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Locking controls, and likewise the inventory, clears _285 and _247 so nothing left open
+	/// Locking controls, and likewise the inventory, clears m_isInventoryOpen and m_heldItem so nothing left open
 	/// stays active under the lock.
 	/// </summary>
 	public bool __440()
 	{
-		G.Game._250 = true;
-		G.Game._285 = false;
-		G.Game._247 = null;
+		G.Game.m_isLocked = true;
+		G.Game.m_isInventoryOpen = false;
+		G.Game.m_heldItem = null;
 		return true;
 	}
 
 	public bool __441()
 	{
-		G.Game._250 = false;
-		G.Game._285 = false;
+		G.Game.m_isLocked = false;
+		G.Game.m_isInventoryOpen = false;
 		return true;
 	}
 
@@ -3443,52 +3443,52 @@ public class Instruction
 
 	public bool __443()
 	{
-		G.Game._252 = true;
-		G.Game._285 = false;
-		G.Game._247 = null;
+		G.Game.m_isInventoryLocked = true;
+		G.Game.m_isInventoryOpen = false;
+		G.Game.m_heldItem = null;
 		return true;
 	}
 
 	public bool __444()
 	{
-		G.Game._252 = false;
-		G.Game._285 = false;
+		G.Game.m_isInventoryLocked = false;
+		G.Game.m_isInventoryOpen = false;
 		return true;
 	}
 
 	public bool __445()
 	{
-		G.Game._251 = true;
+		G.Game.m_isSaveMenuLocked = true;
 		return true;
 	}
 
 	public bool __446()
 	{
-		G.Game._251 = false;
+		G.Game.m_isSaveMenuLocked = false;
 		return true;
 	}
 
 	public bool __447()
 	{
-		G.Game._249 = true;
+		G.Game.m_isInventoryIconVisible = true;
 		return true;
 	}
 
 	public bool __448()
 	{
-		G.Game._249 = false;
+		G.Game.m_isInventoryIconVisible = false;
 		return true;
 	}
 
 	public bool __449()
 	{
-		G.Game._248 = true;
+		G.Game.m_isCursorVisible = true;
 		return true;
 	}
 
 	public bool __450()
 	{
-		G.Game._248 = false;
+		G.Game.m_isCursorVisible = false;
 		return true;
 	}
 
@@ -3514,7 +3514,7 @@ public class Instruction
 
 	public bool __452()
 	{
-		return G.Game._189;
+		return G.Game.m_isEarlyAccess;
 	}
 
 	public bool __453()
@@ -3641,7 +3641,7 @@ public class Instruction
 
 	public bool __466()
 	{
-		if (!G.Game._211)
+		if (!G.Game.m_hasAchievements)
 		{
 			return false;
 		}
@@ -3650,7 +3650,7 @@ public class Instruction
 
 	public bool __467()
 	{
-		if (!G.Game._211)
+		if (!G.Game.m_hasAchievements)
 		{
 			return false;
 		}
@@ -3667,7 +3667,7 @@ public class Instruction
 
 	public bool __468()
 	{
-		if (!G.Game._211)
+		if (!G.Game.m_hasAchievements)
 		{
 			return false;
 		}
@@ -3684,7 +3684,7 @@ public class Instruction
 
 	public bool __469()
 	{
-		if (!G.Game._211)
+		if (!G.Game.m_hasAchievements)
 		{
 			return false;
 		}
@@ -3714,7 +3714,7 @@ public class Instruction
 
 	public bool __471()
 	{
-		return G.Game._191;
+		return G.Game.m_isDebug;
 	}
 
 	public bool __472()

@@ -135,7 +135,7 @@ public class MenuDialog : Menu
 		if( _345 )
 		{
 			LayoutChoices();
-			_346 = ChoiceAt( G.Game._142, G.Game._143 );
+			_346 = ChoiceAt( G.Game.m_screenX, G.Game.m_screenY );
 		}
 	}
 
@@ -153,7 +153,7 @@ public class MenuDialog : Menu
 		{
 			string[] lines = m_choiceLines[i];
 			Point[] points = m_choicePoints[i];
-			font.Draw( i == _346 ? G.Game._184 : G.Game._183, ref lines, ref points, 1.0f );
+			font.Draw( i == _346 ? G.Game.m_menuHoverColor : G.Game.m_menuTextColor, ref lines, ref points, 1.0f );
 		}
 	}
 
@@ -165,13 +165,13 @@ public class MenuDialog : Menu
 	{
 		if( _40 != null )
 		{
-			if( G.Game._24 - _348 > SkipDelay )
+			if( G.Game.m_time - _348 > SkipDelay )
 				_40.__314();
 			return;
 		}
 		if( _345 == false )
 			return;
-		if( G.Game._205 && _250 == false && G.Game._175[G.Game._175.Length - 1].Contains( x, y ) )
+		if( G.Game.m_isSkipIconVisible && _250 == false && G.Game.m_slotRects[G.Game.m_slotRects.Length - 1].Contains( x, y ) )
 		{
 			Quit();
 			return;
@@ -261,7 +261,7 @@ public class MenuDialog : Menu
 
 		FontType font = G.GetFont();
 		int margin = font.m_spaceWidth;
-		int width = G.Game._171.width - margin * 2;
+		int width = G.Game.m_viewRect.width - margin * 2;
 		List<List<Rectangle>> sizes = new List<List<Rectangle>>();
 		int total = 0;
 		for( int i = 0; i < _344._4.Length; i ++ )
@@ -281,7 +281,7 @@ public class MenuDialog : Menu
 				total += lineSizes[j].height;
 		}
 
-		int y = G.Game._171.height - margin - total;
+		int y = G.Game.m_viewRect.height - margin - total;
 		for( int i = 0; i < m_choices.Count; i ++ )
 		{
 			int top = y;

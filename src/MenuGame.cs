@@ -11,7 +11,7 @@ using UnityEngine;
 public class MenuGame : Menu
 {
 	// Pages: 0 closed; the menu; the options; the new game and continue pages, which show the
-	// game's pictures for them (Game._159) and open first when the game starts (Game.__70).
+	// game's pictures for them (Game.m_startPictures) and open first when the game starts (Game.__70).
 	private const int PageMenu = 1;
 	private const int PageOptions = 2;
 	private const int PageNewGame = 8;
@@ -122,7 +122,7 @@ public class MenuGame : Menu
 	public override void Update( )
 	{
 		Layout();
-		m_over = EntryAt( G.Game._142, G.Game._143 );
+		m_over = EntryAt( G.Game.m_screenX, G.Game.m_screenY );
 	}
 
 	/// <summary>
@@ -133,17 +133,17 @@ public class MenuGame : Menu
 	{
 		Layout();
 		G.ClearFrame();
-		G.Device.Draw( Background().m_material, G.Game._171, 1.0f );
+		G.Device.Draw( Background().m_material, G.Game.m_viewRect, 1.0f );
 		FontType font = G.GetFont();
 		for( int i = 0; i < m_entries.Count; i ++ )
 		{
 			Entry entry = m_entries[i];
 			if( i == m_over )
-				G.Device.Draw( G.Game._162.m_material, entry.m_rect, 1.0f );
+				G.Device.Draw( G.Game.m_menuHighlightSprite.m_material, entry.m_rect, 1.0f );
 			Point size = font.MeasureText( entry.m_text );
 			int x = entry.m_rect.x + ( entry.m_rect.width - size.x ) / 2;
 			int y = entry.m_rect.y + ( entry.m_rect.height - size.y ) / 2;
-			font.Draw( entry.m_text, x, y, i == m_over ? G.Game._184 : G.Game._183, 1.0f );
+			font.Draw( entry.m_text, x, y, i == m_over ? G.Game.m_menuHoverColor : G.Game.m_menuTextColor, 1.0f );
 		}
 		if( CanLeave() )
 			G.Device.Draw( _362.m_material, CornerRect(), 1.0f );
@@ -185,16 +185,16 @@ public class MenuGame : Menu
 
 	private Rectangle CornerRect( )
 	{
-		return G.Game._175[G.Game._175.Length - 1];
+		return G.Game.m_slotRects[G.Game.m_slotRects.Length - 1];
 	}
 
 	private Sprite Background( )
 	{
-		if( _34 == PageNewGame && G.Game._159[0] != null )
-			return G.Game._159[0];
-		if( _34 == PageContinue && G.Game._159[1] != null )
-			return G.Game._159[1];
-		return G.Game._163;
+		if( _34 == PageNewGame && G.Game.m_startPictures[0] != null )
+			return G.Game.m_startPictures[0];
+		if( _34 == PageContinue && G.Game.m_startPictures[1] != null )
+			return G.Game.m_startPictures[1];
+		return G.Game.m_menuBackgroundSprite;
 	}
 
 	private string Text( int term )
@@ -208,9 +208,9 @@ public class MenuGame : Menu
 	private List<int> Presets( )
 	{
 		List<int> presets = new List<int>();
-		for( int i = 0; i < G.Game._207; i ++ )
+		for( int i = 0; i < G.Game.m_presetCount; i ++ )
 		{
-			if( G.Game._208[i] != 0 )
+			if( G.Game.m_presetValues[i] != 0 )
 				presets.Add( i );
 		}
 		return presets;
@@ -243,7 +243,7 @@ public class MenuGame : Menu
 			Add( ACTION.NEW_GAME, Text( TermNewGame ) );
 			if( G.SaveExists( 0 ) )
 				Add( ACTION.CONTINUE, Text( TermContinue ) );
-			if( _358 == false && m_noSave == false && game._251 == false )
+			if( _358 == false && m_noSave == false && game.m_isSaveMenuLocked == false )
 				Add( ACTION.SAVE, Text( TermSave ) );
 			Add( ACTION.OPTIONS, Text( TermOptions ) );
 			Add( ACTION.QUIT, Text( TermQuit ) );
@@ -252,16 +252,16 @@ public class MenuGame : Menu
 			Add( ACTION.TEXT_LANGUAGE, Text( TermTextLanguage ) + " " + game.__119() );
 			Add( ACTION.AUDIO_LANGUAGE, Text( TermAudioLanguage ) + " " + game.__121() );
 			Add( ACTION.SUBTITLE, Text( TermSubtitle ) + " " + game.__122() );
-			Add( ACTION.SOUND, Text( TermSound ) + " " + game._235.ToString() );
-			Add( ACTION.VOICE, Text( TermVoice ) + " " + game._236.ToString() );
-			Add( ACTION.SONG, Text( TermSong ) + " " + game._237.ToString() );
-			Add( ACTION.FONT, Text( TermFont ) + " " + game._238.ToString() );
-			Add( ACTION.ICON, Text( TermIcon ) + " " + game._239.ToString() );
+			Add( ACTION.SOUND, Text( TermSound ) + " " + game.m_soundVolume.ToString() );
+			Add( ACTION.VOICE, Text( TermVoice ) + " " + game.m_voiceVolume.ToString() );
+			Add( ACTION.SONG, Text( TermSong ) + " " + game.m_songVolume.ToString() );
+			Add( ACTION.FONT, Text( TermFont ) + " " + game.m_fontSize.ToString() );
+			Add( ACTION.ICON, Text( TermIcon ) + " " + game.m_iconSize.ToString() );
 			// A game made for low graphics stays low.
-			if( game._192 == false )
+			if( game.m_isLowGraphics == false )
 				Add( ACTION.QUALITY, Text( TermQuality ) + " " + game.__123() );
-			if( G.IsHandheld() && game._241 != -1 )
-				Add( ACTION.RESOLUTION, Text( TermResolution ) + " " + game._134[game._241] );
+			if( G.IsHandheld() && game.m_resolutionIndex != -1 )
+				Add( ACTION.RESOLUTION, Text( TermResolution ) + " " + game.m_resolutions[game.m_resolutionIndex] );
 			Add( ACTION.BACK, Text( TermBack ) );
 			break;
 		case PageNewGame:
@@ -282,10 +282,10 @@ public class MenuGame : Menu
 			break;
 		}
 
-		int rowHeight = game._171.height / RowsPerView;
-		int width = game._171.width * 2 / 3;
-		int x = ( game._171.width - width ) / 2;
-		int y = ( game._171.height - rowHeight * m_entries.Count ) / 2;
+		int rowHeight = game.m_viewRect.height / RowsPerView;
+		int width = game.m_viewRect.width * 2 / 3;
+		int x = ( game.m_viewRect.width - width ) / 2;
+		int y = ( game.m_viewRect.height - rowHeight * m_entries.Count ) / 2;
 		for( int i = 0; i < m_entries.Count; i ++ )
 		{
 			m_entries[i].m_rect = new Rectangle( x, y, width, rowHeight );
@@ -359,49 +359,49 @@ public class MenuGame : Menu
 			Application.Quit();
 			break;
 		case ACTION.TEXT_LANGUAGE:
-			game._232 = ( game._232 + 1 ) % game._193.Length;
+			game.m_textLanguage = ( game.m_textLanguage + 1 ) % game.m_languages.Length;
 			game.__127();
 			Keep();
 			break;
 		case ACTION.AUDIO_LANGUAGE:
-			game._233 = ( game._233 + 1 ) % game._193.Length;
+			game.m_audioLanguage = ( game.m_audioLanguage + 1 ) % game.m_languages.Length;
 			Keep();
 			break;
 		case ACTION.SUBTITLE:
-			game._234 = (SUBTITLE)( ( (int)game._234 + 1 ) % Enum.GetValues( typeof( SUBTITLE ) ).Length );
+			game.m_subtitle = (SUBTITLE)( ( (int)game.m_subtitle + 1 ) % Enum.GetValues( typeof( SUBTITLE ) ).Length );
 			Keep();
 			break;
 		case ACTION.SOUND:
-			game._235 = ( game._235 + 1 ) % ( Sound.VolumeSteps + 1 );
+			game.m_soundVolume = ( game.m_soundVolume + 1 ) % ( Sound.VolumeSteps + 1 );
 			Keep();
 			break;
 		case ACTION.VOICE:
-			game._236 = ( game._236 + 1 ) % ( Sound.VolumeSteps + 1 );
+			game.m_voiceVolume = ( game.m_voiceVolume + 1 ) % ( Sound.VolumeSteps + 1 );
 			Keep();
 			break;
 		case ACTION.SONG:
-			game._237 = ( game._237 + 1 ) % ( Sound.VolumeSteps + 1 );
+			game.m_songVolume = ( game.m_songVolume + 1 ) % ( Sound.VolumeSteps + 1 );
 			Keep();
 			break;
 		case ACTION.FONT:
-			game._238 = ( game._238 + 1 ) % FontSizes;
+			game.m_fontSize = ( game.m_fontSize + 1 ) % FontSizes;
 			game.__126();
 			Keep();
 			break;
 		case ACTION.ICON:
-			game._239 = ( game._239 + 1 ) % IconSizes;
+			game.m_iconSize = ( game.m_iconSize + 1 ) % IconSizes;
 			game.__128();
 			game.__171( null );
 			Keep();
 			break;
 		case ACTION.QUALITY:
-			game._240 = game.__124() ? QUALITY.LOW : QUALITY.HIGH;
+			game.m_quality = game.__124() ? QUALITY.LOW : QUALITY.HIGH;
 			// As the settings are read (Game.__142): quality 0 runs at G.HighFrameRate, any other at G.LowFrameRate.
-			Application.targetFrameRate = ( (int)game._240 ) == 0 ? G.HighFrameRate : G.LowFrameRate;
+			Application.targetFrameRate = ( (int)game.m_quality ) == 0 ? G.HighFrameRate : G.LowFrameRate;
 			Keep();
 			break;
 		case ACTION.RESOLUTION:
-			game._241 = ( game._241 + 1 ) % game._134.Count;
+			game.m_resolutionIndex = ( game.m_resolutionIndex + 1 ) % game.m_resolutions.Count;
 			game.__129();
 			Keep();
 			break;

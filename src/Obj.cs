@@ -163,10 +163,10 @@ public class Obj
 	/// </summary>
 	public Player __166()
 	{
-		for (int index1 = 0; index1 < G.Game._221.Length; index1++) {
-			for (int index2 = 0; index2 < G.Game._221[index1]._54.Count; index2++) {
-				if (G.Game._221[index1]._54[index2] == this)
-					return G.Game._221[index1];
+		for (int index1 = 0; index1 < G.Game.m_players.Length; index1++) {
+			for (int index2 = 0; index2 < G.Game.m_players[index1]._54.Count; index2++) {
+				if (G.Game.m_players[index1]._54[index2] == this)
+					return G.Game.m_players[index1];
 			}
 		}
 		return null;

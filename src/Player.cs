@@ -140,7 +140,7 @@ public class Player
 	}
 
 	/// <summary>
-	/// Keeps _347 between 0 and Count minus _176 (the visible slots). Example: with 6 slots and 9
+	/// Keeps _347 between 0 and Count minus m_itemSlotCount (the visible slots). Example: with 6 slots and 9
 	/// items the offset is at most 3. With 6 or fewer items it is always 0.
 	/// </summary>
 	public void __230()
@@ -150,7 +150,7 @@ public class Player
 			_347 = 0;
 			return;
 		}
-		int num = G.Game._176 - _54.Count;
+		int num = G.Game.m_itemSlotCount - _54.Count;
 		if (num >= 0)
 		{
 			_347 = 0;
@@ -158,27 +158,27 @@ public class Player
 		}
 		if (_347 > -num)
 		{
-			_347 = _54.Count - G.Game._176;
+			_347 = _54.Count - G.Game.m_itemSlotCount;
 			return;
 		}
 	}
 
 	/// <summary>
 	/// Returns the item under a view point. Returns null if the panel is hidden, the point is
-	/// outside it, or the slot is empty. Slot rectangles start at _175[1].
+	/// outside it, or the slot is empty. Slot rectangles start at m_slotRects[1].
 	/// </summary>
 	public Obj __231(int xView, int yView)
 	{
-		if (!G.Game._285)
+		if (!G.Game.m_isInventoryOpen)
 			return null;
-		if (!G.Game._171.Contains(xView, yView))
+		if (!G.Game.m_viewRect.Contains(xView, yView))
 			return null;
 		int num = _347;
-		for (int index = 0; index < G.Game._176; ++index)
+		for (int index = 0; index < G.Game.m_itemSlotCount; ++index)
 		{
 			if (num >= _54.Count)
 				break;
-			if (G.Game._175[index + 1].Contains(xView, yView))
+			if (G.Game.m_slotRects[index + 1].Contains(xView, yView))
 				return _54[num];
 			++num;
 		}
@@ -317,37 +317,37 @@ public class Player
 					if (num1 != 0 || num2 != 0)
 					{
 						Rectangle rectangle = new Rectangle(num3, num4, 16, 16);
-						if (G.Game._158 == null)
+						if (G.Game.m_walkMarkSprite == null)
 							G.Device.Draw(G.FillMaterial, rectangle, 1f);
 						else
-							G.Device.Draw(G.Game._158.m_material, rectangle, 1f);
+							G.Device.Draw(G.Game.m_walkMarkSprite.m_material, rectangle, 1f);
 					}
 				}
 				G.FillMaterial.color = new Color(0.0f, 0.0f, 0.0f);
 			}
 		}
-		if (!G.Game._285)
+		if (!G.Game.m_isInventoryOpen)
 			return;
 		int num5 = _347;
-		for (int index = 0; index < G.Game._176; ++index)
+		for (int index = 0; index < G.Game.m_itemSlotCount; ++index)
 		{
 			if (num5 >= _54.Count)
 				break;
 			Obj obj = _54[num5];
 			if (obj != null && obj._389 != null && obj._389.m_material != null)
-				G.Device.Draw(obj._389.m_material, G.Game._175[index + 1], 1f);
+				G.Device.Draw(obj._389.m_material, G.Game.m_slotRects[index + 1], 1f);
 			++num5;
 		}
 		// Other players' icons follow the inventory slots after one skipped rectangle. This player
 		// takes no slot, but a null entry still uses one.
-		int index1 = G.Game._176 + 2;
-		for (int index2 = 0; index2 < G.Game._177.Length; index2++)
+		int index1 = G.Game.m_itemSlotCount + 2;
+		for (int index2 = 0; index2 < G.Game.m_party.Length; index2++)
 		{
-			Player player = G.Game._177[index2];
+			Player player = G.Game.m_party[index2];
 			if (player == this)
 				continue;
 			if (player != null && player._389 != null && player._389.m_material != null)
-				G.Device.Draw(player._389.m_material, G.Game._175[index1], 1f);
+				G.Device.Draw(player._389.m_material, G.Game.m_slotRects[index1], 1f);
 			++index1;
 		}
 	}

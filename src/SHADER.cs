@@ -1,4 +1,4 @@
-// Index of each shader in Game._135.
+// Index of each shader in Game.m_shaders.
 public enum SHADER
 {
 	ALPHA_PREMULTIPLIED,

@@ -7,7 +7,7 @@ using UnityEngine;
 /// far layers behind it, its objects, mask layers in front, labels, doors, events and goals.
 ///
 /// Three spaces: the world (scene pixels), the view (the world scrolled by _347, which objects are
-/// drawn in) and the screen (the view zoomed by m_zoom about the centre of G.Game._171, which the
+/// drawn in) and the screen (the view zoomed by m_zoom about the centre of G.Game.m_viewRect, which the
 /// player sees and what is drawn over the scene uses). Positions of objects are in 1/1000 pixel.
 /// </summary>
 public class Scene
@@ -239,7 +239,7 @@ public class Scene
 
 		SortByDepth();
 
-		if( _279 != string.Empty && ( !G.Game.__147() || G.Compare( G.Game._283._290, _279 ) != 0 ) )
+		if( _279 != string.Empty && ( !G.Game.__147() || G.Compare( G.Game.m_playingMusic._290, _279 ) != 0 ) )
 			G.Game.__150( _279 );
 	}
 
@@ -284,7 +284,7 @@ public class Scene
 	/// </summary>
 	public void __28( )
 	{
-		float elapsed = G.Game._289;
+		float elapsed = G.Game.m_deltaTime;
 
 		for( int i = 0; i < _215.Length; i ++ )
 		{
@@ -356,8 +356,8 @@ public class Scene
 				// The player is kept in the middle third of the screen.
 				int x = player._422.__287();
 				int screenX = __264( x );
-				int left = G.Game._171.width / 3;
-				int right = G.Game._171.width - left;
+				int left = G.Game.m_viewRect.width / 3;
+				int right = G.Game.m_viewRect.width - left;
 				if( screenX < left )
 					_347 = ClampScroll( ScrollFor( x, left, m_zoom ), m_zoom );
 				else if( screenX > right )
@@ -428,9 +428,9 @@ public class Scene
 
 		if( m_zoom != 1f )
 		{
-			int width = (int)( G.Game._171.width * m_zoom );
-			int height = (int)( G.Game._171.height * m_zoom );
-			Rectangle zoomed = new Rectangle( ( G.Game._171.width - width ) / 2, ( G.Game._171.height - height ) / 2, width, height );
+			int width = (int)( G.Game.m_viewRect.width * m_zoom );
+			int height = (int)( G.Game.m_viewRect.height * m_zoom );
+			Rectangle zoomed = new Rectangle( ( G.Game.m_viewRect.width - width ) / 2, ( G.Game.m_viewRect.height - height ) / 2, width, height );
 			RenderTexture before = G.GetFrameTexture();
 			RenderTexture frame = G.SetRenderTarget( before );
 			G.ClearFrame();
@@ -452,12 +452,12 @@ public class Scene
 			Player player = G.Game.__166();
 			if( player == null || player._422 == null || player._422._529 != this || player._422._587 == 0 )
 				m_walkMarked = false;
-			else if( G.Game._158 != null )
+			else if( G.Game.m_walkMarkSprite != null )
 			{
 				int x = __264( m_walkX / 16 * 16 );
 				int y = __265( m_walkY / 16 * 16 );
 				int size = (int)( 16 * m_zoom );
-				G.Device.Draw( G.Game._158.m_material, new Rectangle( x, y, size, size ), 1f );
+				G.Device.Draw( G.Game.m_walkMarkSprite.m_material, new Rectangle( x, y, size, size ), 1f );
 			}
 		}
 		for( int i = 0; i < _215.Length; i ++ )
@@ -500,25 +500,25 @@ public class Scene
 
 	public int __264( int x )
 	{
-		float centre = G.Game._171.width / 2f;
+		float centre = G.Game.m_viewRect.width / 2f;
 		return (int)( centre + ( x - _347 - centre ) * m_zoom );
 	}
 
 	public int __265( int y )
 	{
-		float centre = G.Game._171.height / 2f;
+		float centre = G.Game.m_viewRect.height / 2f;
 		return (int)( centre + ( y - centre ) * m_zoom );
 	}
 
 	public int __266( int x )
 	{
-		float centre = G.Game._171.width / 2f;
+		float centre = G.Game.m_viewRect.width / 2f;
 		return (int)( centre + ( x - centre ) / m_zoom ) + _347;
 	}
 
 	public int __267( int y )
 	{
-		float centre = G.Game._171.height / 2f;
+		float centre = G.Game.m_viewRect.height / 2f;
 		return (int)( centre + ( y - centre ) / m_zoom );
 	}
 
@@ -527,7 +527,7 @@ public class Scene
 	/// </summary>
 	public void __270( int x, bool left )
 	{
-		_347 = ClampScroll( ScrollFor( x, left ? 0 : G.Game._171.width, m_zoom ), m_zoom );
+		_347 = ClampScroll( ScrollFor( x, left ? 0 : G.Game.m_viewRect.width, m_zoom ), m_zoom );
 	}
 
 	/// <summary>
@@ -535,7 +535,7 @@ public class Scene
 	/// </summary>
 	public int __273( int x, bool apply )
 	{
-		int scroll = ClampScroll( ScrollFor( x, G.Game._171.width / 2, m_zoom ), m_zoom );
+		int scroll = ClampScroll( ScrollFor( x, G.Game.m_viewRect.width / 2, m_zoom ), m_zoom );
 		if( apply )
 			_347 = scroll;
 		return scroll;
@@ -557,7 +557,7 @@ public class Scene
 	/// </summary>
 	public bool __274( int x, int width )
 	{
-		float centre = G.Game._171.width / 2f;
+		float centre = G.Game.m_viewRect.width / 2f;
 		float half = centre / m_zoom;
 		return x + width < centre - half || x > centre + half;
 	}
@@ -571,7 +571,7 @@ public class Scene
 	{
 		float t = _479 > 0f ? G.Clamp( _480 / _479 ) : 1f;
 		float eased = G.Ease( t, 0f, 1f, true, true );
-		_475 = ClampScroll( ScrollFor( _481.__287(), G.Game._171.width / 2, _477 ), _477 );
+		_475 = ClampScroll( ScrollFor( _481.__287(), G.Game.m_viewRect.width / 2, _477 ), _477 );
 		m_zoom = G.Lerp( eased, _476, _477 );
 		_347 = ClampScroll( (int)G.Lerp( eased, _474, _475 ), m_zoom );
 		if( t < 1f )
@@ -883,7 +883,7 @@ public class Scene
 	// The scroll that puts world x at screen x at the given zoom.
 	private int ScrollFor( int x, int screenX, float zoom )
 	{
-		float centre = G.Game._171.width / 2f;
+		float centre = G.Game.m_viewRect.width / 2f;
 		return (int)( x - centre - ( screenX - centre ) / zoom );
 	}
 
@@ -891,7 +891,7 @@ public class Scene
 	// the left.
 	private int ClampScroll( int scroll, float zoom )
 	{
-		float centre = G.Game._171.width / 2f;
+		float centre = G.Game.m_viewRect.width / 2f;
 		int most = (int)( _16 - centre - centre / zoom );
 		int least = (int)( centre / zoom - centre );
 		if( scroll > most )

@@ -368,7 +368,7 @@ public class SceneObj
 			}
 		}
 
-		G.Game._253 = false;
+		G.Game.m_isAnimationLocked = false;
 
 		m_animGoal = null;
 		m_animDialog = string.Empty;
@@ -1252,11 +1252,11 @@ public class SceneObj
 		// A new speech line is ignored while one is still active.
 		if (_563 != -1) return 0;
 
-		int width = G.Game._171.width / 2;
+		int width = G.Game.m_viewRect.width / 2;
 
 		if(_397 == null)
 		{
-			width = (int)(G.Game._171.width / 1.5f);
+			width = (int)(G.Game.m_viewRect.width / 1.5f);
 		}
 		else
 		{
@@ -1351,7 +1351,7 @@ public class SceneObj
 	{
 		if (_563 == -1) return;
 
-		G.Game._229._348 = G.Game._24;
+		G.Game.m_menuDialog._348 = G.Game.m_time;
 
 		// Move past the lines just shown; when none are left the speech ends.
 		_563 += _564;
@@ -1417,12 +1417,12 @@ public class SceneObj
 
 		if (__315())
 		{
-			_571 += G.Game._289;
+			_571 += G.Game.m_deltaTime;
 			// A duration of -1 keeps the page up until something else advances it.
 			if (_571 >= _572 && _572 != -1)
 			{
-				// The last page stays while _282 is set; earlier pages always advance.
-				if (G.Game._282 == null || _563 + _564 < _565.Count)
+				// The last page stays while m_playingVoice is set; earlier pages always advance.
+				if (G.Game.m_playingVoice == null || _563 + _564 < _565.Count)
 				{
 					if (!_575)
 					{
@@ -1442,7 +1442,7 @@ public class SceneObj
 		{
 			if (_582 != -1)
 			{
-				_584 += G.Game._289;
+				_584 += G.Game.m_deltaTime;
 				if (_584 >= _397._383)
 				{
 					_584 = 0.0f;
@@ -1506,7 +1506,7 @@ public class SceneObj
 
 		bool frameTick = false;
 
-		_552 += G.Game._289;
+		_552 += G.Game.m_deltaTime;
 		if (_552 >= 1.0f / anim.m_frameRate)
 		{
 			_552 = 0.0f;
@@ -1598,7 +1598,7 @@ public class SceneObj
 					// animation.
 					if (!flag && __315())
 					{
-						if (G.Game._282 == null || _563 + _564 < _565.Count)
+						if (G.Game.m_playingVoice == null || _563 + _564 < _565.Count)
 						{
 							__314();
 						}
@@ -1606,13 +1606,13 @@ public class SceneObj
 
 					if (_animGoal != null)
 					{
-						G.Game._253 = false;
+						G.Game.m_isAnimationLocked = false;
 						m_animGoal = null;
 						_animGoal.Next();
 					}
 					if (_animDialog != string.Empty)
 					{
-						G.Game._253 = false;
+						G.Game.m_isAnimationLocked = false;
 						m_animDialog = string.Empty;
 						m_animSentence = 0;
 						G.Game.__174(_animDialog, _animSentence);
@@ -1723,7 +1723,7 @@ public class SceneObj
 
 		// A trail frame is kept every _380 seconds; the list is trimmed to _381 entries, newest
 		// first.
-		if (_397._379 && (G.Game._24 - _560) > _397._380)
+		if (_397._379 && (G.Game.m_time - _560) > _397._380)
 		{
 			Frame frame = __299();
 			if (frame != null)
@@ -1741,7 +1741,7 @@ public class SceneObj
 					_559.RemoveRange( _397._381, _559.Count - _397._381 );
 				}
 
-				_560 = G.Game._24;
+				_560 = G.Game.m_time;
 			}
 		}
 	}
@@ -1785,7 +1785,7 @@ public class SceneObj
 		float fScaledSpeed = speedMutiplyResult * _68;
 		// Step length in 1/1000 units for this frame: speed times depth scale times frame time,
 		// e.g. speed 60, scale 0.5, dt 0.02 gives 600.
-		int speedPower8 = (int)(fScaledSpeed * G.Game._289 * 1000.0f);
+		int speedPower8 = (int)(fScaledSpeed * G.Game.m_deltaTime * 1000.0f);
 		// NOTE: radianDegree가 0,90,180,270도 일 때, Mathf.Sin과 Mathf.Cos 이 계산은 같은 결과를 리턴하지 못해, 16000 값을 초과하여
 		// _lastX와 _lastY엔 16000이 고정으로 남아, 어디서 막혔는지 문제 파악이 어려웠었다!
 		// (단, 정확히 0, 90, 180, 270도는 잘 되었나, 그 근처 (예: 0.00001245) 각도 일 때 안되었다!
@@ -1887,13 +1887,13 @@ public class SceneObj
 		Spot spot1 = path._594[path._7];
 		if (path._596 > 0.0f)
 		{
-			path._595 += G.Game._289;
+			path._595 += G.Game.m_deltaTime;
 			if (path._595 < path._596) return;
 
 			path._596 = 0.0f;
 		}
 
-		float tickSpeed = spot1._598 * G.Game._289;
+		float tickSpeed = spot1._598 * G.Game.m_deltaTime;
 
 		float x1 = _588 / 1000.0f;
 		float y1 = _589 / 1000.0f;
@@ -2186,7 +2186,7 @@ public class SceneObj
 
 	public void __320()
 	{
-		if (_563 == -1 || (int)G.Game._234 == (int)PLAYMODE.PREV || !G.Game._139) return;
+		if (_563 == -1 || (int)G.Game.m_subtitle == (int)PLAYMODE.PREV || !G.Game.m_isSpeechTextEnabled) return;
 
 		int cnt = 0;
 		for (int i = 0; i < _564; i++)
@@ -2208,8 +2208,8 @@ public class SceneObj
 		int screenY = 0;
 		if (_397 == null)
 		{
-			screenX = G.Game._171.width / 2;
-			screenY = G.Game._171.height; // NOTE: 사운드 형태로 출력되는 대사의 스크린Y 값을 찾고 있으므로, height가 기준이다!
+			screenX = G.Game.m_viewRect.width / 2;
+			screenY = G.Game.m_viewRect.height; // NOTE: 사운드 형태로 출력되는 대사의 스크린Y 값을 찾고 있으므로, height가 기준이다!
 		}
 		else
 		{
@@ -2217,9 +2217,9 @@ public class SceneObj
 			screenY = _529.__265( _569.y );
 		}
 		// Keep the bubble above the bottom margin so text is not cut off the screen.
-		if (screenY > G.Game._171.height - marginUp) // margin값이 아직 화면아래에 텍스트가 잘리지 않는가?
+		if (screenY > G.Game.m_viewRect.height - marginUp) // margin값이 아직 화면아래에 텍스트가 잘리지 않는가?
 		{
-			screenY = G.Game._171.height - marginUp; // 텍스트가 화면밖으로 날아가지 않도록 하드코어딩~
+			screenY = G.Game.m_viewRect.height - marginUp; // 텍스트가 화면밖으로 날아가지 않도록 하드코어딩~
 		}
 
 		int worldMinX = _529._16;
@@ -2255,7 +2255,7 @@ public class SceneObj
 			{
 				_529.__270(worldMinX, true);
 			}
-			else if (screenMaxX > G.Game._171.width)
+			else if (screenMaxX > G.Game.m_viewRect.width)
 			{
 				_529.__270(worldMaxX, false);
 			}
@@ -2285,9 +2285,9 @@ public class SceneObj
 					diffX = _x;
 				}
 			}
-			else if (_x + _567[index].width > G.Game._171.width - marginScreen)
+			else if (_x + _567[index].width > G.Game.m_viewRect.width - marginScreen)
 			{
-				_x = _x + _567[index].width - (G.Game._171.width - marginScreen);
+				_x = _x + _567[index].width - (G.Game.m_viewRect.width - marginScreen);
 				if (_x > diffX2)
 				{
 					diffX2 = _x;
@@ -2319,7 +2319,7 @@ public class SceneObj
 
 		if (_397 == null)
 		{
-			G.Game.__115().Draw( G.Game._180, ref textArray, ref pointArray, 1.0f );
+			G.Game.__115().Draw( G.Game.m_textColor, ref textArray, ref pointArray, 1.0f );
 		}
 		else
 		{

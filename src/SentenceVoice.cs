@@ -9,7 +9,7 @@ public class SentenceVoice
 
 	public SentenceVoice( )
 	{
-		_53 = new List<string>[G.Game._193.Length];
+		_53 = new List<string>[G.Game.m_languages.Length];
 		for( int i = 0; i < _53.Length; i ++ )
 			_53[i] = new List<string>();
 	}
@@ -19,7 +19,7 @@ public class SentenceVoice
 	/// </summary>
 	public string __49( int index )
 	{
-		List<string> voices = _53[G.Game._233];
+		List<string> voices = _53[G.Game.m_audioLanguage];
 		if( index >= voices.Count )
 			return string.Empty;
 		return voices[index];

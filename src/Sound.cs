@@ -6,9 +6,9 @@ using UnityEngine;
 /// <summary>
 /// A sound: an effect whose audio data the game data holds (m_data, read by Asset.ReadSound), or a song
 /// or a voice named by _290 in the game's folder. It plays at its volume _618 times the option
-/// volume of its type (Game._235 effects, _236 voices, _237 songs) and holds its part in the game
-/// while it plays: an effect is in Game._281, a song is Game._283 (the other music channel is
-/// Game._284), the voice of Game._49 is Game._282. It gives the part up when it stops or ends.
+/// volume of its type (Game.m_soundVolume effects, m_voiceVolume voices, m_songVolume songs) and holds its part in the game
+/// while it plays: an effect is in Game.m_playingSounds, a song is Game.m_playingMusic (the other music channel is
+/// Game.m_otherMusic), the voice of Game.m_voice is Game.m_playingVoice. It gives the part up when it stops or ends.
 /// </summary>
 public class Sound
 {
@@ -62,16 +62,16 @@ public class Sound
 		switch( m_type )
 		{
 		case TYPE.SFX:
-			if( G.Game._281.Contains( this ) == false )
-				G.Game._281.Add( this );
+			if( G.Game.m_playingSounds.Contains( this ) == false )
+				G.Game.m_playingSounds.Add( this );
 			break;
 		case TYPE.MUSIC:
-			G.Game._283 = this;
-			G.Game._284 = this == G.Game._279 ? G.Game._280 : G.Game._279;
+			G.Game.m_playingMusic = this;
+			G.Game.m_otherMusic = this == G.Game.m_music ? G.Game.m_secondMusic : G.Game.m_music;
 			break;
 		case TYPE.VOICE:
-			if( this == G.Game._49 )
-				G.Game._282 = this;
+			if( this == G.Game.m_voice )
+				G.Game.m_playingVoice = this;
 			break;
 		}
 		return true;
@@ -80,16 +80,16 @@ public class Sound
 	public void Stop( )
 	{
 		m_source.Stop();
-		G.Game._281.Remove( this );
-		if( G.Game._282 == this )
-			G.Game._282 = null;
-		if( G.Game._283 == this )
-			G.Game._283 = null;
+		G.Game.m_playingSounds.Remove( this );
+		if( G.Game.m_playingVoice == this )
+			G.Game.m_playingVoice = null;
+		if( G.Game.m_playingMusic == this )
+			G.Game.m_playingMusic = null;
 	}
 
 	/// <summary>
 	/// Each frame: while it plays it follows the option volume; once it has ended it stops as Stop
-	/// does. True when that took it out of Game._281.
+	/// does. True when that took it out of Game.m_playingSounds.
 	/// </summary>
 	public bool __28( )
 	{
@@ -98,7 +98,7 @@ public class Sound
 			m_source.volume = Volume();
 			return false;
 		}
-		bool listed = G.Game._281.Contains( this );
+		bool listed = G.Game.m_playingSounds.Contains( this );
 		Stop();
 		return listed;
 	}
@@ -120,9 +120,9 @@ public class Sound
 		int option;
 		switch( m_type )
 		{
-		case TYPE.SFX: option = G.Game._235; break;
-		case TYPE.VOICE: option = G.Game._236; break;
-		default: option = G.Game._237; break;
+		case TYPE.SFX: option = G.Game.m_soundVolume; break;
+		case TYPE.VOICE: option = G.Game.m_voiceVolume; break;
+		default: option = G.Game.m_songVolume; break;
 		}
 		return _618 * option / VolumeSteps;
 	}

@@ -30,9 +30,9 @@ public class Sprite
 		m_texture.filterMode = FilterMode.Bilinear;
 		m_texture.wrapMode = TextureWrapMode.Clamp;
 
-		// Images of a game with straight alpha (_190) are drawn post-multiplied, others
+		// Images of a game with straight alpha (m_isStraightAlpha) are drawn post-multiplied, others
 		// premultiplied, as GraphicsDevice tints them.
-		m_material = new Material( G.Game.__116( G.Game._190 ? SHADER.ALPHA_POSTMULTIPLIED : SHADER.ALPHA_PREMULTIPLIED ) );
+		m_material = new Material( G.Game.__116( G.Game.m_isStraightAlpha ? SHADER.ALPHA_POSTMULTIPLIED : SHADER.ALPHA_PREMULTIPLIED ) );
 		m_material.mainTexture = m_texture;
 	}
 

@@ -1,5 +1,5 @@
 /// <summary>
-/// A text in every language of the game (one string a language, in the order of Game._193).
+/// A text in every language of the game (one string a language, in the order of Game.m_languages).
 /// A text may hold several parts split by '|': a title keeps its variants there (m_sub picks the
 /// one shown), a sentence its paragraphs (each with its own voice).
 /// </summary>
@@ -13,7 +13,7 @@ public class Term
 	public Term()
 	{
 		// Languages with no text for this term keep an empty one.
-		_630 = new string[G.Game._193.Length];
+		_630 = new string[G.Game.m_languages.Length];
 		for( int i = 0; i < _630.Length; i ++ )
 			_630[i] = string.Empty;
 	}
@@ -31,6 +31,6 @@ public class Term
 	// The paragraphs of the text in the text language.
 	public string[] __483( )
 	{
-		return _630[G.Game._232].Split( PartSeparator );
+		return _630[G.Game.m_textLanguage].Split( PartSeparator );
 	}
 }

@@ -73,11 +73,11 @@ public class DataTests
 		Assert.Equal( new Rectangle( 0, 0, 640, 400 ), G.ScreenRect );
 		Assert.Equal( G.ScreenRect, G.ViewRect );
 		host.Click( 10, 390 );
-		Assert.Equal( ( 10, 390 ), ( Host.Game._137.ScreenX, Host.Game._137.ScreenY ) );
+		Assert.Equal( ( 10, 390 ), ( Host.Game.m_input.ScreenX, Host.Game.m_input.ScreenY ) );
 		// The built-in font gave way to the game's, loaded for the text language.
 		Assert.Null( G.BuiltInFont );
-		Assert.Same( Host.Game._195, G.GetFont() );
-		Assert.NotNull( Host.Game._195.m_texture );
+		Assert.Same( Host.Game.m_latinFont, G.GetFont() );
+		Assert.NotNull( Host.Game.m_latinFont.m_texture );
 	}
 
 	[Fact]
@@ -86,12 +86,12 @@ public class DataTests
 		W w = Full();
 		Host.Boot( w ).Frames( 1 );
 		Game g = Host.Game;
-		Assert.Equal( new[] { "en", "fr" }, g._193 );
+		Assert.Equal( new[] { "en", "fr" }, g.m_languages );
 		Assert.Equal( "Francais", Localization.LanguageNames._630[1] );
-		Assert.Equal( new Color( 16 / 255f, 32 / 255f, 48 / 255f ), g._180 );
-		Assert.Equal( new Color( 87 / 255f, 230 / 255f, 87 / 255f ), g._181 );
+		Assert.Equal( new Color( 16 / 255f, 32 / 255f, 48 / 255f ), g.m_textColor );
+		Assert.Equal( new Color( 87 / 255f, 230 / 255f, 87 / 255f ), g.m_unusedColor );
 
-		Box b5 = g._212.__245( 5 ), b7 = g._212.__245( 7 );
+		Box b5 = g.m_scenario.__245( 5 ), b7 = g.m_scenario.__245( 7 );
 		Assert.True( b5._293 && !b7._293 && b7._444 );
 		Assert.Equal( Box.TYPE.DESTINY, b7._55 );
 		Assert.Same( b5, b7._441.Single() );
@@ -124,8 +124,8 @@ public class DataTests
 		Assert.Same( hero._391, g.__158( "Ocopy" )._391 );
 
 		Player pl = g.__160( "Phero" );
-		Assert.Same( pl, g._221[1] );
-		Assert.True( pl._419 && g._288 );
+		Assert.Same( pl, g.m_players[1] );
+		Assert.True( pl._419 && g.m_needDoors );
 		Assert.Equal( 21, pl._394[0]._55 );
 
 		Scene room = g.__157( "Sroom" );
@@ -170,7 +170,7 @@ public class DataTests
 		Assert.Equal( ( "Ohero", 7 ), ( hello._40, hello.m_onSuccess ) );
 		Assert.Equal( new[] { "Hi", "Bye" }, hello._8.__483() );
 		Assert.Equal( "v1", hello._49.__49( 0 ) );
-		Assert.Contains( hello, g._227 );
+		Assert.Contains( hello, g.m_onSuccessSentences );
 		Assert.Same( hello, chat.__33( 2 )._32 );
 		Assert.Equal( new[] { 1 }, chat._30 );
 
@@ -180,8 +180,8 @@ public class DataTests
 		CinematicText sub = intro._4[1].Single();
 		Assert.Equal( ( 0.5f, 1.5f, "Bonjour" ), ( sub.m_start, sub.m_end, sub._8 ) );
 
-		Assert.Equal( new byte[] { 9, 8, 7 }, g._225["SONG"].m_data );
-		Assert.Equal( 16, g._163.m_texture.width );
+		Assert.Equal( new byte[] { 9, 8, 7 }, g.m_soundByName["SONG"].m_data );
+		Assert.Equal( 16, g.m_menuBackgroundSprite.m_texture.width );
 	}
 
 	// The data asks for the system language; the settings, read after, win over it.
@@ -193,15 +193,15 @@ public class DataTests
 		Application.systemLanguage = SystemLanguage.French;
 		Host host = Host.Boot( w );
 		Game g = Host.Game;
-		Assert.Equal( ( 1, 1, "Heros" ), ( g._232, g._233, g.__158( "Ohero" )._386.__482() ) );
-		g._232 = 0; g._234 = SUBTITLE.MANUAL; g._235 = 3; g._236 = 4; g._237 = 5;
-		g._238 = 7; g._239 = 5; g._240 = QUALITY.LOW; g.m_optionNewgame = 2;
+		Assert.Equal( ( 1, 1, "Heros" ), ( g.m_textLanguage, g.m_audioLanguage, g.__158( "Ohero" )._386.__482() ) );
+		g.m_textLanguage = 0; g.m_subtitle = SUBTITLE.MANUAL; g.m_soundVolume = 3; g.m_voiceVolume = 4; g.m_songVolume = 5;
+		g.m_fontSize = 7; g.m_iconSize = 5; g.m_quality = QUALITY.LOW; g.m_optionNewgame = 2;
 		g.__141();
 		Host.Boot( w, host.Folder );
 		Application.systemLanguage = SystemLanguage.English;
 		g = Host.Game;
 		Assert.Equal( ( 0, 1, SUBTITLE.MANUAL, 3, 4, 5, 7, 5, QUALITY.LOW, 2 ),
-			( g._232, g._233, g._234, g._235, g._236, g._237, g._238, g._239, g._240, g.m_optionNewgame ) );
-		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g._188, g._173, g.__158( "Ohero" )._386.__482() ) );
+			( g.m_textLanguage, g.m_audioLanguage, g.m_subtitle, g.m_soundVolume, g.m_voiceVolume, g.m_songVolume, g.m_fontSize, g.m_iconSize, g.m_quality, g.m_optionNewgame ) );
+		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g.m_fontScale, g.m_iconWidth, g.__158( "Ohero" )._386.__482() ) );
 	}
 }

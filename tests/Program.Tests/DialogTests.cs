@@ -9,7 +9,7 @@ public class DialogTests
 {
 	static MenuDialog Menu
 	{
-		get { return Host.Game._229; }
+		get { return Host.Game.m_menuDialog; }
 	}
 
 	static SceneObj Bob( )
@@ -63,7 +63,7 @@ public class DialogTests
 	{
 		FontType font = G.GetFont();
 		int h = font.MeasureText( "A" ).y;
-		host.Click( font.m_spaceWidth + 2, Host.Game._171.height - font.m_spaceWidth - h * fromBottom - h / 2, 1 );
+		host.Click( font.m_spaceWidth + 2, Host.Game.m_viewRect.height - font.m_spaceWidth - h * fromBottom - h / 2, 1 );
 		if( wait )
 			UntilChoices( host );
 	}
@@ -76,7 +76,7 @@ public class DialogTests
 		Assert.Same( Bob(), Menu._40 );
 		Assert.True( Bob().__315() );
 		Assert.Contains( "Hello there", Bob()._565 );
-		Assert.Equal( "hello.wav", Host.Game._282._290 );
+		Assert.Equal( "hello.wav", Host.Game.m_playingVoice._290 );
 		int talking = host.Draws();
 
 		// A frame counts 25 ms of game time at most.

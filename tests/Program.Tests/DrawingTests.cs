@@ -42,9 +42,9 @@ public class DrawingTests
 		int scene = host.Draws();
 		Assert.True( scene > 0 );
 
-		Rectangle bag = Game._175[Game._175.Length - 1];
+		Rectangle bag = Game.m_slotRects[Game.m_slotRects.Length - 1];
 		host.Click( bag.Centre().x, bag.Centre().y, 0 );
-		Assert.True( Game._285 );
+		Assert.True( Game.m_isInventoryOpen );
 		Assert.True( host.Draws() > scene );
 
 		host.Seconds( 0.4f );
@@ -80,7 +80,7 @@ public class DrawingTests
 		W w = new W();
 		Room( w );
 		Enter( w );
-		FontType font = Game._195;
+		FontType font = Game.m_latinFont;
 		List<string> lines = new List<string>();
 		List<int> words = new List<int>();
 		List<Rectangle> sizes = new List<Rectangle>();

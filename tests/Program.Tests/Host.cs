@@ -50,7 +50,7 @@ public class Host
 	{
 		Host host = Boot( writer, folder );
 		host.Frames( 1 );
-		Game._228.Close();
+		Game.m_menuGame.Close();
 		Game.__169( scene );
 		return host;
 	}

@@ -48,7 +48,7 @@ public class InventoryTests
 	{
 		Host host = Host.Boot( w );
 		host.Frames( 2 );
-		Game._228.Close();
+		Game.m_menuGame.Close();
 		Game.__169( "Sroom" );
 		host.Frames( 2 );
 		return host;
@@ -59,7 +59,7 @@ public class InventoryTests
 		host.Click( r.Centre().x, r.Centre().y );
 	}
 
-	static Rectangle Bag { get { return Game._175[Game._175.Length - 1]; } }
+	static Rectangle Bag { get { return Game.m_slotRects[Game.m_slotRects.Length - 1]; } }
 
 	static Obj O( string name ) { return Game.__158( name ); }
 
@@ -81,22 +81,22 @@ public class InventoryTests
 		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, hero._54 );
 
 		Click( host, Bag );
-		Assert.True( Game._285 );
-		Assert.Equal( O( "O1" ), hero.__231( Game._175[1].Centre().x, Game._175[1].Centre().y ) );
-		Assert.Equal( O( "O2" ), hero.__231( Game._175[2].Centre().x, Game._175[2].Centre().y ) );
+		Assert.True( Game.m_isInventoryOpen );
+		Assert.Equal( O( "O1" ), hero.__231( Game.m_slotRects[1].Centre().x, Game.m_slotRects[1].Centre().y ) );
+		Assert.Equal( O( "O2" ), hero.__231( Game.m_slotRects[2].Centre().x, Game.m_slotRects[2].Centre().y ) );
 		Assert.NotNull( O( "O2" )._389.m_material );
 
-		Click( host, Game._175[1] );
-		Assert.Equal( O( "O1" ), Game._247 );
+		Click( host, Game.m_slotRects[1] );
+		Assert.Equal( O( "O1" ), Game.m_heldItem );
 		// The held item's icon is the cursor: it follows the pointer.
-		Assert.Equal( Game._175[1].Centre(), O( "O1" )._389.m_rect.Centre() );
+		Assert.Equal( Game.m_slotRects[1].Centre(), O( "O1" )._389.m_rect.Centre() );
 
 		Click( host, Game.__165().__158( O( "Otree" ) )._408 );
 		Assert.Equal( "yes", Var( "had" ) );
 		Assert.Null( Var( "kept" ) );
-		Assert.Null( Game._247 );
+		Assert.Null( Game.m_heldItem );
 		Assert.Equal( new[] { O( "O2" ) }, hero._54 );
-		Assert.Contains( O( "O1" ), Game._221[0]._54 );
+		Assert.Contains( O( "O1" ), Game.m_players[0]._54 );
 		Assert.Null( O( "O1" )._389.m_texture );
 	}
 
@@ -108,7 +108,7 @@ public class InventoryTests
 			Cmd( "dump" ).O( "O1" ), Cmd( "show" ).O( "O1", "O2" ) ) );
 		Scene scene = Game.__165();
 		Assert.Equal( 1, scene.__158( O( "O1" ) )._545 );
-		Assert.Empty( Game._221[0]._54 );
+		Assert.Empty( Game.m_players[0]._54 );
 		Assert.Equal( 0, scene.__158( O( "O2" ) )._545 );
 		Assert.Equal( new[] { O( "O2" ) }, Game.__166()._54 );
 	}
@@ -119,21 +119,21 @@ public class InventoryTests
 		W.Scene room;
 		Host host = Enter( Writer( out room, Cmd( "take" ).P( "Phero" ).O( "O1", "O2", "O3", "O4", "O5" ) ) );
 		Player hero = Game.__166();
-		Assert.Equal( 4, Game._176 );
+		Assert.Equal( 4, Game.m_itemSlotCount );
 		host.Click( 640, 300, 5, 1 );
-		Assert.True( Game._285 );
-		Rectangle right = Game._175[Game._176 + 1];
+		Assert.True( Game.m_isInventoryOpen );
+		Rectangle right = Game.m_slotRects[Game.m_itemSlotCount + 1];
 		Click( host, right );
 		Assert.Equal( 1, hero._347 );
-		Assert.Equal( O( "O2" ), hero.__231( Game._175[1].Centre().x, Game._175[1].Centre().y ) );
+		Assert.Equal( O( "O2" ), hero.__231( Game.m_slotRects[1].Centre().x, Game.m_slotRects[1].Centre().y ) );
 		Click( host, right );
 		Assert.Equal( 1, hero._347 );
-		Click( host, Game._175[0] );
+		Click( host, Game.m_slotRects[0] );
 		Assert.Equal( 0, hero._347 );
 		// The slot before the bag opens the game menu.
-		Click( host, Game._175[Game._175.Length - 2] );
-		Assert.True( Game._228.__23() );
-		Assert.False( Game._285 );
+		Click( host, Game.m_slotRects[Game.m_slotRects.Length - 2] );
+		Assert.True( Game.m_menuGame.__23() );
+		Assert.False( Game.m_isInventoryOpen );
 	}
 
 	[Fact]
@@ -146,15 +146,15 @@ public class InventoryTests
 		room.Events.Add( Event( 5, "O1", "Omate", Cmd( "set", "mate", "yes" ) ) );
 		Host host = Enter( w );
 		Click( host, Bag );
-		Click( host, Game._175[1] );
-		Click( host, Game._175[2] );
+		Click( host, Game.m_slotRects[1] );
+		Click( host, Game.m_slotRects[2] );
 		Assert.Equal( "yes", Var( "items" ) );
-		Assert.False( Game._285 );
-		Assert.Null( Game._247 );
+		Assert.False( Game.m_isInventoryOpen );
+		Assert.Null( Game.m_heldItem );
 
 		Click( host, Bag );
-		Click( host, Game._175[1] );
-		Click( host, Game._175[Game._176 + 2] );
+		Click( host, Game.m_slotRects[1] );
+		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 2] );
 		Assert.Equal( "yes", Var( "mate" ) );
 		Assert.Equal( "Phero", Game.__166()._1 );
 	}
@@ -164,14 +164,14 @@ public class InventoryTests
 	{
 		W.Scene room;
 		Host host = Enter( Writer( out room, Cmd( "takeWithFx" ).P( "Phero" ).O( "O1", "O2" ) ) );
-		Assert.Equal( 2, Game._256.Count );
+		Assert.Equal( 2, Game.m_takers.Count );
 		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, Game.__166()._54 );
-		for( int i = 0; i < 60 && Game._256[0]._24 <= 0f; i ++ )
+		for( int i = 0; i < 60 && Game.m_takers[0]._24 <= 0f; i ++ )
 			host.Frames( 1 );
-		Assert.True( Game._256[0]._24 > 0f );
-		Assert.Equal( 0f, Game._256[1]._24 );
+		Assert.True( Game.m_takers[0]._24 > 0f );
+		Assert.Equal( 0f, Game.m_takers[1]._24 );
 		host.Seconds( 5 );
-		Assert.Empty( Game._256 );
+		Assert.Empty( Game.m_takers );
 	}
 
 	[Fact]
@@ -186,10 +186,10 @@ public class InventoryTests
 		room.Events.Add( Event( 21, "Pmate", "", Cmd( "set", "switched", "Pmate" ) ) );
 		w.Scenes[1].Events.Add( Event( 13, "Sfar", "", Cmd( "set", "arrived", "Sfar" ) ) );
 		Host host = Enter( w );
-		Assert.Equal( 2, Game._176 );
+		Assert.Equal( 2, Game.m_itemSlotCount );
 
 		Click( host, Bag );
-		Click( host, Game._175[Game._176 + 2] );
+		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 2] );
 		Assert.Equal( "Pmate", Game.__166()._1 );
 		Assert.Equal( O( "Omate" ), Game.__166()._422._397 );
 		Assert.Equal( "Pmate", Var( "switched" ) );
@@ -197,7 +197,7 @@ public class InventoryTests
 
 		// Pmate's party now shows Phero then Pfar.
 		Click( host, Bag );
-		Click( host, Game._175[Game._176 + 3] );
+		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 3] );
 		Assert.Equal( "Pfar", Game.__166()._1 );
 		Assert.NotEqual( 0, Game.m_fade );
 		host.Seconds( 1 );

@@ -13,7 +13,7 @@ public class MenuTests
 	static byte[] Preset( GameWriter w, int scene )
 	{
 		Host host = Host.Boot( w );
-		Host.Game._244 = scene;
+		Host.Game.m_sceneIndex = scene;
 		Host.Game.__31( 0 );
 		return File.ReadAllBytes( Path.Combine( host.Folder, "game0.sav" ) );
 	}
@@ -34,9 +34,9 @@ public class MenuTests
 		w.Presets.Add( new Preset { Value = 1, Save = Preset( w, 1 ) } );
 		Host host = Host.Boot( w );
 		host.Frames( 2 );
-		Assert.Equal( 1, Host.Game._228._34 );
+		Assert.Equal( 1, Host.Game.m_menuGame._34 );
 		Pick( host, 0, 3 ); // New game, Options, Quit
-		Assert.False( Host.Game._228.__23() );
+		Assert.False( Host.Game.m_menuGame.__23() );
 		Assert.Equal( "Sstart", Host.Game.__165()._1 );
 		Assert.Equal( "yes", Var( "loaded" ) );
 	}
@@ -52,13 +52,13 @@ public class MenuTests
 		Pick( host, 1, 3 );   // Options: text, audio, subtitles, sound, voice, song, font, icon,
 		Pick( host, 0, 11 );  // quality, resolution, back
 		Pick( host, 2, 11 );
-		Assert.Equal( 1, Host.Game._232 );
+		Assert.Equal( 1, Host.Game.m_textLanguage );
 		Pick( host, 10, 11 );
-		Assert.Equal( 1, Host.Game._228._34 );
+		Assert.Equal( 1, Host.Game.m_menuGame._34 );
 		Host.Boot( w, host.Folder ).Frames( 1 );
-		Assert.Equal( 1, Host.Game._232 );
-		Assert.Equal( 0, Host.Game._233 );
-		Assert.Equal( SUBTITLE.MANUAL, Host.Game._234 );
+		Assert.Equal( 1, Host.Game.m_textLanguage );
+		Assert.Equal( 0, Host.Game.m_audioLanguage );
+		Assert.Equal( SUBTITLE.MANUAL, Host.Game.m_subtitle );
 	}
 
 	[Fact]
@@ -76,11 +76,11 @@ public class MenuTests
 		Host host = Host.Boot( w );
 		host.Frames( 2 );
 		Pick( host, 0, 3 );
-		Assert.Equal( 1, Host.Game._228._34 );
+		Assert.Equal( 1, Host.Game.m_menuGame._34 );
 		Pick( host, 3, 5 );
 		host.Key( "escape" ); // from the options back to the menu page, which still offers Save
 		Pick( host, 2, 5 ); // Resume, New game, Save, Options, Quit
-		Assert.False( Host.Game._228.__23() );
+		Assert.False( Host.Game.m_menuGame.__23() );
 		host = Host.Boot( w, host.Folder );
 		host.Frames( 2 );
 		Assert.Null( Host.Game.__165() );
@@ -96,7 +96,7 @@ public class MenuTests
 		Host host = SoundTests.Enter( SoundTests.Room( Event( 12, "Sroom", "", Cmd( "lockSaveMenu" ), Cmd( "showMenu" ) ) ) );
 		host.Frames( 1 );
 		Pick( host, 1, 4 ); // Resume, New game, Options, Quit: where Save would be with 5 entries
-		Assert.Equal( 8, Host.Game._228._34 );
+		Assert.Equal( 8, Host.Game.m_menuGame._34 );
 		Assert.False( G.SaveExists( 0 ) );
 	}
 }

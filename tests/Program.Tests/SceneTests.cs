@@ -50,14 +50,14 @@ public class SceneTests
 	{
 		Host first = Host.Boot( w );
 		Game.__140();
-		Game._244 = System.Array.FindIndex( Game._213, s => s._1 == scene );
+		Game.m_sceneIndex = System.Array.FindIndex( Game.m_scenes, s => s._1 == scene );
 		Assert.True( Game.__31( 0 ) );
 		w.Presets.Add( new Preset { Value = 1, Save = File.ReadAllBytes( Path.Combine( first.Folder, "game0.sav" ) ) } );
 		Host host = Host.Boot( w );
 		host.Frames( 1 );
 		// The menu page: New game, Options, Quit as rows in the middle of the view.
-		int row = Game._171.height / 14;
-		host.Click( Game._171.width / 2, ( Game._171.height - row * 3 ) / 2 + row / 2 );
+		int row = Game.m_viewRect.height / 14;
+		host.Click( Game.m_viewRect.width / 2, ( Game.m_viewRect.height - row * 3 ) / 2 + row / 2 );
 		return host;
 	}
 
@@ -73,10 +73,10 @@ public class SceneTests
 	public void NewGameEntersTheFirstSceneAndItsDoorLeadsToTheSecond( )
 	{
 		Host host = NewGame( World(), "Sintro" );
-		Assert.False( Game._228.__23() );
+		Assert.False( Game.m_menuGame.__23() );
 		Assert.Equal( "S1", Game.__165()._1 );
 		Assert.Equal( "x0e1", Var( "order" ) );
-		Assert.Equal( "Sintro", Game._213[Game._245]._1 );
+		Assert.Equal( "Sintro", Game.m_scenes[Game.m_previousSceneIndex]._1 );
 		// The door is taken where it stands: the player has no cell to walk to it from.
 		host.Click( 15, 70 );
 		Assert.Equal( "S2", Game.__165()._1 );
@@ -114,7 +114,7 @@ public class SceneTests
 		Assert.True( Game.__165()._458.__315() );
 		host.Seconds( 10 );
 		Assert.False( Game.__165()._458.__315() );
-		Assert.False( Game._229.__23() );
+		Assert.False( Game.m_menuDialog.__23() );
 	}
 
 	[Fact]

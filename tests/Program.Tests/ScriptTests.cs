@@ -24,7 +24,7 @@ public class ScriptTests
 
 	static Box Box( int id )
 	{
-		return Host.Game._212.__245( id );
+		return Host.Game.m_scenario.__245( id );
 	}
 
 	static Goal Door( )

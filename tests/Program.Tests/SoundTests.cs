@@ -31,7 +31,7 @@ public class SoundTests
 
 	static string[] Playing( )
 	{
-		return Game._281.ConvertAll( s => s._290 ).ToArray();
+		return Game.m_playingSounds.ConvertAll( s => s._290 ).ToArray();
 	}
 
 	[Fact]
@@ -62,16 +62,16 @@ public class SoundTests
 			Event( 17, "down", "", Cmd( "setSongVolume", "50", "1000" ), Cmd( "delay", "out", "2000" ) ),
 			Event( 17, "out", "", Cmd( "stopSong", "1000" ) ) );
 		Host host = Enter( w, "song.wav", MakeWav( 800 ) );
-		Assert.Same( Game._279, Game._283 );
-		Assert.Equal( "song.wav", Game._283._290 );
+		Assert.Same( Game.m_music, Game.m_playingMusic );
+		Assert.Equal( "song.wav", Game.m_playingMusic._290 );
 		host.Frames( 40 ); // half way down
-		Assert.InRange( Game._283.__478(), 0.6f, 0.9f );
+		Assert.InRange( Game.m_playingMusic.__478(), 0.6f, 0.9f );
 		host.Frames( 40 );
-		Assert.Equal( 0.5f, Game._283.__478(), 3 );
+		Assert.Equal( 0.5f, Game.m_playingMusic.__478(), 3 );
 		host.Frames( 40 ); // half way out, and the song loops on
-		Assert.InRange( Game._283.__478(), 0.1f, 0.4f );
+		Assert.InRange( Game.m_playingMusic.__478(), 0.1f, 0.4f );
 		host.Frames( 40 );
-		Assert.Null( Game._283 );
+		Assert.Null( Game.m_playingMusic );
 	}
 
 	[Fact]
@@ -79,11 +79,11 @@ public class SoundTests
 	{
 		GameWriter w = Room( Event( 12, "Sroom", "", Cmd( "playSong", "song.wav", "80" ), Cmd( "save" ), Cmd( "stopSong" ) ) );
 		Host host = Enter( w, "song.wav", MakeWav( 800 ) );
-		Assert.Null( Game._283 );
+		Assert.Null( Game.m_playingMusic );
 		Assert.True( Game.__32( 0 ) );
 		host.Frames( 5 );
-		Assert.Equal( "song.wav", Game._283._290 );
-		Assert.Equal( 0.8f, Game._283.__478(), 3 );
+		Assert.Equal( "song.wav", Game.m_playingMusic._290 );
+		Assert.Equal( 0.8f, Game.m_playingMusic.__478(), 3 );
 	}
 
 	[Fact]
@@ -93,9 +93,9 @@ public class SoundTests
 		GameWriter.Sentence line = new GameWriter.Sentence { _34 = 1, Text = "Hello", Voices = new[] { new List<string> { "hello.wav" } } };
 		w.Dialogs.Add( new GameWriter.Dialog { Name = "Dtalk", Sentences = { line } } );
 		Host host = Enter( w, "hello.wav", MakeWav( 8000 ) );
-		Assert.Same( Game._49, Game._282 );
-		Assert.Equal( "hello.wav", Game._49._290 );
+		Assert.Same( Game.m_voice, Game.m_playingVoice );
+		Assert.Equal( "hello.wav", Game.m_voice._290 );
 		host.Frames( 40 ); // its second is over
-		Assert.Null( Game._282 );
+		Assert.Null( Game.m_playingVoice );
 	}
 }
