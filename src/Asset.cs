@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class Asset
 {
-	// Set while a save is read (Game.__32); saves use the same encoding as the game data.
+	// Set while a save is read (Game.Restore); saves use the same encoding as the game data.
 	public bool m_isSave;
 
 	private FileStream m_stream;

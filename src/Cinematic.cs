@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A cinematic as Game.__137 reads it: _5 in seconds, two strings per language (_2, _3), the
+/// A cinematic as Game.LoadCinematic reads it: _5 in seconds, two strings per language (_2, _3), the
 /// subtitles per language (_4) and a flag (_6).
 /// </summary>
 public class Cinematic

@@ -20,7 +20,7 @@ public class Effect
 
 	/// <summary>
 	/// The record after its name in the game data:
-	///   byte    shader, a SHADER value (the shader Game.__116 gives)
+	///   byte    shader, a SHADER value (the shader Game.GetShader gives)
 	///   string  colour filter name, a line of Texts/ColorFilter or "Grayscale" (COLOR_FILTER);
 	///           empty or unknown gives 0, Grayscale
 	///   string  colour as G.ParseColor reads it, "RRGGBB"; empty gives white
@@ -48,7 +48,7 @@ public class Effect
 		m_users ++;
 		if( m_material != null )
 			return;
-		m_material = new Material( G.Game.__116( m_shader ) );
+		m_material = new Material( G.Game.GetShader( m_shader ) );
 		m_material.color = m_color;
 		m_material.SetFloat( "_Strength", m_strength );
 		// The filter texture holds one row per colour filter, Grayscale first.

@@ -12,7 +12,7 @@ public static class G
 {
 	public static Game Game;
 	public static GraphicsDevice Device;
-	// The built-in font, kept until the game's fonts are read (Game.__70 releases it).
+	// The built-in font, kept until the game's fonts are read (Game.LoadGameData releases it).
 	public static FontType BuiltInFont;
 	public static Material FillMaterial;
 	public static Material OpaqueMaterial;
@@ -33,7 +33,7 @@ public static class G
 	public static int HighFrameRate = 60;
 	public static int LowFrameRate = 30;
 
-	// Screen size and full screen, as the device has them when the game boots (Game.__63); read
+	// Screen size and full screen, as the device has them when the game boots (Game.Init); read
 	// from the Screen each time, since a value kept from an earlier boot would be stale.
 	public static int DeviceWidth
 	{
@@ -48,7 +48,7 @@ public static class G
 		get { return Screen.fullScreen; }
 	}
 
-	// Screen rectangle and its ratio; view rectangle on the screen and its ratio (Game.__129).
+	// Screen rectangle and its ratio; view rectangle on the screen and its ratio (Game.ApplyResolution).
 	public static Rectangle ScreenRect;
 	public static float ScreenRatio;
 	public static Rectangle ViewRect;
@@ -536,6 +536,6 @@ public static class G
 	{
 		if( BuiltInFont != null )
 			return BuiltInFont;
-		return Game.__115();
+		return Game.GetFont();
 	}
 }

@@ -178,7 +178,7 @@ public class Game
 	{
 	}
 
-	public void __63( )
+	public void Init( )
 	{
 		m_resolutionIndex = -1;
 		m_isFullscreen = G.IsDeviceFullScreen;
@@ -230,7 +230,7 @@ public class Game
 		m_shaders[(int)(SHADER.BLEND_SOFTLIGHT)] = Shader.Find("AGE/BlendSoftLight");
 	}
 
-	public void __51( )
+	public void Load( )
 	{
 		m_colorFilterTexture = (Texture2D)Resources.Load( "Textures/ColorFilter", typeof(Texture2D) );
 
@@ -241,26 +241,26 @@ public class Game
 		for( int i = 0; i < colorNames.Length; i ++ )
 			m_colorFilterRowByName.Add( colorNames[i], i + 1 );
 
-		__70( );
-		__140();
+		LoadGameData( );
+		Reset();
 
 		m_renderTarget = G.CreateRenderTarget();
 
-		__129(true);
+		ApplyResolution(true);
 	}
 	
-	public void __52( )
+	public void Release( )
 	{
 		G.Destroy( m_colorFilterTexture );
 		m_colorFilterTexture = null;
 	}
 	
-	public Shader __116( SHADER type )
+	public Shader GetShader( SHADER type )
 	{
 		return m_shaders[(int)(type)];
 	}
 	
-	public int __117( string name )
+	public int FindLanguageIndex( string name )
 	{
 		if( name == string.Empty )
 			return -1;
@@ -270,27 +270,27 @@ public class Game
 		return -1;
 	}
 
-	public string __118( ) 
+	public string GetTextLanguage( ) 
 	{
 		return m_languages[m_textLanguage];
 	}
 
-	public string __119( )
+	public string GetTextLanguageTitle( )
 	{
 		return Localization.LanguageNames._630[G.Game.m_textLanguage];
 	}
 
-	public string __120( )
+	public string GetAudioLanguage( )
 	{
 		return m_languages[m_audioLanguage];
 	}
 
-	public string __121( )
+	public string GetAudioLanguageTitle( )
 	{
 		return Localization.LanguageNames._630[G.Game.m_audioLanguage];
 	}
 
-	public string __122( )
+	public string GetSubtitleModeTitle( )
 	{
 		switch( m_subtitle )
 		{
@@ -302,7 +302,7 @@ public class Game
 		return string.Empty;
 	}
 
-	public string __123( )
+	public string GetQualityTitle( )
 	{
 		switch( m_quality )
 		{
@@ -312,19 +312,19 @@ public class Game
 		return string.Empty;
 	}
 
-	public bool __124( )
+	public bool IsHighQuality( )
 	{
 		return m_quality == QUALITY.HIGH;
 	}
 
-	public Localization.ALPHABET __125( )
+	public Localization.ALPHABET GetAlphabet( )
 	{
 		return m_alphabets[m_textLanguage];
 	}
 
-	public FontType __115( )
+	public FontType GetFont( )
 	{
-		switch( __125( ) )
+		switch( GetAlphabet( ) )
 		{
 		case Localization.ALPHABET.LATIN: return m_latinFont;
 		case Localization.ALPHABET.CYRILLIC: return m_cyrillicFont;
@@ -333,7 +333,7 @@ public class Game
 		return m_latinFont;
 	}
 
-	public void __126( )
+	public void ApplyFontSize( )
 	{
 		switch( m_fontSize )
 		{
@@ -357,7 +357,7 @@ public class Game
 				m_cjkFonts[i].m_scale = m_fontScale;
 	}
 
-	public void __127( Asset assetGraphics = null )
+	public void ReloadFontTextures( Asset assetGraphics = null )
 	{
 		bool del = false;
 		if( assetGraphics == null )
@@ -372,7 +372,7 @@ public class Game
 		for( int i = 0; i < m_cjkFonts.Length; i ++ )
 			if( m_cjkFonts[i] != null )
 				m_cjkFonts[i].ReleaseTexture();
-		switch( __125( ) )
+		switch( GetAlphabet( ) )
 		{
 		case Localization.ALPHABET.LATIN:
 			if( m_latinFont != null )
@@ -391,7 +391,7 @@ public class Game
 			assetGraphics.Close();
 	}
 
-	public void __128( )
+	public void ApplyIconSize( )
 	{
 		switch( m_iconSize )
 		{
@@ -404,7 +404,7 @@ public class Game
 		}
 	}
 
-	public void __129( bool atStart = false )
+	public void ApplyResolution( bool atStart = false )
 	{
 		m_menuGame._361 = false;
 		int width = G.ScreenRect.width;
@@ -470,13 +470,13 @@ public class Game
 				G.ViewRect.x = (G.ScreenRect.width - G.ViewRect.width) / 2;
 			}
 		}
-		__171(null);
+		LayoutInventory(null);
 
 		for( int i = 0; i < m_scenes.Length; i ++ )
 			m_scenes[i].__129();
 	}
 	
-	public bool __70( )
+	public bool LoadGameData( )
 	{
 		Asset asset = G.OpenAsset(G.GameDataFile );
 		if( asset == null )
@@ -570,7 +570,7 @@ public class Game
 			Application.targetFrameRate = G.LowFrameRate;
 		}
 
-		__142(); // settings
+		LoadSettings(); // settings
 
 		// Menu terms come per language as lists that end with an empty string, and term objects
 		// are shared across languages by position.
@@ -602,8 +602,8 @@ public class Game
 		
 		// The font scale and icon size are worked out from the settings just read, before the
 		// fonts that use them are built.
-		__126( );
-		__128( );
+		ApplyFontSize( );
+		ApplyIconSize( );
 		
 		m_ratioMode = (RATIOMODE)asset.ReadByte();
 		m_latinFont = new FontType();
@@ -638,7 +638,7 @@ public class Game
 			m_presetSecondSprites[i] = asset.ReadSprite();
 			int iMemorySetSize = asset.ReadInt();
 			// A size of 0 marks the slot as having no preset save; otherwise the embedded bytes
-			// are written to newgame<i>.sav for __32 to load.
+			// are written to newgame<i>.sav for Restore to load.
 			if( iMemorySetSize > 0 )
 			{
 				string sfile = G.SaveFolder + "newgame" + i.ToString() + ".sav";
@@ -663,13 +663,13 @@ public class Game
 		m_scenario = new Scenario( );
 		m_scenario.__51( asset );
 		
-		__131( asset );
+		LoadEntries( asset );
 		
 		// CJK fonts follow as name-and-data pairs until a name matches no known language; an empty
 		// name also ends the list.
 		for( ; ; )
 		{
-			int cc = __117( asset.ReadString() );
+			int cc = FindLanguageIndex( asset.ReadString() );
 			if( cc == -1 )
 				break;
 			m_cjkFonts[cc] = new FontType();
@@ -752,7 +752,7 @@ public class Game
 			G.BuiltInFont = null;
 		}
 		
-		__127( assetGraphics );
+		ReloadFontTextures( assetGraphics );
 		
 		asset.Close();
 		assetGraphics.Close();
@@ -772,7 +772,7 @@ public class Game
 		return true;
 	}
 
-	public UserEvent __130( Asset asset )
+	public UserEvent LoadUserEvent( Asset asset )
 	{
 		UserEvent userEvent = new UserEvent();
 		userEvent._55 = asset.ReadByte();
@@ -782,7 +782,7 @@ public class Game
 		return userEvent;
 	}
 
-	public void __131( Asset asset )
+	public void LoadEntries( Asset asset )
 	{
 		m_scenes = new Scene[asset.ReadShort()];
 		m_sceneByUid = new Dictionary<string, Scene>( m_scenes.Length, StringComparer.OrdinalIgnoreCase );
@@ -809,32 +809,32 @@ public class Game
 			{
 			case 'S':
 			case 's':
-				m_scenes[ii ++] = __132( asset, name );
+				m_scenes[ii ++] = LoadScene( asset, name );
 				m_sceneByUid.Add( name, m_scenes[ii - 1] );
 				break;
 			case 'O':
 			case 'o':
-				m_objs[ij ++] = __133( asset, name );
+				m_objs[ij ++] = LoadObj( asset, name );
 				m_objByUid.Add( name, m_objs[ij - 1] );
 				break;
 			case 'D':
 			case 'd':
-				m_dialogs[il ++] = __134( asset, name );
+				m_dialogs[il ++] = LoadDialog( asset, name );
 				m_dialogByUid.Add( name, m_dialogs[il - 1] );
 				break;
 			case 'C':
 			case 'c':
-				m_cinematics[im ++] = __137( asset, name );
+				m_cinematics[im ++] = LoadCinematic( asset, name );
 				m_cinematicByUid.Add( name, m_cinematics[im - 1] );
 				break;
 			case 'P':
 			case 'p':
-				m_players[io ++] = __138( asset, name );
+				m_players[io ++] = LoadPlayer( asset, name );
 				m_playerByUid.Add( name, m_players[io - 1] );
 				break;
 			case 'X':
 			case 'x':
-				m_effects[iu ++] = __139( asset, name );
+				m_effects[iu ++] = LoadEffect( asset, name );
 				m_effectByUid.Add( name, m_effects[iu - 1] );
 				break;
 			}
@@ -846,7 +846,7 @@ public class Game
 			Obj lm = m_objs[ig];
 			if( lm._371 == string.Empty )
 				continue;
-			lm._372 = __158(lm._371);
+			lm._372 = FindObj(lm._371);
 			if( lm._372 == null )
 				continue;
 			lm._389 = lm._372._389;
@@ -857,12 +857,12 @@ public class Game
 		}
 	}
 
-	public Scene __132( Asset asset, string uid )
+	public Scene LoadScene( Asset asset, string uid )
 	{
 		Scene scene = new Scene();
 		scene._1 = uid;
 		scene._447 = !asset.ReadBool();
-		scene._454 = __162(asset.ReadString());
+		scene._454 = FindEffect(asset.ReadString());
 
 		// image original size
 		scene._16 = asset.ReadShort();
@@ -872,13 +872,13 @@ public class Game
 		scene._464 = asset.ReadShort();
 		scene._448 = asset.ReadBackground();
 		scene._449 = true;
-		scene._456 = __162(asset.ReadString());
+		scene._456 = FindEffect(asset.ReadString());
 		
 		for( int j = 0; j < 2; j ++ )
 		{
 			scene._453[j] = asset.ReadBackground();
 			scene._450[j] = asset.ReadBool();
-			scene._457[j] = __162(asset.ReadString());
+			scene._457[j] = FindEffect(asset.ReadString());
 			scene.m_farSpeeds[j] = (float)asset.ReadShort() / 100f;
 		}
 		
@@ -886,7 +886,7 @@ public class Game
 		{
 			scene._452[j] = asset.ReadBackground();
 			scene._451[j] = asset.ReadBool();
-			scene._455[j] = __162(asset.ReadString());
+			scene._455[j] = FindEffect(asset.ReadString());
 			scene.m_maskSpeeds[j] = (float)asset.ReadShort() / 100f;
 		}
 
@@ -904,7 +904,7 @@ public class Game
 			SceneObj me = new SceneObj();
 			scene._215[h] = me;
 			me._529 = scene;
-			me._397 = __158(asset.ReadString());
+			me._397 = FindObj(asset.ReadString());
 			me._297 = asset.ReadShort();
 			me._298 = asset.ReadShort();
 			me._377 = asset.ReadShort();
@@ -1163,7 +1163,7 @@ public class Game
 		scene._394 = new UserEvent[asset.ReadShort()];
 		for( int i = 0; i < scene._394.Length; i ++ )
 		{
-			scene._394[i] = __130( asset );
+			scene._394[i] = LoadUserEvent( asset );
 			// Event type 14 sets a scene flag when it is present.
 			if( scene._394[i]._55 == 14 )
 				scene._461 = true;
@@ -1191,7 +1191,7 @@ public class Game
 		return scene;
 	}
 
-	public Obj __133( Asset asset, string uid )
+	public Obj LoadObj( Asset asset, string uid )
 	{
 		Obj obj = new Obj();
 		obj._1 = uid;
@@ -1383,12 +1383,12 @@ public class Game
 		obj._394 = new UserEvent[asset.ReadShort()];
 		for( int i = 0; i < obj._394.Length; i ++ )
 		{
-			obj._394[i] = __130( asset );
+			obj._394[i] = LoadUserEvent( asset );
 		}
 		return obj;
 	}
 
-	public Dialog __134( Asset asset, string uid )
+	public Dialog LoadDialog( Asset asset, string uid )
 	{
 		Dialog dialog = new Dialog();
 		dialog._1 = uid;
@@ -1399,7 +1399,7 @@ public class Game
 		if( sentenceCount > 0 )
 		{
 			dialog._29._4 = new Sentence[sentenceCount];
-			__136(asset, dialog._29 );
+			LoadChildSentences(asset, dialog._29 );
 		}
 
 		dialog._30 = new int[asset.ReadByte()];
@@ -1412,7 +1412,7 @@ public class Game
 		return dialog;
 	}
 
-	public void __135( Asset asset, Sentence sentence )
+	public void LoadSentence( Asset asset, Sentence sentence )
 	{
 		sentence._34 = asset.ReadShort();
 		sentence._35 = asset.ReadBool();
@@ -1463,11 +1463,11 @@ public class Game
 		if( childsCount > 0 )
 		{
 			sentence._4 = new Sentence[childsCount];
-			__136(asset, sentence);
+			LoadChildSentences(asset, sentence);
 		}
 	}
 
-	public void __136( Asset asset, Sentence parent )
+	public void LoadChildSentences( Asset asset, Sentence parent )
 	{
 		// With shuffling on, condition sentences are placed first in random order and the rest
 		// follow in file order. If any condition sentence has empty text in the language at index
@@ -1483,7 +1483,7 @@ public class Game
 				se._33 = i;
 				se._31 = parent._31;
 				se._32 = parent;
-				__135( asset, se );
+				LoadSentence( asset, se );
 				if( se._35 )
 				{
 					conds.Add( se );
@@ -1513,12 +1513,12 @@ public class Game
 				parent._4[i]._33 = i;
 				parent._4[i]._31 = parent._31;
 				parent._4[i]._32 = parent;
-				__135( asset, parent._4[i] );
+				LoadSentence( asset, parent._4[i] );
 			}
 		}
 	}
 
-	public Cinematic __137( Asset asset, string uid )
+	public Cinematic LoadCinematic( Asset asset, string uid )
 	{
 		Cinematic cinematic = new Cinematic();
 		cinematic._1 = uid;
@@ -1552,7 +1552,7 @@ public class Game
 		return cinematic;
 	}
 
-	public Player __138( Asset asset, string uid )
+	public Player LoadPlayer( Asset asset, string uid )
 	{
 		Player player = new Player();
 		player._1 = uid;
@@ -1568,13 +1568,13 @@ public class Game
 		player._394 = new UserEvent[asset.ReadShort()];
 		for( int i = 0; i < player._394.Length; i ++ )
 		{
-			player._394[i] = __130( asset );
+			player._394[i] = LoadUserEvent( asset );
 		}
 		
 		return player;
 	}
 
-	public Effect __139( Asset asset, string uid )
+	public Effect LoadEffect( Asset asset, string uid )
 	{
 		Effect effect = new Effect();
 		effect.m_uid = uid;
@@ -1582,13 +1582,13 @@ public class Game
 		return effect;
 	}
 
-	public void __140( )
+	public void Reset( )
 	{
 		m_cinematicPlayer.Stop();
 		
-		__151();
-		__148( 0f );
-		__153();
+		StopVoice();
+		StopMusic( 0f );
+		StopAllSounds();
 
 		for( int i = 0; i < m_scenes.Length; i ++ )
 			m_scenes[i].__30();
@@ -1610,7 +1610,7 @@ public class Game
 		m_menuDialog.__30();
 		m_scenario.__30( );
 		
-		__171( new string[0] );
+		LayoutInventory( new string[0] );
 
 		m_isPaused = false;
 		m_unusedFlag = false;
@@ -1633,7 +1633,7 @@ public class Game
 		m_eventSubObj = null;
 	}
 
-	public bool __31( int index )
+	public bool Save( int index )
 	{
 		string file = G.SaveFolder + "game" + index.ToString() + ".sav";
 
@@ -1642,7 +1642,7 @@ public class Game
 			return false;
 		stream.SetLength( 0 );
 		
-		// 25 is the save format number; __32 refuses any other.
+		// 25 is the save format number; Restore refuses any other.
 		G.WriteInt( stream, 25 );
 		G.WriteString( stream, m_gameName );
 		G.WriteBool( stream, m_saveFlag );
@@ -1661,9 +1661,9 @@ public class Game
 		values = null;
 
 		// Scene indices are saved counting only scenes whose _447 flag is false, so saves skip
-		// those scenes; __155 maps them back.
-		G.WriteInt( stream, __156(m_sceneIndex) );
-		G.WriteInt( stream, __156(m_previousSceneIndex) );
+		// those scenes; ToGameSceneIndex maps them back.
+		G.WriteInt( stream, ToSaveSceneIndex(m_sceneIndex) );
+		G.WriteInt( stream, ToSaveSceneIndex(m_previousSceneIndex) );
 		G.WriteInt( stream, m_playerIndex );
 
 		G.WriteInt( stream, m_party.Length );
@@ -1703,10 +1703,10 @@ public class Game
 		return true;
 	}
 
-	public bool __32( int index, bool isNewgame = false )
+	public bool Restore( int index, bool isNewgame = false )
 	{
 		// All state is reset first, so a failed load still leaves a fresh game.
-		__140();
+		Reset();
 		string t = isNewgame ? "newgame" : "game";
 		string file = G.SaveFolder + t + index.ToString() + ".sav";
 		if( G.FileExists( file ) == false )
@@ -1715,7 +1715,7 @@ public class Game
 		Asset asset = G.OpenAsset(file );
 		if( asset == null )
 			return false;
-		// Save files are read with compression on, although __31 writes through a plain stream.
+		// Save files are read with compression on, although Save writes through a plain stream.
 		asset.m_isSave = true; // compression=on
 
 		if( asset.ReadInt() != 25 )
@@ -1740,8 +1740,8 @@ public class Game
 			m_variableByName.Add( vb._290, vb );
 		}
 
-		m_sceneIndex = __155( asset.ReadInt() );
-		m_previousSceneIndex = __155( asset.ReadInt() );
+		m_sceneIndex = ToGameSceneIndex( asset.ReadInt() );
+		m_previousSceneIndex = ToGameSceneIndex( asset.ReadInt() );
 		m_playerIndex = asset.ReadInt();
 		
 		string[] players = new string[asset.ReadInt()];
@@ -1768,27 +1768,27 @@ public class Game
 		
 		// The inventory layout is rebuilt for the saved party before music starts and the scene is
 		// entered.
-		__171( players );
+		LayoutInventory( players );
 		
 		string musicName = asset.ReadString();
 		float musicVolume = (float)asset.ReadByte() / 100f;
 		if( musicName != string.Empty )
 		{
-			__150( musicName, musicVolume );
+			PlayMusic( musicName, musicVolume );
 		}
 
 		asset.Close();
 
-		__168();
+		LoadCurrentScene();
 
-		Scene scn = __165();
+		Scene scn = GetCurrentScene();
 		if( scn != null )
 			scn.__219( 16, scn._1, string.Empty, false, false, null );
 
 		return true;
 	}
 
-	public void __141( )
+	public void SaveSettings( )
 	{
 		if( G.SettingsFile == string.Empty )
 			return;
@@ -1824,7 +1824,7 @@ public class Game
 		stream.Dispose();
 	}
 	
-	public void __142( )
+	public void LoadSettings( )
 	{
 		if( G.SettingsFile == string.Empty )
 			return;
@@ -1898,16 +1898,16 @@ public class Game
 		stream.Dispose();
 	}
 
-	public void __143( string msg )
+	public void Log( string msg )
 	{
 	}
 
-	public void __144( bool escapeKey )
+	public void OpenMenu( bool escapeKey )
 	{
 		if( m_cinematicPlayer.__23() )
 			return;
 		// The menu is shown over the game without the UI when the UI is hidden or m_isInventoryLocked is set.
-		bool ui = __145() == false || m_isInventoryLocked;
+		bool ui = IsUIVisible() == false || m_isInventoryLocked;
 		if( escapeKey && m_menuGame.__23( ) )
 		{
 			if( m_menuGame._34 == 1 )
@@ -1926,7 +1926,7 @@ public class Game
 		}
 	}
 
-	public bool __145( )
+	public bool IsUIVisible( )
 	{
 		if( m_isPaused )
 			return false;
@@ -1936,11 +1936,11 @@ public class Game
 			return false;
 		if( G.Game.m_menuDialog.__23() )
 			return false;
-		if( __146() )
+		if( IsLocked() )
 			return false;
 		if( m_fade != 0 || m_shake != 0)
 			return false;
-		Player pr = __166();
+		Player pr = GetCurrentPlayer();
 		if( pr == null || pr._422 == null )
 			return false;
 
@@ -1966,17 +1966,17 @@ public class Game
 		return true;
 	}
 
-	public bool __146( )
+	public bool IsLocked( )
 	{
 		return m_isLocked || m_isAnimationLocked;
 	}
 
-	public bool __147( )
+	public bool IsMusicPlaying( )
 	{
 		return m_playingMusic != null;
 	}
 
-	public void __148( float fadeDuration = 0 )
+	public void StopMusic( float fadeDuration = 0 )
 	{
 		if( m_playingMusic == null )
 			return;
@@ -1995,7 +1995,7 @@ public class Game
 		}
 	}
 
-	public void __149( float volume, float fadeDuration )
+	public void SetMusicVolume( float volume, float fadeDuration )
 	{
 		if( m_playingMusic == null )
 			return;
@@ -2011,9 +2011,9 @@ public class Game
 			m_playingMusic.__477( volume );
 	}
 
-	public bool __150( string name, float volume = 1.0f )
+	public bool PlayMusic( string name, float volume = 1.0f )
 	{
-		__148(0f);
+		StopMusic(0f);
 		if( name != string.Empty )
 		{
 			m_music._290 = name;
@@ -2022,7 +2022,7 @@ public class Game
 		return false;
 	}
 
-	public void __151( )
+	public void StopVoice( )
 	{
 		if( m_playingVoice != null )
 		{
@@ -2030,9 +2030,9 @@ public class Game
 		}
 	}
 
-	public bool __152( string name )
+	public bool PlayVoice( string name )
 	{
-		__151();
+		StopVoice();
 		if( name != string.Empty )
 		{
 			m_voice._290 = name;
@@ -2041,14 +2041,14 @@ public class Game
 		return false;
 	}
 
-	public void __153( )
+	public void StopAllSounds( )
 	{
 		// Stop must remove the sound from m_playingSounds, or this loop never ends.
 		while( m_playingSounds.Count > 0 )
 			m_playingSounds[m_playingSounds.Count - 1].Stop( );
 	}
 
-	public Sound __154( string name )
+	public Sound FindSound( string name )
 	{
 		if( name == string.Empty )
 			return null;
@@ -2058,9 +2058,9 @@ public class Game
 		return value;
 	}
 
-	public int __155( int iSaveScene )
+	public int ToGameSceneIndex( int iSaveScene )
 	{
-		// __155 and __156 are inverses over scenes whose _447 flag is false; both return -1 when
+		// ToGameSceneIndex and ToSaveSceneIndex are inverses over scenes whose _447 flag is false; both return -1 when
 		// nothing matches.
 		int ic = 0;
 		for( int i = 0; i < m_scenes.Length; i ++ )
@@ -2074,7 +2074,7 @@ public class Game
 		return -1;
 	}
 	
-	public int __156( int iGameScene )
+	public int ToSaveSceneIndex( int iGameScene )
 	{
 		int ic = 0;
 		for( int i = 0; i < m_scenes.Length; i ++ )
@@ -2088,7 +2088,7 @@ public class Game
 		return -1;
 	}
 
-	public Scene __157( string uid )
+	public Scene FindScene( string uid )
 	{
 		if( uid == string.Empty )
 				return null;
@@ -2098,7 +2098,7 @@ public class Game
 		return value;
 	}
 
-	public Obj __158( string uid )
+	public Obj FindObj( string uid )
 	{
 		if( uid == string.Empty )
 			return null;
@@ -2108,7 +2108,7 @@ public class Game
 		return value;
 	}
 
-	public Dialog __159( string uid )
+	public Dialog FindDialog( string uid )
 	{
 		if( uid == string.Empty )
 			return null;
@@ -2118,7 +2118,7 @@ public class Game
 		return value;
 	}
 
-	public Player __160( string uid )
+	public Player FindPlayer( string uid )
 	{
 		if( uid == string.Empty )
 			return null;
@@ -2128,7 +2128,7 @@ public class Game
 		return value;
 	}
 	
-	public Cinematic __161( string uid )
+	public Cinematic FindCinematic( string uid )
 	{
 		if( uid == string.Empty )
 			return null;
@@ -2138,7 +2138,7 @@ public class Game
 		return value;
 	}
 
-	public Effect __162( string uid )
+	public Effect FindEffect( string uid )
 	{
 		if( uid == string.Empty )
 			return null;
@@ -2148,7 +2148,7 @@ public class Game
 		return value;
 	}
 
-	public Variable __163( string name )
+	public Variable FindVariable( string name )
 	{
 		if( name == string.Empty )
 			return null;
@@ -2158,38 +2158,38 @@ public class Game
 		return value;
 	}
 
-	public Player __164( )
+	public Player GetDumpPlayer( )
 	{
 		return m_players[0];
 	}
 
-	public Scene __165( )
+	public Scene GetCurrentScene( )
 	{
 		return m_sceneIndex == -1 ? null : m_scenes[m_sceneIndex];
 	}
 
-	public Player __166( )
+	public Player GetCurrentPlayer( )
 	{
 		return m_playerIndex == -1 ? null : m_players[m_playerIndex];
 	}
 
-	public Router __167( )
+	public Router GetRouter( )
 	{
 		if( !G.Game.m_needDoors )
 			return null;
-		Player player = G.Game.__166();
+		Player player = G.Game.GetCurrentPlayer();
 		if( player == null || player._422 == null )
 			return null;
 		return player.__167();
 	}
 
-	public void __168( )
+	public void LoadCurrentScene( )
 	{
 		if( m_sceneIndex == -1 )
 			return;
 
 		m_scenes[m_sceneIndex].__53( );
-		Player player = __166();
+		Player player = GetCurrentPlayer();
 		if( player != null )
 		{
 			player._422 = m_scenes[m_sceneIndex].__158( player._397 );
@@ -2198,7 +2198,7 @@ public class Game
 		// look for obj overlaps
 		if( player != null && player._422 != null )
 		{
-			__172( m_scenes[m_sceneIndex]._1, player._422._397._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex]._1, player._422._397._1, true );
 		}
 		
 		for( int i = 0; i < m_scenes[m_sceneIndex]._215.Length; i ++ )
@@ -2207,7 +2207,7 @@ public class Game
 		}
 	}
 
-	public void __169( string uid, bool callEnterExitEvents = true, bool callSwitchEvent = false )
+	public void ChangeScene( string uid, bool callEnterExitEvents = true, bool callSwitchEvent = false )
 	{
 		int n = -1;
 		for( int i = 0; i < m_scenes.Length; i ++ )
@@ -2237,7 +2237,7 @@ public class Game
 			m_scenes[m_sceneIndex].__53( );
 		}
 		
-		Player pr = __166();
+		Player pr = GetCurrentPlayer();
 		if( pr != null )
 		{
 			if( m_sceneIndex == -1 )
@@ -2247,7 +2247,7 @@ public class Game
 		}
 		if( m_sceneIndex != -1 && pr != null && pr._422 != null )
 		{
-			__172( m_scenes[m_sceneIndex]._1, pr._422._397._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex]._1, pr._422._397._1, true );
 		}
 		if( m_sceneIndex != -1 )
 		{
@@ -2276,7 +2276,7 @@ public class Game
 		}
 	}
 
-	public void __170( string uid )
+	public void SwitchPlayer( string uid )
 	{
 		int n = -1;
 		for( int i = 1; i < m_players.Length; i ++ )
@@ -2290,7 +2290,7 @@ public class Game
 		if( n == -1 )
 			return;
 
-		Scene current = __165();
+		Scene current = GetCurrentScene();
 		Scene last = m_players[n].m_lastScene;
 		Obj obj = m_players[n]._397;
 		SceneObj sceneObj = null;
@@ -2314,7 +2314,7 @@ public class Game
 		m_isInventoryOpen = false;
 		m_players[m_playerIndex].__53( );
 		m_players[m_playerIndex]._422 = sceneObj;
-		__183( m_players[m_playerIndex] );
+		FireSwitchPlayerEvent( m_players[m_playerIndex] );
 		
 		// A player in another scene starts a fade that switches scene halfway without enter or
 		// exit events, then puts back the saved position.
@@ -2332,24 +2332,24 @@ public class Game
 			m_fade = 1;
 		}
 		
-		__171(null);
+		LayoutInventory(null);
 	}
 
-	public void __171( string[] players )
+	public void LayoutInventory( string[] players )
 	{
 		if( players != null )
 		{
 			m_party = new Player[players.Length];
 			for( int i = 0; i < m_party.Length; i ++ )
-				m_party[i] = __160( players[i] );
+				m_party[i] = FindPlayer( players[i] );
 		}
 		
 		Player mainPlayer = null;
 		for( int i = 0; i < m_party.Length; i ++ )
 		{
-			if( m_party[i] == __166() )
+			if( m_party[i] == GetCurrentPlayer() )
 			{
-				mainPlayer = __166();
+				mainPlayer = GetCurrentPlayer();
 				break;
 			}
 		}
@@ -2392,7 +2392,7 @@ public class Game
 			m_slotRects[m_itemSlotCount + 1].x = m_slotRects[m_itemSlotCount].Right();
 			m_slotRects[m_itemSlotCount + 1].width = m_iconWidth;
 		}
-		// Party slots follow the right arrow and keep m_party's order without the main player; __179
+		// Party slots follow the right arrow and keep m_party's order without the main player; FindPartyPlayerAt
 		// counts the slots the same way.
 		for( int i = m_itemSlotCount + 2, j = 0; j < m_party.Length && i < iSlots; j ++ )
 		{
@@ -2420,9 +2420,9 @@ public class Game
 		m_takeTargetY = m_slotRects[iSlots - 1].Centre().y;
 	}
 
-	public void __172( string uidScene, string uidObj, bool visible )
+	public void SetObjVisible( string uidScene, string uidObj, bool visible )
 	{
-		Obj mk = __158( uidObj );
+		Obj mk = FindObj( uidObj );
 		if( mk == null )
 			return;
 
@@ -2455,7 +2455,7 @@ public class Game
 		if( mk.__166() != null && mk.__166().__226() == false )
 			return;
 
-		Scene ms = uidScene == string.Empty ? __165() : __157( uidScene );
+		Scene ms = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
 		if( ms != null )
 		{
 			SceneObj so = ms.__158( uidObj );
@@ -2468,20 +2468,20 @@ public class Game
 		}
 	}
 
-	public SceneObj __173( string uidScene, string uidObj )
+	public SceneObj FindSceneObj( string uidScene, string uidObj )
 	{
 		if( uidObj == string.Empty )
 			return null;
-		Scene ms = uidScene == string.Empty ? __165() : __157( uidScene );
+		Scene ms = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
 		if( ms == null )
 			return null;
 		return ms.__158( uidObj );
 	}
 
-	public void __174( string uid, int idSentence )
+	public void StartDialog( string uid, int idSentence )
 	{
-		__175();
-		Dialog d = __159( uid );
+		QuitDialog();
+		Dialog d = FindDialog( uid );
 		if( d == null )
 			return;
 		
@@ -2500,19 +2500,19 @@ public class Game
 		m_menuDialog.Next(m_menuDialog._344, true, true);
 	}
 
-	public void __175( )
+	public void QuitDialog( )
 	{
 		m_heldItem = null;
 		m_isInventoryOpen = false;
 		m_menuDialog.Quit();
 	}
 
-	public bool __176( )
+	public bool IsDialogOpen( )
 	{
 		return m_menuDialog.__23();
 	}
 
-	public bool __177( int id )
+	public bool IsBoxStarted( int id )
 	{
 		Box ab = m_scenario.__245( id );
 		if( ab == null )
@@ -2520,12 +2520,12 @@ public class Game
 		return ab._446;
 	}
 
-	public void __178( Obj obj )
+	public void AddTaker( Obj obj )
 	{
 		Taker entity = new Taker();
 		entity._397 = obj;
-		Scene scene = __165();
-		Player player = __166();
+		Scene scene = GetCurrentScene();
+		Player player = GetCurrentPlayer();
 		if( scene != null && player != null && player._422 != null )
 		{
 			Point point = player._422._557.Centre();
@@ -2536,14 +2536,14 @@ public class Game
 		}
 	}
 
-	public Player __179( int xView, int yView )
+	public Player FindPartyPlayerAt( int xView, int yView )
 	{
 		if( m_isInventoryOpen == false )
 			return null;
 		if( G.Game.m_viewRect.Contains( xView, yView ) == false )
 			return null;
 		
-		Player x = __166();
+		Player x = GetCurrentPlayer();
 		Player mainPlayer = null;
 		for( int i = 0; i < m_party.Length; i ++ )
 		{
@@ -2566,10 +2566,10 @@ public class Game
 		return null;
 	}
 
-	public void __180( Obj obj, SubObj subObj )
+	public void FireTouchEvent( Obj obj, SubObj subObj )
 	{
-		Scene scene = __165();
-		Player player = __166();
+		Scene scene = GetCurrentScene();
+		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
 		if( scene != null )
 			scene.__219( 1, obj._1, string.Empty, false, false, null );
@@ -2582,10 +2582,10 @@ public class Game
 		m_eventSubObj = null;
 	}
 
-	public void __181( Obj obj, SubObj subObj )
+	public void FireUseEvent( Obj obj, SubObj subObj )
 	{
-		Scene scene = __165();
-		Player player = __166();
+		Scene scene = GetCurrentScene();
+		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
 		if( scene != null )
 			scene.__219( 2, obj._1, string.Empty, false, false, null );
@@ -2598,10 +2598,10 @@ public class Game
 		m_eventSubObj = null;
 	}
 
-	public void __182( Obj objA, Obj objB, SubObj subObj, bool twice )
+	public void FireGiveEvent( Obj objA, Obj objB, SubObj subObj, bool twice )
 	{
-		Scene scene = __165();
-		Player player = __166();
+		Scene scene = GetCurrentScene();
+		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
 		bool ea = false;
 		// The combine event stops at the first handler that takes it: scene, then objects, then
@@ -2618,10 +2618,10 @@ public class Game
 		m_eventSubObj = null;
 	}
 
-	public void __183( Player player )
+	public void FireSwitchPlayerEvent( Player player )
 	{
-		Scene scene = __165();
-		Player current = __166();
+		Scene scene = GetCurrentScene();
+		Player current = GetCurrentPlayer();
 		if( scene != null )
 			scene.__219( 21, player._1, string.Empty, false, false, null );
 		
@@ -2633,21 +2633,21 @@ public class Game
 		player.__219( 21, player._1, string.Empty, false, false );
 	}
 
-	public void __184( string name )
+	public void FirePluginEvent( string name )
 	{
-		Scene scene = __165();
+		Scene scene = GetCurrentScene();
 		if( scene != null )
 			scene.__219( 23, name, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
 			m_objs[i].__219( 23, name, string.Empty, false, false );
 
-		Player player = __166();
+		Player player = GetCurrentPlayer();
 		if( player != null )
 			player.__219( 23, name, string.Empty, false, false );
 	}
 
-	public void __28( )
+	public void Update( )
 	{
 		m_deltaTime = Time.deltaTime;
 		// Frame time is capped at 25 ms so that a stall doesn't jump fades, shakes or music fades
@@ -2665,7 +2665,7 @@ public class Game
 			return;
 		
 		if( Input.GetKeyDown( KeyCode.Escape ) )
-			__144(true);
+			OpenMenu(true);
 		if( m_playingMusic != null )
 			m_playingMusic.__28( );
 		if( m_otherMusic != null )
@@ -2674,7 +2674,7 @@ public class Game
 			m_playingVoice.__28();
 		for( int i = 0; i < m_playingSounds.Count; i ++ )
 		{
-			// __28 returns true when the sound removed itself from the list, so the index steps
+			// Update returns true when the sound removed itself from the list, so the index steps
 			// back.
 			if( m_playingSounds[i].__28() )
 				i --;
@@ -2697,7 +2697,7 @@ public class Game
 		}
 	}
 
-	public void __185( )
+	public void Render( )
 	{
 		if( Camera.main != null )
 		{
@@ -2705,7 +2705,7 @@ public class Game
 			G.SetRenderTarget(frameBefore);
 
 			// STATE
-			__29( );
+			Draw( );
 
 			if( m_debugText.Length > 0 )
 				G.GetFont( ).Draw( m_debugText, 10, 10, Color.white, 1.0f );
@@ -2715,7 +2715,7 @@ public class Game
 		}
 	}
 
-	public void __29( )
+	public void Draw( )
 	{
 		if( m_menuGame.__23() )
 		{
@@ -2730,7 +2730,7 @@ public class Game
 			return;
 		}
 
-		Scene scene = __165();
+		Scene scene = GetCurrentScene();
 		if( scene == null )
 			G.ClearFrame();
 		else
@@ -2739,8 +2739,8 @@ public class Game
 			scene.__285();
 		}
 		
-		bool isUIVisible = __145();
-		Player player = __166();
+		bool isUIVisible = IsUIVisible();
+		Player player = GetCurrentPlayer();
 
 		// inventory bar
 		if( m_isInventoryOpen )
@@ -2861,7 +2861,7 @@ public class Game
 
 		// Hover checks run in priority order: labels, objects, labels hidden behind text, party
 		// members, doors. Each step runs only if no earlier one found something.
-		if( __146() == false )
+		if( IsLocked() == false )
 		{
 			// labels first in order to hide objects behind texts
 			if( scene != null && m_menuDialog.__23() == false )
@@ -2908,7 +2908,7 @@ public class Game
 			// players
 			if( label == null && objHov == null && scene != null && m_menuDialog.__23() == false )
 			{
-				playerHov = __179( m_screenX, m_screenY );
+				playerHov = FindPartyPlayerAt( m_screenX, m_screenY );
 				if( playerHov != null && playerHov._397 != null )
 					commandText = playerHov._397._386.__482();
 			}
@@ -3031,7 +3031,7 @@ public class Game
 			}
 			if( doDraw )
 			{
-				FontType f = __115( );
+				FontType f = GetFont( );
 				f.DrawWrapped( commandText, commandColor, m_viewRect.width, 16, false );
 			}
 		}
@@ -3061,7 +3061,7 @@ public class Game
 			{
 				if( m_fadeSwitchesScene )
 				{
-					__169( m_fadeName, m_fadeCallsEnterExitEvents, m_fadeCallsSwitchEvent );
+					ChangeScene( m_fadeName, m_fadeCallsEnterExitEvents, m_fadeCallsSwitchEvent );
 					if( m_fadeRestoresPosition && player != null && player._422 != null )
 					{
 						if( player.m_lastX1K != -1 )
@@ -3194,7 +3194,7 @@ public class Game
 		}
 	}
 
-	public void __186( bool pause )
+	public void OnApplicationPause( bool pause )
 	{
 	}
 }

@@ -134,7 +134,7 @@ public class Goal
 
 	public void OnChanged()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
 		{
 			scene.__194(this);
@@ -601,10 +601,10 @@ public class InputManager
 		}
 		else
 		{
-			// Four or more fingers call G.Game.__144 and skip all other input for this frame.
+			// Four or more fingers call G.Game.OpenMenu and skip all other input for this frame.
 			if (Input.touchCount >= 4)
 			{
-				G.Game.__144(escapeKey: false);
+				G.Game.OpenMenu(escapeKey: false);
 				return;
 			}
 			if (G.Game.m_isDebug && G.Game.m_menuDialog.__23() && G.Game.m_menuDialog._40 != null && Input.touchCount == 3)
@@ -682,7 +682,7 @@ public class InputManager
 				onAlt = true;
 			}
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (!G.IsTouchMode)
 		{
 			// Converts mouse pixels into the letterboxed game area and then into G.Game.m_viewRect
@@ -778,7 +778,7 @@ public class InputManager
 		{
 			if (G.Game.m_needDoors)
 			{
-				Player player = G.Game.__166();
+				Player player = G.Game.GetCurrentPlayer();
 				if (player != null)
 				{
 					player.__232();
@@ -787,12 +787,12 @@ public class InputManager
 		}
 		else if (isTouchDown || isMoved)
 		{
-			Router router = G.Game.__167();
+			Router router = G.Game.GetRouter();
 			if (router != null && scene != null)
 			{
 				Point point = new Point(SceneX, SceneY);
 				scene.__263(ref point);
-				Player player = G.Game.__166();
+				Player player = G.Game.GetCurrentPlayer();
 				SceneObj sceneObj = player._422;
 				SceneCell sceneCell = sceneObj.__304(point.x, point.y);
 				if (sceneCell != null && router.__242(sceneObj._588, sceneObj._589, sceneObj._590, sceneObj._591, sceneCell.__287(), sceneCell.__288()) == 1)
@@ -811,7 +811,7 @@ public class InputManager
 		}
 		if (G.Game.m_cinematicPlayer.__23())
 		{
-			if (!isTouch && !G.Game.__146() && G.Game.m_cinematicPlayer._9._6)
+			if (!isTouch && !G.Game.IsLocked() && G.Game.m_cinematicPlayer._9._6)
 			{
 				G.Game.m_cinematicPlayer.__26();
 			}
@@ -833,12 +833,12 @@ public class InputManager
 			}
 			return;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return;
 		}
-		Player player = G.Game.__166();
+		Player player = G.Game.GetCurrentPlayer();
 		if (player == null || player._422 == null)
 		{
 			return;
@@ -847,7 +847,7 @@ public class InputManager
 		{
 			player.__233();
 		}
-		if (!G.Game.__145())
+		if (!G.Game.IsUIVisible())
 		{
 			return;
 		}
@@ -920,12 +920,12 @@ public class InputManager
 			{
 				return;
 			}
-			Player otherPlayer = G.Game.__179(ScreenX, ScreenY);
+			Player otherPlayer = G.Game.FindPartyPlayerAt(ScreenX, ScreenY);
 			if (otherPlayer != null)
 			{
 				if (G.Game.m_heldItem == null)
 				{
-					G.Game.__170(otherPlayer._1);
+					G.Game.SwitchPlayer(otherPlayer._1);
 				}
 				else if (otherPlayer._397 != null)
 				{
@@ -1009,7 +1009,7 @@ public class InputManager
 							if (sceneCell == null)
 							{
 								player._422.__311(false);
-								G.Game.__180(sceneObj._397, subObj);
+								G.Game.FireTouchEvent(sceneObj._397, subObj);
 							}
 							else
 							{
@@ -1020,7 +1020,7 @@ public class InputManager
 								message.m_subObj = subObj;
 								// The arrival direction and animation apply only when the cell has
 								// no condition (_508 == 0) or its condition holds.
-								if (sceneCell._508 == 0 || G.Game.__177(sceneCell._508))
+								if (sceneCell._508 == 0 || G.Game.IsBoxStarted(sceneCell._508))
 								{
 									message._44 = player._397.__218(sceneCell._509);
 									message._367 = sceneCell._510;
@@ -1058,7 +1058,7 @@ public class InputManager
 						labelMessage._366 = player;
 						labelMessage._55 = 5;
 						labelMessage.m_label = sceneLabel;
-						if (labelCell._512 == 0 || G.Game.__177(labelCell._512))
+						if (labelCell._512 == 0 || G.Game.IsBoxStarted(labelCell._512))
 						{
 							labelMessage._44 = player._397.__218(labelCell._513);
 							labelMessage._367 = labelCell._514;
@@ -1094,7 +1094,7 @@ public class InputManager
 						doorMessage._366 = player;
 						doorMessage._55 = 6;
 						doorMessage.m_door = sceneDoor;
-						if (doorCell._516 == 0 || G.Game.__177(doorCell._516))
+						if (doorCell._516 == 0 || G.Game.IsBoxStarted(doorCell._516))
 						{
 							doorMessage._44 = player._397.__218(doorCell._517);
 							doorMessage._367 = doorCell._518;
@@ -1124,10 +1124,10 @@ public class InputManager
 				G.Game.m_menuDialog.Quit();
 			}
 		}
-		else if (G.Game.__165() != null)
+		else if (G.Game.GetCurrentScene() != null)
 		{
-			Player player = G.Game.__166();
-			if (player != null && player._422 != null && G.Game.__145() && !G.Game.m_isInventoryLocked)
+			Player player = G.Game.GetCurrentPlayer();
+			if (player != null && player._422 != null && G.Game.IsUIVisible() && !G.Game.m_isInventoryLocked)
 			{
 				G.Game.m_isInventoryOpen = !G.Game.m_isInventoryOpen;
 			}
@@ -1145,10 +1145,10 @@ public class InputManager
 			G.Game.m_heldItem = null;
 			if (objTrg != null)
 			{
-				G.Game.__182(objCursor, objTrg, subObjTrg, twice);
+				G.Game.FireGiveEvent(objCursor, objTrg, subObjTrg, twice);
 				return;
 			}
-			Scene scene = G.Game.__165();
+			Scene scene = G.Game.GetCurrentScene();
 			if (scene != null)
 			{
 				scene.__277(objCursor, labelTrg);
@@ -1171,13 +1171,13 @@ public class InputManager
 		G.Game.m_heldItem = null;
 		if (objTrg == null)
 		{
-			if (sceneCell._526 == 0 || G.Game.__177(sceneCell._526))
+			if (sceneCell._526 == 0 || G.Game.IsBoxStarted(sceneCell._526))
 			{
 				message._44 = player._397.__218(sceneCell._527);
 				message._367 = sceneCell._528;
 			}
 		}
-		else if (sceneCell._521 == 0 || G.Game.__177(sceneCell._521))
+		else if (sceneCell._521 == 0 || G.Game.IsBoxStarted(sceneCell._521))
 		{
 			message._44 = player._397.__218(sceneCell._522);
 			message._367 = sceneCell._523;

@@ -366,7 +366,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (_614[i].ToUpper() == G.Game.__120().ToUpper())
+			if (_614[i].ToUpper() == G.Game.GetAudioLanguage().ToUpper())
 			{
 				return true;
 			}
@@ -385,7 +385,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (_614[i].ToUpper() == G.Game.__118().ToUpper())
+			if (_614[i].ToUpper() == G.Game.GetTextLanguage().ToUpper())
 			{
 				return true;
 			}
@@ -403,8 +403,8 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
-		Variable variable2 = G.Game.__163(_614[1]);
+		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable2 = G.Game.FindVariable(_614[1]);
 		if (variable2 == null)
 		{
 			return false;
@@ -433,7 +433,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -457,7 +457,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		// An unset variable counts as holding the empty string, so it matches only when an empty
 		// value is listed.
 		if (variable == null)
@@ -490,14 +490,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G.Game.__163(_614[i]);
+			Variable variable2 = G.Game.FindVariable(_614[i]);
 			// The first listed name that does not exist ends the whole test as false, even if a
 			// later variable would have matched.
 			if (variable2 == null)
@@ -523,14 +523,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G.Game.__163(_614[i]);
+			Variable variable2 = G.Game.FindVariable(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -549,14 +549,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G.Game.__163(_614[i]);
+			Variable variable2 = G.Game.FindVariable(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -575,14 +575,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G.Game.__163(_614[i]);
+			Variable variable2 = G.Game.FindVariable(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -601,14 +601,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			return false;
 		}
 		for (int i = 1; i < _614.Length; i++)
 		{
-			Variable variable2 = G.Game.__163(_614[i]);
+			Variable variable2 = G.Game.FindVariable(_614[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -632,7 +632,7 @@ public class Instruction
 			return false;
 		}
 		string text = G.Random(int.Parse(_614[1]), int.Parse(_614[2])).ToString();
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -658,7 +658,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -680,7 +680,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -701,7 +701,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -722,7 +722,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -745,7 +745,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -770,7 +770,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.__163(_614[0]);
+		Variable variable = G.Game.FindVariable(_614[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
@@ -832,10 +832,10 @@ public class Instruction
 			}
 			string text2 = "destiny failed (box not started) #" + box._34 + "/" + text;
 			G.Log(text2);
-			G.Game.__143(text2);
+			G.Game.Log(text2);
 			return false;
 		}
-		G.Game.__143("destiny ok #" + box._34);
+		G.Game.Log("destiny ok #" + box._34);
 		Box box2 = null;
 		if (_614.Length > 1)
 		{
@@ -935,7 +935,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Switches scene, or plays the cinematic the uid names. The third argument to __169 is false here.
+	/// Switches scene, or plays the cinematic the uid names. The third argument to ChangeScene is false here.
 	/// </summary>
 	public bool __348()
 	{
@@ -943,7 +943,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Cinematic cinematic = G.Game.__161(_609[0]);
+		Cinematic cinematic = G.Game.FindCinematic(_609[0]);
 		if (cinematic != null)
 		{
 			return G.Game.m_cinematicPlayer.__25(cinematic);
@@ -953,7 +953,7 @@ public class Instruction
 		// fade is started and the scene changes when it reaches its midpoint.
 		if (_614.Length == 0 || !flag)
 		{
-			G.Game.__169(_609[0], flag, false);
+			G.Game.ChangeScene(_609[0], flag, false);
 		}
 		else
 		{
@@ -984,7 +984,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1046,7 +1046,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1084,7 +1084,7 @@ public class Instruction
 	/// </summary>
 	public bool __353()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1103,7 +1103,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1118,7 +1118,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1137,7 +1137,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1167,7 +1167,7 @@ public class Instruction
 		// The fade time is in milliseconds. A zero time, or a scene that is not on screen, applies
 		// the change at once so no fade is left pending on an inactive scene.
 		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
-		if (num2 == 0f || scene != G.Game.__165())
+		if (num2 == 0f || scene != G.Game.GetCurrentScene())
 		{
 			scene._452[num].SetVisible(true);
 			scene._492[num] = 0f;
@@ -1190,7 +1190,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1218,7 +1218,7 @@ public class Instruction
 			return false;
 		}
 		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
-		if (num2 == 0f || scene != G.Game.__165())
+		if (num2 == 0f || scene != G.Game.GetCurrentScene())
 		{
 			scene._452[num].SetVisible(false);
 			scene._492[num] = 0f;
@@ -1240,7 +1240,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1285,7 +1285,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1294,7 +1294,7 @@ public class Instruction
 		{
 			scene._488.UnloadContent();
 		}
-		scene._488 = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._454);
+		scene._488 = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._454);
 		if (scene._488 != null)
 		{
 			scene._488.LoadContent();
@@ -1308,7 +1308,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1317,7 +1317,7 @@ public class Instruction
 		{
 			scene._490.UnloadContent();
 		}
-		scene._490 = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._456);
+		scene._490 = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._456);
 		if (scene._490 != null)
 		{
 			scene._490.LoadContent();
@@ -1331,7 +1331,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1358,7 +1358,7 @@ public class Instruction
 		{
 			scene._489[num].UnloadContent();
 		}
-		scene._489[num] = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._455[num]);
+		scene._489[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._455[num]);
 		if (scene._489[num] != null)
 		{
 			scene._489[num].LoadContent();
@@ -1375,7 +1375,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1396,7 +1396,7 @@ public class Instruction
 		{
 			scene._491[num].UnloadContent();
 		}
-		scene._491[num] = ((_613.Length != 0) ? G.Game.__162(_613[0]) : scene._457[num]);
+		scene._491[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._457[num]);
 		if (scene._491[num] != null)
 		{
 			scene._491[num].LoadContent();
@@ -1413,7 +1413,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1433,7 +1433,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__157(_609[0]);
+		Scene scene = G.Game.FindScene(_609[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1457,7 +1457,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1477,7 +1477,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1500,7 +1500,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1522,7 +1522,7 @@ public class Instruction
 	/// </summary>
 	public bool __368()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1566,7 +1566,7 @@ public class Instruction
 
 	public bool __369()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1597,7 +1597,7 @@ public class Instruction
 
 	public bool __370()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1629,7 +1629,7 @@ public class Instruction
 
 	public bool __371()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1662,7 +1662,7 @@ public class Instruction
 
 	public bool __372()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1693,7 +1693,7 @@ public class Instruction
 
 	public bool __373()
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -1730,7 +1730,7 @@ public class Instruction
 			Obj obj = G.Game.m_objs[i];
 			obj._386.m_sub = 0;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
 		{
 			for (int j = 0; j < scene._215.Length; j++)
@@ -1745,7 +1745,7 @@ public class Instruction
 				sceneObj._547 = "WALK";
 				sceneObj.__295(1);
 				sceneObj.__311(false);
-				G.Game.__172(scene._1, sceneObj._397._1, true);
+				G.Game.SetObjVisible(scene._1, sceneObj._397._1, true);
 			}
 		}
 		return true;
@@ -1764,7 +1764,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			Obj obj = G.Game.__158(text);
+			Obj obj = G.Game.FindObj(text);
 			if (obj != null && obj._396)
 			{
 				obj._396 = false;
@@ -1789,11 +1789,11 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			Obj obj = G.Game.__158(text);
+			Obj obj = G.Game.FindObj(text);
 			if (obj != null && obj._396)
 			{
 				obj._396 = false;
-				obj.__53(asset, G.Game.__165());
+				obj.__53(asset, G.Game.GetCurrentScene());
 			}
 		}
 		asset.Close();
@@ -1809,7 +1809,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			Obj obj = G.Game.__158(text);
+			Obj obj = G.Game.FindObj(text);
 			if (obj != null && !obj._396)
 			{
 				obj._396 = true;
@@ -1831,8 +1831,8 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			string text = _610[i];
-			G.Game.__172(string.Empty, text, false);
-			Obj obj = G.Game.__158(text);
+			G.Game.SetObjVisible(string.Empty, text, false);
+			Obj obj = G.Game.FindObj(text);
 			if (obj != null && !obj._396)
 			{
 				obj._396 = true;
@@ -1858,7 +1858,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref text, ref objName);
-			SceneObj sceneObj = G.Game.__173(text, objName);
+			SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 			if (sceneObj != null)
 			{
 				sceneObj._504 = flag;
@@ -1881,7 +1881,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref text, ref objName);
-			SceneObj sceneObj = G.Game.__173(text, objName);
+			SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 			if (sceneObj == null)
 			{
 				continue;
@@ -1914,7 +1914,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
+			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -1963,7 +1963,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
+			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -1994,7 +1994,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
+			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -2025,7 +2025,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.__165() : G.Game.__157(scene));
+			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
 				continue;
@@ -2055,7 +2055,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
-			G.Game.__172(scene, objName, true);
+			G.Game.SetObjVisible(scene, objName, true);
 		}
 		return true;
 	}
@@ -2071,7 +2071,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
-			G.Game.__172(scene, objName, false);
+			G.Game.SetObjVisible(scene, objName, false);
 		}
 		return true;
 	}
@@ -2087,7 +2087,7 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
-			SceneObj sceneObj = G.Game.__173(scene, objName);
+			SceneObj sceneObj = G.Game.FindSceneObj(scene, objName);
 			if (sceneObj != null && sceneObj._545 == 1)
 			{
 				return true;
@@ -2108,7 +2108,7 @@ public class Instruction
 		string text = string.Empty;
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.__173(text, objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj._53 == null)
 		{
 			return false;
@@ -2136,7 +2136,7 @@ public class Instruction
 		string text = string.Empty;
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.__173(text, objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
 		{
 			return false;
@@ -2160,7 +2160,7 @@ public class Instruction
 		string text = string.Empty;
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.__173(text, objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
 		{
 			return false;
@@ -2182,7 +2182,7 @@ public class Instruction
 		string text = string.Empty;
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.__173(text, objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
 		{
 			return false;
@@ -2201,7 +2201,7 @@ public class Instruction
 		string text = string.Empty;
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.__173(text, objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2227,7 +2227,7 @@ public class Instruction
 		string text = string.Empty;
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.__173(text, objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2249,7 +2249,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2279,7 +2279,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2315,7 +2315,7 @@ public class Instruction
 			return false;
 		}
 		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2347,7 +2347,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2374,7 +2374,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2405,7 +2405,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2429,7 +2429,7 @@ public class Instruction
 			num = G.ParseDirection(_614[2]);
 		}
 		Goal goal = ((_614.Length < 2) ? null : scene.__253(_614[1]));
-		Dialog dialog = ((_611.Length == 1) ? G.Game.__159(_611[0]) : null);
+		Dialog dialog = ((_611.Length == 1) ? G.Game.FindDialog(_611[0]) : null);
 		Message message = null;
 		if ((goal != null && goal.StateIndex != -1) || dialog != null || target != null || num != -1)
 		{
@@ -2461,7 +2461,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2490,7 +2490,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2514,7 +2514,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2536,7 +2536,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2563,7 +2563,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2615,7 +2615,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2644,7 +2644,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2664,7 +2664,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2684,7 +2684,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2704,7 +2704,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2724,7 +2724,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2762,7 +2762,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2793,7 +2793,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2825,7 +2825,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2857,7 +2857,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
@@ -2948,7 +2948,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Obj obj = G.Game.__158(_610[0]);
+		Obj obj = G.Game.FindObj(_610[0]);
 		if (obj == null)
 		{
 			return false;
@@ -2965,7 +2965,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Obj obj = G.Game.__158(_610[0]);
+		Obj obj = G.Game.FindObj(_610[0]);
 		if (obj == null)
 		{
 			return false;
@@ -2996,7 +2996,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.__159(_611[0]);
+		Dialog dialog = G.Game.FindDialog(_611[0]);
 		if (dialog == null)
 		{
 			return false;
@@ -3016,7 +3016,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.__159(_611[0]);
+		Dialog dialog = G.Game.FindDialog(_611[0]);
 		if (dialog == null)
 		{
 			return false;
@@ -3036,7 +3036,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.__159(_611[0]);
+		Dialog dialog = G.Game.FindDialog(_611[0]);
 		if (dialog != null)
 		{
 			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
@@ -3052,7 +3052,7 @@ public class Instruction
 					if (box._293)
 					{
 						box.__27();
-						G.Game.__143("success ok from ShowChoice #" + box._34);
+						G.Game.Log("success ok from ShowChoice #" + box._34);
 					}
 					else
 					{
@@ -3066,7 +3066,7 @@ public class Instruction
 						}
 						string text2 = "success failed from ShowChoice (box not started) #" + box._34 + "/" + text;
 						G.Log(text2);
-						G.Game.__143(text2);
+						G.Game.Log(text2);
 						return false;
 					}
 				}
@@ -3081,7 +3081,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.__159(_611[0]);
+		Dialog dialog = G.Game.FindDialog(_611[0]);
 		if (dialog != null)
 		{
 			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
@@ -3101,13 +3101,13 @@ public class Instruction
 		}
 		// Starts the dialog at sentence 0 unless an index is given.
 		int i = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
-		G.Game.__174(_611[0], i);
+		G.Game.StartDialog(_611[0], i);
 		return true;
 	}
 
 	public bool __423()
 	{
-		G.Game.__175();
+		G.Game.QuitDialog();
 		return true;
 	}
 
@@ -3138,7 +3138,7 @@ public class Instruction
 	{
 		if (_612.Length == 0)
 		{
-			G.Game.__171(new string[0]);
+			G.Game.LayoutInventory(new string[0]);
 		}
 		else
 		{
@@ -3148,7 +3148,7 @@ public class Instruction
 			{
 				array[i] = _612[i];
 			}
-			G.Game.__171(array);
+			G.Game.LayoutInventory(array);
 		}
 		return true;
 	}
@@ -3175,17 +3175,17 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G.Game.__160(_612[0]);
+		Player player = G.Game.FindPlayer(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
-		player._397 = G.Game.__158(_610[0]);
+		player._397 = G.Game.FindObj(_610[0]);
 		player._422 = null;
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		// Only the active player in a loaded scene gets its scene object rebound and the scene
 		// refreshed. Others update when they become active.
-		if (scene != null && player == G.Game.__166() && player._397 != null)
+		if (scene != null && player == G.Game.GetCurrentPlayer() && player._397 != null)
 		{
 			player._422 = scene.__158(player._397);
 			scene.__271();
@@ -3199,7 +3199,7 @@ public class Instruction
 		{
 			return false;
 		}
-		G.Game.__170(_612[0]);
+		G.Game.SwitchPlayer(_612[0]);
 		return true;
 	}
 
@@ -3209,14 +3209,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G.Game.__160(_612[0]);
+		Player player = G.Game.FindPlayer(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		// The last position is reset to -1 so the player does not return to an old spot. With no
 		// scene, it is set to null.
-		player.m_lastScene = ((_609.Length == 0) ? null : G.Game.__157(_609[0]));
+		player.m_lastScene = ((_609.Length == 0) ? null : G.Game.FindScene(_609[0]));
 		player.m_lastX1K = -1;
 		player.m_lastY1K = -1;
 		return true;
@@ -3228,7 +3228,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G.Game.__160(_612[0]);
+		Player player = G.Game.FindPlayer(_612[0]);
 		if (player == null)
 		{
 			return false;
@@ -3245,8 +3245,8 @@ public class Instruction
 			G.SplitSceneObject(_610[i], ref text, ref objName);
 			// Each object is hidden, taken from its current owner, then given to the player. This
 			// order keeps an item from being held by two players.
-			G.Game.__172(text, objName, false);
-			Obj obj = G.Game.__158(objName);
+			G.Game.SetObjVisible(text, objName, false);
+			Obj obj = G.Game.FindObj(objName);
 			Player player2 = obj.__166();
 			if (player2 != null)
 			{
@@ -3255,7 +3255,7 @@ public class Instruction
 			player.__227(obj);
 			if (withFx && obj._389 != null)
 			{
-				G.Game.__178(obj);
+				G.Game.AddTaker(obj);
 			}
 		}
 		return true;
@@ -3272,15 +3272,15 @@ public class Instruction
 		for (int i = 0; i < _610.Length; i++)
 		{
 			G.SplitSceneObject(_610[i], ref text, ref objName);
-			G.Game.__172(text, objName, false);
-			Obj obj = G.Game.__158(objName);
+			G.Game.SetObjVisible(text, objName, false);
+			Obj obj = G.Game.FindObj(objName);
 			Player player = obj.__166();
 			if (player != null)
 			{
 				player.__228(obj);
 			}
-			// Dropped objects go to the player returned by __164, not to a named one.
-			G.Game.__164().__227(obj);
+			// Dropped objects go to the player returned by GetDumpPlayer, not to a named one.
+			G.Game.GetDumpPlayer().__227(obj);
 		}
 		return true;
 	}
@@ -3291,14 +3291,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G.Game.__160(_612[0]);
+		Player player = G.Game.FindPlayer(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		for (int i = 0; i < _610.Length; i++)
 		{
-			if (player.__229(G.Game.__158(_610[i])))
+			if (player.__229(G.Game.FindObj(_610[i])))
 			{
 				return true;
 			}
@@ -3316,12 +3316,12 @@ public class Instruction
 		{
 			return false;
 		}
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		Player player = G.Game.__160(_612[0]);
+		Player player = G.Game.FindPlayer(_612[0]);
 		if (player == null)
 		{
 			return false;
@@ -3329,7 +3329,7 @@ public class Instruction
 		string text = string.Empty;
 		string text2 = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref text2);
-		SceneObj sceneObj = G.Game.__173(text, text2);
+		SceneObj sceneObj = G.Game.FindSceneObj(text, text2);
 		if (sceneObj == null || sceneObj == player._422 || sceneObj._529 != scene)
 		{
 			return false;
@@ -3341,7 +3341,7 @@ public class Instruction
 		if (sceneCell == null)
 		{
 			player._422.Stop();
-			G.Game.__181(sceneObj._397, subObj);
+			G.Game.FireUseEvent(sceneObj._397, subObj);
 		}
 		else
 		{
@@ -3365,14 +3365,14 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G.Game.__160(_612[0]);
+		Player player = G.Game.FindPlayer(_612[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		// Enabling scrolling refreshes the scene so the view applies it straight away.
 		player._420 = true;
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
 		{
 			scene.__271();
@@ -3386,7 +3386,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G.Game.__160(_612[0]);
+		Player player = G.Game.FindPlayer(_612[0]);
 		if (player == null)
 		{
 			return false;
@@ -3409,12 +3409,12 @@ public class Instruction
 		{
 			return false;
 		}
-		return G.Game.__32(0, false);
+		return G.Game.Restore(0, false);
 	}
 
 	public bool __439()
 	{
-		return G.Game.__31(0);
+		return G.Game.Save(0);
 	}
 
 	/// <summary>
@@ -3438,7 +3438,7 @@ public class Instruction
 
 	public bool __442()
 	{
-		return G.Game.__146();
+		return G.Game.IsLocked();
 	}
 
 	public bool __443()
@@ -3572,7 +3572,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Sound sound = G.Game.__154(_614[i]);
+			Sound sound = G.Game.FindSound(_614[i]);
 			if (sound != null)
 			{
 				sound.__25(1f);
@@ -3596,10 +3596,10 @@ public class Instruction
 			// An empty name stops all sounds and ends the command. Names after it are ignored.
 			if (_614[i] == string.Empty)
 			{
-				G.Game.__153();
+				G.Game.StopAllSounds();
 				return true;
 			}
-			Sound sound = G.Game.__154(_614[i]);
+			Sound sound = G.Game.FindSound(_614[i]);
 			if (sound != null)
 			{
 				sound.Stop();
@@ -3616,14 +3616,14 @@ public class Instruction
 		}
 		// Volume is a percentage clamped by G.Clamp. The default is full.
 		float volume = ((_614.Length == 1) ? 1f : G.Clamp((float)int.Parse(_614[1]) / 100f));
-		return G.Game.__150(_614[0], volume);
+		return G.Game.PlayMusic(_614[0], volume);
 	}
 
 	public bool __464()
 	{
 		// The fade-out time is in milliseconds. The default is 0.
 		float duration = ((_614.Length == 0) ? 0f : ((float)int.Parse(_614[0]) / 1000f));
-		G.Game.__148(duration);
+		G.Game.StopMusic(duration);
 		return true;
 	}
 
@@ -3635,7 +3635,7 @@ public class Instruction
 		}
 		float volume = G.Clamp((float)int.Parse(_614[0]) / 100f);
 		float duration = ((_614.Length == 1) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
-		G.Game.__149(volume, duration);
+		G.Game.SetMusicVolume(volume, duration);
 		return true;
 	}
 

@@ -24,29 +24,29 @@ public class Main : MonoBehaviour
 		G.BuiltInFont.LoadBuiltIn( 1f );
 
 		G.Game = new Game();
-		G.Game.__63();
-		G.Game.__51();
+		G.Game.Init();
+		G.Game.Load();
 	}
 
 	public void Update( )
 	{
-		G.Game.__28();
+		G.Game.Update();
 	}
 
 	// Unity calls this on the camera's components once the camera has rendered.
 	public void OnPostRender( )
 	{
-		G.Game.__185();
+		G.Game.Render();
 	}
 
 	// The platform's plug-in sends its events to this component by name, as the engine's messages.
 	public void OnPluginEvent( string name )
 	{
-		G.Game.__184( name );
+		G.Game.FirePluginEvent( name );
 	}
 
 	public void OnApplicationPause( bool pause )
 	{
-		G.Game.__186( pause );
+		G.Game.OnApplicationPause( pause );
 	}
 }

@@ -233,7 +233,7 @@ public class MenuDialog : Menu
 	/// </summary>
 	private SceneObj Speaker( Sentence sentence )
 	{
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if( scene == null )
 			return null;
 		SceneObj speaker = scene.__158( sentence._40 );
@@ -241,7 +241,7 @@ public class MenuDialog : Menu
 			return speaker;
 		if( sentence._35 )
 		{
-			Player player = G.Game.__166();
+			Player player = G.Game.GetCurrentPlayer();
 			if( player != null && player._422 != null )
 				return player._422;
 		}

@@ -11,7 +11,7 @@ using UnityEngine;
 public class MenuGame : Menu
 {
 	// Pages: 0 closed; the menu; the options; the new game and continue pages, which show the
-	// game's pictures for them (Game.m_startPictures) and open first when the game starts (Game.__70).
+	// game's pictures for them (Game.m_startPictures) and open first when the game starts (Game.LoadGameData).
 	private const int PageMenu = 1;
 	private const int PageOptions = 2;
 	private const int PageNewGame = 8;
@@ -36,7 +36,7 @@ public class MenuGame : Menu
 	private const int TermQuality = 15;
 	private const int TermResolution = 16;
 
-	// The sizes Game.__126 (font) and Game.__128 (icons) know.
+	// The sizes Game.ApplyFontSize (font) and Game.ApplyIconSize (icons) know.
 	private const int FontSizes = 10;
 	private const int IconSizes = 6;
 
@@ -78,7 +78,7 @@ public class MenuGame : Menu
 	public List<Term> _357 = new List<Term>();
 	// No game stands behind the menu, so it can't be closed.
 	public bool _358;
-	// The entries are laid out for the page and the screen (Game.__129 clears it).
+	// The entries are laid out for the page and the screen (Game.ApplyResolution clears it).
 	public bool _361;
 	public Sprite _362;
 
@@ -204,7 +204,7 @@ public class MenuGame : Menu
 		return _357[term].__482();
 	}
 
-	// The presets that have a saved game to start from (Game.__70 sets the others to 0).
+	// The presets that have a saved game to start from (Game.LoadGameData sets the others to 0).
 	private List<int> Presets( )
 	{
 		List<int> presets = new List<int>();
@@ -249,9 +249,9 @@ public class MenuGame : Menu
 			Add( ACTION.QUIT, Text( TermQuit ) );
 			break;
 		case PageOptions:
-			Add( ACTION.TEXT_LANGUAGE, Text( TermTextLanguage ) + " " + game.__119() );
-			Add( ACTION.AUDIO_LANGUAGE, Text( TermAudioLanguage ) + " " + game.__121() );
-			Add( ACTION.SUBTITLE, Text( TermSubtitle ) + " " + game.__122() );
+			Add( ACTION.TEXT_LANGUAGE, Text( TermTextLanguage ) + " " + game.GetTextLanguageTitle() );
+			Add( ACTION.AUDIO_LANGUAGE, Text( TermAudioLanguage ) + " " + game.GetAudioLanguageTitle() );
+			Add( ACTION.SUBTITLE, Text( TermSubtitle ) + " " + game.GetSubtitleModeTitle() );
 			Add( ACTION.SOUND, Text( TermSound ) + " " + game.m_soundVolume.ToString() );
 			Add( ACTION.VOICE, Text( TermVoice ) + " " + game.m_voiceVolume.ToString() );
 			Add( ACTION.SONG, Text( TermSong ) + " " + game.m_songVolume.ToString() );
@@ -259,7 +259,7 @@ public class MenuGame : Menu
 			Add( ACTION.ICON, Text( TermIcon ) + " " + game.m_iconSize.ToString() );
 			// A game made for low graphics stays low.
 			if( game.m_isLowGraphics == false )
-				Add( ACTION.QUALITY, Text( TermQuality ) + " " + game.__123() );
+				Add( ACTION.QUALITY, Text( TermQuality ) + " " + game.GetQualityTitle() );
 			if( G.IsHandheld() && game.m_resolutionIndex != -1 )
 				Add( ACTION.RESOLUTION, Text( TermResolution ) + " " + game.m_resolutions[game.m_resolutionIndex] );
 			Add( ACTION.BACK, Text( TermBack ) );
@@ -303,7 +303,7 @@ public class MenuGame : Menu
 		return -1;
 	}
 
-	// A game that loaded leaves the menu; one that failed has already been reset (Game.__32), so
+	// A game that loaded leaves the menu; one that failed has already been reset (Game.Restore), so
 	// no game stands behind the menu any more.
 	private void Started( bool loaded )
 	{
@@ -319,7 +319,7 @@ public class MenuGame : Menu
 	// An option changed: it is kept in the settings file and the page shows it.
 	private void Keep( )
 	{
-		G.Game.__141();
+		G.Game.SaveSettings();
 		_361 = false;
 	}
 
@@ -338,18 +338,18 @@ public class MenuGame : Menu
 			// With one preset the new game starts at once; with more the player picks one.
 			List<int> presets = Presets();
 			if( presets.Count == 1 )
-				Started( game.__32( presets[0], true ) );
+				Started( game.Restore( presets[0], true ) );
 			else
 				Open( PageNewGame );
 			break;
 		case ACTION.PRESET:
-			Started( game.__32( entry.m_preset, true ) );
+			Started( game.Restore( entry.m_preset, true ) );
 			break;
 		case ACTION.CONTINUE:
-			Started( game.__32( 0 ) );
+			Started( game.Restore( 0 ) );
 			break;
 		case ACTION.SAVE:
-			if( game.__31( 0 ) )
+			if( game.Save( 0 ) )
 				Close();
 			break;
 		case ACTION.OPTIONS:
@@ -360,7 +360,7 @@ public class MenuGame : Menu
 			break;
 		case ACTION.TEXT_LANGUAGE:
 			game.m_textLanguage = ( game.m_textLanguage + 1 ) % game.m_languages.Length;
-			game.__127();
+			game.ReloadFontTextures();
 			Keep();
 			break;
 		case ACTION.AUDIO_LANGUAGE:
@@ -385,24 +385,24 @@ public class MenuGame : Menu
 			break;
 		case ACTION.FONT:
 			game.m_fontSize = ( game.m_fontSize + 1 ) % FontSizes;
-			game.__126();
+			game.ApplyFontSize();
 			Keep();
 			break;
 		case ACTION.ICON:
 			game.m_iconSize = ( game.m_iconSize + 1 ) % IconSizes;
-			game.__128();
-			game.__171( null );
+			game.ApplyIconSize();
+			game.LayoutInventory( null );
 			Keep();
 			break;
 		case ACTION.QUALITY:
-			game.m_quality = game.__124() ? QUALITY.LOW : QUALITY.HIGH;
-			// As the settings are read (Game.__142): quality 0 runs at G.HighFrameRate, any other at G.LowFrameRate.
+			game.m_quality = game.IsHighQuality() ? QUALITY.LOW : QUALITY.HIGH;
+			// As the settings are read (Game.LoadSettings): quality 0 runs at G.HighFrameRate, any other at G.LowFrameRate.
 			Application.targetFrameRate = ( (int)game.m_quality ) == 0 ? G.HighFrameRate : G.LowFrameRate;
 			Keep();
 			break;
 		case ACTION.RESOLUTION:
 			game.m_resolutionIndex = ( game.m_resolutionIndex + 1 ) % game.m_resolutions.Count;
-			game.__129();
+			game.ApplyResolution();
 			Keep();
 			break;
 		}

@@ -71,11 +71,11 @@ public class Player
 		_421 = asset.ReadBool();
 		// If a stored name resolves to null, __227 skips it and that item drops out of the
 		// inventory.
-		_397 = G.Game.__158(asset.ReadString());
+		_397 = G.Game.FindObj(asset.ReadString());
 		int num = asset.ReadInt();
 		for (int index = 0; index < num; ++index)
-			__227(G.Game.__158(asset.ReadString()));
-		m_lastScene = G.Game.__157(asset.ReadString());
+			__227(G.Game.FindObj(asset.ReadString()));
+		m_lastScene = G.Game.FindScene(asset.ReadString());
 		m_lastX1K = asset.ReadInt();
 		m_lastY1K = asset.ReadInt();
 	}
@@ -274,12 +274,12 @@ public class Player
 	}
 
 	/// <summary>
-	/// Route points in _427 are flat x,y pairs in 16-pixel cells, shifted by the scroll of __165.
+	/// Route points in _427 are flat x,y pairs in 16-pixel cells, shifted by the scroll of GetCurrentScene.
 	/// Example: cell (3, 2) with scroll 10 draws at (38, 32).
 	/// </summary>
 	public void __29()
 	{
-		if (G.Game.__145())
+		if (G.Game.IsUIVisible())
 		{
 			Router router = __167();
 			if (router != null && router._427.Count > 2)
@@ -292,9 +292,9 @@ public class Player
 					int num2 = router._427[index + 1];
 					int num3 = router._427[index + 2];
 					int num4 = router._427[index + 3];
-					int x1 = num1 * 16 - G.Game.__165()._347;
+					int x1 = num1 * 16 - G.Game.GetCurrentScene()._347;
 					int y1 = num2 * 16;
-					int x2 = num3 * 16 - G.Game.__165()._347;
+					int x2 = num3 * 16 - G.Game.GetCurrentScene()._347;
 					int y2 = num4 * 16;
 					if (num3 != 0 || num4 != 0)
 					{
@@ -312,7 +312,7 @@ public class Player
 				{
 					int num1 = router._427[index];
 					int num2 = router._427[index + 1];
-					int num3 = num1 * 16 - G.Game.__165()._347;
+					int num3 = num1 * 16 - G.Game.GetCurrentScene()._347;
 					int num4 = num2 * 16;
 					if (num1 != 0 || num2 != 0)
 					{

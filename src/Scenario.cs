@@ -131,10 +131,10 @@ public class Scenario
 			}
 			string text = "success failed (box not started) #" + box._34 + "/" + waits;
 			G.Log( text );
-			G.Game.__143( text );
+			G.Game.Log( text );
 			return;
 		}
-		G.Game.__143( "success ok #" + box._34 );
+		G.Game.Log( "success ok #" + box._34 );
 		box.__27();
 	}
 }

@@ -172,7 +172,7 @@ public class Scene
 	}
 
 	/// <summary>
-	/// Reads what __31 wrote. The scene is not loaded at this point (Game.__32 reset everything), so
+	/// Reads what __31 wrote. The scene is not loaded at this point (Game.Restore reset everything), so
 	/// the shaders are only chosen here and taken by __53.
 	/// </summary>
 	public void __32( Asset asset )
@@ -198,12 +198,12 @@ public class Scene
 				_452[j].SetVisible( shown );
 		}
 
-		_488 = G.Game.__162( asset.ReadString() );
-		_490 = G.Game.__162( asset.ReadString() );
+		_488 = G.Game.FindEffect( asset.ReadString() );
+		_490 = G.Game.FindEffect( asset.ReadString() );
 		for( int j = 0; j < _489.Length; j ++ )
-			_489[j] = G.Game.__162( asset.ReadString() );
+			_489[j] = G.Game.FindEffect( asset.ReadString() );
 		for( int j = 0; j < _491.Length; j ++ )
-			_491[j] = G.Game.__162( asset.ReadString() );
+			_491[j] = G.Game.FindEffect( asset.ReadString() );
 	}
 
 	/// <summary>
@@ -239,8 +239,8 @@ public class Scene
 
 		SortByDepth();
 
-		if( _279 != string.Empty && ( !G.Game.__147() || G.Compare( G.Game.m_playingMusic._290, _279 ) != 0 ) )
-			G.Game.__150( _279 );
+		if( _279 != string.Empty && ( !G.Game.IsMusicPlaying() || G.Compare( G.Game.m_playingMusic._290, _279 ) != 0 ) )
+			G.Game.PlayMusic( _279 );
 	}
 
 	/// <summary>
@@ -289,7 +289,7 @@ public class Scene
 		for( int i = 0; i < _215.Length; i ++ )
 		{
 			_215[i].__289();
-			if( G.Game.__165() != this )
+			if( G.Game.GetCurrentScene() != this )
 				return;
 		}
 		_458.__289();
@@ -298,7 +298,7 @@ public class Scene
 		if( _461 )
 		{
 			__219( EVENT_FRAME, _1, string.Empty, false, false, null );
-			if( G.Game.__165() != this )
+			if( G.Game.GetCurrentScene() != this )
 				return;
 		}
 
@@ -325,7 +325,7 @@ public class Scene
 				if( goal != null && goal.StateIndex == delay._496 )
 					goal.SetState( delay._497 );
 			}
-			if( G.Game.__165() != this )
+			if( G.Game.GetCurrentScene() != this )
 				return;
 		}
 
@@ -350,7 +350,7 @@ public class Scene
 		}
 		else
 		{
-			Player player = G.Game.__166();
+			Player player = G.Game.GetCurrentPlayer();
 			if( player != null && player._420 && player._422 != null && player._422._529 == this )
 			{
 				// The player is kept in the middle third of the screen.
@@ -449,7 +449,7 @@ public class Scene
 	{
 		if( m_walkMarked )
 		{
-			Player player = G.Game.__166();
+			Player player = G.Game.GetCurrentPlayer();
 			if( player == null || player._422 == null || player._422._529 != this || player._422._587 == 0 )
 				m_walkMarked = false;
 			else if( G.Game.m_walkMarkSprite != null )
@@ -546,7 +546,7 @@ public class Scene
 	/// </summary>
 	public void __271( )
 	{
-		Player player = G.Game.__166();
+		Player player = G.Game.GetCurrentPlayer();
 		if( player == null || player._420 == false || player._422 == null || player._422._529 != this )
 			return;
 		__273( player._422.__287(), true );
@@ -582,7 +582,7 @@ public class Scene
 	}
 
 	/// <summary>
-	/// The view has a new size (Game.__129): the scroll is kept within the scene.
+	/// The view has a new size (Game.ApplyResolution): the scroll is kept within the scene.
 	/// </summary>
 	public void __129( )
 	{
@@ -596,7 +596,7 @@ public class Scene
 	public void __281( )
 	{
 		SortByDepth();
-		Player player = G.Game.__166();
+		Player player = G.Game.GetCurrentPlayer();
 		if( player != null && player._422 != null && player._422._529 == this )
 			__273( player._422.__287(), true );
 	}
@@ -659,7 +659,7 @@ public class Scene
 	/// </summary>
 	public SceneObj __254( int x, int y, bool ignorePlayer )
 	{
-		Player player = G.Game.__166();
+		Player player = G.Game.GetCurrentPlayer();
 		SceneObj skip = ignorePlayer && player != null ? player._422 : null;
 		for( int i = _486.Length - 1; i >= 0; i -- )
 			if( _486[i] != skip && Covers( _486[i], x, y ) )

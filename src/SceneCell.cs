@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A 16-pixel cell of an object's walk sheet, column _498 and row _58, with what the data gives
-/// it (Game.__132): flags, speeds, bridges, edges and the actions done from it.
+/// it (Game.LoadScene): flags, speeds, bridges, edges and the actions done from it.
 /// </summary>
 public class SceneCell
 {

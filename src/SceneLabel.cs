@@ -1,5 +1,5 @@
 /// <summary>
-/// A label area of a scene, in pixels, with its title and two flags (Game.__132).
+/// A label area of a scene, in pixels, with its title and two flags (Game.LoadScene).
 /// </summary>
 public class SceneLabel
 {

@@ -180,7 +180,7 @@ public class SceneObj
 
 		// Position is written only for the current scene; other scenes restore from their
 		// placement data.
-		if(G.Game.__165() == _529)
+		if(G.Game.GetCurrentScene() == _529)
 		{
 			G.WriteBool(stream, true);
 			G.WriteShort(stream, __287());
@@ -213,7 +213,7 @@ public class SceneObj
 		m_animSentence = asset.ReadShort();
 		__295(asset.ReadSByte());
 
-		_576 = G.Game.__173(_529._1, asset.ReadString());
+		_576 = G.Game.FindSceneObj(_529._1, asset.ReadString());
 		_577 = asset.ReadShort();
 		_578 = asset.ReadShort();
 
@@ -894,7 +894,7 @@ public class SceneObj
 
 			__316();
 
-			Scene scene = G.Game.__165();
+			Scene scene = G.Game.GetCurrentScene();
 			// Scene event kind 7 with "BEGIN" is raised after movement is set up, so handlers see
 			// the new path state.
 			scene.__219(7, _397._1, "BEGIN", false, false, null);
@@ -918,7 +918,7 @@ public class SceneObj
 		// started.
 		if(_581 != null && _581._292 == 1)
 		{
-			Scene scene = G.Game.__165();
+			Scene scene = G.Game.GetCurrentScene();
 			if (scene == null)
 			{
 				_581 = null;
@@ -942,7 +942,7 @@ public class SceneObj
 							{
 								__295(_msg._367);
 							}
-							G.Game.__180(_msg._422._397, _msg.m_subObj);
+							G.Game.FireTouchEvent(_msg._422._397, _msg.m_subObj);
 						}
 						else
 						{
@@ -972,7 +972,7 @@ public class SceneObj
 							{
 								__295(_msg._367);
 							}
-							G.Game.__181(_msg._422._397, _msg.m_subObj);
+							G.Game.FireUseEvent(_msg._422._397, _msg.m_subObj);
 						}
 						else
 						{
@@ -1002,7 +1002,7 @@ public class SceneObj
 							{
 								__295(_msg._367);
 							}
-							G.Game.__182(_msg.m_objA, _msg.m_objB, _msg.m_subObj, _msg.m_twice);
+							G.Game.FireGiveEvent(_msg.m_objA, _msg.m_objB, _msg.m_subObj, _msg.m_twice);
 						}
 						else
 						{
@@ -1160,7 +1160,7 @@ public class SceneObj
 							}
 							if (_msg._31 != string.Empty)
 							{
-								G.Game.__174(_msg._31, _msg._344);
+								G.Game.StartDialog(_msg._31, _msg._344);
 							}
 						}
 						else
@@ -1244,7 +1244,7 @@ public class SceneObj
 			}
 		}
 
-		G.Game.__151();
+		G.Game.StopVoice();
 	}
 
 	public int __313(Sentence sentence, int indexParagraph)
@@ -1331,17 +1331,17 @@ public class SceneObj
 		_563 = 0;
 		_564 = 0;
 
-		G.WrapText(_565, _566, _567, _568, lines[indexParagraph], G.Game.__115(), width);
+		G.WrapText(_565, _566, _567, _568, lines[indexParagraph], G.Game.GetFont(), width);
 
 		__314();
 
 		if (sentence._49 == null)
 		{
-			G.Game.__152(string.Empty);
+			G.Game.PlayVoice(string.Empty);
 		}
 		else
 		{
-			G.Game.__152(sentence._49.__49(indexParagraph));
+			G.Game.PlayVoice(sentence._49.__49(indexParagraph));
 		}
 
 		return indexParagraph;
@@ -1396,7 +1396,7 @@ public class SceneObj
 		_571 = 0;
 
 		// CJK reading time counts characters; other scripts use the summed line widths.
-		if( G.Game.__125() == Localization.ALPHABET.CJK )
+		if( G.Game.GetAlphabet() == Localization.ALPHABET.CJK )
 		{
 			_572 = Localization.GetSubtitleDuration( length1 );
 		}
@@ -1615,7 +1615,7 @@ public class SceneObj
 						G.Game.m_isAnimationLocked = false;
 						m_animDialog = string.Empty;
 						m_animSentence = 0;
-						G.Game.__174(_animDialog, _animSentence);
+						G.Game.StartDialog(_animDialog, _animSentence);
 					}
 				}
 			}
@@ -1625,7 +1625,7 @@ public class SceneObj
 		// Stage 2 message: the action animation is playing and the command fires at a trigger
 		// frame; -2 uses the animation's own trigger frame, -1 waits for the clip to end, any
 		// other value is a frame index.
-		if (_581 != null && _581._292 == 2 && G.Game.__165() != null)
+		if (_581 != null && _581._292 == 2 && G.Game.GetCurrentScene() != null)
 		{
 			bool flagEnd = false;
 			switch (_581._368)
@@ -1662,7 +1662,7 @@ public class SceneObj
 			}
 			if (flagEnd)
 			{
-				Scene scene = G.Game.__165();
+				Scene scene = G.Game.GetCurrentScene();
 
 				int m_cmd = _581._55;
 				SceneObj m_sceneObj = _581._422;
@@ -1685,13 +1685,13 @@ public class SceneObj
 				switch (m_cmd)
 				{
 					case (int)CMD.TOUCH:
-						G.Game.__180(m_sceneObj._397, m_subObj);
+						G.Game.FireTouchEvent(m_sceneObj._397, m_subObj);
 						break;
 					case (int)CMD.USE:
-						G.Game.__181(m_sceneObj._397, m_subObj);
+						G.Game.FireUseEvent(m_sceneObj._397, m_subObj);
 						break;
 					case (int)CMD.GIVE:
-						G.Game.__182(m_objA, m_objB, m_subObj, m_twice);
+						G.Game.FireGiveEvent(m_objA, m_objB, m_subObj, m_twice);
 						break;
 					case (int)CMD.USE_ON:
 						scene.__277(m_objA, m_label);
@@ -1713,7 +1713,7 @@ public class SceneObj
 							}
 							if (m_filename != string.Empty)
 							{
-								G.Game.__174(m_filename, m_sentence);
+								G.Game.StartDialog(m_filename, m_sentence);
 							}
 						}
 						break;
@@ -1833,7 +1833,7 @@ public class SceneObj
 			_589 = G.CentreInCell(_589);
 			Stop();
 
-			Scene scene = G.Game.__165();
+			Scene scene = G.Game.GetCurrentScene();
 			scene.__219(7, _397._1, "END", false, false, null);
 		}
 		else
@@ -1963,7 +1963,7 @@ public class SceneObj
 		// new one.
 		if (_592 == keyBefore) return true;
 
-		Scene scene = G.Game.__165();
+		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null) return true;
 
 		if (keyBefore != string.Empty)
@@ -2200,8 +2200,8 @@ public class SceneObj
 		string[] textArray = new string[cnt];
 		Point[] pointArray = new Point[cnt];
 
-		int marginScreen = G.Game.__115().m_spaceWidth;
-		int marginUp = G.Game.__115().m_rowHeight / 2; // marginUp = marginDown 와 같다고 가정하고 변수를 하나만 만듬.
+		int marginScreen = G.Game.GetFont().m_spaceWidth;
+		int marginUp = G.Game.GetFont().m_rowHeight / 2; // marginUp = marginDown 와 같다고 가정하고 변수를 하나만 만듬.
 
 		// NOTE: 대화할 사물의 screenPos를 구하는 부분
 		int screenX = 0;
@@ -2319,11 +2319,11 @@ public class SceneObj
 
 		if (_397 == null)
 		{
-			G.Game.__115().Draw( G.Game.m_textColor, ref textArray, ref pointArray, 1.0f );
+			G.Game.GetFont().Draw( G.Game.m_textColor, ref textArray, ref pointArray, 1.0f );
 		}
 		else
 		{
-			G.Game.__115().Draw( _397._385, ref textArray, ref pointArray, 1.0f );
+			G.Game.GetFont().Draw( _397._385, ref textArray, ref pointArray, 1.0f );
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class Sprite
 
 		// Images of a game with straight alpha (m_isStraightAlpha) are drawn post-multiplied, others
 		// premultiplied, as GraphicsDevice tints them.
-		m_material = new Material( G.Game.__116( G.Game.m_isStraightAlpha ? SHADER.ALPHA_POSTMULTIPLIED : SHADER.ALPHA_PREMULTIPLIED ) );
+		m_material = new Material( G.Game.GetShader( G.Game.m_isStraightAlpha ? SHADER.ALPHA_POSTMULTIPLIED : SHADER.ALPHA_PREMULTIPLIED ) );
 		m_material.mainTexture = m_texture;
 	}
 

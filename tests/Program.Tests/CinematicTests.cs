@@ -32,14 +32,14 @@ public class CinematicTests
 
 	static bool GoneOn( )
 	{
-		return Game.__163( "after" ) != null;
+		return Game.FindVariable( "after" ) != null;
 	}
 
 	[Fact]
 	public void ACinematicShowsEachSubtitleAtItsTimeThenTheGameGoesOn()
 	{
 		Host host = Play( false );
-		Assert.Same( Game.__161( "Cintro" ), Game.m_cinematicPlayer._9 );
+		Assert.Same( Game.FindCinematic( "Cintro" ), Game.m_cinematicPlayer._9 );
 		host.Frames( 14 );
 		int plain = host.Draws(); // 0.5 s: the subtitle due adds a draw a line
 		host.Frames( 29 );

@@ -98,7 +98,7 @@ public class DataTests
 		Assert.Same( b7, b5._442.Single() );
 		Assert.Equal( "9", b7.m_onResolve.instructions[0]._614[0] );
 
-		Obj hero = g.__158( "ohero" );
+		Obj hero = g.FindObj( "ohero" );
 		Assert.Equal( new[] { 1, 2, 3, 4, 16, 32 }, new[] { hero._373, hero._374, hero._375, hero._376, hero._377, hero._378 } );
 		Assert.Equal( new Color( 1f, 0f, 0f ), hero._385 );
 		Assert.Equal( new[] { "Hero|Man", "Heros" }, hero._386._630 );
@@ -121,15 +121,15 @@ public class DataTests
 		Assert.Same( hero._391[3], hero.__218( "talk" ).m_sprites.Single() );
 		Assert.Equal( "Ohero", hero._394[0]._631 );
 		Assert.Equal( "set", hero._394[0]._50.instructions[0]._608 );
-		Assert.Same( hero._391, g.__158( "Ocopy" )._391 );
+		Assert.Same( hero._391, g.FindObj( "Ocopy" )._391 );
 
-		Player pl = g.__160( "Phero" );
+		Player pl = g.FindPlayer( "Phero" );
 		Assert.Same( pl, g.m_players[1] );
 		Assert.True( pl._419 && g.m_needDoors );
 		Assert.Equal( 21, pl._394[0]._55 );
 
-		Scene room = g.__157( "Sroom" );
-		Effect night = g.__162( "Xnight" );
+		Scene room = g.FindScene( "Sroom" );
+		Effect night = g.FindEffect( "Xnight" );
 		Assert.Equal( new[] { 64, 32, 4, 2 }, new[] { room._16, room._17, room._463, room._464 } );
 		Assert.Equal( 2, room._448.m_sprites.Length );
 		Assert.Same( night, room._454 );
@@ -165,7 +165,7 @@ public class DataTests
 		Goal goal = room._462[0];
 		Assert.Equal( ( "quest", "end", "set" ), ( goal.Name, goal.States[1].Name, goal.States[1].EnterScript.instructions[0]._608 ) );
 
-		Dialog chat = g.__159( "Dchat" );
+		Dialog chat = g.FindDialog( "Dchat" );
 		Sentence hello = chat.__33( 1 );
 		Assert.Equal( ( "Ohero", 7 ), ( hello._40, hello.m_onSuccess ) );
 		Assert.Equal( new[] { "Hi", "Bye" }, hello._8.__483() );
@@ -174,7 +174,7 @@ public class DataTests
 		Assert.Same( hello, chat.__33( 2 )._32 );
 		Assert.Equal( new[] { 1 }, chat._30 );
 
-		Cinematic intro = g.__161( "Cintro" );
+		Cinematic intro = g.FindCinematic( "Cintro" );
 		Assert.Equal( ( 2.5f, "intro_fr.mp4", true ), ( intro._5, intro._2[1], intro._6 ) );
 		Assert.Empty( intro._4[0] );
 		CinematicText sub = intro._4[1].Single();
@@ -193,15 +193,15 @@ public class DataTests
 		Application.systemLanguage = SystemLanguage.French;
 		Host host = Host.Boot( w );
 		Game g = Host.Game;
-		Assert.Equal( ( 1, 1, "Heros" ), ( g.m_textLanguage, g.m_audioLanguage, g.__158( "Ohero" )._386.__482() ) );
+		Assert.Equal( ( 1, 1, "Heros" ), ( g.m_textLanguage, g.m_audioLanguage, g.FindObj( "Ohero" )._386.__482() ) );
 		g.m_textLanguage = 0; g.m_subtitle = SUBTITLE.MANUAL; g.m_soundVolume = 3; g.m_voiceVolume = 4; g.m_songVolume = 5;
 		g.m_fontSize = 7; g.m_iconSize = 5; g.m_quality = QUALITY.LOW; g.m_optionNewgame = 2;
-		g.__141();
+		g.SaveSettings();
 		Host.Boot( w, host.Folder );
 		Application.systemLanguage = SystemLanguage.English;
 		g = Host.Game;
 		Assert.Equal( ( 0, 1, SUBTITLE.MANUAL, 3, 4, 5, 7, 5, QUALITY.LOW, 2 ),
 			( g.m_textLanguage, g.m_audioLanguage, g.m_subtitle, g.m_soundVolume, g.m_voiceVolume, g.m_songVolume, g.m_fontSize, g.m_iconSize, g.m_quality, g.m_optionNewgame ) );
-		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g.m_fontScale, g.m_iconWidth, g.__158( "Ohero" )._386.__482() ) );
+		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g.m_fontScale, g.m_iconWidth, g.FindObj( "Ohero" )._386.__482() ) );
 	}
 }

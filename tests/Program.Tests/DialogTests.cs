@@ -14,7 +14,7 @@ public class DialogTests
 
 	static SceneObj Bob( )
 	{
-		return Host.Game.__165().__158( "oBob" );
+		return Host.Game.GetCurrentScene().__158( "oBob" );
 	}
 
 	static GameWriter.Sentence Line( int id, string speaker, string text, params GameWriter.Sentence[] children )
@@ -92,16 +92,16 @@ public class DialogTests
 		// "Secret" is hidden: the choice above the bottom one is "Ask".
 		Pick( host, 1, false );
 		// The scene's voice says it, as there is no player.
-		Assert.Same( Host.Game.__165()._458, Menu._40 );
+		Assert.Same( Host.Game.GetCurrentScene()._458, Menu._40 );
 		Assert.Contains( "Ask", Menu._40._565 );
 		UntilChoices( host );
-		Sentence ask = Host.Game.__159( "dChat" ).__33( 2 );
+		Sentence ask = Host.Game.FindDialog( "dChat" ).__33( 2 );
 		Assert.True( ask._52 );
 		Assert.False( ask._51 );
 		// Ask showed "Secret" and hid "Bye": "Secret" alone is offered now.
 		Assert.Equal( 1, Menu._344.__41() );
 		Pick( host, 0 );
-		Assert.True( Host.Game.__159( "dChat" ).__33( 3 )._52 );
+		Assert.True( Host.Game.FindDialog( "dChat" ).__33( 3 )._52 );
 		Assert.Null( Host.Var( "ended" ) );
 		Pick( host, 0 );
 		Assert.False( Menu.__23() );
@@ -112,8 +112,8 @@ public class DialogTests
 		G.GetFont().Draw( "x", 0, 0, Color.white );
 		Assert.Equal( Graphics.drawCalls - before, talking - host.Draws() );
 		// A save keeps what was said and shown.
-		Assert.True( Host.Game.__31( 0 ) && Host.Game.__32( 0 ) );
-		Dialog chat = Host.Game.__159( "dChat" );
+		Assert.True( Host.Game.Save( 0 ) && Host.Game.Restore( 0 ) );
+		Dialog chat = Host.Game.FindDialog( "dChat" );
 		Assert.Equal( new[] { true, false, true }, new[] { chat.__33( 2 )._52, chat.__33( 2 )._51, chat.__33( 4 )._52 } );
 	}
 

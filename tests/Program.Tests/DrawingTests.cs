@@ -48,7 +48,7 @@ public class DrawingTests
 		Assert.True( host.Draws() > scene );
 
 		host.Seconds( 0.4f );
-		SceneObj mate = Game.__165()._215[1];
+		SceneObj mate = Game.GetCurrentScene()._215[1];
 		Assert.True( mate.__315() );
 		Assert.True( host.Draws() > scene );
 	}
@@ -66,10 +66,10 @@ public class DrawingTests
 		Host host = Enter( w );
 		int both = host.Draws();
 		host.Seconds( 0.3f );
-		Assert.Null( Game.__165()._488 );
+		Assert.Null( Game.GetCurrentScene()._488 );
 		int back = host.Draws();
 		host.Seconds( 0.4f );
-		Assert.Null( Game.__165()._490 );
+		Assert.Null( Game.GetCurrentScene()._490 );
 		int none = host.Draws();
 		Assert.Equal( ( 3, 1 ), ( both - back, back - none ) );
 	}
@@ -117,13 +117,13 @@ public class DrawingTests
 		Assert.Equal( 1, Game.m_fade );
 		host.Seconds( 0.5f );
 		Assert.InRange( G.FadeMaterial.color.a, 0.05f, 0.95f );
-		Assert.Null( Game.__163( "enter" ) );
+		Assert.Null( Game.FindVariable( "enter" ) );
 		host.Seconds( 0.9f );
 		Assert.Equal( 1f, G.FadeMaterial.color.a );
-		Assert.Equal( "1", Game.__163( "enter" )._633 );
-		Assert.Null( Game.__163( "exit" ) );
+		Assert.Equal( "1", Game.FindVariable( "enter" )._633 );
+		Assert.Null( Game.FindVariable( "exit" ) );
 		host.Seconds( 1.5f );
 		Assert.Equal( 0, Game.m_fade );
-		Assert.Equal( "1", Game.__163( "exit" )._633 );
+		Assert.Equal( "1", Game.FindVariable( "exit" )._633 );
 	}
 }

@@ -5,7 +5,7 @@ using System.IO.Compression;
 using System.Text;
 
 /// <summary>
-/// Writes a small game (data file and graphics file) in the layout Game.__70 reads, with G's
+/// Writes a small game (data file and graphics file) in the layout Game.LoadGameData reads, with G's
 /// writers. Texts that hold one value per language (titles, texts, menu terms) separate languages
 /// with '^' ('|' stays inside a language: it parts a Term); the last one repeats for the rest.
 /// </summary>

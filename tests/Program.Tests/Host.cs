@@ -51,7 +51,7 @@ public class Host
 		Host host = Boot( writer, folder );
 		host.Frames( 1 );
 		Game.m_menuGame.Close();
-		Game.__169( scene );
+		Game.ChangeScene( scene );
 		return host;
 	}
 
@@ -100,7 +100,7 @@ public class Host
 	/// <summary>The value of the game variable, or null when it is not set.</summary>
 	public static string Var( string name )
 	{
-		Variable v = Game.__163( name );
+		Variable v = Game.FindVariable( name );
 		return v == null ? null : v._633;
 	}
 

@@ -5,7 +5,7 @@ using W = GameWriter;
 
 /// <summary>
 /// Issue 8: take, takeWithFx, dump, has, the inventory bar, using items and switching player. The
-/// game is entered as a jump enters a scene (Game.__169); the scene's enter script makes the party.
+/// game is entered as a jump enters a scene (Game.ChangeScene); the scene's enter script makes the party.
 /// </summary>
 public class InventoryTests
 {
@@ -49,7 +49,7 @@ public class InventoryTests
 		Host host = Host.Boot( w );
 		host.Frames( 2 );
 		Game.m_menuGame.Close();
-		Game.__169( "Sroom" );
+		Game.ChangeScene( "Sroom" );
 		host.Frames( 2 );
 		return host;
 	}
@@ -61,7 +61,7 @@ public class InventoryTests
 
 	static Rectangle Bag { get { return Game.m_slotRects[Game.m_slotRects.Length - 1]; } }
 
-	static Obj O( string name ) { return Game.__158( name ); }
+	static Obj O( string name ) { return Game.FindObj( name ); }
 
 	[Fact]
 	public void TakenItemsShowInTheBarAndOneUsedOnAnObjectCombines()
@@ -76,7 +76,7 @@ public class InventoryTests
 			Flow( Instruction.COMMAND.IF, 4, 5, "has" ).P( "Phero" ).O( "O1" ),
 			Cmd( "set", "kept", "yes" ) ) );
 		Host host = Enter( w );
-		Player hero = Game.__166();
+		Player hero = Game.GetCurrentPlayer();
 		Assert.Equal( "Phero", hero._1 );
 		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, hero._54 );
 
@@ -91,7 +91,7 @@ public class InventoryTests
 		// The held item's icon is the cursor: it follows the pointer.
 		Assert.Equal( Game.m_slotRects[1].Centre(), O( "O1" )._389.m_rect.Centre() );
 
-		Click( host, Game.__165().__158( O( "Otree" ) )._408 );
+		Click( host, Game.GetCurrentScene().__158( O( "Otree" ) )._408 );
 		Assert.Equal( "yes", Var( "had" ) );
 		Assert.Null( Var( "kept" ) );
 		Assert.Null( Game.m_heldItem );
@@ -106,11 +106,11 @@ public class InventoryTests
 		W.Scene room;
 		Enter( Writer( out room, Cmd( "show" ).O( "O1", "O2" ), Cmd( "take" ).P( "Phero" ).O( "O1", "O2" ),
 			Cmd( "dump" ).O( "O1" ), Cmd( "show" ).O( "O1", "O2" ) ) );
-		Scene scene = Game.__165();
+		Scene scene = Game.GetCurrentScene();
 		Assert.Equal( 1, scene.__158( O( "O1" ) )._545 );
 		Assert.Empty( Game.m_players[0]._54 );
 		Assert.Equal( 0, scene.__158( O( "O2" ) )._545 );
-		Assert.Equal( new[] { O( "O2" ) }, Game.__166()._54 );
+		Assert.Equal( new[] { O( "O2" ) }, Game.GetCurrentPlayer()._54 );
 	}
 
 	[Fact]
@@ -118,7 +118,7 @@ public class InventoryTests
 	{
 		W.Scene room;
 		Host host = Enter( Writer( out room, Cmd( "take" ).P( "Phero" ).O( "O1", "O2", "O3", "O4", "O5" ) ) );
-		Player hero = Game.__166();
+		Player hero = Game.GetCurrentPlayer();
 		Assert.Equal( 4, Game.m_itemSlotCount );
 		host.Click( 640, 300, 5, 1 );
 		Assert.True( Game.m_isInventoryOpen );
@@ -156,7 +156,7 @@ public class InventoryTests
 		Click( host, Game.m_slotRects[1] );
 		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 2] );
 		Assert.Equal( "yes", Var( "mate" ) );
-		Assert.Equal( "Phero", Game.__166()._1 );
+		Assert.Equal( "Phero", Game.GetCurrentPlayer()._1 );
 	}
 
 	[Fact]
@@ -165,7 +165,7 @@ public class InventoryTests
 		W.Scene room;
 		Host host = Enter( Writer( out room, Cmd( "takeWithFx" ).P( "Phero" ).O( "O1", "O2" ) ) );
 		Assert.Equal( 2, Game.m_takers.Count );
-		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, Game.__166()._54 );
+		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, Game.GetCurrentPlayer()._54 );
 		for( int i = 0; i < 60 && Game.m_takers[0]._24 <= 0f; i ++ )
 			host.Frames( 1 );
 		Assert.True( Game.m_takers[0]._24 > 0f );
@@ -190,19 +190,19 @@ public class InventoryTests
 
 		Click( host, Bag );
 		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 2] );
-		Assert.Equal( "Pmate", Game.__166()._1 );
-		Assert.Equal( O( "Omate" ), Game.__166()._422._397 );
+		Assert.Equal( "Pmate", Game.GetCurrentPlayer()._1 );
+		Assert.Equal( O( "Omate" ), Game.GetCurrentPlayer()._422._397 );
 		Assert.Equal( "Pmate", Var( "switched" ) );
 		Assert.Equal( 0, Game.m_fade );
 
 		// Pmate's party now shows Phero then Pfar.
 		Click( host, Bag );
 		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 3] );
-		Assert.Equal( "Pfar", Game.__166()._1 );
+		Assert.Equal( "Pfar", Game.GetCurrentPlayer()._1 );
 		Assert.NotEqual( 0, Game.m_fade );
 		host.Seconds( 1 );
-		Assert.Equal( "Sfar", Game.__165()._1 );
-		Assert.Equal( O( "Ofar" ), Game.__166()._422._397 );
+		Assert.Equal( "Sfar", Game.GetCurrentScene()._1 );
+		Assert.Equal( O( "Ofar" ), Game.GetCurrentPlayer()._422._397 );
 		Assert.Equal( "Sfar", Var( "arrived" ) );
 	}
 }

@@ -9,12 +9,12 @@ using static Host;
 /// </summary>
 public class MenuTests
 {
-	// The save a new game starts from: this game as Game.__31 writes it when in scene index scene.
+	// The save a new game starts from: this game as Game.Save writes it when in scene index scene.
 	static byte[] Preset( GameWriter w, int scene )
 	{
 		Host host = Host.Boot( w );
 		Host.Game.m_sceneIndex = scene;
-		Host.Game.__31( 0 );
+		Host.Game.Save( 0 );
 		return File.ReadAllBytes( Path.Combine( host.Folder, "game0.sav" ) );
 	}
 
@@ -37,7 +37,7 @@ public class MenuTests
 		Assert.Equal( 1, Host.Game.m_menuGame._34 );
 		Pick( host, 0, 3 ); // New game, Options, Quit
 		Assert.False( Host.Game.m_menuGame.__23() );
-		Assert.Equal( "Sstart", Host.Game.__165()._1 );
+		Assert.Equal( "Sstart", Host.Game.GetCurrentScene()._1 );
 		Assert.Equal( "yes", Var( "loaded" ) );
 	}
 
@@ -83,11 +83,11 @@ public class MenuTests
 		Assert.False( Host.Game.m_menuGame.__23() );
 		host = Host.Boot( w, host.Folder );
 		host.Frames( 2 );
-		Assert.Null( Host.Game.__165() );
+		Assert.Null( Host.Game.GetCurrentScene() );
 		Pick( host, 1, 4 ); // New game, Continue, Options, Quit
-		Assert.Equal( "Snext", Host.Game.__165()._1 );
+		Assert.Equal( "Snext", Host.Game.GetCurrentScene()._1 );
 		Assert.Equal( "7", Var( "v" ) );
-		Assert.Contains( Host.Game.__158( "Okey" ), Host.Game.__160( "Phero" )._54 );
+		Assert.Contains( Host.Game.FindObj( "Okey" ), Host.Game.FindPlayer( "Phero" )._54 );
 	}
 
 	[Fact]

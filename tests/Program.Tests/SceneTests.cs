@@ -49,9 +49,9 @@ public class SceneTests
 	static Host NewGame( GameWriter w, string scene )
 	{
 		Host first = Host.Boot( w );
-		Game.__140();
+		Game.Reset();
 		Game.m_sceneIndex = System.Array.FindIndex( Game.m_scenes, s => s._1 == scene );
-		Assert.True( Game.__31( 0 ) );
+		Assert.True( Game.Save( 0 ) );
 		w.Presets.Add( new Preset { Value = 1, Save = File.ReadAllBytes( Path.Combine( first.Folder, "game0.sav" ) ) } );
 		Host host = Host.Boot( w );
 		host.Frames( 1 );
@@ -74,14 +74,14 @@ public class SceneTests
 	{
 		Host host = NewGame( World(), "Sintro" );
 		Assert.False( Game.m_menuGame.__23() );
-		Assert.Equal( "S1", Game.__165()._1 );
+		Assert.Equal( "S1", Game.GetCurrentScene()._1 );
 		Assert.Equal( "x0e1", Var( "order" ) );
 		Assert.Equal( "Sintro", Game.m_scenes[Game.m_previousSceneIndex]._1 );
 		// The door is taken where it stands: the player has no cell to walk to it from.
 		host.Click( 15, 70 );
-		Assert.Equal( "S2", Game.__165()._1 );
+		Assert.Equal( "S2", Game.GetCurrentScene()._1 );
 		Assert.Equal( "x0e1x1e2", Var( "order" ) );
-		Assert.Same( Game.__165().__158( "Ohero" ), Game.__166()._422 );
+		Assert.Same( Game.GetCurrentScene().__158( "Ohero" ), Game.GetCurrentPlayer()._422 );
 	}
 
 	[Fact]
@@ -100,8 +100,8 @@ public class SceneTests
 		// The change to c was queued from state a: the goal has left a, so it is dropped.
 		host.Frames( 10 );
 		Assert.Equal( "ggBT", Var( "log" ) );
-		Assert.Equal( 1, Game.__165().__253( "quest" ).StateIndex );
-		Assert.Empty( Game.__165()._487 );
+		Assert.Equal( 1, Game.GetCurrentScene().__253( "quest" ).StateIndex );
+		Assert.Empty( Game.GetCurrentScene()._487 );
 	}
 
 	[Fact]
@@ -111,9 +111,9 @@ public class SceneTests
 		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { _34 = 1, Text = "Far away" } } } );
 		w.Scenes[2].Events[0].Script.Add( Cmd( "talk" ).D( "Dvoice" ) );
 		Host host = Enter( w, "S2" );
-		Assert.True( Game.__165()._458.__315() );
+		Assert.True( Game.GetCurrentScene()._458.__315() );
 		host.Seconds( 10 );
-		Assert.False( Game.__165()._458.__315() );
+		Assert.False( Game.GetCurrentScene()._458.__315() );
 		Assert.False( Game.m_menuDialog.__23() );
 	}
 
@@ -123,29 +123,29 @@ public class SceneTests
 		W w = World();
 		w.Scenes[2].Events[0].Script.AddRange( new[] { Cmd( "startGoal", "quest", "b" ), Cmd( "hideBackground" ).S( "S2" ) } );
 		Host host = Enter( w, "S1" );
-		Game.__169( "S2" );
+		Game.ChangeScene( "S2" );
 		host.Frames( 1 );
-		Game.__165().__158( "Ohero" )._588 = 150000;
-		Assert.True( Game.__31( 3 ) );
-		Game.__169( "S1" );
-		Game.__140();
-		Assert.Null( Game.__165() );
-		Assert.True( Game.__32( 3 ) );
-		Scene scene = Game.__165();
+		Game.GetCurrentScene().__158( "Ohero" )._588 = 150000;
+		Assert.True( Game.Save( 3 ) );
+		Game.ChangeScene( "S1" );
+		Game.Reset();
+		Assert.Null( Game.GetCurrentScene() );
+		Assert.True( Game.Restore( 3 ) );
+		Scene scene = Game.GetCurrentScene();
 		Assert.Equal( "S2", scene._1 );
 		Assert.Equal( "S2", Var( "loaded" ) );
 		Assert.Equal( 1, scene.__253( "quest" ).StateIndex );
 		Assert.False( scene._448.m_visible );
-		Assert.True( Game.__157( "S1" )._448.m_visible );
+		Assert.True( Game.FindScene( "S1" )._448.m_visible );
 		Assert.Equal( 150, scene.__158( "Ohero" ).__287() );
-		Assert.Same( scene.__158( "Ohero" ), Game.__166()._422 );
+		Assert.Same( scene.__158( "Ohero" ), Game.GetCurrentPlayer()._422 );
 	}
 
 	[Fact]
 	public void WorldViewAndScreenRoundTripWithinTheScene( )
 	{
 		Host host = Enter( World(), "S1" );
-		Scene s = Game.__165();
+		Scene s = Game.GetCurrentScene();
 		// Entering centres the camera on the player, kept within the scene.
 		Assert.Equal( 0, s._347 );
 		Assert.Equal( 320, s.__273( 600, true ) );
@@ -176,7 +176,7 @@ public class SceneTests
 		Assert.Equal( 10, s.__258( 330, true ) );
 		Assert.Equal( 330, s.__258( 330, false ) );
 		// The camera brings the player back into the middle third of the screen (from 106).
-		Game.__166()._422._588 = 200000;
+		Game.GetCurrentPlayer()._422._588 = 200000;
 		host.Frames( 1 );
 		Assert.Equal( 94, s._347 );
 	}
@@ -185,10 +185,10 @@ public class SceneTests
 	public void HitTestsFindTheTopObjectItsSubObjectLabelsAndDoors( )
 	{
 		Host host = Enter( World(), "S1" );
-		Scene s = Game.__165();
+		Scene s = Game.GetCurrentScene();
 		SceneObj hero = s.__158( "Ohero" ), box = s.__158( "Obox" );
 		Assert.Null( s.__254( 105, 105, false ) );
-		Game.__172( "S1", "Obox", true );
+		Game.SetObjVisible( "S1", "Obox", true );
 		host.Frames( 1 );
 		Assert.Same( box, s.__254( 105, 105, false ) );
 		Assert.Equal( "lid", s.__255( box, 105, 105 )._290 );
@@ -236,14 +236,14 @@ public class SceneTests
 		w.AddScene( "S2" );
 		Host host = Enter( w, "Swalk" );
 		// A delay whose script loads a save of this scene, another delay still queued.
-		Assert.True( Game.__31( 0 ) );
-		Game.__165().__219( 2, "go", "", false, false, null );
+		Assert.True( Game.Save( 0 ) );
+		Game.GetCurrentScene().__219( 2, "go", "", false, false, null );
 		host.Frames( 10 );
-		Assert.Equal( "Swalk", Game.__165()._1 );
+		Assert.Equal( "Swalk", Game.GetCurrentScene()._1 );
 		// The player takes a door on arrival while an object after it in the scene chases another.
 		host.Click( 260, 10, 1 );
-		for( int i = 0; i < 100 && Game.__165()._1 == "Swalk"; i ++ )
+		for( int i = 0; i < 100 && Game.GetCurrentScene()._1 == "Swalk"; i ++ )
 			host.Frames( 1 );
-		Assert.Equal( "S2", Game.__165()._1 );
+		Assert.Equal( "S2", Game.GetCurrentScene()._1 );
 	}
 }

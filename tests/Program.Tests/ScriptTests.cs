@@ -29,7 +29,7 @@ public class ScriptTests
 
 	static Goal Door( )
 	{
-		return Host.Game.__165().__253( "door" );
+		return Host.Game.GetCurrentScene().__253( "door" );
 	}
 
 	[Fact]
@@ -122,10 +122,10 @@ public class ScriptTests
 		Host host = Play( Boxes( Cmd( "set", "log", "" ), Cmd( "startGoal", "door", "open" ), Cmd( "success", "1" ),
 			Cmd( "destiny", "2", "3" ) ) );
 		host.Frames( 1 );
-		Assert.True( Host.Game.__31( 0 ) );
-		Host.Game.__140();
+		Assert.True( Host.Game.Save( 0 ) );
+		Host.Game.Reset();
 		Assert.Null( Var( "solved" ) );
-		Assert.True( Host.Game.__32( 0 ) );
+		Assert.True( Host.Game.Restore( 0 ) );
 		Assert.Equal( "1", Var( "solved" ) );
 		Assert.Equal( "E2", Var( "log" ) );
 		Assert.Equal( 1, Door().StateIndex );
@@ -214,7 +214,7 @@ public class ScriptTests
 		Task run = Task.Run( () =>
 		{
 			Host host = Play( w );
-			SceneObj so = Host.Game.__165().__158( "Oa" );
+			SceneObj so = Host.Game.GetCurrentScene().__158( "Oa" );
 			so.__293( "TALK" );
 			host.Seconds( 2f );
 			so.__293( "MUTE" );

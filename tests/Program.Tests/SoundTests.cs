@@ -5,7 +5,7 @@ using static GameWriter;
 
 /// <summary>
 /// Issue 12: effects, songs with fades, a saved song, voices. Scripts run from the scene's enter
-/// event and its delays; the game's time moves 25 ms a frame (Game.__28 caps the step).
+/// event and its delays; the game's time moves 25 ms a frame (Game.Update caps the step).
 /// </summary>
 public class SoundTests
 {
@@ -80,7 +80,7 @@ public class SoundTests
 		GameWriter w = Room( Event( 12, "Sroom", "", Cmd( "playSong", "song.wav", "80" ), Cmd( "save" ), Cmd( "stopSong" ) ) );
 		Host host = Enter( w, "song.wav", MakeWav( 800 ) );
 		Assert.Null( Game.m_playingMusic );
-		Assert.True( Game.__32( 0 ) );
+		Assert.True( Game.Restore( 0 ) );
 		host.Frames( 5 );
 		Assert.Equal( "song.wav", Game.m_playingMusic._290 );
 		Assert.Equal( 0.8f, Game.m_playingMusic.__478(), 3 );

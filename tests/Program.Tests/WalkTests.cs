@@ -9,7 +9,7 @@ public class WalkTests
 {
 	static Game Game { get { return Host.Game; } }
 
-	static SceneObj Hero { get { return Game.__166()._422; } }
+	static SceneObj Hero { get { return Game.GetCurrentPlayer()._422; } }
 
 	// Phero plays Ohero, standing in cell 1_1 and walking 8 pixels a frame over the given grid.
 	static GameWriter Walk( out W.Scene scene, params string[] rows )
@@ -160,7 +160,7 @@ public class WalkTests
 		scene.Events[0].Script.Add( Cmd( "startPath" ).O( "Obox" ) );
 		scene.Events.Add( Event( 10, "Obox", "gate", Cmd( "cat", "log", "gate" ) ) );
 		Host host = Enter( w );
-		SceneObj o = Game.__165().__158( "Obox" );
+		SceneObj o = Game.GetCurrentScene().__158( "Obox" );
 		// 400 pixels a second make 10 a frame.
 		Assert.Equal( 50, o.__287() );
 		host.Frames( 9 );
@@ -182,7 +182,7 @@ public class WalkTests
 		Host host = Enter( w );
 		host.Frames( 40 );
 		Assert.Equal( new[] { 11, 6 }, new[] { Hero.__291(), Hero.__292() } );
-		Game.__165().__158( "Obox" )._588 = 40000;
+		Game.GetCurrentScene().__158( "Obox" )._588 = 40000;
 		host.Frames( 40 );
 		Assert.Equal( new[] { 1, 6 }, new[] { Hero.__291(), Hero.__292() } );
 		Assert.Equal( 0, Hero._587 );
