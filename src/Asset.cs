@@ -77,7 +77,7 @@ public class Asset
 	{
 		Term term = new Term();
 		for( int i = 0; i < G.Game.m_languages.Length; i ++ )
-			term._630[i] = ReadString();
+			term.m_texts[i] = ReadString();
 		return term;
 	}
 

@@ -1,4 +1,4 @@
-// The actions a Message carries (Message._55).
+// The actions a Message carries (Message.m_command).
 public enum CMD
 {
 	TOUCH = 1,

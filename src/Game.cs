@@ -277,7 +277,7 @@ public class Game
 
 	public string GetTextLanguageTitle( )
 	{
-		return Localization.LanguageNames._630[G.Game.m_textLanguage];
+		return Localization.LanguageNames.m_texts[G.Game.m_textLanguage];
 	}
 
 	public string GetAudioLanguage( )
@@ -287,17 +287,17 @@ public class Game
 
 	public string GetAudioLanguageTitle( )
 	{
-		return Localization.LanguageNames._630[G.Game.m_audioLanguage];
+		return Localization.LanguageNames.m_texts[G.Game.m_audioLanguage];
 	}
 
 	public string GetSubtitleModeTitle( )
 	{
 		switch( m_subtitle )
 		{
-		case SUBTITLE.NONE: return Localization.SubtitlesNone.__482();
-		case SUBTITLE.SLOW: return Localization.SubtitlesSlow.__482();
-		case SUBTITLE.FAST: return Localization.SubtitlesFast.__482();
-		case SUBTITLE.MANUAL: return Localization.SubtitlesManual.__482();
+		case SUBTITLE.NONE: return Localization.SubtitlesNone.GetText();
+		case SUBTITLE.SLOW: return Localization.SubtitlesSlow.GetText();
+		case SUBTITLE.FAST: return Localization.SubtitlesFast.GetText();
+		case SUBTITLE.MANUAL: return Localization.SubtitlesManual.GetText();
 		}
 		return string.Empty;
 	}
@@ -306,8 +306,8 @@ public class Game
 	{
 		switch( m_quality )
 		{
-		case QUALITY.HIGH: return Localization.QualityHigh.__482();
-		case QUALITY.LOW: return Localization.QualityLow.__482();
+		case QUALITY.HIGH: return Localization.QualityHigh.GetText();
+		case QUALITY.LOW: return Localization.QualityLow.GetText();
 		}
 		return string.Empty;
 	}
@@ -473,7 +473,7 @@ public class Game
 		LayoutInventory(null);
 
 		for( int i = 0; i < m_scenes.Length; i ++ )
-			m_scenes[i].__129();
+			m_scenes[i].ResizeView();
 	}
 	
 	public bool LoadGameData( )
@@ -590,7 +590,7 @@ public class Game
 					you = new Term();
 					m_menuGame._357.Add( you );
 				}
-				you._630[l] = s;
+				you.m_texts[l] = s;
 				me ++;
 			}
 		}
@@ -775,10 +775,10 @@ public class Game
 	public UserEvent LoadUserEvent( Asset asset )
 	{
 		UserEvent userEvent = new UserEvent();
-		userEvent._55 = asset.ReadByte();
-		userEvent._631 = asset.ReadString();
-		userEvent._632 = asset.ReadString();
-		userEvent._50.__51( asset );
+		userEvent.m_type = asset.ReadByte();
+		userEvent.m_param1 = asset.ReadString();
+		userEvent.m_param2 = asset.ReadString();
+		userEvent.m_script.__51( asset );
 		return userEvent;
 	}
 
@@ -860,49 +860,49 @@ public class Game
 	public Scene LoadScene( Asset asset, string uid )
 	{
 		Scene scene = new Scene();
-		scene._1 = uid;
-		scene._447 = !asset.ReadBool();
-		scene._454 = FindEffect(asset.ReadString());
+		scene.m_uid = uid;
+		scene.m_isExcludedFromSaves = !asset.ReadBool();
+		scene.m_defaultPostEffect = FindEffect(asset.ReadString());
 
 		// image original size
-		scene._16 = asset.ReadShort();
-		scene._17 = asset.ReadShort();
+		scene.m_width = asset.ReadShort();
+		scene.m_height = asset.ReadShort();
 		// image original pages
-		scene._463 = asset.ReadShort();
-		scene._464 = asset.ReadShort();
-		scene._448 = asset.ReadBackground();
-		scene._449 = true;
-		scene._456 = FindEffect(asset.ReadString());
+		scene.m_gridColumns = asset.ReadShort();
+		scene.m_gridRows = asset.ReadShort();
+		scene.m_background = asset.ReadBackground();
+		scene.m_isBackgroundShownAtStart = true;
+		scene.m_defaultBackgroundEffect = FindEffect(asset.ReadString());
 		
 		for( int j = 0; j < 2; j ++ )
 		{
-			scene._453[j] = asset.ReadBackground();
-			scene._450[j] = asset.ReadBool();
-			scene._457[j] = FindEffect(asset.ReadString());
+			scene.m_farLayers[j] = asset.ReadBackground();
+			scene.m_farLayersShownAtStart[j] = asset.ReadBool();
+			scene.m_defaultFarEffects[j] = FindEffect(asset.ReadString());
 			scene.m_farSpeeds[j] = (float)asset.ReadShort() / 100f;
 		}
 		
 		for( int j = 0; j < 4; j ++ )
 		{
-			scene._452[j] = asset.ReadBackground();
-			scene._451[j] = asset.ReadBool();
-			scene._455[j] = FindEffect(asset.ReadString());
+			scene.m_maskLayers[j] = asset.ReadBackground();
+			scene.m_maskLayersShownAtStart[j] = asset.ReadBool();
+			scene.m_defaultMaskEffects[j] = FindEffect(asset.ReadString());
 			scene.m_maskSpeeds[j] = (float)asset.ReadShort() / 100f;
 		}
 
-		scene._279 = asset.ReadString();
+		scene.m_music = asset.ReadString();
 
-		scene._458 = new SceneObj();
-		scene._458._529 = scene;
-		scene._458._397 = null;
-		scene._215 = new SceneObj[asset.ReadShort()];
-		scene._484 = new SceneObj[scene._215.Length];
+		scene.m_speaker = new SceneObj();
+		scene.m_speaker._529 = scene;
+		scene.m_speaker._397 = null;
+		scene.m_objs = new SceneObj[asset.ReadShort()];
+		scene.m_objsByDepth = new SceneObj[scene.m_objs.Length];
 
 		int ih = 0; int mh = 0;
-		for( int h = 0; h < scene._215.Length; h ++ )
+		for( int h = 0; h < scene.m_objs.Length; h ++ )
 		{
 			SceneObj me = new SceneObj();
-			scene._215[h] = me;
+			scene.m_objs[h] = me;
 			me._529 = scene;
 			me._397 = FindObj(asset.ReadString());
 			me._297 = asset.ReadShort();
@@ -966,14 +966,14 @@ public class Game
 						u._599 = new Dictionary<string,SceneCell>( StringComparer.OrdinalIgnoreCase );
 						u._600 = new SceneCell[asset.ReadShort()];
 						u._601 = new Router();
-						u._601. Init( scene._463, scene._464 );
+						u._601. Init( scene.m_gridColumns, scene.m_gridRows );
 						// The second router exists only when some player set the needDoors flag.
 						// Players are loaded in the same name loop as scenes, so a scene read
 						// before such a player gets no second router.
 						if( m_needDoors ) //needDoors
 						{
 							u._602 = new Router();
-							u._602. Init( scene._463, scene._464 );
+							u._602. Init( scene.m_gridColumns, scene.m_gridRows );
 						}
 						int y = 0;
 						List<int> bridgeDoors = new List<int>();
@@ -988,7 +988,7 @@ public class Game
 							d._58 = asset.ReadShort();
 							// Cells are addressed row-major over the scene page grid, for example
 							// column 3 in row 2 of a 10-wide grid gives 2 * 10 + 3 = 23.
-							int m = d._58 * scene._463 + d._498;
+							int m = d._58 * scene.m_gridColumns + d._498;
 							
 							// A duplicate grid index or name keeps the first cell, but every cell
 							// still lands in the cell array.
@@ -1114,66 +1114,66 @@ public class Game
 
 		// The alpha and mask lists keep the order of the scene's object list; their sizes are the
 		// counts taken while reading.
-		scene._485 = new SceneObj[ih];
+		scene.m_alphaObjs = new SceneObj[ih];
 		int ib = 0; int ic = 0;
-		for( ; ib < scene._215.Length; ib ++ )
-			if( scene._215[ib]._534 == BLENDMODE.ALPHA )
+		for( ; ib < scene.m_objs.Length; ib ++ )
+			if( scene.m_objs[ib]._534 == BLENDMODE.ALPHA )
 			{
-				scene._485[ic] = scene._215[ib];
+				scene.m_alphaObjs[ic] = scene.m_objs[ib];
 				ic ++;
 			}
 		
-		scene._486 = new SceneObj[mh];
+		scene.m_maskObjs = new SceneObj[mh];
 		int id = 0; int ie = 0;
-		for( ; id < scene._215.Length; id ++ )
-			if( scene._215[id]._535 == true )
+		for( ; id < scene.m_objs.Length; id ++ )
+			if( scene.m_objs[id]._535 == true )
 			{
-				scene._486[ie] = scene._215[id];
+				scene.m_maskObjs[ie] = scene.m_objs[id];
 				ie ++;
 			}
 
-		scene._459 = new SceneLabel[asset.ReadShort()];
-		for( int i = 0; i < scene._459.Length; i ++ )
+		scene.m_labels = new SceneLabel[asset.ReadShort()];
+		for( int i = 0; i < scene.m_labels.Length; i ++ )
 		{
-			scene._459[i] = new SceneLabel();
-			scene._459[i]._529 = scene;
-			scene._459[i]._290 = asset.ReadString();
-			scene._459[i]._297 = asset.ReadShort();
-			scene._459[i]._298 = asset.ReadShort();
-			scene._459[i]._16 = asset.ReadShort();
-			scene._459[i]._17 = asset.ReadShort();
-			scene._459[i]._386 = asset.ReadTerm();
-			scene._459[i]._530 = asset.ReadByte() == 1;
-			scene._459[i]._531 = asset.ReadByte() == 1;
+			scene.m_labels[i] = new SceneLabel();
+			scene.m_labels[i].m_scene = scene;
+			scene.m_labels[i].m_name = asset.ReadString();
+			scene.m_labels[i].m_x = asset.ReadShort();
+			scene.m_labels[i].m_y = asset.ReadShort();
+			scene.m_labels[i].m_width = asset.ReadShort();
+			scene.m_labels[i].m_height = asset.ReadShort();
+			scene.m_labels[i].m_title = asset.ReadTerm();
+			scene.m_labels[i].m_isTag = asset.ReadByte() == 1;
+			scene.m_labels[i].m_secondFlag = asset.ReadByte() == 1;
 		}
 
-		scene._460 = new SceneDoor[asset.ReadShort()];
-		for( int q = 0; q < scene._460.Length; q ++ )
+		scene.m_doors = new SceneDoor[asset.ReadShort()];
+		for( int q = 0; q < scene.m_doors.Length; q ++ )
 		{
-			scene._460[q] = new SceneDoor();
-			scene._460[q]._529 = scene;
-			scene._460[q]._290 = asset.ReadString();
-			scene._460[q]._297 = asset.ReadShort();
-			scene._460[q]._298 = asset.ReadShort();
-			scene._460[q]._16 = asset.ReadShort();
-			scene._460[q]._17 = asset.ReadShort();
-			scene._460[q]._386 = asset.ReadTerm();
+			scene.m_doors[q] = new SceneDoor();
+			scene.m_doors[q].m_scene = scene;
+			scene.m_doors[q].m_name = asset.ReadString();
+			scene.m_doors[q].m_x = asset.ReadShort();
+			scene.m_doors[q].m_y = asset.ReadShort();
+			scene.m_doors[q].m_width = asset.ReadShort();
+			scene.m_doors[q].m_height = asset.ReadShort();
+			scene.m_doors[q].m_title = asset.ReadTerm();
 		}
 
-		scene._394 = new UserEvent[asset.ReadShort()];
-		for( int i = 0; i < scene._394.Length; i ++ )
+		scene.m_events = new UserEvent[asset.ReadShort()];
+		for( int i = 0; i < scene.m_events.Length; i ++ )
 		{
-			scene._394[i] = LoadUserEvent( asset );
+			scene.m_events[i] = LoadUserEvent( asset );
 			// Event type 14 sets a scene flag when it is present.
-			if( scene._394[i]._55 == 14 )
-				scene._461 = true;
+			if( scene.m_events[i].m_type == 14 )
+				scene.m_hasFrameEvent = true;
 		}
 
-		scene._462 = new Goal[asset.ReadShort()];
-		for( int i = 0; i < scene._462.Length; i ++ )
+		scene.m_goals = new Goal[asset.ReadShort()];
+		for( int i = 0; i < scene.m_goals.Length; i ++ )
 		{
 			Goal goal = new Goal();
-			scene._462[i] = goal;
+			scene.m_goals[i] = goal;
 			goal.Name = asset.ReadString();
 			goal.States = new GoalState[asset.ReadShort()];
 			for( int j = 0; j < goal.States.Length; j ++ )
@@ -1233,9 +1233,9 @@ public class Game
 		for( int i = 0; i < obj._393.Length; i ++ )
 		{
 			obj._393[i] = new SubObj();
-			obj._393[i]._397 = obj;
-			obj._393[i]._290 = asset.ReadString();
-			obj._393[i]._386 = asset.ReadTerm();
+			obj._393[i].m_obj = obj;
+			obj._393[i].m_name = asset.ReadString();
+			obj._393[i].m_title = asset.ReadTerm();
 		}
 		List<Frame> iframes = new List<Frame>();
 		obj._392 = new Anim[asset.ReadShort()];
@@ -1447,9 +1447,9 @@ public class Game
 		sentence._8 = asset.ReadTerm();
 		if( sentence._35 == false )
 		{
-			for( int kk = 0; kk < sentence._8._630.Length; kk ++ )
-				if( sentence._8._630[kk] == string.Empty ) // blank line
-					sentence._8._630[kk] += '\u0001';
+			for( int kk = 0; kk < sentence._8.m_texts.Length; kk ++ )
+				if( sentence._8.m_texts[kk] == string.Empty ) // blank line
+					sentence._8.m_texts[kk] += '\u0001';
 		}
 		sentence._50 = asset.ReadScript();
 		sentence._49 = new SentenceVoice();
@@ -1487,7 +1487,7 @@ public class Game
 				if( se._35 )
 				{
 					conds.Add( se );
-					if( has == false && se._8._630[m_defaultLanguage] == string.Empty )
+					if( has == false && se._8.m_texts[m_defaultLanguage] == string.Empty )
 						has = true;
 				}
 				else
@@ -1591,7 +1591,7 @@ public class Game
 		StopAllSounds();
 
 		for( int i = 0; i < m_scenes.Length; i ++ )
-			m_scenes[i].__30();
+			m_scenes[i].Reset();
 		for( int i = 0; i < m_objs.Length; i ++ )
 			m_objs[i].__30();
 		for( int i = 0; i < m_dialogs.Length; i ++ )
@@ -1603,7 +1603,7 @@ public class Game
 		
 		var values = m_variableByName.ToArray();
 		for( int i = 0; i < values.Length; i ++ )
-			values[i].Value.__30( );
+			values[i].Value.Reset( );
 		values = null;
 		m_variableByName.Clear();
 
@@ -1655,12 +1655,12 @@ public class Game
 		var values = m_variableByName.ToArray();
 		for( int i = 0; i < values.Length; i ++ )
 		{
-			G.WriteString( stream, values[i].Value._290 );
-			G.WriteString( stream, values[i].Value._633 );
+			G.WriteString( stream, values[i].Value.m_name );
+			G.WriteString( stream, values[i].Value.m_value );
 		}
 		values = null;
 
-		// Scene indices are saved counting only scenes whose _447 flag is false, so saves skip
+		// Scene indices are saved counting only scenes whose m_isExcludedFromSaves flag is false, so saves skip
 		// those scenes; ToGameSceneIndex maps them back.
 		G.WriteInt( stream, ToSaveSceneIndex(m_sceneIndex) );
 		G.WriteInt( stream, ToSaveSceneIndex(m_previousSceneIndex) );
@@ -1680,7 +1680,7 @@ public class Game
 			m_objs[i].__31( stream );
 		
 		for( int i = 0; i < m_scenes.Length; i ++ )
-			m_scenes[i].__31( stream );
+			m_scenes[i].Save( stream );
 		
 		for( int i = 0; i < m_dialogs.Length; i ++ )
 			m_dialogs[i].__31( stream );
@@ -1735,9 +1735,9 @@ public class Game
 		for( int i = 0; i < vars; i ++ )
 		{
 			Variable vb = new Variable();
-			vb._290 = asset.ReadString();
-			vb._633 = asset.ReadString();
-			m_variableByName.Add( vb._290, vb );
+			vb.m_name = asset.ReadString();
+			vb.m_value = asset.ReadString();
+			m_variableByName.Add( vb.m_name, vb );
 		}
 
 		m_sceneIndex = ToGameSceneIndex( asset.ReadInt() );
@@ -1759,7 +1759,7 @@ public class Game
 			m_objs[i].__32(asset);
 		
 		for( int i = 0; i < m_scenes.Length; i ++ )
-			m_scenes[i].__32(asset);
+			m_scenes[i].Restore(asset);
 
 		for( int i = 0; i < m_dialogs.Length; i ++ )
 			m_dialogs[i].__32(asset);
@@ -1783,7 +1783,7 @@ public class Game
 
 		Scene scn = GetCurrentScene();
 		if( scn != null )
-			scn.__219( 16, scn._1, string.Empty, false, false, null );
+			scn.FireEvent( 16, scn.m_uid, string.Empty, false, false, null );
 
 		return true;
 	}
@@ -1944,7 +1944,7 @@ public class Game
 		if( pr == null || pr._422 == null )
 			return false;
 
-		if( pr._422._529._473 )
+		if( pr._422._529.m_isTrackingShot )
 			return false;
 		
 		// When _587 is 1, the UI shows only while _586 holds and _582 is -1.
@@ -1954,7 +1954,7 @@ public class Game
 				return false;
 		}
 
-		if( pr._422._581 != null && pr._422._581._292 == 2 )
+		if( pr._422._581 != null && pr._422._581.m_stage == 2 )
 			return false;
 		if( pr._422._44 != null )
 		{
@@ -2060,12 +2060,12 @@ public class Game
 
 	public int ToGameSceneIndex( int iSaveScene )
 	{
-		// ToGameSceneIndex and ToSaveSceneIndex are inverses over scenes whose _447 flag is false; both return -1 when
+		// ToGameSceneIndex and ToSaveSceneIndex are inverses over scenes whose m_isExcludedFromSaves flag is false; both return -1 when
 		// nothing matches.
 		int ic = 0;
 		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			if( m_scenes[i]._447 )
+			if( m_scenes[i].m_isExcludedFromSaves )
 				continue;
 			if( ic == iSaveScene )
 				return i;
@@ -2079,7 +2079,7 @@ public class Game
 		int ic = 0;
 		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			if( m_scenes[i]._447 )
+			if( m_scenes[i].m_isExcludedFromSaves )
 				continue;
 			if( i == iGameScene )
 				return ic;
@@ -2188,22 +2188,22 @@ public class Game
 		if( m_sceneIndex == -1 )
 			return;
 
-		m_scenes[m_sceneIndex].__53( );
+		m_scenes[m_sceneIndex].LoadContent( );
 		Player player = GetCurrentPlayer();
 		if( player != null )
 		{
-			player._422 = m_scenes[m_sceneIndex].__158( player._397 );
+			player._422 = m_scenes[m_sceneIndex].FindSceneObj( player._397 );
 		}
 		
 		// look for obj overlaps
 		if( player != null && player._422 != null )
 		{
-			SetObjVisible( m_scenes[m_sceneIndex]._1, player._422._397._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex].m_uid, player._422._397._1, true );
 		}
 		
-		for( int i = 0; i < m_scenes[m_sceneIndex]._215.Length; i ++ )
+		for( int i = 0; i < m_scenes[m_sceneIndex].m_objs.Length; i ++ )
 		{
-			m_scenes[m_sceneIndex]._215[i].__24( );
+			m_scenes[m_sceneIndex].m_objs[i].__24( );
 		}
 	}
 
@@ -2212,7 +2212,7 @@ public class Game
 		int n = -1;
 		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			if( G.Compare( m_scenes[i]._1, uid ) == 0 )
+			if( G.Compare( m_scenes[i].m_uid, uid ) == 0 )
 			{
 				n = i;
 				break;
@@ -2226,15 +2226,15 @@ public class Game
 		if( m_sceneIndex != -1)
 		{
 			if( callEnterExitEvents )
-				m_scenes[m_sceneIndex].__219( 15, m_scenes[m_sceneIndex]._1, string.Empty, false, false, null );
-			m_scenes[m_sceneIndex].__54( t );
+				m_scenes[m_sceneIndex].FireEvent( 15, m_scenes[m_sceneIndex].m_uid, string.Empty, false, false, null );
+			m_scenes[m_sceneIndex].UnloadContent( t );
 		}
 
 		m_previousSceneIndex = m_sceneIndex;
 		m_sceneIndex = n;
 		if( m_sceneIndex != -1 )
 		{
-			m_scenes[m_sceneIndex].__53( );
+			m_scenes[m_sceneIndex].LoadContent( );
 		}
 		
 		Player pr = GetCurrentPlayer();
@@ -2243,36 +2243,36 @@ public class Game
 			if( m_sceneIndex == -1 )
 				pr._422 = null;
 			else
-				pr._422 = m_scenes[m_sceneIndex].__158(pr._397);
+				pr._422 = m_scenes[m_sceneIndex].FindSceneObj(pr._397);
 		}
 		if( m_sceneIndex != -1 && pr != null && pr._422 != null )
 		{
-			SetObjVisible( m_scenes[m_sceneIndex]._1, pr._422._397._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex].m_uid, pr._422._397._1, true );
 		}
 		if( m_sceneIndex != -1 )
 		{
-			for( int i = 0; i < m_scenes[m_sceneIndex]._215.Length; i ++ )
+			for( int i = 0; i < m_scenes[m_sceneIndex].m_objs.Length; i ++ )
 			{
-				m_scenes[m_sceneIndex]._215[i].__24( );
+				m_scenes[m_sceneIndex].m_objs[i].__24( );
 			}
 		}
 
 		if( m_sceneIndex != -1)
 		{
 			if( callEnterExitEvents )
-				m_scenes[m_sceneIndex].__219( 12, m_scenes[m_sceneIndex]._1, string.Empty, false, false, null );
+				m_scenes[m_sceneIndex].FireEvent( 12, m_scenes[m_sceneIndex].m_uid, string.Empty, false, false, null );
 			if( callSwitchEvent )
-				m_scenes[m_sceneIndex].__219( 13, m_scenes[m_sceneIndex]._1, string.Empty, false, false, null );
+				m_scenes[m_sceneIndex].FireEvent( 13, m_scenes[m_sceneIndex].m_uid, string.Empty, false, false, null );
 		}
 		
 		// Objects refresh again, since enter and switch events may have changed them.
 		if( m_sceneIndex != -1 )
 		{
-			for( int i = 0; i < m_scenes[m_sceneIndex]._215.Length; i ++ )
+			for( int i = 0; i < m_scenes[m_sceneIndex].m_objs.Length; i ++ )
 			{
-				m_scenes[m_sceneIndex]._215[i].__24( );
+				m_scenes[m_sceneIndex].m_objs[i].__24( );
 			}
-			m_scenes[m_sceneIndex].__281( );
+			m_scenes[m_sceneIndex].FinishEntering( );
 		}
 	}
 
@@ -2295,9 +2295,9 @@ public class Game
 		Obj obj = m_players[n]._397;
 		SceneObj sceneObj = null;
 		if( last != null )
-			sceneObj = last.__158( obj );
+			sceneObj = last.FindSceneObj( obj );
 		else if( current != null )
-			sceneObj = current.__158( obj );
+			sceneObj = current.FindSceneObj( obj );
 		
 		// The outgoing player keeps its scene and position so that switching back can restore them
 		// after a fade.
@@ -2324,7 +2324,7 @@ public class Game
 			m_fadeCallsEnterExitEvents = false;
 			m_fadeCallsSwitchEvent = true;
 			m_fadeRestoresPosition = true;
-			m_fadeName = sceneObj._529._1;
+			m_fadeName = sceneObj._529.m_uid;
 			m_fadeDarkenDuration = 0.3f;
 			m_fadeBlackDuration = 0;
 			m_fadeClearDuration = m_fadeDarkenDuration / 2f;
@@ -2434,13 +2434,13 @@ public class Game
 		
 		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
-			for( int j = 0; j < m_scenes[i]._215.Length; j ++ )
+			for( int j = 0; j < m_scenes[i].m_objs.Length; j ++ )
 			{
-				if( m_scenes[i]._215[j]._397 == mk )
+				if( m_scenes[i].m_objs[j]._397 == mk )
 				{
 					// The overlap state of every scene placement of the object is cleared before
 					// the one in the given scene is set to 1.
-					m_scenes[i]._215[j]._545 = 0;
+					m_scenes[i].m_objs[j]._545 = 0;
 					break;
 				}
 			}
@@ -2458,7 +2458,7 @@ public class Game
 		Scene ms = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
 		if( ms != null )
 		{
-			SceneObj so = ms.__158( uidObj );
+			SceneObj so = ms.FindSceneObj( uidObj );
 			if( so != null )
 			{
 				so._545 = 1;
@@ -2475,7 +2475,7 @@ public class Game
 		Scene ms = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
 		if( ms == null )
 			return null;
-		return ms.__158( uidObj );
+		return ms.FindSceneObj( uidObj );
 	}
 
 	public void StartDialog( string uid, int idSentence )
@@ -2523,15 +2523,15 @@ public class Game
 	public void AddTaker( Obj obj )
 	{
 		Taker entity = new Taker();
-		entity._397 = obj;
+		entity.m_obj = obj;
 		Scene scene = GetCurrentScene();
 		Player player = GetCurrentPlayer();
 		if( scene != null && player != null && player._422 != null )
 		{
 			Point point = player._422._557.Centre();
 			// The start point is stored divided by 10.
-			entity._297 = point.x / 10;
-			entity._298 = point.y / 10;
+			entity.m_x = point.x / 10;
+			entity.m_y = point.y / 10;
 			m_takers.Add( entity );
 		}
 	}
@@ -2572,7 +2572,7 @@ public class Game
 		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
 		if( scene != null )
-			scene.__219( 1, obj._1, string.Empty, false, false, null );
+			scene.FireEvent( 1, obj._1, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
 			m_objs[i].__219( 1, obj._1, string.Empty, false, false );
@@ -2588,7 +2588,7 @@ public class Game
 		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
 		if( scene != null )
-			scene.__219( 2, obj._1, string.Empty, false, false, null );
+			scene.FireEvent( 2, obj._1, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
 			m_objs[i].__219( 2, obj._1, string.Empty, false, false );
@@ -2606,7 +2606,7 @@ public class Game
 		bool ea = false;
 		// The combine event stops at the first handler that takes it: scene, then objects, then
 		// the player.
-		if( scene != null && scene.__219( 5, objA._1, objB._1, ea, twice, null ) == true )
+		if( scene != null && scene.FireEvent( 5, objA._1, objB._1, ea, twice, null ) == true )
 			ea = true;
 		if( ea == false )
 			for( int i = 0; i < m_objs.Length; i ++ )
@@ -2623,7 +2623,7 @@ public class Game
 		Scene scene = GetCurrentScene();
 		Player current = GetCurrentPlayer();
 		if( scene != null )
-			scene.__219( 21, player._1, string.Empty, false, false, null );
+			scene.FireEvent( 21, player._1, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
 			m_objs[i].__219( 21, player._1, string.Empty, false, false );
@@ -2637,7 +2637,7 @@ public class Game
 	{
 		Scene scene = GetCurrentScene();
 		if( scene != null )
-			scene.__219( 23, name, string.Empty, false, false, null );
+			scene.FireEvent( 23, name, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
 			m_objs[i].__219( 23, name, string.Empty, false, false );
@@ -2693,7 +2693,7 @@ public class Game
 			m_scenario.__28( );
 			m_menuDialog.Update();
 			if( m_sceneIndex != -1 )
-				m_scenes[m_sceneIndex].__28();
+				m_scenes[m_sceneIndex].Update();
 		}
 	}
 
@@ -2735,8 +2735,8 @@ public class Game
 			G.ClearFrame();
 		else
 		{
-			scene.__29();
-			scene.__285();
+			scene.Draw();
+			scene.DrawOverlay();
 		}
 		
 		bool isUIVisible = IsUIVisible();
@@ -2816,21 +2816,21 @@ public class Game
 		{
 			bool done = false;
 			Taker taker = m_takers[i];
-			if( taker._397._389.m_texture == null )
+			if( taker.m_obj._389.m_texture == null )
 				done = true;
-			else if( taker._24 > 0f )
+			else if( taker.m_startTime > 0f )
 			{
 				float duration = 2f;
-				float progress = G.Clamp( ( m_time - taker._24 ) / duration );
+				float progress = G.Clamp( ( m_time - taker.m_startTime ) / duration );
 				progress = G.Ease( progress, 0f, 1f, true, true );
 				// Scale grows then shrinks, from 0.5 up to 1.25 at the midpoint and back to 0.5.
 				float scale = 0.5f + Mathf.Sin( progress * Mathf.PI ) * 0.75f;
-				int takerX = taker._297 + (int)( ( m_takeTargetX - taker._297 ) * progress );
-				int takerY = taker._298 + (int)( ( m_takeTargetY - taker._298 ) * progress );
+				int takerX = taker.m_x + (int)( ( m_takeTargetX - taker.m_x ) * progress );
+				int takerY = taker.m_y + (int)( ( m_takeTargetY - taker.m_y ) * progress );
 				int takerWidth = (int)( G.Game.m_iconWidth * 2 * scale );
 				int takerHeight = (int)( G.Game.m_iconHeight * 2 * scale );
 				Rectangle takerRect = new Rectangle( takerX - takerWidth / 2, takerY - takerHeight / 2, takerWidth, takerHeight );
-				G.Device.Draw( taker._397._389.m_material, takerRect, 1f - progress );
+				G.Device.Draw( taker.m_obj._389.m_material, takerRect, 1f - progress );
 				if( progress == 1f )
 					done = true;
 			}
@@ -2838,13 +2838,13 @@ public class Game
 			{
 				// Takers wait in turn: a negative time marks the first one as queued, it starts
 				// after 0.5 s, and each later one starts i * 0.5 s after the one before it.
-				if( taker._24 == 0f )
-					taker._24 = -m_time;
-				else if( m_time - -taker._24 > 0.5f )
-					taker._24 = m_time;
+				if( taker.m_startTime == 0f )
+					taker.m_startTime = -m_time;
+				else if( m_time - -taker.m_startTime > 0.5f )
+					taker.m_startTime = m_time;
 			}
-			else if( m_takers[i - 1]._24 > 0f && m_time - m_takers[i - 1]._24 > i * 0.5f )
-				taker._24 = m_time;
+			else if( m_takers[i - 1].m_startTime > 0f && m_time - m_takers[i - 1].m_startTime > i * 0.5f )
+				taker.m_startTime = m_time;
 			if( done )
 			{
 				m_takers.RemoveAt( i );
@@ -2866,9 +2866,9 @@ public class Game
 			// labels first in order to hide objects behind texts
 			if( scene != null && m_menuDialog.__23() == false )
 			{
-				label = scene.__256( m_sceneX, m_sceneY, true );
+				label = scene.FindLabelAt( m_sceneX, m_sceneY, true );
 				if( label != null )
-					commandText = label._386.__482();
+					commandText = label.m_title.GetText();
 			}
 
 			// objects
@@ -2876,11 +2876,11 @@ public class Game
 			{
 				if( scene != null && m_menuDialog.__23() == false )
 				{
-					SceneObj so = scene.__254( m_sceneX, m_sceneY, m_heldItem == null );
+					SceneObj so = scene.FindSceneObjAt( m_sceneX, m_sceneY, m_heldItem == null );
 					if( so != null )
 					{
 						objHov = so._397;
-						subObjHov = scene.__255( so, m_sceneX, m_sceneY );
+						subObjHov = scene.FindSubObjAt( so, m_sceneX, m_sceneY );
 					}
 				}
 				
@@ -2890,19 +2890,19 @@ public class Game
 				
 				if( objHov != null )
 				{
-					if( subObjHov == null || subObjHov._386.__482() == string.Empty )
-						commandText = objHov._386.__482();
+					if( subObjHov == null || subObjHov.m_title.GetText() == string.Empty )
+						commandText = objHov._386.GetText();
 					else
-						commandText = subObjHov._386.__482();
+						commandText = subObjHov.m_title.GetText();
 				}
 			}
 			
 			// labels later in order to avoid hide object texts
 			if( label == null && objHov == null && scene != null && m_menuDialog.__23() == false )
 			{
-				label = scene.__256(m_sceneX, m_sceneY, false);
+				label = scene.FindLabelAt(m_sceneX, m_sceneY, false);
 				if( label != null )
-					commandText = label._386.__482();
+					commandText = label.m_title.GetText();
 			}
 
 			// players
@@ -2910,15 +2910,15 @@ public class Game
 			{
 				playerHov = FindPartyPlayerAt( m_screenX, m_screenY );
 				if( playerHov != null && playerHov._397 != null )
-					commandText = playerHov._397._386.__482();
+					commandText = playerHov._397._386.GetText();
 			}
 
 			// doors
 			if( objHov == null && label == null && playerHov == null && scene != null && m_menuDialog.__23() == false )
 			{
-				door = scene.__257(m_sceneX, m_sceneY);
+				door = scene.FindDoorAt(m_sceneX, m_sceneY);
 				if( door != null )
-					commandText = door._386.__482();
+					commandText = door.m_title.GetText();
 			}
 		}
 
@@ -2950,27 +2950,27 @@ public class Game
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
-					Localization.UsePreposition.__482() + " « " + commandText + " »";
+					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else if( label != null )
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
-					Localization.UsePreposition.__482() + " « " + commandText + " »";
+					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else if( playerHov != null )
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
-					Localization.UsePreposition.__482() + " « " + commandText + " »";
+					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else
 				commandText =
-					Localization.UseVerb.__482() + " « " + m_heldItem._386.__482() + " » " +
-					Localization.UsePreposition.__482();
+					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UsePreposition.GetText();
 			
 			if( has == true )
 			{
@@ -3080,7 +3080,7 @@ public class Game
 				}
 				else if( scene != null )
 				{
-					scene.__219( 19, m_fadeName, "ENTER", false, false, null );
+					scene.FireEvent( 19, m_fadeName, "ENTER", false, false, null );
 				}
 				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1f );
 				G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
@@ -3112,7 +3112,7 @@ public class Game
 					m_fade = 0;
 					if( scene != null && m_fadeSwitchesScene == false )
 					{
-						scene.__219( 19, m_fadeName, "EXIT", false, false, null );
+						scene.FireEvent( 19, m_fadeName, "EXIT", false, false, null );
 					}
 				}
 				else
@@ -3153,7 +3153,7 @@ public class Game
 			{
 				m_shake = 0;
 				// The shake-end event uses the current scene without a null check.
-				scene.__219( 20, m_shakeName, string.Empty, false, false, null );
+				scene.FireEvent( 20, m_shakeName, string.Empty, false, false, null );
 			}
 		}
 

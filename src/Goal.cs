@@ -137,7 +137,7 @@ public class Goal
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
 		{
-			scene.__194(this);
+			scene.FireGoalEvent(this);
 		}
 	}
 }
@@ -710,8 +710,8 @@ public class InputManager
 			}
 			else
 			{
-				int sceneX = scene.__258(scene.__266(ScreenX), true);
-				int sceneY = scene.__259(scene.__267(ScreenY));
+				int sceneX = scene.WorldToViewX(scene.ScreenToWorldX(ScreenX), true);
+				int sceneY = scene.WorldToViewY(scene.ScreenToWorldY(ScreenY));
 				if (sceneX != SceneX || sceneY != SceneY)
 				{
 					isMoved = true;
@@ -732,8 +732,8 @@ public class InputManager
 			}
 			else
 			{
-				SceneX = scene.__258(scene.__266(ScreenX), true);
-				SceneY = scene.__259(scene.__267(ScreenY));
+				SceneX = scene.WorldToViewX(scene.ScreenToWorldX(ScreenX), true);
+				SceneY = scene.WorldToViewY(scene.ScreenToWorldY(ScreenY));
 			}
 		}
 		else
@@ -791,7 +791,7 @@ public class InputManager
 			if (router != null && scene != null)
 			{
 				Point point = new Point(SceneX, SceneY);
-				scene.__263(ref point);
+				scene.ViewToWorld(ref point);
 				Player player = G.Game.GetCurrentPlayer();
 				SceneObj sceneObj = player._422;
 				SceneCell sceneCell = sceneObj.__304(point.x, point.y);
@@ -843,7 +843,7 @@ public class InputManager
 		{
 			return;
 		}
-		if (!isTouch && !scene.__233())
+		if (!isTouch && !scene.FireClickEvents())
 		{
 			player.__233();
 		}
@@ -981,15 +981,15 @@ public class InputManager
 			G.Game.m_isInventoryOpen = false;
 			// Tagged labels are checked first, then objects, then untagged labels, then doors, and
 			// finally a plain walk.
-			SceneLabel sceneLabel = scene.__256(SceneX, SceneY, true);
+			SceneLabel sceneLabel = scene.FindLabelAt(SceneX, SceneY, true);
 			SceneObj sceneObj = null;
 			SubObj subObj = null;
 			if (sceneLabel == null)
 			{
-				sceneObj = scene.__254(SceneX, SceneY, G.Game.m_heldItem == null);
+				sceneObj = scene.FindSceneObjAt(SceneX, SceneY, G.Game.m_heldItem == null);
 				if (sceneObj != null)
 				{
-					subObj = scene.__255(sceneObj, SceneX, SceneY);
+					subObj = scene.FindSubObjAt(sceneObj, SceneX, SceneY);
 					if (sceneObj == player._422)
 					{
 						if (G.Game.m_heldItem != null)
@@ -1014,19 +1014,19 @@ public class InputManager
 							else
 							{
 								Message message = new Message();
-								message._55 = 1;
-								message._366 = player;
-								message._422 = sceneObj;
+								message.m_command = 1;
+								message.m_player = player;
+								message.m_sceneObj = sceneObj;
 								message.m_subObj = subObj;
 								// The arrival direction and animation apply only when the cell has
 								// no condition (_508 == 0) or its condition holds.
 								if (sceneCell._508 == 0 || G.Game.IsBoxStarted(sceneCell._508))
 								{
-									message._44 = player._397.__218(sceneCell._509);
-									message._367 = sceneCell._510;
+									message.m_anim = player._397.__218(sceneCell._509);
+									message.m_direction = sceneCell._510;
 								}
-								message._368 = -2;
-								message._292 = 1;
+								message.m_triggerFrame = -2;
+								message.m_stage = 1;
 								player._422.__310(sceneCell.__287(), sceneCell.__288(), message, ignoreLock: true);
 							}
 						}
@@ -1040,7 +1040,7 @@ public class InputManager
 			}
 			if (sceneLabel == null)
 			{
-				sceneLabel = scene.__256(SceneX, SceneY, tag: false);
+				sceneLabel = scene.FindLabelAt(SceneX, SceneY, tag: false);
 			}
 			if (sceneLabel != null)
 			{
@@ -1050,21 +1050,21 @@ public class InputManager
 					if (labelCell == null)
 					{
 						player._422.__311(false);
-						scene.__276(sceneLabel);
+						scene.FireLabelEvent(sceneLabel);
 					}
 					else
 					{
 						Message labelMessage = new Message();
-						labelMessage._366 = player;
-						labelMessage._55 = 5;
+						labelMessage.m_player = player;
+						labelMessage.m_command = 5;
 						labelMessage.m_label = sceneLabel;
 						if (labelCell._512 == 0 || G.Game.IsBoxStarted(labelCell._512))
 						{
-							labelMessage._44 = player._397.__218(labelCell._513);
-							labelMessage._367 = labelCell._514;
+							labelMessage.m_anim = player._397.__218(labelCell._513);
+							labelMessage.m_direction = labelCell._514;
 						}
-						labelMessage._368 = -2;
-						labelMessage._292 = 1;
+						labelMessage.m_triggerFrame = -2;
+						labelMessage.m_stage = 1;
 						player._422.__310(labelCell.__287(), labelCell.__288(), labelMessage, ignoreLock: true);
 					}
 				}
@@ -1079,35 +1079,35 @@ public class InputManager
 			}
 			else
 			{
-				SceneDoor sceneDoor = scene.__257(SceneX, SceneY);
+				SceneDoor sceneDoor = scene.FindDoorAt(SceneX, SceneY);
 				if (sceneDoor != null)
 				{
 					SceneCell doorCell = player._422.__305(sceneDoor);
 					if (doorCell == null)
 					{
 						player._422.__311(false);
-						scene.__278(sceneDoor);
+						scene.FireDoorEvent(sceneDoor);
 					}
 					else
 					{
 						Message doorMessage = new Message();
-						doorMessage._366 = player;
-						doorMessage._55 = 6;
+						doorMessage.m_player = player;
+						doorMessage.m_command = 6;
 						doorMessage.m_door = sceneDoor;
 						if (doorCell._516 == 0 || G.Game.IsBoxStarted(doorCell._516))
 						{
-							doorMessage._44 = player._397.__218(doorCell._517);
-							doorMessage._367 = doorCell._518;
+							doorMessage.m_anim = player._397.__218(doorCell._517);
+							doorMessage.m_direction = doorCell._518;
 						}
-						doorMessage._368 = -2;
-						doorMessage._292 = 1;
+						doorMessage.m_triggerFrame = -2;
+						doorMessage.m_stage = 1;
 						player._422.__310(doorCell.__287(), doorCell.__288(), doorMessage, ignoreLock: true);
 					}
 					return;
 				}
 				Point point = new Point(SceneX, SceneY);
-				scene.__263(ref point);
-				scene.__275(point.x, point.y);
+				scene.ViewToWorld(ref point);
+				scene.MarkWalk(point.x, point.y);
 				player._422.__310(point.x, point.y, null, ignoreLock: true);
 			}
 		}
@@ -1151,16 +1151,16 @@ public class InputManager
 			Scene scene = G.Game.GetCurrentScene();
 			if (scene != null)
 			{
-				scene.__277(objCursor, labelTrg);
+				scene.FireLabelUseEvent(objCursor, labelTrg);
 			}
 			return;
 		}
 		Message message = new Message();
 		// Message kind 3 means use on an object and 4 means use on a label; the two read different
 		// cell fields.
-		message._55 = ((objTrg != null) ? 3 : 4);
-		message._366 = player;
-		message._422 = sceneObjTrg;
+		message.m_command = ((objTrg != null) ? 3 : 4);
+		message.m_player = player;
+		message.m_sceneObj = sceneObjTrg;
 		message.m_subObj = subObjTrg;
 		message.m_objA = objCursor;
 		message.m_objB = objTrg;
@@ -1173,17 +1173,17 @@ public class InputManager
 		{
 			if (sceneCell._526 == 0 || G.Game.IsBoxStarted(sceneCell._526))
 			{
-				message._44 = player._397.__218(sceneCell._527);
-				message._367 = sceneCell._528;
+				message.m_anim = player._397.__218(sceneCell._527);
+				message.m_direction = sceneCell._528;
 			}
 		}
 		else if (sceneCell._521 == 0 || G.Game.IsBoxStarted(sceneCell._521))
 		{
-			message._44 = player._397.__218(sceneCell._522);
-			message._367 = sceneCell._523;
+			message.m_anim = player._397.__218(sceneCell._522);
+			message.m_direction = sceneCell._523;
 		}
-		message._368 = -2;
-		message._292 = 1;
+		message.m_triggerFrame = -2;
+		message.m_stage = 1;
 		player._422.__310(sceneCell.__287(), sceneCell.__288(), message, ignoreLock: true);
 	}
 }

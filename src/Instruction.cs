@@ -412,13 +412,13 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable3 = new Variable();
-			variable3._290 = _614[0];
-			variable3._633 = variable2._633;
-			G.Game.m_variableByName.Add(variable3._290, variable3);
+			variable3.m_name = _614[0];
+			variable3.m_value = variable2.m_value;
+			G.Game.m_variableByName.Add(variable3.m_name, variable3);
 		}
 		else
 		{
-			variable._633 = variable2._633;
+			variable.m_value = variable2.m_value;
 		}
 		return true;
 	}
@@ -437,13 +437,13 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = _614[1];
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = _614[1];
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable._633 = _614[1];
+			variable.m_value = _614[1];
 		}
 		return true;
 	}
@@ -473,7 +473,7 @@ public class Instruction
 		}
 		for (int j = 1; j < _614.Length; j++)
 		{
-			if (_614[j] == variable._633)
+			if (_614[j] == variable.m_value)
 			{
 				return true;
 			}
@@ -504,7 +504,7 @@ public class Instruction
 			{
 				return false;
 			}
-			if (variable._633 == variable2._633)
+			if (variable.m_value == variable2.m_value)
 			{
 				return true;
 			}
@@ -535,7 +535,7 @@ public class Instruction
 			{
 				return false;
 			}
-			if (int.Parse(variable._633) < int.Parse(variable2._633))
+			if (int.Parse(variable.m_value) < int.Parse(variable2.m_value))
 			{
 				return true;
 			}
@@ -561,7 +561,7 @@ public class Instruction
 			{
 				return false;
 			}
-			if (int.Parse(variable._633) <= int.Parse(variable2._633))
+			if (int.Parse(variable.m_value) <= int.Parse(variable2.m_value))
 			{
 				return true;
 			}
@@ -587,7 +587,7 @@ public class Instruction
 			{
 				return false;
 			}
-			if (int.Parse(variable._633) > int.Parse(variable2._633))
+			if (int.Parse(variable.m_value) > int.Parse(variable2.m_value))
 			{
 				return true;
 			}
@@ -613,7 +613,7 @@ public class Instruction
 			{
 				return false;
 			}
-			if (int.Parse(variable._633) >= int.Parse(variable2._633))
+			if (int.Parse(variable.m_value) >= int.Parse(variable2.m_value))
 			{
 				return true;
 			}
@@ -636,13 +636,13 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = text;
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = text;
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable._633 = text;
+			variable.m_value = text;
 		}
 		return true;
 	}
@@ -662,14 +662,14 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = _614[1];
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = _614[1];
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
 			// For example, a value of "7" with operand "3" becomes "10".
-			variable._633 = (int.Parse(variable._633) + int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) + int.Parse(_614[1])).ToString();
 		}
 		return true;
 	}
@@ -684,13 +684,13 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = _614[1];
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = _614[1];
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable._633 = (int.Parse(variable._633) - int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) - int.Parse(_614[1])).ToString();
 		}
 		return true;
 	}
@@ -705,13 +705,13 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = _614[1];
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = _614[1];
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable._633 = (int.Parse(variable._633) * int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) * int.Parse(_614[1])).ToString();
 		}
 		return true;
 	}
@@ -726,15 +726,15 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = _614[1];
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = _614[1];
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
 			// Integer division truncates toward zero, so "7" / "2" gives "3". An operand of "0"
 			// throws DivideByZeroException.
-			variable._633 = (int.Parse(variable._633) / int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) / int.Parse(_614[1])).ToString();
 		}
 		return true;
 	}
@@ -749,14 +749,14 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = _614[1];
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = _614[1];
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
 			// The remainder takes the sign of the dividend, so "-7" % "3" gives "-1".
-			variable._633 = (int.Parse(variable._633) % int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) % int.Parse(_614[1])).ToString();
 		}
 		return true;
 	}
@@ -774,13 +774,13 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2._290 = _614[0];
-			variable2._633 = _614[1];
-			G.Game.m_variableByName.Add(variable2._290, variable2);
+			variable2.m_name = _614[0];
+			variable2.m_value = _614[1];
+			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable._633 += _614[1];
+			variable.m_value += _614[1];
 		}
 		return true;
 	}
@@ -907,7 +907,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _609.Length; i++)
 		{
-			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_sceneIndex]._1) == 0)
+			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_sceneIndex].m_uid) == 0)
 			{
 				return true;
 			}
@@ -926,7 +926,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _609.Length; i++)
 		{
-			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_previousSceneIndex]._1) == 0)
+			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_previousSceneIndex].m_uid) == 0)
 			{
 				return true;
 			}
@@ -991,7 +991,7 @@ public class Instruction
 		}
 		int num = ((_614.Length != 1) ? int.Parse(_614[1]) : 0);
 		Delay delay = new Delay(1, (float)num / 1000f, _614[0]);
-		scene._487.Add(delay);
+		scene.m_delays.Add(delay);
 		return true;
 	}
 
@@ -1051,7 +1051,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -1063,18 +1063,18 @@ public class Instruction
 		{
 			num = scene.m_zoom;
 		}
-		scene._473 = true;
-		scene._474 = scene._347;
+		scene.m_isTrackingShot = true;
+		scene.m_trackingScrollFrom = scene.m_scroll;
 		// The start position is captured from the camera's current value before the target is
 		// stored, so the shot blends from wherever the view is now.
-		scene._475 = scene.__273(sceneObj.__287(), false);
-		scene._476 = scene.m_zoom;
-		scene._477 = num;
-		scene._478 = (string)_614[0].Clone();
-		scene._479 = ((_614.Length < 2) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
-		scene._480 = 0f;
-		scene._481 = sceneObj;
-		scene.__269();
+		scene.m_trackingScrollTo = scene.CentreScrollOn(sceneObj.__287(), false);
+		scene.m_trackingZoomFrom = scene.m_zoom;
+		scene.m_trackingZoomTo = num;
+		scene.m_trackingShotName = (string)_614[0].Clone();
+		scene.m_trackingShotDuration = ((_614.Length < 2) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
+		scene.m_trackingShotElapsed = 0f;
+		scene.m_trackingShotTarget = sceneObj;
+		scene.UpdateTrackingShot();
 		return true;
 	}
 
@@ -1089,8 +1089,8 @@ public class Instruction
 		{
 			return false;
 		}
-		scene._482 = ((_614.Length > 0) ? int.Parse(_614[0]) : (-1));
-		scene._483 = ((_614.Length > 1) ? Mathf.Abs(int.Parse(_614[1])) : 16);
+		scene.m_activeFieldIndex = ((_614.Length > 0) ? int.Parse(_614[0]) : (-1));
+		scene.m_activeFieldSize = ((_614.Length > 1) ? Mathf.Abs(int.Parse(_614[1])) : 16);
 		return true;
 	}
 
@@ -1108,7 +1108,7 @@ public class Instruction
 		{
 			return false;
 		}
-		scene._448.SetVisible(true);
+		scene.m_background.SetVisible(true);
 		return true;
 	}
 
@@ -1123,7 +1123,7 @@ public class Instruction
 		{
 			return false;
 		}
-		scene._448.SetVisible(false);
+		scene.m_background.SetVisible(false);
 		return true;
 	}
 
@@ -1160,7 +1160,7 @@ public class Instruction
 		default:
 			return false;
 		}
-		if (scene._452[num] == null)
+		if (scene.m_maskLayers[num] == null)
 		{
 			return false;
 		}
@@ -1169,17 +1169,17 @@ public class Instruction
 		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
 		if (num2 == 0f || scene != G.Game.GetCurrentScene())
 		{
-			scene._452[num].SetVisible(true);
-			scene._492[num] = 0f;
+			scene.m_maskLayers[num].SetVisible(true);
+			scene.m_maskFadeDirections[num] = 0f;
 		}
 		else
 		{
-			scene._452[num].SetVisible(true);
-			// _492 holds the fade direction: 1 fades in, -1 fades out, 0 means no fade. _493 is
-			// the elapsed time and _494 the total time.
-			scene._492[num] = 1f;
-			scene._493[num] = 0f;
-			scene._494[num] = num2;
+			scene.m_maskLayers[num].SetVisible(true);
+			// m_maskFadeDirections holds the fade direction: 1 fades in, -1 fades out, 0 means no fade. m_maskFadeElapsed is
+			// the elapsed time and m_maskFadeDurations the total time.
+			scene.m_maskFadeDirections[num] = 1f;
+			scene.m_maskFadeElapsed[num] = 0f;
+			scene.m_maskFadeDurations[num] = num2;
 		}
 		return true;
 	}
@@ -1213,23 +1213,23 @@ public class Instruction
 		default:
 			return false;
 		}
-		if (scene._452[num] == null)
+		if (scene.m_maskLayers[num] == null)
 		{
 			return false;
 		}
 		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
 		if (num2 == 0f || scene != G.Game.GetCurrentScene())
 		{
-			scene._452[num].SetVisible(false);
-			scene._492[num] = 0f;
+			scene.m_maskLayers[num].SetVisible(false);
+			scene.m_maskFadeDirections[num] = 0f;
 		}
 		else
 		{
 			// When fading out, the mask stays shown. Only the direction is set, so it remains
 			// visible until the fade completes.
-			scene._492[num] = -1f;
-			scene._493[num] = 0f;
-			scene._494[num] = num2;
+			scene.m_maskFadeDirections[num] = -1f;
+			scene.m_maskFadeElapsed[num] = 0f;
+			scene.m_maskFadeDurations[num] = num2;
 		}
 		return true;
 	}
@@ -1263,14 +1263,14 @@ public class Instruction
 		default:
 			return false;
 		}
-		if (scene._452[num] == null)
+		if (scene.m_maskLayers[num] == null)
 		{
 			return false;
 		}
 		// Opacity is a percentage clamped by G.Clamp. With no value the opacity is full (1). For
 		// example, 50 gives 0.5.
 		float num2 = ((_614.Length != 1) ? G.Clamp((float)int.Parse(_614[1]) / 100f) : 1f);
-		scene._495[num] = num2;
+		scene.m_maskOpacities[num] = num2;
 		return true;
 	}
 
@@ -1290,14 +1290,14 @@ public class Instruction
 		{
 			return false;
 		}
-		if (scene._488 != null)
+		if (scene.m_postEffect != null)
 		{
-			scene._488.UnloadContent();
+			scene.m_postEffect.UnloadContent();
 		}
-		scene._488 = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._454);
-		if (scene._488 != null)
+		scene.m_postEffect = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultPostEffect);
+		if (scene.m_postEffect != null)
 		{
-			scene._488.LoadContent();
+			scene.m_postEffect.LoadContent();
 		}
 		return true;
 	}
@@ -1313,14 +1313,14 @@ public class Instruction
 		{
 			return false;
 		}
-		if (scene._490 != null)
+		if (scene.m_backgroundEffect != null)
 		{
-			scene._490.UnloadContent();
+			scene.m_backgroundEffect.UnloadContent();
 		}
-		scene._490 = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._456);
-		if (scene._490 != null)
+		scene.m_backgroundEffect = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultBackgroundEffect);
+		if (scene.m_backgroundEffect != null)
 		{
-			scene._490.LoadContent();
+			scene.m_backgroundEffect.LoadContent();
 		}
 		return true;
 	}
@@ -1354,14 +1354,14 @@ public class Instruction
 		default:
 			return false;
 		}
-		if (scene._489[num] != null)
+		if (scene.m_maskEffects[num] != null)
 		{
-			scene._489[num].UnloadContent();
+			scene.m_maskEffects[num].UnloadContent();
 		}
-		scene._489[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._455[num]);
-		if (scene._489[num] != null)
+		scene.m_maskEffects[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultMaskEffects[num]);
+		if (scene.m_maskEffects[num] != null)
 		{
-			scene._489[num].LoadContent();
+			scene.m_maskEffects[num].LoadContent();
 		}
 		return true;
 	}
@@ -1392,14 +1392,14 @@ public class Instruction
 		default:
 			return false;
 		}
-		if (scene._491[num] != null)
+		if (scene.m_farEffects[num] != null)
 		{
-			scene._491[num].UnloadContent();
+			scene.m_farEffects[num].UnloadContent();
 		}
-		scene._491[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene._457[num]);
-		if (scene._491[num] != null)
+		scene.m_farEffects[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultFarEffects[num]);
+		if (scene.m_farEffects[num] != null)
 		{
-			scene._491[num].LoadContent();
+			scene.m_farEffects[num].LoadContent();
 		}
 		return true;
 	}
@@ -1418,12 +1418,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneDoor sceneDoor = scene.__251(_614[0]);
+		SceneDoor sceneDoor = scene.FindDoor(_614[0]);
 		if (sceneDoor == null)
 		{
 			return false;
 		}
-		sceneDoor._386.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
+		sceneDoor.m_title.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
 		return true;
 	}
 
@@ -1438,12 +1438,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneLabel sceneLabel = scene.__252(_614[0]);
+		SceneLabel sceneLabel = scene.FindLabel(_614[0]);
 		if (sceneLabel == null)
 		{
 			return false;
 		}
-		sceneLabel._386.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
+		sceneLabel.m_title.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
 		return true;
 	}
 
@@ -1462,7 +1462,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = scene.__253(_614[0]);
+		Goal goal = scene.FindGoal(_614[0]);
 		if (goal == null)
 		{
 			return false;
@@ -1482,7 +1482,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = scene.__253(_614[0]);
+		Goal goal = scene.FindGoal(_614[0]);
 		if (goal == null)
 		{
 			return false;
@@ -1507,7 +1507,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Goal goal = scene.__253(_614[i]);
+			Goal goal = scene.FindGoal(_614[i]);
 			if (goal != null && goal.StateIndex != -1)
 			{
 				return true;
@@ -1527,7 +1527,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
 			goal = _50._369;
@@ -1557,9 +1557,9 @@ public class Instruction
 		else
 		{
 			Delay delay = new Delay(2, (float)num2 / 1000f, goal.Name);
-			delay._496 = goal.StateIndex;
-			delay._497 = num;
-			scene._487.Add(delay);
+			delay.m_fromState = goal.StateIndex;
+			delay.m_toState = num;
+			scene.m_delays.Add(delay);
 		}
 		return true;
 	}
@@ -1571,7 +1571,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
 			goal = _50._369;
@@ -1588,9 +1588,9 @@ public class Instruction
 		else
 		{
 			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
-			delay._496 = goal.StateIndex;
-			delay._497 = 0;
-			scene._487.Add(delay);
+			delay.m_fromState = goal.StateIndex;
+			delay.m_toState = 0;
+			scene.m_delays.Add(delay);
 		}
 		return true;
 	}
@@ -1602,7 +1602,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
 			goal = _50._369;
@@ -1620,9 +1620,9 @@ public class Instruction
 		else
 		{
 			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
-			delay._496 = goal.StateIndex;
-			delay._497 = goal.Count() - 1;
-			scene._487.Add(delay);
+			delay.m_fromState = goal.StateIndex;
+			delay.m_toState = goal.Count() - 1;
+			scene.m_delays.Add(delay);
 		}
 		return true;
 	}
@@ -1634,7 +1634,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
 			goal = _50._369;
@@ -1651,11 +1651,11 @@ public class Instruction
 		else
 		{
 			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
-			delay._496 = goal.StateIndex;
+			delay.m_fromState = goal.StateIndex;
 			// A delayed "next" past the last state stores -1 as its target instead of an index
 			// past the end. A delayed "prev" before the first state does the same.
-			delay._497 = ((goal.StateIndex + 1 >= goal.Count()) ? (-1) : (goal.StateIndex + 1));
-			scene._487.Add(delay);
+			delay.m_toState = ((goal.StateIndex + 1 >= goal.Count()) ? (-1) : (goal.StateIndex + 1));
+			scene.m_delays.Add(delay);
 		}
 		return true;
 	}
@@ -1667,7 +1667,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.__253(_614[0]));
+		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
 			goal = _50._369;
@@ -1684,9 +1684,9 @@ public class Instruction
 		else
 		{
 			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
-			delay._496 = goal.StateIndex;
-			delay._497 = ((goal.StateIndex - 1 < 0) ? (-1) : (goal.StateIndex - 1));
-			scene._487.Add(delay);
+			delay.m_fromState = goal.StateIndex;
+			delay.m_toState = ((goal.StateIndex - 1 < 0) ? (-1) : (goal.StateIndex - 1));
+			scene.m_delays.Add(delay);
 		}
 		return true;
 	}
@@ -1698,7 +1698,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0 || _614[0].Length == 0) ? null : scene.__253(_614[0]));
+		Goal goal = ((_614.Length == 0 || _614[0].Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
 			goal = _50._369;
@@ -1733,9 +1733,9 @@ public class Instruction
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
 		{
-			for (int j = 0; j < scene._215.Length; j++)
+			for (int j = 0; j < scene.m_objs.Length; j++)
 			{
-				SceneObj sceneObj = scene._215[j];
+				SceneObj sceneObj = scene.m_objs[j];
 				sceneObj._504 = string.Empty;
 				sceneObj._551 = 0;
 				sceneObj._549 = 0;
@@ -1745,7 +1745,7 @@ public class Instruction
 				sceneObj._547 = "WALK";
 				sceneObj.__295(1);
 				sceneObj.__311(false);
-				G.Game.SetObjVisible(scene._1, sceneObj._397._1, true);
+				G.Game.SetObjVisible(scene.m_uid, sceneObj._397._1, true);
 			}
 		}
 		return true;
@@ -1919,7 +1919,7 @@ public class Instruction
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.__158(objName);
+			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldStop = sceneObj._546;
@@ -1968,7 +1968,7 @@ public class Instruction
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.__158(objName);
+			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldStop = sceneObj._546;
@@ -1999,7 +1999,7 @@ public class Instruction
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.__158(objName);
+			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldWalk = sceneObj._547;
@@ -2030,7 +2030,7 @@ public class Instruction
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.__158(objName);
+			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldTalk = sceneObj._548;
@@ -2254,7 +2254,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._545 != 1)
 		{
 			return false;
@@ -2284,7 +2284,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._545 != 1)
 		{
 			return false;
@@ -2320,12 +2320,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._545 != 1)
 		{
 			return false;
 		}
-		SceneObj sceneObj2 = scene.__158(_610[1]);
+		SceneObj sceneObj2 = scene.FindSceneObj(_610[1]);
 		if (sceneObj2 == null || sceneObj2._545 != 1)
 		{
 			return false;
@@ -2354,7 +2354,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _610.Length; i++)
 		{
-			SceneObj sceneObj = scene.__158(_610[i]);
+			SceneObj sceneObj = scene.FindSceneObj(_610[i]);
 			if (sceneObj != null)
 			{
 				sceneObj.__311(false);
@@ -2379,8 +2379,8 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
-		SceneObj prey = ((_610.Length <= 1) ? null : scene.__158(_610[1]));
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj prey = ((_610.Length <= 1) ? null : scene.FindSceneObj(_610[1]));
 		if (sceneObj == null)
 		{
 			return false;
@@ -2410,7 +2410,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2421,35 +2421,35 @@ public class Instruction
 			return false;
 		}
 		int num = -1;
-		SceneObj target = ((_610.Length < 2) ? null : scene.__158(_610[1]));
+		SceneObj target = ((_610.Length < 2) ? null : scene.FindSceneObj(_610[1]));
 		if (target == null && _614.Length >= 3)
 		{
 			// A direction is read from the third argument only when there is no target object,
 			// since a target decides the facing itself.
 			num = G.ParseDirection(_614[2]);
 		}
-		Goal goal = ((_614.Length < 2) ? null : scene.__253(_614[1]));
+		Goal goal = ((_614.Length < 2) ? null : scene.FindGoal(_614[1]));
 		Dialog dialog = ((_611.Length == 1) ? G.Game.FindDialog(_611[0]) : null);
 		Message message = null;
 		if ((goal != null && goal.StateIndex != -1) || dialog != null || target != null || num != -1)
 		{
 			message = new Message();
-			message._55 = 8;
-			message._422 = target;
-			message._367 = num;
+			message.m_command = 8;
+			message.m_sceneObj = target;
+			message.m_direction = num;
 			if (goal != null && goal.StateIndex != -1)
 			{
-				message._369 = goal;
-				message._370 = goal.StateIndex;
+				message.m_goal = goal;
+				message.m_goalStateIndex = goal.StateIndex;
 			}
 			if (dialog != null)
 			{
-				message._31 = dialog._1;
+				message.m_dialogUid = dialog._1;
 				// The sentence index is in the third argument when a target object is given, and
 				// in the fourth otherwise, where the third is the direction.
-				message._344 = ((_610.Length >= 2) ? ((_614.Length >= 3) ? int.Parse(_614[2]) : 0) : ((_614.Length < 4) ? 0 : int.Parse(_614[3])));
+				message.m_sentenceId = ((_610.Length >= 2) ? ((_614.Length >= 3) ? int.Parse(_614[2]) : 0) : ((_614.Length < 4) ? 0 : int.Parse(_614[3])));
 			}
-			message._292 = 1;
+			message.m_stage = 1;
 		}
 		sceneObj.__310(sceneCell.__287(), sceneCell.__288(), message, false);
 		return true;
@@ -2466,7 +2466,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2495,7 +2495,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2519,7 +2519,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2541,7 +2541,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2568,7 +2568,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._581 != null)
 		{
 			return false;
@@ -2585,7 +2585,7 @@ public class Instruction
 				{
 					G.Game.m_isAnimationLocked = true;
 				}
-				sceneObj.m_animGoal = scene.__253(_614[2]);
+				sceneObj.m_animGoal = scene.FindGoal(_614[2]);
 			}
 			if (_611.Length == 1)
 			{
@@ -2620,12 +2620,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._581 != null)
 		{
 			return false;
 		}
-		SceneObj sceneObj2 = scene.__158(_610[1]);
+		SceneObj sceneObj2 = scene.FindSceneObj(_610[1]);
 		if (sceneObj2 == null)
 		{
 			return false;
@@ -2649,7 +2649,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._581 != null)
 		{
 			return false;
@@ -2669,7 +2669,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._581 != null)
 		{
 			return false;
@@ -2689,7 +2689,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._581 != null)
 		{
 			return false;
@@ -2709,7 +2709,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._581 != null)
 		{
 			return false;
@@ -2729,12 +2729,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		SceneObj target = scene.__158(_610[1]);
+		SceneObj target = scene.FindSceneObj(_610[1]);
 		if (target == null)
 		{
 			return false;
@@ -2767,7 +2767,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2798,7 +2798,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2830,7 +2830,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2862,7 +2862,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.__158(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
 		if (sceneObj == null || sceneObj._545 != 1)
 		{
 			return false;
@@ -2904,18 +2904,18 @@ public class Instruction
 			return false;
 		}
 		Message message = new Message();
-		message._55 = 7;
-		message._422 = sceneObj;
+		message.m_command = 7;
+		message.m_sceneObj = sceneObj;
 		message.m_post = (string)_614[0].Clone();
-		message._44 = anim;
-		message._367 = num;
-		message._368 = frameIndex;
+		message.m_anim = anim;
+		message.m_direction = num;
+		message.m_triggerFrame = frameIndex;
 		// With no cell, the post happens in place. An explicitly named animation starts now, and
 		// the message is parked on the object as _581, which blocks facing and anim commands until
 		// it is handled.
 		if (sceneCell == null)
 		{
-			message._292 = 2;
+			message.m_stage = 2;
 			if (flag2)
 			{
 				sceneObj.__293(anim);
@@ -2928,14 +2928,14 @@ public class Instruction
 		}
 		else
 		{
-			message._292 = 1;
+			message.m_stage = 1;
 			// When walking to a cell, an animation not named by the script is dropped, so the
 			// object does not play its current animation on arrival.
 			if (!flag)
 			{
-				message._44 = null;
-				message._367 = -1;
-				message._368 = -2;
+				message.m_anim = null;
+				message.m_direction = -1;
+				message.m_triggerFrame = -2;
 			}
 			sceneObj.__310(sceneCell.__287(), sceneCell.__288(), message, false);
 		}
@@ -2982,7 +2982,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (G.Compare(_614[i], G.Game.m_eventSubObj._290) == 0)
+			if (G.Compare(_614[i], G.Game.m_eventSubObj.m_name) == 0)
 			{
 				return true;
 			}
@@ -3187,8 +3187,8 @@ public class Instruction
 		// refreshed. Others update when they become active.
 		if (scene != null && player == G.Game.GetCurrentPlayer() && player._397 != null)
 		{
-			player._422 = scene.__158(player._397);
-			scene.__271();
+			player._422 = scene.FindSceneObj(player._397);
+			scene.CentreOnPlayer();
 		}
 		return true;
 	}
@@ -3346,14 +3346,14 @@ public class Instruction
 		else
 		{
 			Message message = new Message();
-			message._55 = 2;
-			message._366 = player;
-			message._422 = sceneObj;
+			message.m_command = 2;
+			message.m_player = player;
+			message.m_sceneObj = sceneObj;
 			message.m_subObj = subObj;
-			message._44 = player._397.__218(sceneCell._509);
-			message._367 = sceneCell._510;
-			message._368 = -2;
-			message._292 = 1;
+			message.m_anim = player._397.__218(sceneCell._509);
+			message.m_direction = sceneCell._510;
+			message.m_triggerFrame = -2;
+			message.m_stage = 1;
 			player._422.__310(sceneCell.__287(), sceneCell.__288(), message, false);
 		}
 		return true;
@@ -3375,7 +3375,7 @@ public class Instruction
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
 		{
-			scene.__271();
+			scene.CentreOnPlayer();
 		}
 		return true;
 	}

@@ -141,7 +141,7 @@ public class MenuDialog : Menu
 
 	/// <summary>
 	/// Draws the choices offered. The speaker's subtitles are the speech of an object of the scene
-	/// (or of its voice), which the scene draws over itself (Scene.__285), once a frame.
+	/// (or of its voice), which the scene draws over itself (Scene.DrawOverlay), once a frame.
 	/// </summary>
 	public override void Draw( )
 	{
@@ -236,7 +236,7 @@ public class MenuDialog : Menu
 		Scene scene = G.Game.GetCurrentScene();
 		if( scene == null )
 			return null;
-		SceneObj speaker = scene.__158( sentence._40 );
+		SceneObj speaker = scene.FindSceneObj( sentence._40 );
 		if( speaker != null )
 			return speaker;
 		if( sentence._35 )
@@ -245,7 +245,7 @@ public class MenuDialog : Menu
 			if( player != null && player._422 != null )
 				return player._422;
 		}
-		return scene._458;
+		return scene.m_speaker;
 	}
 
 	/// <summary>
@@ -273,7 +273,7 @@ public class MenuDialog : Menu
 			List<int> wordCounts = new List<int>();
 			List<Rectangle> lineSizes = new List<Rectangle>();
 			List<Point> positions = new List<Point>();
-			G.WrapText( texts, wordCounts, lineSizes, positions, choice._8.__482(), font, width );
+			G.WrapText( texts, wordCounts, lineSizes, positions, choice._8.GetText(), font, width );
 			m_choices.Add( choice );
 			m_choiceLines.Add( texts.ToArray() );
 			sizes.Add( lineSizes );

@@ -201,7 +201,7 @@ public class MenuGame : Menu
 	{
 		if( term >= _357.Count )
 			return string.Empty;
-		return _357[term].__482();
+		return _357[term].GetText();
 	}
 
 	// The presets that have a saved game to start from (Game.LoadGameData sets the others to 0).

@@ -71,7 +71,7 @@ public class Obj
 		if (_395) {
 			if (_372 == null) {
 				for (int index = 0; index < _391.Length; index++) {
-					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene._1)) {
+					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene.m_uid)) {
 						_391[index].LoadContent(asset);
 					}
 				}
@@ -79,7 +79,7 @@ public class Obj
 		} else {
 			if (_372 == null) {
 				for (int index = 0; index < _391.Length; ++index) {
-					if ((_391[index] != null) && ((_391[index].m_packGroup == PACKGROUP.NONE) || ((_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene._1))))
+					if ((_391[index] != null) && ((_391[index].m_packGroup == PACKGROUP.NONE) || ((_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene.m_uid))))
 						_391[index].LoadContent(asset);
 				}
 			}
@@ -103,10 +103,10 @@ public class Obj
 	/// </summary>
 	public void __54(Scene scene, Scene nextScene)
 	{
-		if (!_396 && (nextScene != null) && (nextScene.__158(this) != null)) {
+		if (!_396 && (nextScene != null) && (nextScene.FindSceneObj(this) != null)) {
 			if (_372 == null) {
 				for (int index = 0; index < _391.Length; index++) {
-					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene._1)) {
+					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene.m_uid)) {
 						_391[index].UnloadContent();
 					}
 				}
@@ -140,7 +140,7 @@ public class Obj
 		if (name == string.Empty)
 			return null;
 		for (int index = 0; index < _393.Length; index++) {
-			if (G.Compare(_393[index]._290, name) == 0)
+			if (G.Compare(_393[index].m_name, name) == 0)
 				return _393[index];
 		}
 		return null;
@@ -181,32 +181,32 @@ public class Obj
 		bool found = false;
 
 		for (int index = 0; index < _394.Length; index++) {
-			if ((_394[index]._55 == type) && (_394[index]._631 == param1) && (_394[index]._632 == param2)) {
+			if ((_394[index].m_type == type) && (_394[index].m_param1 == param1) && (_394[index].m_param2 == param2)) {
 				found = true;
-				_394[index]._50.__323();
+				_394[index].m_script.__323();
 			}
 		}
 		// For type 5 with twice set, the pair also matches in reversed order.
 		if (twice && (type == 5)) {
 			for (int index = 0; index < _394.Length; index++) {
-				if ((_394[index]._55 == type) && (_394[index]._631 == param2) && (_394[index]._632 == param1)) {
+				if ((_394[index].m_type == type) && (_394[index].m_param1 == param2) && (_394[index].m_param2 == param1)) {
 					found = true;
-					_394[index]._50.__323();
+					_394[index].m_script.__323();
 				}
 			}
 		}
 		if (!found && !alreadyFound) {
 			for (int index = 0; index < _394.Length; index++) {
-				if ((_394[index]._55 == type) && (_394[index]._631 == param1) && (_394[index]._632 == "*")) {
+				if ((_394[index].m_type == type) && (_394[index].m_param1 == param1) && (_394[index].m_param2 == "*")) {
 					found = true;
-					_394[index]._50.__323();
+					_394[index].m_script.__323();
 				}
 			}
 			if (!found) {
 				for (int index = 0; index < _394.Length; index++) {
-					if ((_394[index]._55 == type) && (_394[index]._631 == "*") && (_394[index]._632 == "*")) {
+					if ((_394[index].m_type == type) && (_394[index].m_param1 == "*") && (_394[index].m_param2 == "*")) {
 						found = true;
-						_394[index]._50.__323();
+						_394[index].m_script.__323();
 					}
 				}
 			}

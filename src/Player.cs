@@ -60,7 +60,7 @@ public class Player
 		G.WriteInt(stream, _54.Count);
 		for (int index = 0; index < _54.Count; index++)
 			G.WriteString(stream, _54[index]._1);
-		G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene._1);
+		G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene.m_uid);
 		G.WriteInt(stream, m_lastX1K);
 		G.WriteInt(stream, m_lastY1K);
 	}
@@ -218,9 +218,9 @@ public class Player
 		bool flag = false;
 		for (int index = 0; index < _394.Length; ++index)
 		{
-			if (_394[index]._55 != 22)
+			if (_394[index].m_type != 22)
 				continue;
-			_394[index]._50.__323();
+			_394[index].m_script.__323();
 			flag = true;
 		}
 		return flag;
@@ -231,20 +231,20 @@ public class Player
 		bool flag = false;
 		for (int index = 0; index < _394.Length; ++index)
 		{
-			if (_394[index]._55 == type && _394[index]._631 == param1 && _394[index]._632 == param2)
+			if (_394[index].m_type == type && _394[index].m_param1 == param1 && _394[index].m_param2 == param2)
 			{
 				flag = true;
-				_394[index]._50.__323();
+				_394[index].m_script.__323();
 			}
 		}
 		if (twice && type == 5)
 		{
 			for (int index = 0; index < _394.Length; ++index)
 			{
-				if (_394[index]._55 == type && _394[index]._631 == param2 && _394[index]._632 == param1)
+				if (_394[index].m_type == type && _394[index].m_param1 == param2 && _394[index].m_param2 == param1)
 				{
 					flag = true;
-					_394[index]._50.__323();
+					_394[index].m_script.__323();
 				}
 			}
 		}
@@ -252,20 +252,20 @@ public class Player
 		{
 			for (int index = 0; index < _394.Length; ++index)
 			{
-				if (_394[index]._55 == type && _394[index]._631 == param1 && _394[index]._632 == "*")
+				if (_394[index].m_type == type && _394[index].m_param1 == param1 && _394[index].m_param2 == "*")
 				{
 					flag = true;
-					_394[index]._50.__323();
+					_394[index].m_script.__323();
 				}
 			}
 			if (!flag)
 			{
 				for (int index = 0; index < _394.Length; ++index)
 				{
-					if (_394[index]._55 == type && _394[index]._631 == "*" && _394[index]._632 == "*")
+					if (_394[index].m_type == type && _394[index].m_param1 == "*" && _394[index].m_param2 == "*")
 					{
 						flag = true;
-						_394[index]._50.__323();
+						_394[index].m_script.__323();
 					}
 				}
 			}
@@ -292,9 +292,9 @@ public class Player
 					int num2 = router._427[index + 1];
 					int num3 = router._427[index + 2];
 					int num4 = router._427[index + 3];
-					int x1 = num1 * 16 - G.Game.GetCurrentScene()._347;
+					int x1 = num1 * 16 - G.Game.GetCurrentScene().m_scroll;
 					int y1 = num2 * 16;
-					int x2 = num3 * 16 - G.Game.GetCurrentScene()._347;
+					int x2 = num3 * 16 - G.Game.GetCurrentScene().m_scroll;
 					int y2 = num4 * 16;
 					if (num3 != 0 || num4 != 0)
 					{
@@ -312,7 +312,7 @@ public class Player
 				{
 					int num1 = router._427[index];
 					int num2 = router._427[index + 1];
-					int num3 = num1 * 16 - G.Game.GetCurrentScene()._347;
+					int num3 = num1 * 16 - G.Game.GetCurrentScene().m_scroll;
 					int num4 = num2 * 16;
 					if (num1 != 0 || num2 != 0)
 					{

@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// A place of the game: a background _448 of _16 x _17 pixels over a grid of _463 x _464 cells,
+/// A place of the game: a background m_background of m_width x m_height pixels over a grid of m_gridColumns x m_gridRows cells,
 /// far layers behind it, its objects, mask layers in front, labels, doors, events and goals.
 ///
-/// Three spaces: the world (scene pixels), the view (the world scrolled by _347, which objects are
+/// Three spaces: the world (scene pixels), the view (the world scrolled by m_scroll, which objects are
 /// drawn in) and the screen (the view zoomed by m_zoom about the centre of G.Game.m_viewRect, which the
 /// player sees and what is drawn over the scene uses). Positions of objects are in 1/1000 pixel.
 /// </summary>
@@ -23,65 +23,65 @@ public class Scene
 	private const int EVENT_CLICK = 22;
 	private const int EVENT_TRACKING_SHOT = 24;
 
-	public string _1;
-	public int _16;
-	public int _17;
-	public SceneObj[] _215;
-	public string _279;
-	// Horizontal scroll in pixels: view x = world x - _347.
-	public int _347;
-	public UserEvent[] _394;
+	public string m_uid;
+	public int m_width;
+	public int m_height;
+	public SceneObj[] m_objs;
+	public string m_music;
+	// Horizontal scroll in pixels: view x = world x - m_scroll.
+	public int m_scroll;
+	public UserEvent[] m_events;
 	// Left out of saves.
-	public bool _447;
-	public BackgroundSprite _448;
+	public bool m_isExcludedFromSaves;
+	public BackgroundSprite m_background;
 	// Whether the background and the far and mask layers are shown on a new game.
-	public bool _449;
-	public bool[] _450 = new bool[2];
-	public bool[] _451 = new bool[4];
-	public BackgroundSprite[] _452 = new BackgroundSprite[4];
-	public BackgroundSprite[] _453 = new BackgroundSprite[2];
+	public bool m_isBackgroundShownAtStart;
+	public bool[] m_farLayersShownAtStart = new bool[2];
+	public bool[] m_maskLayersShownAtStart = new bool[4];
+	public BackgroundSprite[] m_maskLayers = new BackgroundSprite[4];
+	public BackgroundSprite[] m_farLayers = new BackgroundSprite[2];
 	// Default shaders: post (whole scene), mask layers, background, far layers.
-	public Effect _454;
-	public Effect[] _455 = new Effect[4];
-	public Effect _456;
-	public Effect[] _457 = new Effect[2];
+	public Effect m_defaultPostEffect;
+	public Effect[] m_defaultMaskEffects = new Effect[4];
+	public Effect m_defaultBackgroundEffect;
+	public Effect[] m_defaultFarEffects = new Effect[2];
 	// Speaks for the scene itself (no Obj).
-	public SceneObj _458;
-	public SceneLabel[] _459;
-	public SceneDoor[] _460;
+	public SceneObj m_speaker;
+	public SceneLabel[] m_labels;
+	public SceneDoor[] m_doors;
 	// The scene has an event of type 14, fired every frame.
-	public bool _461;
-	public Goal[] _462;
-	public int _463;
-	public int _464;
+	public bool m_hasFrameEvent;
+	public Goal[] m_goals;
+	public int m_gridColumns;
+	public int m_gridRows;
 	// Tracking shot: on, scroll and zoom from and to, its name, duration, time spent, the object.
-	public bool _473;
-	public int _474;
-	public int _475;
-	public float _476;
-	public float _477;
-	public string _478 = string.Empty;
-	public float _479;
-	public float _480;
-	public SceneObj _481;
+	public bool m_isTrackingShot;
+	public int m_trackingScrollFrom;
+	public int m_trackingScrollTo;
+	public float m_trackingZoomFrom;
+	public float m_trackingZoomTo;
+	public string m_trackingShotName = string.Empty;
+	public float m_trackingShotDuration;
+	public float m_trackingShotElapsed;
+	public SceneObj m_trackingShotTarget;
 	// Set by setActiveField.
-	public int _482 = -1;
-	public int _483 = 16;
+	public int m_activeFieldIndex = -1;
+	public int m_activeFieldSize = 16;
 	// Objects by depth, the alpha objects and the mask objects.
-	public SceneObj[] _484;
-	public SceneObj[] _485;
-	public SceneObj[] _486;
-	public List<Delay> _487 = new List<Delay>();
+	public SceneObj[] m_objsByDepth;
+	public SceneObj[] m_alphaObjs;
+	public SceneObj[] m_maskObjs;
+	public List<Delay> m_delays = new List<Delay>();
 	// Shaders in use: post, mask layers, background, far layers.
-	public Effect _488;
-	public Effect[] _489 = new Effect[4];
-	public Effect _490;
-	public Effect[] _491 = new Effect[2];
+	public Effect m_postEffect;
+	public Effect[] m_maskEffects = new Effect[4];
+	public Effect m_backgroundEffect;
+	public Effect[] m_farEffects = new Effect[2];
 	// Mask layer fades: direction (1 in, -1 out, 0 none), time spent, duration; then opacity.
-	public float[] _492 = new float[4];
-	public float[] _493 = new float[4];
-	public float[] _494 = new float[4];
-	public float[] _495 = new float[4] { 1f, 1f, 1f, 1f };
+	public float[] m_maskFadeDirections = new float[4];
+	public float[] m_maskFadeElapsed = new float[4];
+	public float[] m_maskFadeDurations = new float[4];
+	public float[] m_maskOpacities = new float[4] { 1f, 1f, 1f, 1f };
 	public float m_zoom = 1f;
 	public float[] m_farSpeeds = new float[2];
 	public float[] m_maskSpeeds = new float[4];
@@ -96,185 +96,185 @@ public class Scene
 	/// Back to the new-game state: unloaded, objects and goals reset, layers shown and shaders as the
 	/// data says, no delay, no fade, camera at the left with no zoom.
 	/// </summary>
-	public void __30( )
+	public void Reset( )
 	{
-		__54( null );
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__30();
-		_458.__30();
-		for( int i = 0; i < _462.Length; i ++ )
-			_462[i].Reset();
+		UnloadContent( null );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__30();
+		m_speaker.__30();
+		for( int i = 0; i < m_goals.Length; i ++ )
+			m_goals[i].Reset();
 
-		if( _448 != null )
-			_448.SetVisible( _449 );
-		for( int j = 0; j < _453.Length; j ++ )
-			if( _453[j] != null )
-				_453[j].SetVisible( _450[j] );
-		for( int j = 0; j < _452.Length; j ++ )
-			if( _452[j] != null )
-				_452[j].SetVisible( _451[j] );
+		if( m_background != null )
+			m_background.SetVisible( m_isBackgroundShownAtStart );
+		for( int j = 0; j < m_farLayers.Length; j ++ )
+			if( m_farLayers[j] != null )
+				m_farLayers[j].SetVisible( m_farLayersShownAtStart[j] );
+		for( int j = 0; j < m_maskLayers.Length; j ++ )
+			if( m_maskLayers[j] != null )
+				m_maskLayers[j].SetVisible( m_maskLayersShownAtStart[j] );
 
-		_488 = _454;
-		_490 = _456;
-		for( int j = 0; j < _489.Length; j ++ )
-			_489[j] = _455[j];
-		for( int j = 0; j < _491.Length; j ++ )
-			_491[j] = _457[j];
+		m_postEffect = m_defaultPostEffect;
+		m_backgroundEffect = m_defaultBackgroundEffect;
+		for( int j = 0; j < m_maskEffects.Length; j ++ )
+			m_maskEffects[j] = m_defaultMaskEffects[j];
+		for( int j = 0; j < m_farEffects.Length; j ++ )
+			m_farEffects[j] = m_defaultFarEffects[j];
 
 		for( int j = 0; j < 4; j ++ )
 		{
-			_492[j] = 0f;
-			_493[j] = 0f;
-			_494[j] = 0f;
-			_495[j] = 1f;
+			m_maskFadeDirections[j] = 0f;
+			m_maskFadeElapsed[j] = 0f;
+			m_maskFadeDurations[j] = 0f;
+			m_maskOpacities[j] = 1f;
 		}
-		_487.Clear();
+		m_delays.Clear();
 
-		_347 = 0;
+		m_scroll = 0;
 		m_zoom = 1f;
-		_473 = false;
-		_474 = 0;
-		_475 = 0;
-		_476 = 1f;
-		_477 = 1f;
-		_478 = string.Empty;
-		_479 = 0f;
-		_480 = 0f;
-		_481 = null;
-		_482 = -1;
-		_483 = 16;
+		m_isTrackingShot = false;
+		m_trackingScrollFrom = 0;
+		m_trackingScrollTo = 0;
+		m_trackingZoomFrom = 1f;
+		m_trackingZoomTo = 1f;
+		m_trackingShotName = string.Empty;
+		m_trackingShotDuration = 0f;
+		m_trackingShotElapsed = 0f;
+		m_trackingShotTarget = null;
+		m_activeFieldIndex = -1;
+		m_activeFieldSize = 16;
 		m_walkMarked = false;
 	}
 
 	/// <summary>
 	/// Objects, goal states, shown layers (background, far, mask) and shaders (post, background,
-	/// masks, far), in the order __32 reads them.
+	/// masks, far), in the order Restore reads them.
 	/// </summary>
-	public void __31( Stream stream )
+	public void Save( Stream stream )
 	{
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__31( stream );
-		for( int i = 0; i < _462.Length; i ++ )
-			G.WriteString( stream, _462[i].GetStateName() );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__31( stream );
+		for( int i = 0; i < m_goals.Length; i ++ )
+			G.WriteString( stream, m_goals[i].GetStateName() );
 
-		G.WriteBool( stream, _448 != null && _448.m_visible );
-		for( int j = 0; j < _453.Length; j ++ )
-			G.WriteBool( stream, _453[j] != null && _453[j].m_visible );
-		for( int j = 0; j < _452.Length; j ++ )
-			G.WriteBool( stream, _452[j] != null && _452[j].m_visible );
+		G.WriteBool( stream, m_background != null && m_background.m_visible );
+		for( int j = 0; j < m_farLayers.Length; j ++ )
+			G.WriteBool( stream, m_farLayers[j] != null && m_farLayers[j].m_visible );
+		for( int j = 0; j < m_maskLayers.Length; j ++ )
+			G.WriteBool( stream, m_maskLayers[j] != null && m_maskLayers[j].m_visible );
 
-		G.WriteString( stream, _488 == null ? string.Empty : _488.m_uid );
-		G.WriteString( stream, _490 == null ? string.Empty : _490.m_uid );
-		for( int j = 0; j < _489.Length; j ++ )
-			G.WriteString( stream, _489[j] == null ? string.Empty : _489[j].m_uid );
-		for( int j = 0; j < _491.Length; j ++ )
-			G.WriteString( stream, _491[j] == null ? string.Empty : _491[j].m_uid );
+		G.WriteString( stream, m_postEffect == null ? string.Empty : m_postEffect.m_uid );
+		G.WriteString( stream, m_backgroundEffect == null ? string.Empty : m_backgroundEffect.m_uid );
+		for( int j = 0; j < m_maskEffects.Length; j ++ )
+			G.WriteString( stream, m_maskEffects[j] == null ? string.Empty : m_maskEffects[j].m_uid );
+		for( int j = 0; j < m_farEffects.Length; j ++ )
+			G.WriteString( stream, m_farEffects[j] == null ? string.Empty : m_farEffects[j].m_uid );
 	}
 
 	/// <summary>
-	/// Reads what __31 wrote. The scene is not loaded at this point (Game.Restore reset everything), so
-	/// the shaders are only chosen here and taken by __53.
+	/// Reads what Save wrote. The scene is not loaded at this point (Game.Restore reset everything), so
+	/// the shaders are only chosen here and taken by LoadContent.
 	/// </summary>
-	public void __32( Asset asset )
+	public void Restore( Asset asset )
 	{
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__32( asset );
-		for( int i = 0; i < _462.Length; i ++ )
-			_462[i].StateIndex = _462[i].FindState( asset.ReadString() );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__32( asset );
+		for( int i = 0; i < m_goals.Length; i ++ )
+			m_goals[i].StateIndex = m_goals[i].FindState( asset.ReadString() );
 
 		bool shown = asset.ReadBool();
-		if( _448 != null )
-			_448.SetVisible( shown );
-		for( int j = 0; j < _453.Length; j ++ )
+		if( m_background != null )
+			m_background.SetVisible( shown );
+		for( int j = 0; j < m_farLayers.Length; j ++ )
 		{
 			shown = asset.ReadBool();
-			if( _453[j] != null )
-				_453[j].SetVisible( shown );
+			if( m_farLayers[j] != null )
+				m_farLayers[j].SetVisible( shown );
 		}
-		for( int j = 0; j < _452.Length; j ++ )
+		for( int j = 0; j < m_maskLayers.Length; j ++ )
 		{
 			shown = asset.ReadBool();
-			if( _452[j] != null )
-				_452[j].SetVisible( shown );
+			if( m_maskLayers[j] != null )
+				m_maskLayers[j].SetVisible( shown );
 		}
 
-		_488 = G.Game.FindEffect( asset.ReadString() );
-		_490 = G.Game.FindEffect( asset.ReadString() );
-		for( int j = 0; j < _489.Length; j ++ )
-			_489[j] = G.Game.FindEffect( asset.ReadString() );
-		for( int j = 0; j < _491.Length; j ++ )
-			_491[j] = G.Game.FindEffect( asset.ReadString() );
+		m_postEffect = G.Game.FindEffect( asset.ReadString() );
+		m_backgroundEffect = G.Game.FindEffect( asset.ReadString() );
+		for( int j = 0; j < m_maskEffects.Length; j ++ )
+			m_maskEffects[j] = G.Game.FindEffect( asset.ReadString() );
+		for( int j = 0; j < m_farEffects.Length; j ++ )
+			m_farEffects[j] = G.Game.FindEffect( asset.ReadString() );
 	}
 
 	/// <summary>
 	/// Loads what the scene draws from the graphics file (layers, objects), takes the shaders in use
 	/// and starts the scene's song unless it is already the one playing.
 	/// </summary>
-	public void __53( )
+	public void LoadContent( )
 	{
 		Asset asset = G.OpenAsset( G.GraphicsFile );
-		if( _448 != null )
-			_448.LoadContent( asset );
-		for( int j = 0; j < _453.Length; j ++ )
-			if( _453[j] != null )
-				_453[j].LoadContent( asset );
-		for( int j = 0; j < _452.Length; j ++ )
-			if( _452[j] != null )
-				_452[j].LoadContent( asset );
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__53( asset );
+		if( m_background != null )
+			m_background.LoadContent( asset );
+		for( int j = 0; j < m_farLayers.Length; j ++ )
+			if( m_farLayers[j] != null )
+				m_farLayers[j].LoadContent( asset );
+		for( int j = 0; j < m_maskLayers.Length; j ++ )
+			if( m_maskLayers[j] != null )
+				m_maskLayers[j].LoadContent( asset );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__53( asset );
 		asset.Close();
 
-		if( _488 != null )
-			_488.LoadContent();
-		if( _490 != null )
-			_490.LoadContent();
-		for( int j = 0; j < _489.Length; j ++ )
-			if( _489[j] != null )
-				_489[j].LoadContent();
-		for( int j = 0; j < _491.Length; j ++ )
-			if( _491[j] != null )
-				_491[j].LoadContent();
+		if( m_postEffect != null )
+			m_postEffect.LoadContent();
+		if( m_backgroundEffect != null )
+			m_backgroundEffect.LoadContent();
+		for( int j = 0; j < m_maskEffects.Length; j ++ )
+			if( m_maskEffects[j] != null )
+				m_maskEffects[j].LoadContent();
+		for( int j = 0; j < m_farEffects.Length; j ++ )
+			if( m_farEffects[j] != null )
+				m_farEffects[j].LoadContent();
 		m_loaded = true;
 
 		SortByDepth();
 
-		if( _279 != string.Empty && ( !G.Game.IsMusicPlaying() || G.Compare( G.Game.m_playingMusic._290, _279 ) != 0 ) )
-			G.Game.PlayMusic( _279 );
+		if( m_music != string.Empty && ( !G.Game.IsMusicPlaying() || G.Compare( G.Game.m_playingMusic._290, m_music ) != 0 ) )
+			G.Game.PlayMusic( m_music );
 	}
 
 	/// <summary>
-	/// Unloads what __53 loaded. Objects that the next scene also holds keep their shared data
+	/// Unloads what LoadContent loaded. Objects that the next scene also holds keep their shared data
 	/// (SceneObj.__54, Obj.__54); the layers stay when the next scene is this one.
 	/// </summary>
-	public void __54( Scene nextScene )
+	public void UnloadContent( Scene nextScene )
 	{
 		if( m_loaded == false )
 			return;
 		m_loaded = false;
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__54( nextScene );
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__54( nextScene );
 		if( nextScene != this )
 		{
-			if( _448 != null )
-				_448.UnloadContent();
-			for( int j = 0; j < _453.Length; j ++ )
-				if( _453[j] != null )
-					_453[j].UnloadContent();
-			for( int j = 0; j < _452.Length; j ++ )
-				if( _452[j] != null )
-					_452[j].UnloadContent();
+			if( m_background != null )
+				m_background.UnloadContent();
+			for( int j = 0; j < m_farLayers.Length; j ++ )
+				if( m_farLayers[j] != null )
+					m_farLayers[j].UnloadContent();
+			for( int j = 0; j < m_maskLayers.Length; j ++ )
+				if( m_maskLayers[j] != null )
+					m_maskLayers[j].UnloadContent();
 		}
-		if( _488 != null )
-			_488.UnloadContent();
-		if( _490 != null )
-			_490.UnloadContent();
-		for( int j = 0; j < _489.Length; j ++ )
-			if( _489[j] != null )
-				_489[j].UnloadContent();
-		for( int j = 0; j < _491.Length; j ++ )
-			if( _491[j] != null )
-				_491[j].UnloadContent();
+		if( m_postEffect != null )
+			m_postEffect.UnloadContent();
+		if( m_backgroundEffect != null )
+			m_backgroundEffect.UnloadContent();
+		for( int j = 0; j < m_maskEffects.Length; j ++ )
+			if( m_maskEffects[j] != null )
+				m_maskEffects[j].UnloadContent();
+		for( int j = 0; j < m_farEffects.Length; j ++ )
+			if( m_farEffects[j] != null )
+				m_farEffects[j].UnloadContent();
 	}
 
 	/// <summary>
@@ -282,48 +282,48 @@ public class Scene
 	/// fades, the tracking shot, then the camera following the active player when its scrolling is
 	/// on. An event that leaves the scene ends the frame here.
 	/// </summary>
-	public void __28( )
+	public void Update( )
 	{
 		float elapsed = G.Game.m_deltaTime;
 
-		for( int i = 0; i < _215.Length; i ++ )
+		for( int i = 0; i < m_objs.Length; i ++ )
 		{
-			_215[i].__289();
+			m_objs[i].__289();
 			if( G.Game.GetCurrentScene() != this )
 				return;
 		}
-		_458.__289();
+		m_speaker.__289();
 		SortByDepth();
 
-		if( _461 )
+		if( m_hasFrameEvent )
 		{
-			__219( EVENT_FRAME, _1, string.Empty, false, false, null );
+			FireEvent( EVENT_FRAME, m_uid, string.Empty, false, false, null );
 			if( G.Game.GetCurrentScene() != this )
 				return;
 		}
 
 		// Only the delays queued before this frame are counted down, so one queued by a script run
 		// here waits for the next frame.
-		int count = _487.Count;
+		int count = m_delays.Count;
 		// A script that loads a save resets the scene and empties the list.
-		for( int i = 0; i < count && i < _487.Count; )
+		for( int i = 0; i < count && i < m_delays.Count; )
 		{
-			Delay delay = _487[i];
+			Delay delay = m_delays[i];
 			delay.m_time -= elapsed;
 			if( delay.m_time > 0f )
 			{
 				i ++;
 				continue;
 			}
-			_487.RemoveAt( i );
+			m_delays.RemoveAt( i );
 			count --;
-			if( delay._55 == 1 )
-				__219( EVENT_DELAY, delay._290, string.Empty, false, false, null );
-			else if( delay._55 == 2 )
+			if( delay.m_type == 1 )
+				FireEvent( EVENT_DELAY, delay.m_name, string.Empty, false, false, null );
+			else if( delay.m_type == 2 )
 			{
-				Goal goal = __253( delay._290 );
-				if( goal != null && goal.StateIndex == delay._496 )
-					goal.SetState( delay._497 );
+				Goal goal = FindGoal( delay.m_name );
+				if( goal != null && goal.StateIndex == delay.m_fromState )
+					goal.SetState( delay.m_toState );
 			}
 			if( G.Game.GetCurrentScene() != this )
 				return;
@@ -331,22 +331,22 @@ public class Scene
 
 		for( int j = 0; j < 4; j ++ )
 		{
-			if( _492[j] == 0f )
+			if( m_maskFadeDirections[j] == 0f )
 				continue;
-			_493[j] += elapsed;
-			if( _493[j] >= _494[j] )
+			m_maskFadeElapsed[j] += elapsed;
+			if( m_maskFadeElapsed[j] >= m_maskFadeDurations[j] )
 			{
 				// A mask fading out stays shown until its fade is over.
-				if( _492[j] < 0f )
-					_452[j].SetVisible( false );
-				_492[j] = 0f;
+				if( m_maskFadeDirections[j] < 0f )
+					m_maskLayers[j].SetVisible( false );
+				m_maskFadeDirections[j] = 0f;
 			}
 		}
 
-		if( _473 )
+		if( m_isTrackingShot )
 		{
-			_480 += elapsed;
-			__269();
+			m_trackingShotElapsed += elapsed;
+			UpdateTrackingShot();
 		}
 		else
 		{
@@ -355,13 +355,13 @@ public class Scene
 			{
 				// The player is kept in the middle third of the screen.
 				int x = player._422.__287();
-				int screenX = __264( x );
+				int screenX = WorldToScreenX( x );
 				int left = G.Game.m_viewRect.width / 3;
 				int right = G.Game.m_viewRect.width - left;
 				if( screenX < left )
-					_347 = ClampScroll( ScrollFor( x, left, m_zoom ), m_zoom );
+					m_scroll = ClampScroll( ScrollFor( x, left, m_zoom ), m_zoom );
 				else if( screenX > right )
-					_347 = ClampScroll( ScrollFor( x, right, m_zoom ), m_zoom );
+					m_scroll = ClampScroll( ScrollFor( x, right, m_zoom ), m_zoom );
 			}
 		}
 	}
@@ -371,58 +371,58 @@ public class Scene
 	/// the alpha objects, the mask layers (scrolled at m_maskSpeeds, at their opacity and fade), the
 	/// mask objects; then the post shader over all of it, then the zoom.
 	/// </summary>
-	public void __29( )
+	public void Draw( )
 	{
 		G.ClearFrame();
-		for( int j = 0; j < _453.Length; j ++ )
+		for( int j = 0; j < m_farLayers.Length; j ++ )
 		{
-			BackgroundSprite far = _453[j];
+			BackgroundSprite far = m_farLayers[j];
 			if( far == null || far.m_visible == false )
 				continue;
-			G.Device.Draw( far, new Rectangle( -(int)( _347 * m_farSpeeds[j] ), 0, far.m_width, far.m_height ), _491[j] );
+			G.Device.Draw( far, new Rectangle( -(int)( m_scroll * m_farSpeeds[j] ), 0, far.m_width, far.m_height ), m_farEffects[j] );
 		}
-		if( _448 != null && _448.m_visible )
-			G.Device.Draw( _448, new Rectangle( -_347, 0, _448.m_width, _448.m_height ), _490 );
+		if( m_background != null && m_background.m_visible )
+			G.Device.Draw( m_background, new Rectangle( -m_scroll, 0, m_background.m_width, m_background.m_height ), m_backgroundEffect );
 
-		for( int i = 0; i < _484.Length; i ++ )
+		for( int i = 0; i < m_objsByDepth.Length; i ++ )
 		{
-			if( _484[i]._534 == BLENDMODE.ALPHA || _484[i]._535 )
+			if( m_objsByDepth[i]._534 == BLENDMODE.ALPHA || m_objsByDepth[i]._535 )
 				continue;
-			_484[i].__29();
+			m_objsByDepth[i].__29();
 		}
-		for( int i = 0; i < _485.Length; i ++ )
+		for( int i = 0; i < m_alphaObjs.Length; i ++ )
 		{
-			if( _485[i]._535 )
+			if( m_alphaObjs[i]._535 )
 				continue;
-			_485[i].__29();
+			m_alphaObjs[i].__29();
 		}
 
-		for( int j = 0; j < _452.Length; j ++ )
+		for( int j = 0; j < m_maskLayers.Length; j ++ )
 		{
-			BackgroundSprite mask = _452[j];
+			BackgroundSprite mask = m_maskLayers[j];
 			if( mask == null || mask.m_visible == false )
 				continue;
-			float opacity = _495[j];
-			if( _492[j] != 0f )
+			float opacity = m_maskOpacities[j];
+			if( m_maskFadeDirections[j] != 0f )
 			{
-				float t = _494[j] > 0f ? G.Clamp( _493[j] / _494[j] ) : 1f;
-				opacity *= _492[j] > 0f ? t : 1f - t;
+				float t = m_maskFadeDurations[j] > 0f ? G.Clamp( m_maskFadeElapsed[j] / m_maskFadeDurations[j] ) : 1f;
+				opacity *= m_maskFadeDirections[j] > 0f ? t : 1f - t;
 			}
-			Rectangle rc = new Rectangle( -(int)( _347 * m_maskSpeeds[j] ), 0, mask.m_width, mask.m_height );
-			if( _489[j] != null || opacity == 1f )
-				G.Device.Draw( mask, rc, _489[j] );
+			Rectangle rc = new Rectangle( -(int)( m_scroll * m_maskSpeeds[j] ), 0, mask.m_width, mask.m_height );
+			if( m_maskEffects[j] != null || opacity == 1f )
+				G.Device.Draw( mask, rc, m_maskEffects[j] );
 			else
 				DrawLayer( mask, rc, opacity );
 		}
-		for( int i = 0; i < _486.Length; i ++ )
-			_486[i].__29();
+		for( int i = 0; i < m_maskObjs.Length; i ++ )
+			m_maskObjs[i].__29();
 
-		if( _488 != null )
+		if( m_postEffect != null )
 		{
 			RenderTexture before = G.GetFrameTexture();
 			RenderTexture frame = G.SetRenderTarget( before );
 			G.ClearFrame();
-			G.Device.DrawFull( frame, _488 );
+			G.Device.DrawFull( frame, m_postEffect );
 			G.ReleaseFrameTexture( frame );
 		}
 
@@ -445,7 +445,7 @@ public class Scene
 	/// What is drawn over the zoomed scene: the mark of the walk asked, while the active player walks
 	/// to it, and what the scene's objects say.
 	/// </summary>
-	public void __285( )
+	public void DrawOverlay( )
 	{
 		if( m_walkMarked )
 		{
@@ -454,29 +454,29 @@ public class Scene
 				m_walkMarked = false;
 			else if( G.Game.m_walkMarkSprite != null )
 			{
-				int x = __264( m_walkX / 16 * 16 );
-				int y = __265( m_walkY / 16 * 16 );
+				int x = WorldToScreenX( m_walkX / 16 * 16 );
+				int y = WorldToScreenY( m_walkY / 16 * 16 );
 				int size = (int)( 16 * m_zoom );
 				G.Device.Draw( G.Game.m_walkMarkSprite.m_material, new Rectangle( x, y, size, size ), 1f );
 			}
 		}
-		for( int i = 0; i < _215.Length; i ++ )
-			_215[i].__320();
-		_458.__320();
+		for( int i = 0; i < m_objs.Length; i ++ )
+			m_objs[i].__320();
+		m_speaker.__320();
 	}
 
 	/// <summary>
 	/// World x to view x; with scroll false the x is taken as fixed on the view (mask objects).
 	/// </summary>
-	public int __258( int x, bool scroll )
+	public int WorldToViewX( int x, bool scroll )
 	{
-		return scroll ? x - _347 : x;
+		return scroll ? x - m_scroll : x;
 	}
 
 	/// <summary>
 	/// World y to view y: the view does not scroll vertically.
 	/// </summary>
-	public int __259( int y )
+	public int WorldToViewY( int y )
 	{
 		return y;
 	}
@@ -484,39 +484,39 @@ public class Scene
 	/// <summary>
 	/// View y to world y, kept within the scene.
 	/// </summary>
-	public int __262( int y )
+	public int ViewToWorldY( int y )
 	{
-		return Within( y, _17 - 1 );
+		return Within( y, m_height - 1 );
 	}
 
 	/// <summary>
 	/// A view point to the world, kept within the scene.
 	/// </summary>
-	public void __263( ref Point point )
+	public void ViewToWorld( ref Point point )
 	{
-		point.x = Within( point.x + _347, _16 - 1 );
-		point.y = __262( point.y );
+		point.x = Within( point.x + m_scroll, m_width - 1 );
+		point.y = ViewToWorldY( point.y );
 	}
 
-	public int __264( int x )
+	public int WorldToScreenX( int x )
 	{
 		float centre = G.Game.m_viewRect.width / 2f;
-		return (int)( centre + ( x - _347 - centre ) * m_zoom );
+		return (int)( centre + ( x - m_scroll - centre ) * m_zoom );
 	}
 
-	public int __265( int y )
+	public int WorldToScreenY( int y )
 	{
 		float centre = G.Game.m_viewRect.height / 2f;
 		return (int)( centre + ( y - centre ) * m_zoom );
 	}
 
-	public int __266( int x )
+	public int ScreenToWorldX( int x )
 	{
 		float centre = G.Game.m_viewRect.width / 2f;
-		return (int)( centre + ( x - centre ) / m_zoom ) + _347;
+		return (int)( centre + ( x - centre ) / m_zoom ) + m_scroll;
 	}
 
-	public int __267( int y )
+	public int ScreenToWorldY( int y )
 	{
 		float centre = G.Game.m_viewRect.height / 2f;
 		return (int)( centre + ( y - centre ) / m_zoom );
@@ -525,37 +525,37 @@ public class Scene
 	/// <summary>
 	/// Scrolls so that world x is at the left edge of the screen (left) or at its right edge.
 	/// </summary>
-	public void __270( int x, bool left )
+	public void ScrollToEdge( int x, bool left )
 	{
-		_347 = ClampScroll( ScrollFor( x, left ? 0 : G.Game.m_viewRect.width, m_zoom ), m_zoom );
+		m_scroll = ClampScroll( ScrollFor( x, left ? 0 : G.Game.m_viewRect.width, m_zoom ), m_zoom );
 	}
 
 	/// <summary>
 	/// The scroll that centres world x on the screen, within the scene; applied when apply is set.
 	/// </summary>
-	public int __273( int x, bool apply )
+	public int CentreScrollOn( int x, bool apply )
 	{
 		int scroll = ClampScroll( ScrollFor( x, G.Game.m_viewRect.width / 2, m_zoom ), m_zoom );
 		if( apply )
-			_347 = scroll;
+			m_scroll = scroll;
 		return scroll;
 	}
 
 	/// <summary>
 	/// Centres the camera on the active player's object when it is here and its scrolling is on.
 	/// </summary>
-	public void __271( )
+	public void CentreOnPlayer( )
 	{
 		Player player = G.Game.GetCurrentPlayer();
 		if( player == null || player._420 == false || player._422 == null || player._422._529 != this )
 			return;
-		__273( player._422.__287(), true );
+		CentreScrollOn( player._422.__287(), true );
 	}
 
 	/// <summary>
 	/// True when the view span from x, width wide, shows nowhere on the screen.
 	/// </summary>
-	public bool __274( int x, int width )
+	public bool IsOffScreen( int x, int width )
 	{
 		float centre = G.Game.m_viewRect.width / 2f;
 		float half = centre / m_zoom;
@@ -563,93 +563,93 @@ public class Scene
 	}
 
 	/// <summary>
-	/// Runs the tracking shot at its time _480: the camera goes, eased, from scroll _474 and zoom
-	/// _476 to the scroll that centres the object _481 at zoom _477. When its duration _479 is over,
-	/// the shot ends and fires its event with its name _478.
+	/// Runs the tracking shot at its time m_trackingShotElapsed: the camera goes, eased, from scroll m_trackingScrollFrom and zoom
+	/// m_trackingZoomFrom to the scroll that centres the object m_trackingShotTarget at zoom m_trackingZoomTo. When its duration m_trackingShotDuration is over,
+	/// the shot ends and fires its event with its name m_trackingShotName.
 	/// </summary>
-	public void __269( )
+	public void UpdateTrackingShot( )
 	{
-		float t = _479 > 0f ? G.Clamp( _480 / _479 ) : 1f;
+		float t = m_trackingShotDuration > 0f ? G.Clamp( m_trackingShotElapsed / m_trackingShotDuration ) : 1f;
 		float eased = G.Ease( t, 0f, 1f, true, true );
-		_475 = ClampScroll( ScrollFor( _481.__287(), G.Game.m_viewRect.width / 2, _477 ), _477 );
-		m_zoom = G.Lerp( eased, _476, _477 );
-		_347 = ClampScroll( (int)G.Lerp( eased, _474, _475 ), m_zoom );
+		m_trackingScrollTo = ClampScroll( ScrollFor( m_trackingShotTarget.__287(), G.Game.m_viewRect.width / 2, m_trackingZoomTo ), m_trackingZoomTo );
+		m_zoom = G.Lerp( eased, m_trackingZoomFrom, m_trackingZoomTo );
+		m_scroll = ClampScroll( (int)G.Lerp( eased, m_trackingScrollFrom, m_trackingScrollTo ), m_zoom );
 		if( t < 1f )
 			return;
-		_473 = false;
-		_481 = null;
-		__219( EVENT_TRACKING_SHOT, _478, string.Empty, false, false, null );
+		m_isTrackingShot = false;
+		m_trackingShotTarget = null;
+		FireEvent( EVENT_TRACKING_SHOT, m_trackingShotName, string.Empty, false, false, null );
 	}
 
 	/// <summary>
 	/// The view has a new size (Game.ApplyResolution): the scroll is kept within the scene.
 	/// </summary>
-	public void __129( )
+	public void ResizeView( )
 	{
-		_347 = ClampScroll( _347, m_zoom );
+		m_scroll = ClampScroll( m_scroll, m_zoom );
 	}
 
 	/// <summary>
 	/// Once the scene is entered and its enter events ran: objects take their depth order and the
 	/// camera is centred on the active player's object, whether or not its scrolling is on.
 	/// </summary>
-	public void __281( )
+	public void FinishEntering( )
 	{
 		SortByDepth();
 		Player player = G.Game.GetCurrentPlayer();
 		if( player != null && player._422 != null && player._422._529 == this )
-			__273( player._422.__287(), true );
+			CentreScrollOn( player._422.__287(), true );
 	}
 
 	/// <summary>
 	/// Marks where a walk on the floor was asked (world pixels).
 	/// </summary>
-	public void __275( int x, int y )
+	public void MarkWalk( int x, int y )
 	{
 		m_walkMarked = true;
 		m_walkX = x;
 		m_walkY = y;
 	}
 
-	public SceneObj __158( Obj obj )
+	public SceneObj FindSceneObj( Obj obj )
 	{
-		for( int i = 0; i < _215.Length; i ++ )
-			if( _215[i]._397 == obj )
-				return _215[i];
+		for( int i = 0; i < m_objs.Length; i ++ )
+			if( m_objs[i]._397 == obj )
+				return m_objs[i];
 		return null;
 	}
 
-	public SceneObj __158( string name )
+	public SceneObj FindSceneObj( string name )
 	{
 		if( name == string.Empty )
 			return null;
-		for( int i = 0; i < _215.Length; i ++ )
-			if( G.Compare( _215[i]._397._1, name ) == 0 )
-				return _215[i];
+		for( int i = 0; i < m_objs.Length; i ++ )
+			if( G.Compare( m_objs[i]._397._1, name ) == 0 )
+				return m_objs[i];
 		return null;
 	}
 
-	public SceneDoor __251( string name )
+	public SceneDoor FindDoor( string name )
 	{
-		for( int i = 0; i < _460.Length; i ++ )
-			if( G.Compare( _460[i]._290, name ) == 0 )
-				return _460[i];
+		for( int i = 0; i < m_doors.Length; i ++ )
+			if( G.Compare( m_doors[i].m_name, name ) == 0 )
+				return m_doors[i];
 		return null;
 	}
 
-	public SceneLabel __252( string name )
+	public SceneLabel FindLabel( string name )
 	{
-		for( int i = 0; i < _459.Length; i ++ )
-			if( G.Compare( _459[i]._290, name ) == 0 )
-				return _459[i];
+		for( int i = 0; i < m_labels.Length; i ++ )
+			if( G.Compare( m_labels[i].m_name, name ) == 0 )
+				return m_labels[i];
 		return null;
 	}
 
-	public Goal __253( string name )
+	public Goal FindGoal( string name )
 	{
-		for( int i = 0; i < _462.Length; i ++ )
-			if( G.Compare( _462[i].Name, name ) == 0 )
-				return _462[i];
+		for( int i = 0; i < m_goals.Length; i ++ )
+			if( G.Compare( m_goals[i].Name, name ) == 0 )
+				return m_goals[i];
 		return null;
 	}
 
@@ -657,19 +657,19 @@ public class Scene
 	/// The object drawn on top at a view point: its current frame shown and its rectangle holding
 	/// the point. With ignorePlayer the active player's object does not count.
 	/// </summary>
-	public SceneObj __254( int x, int y, bool ignorePlayer )
+	public SceneObj FindSceneObjAt( int x, int y, bool ignorePlayer )
 	{
 		Player player = G.Game.GetCurrentPlayer();
 		SceneObj skip = ignorePlayer && player != null ? player._422 : null;
-		for( int i = _486.Length - 1; i >= 0; i -- )
-			if( _486[i] != skip && Covers( _486[i], x, y ) )
-				return _486[i];
-		for( int i = _485.Length - 1; i >= 0; i -- )
-			if( _485[i]._535 == false && _485[i] != skip && Covers( _485[i], x, y ) )
-				return _485[i];
-		for( int i = _484.Length - 1; i >= 0; i -- )
+		for( int i = m_maskObjs.Length - 1; i >= 0; i -- )
+			if( m_maskObjs[i] != skip && Covers( m_maskObjs[i], x, y ) )
+				return m_maskObjs[i];
+		for( int i = m_alphaObjs.Length - 1; i >= 0; i -- )
+			if( m_alphaObjs[i]._535 == false && m_alphaObjs[i] != skip && Covers( m_alphaObjs[i], x, y ) )
+				return m_alphaObjs[i];
+		for( int i = m_objsByDepth.Length - 1; i >= 0; i -- )
 		{
-			SceneObj so = _484[i];
+			SceneObj so = m_objsByDepth[i];
 			if( so._534 == BLENDMODE.ALPHA || so._535 || so == skip )
 				continue;
 			if( Covers( so, x, y ) )
@@ -682,13 +682,13 @@ public class Scene
 	/// The sub-object of an object under a view point, by the current frame's rectangles (m_subObjRects, in
 	/// the object's frame space as the frame's own _408).
 	/// </summary>
-	public SubObj __255( SceneObj sceneObj, int x, int y )
+	public SubObj FindSubObjAt( SceneObj sceneObj, int x, int y )
 	{
 		Frame frame = sceneObj.__299();
 		if( frame == null )
 			return null;
-		int viewX = __258( sceneObj.__287(), !sceneObj._535 );
-		int viewY = __259( sceneObj.__288() );
+		int viewX = WorldToViewX( sceneObj.__287(), !sceneObj._535 );
+		int viewY = WorldToViewY( sceneObj.__288() );
 		float scale = sceneObj._68;
 		for( int s = 0; s < frame.m_subObjRects.Length; s ++ )
 		{
@@ -707,27 +707,27 @@ public class Scene
 	/// <summary>
 	/// The label at a view point among those drawn over objects (tag) or the others.
 	/// </summary>
-	public SceneLabel __256( int x, int y, bool tag )
+	public SceneLabel FindLabelAt( int x, int y, bool tag )
 	{
-		int worldX = x + _347;
-		for( int i = 0; i < _459.Length; i ++ )
+		int worldX = x + m_scroll;
+		for( int i = 0; i < m_labels.Length; i ++ )
 		{
-			SceneLabel label = _459[i];
-			if( label._530 != tag )
+			SceneLabel label = m_labels[i];
+			if( label.m_isTag != tag )
 				continue;
-			if( new Rectangle( label._297, label._298, label._16, label._17 ).Contains( worldX, y ) )
+			if( new Rectangle( label.m_x, label.m_y, label.m_width, label.m_height ).Contains( worldX, y ) )
 				return label;
 		}
 		return null;
 	}
 
-	public SceneDoor __257( int x, int y )
+	public SceneDoor FindDoorAt( int x, int y )
 	{
-		int worldX = x + _347;
-		for( int i = 0; i < _460.Length; i ++ )
+		int worldX = x + m_scroll;
+		for( int i = 0; i < m_doors.Length; i ++ )
 		{
-			SceneDoor door = _460[i];
-			if( new Rectangle( door._297, door._298, door._16, door._17 ).Contains( worldX, y ) )
+			SceneDoor door = m_doors[i];
+			if( new Rectangle( door.m_x, door.m_y, door.m_width, door.m_height ).Contains( worldX, y ) )
 				return door;
 		}
 		return null;
@@ -736,47 +736,47 @@ public class Scene
 	/// <summary>
 	/// Fires the scene's events as Obj.__219 does; a Variable given receives each script's result.
 	/// </summary>
-	public bool __219( int type, string param1, string param2, bool alreadyFound, bool twice, Variable variable )
+	public bool FireEvent( int type, string param1, string param2, bool alreadyFound, bool twice, Variable variable )
 	{
 		bool found = false;
-		for( int i = 0; i < _394.Length; i ++ )
+		for( int i = 0; i < m_events.Length; i ++ )
 		{
-			if( _394[i]._55 == type && _394[i]._631 == param1 && _394[i]._632 == param2 )
+			if( m_events[i].m_type == type && m_events[i].m_param1 == param1 && m_events[i].m_param2 == param2 )
 			{
 				found = true;
-				Run( _394[i], variable );
+				Run( m_events[i], variable );
 			}
 		}
 		// For type 5 with twice set, the pair also matches in reversed order.
 		if( twice && type == 5 )
 		{
-			for( int i = 0; i < _394.Length; i ++ )
+			for( int i = 0; i < m_events.Length; i ++ )
 			{
-				if( _394[i]._55 == type && _394[i]._631 == param2 && _394[i]._632 == param1 )
+				if( m_events[i].m_type == type && m_events[i].m_param1 == param2 && m_events[i].m_param2 == param1 )
 				{
 					found = true;
-					Run( _394[i], variable );
+					Run( m_events[i], variable );
 				}
 			}
 		}
 		if( found == false && alreadyFound == false )
 		{
-			for( int i = 0; i < _394.Length; i ++ )
+			for( int i = 0; i < m_events.Length; i ++ )
 			{
-				if( _394[i]._55 == type && _394[i]._631 == param1 && _394[i]._632 == "*" )
+				if( m_events[i].m_type == type && m_events[i].m_param1 == param1 && m_events[i].m_param2 == "*" )
 				{
 					found = true;
-					Run( _394[i], variable );
+					Run( m_events[i], variable );
 				}
 			}
 			if( found == false )
 			{
-				for( int i = 0; i < _394.Length; i ++ )
+				for( int i = 0; i < m_events.Length; i ++ )
 				{
-					if( _394[i]._55 == type && _394[i]._631 == "*" && _394[i]._632 == "*" )
+					if( m_events[i].m_type == type && m_events[i].m_param1 == "*" && m_events[i].m_param2 == "*" )
 					{
 						found = true;
-						Run( _394[i], variable );
+						Run( m_events[i], variable );
 					}
 				}
 			}
@@ -787,54 +787,54 @@ public class Scene
 	/// <summary>
 	/// Fires every click event (22) of the scene; true if any fired.
 	/// </summary>
-	public bool __233( )
+	public bool FireClickEvents( )
 	{
 		bool found = false;
-		for( int i = 0; i < _394.Length; i ++ )
+		for( int i = 0; i < m_events.Length; i ++ )
 		{
-			if( _394[i]._55 != EVENT_CLICK )
+			if( m_events[i].m_type != EVENT_CLICK )
 				continue;
-			_394[i]._50.__323();
+			m_events[i].m_script.__323();
 			found = true;
 		}
 		return found;
 	}
 
 	// A label acted on.
-	public void __276( SceneLabel label )
+	public void FireLabelEvent( SceneLabel label )
 	{
-		__219( EVENT_LABEL, label._290, string.Empty, false, false, null );
+		FireEvent( EVENT_LABEL, label.m_name, string.Empty, false, false, null );
 	}
 
 	// An item used on a label.
-	public void __277( Obj obj, SceneLabel label )
+	public void FireLabelUseEvent( Obj obj, SceneLabel label )
 	{
-		__219( EVENT_LABEL_USE, obj._1, label._290, false, false, null );
+		FireEvent( EVENT_LABEL_USE, obj._1, label.m_name, false, false, null );
 	}
 
 	// A door taken.
-	public void __278( SceneDoor door )
+	public void FireDoorEvent( SceneDoor door )
 	{
-		__219( EVENT_DOOR, door._290, string.Empty, false, false, null );
+		FireEvent( EVENT_DOOR, door.m_name, string.Empty, false, false, null );
 	}
 
 	// An object reached its post.
-	public void __279( Obj obj, string post )
+	public void FirePostEvent( Obj obj, string post )
 	{
-		__219( EVENT_POST, obj._1, post, false, false, null );
+		FireEvent( EVENT_POST, obj._1, post, false, false, null );
 	}
 
 	// A goal of the scene is about to change state (or has stopped).
-	public void __194( Goal goal )
+	public void FireGoalEvent( Goal goal )
 	{
-		__219( EVENT_GOAL, goal.Name, string.Empty, false, false, null );
+		FireEvent( EVENT_GOAL, goal.Name, string.Empty, false, false, null );
 	}
 
 	private void Run( UserEvent userEvent, Variable variable )
 	{
-		int result = userEvent._50.__323();
+		int result = userEvent.m_script.__323();
 		if( variable != null )
-			variable._633 = result.ToString();
+			variable.m_value = result.ToString();
 	}
 
 	// A value kept between 0 and most.
@@ -857,21 +857,21 @@ public class Scene
 		return sceneObj._408.Contains( x, y );
 	}
 
-	// _484 is every object ordered by depth: its y (the placed one for a fixed depth) plus its
+	// m_objsByDepth is every object ordered by depth: its y (the placed one for a fixed depth) plus its
 	// height _532; equal depths keep the scene's order.
 	private void SortByDepth( )
 	{
-		for( int i = 0; i < _215.Length; i ++ )
+		for( int i = 0; i < m_objs.Length; i ++ )
 		{
-			SceneObj so = _215[i];
+			SceneObj so = m_objs[i];
 			int depth = Depth( so );
 			int j = i - 1;
-			while( j >= 0 && Depth( _484[j] ) > depth )
+			while( j >= 0 && Depth( m_objsByDepth[j] ) > depth )
 			{
-				_484[j + 1] = _484[j];
+				m_objsByDepth[j + 1] = m_objsByDepth[j];
 				j --;
 			}
-			_484[j + 1] = so;
+			m_objsByDepth[j + 1] = so;
 		}
 	}
 
@@ -892,7 +892,7 @@ public class Scene
 	private int ClampScroll( int scroll, float zoom )
 	{
 		float centre = G.Game.m_viewRect.width / 2f;
-		int most = (int)( _16 - centre - centre / zoom );
+		int most = (int)( m_width - centre - centre / zoom );
 		int least = (int)( centre / zoom - centre );
 		if( scroll > most )
 			scroll = most;

@@ -3,11 +3,11 @@
 /// </summary>
 public class SceneDoor
 {
-	public Scene _529;
-	public string _290;
-	public int _297;
-	public int _298;
-	public int _16;
-	public int _17;
-	public Term _386;
+	public Scene m_scene;
+	public string m_name;
+	public int m_x;
+	public int m_y;
+	public int m_width;
+	public int m_height;
+	public Term m_title;
 }

@@ -3,19 +3,19 @@
 /// </summary>
 public class SceneLabel
 {
-	public Scene _529;
-	public string _290;
-	public int _297;
-	public int _298;
-	public int _16;
-	public int _17;
-	public Term _386;
-	public bool _530;
-	public bool _531;
+	public Scene m_scene;
+	public string m_name;
+	public int m_x;
+	public int m_y;
+	public int m_width;
+	public int m_height;
+	public Term m_title;
+	public bool m_isTag;
+	public bool m_secondFlag;
 
 	// The horizontal centre in pixels.
-	public int __290( )
+	public int GetCentreX( )
 	{
-		return _297 + _16 / 2;
+		return m_x + m_width / 2;
 	}
 }

@@ -208,12 +208,12 @@ public class SceneObj
 		_551 = asset.ReadSByte();
 
 		__293(asset.ReadString());
-		m_animGoal = _529.__253(asset.ReadString());
+		m_animGoal = _529.FindGoal(asset.ReadString());
 		m_animDialog = asset.ReadString();
 		m_animSentence = asset.ReadShort();
 		__295(asset.ReadSByte());
 
-		_576 = G.Game.FindSceneObj(_529._1, asset.ReadString());
+		_576 = G.Game.FindSceneObj(_529.m_uid, asset.ReadString());
 		_577 = asset.ReadShort();
 		_578 = asset.ReadShort();
 
@@ -456,7 +456,7 @@ public class SceneObj
 	{
 		if (_44 == null || sceneLabel == null) return;
 
-		__295(((__287() > sceneLabel.__290())) ? 0 : 1);
+		__295(((__287() > sceneLabel.GetCentreX())) ? 0 : 1);
 	}
 
 	public bool __298(SceneObj sceneObj, int dir = -1)
@@ -505,7 +505,7 @@ public class SceneObj
 		y /= 16;
 
 		SceneCell cell;
-		if (_536[_551].m_mapCellByIndex.TryGetValue(y * _529._463 + x, out cell))
+		if (_536[_551].m_mapCellByIndex.TryGetValue(y * _529.m_gridColumns + x, out cell))
 		{
 			return cell;
 		}
@@ -517,7 +517,7 @@ public class SceneObj
 		if (_536 == null || _536[_551] == null) return null;
 
 		SceneCell cell;
-		if (_536[_551].m_mapCellByIndex.TryGetValue(row * _529._463 + col, out cell))
+		if (_536[_551].m_mapCellByIndex.TryGetValue(row * _529.m_gridColumns + col, out cell))
 		{
 			return cell;
 		}
@@ -600,7 +600,7 @@ public class SceneObj
 
 		for (int i = 0; i < _536[_551]._423.Length; i++)
 		{
-			if (G.Compare(_536[_551]._423[i]._511, label._290) == 0)
+			if (G.Compare(_536[_551]._423[i]._511, label.m_name) == 0)
 			{
 				return _536[_551]._423[i];
 			}
@@ -614,7 +614,7 @@ public class SceneObj
 
 		for (int i = 0; i < _536[_551]._423.Length; i++)
 		{
-			if (G.Compare(_536[_551]._423[i]._515, door._290) == 0)
+			if (G.Compare(_536[_551]._423[i]._515, door.m_name) == 0)
 			{
 				return _536[_551]._423[i];
 			}
@@ -644,7 +644,7 @@ public class SceneObj
 		for (int i = 0; i < _536[_551]._423.Length; i++)
 		{
 			if (G.Compare(_536[_551]._423[i]._524, cursor._1) == 0 &&
-				G.Compare(_536[_551]._423[i]._525, label._290) == 0)
+				G.Compare(_536[_551]._423[i]._525, label.m_name) == 0)
 			{
 				return _536[_551]._423[i];
 			}
@@ -897,7 +897,7 @@ public class SceneObj
 			Scene scene = G.Game.GetCurrentScene();
 			// Scene event kind 7 with "BEGIN" is raised after movement is set up, so handlers see
 			// the new path state.
-			scene.__219(7, _397._1, "BEGIN", false, false, null);
+			scene.FireEvent(7, _397._1, "BEGIN", false, false, null);
 		}
 		else
 		{
@@ -916,7 +916,7 @@ public class SceneObj
 		// Only a message still waiting for arrival (stage 1) is acted on here; with no action
 		// animation the command runs at once, otherwise it moves to stage 2 and the animation is
 		// started.
-		if(_581 != null && _581._292 == 1)
+		if(_581 != null && _581.m_stage == 1)
 		{
 			Scene scene = G.Game.GetCurrentScene();
 			if (scene == null)
@@ -927,253 +927,253 @@ public class SceneObj
 
 			Message _msg = _581;
 
-			switch (_581._55)
+			switch (_581.m_command)
 			{
 				case (int)CMD.TOUCH:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 == -1)
+							if (_msg.m_direction == -1)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							G.Game.FireTouchEvent(_msg._422._397, _msg.m_subObj);
+							G.Game.FireTouchEvent(_msg.m_sceneObj._397, _msg.m_subObj);
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 == -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction == -1)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.USE:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 == -1)
+							if (_msg.m_direction == -1)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							G.Game.FireUseEvent(_msg._422._397, _msg.m_subObj);
+							G.Game.FireUseEvent(_msg.m_sceneObj._397, _msg.m_subObj);
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 == -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction == -1)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.GIVE:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 == -1)
+							if (_msg.m_direction == -1)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 							G.Game.FireGiveEvent(_msg.m_objA, _msg.m_objB, _msg.m_subObj, _msg.m_twice);
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 == -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction == -1)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.USE_ON:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 == -1)
+							if (_msg.m_direction == -1)
 							{
 								__297(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							scene.__277(_msg.m_objA, _msg.m_label);
+							scene.FireLabelUseEvent(_msg.m_objA, _msg.m_label);
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 == -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction == -1)
 							{
 								__297(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.SAY:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 == -1)
+							if (_msg.m_direction == -1)
 							{
 								__297(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							scene.__276(_msg.m_label);
+							scene.FireLabelEvent(_msg.m_label);
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 == -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction == -1)
 							{
 								__297(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.EXIT:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 == -1)
+							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							scene.__278(_msg.m_door);
+							scene.FireDoorEvent(_msg.m_door);
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 == -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.LOOK:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 == -1)
+							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							scene.__279(_msg._422._397, _msg.m_post);
+							scene.FirePostEvent(_msg.m_sceneObj._397, _msg.m_post);
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 == -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.TALK:
 					{
-						if (_msg._44 == null)
+						if (_msg.m_anim == null)
 						{
 							_581 = null;
-							if (_msg._367 != -1)
+							if (_msg.m_direction != -1)
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							else if (_msg._422 != null)
+							else if (_msg.m_sceneObj != null)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 							// The goal only advances if it is still at the step this message was
 							// made for.
-							if (_msg._369 != null && _msg._369.StateIndex == _msg._370)
+							if (_msg.m_goal != null && _msg.m_goal.StateIndex == _msg.m_goalStateIndex)
 							{
-								_msg._369.Next();
+								_msg.m_goal.Next();
 							}
-							if (_msg._31 != string.Empty)
+							if (_msg.m_dialogUid != string.Empty)
 							{
-								G.Game.StartDialog(_msg._31, _msg._344);
+								G.Game.StartDialog(_msg.m_dialogUid, _msg.m_sentenceId);
 							}
 						}
 						else
 						{
-							_msg._292++;
-							__293(_msg._44);
-							if (_msg._367 != -1)
+							_msg.m_stage++;
+							__293(_msg.m_anim);
+							if (_msg.m_direction != -1)
 							{
-								__295(_msg._367);
+								__295(_msg.m_direction);
 							}
-							else if (_msg._422 != null)
+							else if (_msg.m_sceneObj != null)
 							{
-								__297(_msg._422);
+								__297(_msg.m_sceneObj);
 							}
 						}
 					}
@@ -1296,7 +1296,7 @@ public class SceneObj
 			}
 
 			// Facing a named object takes precedence over a fixed direction in the sentence.
-			SceneObj sceneObj = _529.__158(sentence._42);
+			SceneObj sceneObj = _529.FindSceneObj(sentence._42);
 			if (sceneObj != null)
 			{
 				__297(sceneObj);
@@ -1315,7 +1315,7 @@ public class SceneObj
 			__24();
 		}
 
-		string[] lines = sentence._8.__483();
+		string[] lines = sentence._8.GetParts();
 		if (indexParagraph >= lines.Length)
 		{
 			indexParagraph = 0;
@@ -1391,7 +1391,7 @@ public class SceneObj
 		_570 = false;
 
 		_569.x = __287();
-		_569.y = _529.__262( _408.y - 20 );
+		_569.y = _529.ViewToWorldY( _408.y - 20 );
 
 		_571 = 0;
 
@@ -1490,11 +1490,11 @@ public class SceneObj
 				ix = (_576.__292() + _578) * 16 + 8;
 
 				Message msg = new Message();
-				msg._55 = (int)CMD.TALK;
-				msg._422 = _576;
+				msg.m_command = (int)CMD.TALK;
+				msg.m_sceneObj = _576;
 				// Stage 1 marks the message as waiting for arrival; Stop() then dispatches or
 				// moves it to stage 2.
-				msg._292 = 1;
+				msg.m_stage = 1;
 				__310(iy, ix, msg, false);
 			}
 		}
@@ -1625,13 +1625,13 @@ public class SceneObj
 		// Stage 2 message: the action animation is playing and the command fires at a trigger
 		// frame; -2 uses the animation's own trigger frame, -1 waits for the clip to end, any
 		// other value is a frame index.
-		if (_581 != null && _581._292 == 2 && G.Game.GetCurrentScene() != null)
+		if (_581 != null && _581.m_stage == 2 && G.Game.GetCurrentScene() != null)
 		{
 			bool flagEnd = false;
-			switch (_581._368)
+			switch (_581.m_triggerFrame)
 			{
 				case -2:
-					if (_581._44.m_triggerFrame == -1)
+					if (_581.m_anim.m_triggerFrame == -1)
 					{
 						if (prevIndexFrame >= dir.GetFrameCount() && outFrameForBegin)
 						{
@@ -1641,7 +1641,7 @@ public class SceneObj
 					}
 					else
 					{
-						if (prevIndexFrame >= _581._44.m_triggerFrame)
+						if (prevIndexFrame >= _581.m_anim.m_triggerFrame)
 						{
 							flagEnd = true;
 						}
@@ -1654,7 +1654,7 @@ public class SceneObj
 					}
 					break;
 				default:
-					if (prevIndexFrame >= ((Message)_581)._368)
+					if (prevIndexFrame >= ((Message)_581).m_triggerFrame)
 					{
 						flagEnd = true;
 					}
@@ -1664,8 +1664,8 @@ public class SceneObj
 			{
 				Scene scene = G.Game.GetCurrentScene();
 
-				int m_cmd = _581._55;
-				SceneObj m_sceneObj = _581._422;
+				int m_cmd = _581.m_command;
+				SceneObj m_sceneObj = _581.m_sceneObj;
 				SubObj m_subObj = _581.m_subObj;
 				Obj m_objA = _581.m_objA;
 				Obj m_objB = _581.m_objB;
@@ -1673,10 +1673,10 @@ public class SceneObj
 				SceneLabel m_label = _581.m_label;
 				SceneDoor m_door = _581.m_door;
 				string m_post = _581.m_post;
-				string m_filename = _581._31;
-				int m_sentence = _581._344;
-				Goal m_goalA = _581._369;
-				int m_goalNextFrame = _581._370;
+				string m_filename = _581.m_dialogUid;
+				int m_sentence = _581.m_sentenceId;
+				Goal m_goalA = _581.m_goal;
+				int m_goalNextFrame = _581.m_goalStateIndex;
 
 				// Fields are copied and the message cleared before dispatch, since the handlers
 				// may start a new message on this object.
@@ -1694,16 +1694,16 @@ public class SceneObj
 						G.Game.FireGiveEvent(m_objA, m_objB, m_subObj, m_twice);
 						break;
 					case (int)CMD.USE_ON:
-						scene.__277(m_objA, m_label);
+						scene.FireLabelUseEvent(m_objA, m_label);
 						break;
 					case (int)CMD.SAY:
-						scene.__276(m_label);
+						scene.FireLabelEvent(m_label);
 						break;
 					case (int)CMD.EXIT:
-						scene.__278(m_door);
+						scene.FireDoorEvent(m_door);
 						break;
 					case (int)CMD.LOOK:
-						scene.__279(m_sceneObj._397, m_post);
+						scene.FirePostEvent(m_sceneObj._397, m_post);
 						break;
 					case (int)CMD.TALK:
 						{
@@ -1733,7 +1733,7 @@ public class SceneObj
 				Rectangle r = _557;
 				// Trail rectangles are stored in tenth-pixel units with the scroll at capture time
 				// added, so they stay fixed in the world when drawn.
-				r.x += _529._347 * 10;
+				r.x += _529.m_scroll * 10;
 				_559.Insert(0, r);
 				if (_558.Count > _397._381)
 				{
@@ -1834,7 +1834,7 @@ public class SceneObj
 			Stop();
 
 			Scene scene = G.Game.GetCurrentScene();
-			scene.__219(7, _397._1, "END", false, false, null);
+			scene.FireEvent(7, _397._1, "END", false, false, null);
 		}
 		else
 		{
@@ -1934,7 +1934,7 @@ public class SceneObj
 				// through _597.
 				if (spot2._290 != "SPOT")
 				{
-					_529.__219(10, _397._1, spot2._290, false, false, null);
+					_529.FireEvent(10, _397._1, spot2._290, false, false, null);
 					if (path._597) break;
 				}
 
@@ -1968,7 +1968,7 @@ public class SceneObj
 
 		if (keyBefore != string.Empty)
 		{
-			scene.__219(9, _397._1, keyBefore, false, false, null);
+			scene.FireEvent(9, _397._1, keyBefore, false, false, null);
 		}
 
 		bool flagLeft = false;
@@ -1976,9 +1976,9 @@ public class SceneObj
 		if (_592 != string.Empty)
 		{
 			Variable vLeft = new Variable();
-			scene.__219(8, _397._1, _592, false, false, vLeft);
+			scene.FireEvent(8, _397._1, _592, false, false, vLeft);
 			// The enter handler refuses entry by setting the variable to anything other than "0".
-			if (vLeft._633 != "0")
+			if (vLeft.m_value != "0")
 			{
 				flagLeft = true;
 			}
@@ -2014,8 +2014,8 @@ public class SceneObj
 			_561 = _298;
 		}
 
-		int screenX = _529.__258(__287(), !_535);
-		int screenY = _529.__259(yForWorldPosFromScreenY);
+		int screenX = _529.WorldToViewX(__287(), !_535);
+		int screenY = _529.WorldToViewY(yForWorldPosFromScreenY);
 
 		_68 = __308((int)_561);
 		_408.x = screenX + (int)Mathf.Round((float)( aniRect.x - _397._373 ) * _68);
@@ -2158,13 +2158,13 @@ public class SceneObj
 				if (trFrame == null || trFrame.m_sprite == null) continue;
 
 				Rectangle r = _559[i];
-				r.x -= _529._347 * 10;
+				r.x -= _529.m_scroll * 10;
 				G.Device.Draw(trFrame, r, transparency);
 			}
 		}
 
 		Frame frame = __299();
-		if (frame != null && frame.m_sprite != null && !_529.__274(_557.x / 10, _557.width / 10))
+		if (frame != null && frame.m_sprite != null && !_529.IsOffScreen(_557.x / 10, _557.width / 10))
 		{
 			if ((int)_534 == (int)BLENDMODE.NONE)
 			{
@@ -2213,8 +2213,8 @@ public class SceneObj
 		}
 		else
 		{
-			screenX = _529.__264( _569.x );
-			screenY = _529.__265( _569.y );
+			screenX = _529.WorldToScreenX( _569.x );
+			screenY = _529.WorldToScreenY( _569.y );
 		}
 		// Keep the bubble above the bottom margin so text is not cut off the screen.
 		if (screenY > G.Game.m_viewRect.height - marginUp) // margin값이 아직 화면아래에 텍스트가 잘리지 않는가?
@@ -2222,7 +2222,7 @@ public class SceneObj
 			screenY = G.Game.m_viewRect.height - marginUp; // 텍스트가 화면밖으로 날아가지 않도록 하드코어딩~
 		}
 
-		int worldMinX = _529._16;
+		int worldMinX = _529.m_width;
 		int worldMaxX = 0;
 		for (int i = 0; i < _564; i++)
 		{
@@ -2230,14 +2230,14 @@ public class SceneObj
 			if (_568[index].y != 0)
 			{
 				// 내용 중 가장 화면 밖으로 넘어간 좌측 부분의 값을 얻어옴.
-				int worldX = _529.__266( screenX - _568[index].x / 2 + _567[index].x );
+				int worldX = _529.ScreenToWorldX( screenX - _568[index].x / 2 + _567[index].x );
 				if (worldX < worldMinX)
 				{
 					worldMinX = worldX;
 				}
 
 				// 내용 중 가장 화면 밖으로 넘어간 우측 부분의 값을 얻어옴.
-				worldX = _529.__266( screenX - _568[index].x / 2 + _567[index].Right() );
+				worldX = _529.ScreenToWorldX( screenX - _568[index].x / 2 + _567[index].Right() );
 				if (worldX > worldMaxX)
 				{
 					worldMaxX = worldX;
@@ -2245,19 +2245,19 @@ public class SceneObj
 			}
 		}
 
-		int screenMinX = _529.__258(worldMinX, true);
-		int screenMaxX = _529.__258(worldMaxX, true);
+		int screenMinX = _529.WorldToViewX(worldMinX, true);
+		int screenMaxX = _529.WorldToViewX(worldMaxX, true);
 		// The camera is scrolled once per page so the bubble fits, preferring the left edge.
 		if (!_570)
 		{
 			_570 = true;
 			if (screenMinX < 0)
 			{
-				_529.__270(worldMinX, true);
+				_529.ScrollToEdge(worldMinX, true);
 			}
 			else if (screenMaxX > G.Game.m_viewRect.width)
 			{
-				_529.__270(worldMaxX, false);
+				_529.ScrollToEdge(worldMaxX, false);
 			}
 		}
 

@@ -3,7 +3,7 @@
 /// </summary>
 public class SubObj
 {
-	public Obj _397;
-	public string _290;
-	public Term _386;
+	public Obj m_obj;
+	public string m_name;
+	public Term m_title;
 }

@@ -1,11 +1,11 @@
 /// <summary>
-/// A taken object flying from where it was taken (_297, _298) to the inventory. _24 is the time
+/// A taken object flying from where it was taken (m_x, m_y) to the inventory. m_startTime is the time
 /// its flight started; 0 while it waits, negative while it is the first one queued.
 /// </summary>
 public class Taker
 {
-	public float _24;
-	public int _297;
-	public int _298;
-	public Obj _397;
+	public float m_startTime;
+	public int m_x;
+	public int m_y;
+	public Obj m_obj;
 }

@@ -7,30 +7,30 @@ public class Term
 {
 	private const char PartSeparator = '|';
 
-	public string[] _630;
+	public string[] m_texts;
 	public int m_sub;
 
 	public Term()
 	{
 		// Languages with no text for this term keep an empty one.
-		_630 = new string[G.Game.m_languages.Length];
-		for( int i = 0; i < _630.Length; i ++ )
-			_630[i] = string.Empty;
+		m_texts = new string[G.Game.m_languages.Length];
+		for( int i = 0; i < m_texts.Length; i ++ )
+			m_texts[i] = string.Empty;
 	}
 
 	// The text in the text language; for a title, the variant m_sub picks (a variant past the last
 	// one shows nothing).
-	public string __482( )
+	public string GetText( )
 	{
-		string[] parts = __483();
+		string[] parts = GetParts();
 		if( m_sub >= parts.Length )
 			return string.Empty;
 		return parts[m_sub];
 	}
 
 	// The paragraphs of the text in the text language.
-	public string[] __483( )
+	public string[] GetParts( )
 	{
-		return _630[G.Game.m_textLanguage].Split( PartSeparator );
+		return m_texts[G.Game.m_textLanguage].Split( PartSeparator );
 	}
 }

@@ -1,11 +1,11 @@
 /// <summary>
-/// A handler of a Scene, Obj or Player: the script runs on events of type _55 whose two
-/// parameters match _631 and _632 ("*" matches any).
+/// A handler of a Scene, Obj or Player: the script runs on events of type m_type whose two
+/// parameters match m_param1 and m_param2 ("*" matches any).
 /// </summary>
 public class UserEvent
 {
-	public int _55;
-	public string _631 = string.Empty;
-	public string _632 = string.Empty;
-	public Script _50 = new Script();
+	public int m_type;
+	public string m_param1 = string.Empty;
+	public string m_param2 = string.Empty;
+	public Script m_script = new Script();
 }

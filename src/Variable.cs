@@ -3,11 +3,11 @@
 /// </summary>
 public class Variable
 {
-	public string _290 = string.Empty;
-	public string _633 = "0";
+	public string m_name = string.Empty;
+	public string m_value = "0";
 
-	public void __30( )
+	public void Reset( )
 	{
-		_633 = "0";
+		m_value = "0";
 	}
 }

@@ -87,7 +87,7 @@ public class DataTests
 		Host.Boot( w ).Frames( 1 );
 		Game g = Host.Game;
 		Assert.Equal( new[] { "en", "fr" }, g.m_languages );
-		Assert.Equal( "Francais", Localization.LanguageNames._630[1] );
+		Assert.Equal( "Francais", Localization.LanguageNames.m_texts[1] );
 		Assert.Equal( new Color( 16 / 255f, 32 / 255f, 48 / 255f ), g.m_textColor );
 		Assert.Equal( new Color( 87 / 255f, 230 / 255f, 87 / 255f ), g.m_unusedColor );
 
@@ -101,13 +101,13 @@ public class DataTests
 		Obj hero = g.FindObj( "ohero" );
 		Assert.Equal( new[] { 1, 2, 3, 4, 16, 32 }, new[] { hero._373, hero._374, hero._375, hero._376, hero._377, hero._378 } );
 		Assert.Equal( new Color( 1f, 0f, 0f ), hero._385 );
-		Assert.Equal( new[] { "Hero|Man", "Heros" }, hero._386._630 );
+		Assert.Equal( new[] { "Hero|Man", "Heros" }, hero._386.m_texts );
 		Assert.Equal( 0.5f, hero._380 );
 		Assert.Equal( 6, hero._381 );
 		Assert.Equal( 0.25f, hero._383 );
 		Assert.Equal( 8, hero._389.m_width );
 		Assert.Null( hero._390 );
-		Assert.Equal( "Chapeau", hero._393[0]._386._630[1] );
+		Assert.Equal( "Chapeau", hero._393[0].m_title.m_texts[1] );
 		Anim walk = hero.__218( "walk" );
 		Assert.Equal( PROFILE.CALM, walk.m_profile );
 		Assert.Same( walk.m_dirs[AnimDir.FRONT], walk.m_defaultDir );
@@ -119,29 +119,29 @@ public class DataTests
 		Assert.Same( left.m_sprite, front.m_sprite );
 		Assert.Equal( "Sroom", hero._391[2].m_sceneUid );
 		Assert.Same( hero._391[3], hero.__218( "talk" ).m_sprites.Single() );
-		Assert.Equal( "Ohero", hero._394[0]._631 );
-		Assert.Equal( "set", hero._394[0]._50.instructions[0]._608 );
+		Assert.Equal( "Ohero", hero._394[0].m_param1 );
+		Assert.Equal( "set", hero._394[0].m_script.instructions[0]._608 );
 		Assert.Same( hero._391, g.FindObj( "Ocopy" )._391 );
 
 		Player pl = g.FindPlayer( "Phero" );
 		Assert.Same( pl, g.m_players[1] );
 		Assert.True( pl._419 && g.m_needDoors );
-		Assert.Equal( 21, pl._394[0]._55 );
+		Assert.Equal( 21, pl._394[0].m_type );
 
 		Scene room = g.FindScene( "Sroom" );
 		Effect night = g.FindEffect( "Xnight" );
-		Assert.Equal( new[] { 64, 32, 4, 2 }, new[] { room._16, room._17, room._463, room._464 } );
-		Assert.Equal( 2, room._448.m_sprites.Length );
-		Assert.Same( night, room._454 );
-		Assert.Same( night, room._455[1] );
-		Assert.Single( room._452[1].m_sprites );
-		Assert.True( room._451[1] );
+		Assert.Equal( new[] { 64, 32, 4, 2 }, new[] { room.m_width, room.m_height, room.m_gridColumns, room.m_gridRows } );
+		Assert.Equal( 2, room.m_background.m_sprites.Length );
+		Assert.Same( night, room.m_defaultPostEffect );
+		Assert.Same( night, room.m_defaultMaskEffects[1] );
+		Assert.Single( room.m_maskLayers[1].m_sprites );
+		Assert.True( room.m_maskLayersShownAtStart[1] );
 		Assert.Equal( 0.5f, room.m_maskSpeeds[1] );
-		Assert.Equal( "song", room._279 );
-		SceneObj so = room._215[0];
+		Assert.Equal( "song", room.m_music );
+		SceneObj so = room.m_objs[0];
 		Assert.Same( hero, so._397 );
 		Assert.Equal( new[] { 20, 24, 16, 32, 3 }, new[] { so._297, so._298, so._377, so._378, so._532 } );
-		Assert.Same( so, room._485.Single() );
+		Assert.Same( so, room.m_alphaObjs.Single() );
 		Spot spot = so._53[2]._594[0];
 		Assert.Equal( ( "a", 5, 6, 2, 1.5f ), ( spot._290, spot._297, spot._298, spot._598, spot._107 ) );
 		Sheet sheet = so._536[0];
@@ -153,22 +153,22 @@ public class DataTests
 		Assert.Contains( 1, sheet._601._426[5]._423 );
 		Assert.NotNull( sheet._602 );
 		Assert.Equal( ( 10, 1.5f ), ( so._537[0], so._538[0] ) );
-		SceneLabel sign = room._459[0];
-		Assert.Equal( ( "sign", 1, 2, 30, 10, 16, false, true ), ( sign._290, sign._297, sign._298, sign._16, sign._17, sign.__290(), sign._530, sign._531 ) );
-		Assert.Equal( "Sign", sign._386.__482() );
-		sign._386.m_sub = 1;
-		Assert.Equal( "Old sign", sign._386.__482() );
-		sign._386.m_sub = 2;
-		Assert.Equal( "", sign._386.__482() );
-		Assert.Equal( ( "exit", 40, 8, "Sortie" ), ( room._460[0]._290, room._460[0]._297, room._460[0]._16, room._460[0]._386._630[1] ) );
-		Assert.True( room._461 );
-		Goal goal = room._462[0];
+		SceneLabel sign = room.m_labels[0];
+		Assert.Equal( ( "sign", 1, 2, 30, 10, 16, false, true ), ( sign.m_name, sign.m_x, sign.m_y, sign.m_width, sign.m_height, sign.GetCentreX(), sign.m_isTag, sign.m_secondFlag ) );
+		Assert.Equal( "Sign", sign.m_title.GetText() );
+		sign.m_title.m_sub = 1;
+		Assert.Equal( "Old sign", sign.m_title.GetText() );
+		sign.m_title.m_sub = 2;
+		Assert.Equal( "", sign.m_title.GetText() );
+		Assert.Equal( ( "exit", 40, 8, "Sortie" ), ( room.m_doors[0].m_name, room.m_doors[0].m_x, room.m_doors[0].m_width, room.m_doors[0].m_title.m_texts[1] ) );
+		Assert.True( room.m_hasFrameEvent );
+		Goal goal = room.m_goals[0];
 		Assert.Equal( ( "quest", "end", "set" ), ( goal.Name, goal.States[1].Name, goal.States[1].EnterScript.instructions[0]._608 ) );
 
 		Dialog chat = g.FindDialog( "Dchat" );
 		Sentence hello = chat.__33( 1 );
 		Assert.Equal( ( "Ohero", 7 ), ( hello._40, hello.m_onSuccess ) );
-		Assert.Equal( new[] { "Hi", "Bye" }, hello._8.__483() );
+		Assert.Equal( new[] { "Hi", "Bye" }, hello._8.GetParts() );
 		Assert.Equal( "v1", hello._49.__49( 0 ) );
 		Assert.Contains( hello, g.m_onSuccessSentences );
 		Assert.Same( hello, chat.__33( 2 )._32 );
@@ -193,7 +193,7 @@ public class DataTests
 		Application.systemLanguage = SystemLanguage.French;
 		Host host = Host.Boot( w );
 		Game g = Host.Game;
-		Assert.Equal( ( 1, 1, "Heros" ), ( g.m_textLanguage, g.m_audioLanguage, g.FindObj( "Ohero" )._386.__482() ) );
+		Assert.Equal( ( 1, 1, "Heros" ), ( g.m_textLanguage, g.m_audioLanguage, g.FindObj( "Ohero" )._386.GetText() ) );
 		g.m_textLanguage = 0; g.m_subtitle = SUBTITLE.MANUAL; g.m_soundVolume = 3; g.m_voiceVolume = 4; g.m_songVolume = 5;
 		g.m_fontSize = 7; g.m_iconSize = 5; g.m_quality = QUALITY.LOW; g.m_optionNewgame = 2;
 		g.SaveSettings();
@@ -202,6 +202,6 @@ public class DataTests
 		g = Host.Game;
 		Assert.Equal( ( 0, 1, SUBTITLE.MANUAL, 3, 4, 5, 7, 5, QUALITY.LOW, 2 ),
 			( g.m_textLanguage, g.m_audioLanguage, g.m_subtitle, g.m_soundVolume, g.m_voiceVolume, g.m_songVolume, g.m_fontSize, g.m_iconSize, g.m_quality, g.m_optionNewgame ) );
-		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g.m_fontScale, g.m_iconWidth, g.FindObj( "Ohero" )._386.__482() ) );
+		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g.m_fontScale, g.m_iconWidth, g.FindObj( "Ohero" )._386.GetText() ) );
 	}
 }

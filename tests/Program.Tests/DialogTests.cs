@@ -14,7 +14,7 @@ public class DialogTests
 
 	static SceneObj Bob( )
 	{
-		return Host.Game.GetCurrentScene().__158( "oBob" );
+		return Host.Game.GetCurrentScene().FindSceneObj( "oBob" );
 	}
 
 	static GameWriter.Sentence Line( int id, string speaker, string text, params GameWriter.Sentence[] children )
@@ -92,7 +92,7 @@ public class DialogTests
 		// "Secret" is hidden: the choice above the bottom one is "Ask".
 		Pick( host, 1, false );
 		// The scene's voice says it, as there is no player.
-		Assert.Same( Host.Game.GetCurrentScene()._458, Menu._40 );
+		Assert.Same( Host.Game.GetCurrentScene().m_speaker, Menu._40 );
 		Assert.Contains( "Ask", Menu._40._565 );
 		UntilChoices( host );
 		Sentence ask = Host.Game.FindDialog( "dChat" ).__33( 2 );

@@ -48,7 +48,7 @@ public class DrawingTests
 		Assert.True( host.Draws() > scene );
 
 		host.Seconds( 0.4f );
-		SceneObj mate = Game.GetCurrentScene()._215[1];
+		SceneObj mate = Game.GetCurrentScene().m_objs[1];
 		Assert.True( mate.__315() );
 		Assert.True( host.Draws() > scene );
 	}
@@ -66,10 +66,10 @@ public class DrawingTests
 		Host host = Enter( w );
 		int both = host.Draws();
 		host.Seconds( 0.3f );
-		Assert.Null( Game.GetCurrentScene()._488 );
+		Assert.Null( Game.GetCurrentScene().m_postEffect );
 		int back = host.Draws();
 		host.Seconds( 0.4f );
-		Assert.Null( Game.GetCurrentScene()._490 );
+		Assert.Null( Game.GetCurrentScene().m_backgroundEffect );
 		int none = host.Draws();
 		Assert.Equal( ( 3, 1 ), ( both - back, back - none ) );
 	}
@@ -120,10 +120,10 @@ public class DrawingTests
 		Assert.Null( Game.FindVariable( "enter" ) );
 		host.Seconds( 0.9f );
 		Assert.Equal( 1f, G.FadeMaterial.color.a );
-		Assert.Equal( "1", Game.FindVariable( "enter" )._633 );
+		Assert.Equal( "1", Game.FindVariable( "enter" ).m_value );
 		Assert.Null( Game.FindVariable( "exit" ) );
 		host.Seconds( 1.5f );
 		Assert.Equal( 0, Game.m_fade );
-		Assert.Equal( "1", Game.FindVariable( "exit" )._633 );
+		Assert.Equal( "1", Game.FindVariable( "exit" ).m_value );
 	}
 }

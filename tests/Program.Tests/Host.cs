@@ -101,7 +101,7 @@ public class Host
 	public static string Var( string name )
 	{
 		Variable v = Game.FindVariable( name );
-		return v == null ? null : v._633;
+		return v == null ? null : v.m_value;
 	}
 
 	public void Key( string name )

@@ -91,7 +91,7 @@ public class InventoryTests
 		// The held item's icon is the cursor: it follows the pointer.
 		Assert.Equal( Game.m_slotRects[1].Centre(), O( "O1" )._389.m_rect.Centre() );
 
-		Click( host, Game.GetCurrentScene().__158( O( "Otree" ) )._408 );
+		Click( host, Game.GetCurrentScene().FindSceneObj( O( "Otree" ) )._408 );
 		Assert.Equal( "yes", Var( "had" ) );
 		Assert.Null( Var( "kept" ) );
 		Assert.Null( Game.m_heldItem );
@@ -107,9 +107,9 @@ public class InventoryTests
 		Enter( Writer( out room, Cmd( "show" ).O( "O1", "O2" ), Cmd( "take" ).P( "Phero" ).O( "O1", "O2" ),
 			Cmd( "dump" ).O( "O1" ), Cmd( "show" ).O( "O1", "O2" ) ) );
 		Scene scene = Game.GetCurrentScene();
-		Assert.Equal( 1, scene.__158( O( "O1" ) )._545 );
+		Assert.Equal( 1, scene.FindSceneObj( O( "O1" ) )._545 );
 		Assert.Empty( Game.m_players[0]._54 );
-		Assert.Equal( 0, scene.__158( O( "O2" ) )._545 );
+		Assert.Equal( 0, scene.FindSceneObj( O( "O2" ) )._545 );
 		Assert.Equal( new[] { O( "O2" ) }, Game.GetCurrentPlayer()._54 );
 	}
 
@@ -166,10 +166,10 @@ public class InventoryTests
 		Host host = Enter( Writer( out room, Cmd( "takeWithFx" ).P( "Phero" ).O( "O1", "O2" ) ) );
 		Assert.Equal( 2, Game.m_takers.Count );
 		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, Game.GetCurrentPlayer()._54 );
-		for( int i = 0; i < 60 && Game.m_takers[0]._24 <= 0f; i ++ )
+		for( int i = 0; i < 60 && Game.m_takers[0].m_startTime <= 0f; i ++ )
 			host.Frames( 1 );
-		Assert.True( Game.m_takers[0]._24 > 0f );
-		Assert.Equal( 0f, Game.m_takers[1]._24 );
+		Assert.True( Game.m_takers[0].m_startTime > 0f );
+		Assert.Equal( 0f, Game.m_takers[1].m_startTime );
 		host.Seconds( 5 );
 		Assert.Empty( Game.m_takers );
 	}
@@ -201,7 +201,7 @@ public class InventoryTests
 		Assert.Equal( "Pfar", Game.GetCurrentPlayer()._1 );
 		Assert.NotEqual( 0, Game.m_fade );
 		host.Seconds( 1 );
-		Assert.Equal( "Sfar", Game.GetCurrentScene()._1 );
+		Assert.Equal( "Sfar", Game.GetCurrentScene().m_uid );
 		Assert.Equal( O( "Ofar" ), Game.GetCurrentPlayer()._422._397 );
 		Assert.Equal( "Sfar", Var( "arrived" ) );
 	}

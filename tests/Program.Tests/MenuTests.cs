@@ -37,7 +37,7 @@ public class MenuTests
 		Assert.Equal( 1, Host.Game.m_menuGame._34 );
 		Pick( host, 0, 3 ); // New game, Options, Quit
 		Assert.False( Host.Game.m_menuGame.__23() );
-		Assert.Equal( "Sstart", Host.Game.GetCurrentScene()._1 );
+		Assert.Equal( "Sstart", Host.Game.GetCurrentScene().m_uid );
 		Assert.Equal( "yes", Var( "loaded" ) );
 	}
 
@@ -85,7 +85,7 @@ public class MenuTests
 		host.Frames( 2 );
 		Assert.Null( Host.Game.GetCurrentScene() );
 		Pick( host, 1, 4 ); // New game, Continue, Options, Quit
-		Assert.Equal( "Snext", Host.Game.GetCurrentScene()._1 );
+		Assert.Equal( "Snext", Host.Game.GetCurrentScene().m_uid );
 		Assert.Equal( "7", Var( "v" ) );
 		Assert.Contains( Host.Game.FindObj( "Okey" ), Host.Game.FindPlayer( "Phero" )._54 );
 	}

@@ -50,7 +50,7 @@ public class SceneTests
 	{
 		Host first = Host.Boot( w );
 		Game.Reset();
-		Game.m_sceneIndex = System.Array.FindIndex( Game.m_scenes, s => s._1 == scene );
+		Game.m_sceneIndex = System.Array.FindIndex( Game.m_scenes, s => s.m_uid == scene );
 		Assert.True( Game.Save( 0 ) );
 		w.Presets.Add( new Preset { Value = 1, Save = File.ReadAllBytes( Path.Combine( first.Folder, "game0.sav" ) ) } );
 		Host host = Host.Boot( w );
@@ -74,14 +74,14 @@ public class SceneTests
 	{
 		Host host = NewGame( World(), "Sintro" );
 		Assert.False( Game.m_menuGame.__23() );
-		Assert.Equal( "S1", Game.GetCurrentScene()._1 );
+		Assert.Equal( "S1", Game.GetCurrentScene().m_uid );
 		Assert.Equal( "x0e1", Var( "order" ) );
-		Assert.Equal( "Sintro", Game.m_scenes[Game.m_previousSceneIndex]._1 );
+		Assert.Equal( "Sintro", Game.m_scenes[Game.m_previousSceneIndex].m_uid );
 		// The door is taken where it stands: the player has no cell to walk to it from.
 		host.Click( 15, 70 );
-		Assert.Equal( "S2", Game.GetCurrentScene()._1 );
+		Assert.Equal( "S2", Game.GetCurrentScene().m_uid );
 		Assert.Equal( "x0e1x1e2", Var( "order" ) );
-		Assert.Same( Game.GetCurrentScene().__158( "Ohero" ), Game.GetCurrentPlayer()._422 );
+		Assert.Same( Game.GetCurrentScene().FindSceneObj( "Ohero" ), Game.GetCurrentPlayer()._422 );
 	}
 
 	[Fact]
@@ -100,8 +100,8 @@ public class SceneTests
 		// The change to c was queued from state a: the goal has left a, so it is dropped.
 		host.Frames( 10 );
 		Assert.Equal( "ggBT", Var( "log" ) );
-		Assert.Equal( 1, Game.GetCurrentScene().__253( "quest" ).StateIndex );
-		Assert.Empty( Game.GetCurrentScene()._487 );
+		Assert.Equal( 1, Game.GetCurrentScene().FindGoal( "quest" ).StateIndex );
+		Assert.Empty( Game.GetCurrentScene().m_delays );
 	}
 
 	[Fact]
@@ -111,9 +111,9 @@ public class SceneTests
 		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { _34 = 1, Text = "Far away" } } } );
 		w.Scenes[2].Events[0].Script.Add( Cmd( "talk" ).D( "Dvoice" ) );
 		Host host = Enter( w, "S2" );
-		Assert.True( Game.GetCurrentScene()._458.__315() );
+		Assert.True( Game.GetCurrentScene().m_speaker.__315() );
 		host.Seconds( 10 );
-		Assert.False( Game.GetCurrentScene()._458.__315() );
+		Assert.False( Game.GetCurrentScene().m_speaker.__315() );
 		Assert.False( Game.m_menuDialog.__23() );
 	}
 
@@ -125,20 +125,20 @@ public class SceneTests
 		Host host = Enter( w, "S1" );
 		Game.ChangeScene( "S2" );
 		host.Frames( 1 );
-		Game.GetCurrentScene().__158( "Ohero" )._588 = 150000;
+		Game.GetCurrentScene().FindSceneObj( "Ohero" )._588 = 150000;
 		Assert.True( Game.Save( 3 ) );
 		Game.ChangeScene( "S1" );
 		Game.Reset();
 		Assert.Null( Game.GetCurrentScene() );
 		Assert.True( Game.Restore( 3 ) );
 		Scene scene = Game.GetCurrentScene();
-		Assert.Equal( "S2", scene._1 );
+		Assert.Equal( "S2", scene.m_uid );
 		Assert.Equal( "S2", Var( "loaded" ) );
-		Assert.Equal( 1, scene.__253( "quest" ).StateIndex );
-		Assert.False( scene._448.m_visible );
-		Assert.True( Game.FindScene( "S1" )._448.m_visible );
-		Assert.Equal( 150, scene.__158( "Ohero" ).__287() );
-		Assert.Same( scene.__158( "Ohero" ), Game.GetCurrentPlayer()._422 );
+		Assert.Equal( 1, scene.FindGoal( "quest" ).StateIndex );
+		Assert.False( scene.m_background.m_visible );
+		Assert.True( Game.FindScene( "S1" ).m_background.m_visible );
+		Assert.Equal( 150, scene.FindSceneObj( "Ohero" ).__287() );
+		Assert.Same( scene.FindSceneObj( "Ohero" ), Game.GetCurrentPlayer()._422 );
 	}
 
 	[Fact]
@@ -147,38 +147,38 @@ public class SceneTests
 		Host host = Enter( World(), "S1" );
 		Scene s = Game.GetCurrentScene();
 		// Entering centres the camera on the player, kept within the scene.
-		Assert.Equal( 0, s._347 );
-		Assert.Equal( 320, s.__273( 600, true ) );
-		Assert.Equal( 320, s._347 );
+		Assert.Equal( 0, s.m_scroll );
+		Assert.Equal( 320, s.CentreScrollOn( 600, true ) );
+		Assert.Equal( 320, s.m_scroll );
 		foreach( float zoom in new[] { 1f, 2f } )
 		{
 			s.m_zoom = zoom;
 			foreach( int x in new[] { 330, 400, 500, 630 } )
-				Assert.Equal( x, s.__266( s.__264( x ) ) );
-			Assert.Equal( 150, s.__267( s.__265( 150 ) ) );
+				Assert.Equal( x, s.ScreenToWorldX( s.WorldToScreenX( x ) ) );
+			Assert.Equal( 150, s.ScreenToWorldY( s.WorldToScreenY( 150 ) ) );
 		}
-		Assert.Equal( 0, s.__264( 400 ) );
+		Assert.Equal( 0, s.WorldToScreenX( 400 ) );
 		// At zoom 2 a quarter of the view shows on each side of the centre: the scroll may reach
 		// 400 and the world's right edge sits on the screen's.
-		Assert.Equal( 400, s.__273( 639, true ) );
-		Assert.Equal( 320, s.__264( 640 ) );
-		Assert.Equal( -80, s.__273( 0, false ) );
-		s.__270( 100, true );
-		Assert.Equal( 0, s.__264( 100 ) );
-		Assert.True( s.__274( 330, 10 ) );
-		Assert.False( s.__274( 150, 10 ) );
+		Assert.Equal( 400, s.CentreScrollOn( 639, true ) );
+		Assert.Equal( 320, s.WorldToScreenX( 640 ) );
+		Assert.Equal( -80, s.CentreScrollOn( 0, false ) );
+		s.ScrollToEdge( 100, true );
+		Assert.Equal( 0, s.WorldToScreenX( 100 ) );
+		Assert.True( s.IsOffScreen( 330, 10 ) );
+		Assert.False( s.IsOffScreen( 150, 10 ) );
 		s.m_zoom = 1f;
-		s._347 = 320;
+		s.m_scroll = 320;
 		Point p = new Point( -50, 300 );
-		s.__263( ref p );
+		s.ViewToWorld( ref p );
 		Assert.Equal( 270, p.x );
 		Assert.Equal( 191, p.y );
-		Assert.Equal( 10, s.__258( 330, true ) );
-		Assert.Equal( 330, s.__258( 330, false ) );
+		Assert.Equal( 10, s.WorldToViewX( 330, true ) );
+		Assert.Equal( 330, s.WorldToViewX( 330, false ) );
 		// The camera brings the player back into the middle third of the screen (from 106).
 		Game.GetCurrentPlayer()._422._588 = 200000;
 		host.Frames( 1 );
-		Assert.Equal( 94, s._347 );
+		Assert.Equal( 94, s.m_scroll );
 	}
 
 	[Fact]
@@ -186,27 +186,27 @@ public class SceneTests
 	{
 		Host host = Enter( World(), "S1" );
 		Scene s = Game.GetCurrentScene();
-		SceneObj hero = s.__158( "Ohero" ), box = s.__158( "Obox" );
-		Assert.Null( s.__254( 105, 105, false ) );
+		SceneObj hero = s.FindSceneObj( "Ohero" ), box = s.FindSceneObj( "Obox" );
+		Assert.Null( s.FindSceneObjAt( 105, 105, false ) );
 		Game.SetObjVisible( "S1", "Obox", true );
 		host.Frames( 1 );
-		Assert.Same( box, s.__254( 105, 105, false ) );
-		Assert.Equal( "lid", s.__255( box, 105, 105 )._290 );
-		Assert.Null( s.__255( box, 105, 120 ) );
+		Assert.Same( box, s.FindSceneObjAt( 105, 105, false ) );
+		Assert.Equal( "lid", s.FindSubObjAt( box, 105, 105 ).m_name );
+		Assert.Null( s.FindSubObjAt( box, 105, 120 ) );
 		// Standing lower on the screen, the player is drawn over the box; the flag looks past it.
 		hero._588 = 104000;
 		hero._589 = 110000;
 		host.Frames( 1 );
-		Assert.Same( hero, s.__254( 110, 115, false ) );
-		Assert.Same( box, s.__254( 110, 115, true ) );
-		Assert.Null( s.__254( 110, 145, true ) );
-		s._347 = 320;
-		Assert.Equal( "sign", s.__256( 90, 10, false )._290 );
-		Assert.Null( s.__256( 90, 10, true ) );
-		Assert.Equal( "tag", s.__256( 90, 50, true )._290 );
-		Assert.Null( s.__257( 15, 70 ) );
-		s._347 = 0;
-		Assert.Equal( "out", s.__257( 15, 70 )._290 );
+		Assert.Same( hero, s.FindSceneObjAt( 110, 115, false ) );
+		Assert.Same( box, s.FindSceneObjAt( 110, 115, true ) );
+		Assert.Null( s.FindSceneObjAt( 110, 145, true ) );
+		s.m_scroll = 320;
+		Assert.Equal( "sign", s.FindLabelAt( 90, 10, false ).m_name );
+		Assert.Null( s.FindLabelAt( 90, 10, true ) );
+		Assert.Equal( "tag", s.FindLabelAt( 90, 50, true ).m_name );
+		Assert.Null( s.FindDoorAt( 15, 70 ) );
+		s.m_scroll = 0;
+		Assert.Equal( "out", s.FindDoorAt( 15, 70 ).m_name );
 	}
 
 	// What runs in a frame may leave or reset the scene: the rest of the frame must not go on
@@ -237,13 +237,13 @@ public class SceneTests
 		Host host = Enter( w, "Swalk" );
 		// A delay whose script loads a save of this scene, another delay still queued.
 		Assert.True( Game.Save( 0 ) );
-		Game.GetCurrentScene().__219( 2, "go", "", false, false, null );
+		Game.GetCurrentScene().FireEvent( 2, "go", "", false, false, null );
 		host.Frames( 10 );
-		Assert.Equal( "Swalk", Game.GetCurrentScene()._1 );
+		Assert.Equal( "Swalk", Game.GetCurrentScene().m_uid );
 		// The player takes a door on arrival while an object after it in the scene chases another.
 		host.Click( 260, 10, 1 );
-		for( int i = 0; i < 100 && Game.GetCurrentScene()._1 == "Swalk"; i ++ )
+		for( int i = 0; i < 100 && Game.GetCurrentScene().m_uid == "Swalk"; i ++ )
 			host.Frames( 1 );
-		Assert.Equal( "S2", Game.GetCurrentScene()._1 );
+		Assert.Equal( "S2", Game.GetCurrentScene().m_uid );
 	}
 }

@@ -29,7 +29,7 @@ public class ScriptTests
 
 	static Goal Door( )
 	{
-		return Host.Game.GetCurrentScene().__253( "door" );
+		return Host.Game.GetCurrentScene().FindGoal( "door" );
 	}
 
 	[Fact]
@@ -214,7 +214,7 @@ public class ScriptTests
 		Task run = Task.Run( () =>
 		{
 			Host host = Play( w );
-			SceneObj so = Host.Game.GetCurrentScene().__158( "Oa" );
+			SceneObj so = Host.Game.GetCurrentScene().FindSceneObj( "Oa" );
 			so.__293( "TALK" );
 			host.Seconds( 2f );
 			so.__293( "MUTE" );

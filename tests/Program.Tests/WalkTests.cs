@@ -160,7 +160,7 @@ public class WalkTests
 		scene.Events[0].Script.Add( Cmd( "startPath" ).O( "Obox" ) );
 		scene.Events.Add( Event( 10, "Obox", "gate", Cmd( "cat", "log", "gate" ) ) );
 		Host host = Enter( w );
-		SceneObj o = Game.GetCurrentScene().__158( "Obox" );
+		SceneObj o = Game.GetCurrentScene().FindSceneObj( "Obox" );
 		// 400 pixels a second make 10 a frame.
 		Assert.Equal( 50, o.__287() );
 		host.Frames( 9 );
@@ -182,7 +182,7 @@ public class WalkTests
 		Host host = Enter( w );
 		host.Frames( 40 );
 		Assert.Equal( new[] { 11, 6 }, new[] { Hero.__291(), Hero.__292() } );
-		Game.GetCurrentScene().__158( "Obox" )._588 = 40000;
+		Game.GetCurrentScene().FindSceneObj( "Obox" )._588 = 40000;
 		host.Frames( 40 );
 		Assert.Equal( new[] { 1, 6 }, new[] { Hero.__291(), Hero.__292() } );
 		Assert.Equal( 0, Hero._587 );
