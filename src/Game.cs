@@ -893,8 +893,8 @@ public class Game
 		scene.m_music = asset.ReadString();
 
 		scene.m_speaker = new SceneObj();
-		scene.m_speaker._529 = scene;
-		scene.m_speaker._397 = null;
+		scene.m_speaker.m_scene = scene;
+		scene.m_speaker.m_obj = null;
 		scene.m_objs = new SceneObj[asset.ReadShort()];
 		scene.m_objsByDepth = new SceneObj[scene.m_objs.Length];
 
@@ -903,47 +903,47 @@ public class Game
 		{
 			SceneObj me = new SceneObj();
 			scene.m_objs[h] = me;
-			me._529 = scene;
-			me._397 = FindObj(asset.ReadString());
-			me._297 = asset.ReadShort();
-			me._298 = asset.ReadShort();
-			me._377 = asset.ReadShort();
-			if (me._377 == 0)
-				me._377 = me._397._377;
-			me._378 = asset.ReadShort();
-			if (me._378 == 0)
-				me._378 = me._397._378;
-			me._532 = asset.ReadShort();
-			me._533 = asset.ReadBool();
-			me._534 = asset.ReadBool() == true ? BLENDMODE.ALPHA : BLENDMODE.OPAQUE;
-			if( me._534 == BLENDMODE.ALPHA)
+			me.m_scene = scene;
+			me.m_obj = FindObj(asset.ReadString());
+			me.m_x = asset.ReadShort();
+			me.m_y = asset.ReadShort();
+			me.m_speedX = asset.ReadShort();
+			if (me.m_speedX == 0)
+				me.m_speedX = me.m_obj._377;
+			me.m_speedY = asset.ReadShort();
+			if (me.m_speedY == 0)
+				me.m_speedY = me.m_obj._378;
+			me.m_depthOffset = asset.ReadShort();
+			me.m_hasFixedDepth = asset.ReadBool();
+			me.m_blendMode = asset.ReadBool() == true ? BLENDMODE.ALPHA : BLENDMODE.OPAQUE;
+			if( me.m_blendMode == BLENDMODE.ALPHA)
 				ih ++;
-			me._535 = asset.ReadBool();
-			if( me._535 )
+			me.m_isScreenFixed = asset.ReadBool();
+			if( me.m_isScreenFixed )
 				mh ++;
 			bool paths = asset.ReadBool();
 			if( paths )
 			{
-				me._53 = new SpotPath[8];
+				me.m_paths = new SpotPath[8];
 				for( int j = 0; j < 8; j ++ )
 				{
 					int c = asset.ReadShort();
 					if( c == 0 )
-						me._53[j] = null;
+						me.m_paths[j] = null;
 					else
 					{
-						me._53[j] = new SpotPath();
-						SpotPath e = me._53[j];
-						e._594 = new Spot[c];
-						e._7 = 0;
-						for( int k = 0; k < e._594.Length; k ++ )
+						me.m_paths[j] = new SpotPath();
+						SpotPath e = me.m_paths[j];
+						e.spots = new Spot[c];
+						e.currentIndex = 0;
+						for( int k = 0; k < e.spots.Length; k ++ )
 						{
-							e._594[k] = new Spot();
-							e._594[k]._290 = asset.ReadString();
-							e._594[k]._297 = asset.ReadShort();
-							e._594[k]._298 = asset.ReadShort();
-							e._594[k]._598 = asset.ReadShort();
-							e._594[k]._107 = (float)asset.ReadShort() / 1000f;
+							e.spots[k] = new Spot();
+							e.spots[k].name = asset.ReadString();
+							e.spots[k].x = asset.ReadShort();
+							e.spots[k].y = asset.ReadShort();
+							e.spots[k].speed = asset.ReadShort();
+							e.spots[k].duration = (float)asset.ReadShort() / 1000f;
 						}
 					}
 				}
@@ -951,128 +951,128 @@ public class Game
 			bool cells = asset.ReadBool();
 			if( cells )
 			{
-				me._536 = new Sheet[8];
+				me.m_sheets = new Sheet[8];
 				for( int j = 0; j < 8; j ++ )
 				{
 					int g = asset.ReadShort();
 					if( g == 0 )
-						me._536[j] = null;
+						me.m_sheets[j] = null;
 					else
 					{
-						me._536[j] = new Sheet();
-						Sheet u = me._536[j];
-						u._423 = new SceneCell[g];
+						me.m_sheets[j] = new Sheet();
+						Sheet u = me.m_sheets[j];
+						u.m_cells = new SceneCell[g];
 						u.m_mapCellByIndex = new Dictionary<int, SceneCell>();
-						u._599 = new Dictionary<string,SceneCell>( StringComparer.OrdinalIgnoreCase );
-						u._600 = new SceneCell[asset.ReadShort()];
-						u._601 = new Router();
-						u._601. Init( scene.m_gridColumns, scene.m_gridRows );
+						u.m_mapCellByName = new Dictionary<string,SceneCell>( StringComparer.OrdinalIgnoreCase );
+						u.m_extraCells = new SceneCell[asset.ReadShort()];
+						u.m_primaryRouter = new Router();
+						u.m_primaryRouter. Init( scene.m_gridColumns, scene.m_gridRows );
 						// The second router exists only when some player set the needDoors flag.
 						// Players are loaded in the same name loop as scenes, so a scene read
 						// before such a player gets no second router.
 						if( m_needDoors ) //needDoors
 						{
-							u._602 = new Router();
-							u._602. Init( scene.m_gridColumns, scene.m_gridRows );
+							u.m_secondaryRouter = new Router();
+							u.m_secondaryRouter. Init( scene.m_gridColumns, scene.m_gridRows );
 						}
 						int y = 0;
 						List<int> bridgeDoors = new List<int>();
 						List<int> bridgeCells = new List<int>();
-						for( int p = 0; p < u._423.Length; p ++ )
+						for( int p = 0; p < u.m_cells.Length; p ++ )
 						{
 							SceneCell d = new SceneCell();
-							u._423[p] = d;
-							d._422 = me;
-							d._290 = asset.ReadString();
-							d._498 = asset.ReadShort();
-							d._58 = asset.ReadShort();
+							u.m_cells[p] = d;
+							d.m_sceneObj = me;
+							d.m_name = asset.ReadString();
+							d.m_column = asset.ReadShort();
+							d.m_row = asset.ReadShort();
 							// Cells are addressed row-major over the scene page grid, for example
 							// column 3 in row 2 of a 10-wide grid gives 2 * 10 + 3 = 23.
-							int m = d._58 * scene.m_gridColumns + d._498;
+							int m = d.m_row * scene.m_gridColumns + d.m_column;
 							
 							// A duplicate grid index or name keeps the first cell, but every cell
 							// still lands in the cell array.
 							if( u.m_mapCellByIndex.ContainsKey( m ) == false )
 								u.m_mapCellByIndex.Add( m, d );
-							if( u._599.ContainsKey( d._290 ) == false )
-								u._599.Add( d._290, d );
-							d._499 = asset.ReadByte() == 0 ? false : true;
-							d._500 = asset.ReadByte() == 0 ? false : true;
-							d._504 = asset.ReadString();
-							d._505 = (float)asset.ReadShort() / 100;
-							d._506 = (float)asset.ReadShort() / 100;
+							if( u.m_mapCellByName.ContainsKey( d.m_name ) == false )
+								u.m_mapCellByName.Add( d.m_name, d );
+							d.m_isArea = asset.ReadByte() == 0 ? false : true;
+							d.m_isWalkable = asset.ReadByte() == 0 ? false : true;
+							d.m_flag = asset.ReadString();
+							d.m_speedScaleX = (float)asset.ReadShort() / 100;
+							d.m_speedScaleY = (float)asset.ReadShort() / 100;
 							int bridgesCount = asset.ReadByte();
 							if( bridgesCount > 0 )
 							{
-								d._501 = new List<int>();
+								d.m_bridgeCells = new List<int>();
 								for( int bi = 0; bi < bridgesCount; bi ++ )
 								{
 									int doorCellIndex = asset.ReadShort();
-									d._501.Add( doorCellIndex );
+									d.m_bridgeCells.Add( doorCellIndex );
 									bridgeDoors.Add( doorCellIndex );
 									bridgeCells.Add( m );
 								}
 							}
-							d._502 = asset.ReadString();
+							d.m_walkAnim = asset.ReadString();
 							string edges = asset.ReadString();
 							// Only the first four edge flags come from the data, so the edge
 							// string must be at least four characters; flags 4 to 7 are always on.
-							d._503[0] = edges[0] == '1';
-							d._503[1] = edges[1] == '1';
-							d._503[2] = edges[2] == '1';
-							d._503[3] = edges[3] == '1';
-							d._503[4] = true;
-							d._503[5] = true;
-							d._503[6] = true;
-							d._503[7] = true;
-							d._507 = asset.ReadString();
-							d._508 = asset.ReadInt();
-							d._509 = asset.ReadString();
-							d._510 = (sbyte)asset.ReadSByte();
-							d._511 = asset.ReadString();
-							d._512 = asset.ReadInt();
-							d._513 = asset.ReadString();
-							d._514 = (sbyte)asset.ReadSByte();
-							d._515 = asset.ReadString();
-							d._516 = asset.ReadInt();
-							d._517 = asset.ReadString();
-							d._518 = (sbyte)asset.ReadSByte();
-							d._519 = asset.ReadString();
-							d._520 = asset.ReadString();
-							d._521 = asset.ReadInt();
-							d._522 = asset.ReadString();
-							d._523 = (sbyte)asset.ReadSByte();
-							d._524 = asset.ReadString();
-							d._525 = asset.ReadString();
-							d._526 = asset.ReadInt();
-							d._527 = asset.ReadString();
-							d._528 = (sbyte)asset.ReadSByte();
+							d.m_allowedDirs[0] = edges[0] == '1';
+							d.m_allowedDirs[1] = edges[1] == '1';
+							d.m_allowedDirs[2] = edges[2] == '1';
+							d.m_allowedDirs[3] = edges[3] == '1';
+							d.m_allowedDirs[4] = true;
+							d.m_allowedDirs[5] = true;
+							d.m_allowedDirs[6] = true;
+							d.m_allowedDirs[7] = true;
+							d.m_objUid = asset.ReadString();
+							d.m_objBoxId = asset.ReadInt();
+							d.m_objAnim = asset.ReadString();
+							d.m_objDir = (sbyte)asset.ReadSByte();
+							d.m_labelName = asset.ReadString();
+							d.m_labelBoxId = asset.ReadInt();
+							d.m_labelAnim = asset.ReadString();
+							d.m_labelDir = (sbyte)asset.ReadSByte();
+							d.m_doorName = asset.ReadString();
+							d.m_doorBoxId = asset.ReadInt();
+							d.m_doorAnim = asset.ReadString();
+							d.m_doorDir = (sbyte)asset.ReadSByte();
+							d.m_useObjCursorUid = asset.ReadString();
+							d.m_useObjUid = asset.ReadString();
+							d.m_useObjBoxId = asset.ReadInt();
+							d.m_useObjAnim = asset.ReadString();
+							d.m_useObjDir = (sbyte)asset.ReadSByte();
+							d.m_useLabelCursorUid = asset.ReadString();
+							d.m_useLabelName = asset.ReadString();
+							d.m_useLabelBoxId = asset.ReadInt();
+							d.m_useLabelAnim = asset.ReadString();
+							d.m_useLabelDir = (sbyte)asset.ReadSByte();
 							// Out-of-grid cells are kept in the sheet but left out of the router.
-							if( m >= 0 && m < u._601._425.Length )
+							if( m >= 0 && m < u.m_primaryRouter.m_walkable.Length )
 							{
-								u._601._425[m] = d._500;
-								if( d._501 != null )
+								u.m_primaryRouter.m_walkable[m] = d.m_isWalkable;
+								if( d.m_bridgeCells != null )
 								{
 									Router.Bridge b = new Router.Bridge();
-									u._601._426[m] = b;
-									for( int bi = 0; bi < d._501.Count; bi ++ )
-										b._423.Add( d._501[bi] );
+									u.m_primaryRouter.m_bridges[m] = b;
+									for( int bi = 0; bi < d.m_bridgeCells.Count; bi ++ )
+										b.m_cells.Add( d.m_bridgeCells[bi] );
 								}
 							}
-							if( u._602 != null && m >= 0 && m < u._602._425.Length )
+							if( u.m_secondaryRouter != null && m >= 0 && m < u.m_secondaryRouter.m_walkable.Length )
 							{
-								u._602. _425[m] = d._500;
-								if( d._501 != null )
+								u.m_secondaryRouter. m_walkable[m] = d.m_isWalkable;
+								if( d.m_bridgeCells != null )
 								{
 									Router.Bridge b = new Router.Bridge();
-									u._602. _426[m] = b;
-									for( int bi = 0; bi < d._501.Count; bi ++ )
-										b._423.Add( d._501[bi] );
+									u.m_secondaryRouter. m_bridges[m] = b;
+									for( int bi = 0; bi < d.m_bridgeCells.Count; bi ++ )
+										b.m_cells.Add( d.m_bridgeCells[bi] );
 								}
 							}
-							if( d._499 )
+							if( d.m_isArea )
 							{
-								u._600[y] = d;
+								u.m_extraCells[y] = d;
 								y ++;
 							}
 						}
@@ -1081,34 +1081,34 @@ public class Game
 						// come before the cell that names it.
 						for( int bi = 0; bi < bridgeDoors.Count; bi ++ )
 						{
-							if( u._601._426[bridgeDoors[bi]] == null )
-								u._601._426[bridgeDoors[bi]] = new Router.Bridge();
-							u._601._426[bridgeDoors[bi]]._423.Add( bridgeCells[bi] );
-							if( u._602 != null )
+							if( u.m_primaryRouter.m_bridges[bridgeDoors[bi]] == null )
+								u.m_primaryRouter.m_bridges[bridgeDoors[bi]] = new Router.Bridge();
+							u.m_primaryRouter.m_bridges[bridgeDoors[bi]].m_cells.Add( bridgeCells[bi] );
+							if( u.m_secondaryRouter != null )
 							{
-								if( u._602._426[bridgeDoors[bi]] == null )
-									u._602._426[bridgeDoors[bi]] = new Router.Bridge();
-								u._602. _426[bridgeDoors[bi]]._423.Add( bridgeCells[bi] );
+								if( u.m_secondaryRouter.m_bridges[bridgeDoors[bi]] == null )
+									u.m_secondaryRouter.m_bridges[bridgeDoors[bi]] = new Router.Bridge();
+								u.m_secondaryRouter. m_bridges[bridgeDoors[bi]].m_cells.Add( bridgeCells[bi] );
 							}
 						}
 					}
 				}
 			}
 			int pb = asset.ReadByte();
-			me._537 = new int[pb];
-			me._538 = new float[pb];
+			me.m_scaleYs = new int[pb];
+			me.m_scales = new float[pb];
 			for( int pp = 0; pp < pb; pp ++ )
 			{
-				me._537[pp] = asset.ReadShort();
-				me._538[pp] = (float)asset.ReadShort() / 100;
+				me.m_scaleYs[pp] = asset.ReadShort();
+				me.m_scales[pp] = (float)asset.ReadShort() / 100;
 			}
 			int qq = asset.ReadByte();
-			me._539 = new int[qq];
-			me._540 = new float[qq];
+			me.m_secondScaleYs = new int[qq];
+			me.m_secondScales = new float[qq];
 			for( int rr = 0; rr < qq; rr ++ )
 			{
-				me._539[rr] = asset.ReadShort();
-				me._540[rr] = (float)asset.ReadShort() / 100;
+				me.m_secondScaleYs[rr] = asset.ReadShort();
+				me.m_secondScales[rr] = (float)asset.ReadShort() / 100;
 			}
 		}
 
@@ -1117,7 +1117,7 @@ public class Game
 		scene.m_alphaObjs = new SceneObj[ih];
 		int ib = 0; int ic = 0;
 		for( ; ib < scene.m_objs.Length; ib ++ )
-			if( scene.m_objs[ib]._534 == BLENDMODE.ALPHA )
+			if( scene.m_objs[ib].m_blendMode == BLENDMODE.ALPHA )
 			{
 				scene.m_alphaObjs[ic] = scene.m_objs[ib];
 				ic ++;
@@ -1126,7 +1126,7 @@ public class Game
 		scene.m_maskObjs = new SceneObj[mh];
 		int id = 0; int ie = 0;
 		for( ; id < scene.m_objs.Length; id ++ )
-			if( scene.m_objs[id]._535 == true )
+			if( scene.m_objs[id].m_isScreenFixed == true )
 			{
 				scene.m_maskObjs[ie] = scene.m_objs[id];
 				ie ++;
@@ -1944,22 +1944,22 @@ public class Game
 		if( pr == null || pr._422 == null )
 			return false;
 
-		if( pr._422._529.m_isTrackingShot )
+		if( pr._422.m_scene.m_isTrackingShot )
 			return false;
 		
-		// When _587 is 1, the UI shows only while _586 holds and _582 is -1.
-		if( pr._422._587 == 1 )
+		// When m_walkState is 1, the UI shows only while m_ignoreLock holds and m_turnIndex is -1.
+		if( pr._422.m_walkState == 1 )
 		{
-			if( pr._422._586 == false || pr._422._582 != -1 )
+			if( pr._422.m_ignoreLock == false || pr._422.m_turnIndex != -1 )
 				return false;
 		}
 
-		if( pr._422._581 != null && pr._422._581.m_stage == 2 )
+		if( pr._422.m_message != null && pr._422.m_message.m_stage == 2 )
 			return false;
-		if( pr._422._44 != null )
+		if( pr._422.m_anim != null )
 		{
-			string n = pr._422._44.m_name;
-			if( n != pr._422._546 && n != pr._422._547 )
+			string n = pr._422.m_anim.m_name;
+			if( n != pr._422.m_stopAnim && n != pr._422.m_walkAnim )
 				return false;
 		}
 
@@ -2198,12 +2198,12 @@ public class Game
 		// look for obj overlaps
 		if( player != null && player._422 != null )
 		{
-			SetObjVisible( m_scenes[m_sceneIndex].m_uid, player._422._397._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex].m_uid, player._422.m_obj._1, true );
 		}
 		
 		for( int i = 0; i < m_scenes[m_sceneIndex].m_objs.Length; i ++ )
 		{
-			m_scenes[m_sceneIndex].m_objs[i].__24( );
+			m_scenes[m_sceneIndex].m_objs[i].UpdateRects( );
 		}
 	}
 
@@ -2247,13 +2247,13 @@ public class Game
 		}
 		if( m_sceneIndex != -1 && pr != null && pr._422 != null )
 		{
-			SetObjVisible( m_scenes[m_sceneIndex].m_uid, pr._422._397._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex].m_uid, pr._422.m_obj._1, true );
 		}
 		if( m_sceneIndex != -1 )
 		{
 			for( int i = 0; i < m_scenes[m_sceneIndex].m_objs.Length; i ++ )
 			{
-				m_scenes[m_sceneIndex].m_objs[i].__24( );
+				m_scenes[m_sceneIndex].m_objs[i].UpdateRects( );
 			}
 		}
 
@@ -2270,7 +2270,7 @@ public class Game
 		{
 			for( int i = 0; i < m_scenes[m_sceneIndex].m_objs.Length; i ++ )
 			{
-				m_scenes[m_sceneIndex].m_objs[i].__24( );
+				m_scenes[m_sceneIndex].m_objs[i].UpdateRects( );
 			}
 			m_scenes[m_sceneIndex].FinishEntering( );
 		}
@@ -2305,8 +2305,8 @@ public class Game
 		{
 			m_players[m_playerIndex].__54();
 			m_players[m_playerIndex].m_lastScene = current;
-			m_players[m_playerIndex].m_lastX1K = m_players[m_playerIndex]._422._588;
-			m_players[m_playerIndex].m_lastY1K = m_players[m_playerIndex]._422._589;
+			m_players[m_playerIndex].m_lastX1K = m_players[m_playerIndex]._422.m_x1K;
+			m_players[m_playerIndex].m_lastY1K = m_players[m_playerIndex]._422.m_y1K;
 			m_players[m_playerIndex]._422 = null;
 		}
 		
@@ -2318,13 +2318,13 @@ public class Game
 		
 		// A player in another scene starts a fade that switches scene halfway without enter or
 		// exit events, then puts back the saved position.
-		if( sceneObj != null && sceneObj._529 != current )
+		if( sceneObj != null && sceneObj.m_scene != current )
 		{
 			m_fadeSwitchesScene = true;
 			m_fadeCallsEnterExitEvents = false;
 			m_fadeCallsSwitchEvent = true;
 			m_fadeRestoresPosition = true;
-			m_fadeName = sceneObj._529.m_uid;
+			m_fadeName = sceneObj.m_scene.m_uid;
 			m_fadeDarkenDuration = 0.3f;
 			m_fadeBlackDuration = 0;
 			m_fadeClearDuration = m_fadeDarkenDuration / 2f;
@@ -2436,11 +2436,11 @@ public class Game
 		{
 			for( int j = 0; j < m_scenes[i].m_objs.Length; j ++ )
 			{
-				if( m_scenes[i].m_objs[j]._397 == mk )
+				if( m_scenes[i].m_objs[j].m_obj == mk )
 				{
 					// The overlap state of every scene placement of the object is cleared before
 					// the one in the given scene is set to 1.
-					m_scenes[i].m_objs[j]._545 = 0;
+					m_scenes[i].m_objs[j].m_visibility = 0;
 					break;
 				}
 			}
@@ -2461,7 +2461,7 @@ public class Game
 			SceneObj so = ms.FindSceneObj( uidObj );
 			if( so != null )
 			{
-				so._545 = 1;
+				so.m_visibility = 1;
 				if( mk.__166() != null )
 					mk.__166().__228( mk );
 			}
@@ -2528,7 +2528,7 @@ public class Game
 		Player player = GetCurrentPlayer();
 		if( scene != null && player != null && player._422 != null )
 		{
-			Point point = player._422._557.Centre();
+			Point point = player._422.m_fineRect.Centre();
 			// The start point is stored divided by 10.
 			entity.m_x = point.x / 10;
 			entity.m_y = point.y / 10;
@@ -2879,7 +2879,7 @@ public class Game
 					SceneObj so = scene.FindSceneObjAt( m_sceneX, m_sceneY, m_heldItem == null );
 					if( so != null )
 					{
-						objHov = so._397;
+						objHov = so.m_obj;
 						subObjHov = scene.FindSubObjAt( so, m_sceneX, m_sceneY );
 					}
 				}
@@ -3066,15 +3066,15 @@ public class Game
 					{
 						if( player.m_lastX1K != -1 )
 						{
-							player._422._588 = player.m_lastX1K;
+							player._422.m_x1K = player.m_lastX1K;
 							// The 1K coordinates divided by 16000 give the grid cell.
-							player._422._590 = player._422._588 / 16000;
+							player._422.m_column = player._422.m_x1K / 16000;
 						}
 
 						if( player.m_lastY1K != -1 )
 						{
-							player._422._589 = player.m_lastY1K;
-							player._422._591 = player._422._589 / 16000;
+							player._422.m_y1K = player.m_lastY1K;
+							player._422.m_row = player._422.m_y1K / 16000;
 						}
 					}
 				}

@@ -771,7 +771,7 @@ public class InputManager
 		}
 		if (isSkip)
 		{
-			G.Game.m_menuDialog._40.__314();
+			G.Game.m_menuDialog._40.NextSpeechPage();
 			G.Game.m_menuDialog._346 = -1;
 		}
 		if (isClick)
@@ -794,8 +794,8 @@ public class InputManager
 				scene.ViewToWorld(ref point);
 				Player player = G.Game.GetCurrentPlayer();
 				SceneObj sceneObj = player._422;
-				SceneCell sceneCell = sceneObj.__304(point.x, point.y);
-				if (sceneCell != null && router.__242(sceneObj._588, sceneObj._589, sceneObj._590, sceneObj._591, sceneCell.__287(), sceneCell.__288()) == 1)
+				SceneCell sceneCell = sceneObj.FindNearestWalkableCell(point.x, point.y);
+				if (sceneCell != null && router.FindPath(sceneObj.m_x1K, sceneObj.m_y1K, sceneObj.m_column, sceneObj.m_row, sceneCell.GetPixelX(), sceneCell.GetPixelY()) == 1)
 				{
 				}
 			}
@@ -994,7 +994,7 @@ public class InputManager
 					{
 						if (G.Game.m_heldItem != null)
 						{
-							CallUseEvent(player, G.Game.m_heldItem, sceneObj._397, sceneObj, subObj, twice: false, null);
+							CallUseEvent(player, G.Game.m_heldItem, sceneObj.m_obj, sceneObj, subObj, twice: false, null);
 							return;
 						}
 					}
@@ -1005,11 +1005,11 @@ public class InputManager
 							// A null cell means no approach spot applies, so the action runs in
 							// place. Otherwise the player walks to the cell and a message runs the
 							// action on arrival.
-							SceneCell sceneCell = player._422.__305(sceneObj._397);
+							SceneCell sceneCell = player._422.FindApproachCell(sceneObj.m_obj);
 							if (sceneCell == null)
 							{
-								player._422.__311(false);
-								G.Game.FireTouchEvent(sceneObj._397, subObj);
+								player._422.CancelWalk(false);
+								G.Game.FireTouchEvent(sceneObj.m_obj, subObj);
 							}
 							else
 							{
@@ -1019,20 +1019,20 @@ public class InputManager
 								message.m_sceneObj = sceneObj;
 								message.m_subObj = subObj;
 								// The arrival direction and animation apply only when the cell has
-								// no condition (_508 == 0) or its condition holds.
-								if (sceneCell._508 == 0 || G.Game.IsBoxStarted(sceneCell._508))
+								// no condition (m_objBoxId == 0) or its condition holds.
+								if (sceneCell.m_objBoxId == 0 || G.Game.IsBoxStarted(sceneCell.m_objBoxId))
 								{
-									message.m_anim = player._397.__218(sceneCell._509);
-									message.m_direction = sceneCell._510;
+									message.m_anim = player._397.__218(sceneCell.m_objAnim);
+									message.m_direction = sceneCell.m_objDir;
 								}
 								message.m_triggerFrame = -2;
 								message.m_stage = 1;
-								player._422.__310(sceneCell.__287(), sceneCell.__288(), message, ignoreLock: true);
+								player._422.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, ignoreLock: true);
 							}
 						}
 						else
 						{
-							CallUseEvent(player, G.Game.m_heldItem, sceneObj._397, sceneObj, subObj, twice: false, null);
+							CallUseEvent(player, G.Game.m_heldItem, sceneObj.m_obj, sceneObj, subObj, twice: false, null);
 						}
 						return;
 					}
@@ -1046,10 +1046,10 @@ public class InputManager
 			{
 				if (G.Game.m_heldItem == null)
 				{
-					SceneCell labelCell = player._422.__305(sceneLabel);
+					SceneCell labelCell = player._422.FindApproachCell(sceneLabel);
 					if (labelCell == null)
 					{
-						player._422.__311(false);
+						player._422.CancelWalk(false);
 						scene.FireLabelEvent(sceneLabel);
 					}
 					else
@@ -1058,14 +1058,14 @@ public class InputManager
 						labelMessage.m_player = player;
 						labelMessage.m_command = 5;
 						labelMessage.m_label = sceneLabel;
-						if (labelCell._512 == 0 || G.Game.IsBoxStarted(labelCell._512))
+						if (labelCell.m_labelBoxId == 0 || G.Game.IsBoxStarted(labelCell.m_labelBoxId))
 						{
-							labelMessage.m_anim = player._397.__218(labelCell._513);
-							labelMessage.m_direction = labelCell._514;
+							labelMessage.m_anim = player._397.__218(labelCell.m_labelAnim);
+							labelMessage.m_direction = labelCell.m_labelDir;
 						}
 						labelMessage.m_triggerFrame = -2;
 						labelMessage.m_stage = 1;
-						player._422.__310(labelCell.__287(), labelCell.__288(), labelMessage, ignoreLock: true);
+						player._422.WalkTo(labelCell.GetPixelX(), labelCell.GetPixelY(), labelMessage, ignoreLock: true);
 					}
 				}
 				else
@@ -1082,10 +1082,10 @@ public class InputManager
 				SceneDoor sceneDoor = scene.FindDoorAt(SceneX, SceneY);
 				if (sceneDoor != null)
 				{
-					SceneCell doorCell = player._422.__305(sceneDoor);
+					SceneCell doorCell = player._422.FindApproachCell(sceneDoor);
 					if (doorCell == null)
 					{
-						player._422.__311(false);
+						player._422.CancelWalk(false);
 						scene.FireDoorEvent(sceneDoor);
 					}
 					else
@@ -1094,21 +1094,21 @@ public class InputManager
 						doorMessage.m_player = player;
 						doorMessage.m_command = 6;
 						doorMessage.m_door = sceneDoor;
-						if (doorCell._516 == 0 || G.Game.IsBoxStarted(doorCell._516))
+						if (doorCell.m_doorBoxId == 0 || G.Game.IsBoxStarted(doorCell.m_doorBoxId))
 						{
-							doorMessage.m_anim = player._397.__218(doorCell._517);
-							doorMessage.m_direction = doorCell._518;
+							doorMessage.m_anim = player._397.__218(doorCell.m_doorAnim);
+							doorMessage.m_direction = doorCell.m_doorDir;
 						}
 						doorMessage.m_triggerFrame = -2;
 						doorMessage.m_stage = 1;
-						player._422.__310(doorCell.__287(), doorCell.__288(), doorMessage, ignoreLock: true);
+						player._422.WalkTo(doorCell.GetPixelX(), doorCell.GetPixelY(), doorMessage, ignoreLock: true);
 					}
 					return;
 				}
 				Point point = new Point(SceneX, SceneY);
 				scene.ViewToWorld(ref point);
 				scene.MarkWalk(point.x, point.y);
-				player._422.__310(point.x, point.y, null, ignoreLock: true);
+				player._422.WalkTo(point.x, point.y, null, ignoreLock: true);
 			}
 		}
 	}
@@ -1138,10 +1138,10 @@ public class InputManager
 	{
 		SceneCell sceneCell = null;
 		// When objTrg is null, the label is used as the target.
-		sceneCell = ((objTrg == null) ? player._422.__306(labelTrg, objCursor) : player._422.__306(objTrg, objCursor));
+		sceneCell = ((objTrg == null) ? player._422.FindUseCell(labelTrg, objCursor) : player._422.FindUseCell(objTrg, objCursor));
 		if (sceneCell == null)
 		{
-			player._422.__311(false);
+			player._422.CancelWalk(false);
 			G.Game.m_heldItem = null;
 			if (objTrg != null)
 			{
@@ -1171,20 +1171,20 @@ public class InputManager
 		G.Game.m_heldItem = null;
 		if (objTrg == null)
 		{
-			if (sceneCell._526 == 0 || G.Game.IsBoxStarted(sceneCell._526))
+			if (sceneCell.m_useLabelBoxId == 0 || G.Game.IsBoxStarted(sceneCell.m_useLabelBoxId))
 			{
-				message.m_anim = player._397.__218(sceneCell._527);
-				message.m_direction = sceneCell._528;
+				message.m_anim = player._397.__218(sceneCell.m_useLabelAnim);
+				message.m_direction = sceneCell.m_useLabelDir;
 			}
 		}
-		else if (sceneCell._521 == 0 || G.Game.IsBoxStarted(sceneCell._521))
+		else if (sceneCell.m_useObjBoxId == 0 || G.Game.IsBoxStarted(sceneCell.m_useObjBoxId))
 		{
-			message.m_anim = player._397.__218(sceneCell._522);
-			message.m_direction = sceneCell._523;
+			message.m_anim = player._397.__218(sceneCell.m_useObjAnim);
+			message.m_direction = sceneCell.m_useObjDir;
 		}
 		message.m_triggerFrame = -2;
 		message.m_stage = 1;
-		player._422.__310(sceneCell.__287(), sceneCell.__288(), message, ignoreLock: true);
+		player._422.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, ignoreLock: true);
 	}
 }
 

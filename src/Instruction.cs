@@ -1067,7 +1067,7 @@ public class Instruction
 		scene.m_trackingScrollFrom = scene.m_scroll;
 		// The start position is captured from the camera's current value before the target is
 		// stored, so the shot blends from wherever the view is now.
-		scene.m_trackingScrollTo = scene.CentreScrollOn(sceneObj.__287(), false);
+		scene.m_trackingScrollTo = scene.CentreScrollOn(sceneObj.GetPixelX(), false);
 		scene.m_trackingZoomFrom = scene.m_zoom;
 		scene.m_trackingZoomTo = num;
 		scene.m_trackingShotName = (string)_614[0].Clone();
@@ -1736,16 +1736,16 @@ public class Instruction
 			for (int j = 0; j < scene.m_objs.Length; j++)
 			{
 				SceneObj sceneObj = scene.m_objs[j];
-				sceneObj._504 = string.Empty;
-				sceneObj._551 = 0;
-				sceneObj._549 = 0;
-				sceneObj._550 = false;
-				sceneObj._546 = "STOP";
-				sceneObj._548 = "TALK";
-				sceneObj._547 = "WALK";
-				sceneObj.__295(1);
-				sceneObj.__311(false);
-				G.Game.SetObjVisible(scene.m_uid, sceneObj._397._1, true);
+				sceneObj.m_flag = string.Empty;
+				sceneObj.m_sheetIndex = 0;
+				sceneObj.m_pathIndex = 0;
+				sceneObj.m_pathPlaying = false;
+				sceneObj.m_stopAnim = "STOP";
+				sceneObj.m_talkAnim = "TALK";
+				sceneObj.m_walkAnim = "WALK";
+				sceneObj.SetDir(1);
+				sceneObj.CancelWalk(false);
+				G.Game.SetObjVisible(scene.m_uid, sceneObj.m_obj._1, true);
 			}
 		}
 		return true;
@@ -1861,7 +1861,7 @@ public class Instruction
 			SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 			if (sceneObj != null)
 			{
-				sceneObj._504 = flag;
+				sceneObj.m_flag = flag;
 			}
 		}
 		return true;
@@ -1888,7 +1888,7 @@ public class Instruction
 			}
 			for (int j = 0; j < _614.Length; j++)
 			{
-				if (sceneObj._504 == _614[j])
+				if (sceneObj.m_flag == _614[j])
 				{
 					return true;
 				}
@@ -1922,28 +1922,28 @@ public class Instruction
 			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
-				string oldStop = sceneObj._546;
-				string oldTalk = sceneObj._548;
-				string oldWalk = sceneObj._547;
-				sceneObj._546 = text;
-				sceneObj._548 = text2;
-				sceneObj._547 = text3;
+				string oldStop = sceneObj.m_stopAnim;
+				string oldTalk = sceneObj.m_talkAnim;
+				string oldWalk = sceneObj.m_walkAnim;
+				sceneObj.m_stopAnim = text;
+				sceneObj.m_talkAnim = text2;
+				sceneObj.m_walkAnim = text3;
 				// The animation is replaced only if the object is not held by a pending message
-				// (_581) and is currently playing the default that just changed. Otherwise the new
+				// (m_message) and is currently playing the default that just changed. Otherwise the new
 				// default takes effect the next time the object falls back to it.
-				if (sceneObj._581 == null && sceneObj._44 != null)
+				if (sceneObj.m_message == null && sceneObj.m_anim != null)
 				{
-					if (sceneObj._44.m_name == oldStop && sceneObj._546 != oldStop)
+					if (sceneObj.m_anim.m_name == oldStop && sceneObj.m_stopAnim != oldStop)
 					{
-						sceneObj.__293(sceneObj._546);
+						sceneObj.SetAnim(sceneObj.m_stopAnim);
 					}
-					if (sceneObj._44.m_name == oldTalk && sceneObj._548 != oldTalk)
+					if (sceneObj.m_anim.m_name == oldTalk && sceneObj.m_talkAnim != oldTalk)
 					{
-						sceneObj.__293(sceneObj._548);
+						sceneObj.SetAnim(sceneObj.m_talkAnim);
 					}
-					if (sceneObj._44.m_name == oldWalk && sceneObj._547 != oldWalk)
+					if (sceneObj.m_anim.m_name == oldWalk && sceneObj.m_walkAnim != oldWalk)
 					{
-						sceneObj.__293(sceneObj._547);
+						sceneObj.SetAnim(sceneObj.m_walkAnim);
 					}
 				}
 			}
@@ -1971,11 +1971,11 @@ public class Instruction
 			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
-				string oldStop = sceneObj._546;
-				sceneObj._546 = text;
-				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44.m_name == oldStop && sceneObj._546 != oldStop)
+				string oldStop = sceneObj.m_stopAnim;
+				sceneObj.m_stopAnim = text;
+				if (sceneObj.m_message == null && sceneObj.m_anim != null && sceneObj.m_anim.m_name == oldStop && sceneObj.m_stopAnim != oldStop)
 				{
-					sceneObj.__293(sceneObj._546);
+					sceneObj.SetAnim(sceneObj.m_stopAnim);
 				}
 			}
 		}
@@ -2002,11 +2002,11 @@ public class Instruction
 			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
-				string oldWalk = sceneObj._547;
-				sceneObj._547 = text;
-				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44.m_name == oldWalk && sceneObj._547 != oldWalk)
+				string oldWalk = sceneObj.m_walkAnim;
+				sceneObj.m_walkAnim = text;
+				if (sceneObj.m_message == null && sceneObj.m_anim != null && sceneObj.m_anim.m_name == oldWalk && sceneObj.m_walkAnim != oldWalk)
 				{
-					sceneObj.__293(sceneObj._547);
+					sceneObj.SetAnim(sceneObj.m_walkAnim);
 				}
 			}
 		}
@@ -2033,11 +2033,11 @@ public class Instruction
 			SceneObj sceneObj = scene2.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
-				string oldTalk = sceneObj._548;
-				sceneObj._548 = text;
-				if (sceneObj._581 == null && sceneObj._44 != null && sceneObj._44.m_name == oldTalk && sceneObj._548 != oldTalk)
+				string oldTalk = sceneObj.m_talkAnim;
+				sceneObj.m_talkAnim = text;
+				if (sceneObj.m_message == null && sceneObj.m_anim != null && sceneObj.m_anim.m_name == oldTalk && sceneObj.m_talkAnim != oldTalk)
 				{
-					sceneObj.__293(sceneObj._548);
+					sceneObj.SetAnim(sceneObj.m_talkAnim);
 				}
 			}
 		}
@@ -2088,7 +2088,7 @@ public class Instruction
 		{
 			G.SplitSceneObject(_610[i], ref scene, ref objName);
 			SceneObj sceneObj = G.Game.FindSceneObj(scene, objName);
-			if (sceneObj != null && sceneObj._545 == 1)
+			if (sceneObj != null && sceneObj.m_visibility == 1)
 			{
 				return true;
 			}
@@ -2097,7 +2097,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Path slots run from 0 to 7. Selecting one does not start it, because _550 is cleared.
+	/// Path slots run from 0 to 7. Selecting one does not start it, because m_pathPlaying is cleared.
 	/// </summary>
 	public bool __388()
 	{
@@ -2109,7 +2109,7 @@ public class Instruction
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
-		if (sceneObj == null || sceneObj._53 == null)
+		if (sceneObj == null || sceneObj.m_paths == null)
 		{
 			return false;
 		}
@@ -2118,12 +2118,12 @@ public class Instruction
 		{
 			return false;
 		}
-		if (sceneObj._53[num] == null)
+		if (sceneObj.m_paths[num] == null)
 		{
 			return false;
 		}
-		sceneObj._549 = num;
-		sceneObj._550 = false;
+		sceneObj.m_pathIndex = num;
+		sceneObj.m_pathPlaying = false;
 		return true;
 	}
 
@@ -2137,17 +2137,17 @@ public class Instruction
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
-		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
+		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
 			return false;
 		}
-		SpotPath spotPath = sceneObj._53[sceneObj._549];
+		SpotPath spotPath = sceneObj.m_paths[sceneObj.m_pathIndex];
 		spotPath.Restart();
 		// Positions are kept in thousandths of a pixel, so the object's target is set to the
 		// path's current point times 1000.
-		sceneObj._588 = spotPath._594[spotPath._7]._297 * 1000;
-		sceneObj._589 = spotPath._594[spotPath._7]._298 * 1000;
-		sceneObj._550 = true;
+		sceneObj.m_x1K = spotPath.spots[spotPath.currentIndex].x * 1000;
+		sceneObj.m_y1K = spotPath.spots[spotPath.currentIndex].y * 1000;
+		sceneObj.m_pathPlaying = true;
 		return true;
 	}
 
@@ -2161,15 +2161,15 @@ public class Instruction
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
-		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
+		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
 			return false;
 		}
-		SpotPath spotPath = sceneObj._53[sceneObj._549];
+		SpotPath spotPath = sceneObj.m_paths[sceneObj.m_pathIndex];
 		spotPath.Stop();
-		sceneObj._588 = spotPath._594[spotPath._7]._297 * 1000;
-		sceneObj._589 = spotPath._594[spotPath._7]._298 * 1000;
-		sceneObj._550 = false;
+		sceneObj.m_x1K = spotPath.spots[spotPath.currentIndex].x * 1000;
+		sceneObj.m_y1K = spotPath.spots[spotPath.currentIndex].y * 1000;
+		sceneObj.m_pathPlaying = false;
 		return true;
 	}
 
@@ -2183,12 +2183,12 @@ public class Instruction
 		string objName = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
-		if (sceneObj == null || sceneObj._53 == null || sceneObj._53[sceneObj._549] == null)
+		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
 			return false;
 		}
-		SpotPath spotPath = sceneObj._53[sceneObj._549];
-		spotPath.__322();
+		SpotPath spotPath = sceneObj.m_paths[sceneObj.m_pathIndex];
+		spotPath.TogglePause();
 		return true;
 	}
 
@@ -2211,7 +2211,7 @@ public class Instruction
 		{
 			return false;
 		}
-		sceneObj._551 = num;
+		sceneObj.m_sheetIndex = num;
 		return true;
 	}
 
@@ -2235,7 +2235,7 @@ public class Instruction
 		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
 		if (num >= 0)
 		{
-			sceneObj._532 = num;
+			sceneObj.m_depthOffset = num;
 		}
 		return true;
 	}
@@ -2255,14 +2255,14 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._545 != 1)
+		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			SceneCell sceneCell = sceneObj.__302(_614[i]);
-			if (sceneCell != null && sceneObj.__291() == sceneCell._498 && sceneObj.__292() == sceneCell._58)
+			SceneCell sceneCell = sceneObj.FindCell(_614[i]);
+			if (sceneCell != null && sceneObj.GetColumn() == sceneCell.m_column && sceneObj.GetRow() == sceneCell.m_row)
 			{
 				return true;
 			}
@@ -2285,18 +2285,18 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._545 != 1)
+		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
 		}
-		SceneCell sceneCell = sceneObj.__300(sceneObj.__287(), sceneObj.__288());
+		SceneCell sceneCell = sceneObj.FindCellAtPixel(sceneObj.GetPixelX(), sceneObj.GetPixelY());
 		if (sceneCell == null)
 		{
 			return false;
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			if (sceneCell._504 == _614[i])
+			if (sceneCell.m_flag == _614[i])
 			{
 				return true;
 			}
@@ -2321,20 +2321,20 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._545 != 1)
+		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
 		}
 		SceneObj sceneObj2 = scene.FindSceneObj(_610[1]);
-		if (sceneObj2 == null || sceneObj2._545 != 1)
+		if (sceneObj2 == null || sceneObj2.m_visibility != 1)
 		{
 			return false;
 		}
-		if (Mathf.Abs(sceneObj.__291() - sceneObj2.__291()) > num)
+		if (Mathf.Abs(sceneObj.GetColumn() - sceneObj2.GetColumn()) > num)
 		{
 			return false;
 		}
-		if (Mathf.Abs(sceneObj.__292() - sceneObj2.__292()) > num)
+		if (Mathf.Abs(sceneObj.GetRow() - sceneObj2.GetRow()) > num)
 		{
 			return false;
 		}
@@ -2357,7 +2357,7 @@ public class Instruction
 			SceneObj sceneObj = scene.FindSceneObj(_610[i]);
 			if (sceneObj != null)
 			{
-				sceneObj.__311(false);
+				sceneObj.CancelWalk(false);
 			}
 		}
 		return true;
@@ -2385,13 +2385,13 @@ public class Instruction
 		{
 			return false;
 		}
-		if (sceneObj._576 != null)
+		if (sceneObj.m_leader != null)
 		{
 			sceneObj.Stop();
 		}
-		sceneObj._576 = prey;
-		sceneObj._577 = ((_614.Length > 0) ? int.Parse(_614[0]) : 0);
-		sceneObj._578 = ((_614.Length > 1) ? int.Parse(_614[1]) : 0);
+		sceneObj.m_leader = prey;
+		sceneObj.m_followColumnOffset = ((_614.Length > 0) ? int.Parse(_614[0]) : 0);
+		sceneObj.m_followRowOffset = ((_614.Length > 1) ? int.Parse(_614[1]) : 0);
 		return true;
 	}
 
@@ -2415,7 +2415,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneCell sceneCell = sceneObj.__302(_614[0]);
+		SceneCell sceneCell = sceneObj.FindCell(_614[0]);
 		if (sceneCell == null)
 		{
 			return false;
@@ -2451,7 +2451,7 @@ public class Instruction
 			}
 			message.m_stage = 1;
 		}
-		sceneObj.__310(sceneCell.__287(), sceneCell.__288(), message, false);
+		sceneObj.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, false);
 		return true;
 	}
 
@@ -2471,16 +2471,16 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneCell sceneCell = sceneObj.__302(_614[0]);
+		SceneCell sceneCell = sceneObj.FindCell(_614[0]);
 		if (sceneCell == null)
 		{
 			return false;
 		}
 		// Teleports to the cell. Cell coordinates are in pixels and are scaled by 1000 to the
 		// stored units.
-		sceneObj._588 = sceneCell.__287() * 1000;
-		sceneObj._589 = sceneCell.__288() * 1000;
-		sceneObj.__318();
+		sceneObj.m_x1K = sceneCell.GetPixelX() * 1000;
+		sceneObj.m_y1K = sceneCell.GetPixelY() * 1000;
+		sceneObj.TryEnterArea();
 		return true;
 	}
 
@@ -2502,9 +2502,9 @@ public class Instruction
 		}
 		// Cells are 16 pixels, held as 16000 units. Adding 8000 puts the object at the cell
 		// centre. For example, cell 3 gives 56000.
-		sceneObj._588 = int.Parse(_614[0]) * 16000 + 8000;
-		sceneObj._589 = int.Parse(_614[1]) * 16000 + 8000;
-		sceneObj.__318();
+		sceneObj.m_x1K = int.Parse(_614[0]) * 16000 + 8000;
+		sceneObj.m_y1K = int.Parse(_614[1]) * 16000 + 8000;
+		sceneObj.TryEnterArea();
 		return true;
 	}
 
@@ -2524,9 +2524,9 @@ public class Instruction
 		{
 			return false;
 		}
-		sceneObj._588 = int.Parse(_614[0]) * 1000;
-		sceneObj._589 = int.Parse(_614[1]) * 1000;
-		sceneObj.__318();
+		sceneObj.m_x1K = int.Parse(_614[0]) * 1000;
+		sceneObj.m_y1K = int.Parse(_614[1]) * 1000;
+		sceneObj.TryEnterArea();
 		return true;
 	}
 
@@ -2547,9 +2547,9 @@ public class Instruction
 			return false;
 		}
 		// Pushes by whole cells, adding 16000 units per cell to the value from G.CentreInCell.
-		sceneObj._588 = G.CentreInCell(sceneObj._588) + int.Parse(_614[0]) * 16000;
-		sceneObj._589 = G.CentreInCell(sceneObj._589) + int.Parse(_614[1]) * 16000;
-		sceneObj.__318();
+		sceneObj.m_x1K = G.CentreInCell(sceneObj.m_x1K) + int.Parse(_614[0]) * 16000;
+		sceneObj.m_y1K = G.CentreInCell(sceneObj.m_y1K) + int.Parse(_614[1]) * 16000;
+		sceneObj.TryEnterArea();
 		return true;
 	}
 
@@ -2569,14 +2569,14 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._581 != null)
+		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
-		Anim anim = sceneObj._397.__218(_614[0]);
+		Anim anim = sceneObj.m_obj.__218(_614[0]);
 		if (anim != null)
 		{
-			sceneObj.__293(anim);
+			sceneObj.SetAnim(anim);
 			if (_614.Length >= 3)
 			{
 				// The lock flag m_isAnimationLocked is raised only when there is a goal or dialog to wait for, so
@@ -2605,7 +2605,7 @@ public class Instruction
 		{
 			return true;
 		}
-		sceneObj.__295(G.ParseDirection(_614[1]));
+		sceneObj.SetDir(G.ParseDirection(_614[1]));
 		return true;
 	}
 
@@ -2621,7 +2621,7 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._581 != null)
+		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
@@ -2630,7 +2630,7 @@ public class Instruction
 		{
 			return false;
 		}
-		sceneObj.__297(sceneObj2);
+		sceneObj.FaceTowards(sceneObj2);
 		return true;
 	}
 
@@ -2650,11 +2650,11 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._581 != null)
+		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
-		sceneObj.__295(0);
+		sceneObj.SetDir(0);
 		return true;
 	}
 
@@ -2670,11 +2670,11 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._581 != null)
+		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
-		sceneObj.__295(1);
+		sceneObj.SetDir(1);
 		return true;
 	}
 
@@ -2690,11 +2690,11 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._581 != null)
+		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
-		sceneObj.__295(2);
+		sceneObj.SetDir(2);
 		return true;
 	}
 
@@ -2710,11 +2710,11 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._581 != null)
+		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
-		sceneObj.__295(3);
+		sceneObj.SetDir(3);
 		return true;
 	}
 
@@ -2740,7 +2740,7 @@ public class Instruction
 			return false;
 		}
 		// The side argument LEFT maps to 0 and RIGHT to 1. Anything else or no argument passes -1
-		// to __298.
+		// to IsFacing.
 		int which = -1;
 		if (_614.Length != 0)
 		{
@@ -2753,7 +2753,7 @@ public class Instruction
 				which = 1;
 			}
 		}
-		return sceneObj.__298(target, which);
+		return sceneObj.IsFacing(target, which);
 	}
 
 	public bool __411()
@@ -2772,7 +2772,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Anim anim = sceneObj.__294();
+		Anim anim = sceneObj.GetAnim();
 		if (anim == null)
 		{
 			return false;
@@ -2803,7 +2803,7 @@ public class Instruction
 		{
 			return false;
 		}
-		AnimDir animDir = sceneObj.__296();
+		AnimDir animDir = sceneObj.GetAnimDir();
 		if (animDir == null)
 		{
 			return false;
@@ -2835,7 +2835,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Frame frame = sceneObj.__299();
+		Frame frame = sceneObj.GetFrame();
 		if (frame == null)
 		{
 			return false;
@@ -2863,17 +2863,17 @@ public class Instruction
 			return false;
 		}
 		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		if (sceneObj == null || sceneObj._545 != 1)
+		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
 		}
-		SceneCell sceneCell = ((_614.Length > 1) ? sceneObj.__302(_614[1]) : null);
+		SceneCell sceneCell = ((_614.Length > 1) ? sceneObj.FindCell(_614[1]) : null);
 		bool flag = false;
 		bool flag2 = false;
 		Anim anim = null;
 		if (_614.Length > 2)
 		{
-			anim = sceneObj._397.__218(_614[2]);
+			anim = sceneObj.m_obj.__218(_614[2]);
 			if (anim != null)
 			{
 				flag = true;
@@ -2881,7 +2881,7 @@ public class Instruction
 		}
 		if (anim == null)
 		{
-			anim = sceneObj.__294();
+			anim = sceneObj.GetAnim();
 		}
 		else
 		{
@@ -2911,20 +2911,20 @@ public class Instruction
 		message.m_direction = num;
 		message.m_triggerFrame = frameIndex;
 		// With no cell, the post happens in place. An explicitly named animation starts now, and
-		// the message is parked on the object as _581, which blocks facing and anim commands until
+		// the message is parked on the object as m_message, which blocks facing and anim commands until
 		// it is handled.
 		if (sceneCell == null)
 		{
 			message.m_stage = 2;
 			if (flag2)
 			{
-				sceneObj.__293(anim);
+				sceneObj.SetAnim(anim);
 			}
 			if (num != -1)
 			{
-				sceneObj.__295(num);
+				sceneObj.SetDir(num);
 			}
-			sceneObj._581 = message;
+			sceneObj.m_message = message;
 		}
 		else
 		{
@@ -2937,7 +2937,7 @@ public class Instruction
 				message.m_direction = -1;
 				message.m_triggerFrame = -2;
 			}
-			sceneObj.__310(sceneCell.__287(), sceneCell.__288(), message, false);
+			sceneObj.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, false);
 		}
 		return true;
 	}
@@ -3330,18 +3330,18 @@ public class Instruction
 		string text2 = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref text2);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, text2);
-		if (sceneObj == null || sceneObj == player._422 || sceneObj._529 != scene)
+		if (sceneObj == null || sceneObj == player._422 || sceneObj.m_scene != scene)
 		{
 			return false;
 		}
-		SubObj subObj = ((_614.Length == 0) ? null : sceneObj._397.__217(_614[0]));
-		SceneCell sceneCell = player._422.__305(sceneObj._397);
+		SubObj subObj = ((_614.Length == 0) ? null : sceneObj.m_obj.__217(_614[0]));
+		SceneCell sceneCell = player._422.FindApproachCell(sceneObj.m_obj);
 		// With no approach cell, the player stops and acts at once. Otherwise it walks there and
 		// acts on arrival, using the cell's animation and direction.
 		if (sceneCell == null)
 		{
 			player._422.Stop();
-			G.Game.FireUseEvent(sceneObj._397, subObj);
+			G.Game.FireUseEvent(sceneObj.m_obj, subObj);
 		}
 		else
 		{
@@ -3350,11 +3350,11 @@ public class Instruction
 			message.m_player = player;
 			message.m_sceneObj = sceneObj;
 			message.m_subObj = subObj;
-			message.m_anim = player._397.__218(sceneCell._509);
-			message.m_direction = sceneCell._510;
+			message.m_anim = player._397.__218(sceneCell.m_objAnim);
+			message.m_direction = sceneCell.m_objDir;
 			message.m_triggerFrame = -2;
 			message.m_stage = 1;
-			player._422.__310(sceneCell.__287(), sceneCell.__288(), message, false);
+			player._422.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, false);
 		}
 		return true;
 	}

@@ -93,7 +93,7 @@ public class MenuDialog : Menu
 			_40 = Speaker( sentence );
 			if( _40 != null )
 			{
-				sentence.m_paragraph = _40.__313( sentence, sentence.m_paragraph ) + 1;
+				sentence.m_paragraph = _40.StartSpeech( sentence, sentence.m_paragraph ) + 1;
 				return;
 			}
 		}
@@ -106,7 +106,7 @@ public class MenuDialog : Menu
 			return;
 		Dialog dialog = _31;
 		if( _40 != null )
-			_40.__312();
+			_40.EndSpeech();
 		_31 = null;
 		_40 = null;
 		_250 = false;
@@ -117,7 +117,7 @@ public class MenuDialog : Menu
 	}
 
 	/// <summary>
-	/// The speaker's pages advance on their own (SceneObj.__289); once the line is over what
+	/// The speaker's pages advance on their own (SceneObj.Update); once the line is over what
 	/// follows the sentence comes. While choices are offered the one under the pointer is marked.
 	/// </summary>
 	public override void Update( )
@@ -126,7 +126,7 @@ public class MenuDialog : Menu
 			return;
 		if( _40 != null )
 		{
-			if( _40.__315() )
+			if( _40.IsSpeaking() )
 				return;
 			_40 = null;
 			After( _344, true );
@@ -166,7 +166,7 @@ public class MenuDialog : Menu
 		if( _40 != null )
 		{
 			if( G.Game.m_time - _348 > SkipDelay )
-				_40.__314();
+				_40.NextSpeechPage();
 			return;
 		}
 		if( _345 == false )

@@ -1,4 +1,4 @@
-// SceneObj.__320 compares the subtitle setting with PREV: PREV has the value of SUBTITLE.NONE.
+// SceneObj.DrawSpeech compares the subtitle setting with PREV: PREV has the value of SUBTITLE.NONE.
 public enum PLAYMODE
 {
 	PREV = 0

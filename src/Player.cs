@@ -186,7 +186,7 @@ public class Player
 	}
 
 	/// <summary>
-	/// Returns a router only when _419 is set and _551 indexes into the sheets of _422.
+	/// Returns a router only when _419 is set and m_sheetIndex indexes into the sheets of _422.
 	/// </summary>
 	public Router __167()
 	{
@@ -194,12 +194,12 @@ public class Player
 			return null;
 		if (_422 == null)
 			return null;
-		if (_422._536 == null)
+		if (_422.m_sheets == null)
 			return null;
-		if (_422._536.Length == 0 || _422._551 >= _422._536.Length)
+		if (_422.m_sheets.Length == 0 || _422.m_sheetIndex >= _422.m_sheets.Length)
 			return null;
-		Sheet router1 = _422._536[_422._551];
-		return router1 == null ? null : router1._602;
+		Sheet router1 = _422.m_sheets[_422.m_sheetIndex];
+		return router1 == null ? null : router1.m_secondaryRouter;
 	}
 
 	public void __232()
@@ -207,7 +207,7 @@ public class Player
 		Router router = __167();
 		if (router == null)
 			return;
-		router.__241();
+		router.ClearPath();
 	}
 
 	/// <summary>
@@ -274,7 +274,7 @@ public class Player
 	}
 
 	/// <summary>
-	/// Route points in _427 are flat x,y pairs in 16-pixel cells, shifted by the scroll of GetCurrentScene.
+	/// Route points in m_pathCells are flat x,y pairs in 16-pixel cells, shifted by the scroll of GetCurrentScene.
 	/// Example: cell (3, 2) with scroll 10 draws at (38, 32).
 	/// </summary>
 	public void __29()
@@ -282,16 +282,16 @@ public class Player
 		if (G.Game.IsUIVisible())
 		{
 			Router router = __167();
-			if (router != null && router._427.Count > 2)
+			if (router != null && router.m_pathCells.Count > 2)
 			{
 				G.FillMaterial.color = new Color(1f, 1f, 1f);
 				Color color = new Color(0.0f, 0.5f, 1f);
-				for (int index = 0; index < router._427.Count - 2; index += 2)
+				for (int index = 0; index < router.m_pathCells.Count - 2; index += 2)
 				{
-					int num1 = router._427[index];
-					int num2 = router._427[index + 1];
-					int num3 = router._427[index + 2];
-					int num4 = router._427[index + 3];
+					int num1 = router.m_pathCells[index];
+					int num2 = router.m_pathCells[index + 1];
+					int num3 = router.m_pathCells[index + 2];
+					int num4 = router.m_pathCells[index + 3];
 					int x1 = num1 * 16 - G.Game.GetCurrentScene().m_scroll;
 					int y1 = num2 * 16;
 					int x2 = num3 * 16 - G.Game.GetCurrentScene().m_scroll;
@@ -308,10 +308,10 @@ public class Player
 				}
 				// Starts at the second pair, so the first point gets no cell box. Pairs at (0, 0)
 				// are skipped.
-				for (int index = 2; index < router._427.Count; index += 2)
+				for (int index = 2; index < router.m_pathCells.Count; index += 2)
 				{
-					int num1 = router._427[index];
-					int num2 = router._427[index + 1];
+					int num1 = router.m_pathCells[index];
+					int num2 = router.m_pathCells[index + 1];
 					int num3 = num1 * 16 - G.Game.GetCurrentScene().m_scroll;
 					int num4 = num2 * 16;
 					if (num1 != 0 || num2 != 0)

@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Path search over a scene's grid of 16-pixel cells (columns by rows, row-major). A step goes to
-/// any of the eight neighbours that is walkable (_425), a diagonal only when both cells beside it
-/// are walkable too, or over a bridge (_426) to a cell that is not a neighbour, such as the far end
-/// of a door. The path found is kept as cell pairs in _427, from the start cell to the target cell;
+/// any of the eight neighbours that is walkable (m_walkable), a diagonal only when both cells beside it
+/// are walkable too, or over a bridge (m_bridges) to a cell that is not a neighbour, such as the far end
+/// of a door. The path found is kept as cell pairs in m_pathCells, from the start cell to the target cell;
 /// waypoints are the centres of those cells in 1/1000 pixel.
 /// </summary>
 public class Router
@@ -15,7 +15,7 @@ public class Router
 	/// </summary>
 	public class Bridge
 	{
-		public List<int> _423 = new List<int>();
+		public List<int> m_cells = new List<int>();
 	}
 
 	// Neighbour steps: four straight ones first, then the four diagonals.
@@ -25,21 +25,21 @@ public class Router
 	private const int DIAGONAL = 14;
 	private const int CLOSED = -2;
 
-	public bool[] _425;
-	public Bridge[] _426;
+	public bool[] m_walkable;
+	public Bridge[] m_bridges;
 	// Path cells as column, row pairs, the start cell first.
-	public List<int> _427 = new List<int>();
+	public List<int> m_pathCells = new List<int>();
 	// Index of the last waypoint of the path.
-	public int _429;
+	public int m_lastWaypointIndex;
 	// Index of the waypoint being walked to.
-	public int _430;
+	public int m_waypointIndex;
 	// That waypoint in 1/1000 pixel.
-	public int _431;
-	public int _432;
+	public int m_waypointX;
+	public int m_waypointY;
 
 	private int m_columns;
 	private int m_rows;
-	// Search state, taken by __53 and freed by __54.
+	// Search state, taken by LoadContent and freed by UnloadContent.
 	private int[] m_cost;
 	private int[] m_from;
 	private int[] m_heap;
@@ -50,37 +50,37 @@ public class Router
 	{
 		m_columns = columns;
 		m_rows = rows;
-		_425 = new bool[columns * rows];
-		_426 = new Bridge[columns * rows];
+		m_walkable = new bool[columns * rows];
+		m_bridges = new Bridge[columns * rows];
 	}
 
-	public void __53( )
+	public void LoadContent( )
 	{
-		m_cost = new int[_425.Length];
-		m_from = new int[_425.Length];
-		m_heap = new int[_425.Length];
-		m_place = new int[_425.Length];
+		m_cost = new int[m_walkable.Length];
+		m_from = new int[m_walkable.Length];
+		m_heap = new int[m_walkable.Length];
+		m_place = new int[m_walkable.Length];
 		m_heapCount = 0;
 	}
 
-	public void __54( )
+	public void UnloadContent( )
 	{
 		m_cost = null;
 		m_from = null;
 		m_heap = null;
 		m_place = null;
 		m_heapCount = 0;
-		__241();
+		ClearPath();
 	}
 
 	/// <summary>
 	/// Forgets the path found.
 	/// </summary>
-	public void __241( )
+	public void ClearPath( )
 	{
-		_427.Clear();
-		_429 = 0;
-		_430 = 0;
+		m_pathCells.Clear();
+		m_lastWaypointIndex = 0;
+		m_waypointIndex = 0;
 	}
 
 	/// <summary>
@@ -89,11 +89,11 @@ public class Router
 	/// first waypoint the start cell's centre; answers 0 otherwise, leaving no path and the waypoint
 	/// on the walker.
 	/// </summary>
-	public int __242( int x1000, int y1000, int column, int row, int targetX, int targetY )
+	public int FindPath( int x1000, int y1000, int column, int row, int targetX, int targetY )
 	{
-		__241();
-		_431 = x1000;
-		_432 = y1000;
+		ClearPath();
+		m_waypointX = x1000;
+		m_waypointY = y1000;
 		int targetColumn = targetX / 16;
 		int targetRow = targetY / 16;
 		if( column < 0 || column >= m_columns || row < 0 || row >= m_rows )
@@ -111,11 +111,11 @@ public class Router
 		cells.Add( start );
 		for( int i = cells.Count - 1; i >= 0; i -- )
 		{
-			_427.Add( cells[i] % m_columns );
-			_427.Add( cells[i] / m_columns );
+			m_pathCells.Add( cells[i] % m_columns );
+			m_pathCells.Add( cells[i] / m_columns );
 		}
-		_429 = cells.Count - 1;
-		_430 = 0;
+		m_lastWaypointIndex = cells.Count - 1;
+		m_waypointIndex = 0;
 		SetWaypoint();
 		return 1;
 	}
@@ -124,15 +124,15 @@ public class Router
 	/// True when the waypoint ahead is within step (1/1000 pixel) of (x, y); the waypoint then moves
 	/// on to the next one, unless it is the last.
 	/// </summary>
-	public bool __243( int x, int y, int step )
+	public bool HasReachedWaypoint( int x, int y, int step )
 	{
-		long dx = _431 - x;
-		long dy = _432 - y;
+		long dx = m_waypointX - x;
+		long dy = m_waypointY - y;
 		if( dx * dx + dy * dy > (long)step * step )
 			return false;
-		if( _430 < _429 )
+		if( m_waypointIndex < m_lastWaypointIndex )
 		{
-			_430 ++;
+			m_waypointIndex ++;
 			SetWaypoint();
 		}
 		return true;
@@ -140,8 +140,8 @@ public class Router
 
 	private void SetWaypoint( )
 	{
-		_431 = _427[_430 * 2] * 16000 + 8000;
-		_432 = _427[_430 * 2 + 1] * 16000 + 8000;
+		m_waypointX = m_pathCells[m_waypointIndex * 2] * 16000 + 8000;
+		m_waypointY = m_pathCells[m_waypointIndex * 2 + 1] * 16000 + 8000;
 	}
 
 	// Cheapest path by Dijkstra's search: a straight step costs 10, a diagonal 14, a bridge ten
@@ -173,19 +173,19 @@ public class Router
 				if( c < 0 || c >= m_columns || r < 0 || r >= m_rows )
 					continue;
 				int next = r * m_columns + c;
-				if( _425[next] == false )
+				if( m_walkable[next] == false )
 					continue;
-				if( d >= 4 && ( _425[row * m_columns + c] == false || _425[r * m_columns + column] == false ) )
+				if( d >= 4 && ( m_walkable[row * m_columns + c] == false || m_walkable[r * m_columns + column] == false ) )
 					continue;
 				Relax( cell, next, d < 4 ? STRAIGHT : DIAGONAL );
 			}
-			Bridge bridge = _426[cell];
+			Bridge bridge = m_bridges[cell];
 			if( bridge != null )
 			{
-				for( int i = 0; i < bridge._423.Count; i ++ )
+				for( int i = 0; i < bridge.m_cells.Count; i ++ )
 				{
-					int next = bridge._423[i];
-					if( next < 0 || next >= _425.Length || _425[next] == false )
+					int next = bridge.m_cells[i];
+					if( next < 0 || next >= m_walkable.Length || m_walkable[next] == false )
 						continue;
 					int dx = next % m_columns - column;
 					int dy = next / m_columns - row;

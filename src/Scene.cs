@@ -100,8 +100,8 @@ public class Scene
 	{
 		UnloadContent( null );
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__30();
-		m_speaker.__30();
+			m_objs[i].Reset();
+		m_speaker.Reset();
 		for( int i = 0; i < m_goals.Length; i ++ )
 			m_goals[i].Reset();
 
@@ -153,7 +153,7 @@ public class Scene
 	public void Save( Stream stream )
 	{
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__31( stream );
+			m_objs[i].Save( stream );
 		for( int i = 0; i < m_goals.Length; i ++ )
 			G.WriteString( stream, m_goals[i].GetStateName() );
 
@@ -178,7 +178,7 @@ public class Scene
 	public void Restore( Asset asset )
 	{
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__32( asset );
+			m_objs[i].Restore( asset );
 		for( int i = 0; i < m_goals.Length; i ++ )
 			m_goals[i].StateIndex = m_goals[i].FindState( asset.ReadString() );
 
@@ -222,7 +222,7 @@ public class Scene
 			if( m_maskLayers[j] != null )
 				m_maskLayers[j].LoadContent( asset );
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__53( asset );
+			m_objs[i].LoadContent( asset );
 		asset.Close();
 
 		if( m_postEffect != null )
@@ -245,7 +245,7 @@ public class Scene
 
 	/// <summary>
 	/// Unloads what LoadContent loaded. Objects that the next scene also holds keep their shared data
-	/// (SceneObj.__54, Obj.__54); the layers stay when the next scene is this one.
+	/// (SceneObj.UnloadContent, Obj.__54); the layers stay when the next scene is this one.
 	/// </summary>
 	public void UnloadContent( Scene nextScene )
 	{
@@ -253,7 +253,7 @@ public class Scene
 			return;
 		m_loaded = false;
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__54( nextScene );
+			m_objs[i].UnloadContent( nextScene );
 		if( nextScene != this )
 		{
 			if( m_background != null )
@@ -288,11 +288,11 @@ public class Scene
 
 		for( int i = 0; i < m_objs.Length; i ++ )
 		{
-			m_objs[i].__289();
+			m_objs[i].Update();
 			if( G.Game.GetCurrentScene() != this )
 				return;
 		}
-		m_speaker.__289();
+		m_speaker.Update();
 		SortByDepth();
 
 		if( m_hasFrameEvent )
@@ -351,10 +351,10 @@ public class Scene
 		else
 		{
 			Player player = G.Game.GetCurrentPlayer();
-			if( player != null && player._420 && player._422 != null && player._422._529 == this )
+			if( player != null && player._420 && player._422 != null && player._422.m_scene == this )
 			{
 				// The player is kept in the middle third of the screen.
-				int x = player._422.__287();
+				int x = player._422.GetPixelX();
 				int screenX = WorldToScreenX( x );
 				int left = G.Game.m_viewRect.width / 3;
 				int right = G.Game.m_viewRect.width - left;
@@ -386,15 +386,15 @@ public class Scene
 
 		for( int i = 0; i < m_objsByDepth.Length; i ++ )
 		{
-			if( m_objsByDepth[i]._534 == BLENDMODE.ALPHA || m_objsByDepth[i]._535 )
+			if( m_objsByDepth[i].m_blendMode == BLENDMODE.ALPHA || m_objsByDepth[i].m_isScreenFixed )
 				continue;
-			m_objsByDepth[i].__29();
+			m_objsByDepth[i].Draw();
 		}
 		for( int i = 0; i < m_alphaObjs.Length; i ++ )
 		{
-			if( m_alphaObjs[i]._535 )
+			if( m_alphaObjs[i].m_isScreenFixed )
 				continue;
-			m_alphaObjs[i].__29();
+			m_alphaObjs[i].Draw();
 		}
 
 		for( int j = 0; j < m_maskLayers.Length; j ++ )
@@ -415,7 +415,7 @@ public class Scene
 				DrawLayer( mask, rc, opacity );
 		}
 		for( int i = 0; i < m_maskObjs.Length; i ++ )
-			m_maskObjs[i].__29();
+			m_maskObjs[i].Draw();
 
 		if( m_postEffect != null )
 		{
@@ -450,7 +450,7 @@ public class Scene
 		if( m_walkMarked )
 		{
 			Player player = G.Game.GetCurrentPlayer();
-			if( player == null || player._422 == null || player._422._529 != this || player._422._587 == 0 )
+			if( player == null || player._422 == null || player._422.m_scene != this || player._422.m_walkState == 0 )
 				m_walkMarked = false;
 			else if( G.Game.m_walkMarkSprite != null )
 			{
@@ -461,8 +461,8 @@ public class Scene
 			}
 		}
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__320();
-		m_speaker.__320();
+			m_objs[i].DrawSpeech();
+		m_speaker.DrawSpeech();
 	}
 
 	/// <summary>
@@ -547,9 +547,9 @@ public class Scene
 	public void CentreOnPlayer( )
 	{
 		Player player = G.Game.GetCurrentPlayer();
-		if( player == null || player._420 == false || player._422 == null || player._422._529 != this )
+		if( player == null || player._420 == false || player._422 == null || player._422.m_scene != this )
 			return;
-		CentreScrollOn( player._422.__287(), true );
+		CentreScrollOn( player._422.GetPixelX(), true );
 	}
 
 	/// <summary>
@@ -571,7 +571,7 @@ public class Scene
 	{
 		float t = m_trackingShotDuration > 0f ? G.Clamp( m_trackingShotElapsed / m_trackingShotDuration ) : 1f;
 		float eased = G.Ease( t, 0f, 1f, true, true );
-		m_trackingScrollTo = ClampScroll( ScrollFor( m_trackingShotTarget.__287(), G.Game.m_viewRect.width / 2, m_trackingZoomTo ), m_trackingZoomTo );
+		m_trackingScrollTo = ClampScroll( ScrollFor( m_trackingShotTarget.GetPixelX(), G.Game.m_viewRect.width / 2, m_trackingZoomTo ), m_trackingZoomTo );
 		m_zoom = G.Lerp( eased, m_trackingZoomFrom, m_trackingZoomTo );
 		m_scroll = ClampScroll( (int)G.Lerp( eased, m_trackingScrollFrom, m_trackingScrollTo ), m_zoom );
 		if( t < 1f )
@@ -597,8 +597,8 @@ public class Scene
 	{
 		SortByDepth();
 		Player player = G.Game.GetCurrentPlayer();
-		if( player != null && player._422 != null && player._422._529 == this )
-			CentreScrollOn( player._422.__287(), true );
+		if( player != null && player._422 != null && player._422.m_scene == this )
+			CentreScrollOn( player._422.GetPixelX(), true );
 	}
 
 	/// <summary>
@@ -614,7 +614,7 @@ public class Scene
 	public SceneObj FindSceneObj( Obj obj )
 	{
 		for( int i = 0; i < m_objs.Length; i ++ )
-			if( m_objs[i]._397 == obj )
+			if( m_objs[i].m_obj == obj )
 				return m_objs[i];
 		return null;
 	}
@@ -624,7 +624,7 @@ public class Scene
 		if( name == string.Empty )
 			return null;
 		for( int i = 0; i < m_objs.Length; i ++ )
-			if( G.Compare( m_objs[i]._397._1, name ) == 0 )
+			if( G.Compare( m_objs[i].m_obj._1, name ) == 0 )
 				return m_objs[i];
 		return null;
 	}
@@ -665,12 +665,12 @@ public class Scene
 			if( m_maskObjs[i] != skip && Covers( m_maskObjs[i], x, y ) )
 				return m_maskObjs[i];
 		for( int i = m_alphaObjs.Length - 1; i >= 0; i -- )
-			if( m_alphaObjs[i]._535 == false && m_alphaObjs[i] != skip && Covers( m_alphaObjs[i], x, y ) )
+			if( m_alphaObjs[i].m_isScreenFixed == false && m_alphaObjs[i] != skip && Covers( m_alphaObjs[i], x, y ) )
 				return m_alphaObjs[i];
 		for( int i = m_objsByDepth.Length - 1; i >= 0; i -- )
 		{
 			SceneObj so = m_objsByDepth[i];
-			if( so._534 == BLENDMODE.ALPHA || so._535 || so == skip )
+			if( so.m_blendMode == BLENDMODE.ALPHA || so.m_isScreenFixed || so == skip )
 				continue;
 			if( Covers( so, x, y ) )
 				return so;
@@ -684,22 +684,22 @@ public class Scene
 	/// </summary>
 	public SubObj FindSubObjAt( SceneObj sceneObj, int x, int y )
 	{
-		Frame frame = sceneObj.__299();
+		Frame frame = sceneObj.GetFrame();
 		if( frame == null )
 			return null;
-		int viewX = WorldToViewX( sceneObj.__287(), !sceneObj._535 );
-		int viewY = WorldToViewY( sceneObj.__288() );
-		float scale = sceneObj._68;
+		int viewX = WorldToViewX( sceneObj.GetPixelX(), !sceneObj.m_isScreenFixed );
+		int viewY = WorldToViewY( sceneObj.GetPixelY() );
+		float scale = sceneObj.m_scale;
 		for( int s = 0; s < frame.m_subObjRects.Length; s ++ )
 		{
 			Rectangle r = frame.m_subObjRects[s];
 			Rectangle rc = new Rectangle(
-				viewX + (int)Mathf.Round( ( r.x - sceneObj._397._373 ) * scale ),
-				viewY + (int)Mathf.Round( ( r.y - sceneObj._397._374 ) * scale ),
+				viewX + (int)Mathf.Round( ( r.x - sceneObj.m_obj._373 ) * scale ),
+				viewY + (int)Mathf.Round( ( r.y - sceneObj.m_obj._374 ) * scale ),
 				(int)Mathf.Round( r.width * scale ),
 				(int)Mathf.Round( r.height * scale ) );
 			if( rc.Contains( x, y ) )
-				return sceneObj._397._393[s];
+				return sceneObj.m_obj._393[s];
 		}
 		return null;
 	}
@@ -849,16 +849,16 @@ public class Scene
 
 	private bool Covers( SceneObj sceneObj, int x, int y )
 	{
-		if( sceneObj._545 != 1 || sceneObj._397._384 )
+		if( sceneObj.m_visibility != 1 || sceneObj.m_obj._384 )
 			return false;
-		Frame frame = sceneObj.__299();
+		Frame frame = sceneObj.GetFrame();
 		if( frame == null || frame.m_sprite == null )
 			return false;
-		return sceneObj._408.Contains( x, y );
+		return sceneObj.m_rect.Contains( x, y );
 	}
 
 	// m_objsByDepth is every object ordered by depth: its y (the placed one for a fixed depth) plus its
-	// height _532; equal depths keep the scene's order.
+	// height m_depthOffset; equal depths keep the scene's order.
 	private void SortByDepth( )
 	{
 		for( int i = 0; i < m_objs.Length; i ++ )
@@ -877,7 +877,7 @@ public class Scene
 
 	private int Depth( SceneObj sceneObj )
 	{
-		return ( sceneObj._533 ? sceneObj._298 : sceneObj.__288() ) + sceneObj._532;
+		return ( sceneObj.m_hasFixedDepth ? sceneObj.m_y : sceneObj.GetPixelY() ) + sceneObj.m_depthOffset;
 	}
 
 	// The scroll that puts world x at screen x at the given zoom.

@@ -1,55 +1,55 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A 16-pixel cell of an object's walk sheet, column _498 and row _58, with what the data gives
+/// A 16-pixel cell of an object's walk sheet, column m_column and row m_row, with what the data gives
 /// it (Game.LoadScene): flags, speeds, bridges, edges and the actions done from it.
 /// </summary>
 public class SceneCell
 {
-	public SceneObj _422;
-	public string _290;
-	public int _498;
-	public int _58;
-	public bool _499;
-	public bool _500;
-	public List<int> _501;
-	public string _502;
-	public bool[] _503 = new bool[8];
-	public string _504;
-	public float _505;
-	public float _506;
-	public string _507;
-	public int _508;
-	public string _509;
-	public int _510;
-	public string _511;
-	public int _512;
-	public string _513;
-	public int _514;
-	public string _515;
-	public int _516;
-	public string _517;
-	public int _518;
-	public string _519;
-	public string _520;
-	public int _521;
-	public string _522;
-	public int _523;
-	public string _524;
-	public string _525;
-	public int _526;
-	public string _527;
-	public int _528;
+	public SceneObj m_sceneObj;
+	public string m_name;
+	public int m_column;
+	public int m_row;
+	public bool m_isArea;
+	public bool m_isWalkable;
+	public List<int> m_bridgeCells;
+	public string m_walkAnim;
+	public bool[] m_allowedDirs = new bool[8];
+	public string m_flag;
+	public float m_speedScaleX;
+	public float m_speedScaleY;
+	public string m_objUid;
+	public int m_objBoxId;
+	public string m_objAnim;
+	public int m_objDir;
+	public string m_labelName;
+	public int m_labelBoxId;
+	public string m_labelAnim;
+	public int m_labelDir;
+	public string m_doorName;
+	public int m_doorBoxId;
+	public string m_doorAnim;
+	public int m_doorDir;
+	public string m_useObjCursorUid;
+	public string m_useObjUid;
+	public int m_useObjBoxId;
+	public string m_useObjAnim;
+	public int m_useObjDir;
+	public string m_useLabelCursorUid;
+	public string m_useLabelName;
+	public int m_useLabelBoxId;
+	public string m_useLabelAnim;
+	public int m_useLabelDir;
 
 	// The centre x in pixels.
-	public int __287( )
+	public int GetPixelX( )
 	{
-		return _498 * 16 + 8;
+		return m_column * 16 + 8;
 	}
 
 	// The centre y in pixels.
-	public int __288( )
+	public int GetPixelY( )
 	{
-		return _58 * 16 + 8;
+		return m_row * 16 + 8;
 	}
 }

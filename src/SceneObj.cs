@@ -7,157 +7,157 @@ using UnityEngine;
 
 public class SceneObj
 {
-	public Scene _529;
-	public Obj _397;
+	public Scene m_scene;
+	public Obj m_obj;
 
-	public int _297;
-	public int _298;
-	public int _532;
-	public bool _533;
-	public int _377;
-	public int _378;
-	public BLENDMODE _534;
-	public bool _535;
+	public int m_x;
+	public int m_y;
+	public int m_depthOffset;
+	public bool m_hasFixedDepth;
+	public int m_speedX;
+	public int m_speedY;
+	public BLENDMODE m_blendMode;
+	public bool m_isScreenFixed;
 
-	public SpotPath[] _53;
+	public SpotPath[] m_paths;
 
-	public Sheet[] _536;
-	public int[] _537;
-	public float[] _538;
-	public int[] _539;
-	public float[] _540;
+	public Sheet[] m_sheets;
+	public int[] m_scaleYs;
+	public float[] m_scales;
+	public int[] m_secondScaleYs;
+	public float[] m_secondScales;
 
 	public bool m_dataLoaded;
-	public int _541;
-	public int _542;
-	public int _543;
-	public int _544;
+	public int m_savedX;
+	public int m_savedY;
+	public int m_savedColumn;
+	public int m_savedRow;
 
-	public string _504;
-	public int _545;
+	public string m_flag;
+	public int m_visibility;
 
-	public int[] _555 = new int[7];
-	public string _546;
-	public string _547;
-	public string _548;
-	public int _549;
-	public bool _550;
-	public int _551;
-	public Anim _44;
+	public int[] m_randomFrames = new int[7];
+	public string m_stopAnim;
+	public string m_walkAnim;
+	public string m_talkAnim;
+	public int m_pathIndex;
+	public bool m_pathPlaying;
+	public int m_sheetIndex;
+	public Anim m_anim;
 	public Goal m_animGoal;
 	public string m_animDialog;
 	public int m_animSentence;
-	public int _41;
-	public int _25;
-	public float _552;
-	public int _553;
-	public int _554;
-	public int _556;
-	public Rectangle _408;
-	public List<Frame> _558 = new List<Frame>();
-	public Rectangle _557;
-	public List<Rectangle> _559 = new List<Rectangle>();
-	public float _560;
-	public int _561;
-	public int _562;
-	public float _68;
-	public int _563 = -1;
-	public int _564;
-	public List<string> _565 = new List<string>();
-	public List<int> _566 = new List<int>();
-	public List<Rectangle> _567 = new List<Rectangle>();
-	public List<Point> _568 = new List<Point>();
-	public Point _569;
-	public float _571;
-	public float _572;
-	public bool _570 = true;
-	public int _573;
-	public bool _574;
-	public bool _575;
-	public SceneObj _576;
-	public int _577;
-	public int _578;
-	public int _579 = -1;
-	public int _580 = -1;
-	public Message _581;
-	public int _582 = -1;
-	public int[] _583;
-	public float _584;
-	public bool _585;
-	public bool _586;
-	public int _587;
-	public int _588;
-	public int _589;
-	public int _590;
-	public int _591;
-	public string _592;
-	public float _593;
+	public int m_dir;
+	public int m_frameIndex;
+	public float m_frameTime;
+	public int m_loopCount;
+	public int m_innerLoopCount;
+	public int m_randomFrameIndex;
+	public Rectangle m_rect;
+	public List<Frame> m_trailFrames = new List<Frame>();
+	public Rectangle m_fineRect;
+	public List<Rectangle> m_trailRects = new List<Rectangle>();
+	public float m_trailTime;
+	public int m_scaleY;
+	public int m_unused;
+	public float m_scale;
+	public int m_speechPageStart = -1;
+	public int m_speechPageLineCount;
+	public List<string> m_speechLines = new List<string>();
+	public List<int> m_speechWordCounts = new List<int>();
+	public List<Rectangle> m_speechLineRects = new List<Rectangle>();
+	public List<Point> m_speechPageSizes = new List<Point>();
+	public Point m_speechAnchor;
+	public float m_speechElapsed;
+	public float m_speechDuration;
+	public bool m_speechScrolled = true;
+	public int m_dirBeforeSpeech;
+	public bool m_keepSpeechAnim;
+	public bool m_speechWaitsForAnim;
+	public SceneObj m_leader;
+	public int m_followColumnOffset;
+	public int m_followRowOffset;
+	public int m_leaderColumn = -1;
+	public int m_leaderRow = -1;
+	public Message m_message;
+	public int m_turnIndex = -1;
+	public int[] m_turnDirs;
+	public float m_turnTime;
+	public bool m_hasWalkAnim;
+	public bool m_ignoreLock;
+	public int m_walkState;
+	public int m_x1K;
+	public int m_y1K;
+	public int m_column;
+	public int m_row;
+	public string m_areaName;
+	public float m_walkAngle;
 
-	public void __30()
+	public void Reset()
 	{
-		__54(null);
+		UnloadContent(null);
 
 		m_dataLoaded = false;
 
-		_546 = "STOP";
-		_547 = "WALK";
-		_548 = "TALK";
+		m_stopAnim = "STOP";
+		m_walkAnim = "WALK";
+		m_talkAnim = "TALK";
 
-		_504 = string.Empty;
-		_545 = -1;
+		m_flag = string.Empty;
+		m_visibility = -1;
 
-		_549 = 0;
-		_550 = false;
-		_551 = 0;
+		m_pathIndex = 0;
+		m_pathPlaying = false;
+		m_sheetIndex = 0;
 
-		_44 = null;
+		m_anim = null;
 		m_animGoal = null;
 		m_animDialog = string.Empty;
 		m_animSentence = 0;
-		_41 = 1;
-		_25 = 0;
-		_552 = 0.0f;
-		_553 = 0;
-		_554 = 0;
+		m_dir = 1;
+		m_frameIndex = 0;
+		m_frameTime = 0.0f;
+		m_loopCount = 0;
+		m_innerLoopCount = 0;
 
-		_563 = -1;
+		m_speechPageStart = -1;
 
-		_576 = null;
-		_577 = 0;
-		_578 = 0;
-		_579 = -1;
-		_580 = -1;
+		m_leader = null;
+		m_followColumnOffset = 0;
+		m_followRowOffset = 0;
+		m_leaderColumn = -1;
+		m_leaderRow = -1;
 
-		if (_397 == null) return;
-		__293(_546);
+		if (m_obj == null) return;
+		SetAnim(m_stopAnim);
 	}
 
-	public void __31(Stream stream)
+	public void Save(Stream stream)
 	{
-		G.WriteString(stream, _546);
-		G.WriteString(stream, _547);
-		G.WriteString(stream, _548);
-		G.WriteString(stream, _504);
-		G.WriteByte(stream, _545);
-		G.WriteByte(stream, _549);
-		G.WriteBool(stream, _550);
-		G.WriteByte(stream, _551);
+		G.WriteString(stream, m_stopAnim);
+		G.WriteString(stream, m_walkAnim);
+		G.WriteString(stream, m_talkAnim);
+		G.WriteString(stream, m_flag);
+		G.WriteByte(stream, m_visibility);
+		G.WriteByte(stream, m_pathIndex);
+		G.WriteBool(stream, m_pathPlaying);
+		G.WriteByte(stream, m_sheetIndex);
 
 		// WALK and TALK are saved as STOP so a restored object does not resume a move or speech
 		// that is gone.
-		if (_44 == null)
+		if (m_anim == null)
 		{
-			G.WriteString(stream, _546);
+			G.WriteString(stream, m_stopAnim);
 		}
 		else
 		{
-			if (_44.m_name == _547 || _44.m_name == _548)
+			if (m_anim.m_name == m_walkAnim || m_anim.m_name == m_talkAnim)
 			{
-				G.WriteString(stream, _546);
+				G.WriteString(stream, m_stopAnim);
 			}
 			else
 			{
-				G.WriteString(stream, _44.m_name);
+				G.WriteString(stream, m_anim.m_name);
 			}
 		}
 
@@ -172,21 +172,21 @@ public class SceneObj
 
 		G.WriteString(stream, m_animDialog);
 		G.WriteShort(stream, m_animSentence);
-		G.WriteByte(stream, _41);
+		G.WriteByte(stream, m_dir);
 
-		G.WriteString(stream, (_576 != null && _576._397 != null) ? _576._397._1 : string.Empty);
-		G.WriteShort(stream, _577);
-		G.WriteShort(stream, _578);
+		G.WriteString(stream, (m_leader != null && m_leader.m_obj != null) ? m_leader.m_obj._1 : string.Empty);
+		G.WriteShort(stream, m_followColumnOffset);
+		G.WriteShort(stream, m_followRowOffset);
 
 		// Position is written only for the current scene; other scenes restore from their
 		// placement data.
-		if(G.Game.GetCurrentScene() == _529)
+		if(G.Game.GetCurrentScene() == m_scene)
 		{
 			G.WriteBool(stream, true);
-			G.WriteShort(stream, __287());
-			G.WriteShort(stream, __288());
-			G.WriteShort(stream, _590);
-			G.WriteShort(stream, _591);
+			G.WriteShort(stream, GetPixelX());
+			G.WriteShort(stream, GetPixelY());
+			G.WriteShort(stream, m_column);
+			G.WriteShort(stream, m_row);
 		}
 		else
 		{
@@ -194,177 +194,177 @@ public class SceneObj
 		}
 	}
 
-	public void __32(Asset asset)
+	public void Restore(Asset asset)
 	{
-		_546 = asset.ReadString();
-		_547 = asset.ReadString();
-		_548 = asset.ReadString();
+		m_stopAnim = asset.ReadString();
+		m_walkAnim = asset.ReadString();
+		m_talkAnim = asset.ReadString();
 
-		_504 = asset.ReadString();
-		_545 = asset.ReadSByte();
+		m_flag = asset.ReadString();
+		m_visibility = asset.ReadSByte();
 
-		_549 = asset.ReadSByte();
-		_550 = asset.ReadBool();
-		_551 = asset.ReadSByte();
+		m_pathIndex = asset.ReadSByte();
+		m_pathPlaying = asset.ReadBool();
+		m_sheetIndex = asset.ReadSByte();
 
-		__293(asset.ReadString());
-		m_animGoal = _529.FindGoal(asset.ReadString());
+		SetAnim(asset.ReadString());
+		m_animGoal = m_scene.FindGoal(asset.ReadString());
 		m_animDialog = asset.ReadString();
 		m_animSentence = asset.ReadShort();
-		__295(asset.ReadSByte());
+		SetDir(asset.ReadSByte());
 
-		_576 = G.Game.FindSceneObj(_529.m_uid, asset.ReadString());
-		_577 = asset.ReadShort();
-		_578 = asset.ReadShort();
+		m_leader = G.Game.FindSceneObj(m_scene.m_uid, asset.ReadString());
+		m_followColumnOffset = asset.ReadShort();
+		m_followRowOffset = asset.ReadShort();
 
 		m_dataLoaded = asset.ReadBool();
 		if(m_dataLoaded)
 		{
-			_541 = asset.ReadShort();
-			_542 = asset.ReadShort();
-			_543 = asset.ReadShort();
-			_544 = asset.ReadShort();
+			m_savedX = asset.ReadShort();
+			m_savedY = asset.ReadShort();
+			m_savedColumn = asset.ReadShort();
+			m_savedRow = asset.ReadShort();
 		}
 	}
 
-	public void __53(Asset asset)
+	public void LoadContent(Asset asset)
 	{
-		if (_397 == null) return;
+		if (m_obj == null) return;
 
-		_560 = 0.0f;
-		_558.Clear();
-		_559.Clear();
+		m_trailTime = 0.0f;
+		m_trailFrames.Clear();
+		m_trailRects.Clear();
 
 		// For objects with _396 set the state is forced to 0 on load.
-		if (_397._396 && _545 != 0)
+		if (m_obj._396 && m_visibility != 0)
 		{
-			_545 = 0;
+			m_visibility = 0;
 		}
 
-		_397.__53(asset, _529);
+		m_obj.__53(asset, m_scene);
 
 		if(m_dataLoaded)
 		{
 			m_dataLoaded = false;
-			_588 = _541 * 1000;
-			_589 = _542 * 1000;
-			_590 = _543;
-			_591 = _544;
+			m_x1K = m_savedX * 1000;
+			m_y1K = m_savedY * 1000;
+			m_column = m_savedColumn;
+			m_row = m_savedRow;
 		}
 		else
 		{
-			_588 = _297 * 1000;
-			_589 = _298 * 1000;
+			m_x1K = m_x * 1000;
+			m_y1K = m_y * 1000;
 			// 16000 units per cell in 1/1000 pixels, i.e. 16-pixel cells, e.g. pixel 40 gives
 			// 40000 and cell 2.
-			_590 = _588 / 16000;
-			_591 = _589 / 16000;
+			m_column = m_x1K / 16000;
+			m_row = m_y1K / 16000;
 		}
-		_592 = __303(_297, _298);
+		m_areaName = GetAreaNameAt(m_x, m_y);
 
-		if (_53 != null)
+		if (m_paths != null)
 		{
-			_550 = false;
+			m_pathPlaying = false;
 
 			// Up to 8 paths and sheets are assumed; the arrays must hold at least 8 entries.
 			for (int i = 0; i < 8; i++)
 			{
-				if (_53[i] == null) continue;
-				_53[i]._7 = 0;
-				_53[i]._596 = 0.0f;
-				_53[i]._597 = false;
+				if (m_paths[i] == null) continue;
+				m_paths[i].currentIndex = 0;
+				m_paths[i].wait = 0.0f;
+				m_paths[i].paused = false;
 			}
 
 			// The object starts on the first spot of its chosen path.
-			if(_53[_549] != null && _53[_549]._594.Length > 0)
+			if(m_paths[m_pathIndex] != null && m_paths[m_pathIndex].spots.Length > 0)
 			{
-				_588 = _53[_549]._594[0]._297 * 1000;
-				_589 = _53[_549]._594[0]._298 * 1000;
+				m_x1K = m_paths[m_pathIndex].spots[0].x * 1000;
+				m_y1K = m_paths[m_pathIndex].spots[0].y * 1000;
 
-				_590 = _588 / 16000;
-				_591 = _589 / 16000;
+				m_column = m_x1K / 16000;
+				m_row = m_y1K / 16000;
 			}
 		}
 
-		if (_536 != null)
+		if (m_sheets != null)
 		{
 			for (int i = 0; i < 8; i++)
 			{
-				if (_536[i] == null) continue;
-				if (_536[i]._601 != null)
+				if (m_sheets[i] == null) continue;
+				if (m_sheets[i].m_primaryRouter != null)
 				{
-					_536[i]._601.__53();
+					m_sheets[i].m_primaryRouter.LoadContent();
 				}
-				if (_536[i]._602 != null)
+				if (m_sheets[i].m_secondaryRouter != null)
 				{
-					_536[i]._602.__53();
+					m_sheets[i].m_secondaryRouter.LoadContent();
 				}
 			}
 		}
 	}
 
-	public void __54(Scene nextScene = null)
+	public void UnloadContent(Scene nextScene = null)
 	{
-		if (_397 == null) return;
+		if (m_obj == null) return;
 
-		if (_536 != null)
+		if (m_sheets != null)
 		{
 			for (int i = 0; i < 8; i++)
 			{
-				if (_536[i] == null) continue;
-				if (_536[i]._601 != null)
+				if (m_sheets[i] == null) continue;
+				if (m_sheets[i].m_primaryRouter != null)
 				{
-					_536[i]._601.__54();
+					m_sheets[i].m_primaryRouter.UnloadContent();
 				}
-				if (_536[i]._602 != null)
+				if (m_sheets[i].m_secondaryRouter != null)
 				{
-					_536[i]._602.__54();
+					m_sheets[i].m_secondaryRouter.UnloadContent();
 				}
 			}
 		}
 
-		_587 = 0;
-		_397.__54(_529, nextScene);
+		m_walkState = 0;
+		m_obj.__54(m_scene, nextScene);
 
-		_581 = null;
-		_579 = -1;
-		_580 = -1;
+		m_message = null;
+		m_leaderColumn = -1;
+		m_leaderRow = -1;
 	}
 
-	public int __291()
+	public int GetColumn()
 	{
-		return _588 / 16000;
+		return m_x1K / 16000;
 	}
 
-	public int __292()
+	public int GetRow()
 	{
-		return _589 / 16000;
+		return m_y1K / 16000;
 	}
 
-	public int __287()
+	public int GetPixelX()
 	{
-		return _588 / 1000;
+		return m_x1K / 1000;
 	}
 
-	public int __288()
+	public int GetPixelY()
 	{
-		return _589 / 1000;
+		return m_y1K / 1000;
 	}
 
-	public void __293(string name)
+	public void SetAnim(string name)
 	{
-		__293(_397.__218(name));
+		SetAnim(m_obj.__218(name));
 	}
 
-	public void __293(Anim anim)
+	public void SetAnim(Anim anim)
 	{
-		bool animated = _44 == anim;
+		bool animated = m_anim == anim;
 
-		if (_44 != null && _44.m_sprites != null && !animated)
+		if (m_anim != null && m_anim.m_sprites != null && !animated)
 		{
-			for (int i = 0; i < _44.m_sprites.Count; i++)
+			for (int i = 0; i < m_anim.m_sprites.Count; i++)
 			{
-				_44.m_sprites[i].UnloadContent();
+				m_anim.m_sprites[i].UnloadContent();
 			}
 		}
 
@@ -374,101 +374,101 @@ public class SceneObj
 		m_animDialog = string.Empty;
 		m_animSentence = 0;
 
-		_44 = anim;
-		if (_44 == null)
+		m_anim = anim;
+		if (m_anim == null)
 		{
-			_41 = 1;
-			_25 = 0;
-			_552 = 0.0f;
-			_553 = 0;
-			_554 = 0;
-			_555[0] = -1;
-			_556 = -1;
-			__319();
+			m_dir = 1;
+			m_frameIndex = 0;
+			m_frameTime = 0.0f;
+			m_loopCount = 0;
+			m_innerLoopCount = 0;
+			m_randomFrames[0] = -1;
+			m_randomFrameIndex = -1;
+			NextRandomFrame();
 		}
 		else
 		{
-			bool shouldLoad = _44.m_sprites != null && _44.m_sprites.Count > 0 && _44.m_sprites[0].m_material == null;
+			bool shouldLoad = m_anim.m_sprites != null && m_anim.m_sprites.Count > 0 && m_anim.m_sprites[0].m_material == null;
 
-			if (_44.m_sprites != null)
+			if (m_anim.m_sprites != null)
 			{
 				if (!animated || shouldLoad)
 				{
 					Asset asset = G.OpenAsset(G.GraphicsFile);
 					if (asset != null)
 					{
-						for (int i = 0; i < _44.m_sprites.Count; i++)
+						for (int i = 0; i < m_anim.m_sprites.Count; i++)
 						{
-							_44.m_sprites[i].LoadContent(asset);
+							m_anim.m_sprites[i].LoadContent(asset);
 						}
 					}
 				}
 			}
 
-			__295(_41);
+			SetDir(m_dir);
 		}
 	}
 
-	public Anim __294()
+	public Anim GetAnim()
 	{
-		return _44;
+		return m_anim;
 	}
 
-	public void __295(int dir)
+	public void SetDir(int dir)
 	{
-		if (_44 == null || dir == -1) return;
+		if (m_anim == null || dir == -1) return;
 
-		if (_44.HasDir(dir))
+		if (m_anim.HasDir(dir))
 		{
-			_41 = dir;
+			m_dir = dir;
 		}
-		else if (!_44.HasDir(_41))
+		else if (!m_anim.HasDir(m_dir))
 		{
-			_41 = _44.m_defaultDir.m_direction;
+			m_dir = m_anim.m_defaultDir.m_direction;
 		}
 
-		_25 = 0;
-		_552 = 0.0f;
-		_553 = 0;
-		_554 = 0;
-		_555[0] = -1;
-		_556 = -1;
+		m_frameIndex = 0;
+		m_frameTime = 0.0f;
+		m_loopCount = 0;
+		m_innerLoopCount = 0;
+		m_randomFrames[0] = -1;
+		m_randomFrameIndex = -1;
 
-		__319();
+		NextRandomFrame();
 	}
 
-	public AnimDir __296()
+	public AnimDir GetAnimDir()
 	{
-		if (_44 == null) return null;
-		if (_41 == -1) return null;
+		if (m_anim == null) return null;
+		if (m_dir == -1) return null;
 
-		return _44.m_dirs[_41];
+		return m_anim.m_dirs[m_dir];
 	}
 
-	public void __297(SceneObj sceneObj)
+	public void FaceTowards(SceneObj sceneObj)
 	{
-		if (_44 == null || sceneObj == null) return;
+		if (m_anim == null || sceneObj == null) return;
 
-		__295((_588 > sceneObj._588) ? 0 : 1);
+		SetDir((m_x1K > sceneObj.m_x1K) ? 0 : 1);
 	}
 
-	public void __297(SceneLabel sceneLabel)
+	public void FaceTowards(SceneLabel sceneLabel)
 	{
-		if (_44 == null || sceneLabel == null) return;
+		if (m_anim == null || sceneLabel == null) return;
 
-		__295(((__287() > sceneLabel.GetCentreX())) ? 0 : 1);
+		SetDir(((GetPixelX() > sceneLabel.GetCentreX())) ? 0 : 1);
 	}
 
-	public bool __298(SceneObj sceneObj, int dir = -1)
+	public bool IsFacing(SceneObj sceneObj, int dir = -1)
 	{
-		if (_44 == null || sceneObj == null) return false;
+		if (m_anim == null || sceneObj == null) return false;
 
-		switch (_41)
+		switch (m_dir)
 		{
 			case 0:
 				if (dir == -1 || dir == 0)
 				{
-					if (sceneObj.__291() < __291())
+					if (sceneObj.GetColumn() < GetColumn())
 					{
 						return true;
 					}
@@ -477,7 +477,7 @@ public class SceneObj
 			case 1:
 				if (dir == -1 || dir == 1)
 				{
-					if (sceneObj.__291() > __291())
+					if (sceneObj.GetColumn() > GetColumn())
 					{
 						return true;
 					}
@@ -488,86 +488,86 @@ public class SceneObj
 		return false;
 	}
 
-	public Frame __299()
+	public Frame GetFrame()
 	{
-		if (_44 == null) return null;
-		if (_41 == -1 || _41 >= _44.m_dirs.Length) return null;
-		if (_25 >= _44.m_dirs[_41].GetFrameCount()) return null;
+		if (m_anim == null) return null;
+		if (m_dir == -1 || m_dir >= m_anim.m_dirs.Length) return null;
+		if (m_frameIndex >= m_anim.m_dirs[m_dir].GetFrameCount()) return null;
 
-		return _44.m_dirs[_41].m_frames[_25];
+		return m_anim.m_dirs[m_dir].m_frames[m_frameIndex];
 	}
 
-	public SceneCell __300(int x, int y)
+	public SceneCell FindCellAtPixel(int x, int y)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
 		x /= 16;
 		y /= 16;
 
 		SceneCell cell;
-		if (_536[_551].m_mapCellByIndex.TryGetValue(y * _529.m_gridColumns + x, out cell))
+		if (m_sheets[m_sheetIndex].m_mapCellByIndex.TryGetValue(y * m_scene.m_gridColumns + x, out cell))
 		{
 			return cell;
 		}
 		return null;
 	}
 
-	public SceneCell __301(int col, int row)
+	public SceneCell FindCellAtGrid(int col, int row)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
 		SceneCell cell;
-		if (_536[_551].m_mapCellByIndex.TryGetValue(row * _529.m_gridColumns + col, out cell))
+		if (m_sheets[m_sheetIndex].m_mapCellByIndex.TryGetValue(row * m_scene.m_gridColumns + col, out cell))
 		{
 			return cell;
 		}
 		return null;
 	}
 
-	public SceneCell __302(string name)
+	public SceneCell FindCell(string name)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
 		SceneCell cell;
-		if (_536[_551]._599.TryGetValue(name, out cell))
+		if (m_sheets[m_sheetIndex].m_mapCellByName.TryGetValue(name, out cell))
 		{
 			return cell;
 		}
 		return null;
 	}
 
-	public string __303(int x, int y)
+	public string GetAreaNameAt(int x, int y)
 	{
-		if (_536 == null || _536[_551] == null) return string.Empty;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return string.Empty;
 
 		x /= 16;
 		y /= 16;
 
-		for (int i = 0; i < _536[_551]._600.Length; i++)
+		for (int i = 0; i < m_sheets[m_sheetIndex].m_extraCells.Length; i++)
 		{
-			if (_536[_551]._600[i]._498 == x && _536[_551]._600[i]._58 == y)
+			if (m_sheets[m_sheetIndex].m_extraCells[i].m_column == x && m_sheets[m_sheetIndex].m_extraCells[i].m_row == y)
 			{
-				return _536[_551]._600[i]._290;
+				return m_sheets[m_sheetIndex].m_extraCells[i].m_name;
 			}
 		}
 
 		return string.Empty;
 	}
 
-	public SceneCell __304(int x, int y)
+	public SceneCell FindNearestWalkableCell(int x, int y)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
 		int minDist = 268435455;
 		SceneCell neareest = null;
 
-		for (int i = 0; i < _536[_551]._423.Length; i++)
+		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			SceneCell cell = _536[_551]._423[i];
-			if (!cell._500) continue;
+			SceneCell cell = m_sheets[m_sheetIndex].m_cells[i];
+			if (!cell.m_isWalkable) continue;
 
-			int _x = cell.__287();
-			int _y = cell.__288();
+			int _x = cell.GetPixelX();
+			int _y = cell.GetPixelY();
 
 			int dist = G.DistanceSquared(x, y, _x, _y);
 			if (dist < minDist)
@@ -580,111 +580,111 @@ public class SceneObj
 		return neareest;
 	}
 
-	public SceneCell __305(Obj obj)
+	public SceneCell FindApproachCell(Obj obj)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
-		for (int i = 0; i < _536[_551]._423.Length; i++)
+		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(_536[_551]._423[i]._507, obj._1) == 0)
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_objUid, obj._1) == 0)
 			{
-				return _536[_551]._423[i];
+				return m_sheets[m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
 	}
 
-	public SceneCell __305(SceneLabel label)
+	public SceneCell FindApproachCell(SceneLabel label)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
-		for (int i = 0; i < _536[_551]._423.Length; i++)
+		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(_536[_551]._423[i]._511, label.m_name) == 0)
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_labelName, label.m_name) == 0)
 			{
-				return _536[_551]._423[i];
+				return m_sheets[m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
 	}
 
-	public SceneCell __305(SceneDoor door)
+	public SceneCell FindApproachCell(SceneDoor door)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
-		for (int i = 0; i < _536[_551]._423.Length; i++)
+		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(_536[_551]._423[i]._515, door.m_name) == 0)
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_doorName, door.m_name) == 0)
 			{
-				return _536[_551]._423[i];
+				return m_sheets[m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
 	}
 
-	public SceneCell __306(Obj obj, Obj cursor)
+	public SceneCell FindUseCell(Obj obj, Obj cursor)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
-		for (int i = 0; i < _536[_551]._423.Length; i++)
+		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(_536[_551]._423[i]._519, cursor._1) == 0 &&
-				G.Compare(_536[_551]._423[i]._520, obj._1) == 0)
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useObjCursorUid, cursor._1) == 0 &&
+				G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useObjUid, obj._1) == 0)
 			{
-				return _536[_551]._423[i];
+				return m_sheets[m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
 	}
 
-	public SceneCell __306(SceneLabel label, Obj cursor)
+	public SceneCell FindUseCell(SceneLabel label, Obj cursor)
 	{
-		if (_536 == null || _536[_551] == null) return null;
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
-		for (int i = 0; i < _536[_551]._423.Length; i++)
+		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(_536[_551]._423[i]._524, cursor._1) == 0 &&
-				G.Compare(_536[_551]._423[i]._525, label.m_name) == 0)
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useLabelCursorUid, cursor._1) == 0 &&
+				G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useLabelName, label.m_name) == 0)
 			{
-				return _536[_551]._423[i];
+				return m_sheets[m_sheetIndex].m_cells[i];
 			}
 		}
 		return null;
 	}
 
-	public void __307(out float speedX, out float speedY)
+	public void GetSpeed(out float speedX, out float speedY)
 	{
-		speedX = _377;
-		speedY = _378;
+		speedX = m_speedX;
+		speedY = m_speedY;
 
-		SceneCell cell = __300((int)__287(), (int)__288());
+		SceneCell cell = FindCellAtPixel((int)GetPixelX(), (int)GetPixelY());
 		if (cell != null)
 		{
-			speedX = speedX * cell._505;
-			speedY = speedY * cell._506;
+			speedX = speedX * cell.m_speedScaleX;
+			speedY = speedY * cell.m_speedScaleY;
 		}
 	}
 
-	public float __308(int y)
+	public float GetDepthScale(int y)
 	{
 		float scale = 1.0f;
 
-		if (_537.Length >= 2)
+		if (m_scaleYs.Length >= 2)
 		{
-			if (y <= _537[0])
+			if (y <= m_scaleYs[0])
 			{
-				scale = _538[0];
+				scale = m_scales[0];
 			}
-			else if (y >= _537[_537.Length - 1])
+			else if (y >= m_scaleYs[m_scaleYs.Length - 1])
 			{
-				scale = _538[_538.Length - 1];
+				scale = m_scales[m_scales.Length - 1];
 			}
 			else
 			{
-				for (int i = 0; i < _537.Length - 1; i++)
+				for (int i = 0; i < m_scaleYs.Length - 1; i++)
 				{
-					int y1 = _537[i];
-					int y2 = _537[i + 1];
+					int y1 = m_scaleYs[i];
+					int y2 = m_scaleYs[i + 1];
 					if (y >= y1 && y <= y2)
 					{
 						// An 8-pixel band at each end of a span holds the scale flat, so the
@@ -707,7 +707,7 @@ public class SceneObj
 							localSpanT = (float)(y - y1) / (float)(y2 - y1);
 						}
 
-						scale = G.Lerp(localSpanT, _538[i], _538[i + 1]);
+						scale = G.Lerp(localSpanT, m_scales[i], m_scales[i + 1]);
 						break;
 					}
 				}
@@ -720,26 +720,26 @@ public class SceneObj
 		return scale;
 	}
 
-	public float __309(int y)
+	public float GetSecondScale(int y)
 	{
 		float scale = 1.0f;
 
-		if (_539.Length >= 2)
+		if (m_secondScaleYs.Length >= 2)
 		{
-			if (y <= _539[0])
+			if (y <= m_secondScaleYs[0])
 			{
-				scale = _540[0];
+				scale = m_secondScales[0];
 			}
-			else if (y >= _539[_539.Length - 1])
+			else if (y >= m_secondScaleYs[m_secondScaleYs.Length - 1])
 			{
-				scale = _540[_540.Length - 1];
+				scale = m_secondScales[m_secondScales.Length - 1];
 			}
 			else
 			{
-				for (int i = 0; i < _539.Length - 1; i++)
+				for (int i = 0; i < m_secondScaleYs.Length - 1; i++)
 				{
-					int y1 = _539[i];
-					int y2 = _539[i + 1];
+					int y1 = m_secondScaleYs[i];
+					int y2 = m_secondScaleYs[i + 1];
 					if (y >= y1 && y <= y2)
 					{
 						const int BORDER = 8;
@@ -760,7 +760,7 @@ public class SceneObj
 							localSpanT = (float)(y - y1) / (float)(y2 - y1);
 						}
 
-						scale = G.Lerp(localSpanT, _540[i], _540[i + 1]);
+						scale = G.Lerp(localSpanT, m_secondScales[i], m_secondScales[i + 1]);
 						break;
 					}
 				}
@@ -773,59 +773,59 @@ public class SceneObj
 		return scale;
 	}
 
-	public void __310(int x, int y, Message msg = null, bool ignoreLock=true)
+	public void WalkTo(int x, int y, Message msg = null, bool ignoreLock=true)
 	{
 		// A walk already in progress keeps its animation so re-targeting mid-walk does not restart
 		// the WALK cycle.
-		bool keepCurAnim = (_44 != null && _44.m_name == _547);
+		bool keepCurAnim = (m_anim != null && m_anim.m_name == m_walkAnim);
 
-		__311(keepCurAnim);
-		if (_536 == null || _536[_551] == null  || _536[_551]._601 == null) return;
+		CancelWalk(keepCurAnim);
+		if (m_sheets == null || m_sheets[m_sheetIndex] == null  || m_sheets[m_sheetIndex].m_primaryRouter == null) return;
 
-		Sheet sheet = _536[_551];
-		SceneCell cell = __304(x, y);
+		Sheet sheet = m_sheets[m_sheetIndex];
+		SceneCell cell = FindNearestWalkableCell(x, y);
 		if (cell == null) return;
 
 		bool bUpdateDir = false;
 
-		_582 = -1;
-		_586 = ignoreLock;
+		m_turnIndex = -1;
+		m_ignoreLock = ignoreLock;
 
 		// Path search works in 1/1000 units for the start and in cell coordinates from the target
 		// cell; a result of 1 means a path exists and movement begins.
-		_587 = sheet._601.__242(_588, _589, _590, _591, cell.__287(), cell.__288());
-		if (_587 == 1)
+		m_walkState = sheet.m_primaryRouter.FindPath(m_x1K, m_y1K, m_column, m_row, cell.GetPixelX(), cell.GetPixelY());
+		if (m_walkState == 1)
 		{
-			__312();
+			EndSpeech();
 
 			if (!keepCurAnim)
 			{
 				bUpdateDir = true;
-				Anim anim = _397.__218(_547);
+				Anim anim = m_obj.__218(m_walkAnim);
 				if(anim == null || anim.m_maxFrameCount == 0)
 				{
-					_585 = false;
-					__293(_546);
+					m_hasWalkAnim = false;
+					SetAnim(m_stopAnim);
 				}
 				else
 				{
-					_585 = true;
-					__293(_547);
+					m_hasWalkAnim = true;
+					SetAnim(m_walkAnim);
 				}
 			}
 
-			_581 = msg;
+			m_message = msg;
 
-			sheet._601.__243(_588, _589, 0);
-			_593 = G.GetAngle(_588, _589, sheet._601._431, sheet._601._432);
-			if (_593 == -1.0f)
+			sheet.m_primaryRouter.HasReachedWaypoint(m_x1K, m_y1K, 0);
+			m_walkAngle = G.GetAngle(m_x1K, m_y1K, sheet.m_primaryRouter.m_waypointX, sheet.m_primaryRouter.m_waypointY);
+			if (m_walkAngle == -1.0f)
 			{
-				_593 = 0.0f;
+				m_walkAngle = 0.0f;
 			}
 
 			// Start and target are the same cell: Stop() runs at once so the WALK animation does
 			// not flash for a single frame before the message fires.
-			if(__291() == cell._498 && __292() == cell._58)
+			if(GetColumn() == cell.m_column && GetRow() == cell.m_row)
 			{
 				bUpdateDir = false;
 
@@ -835,18 +835,18 @@ public class SceneObj
 				Stop();
 			}
 
-			if (bUpdateDir && _397._382)
+			if (bUpdateDir && m_obj._382)
 			{
-				AnimDir dir1 = __296(); // 현재 방향
-				Anim anim_wait = _397.__218(_546);
+				AnimDir dir1 = GetAnimDir(); // 현재 방향
+				Anim anim_wait = m_obj.__218(m_stopAnim);
 
 				if (dir1 != null && anim_wait != null && anim_wait.m_maxFrameCount > 0)
 				{
 					// 움직이기 시작할 때 방향을 바꾸도록 변경!
 					int dirNow = dir1.m_direction;
-					int dir2 = G.GetDirectionOfAngle(_593); // 걸어갈 방향을 의미하는 360도 기준 각도로 변환하기.
+					int dir2 = G.GetDirectionOfAngle(m_walkAngle); // 걸어갈 방향을 의미하는 360도 기준 각도로 변환하기.
 					if (dir2 == -1 || !anim_wait.HasDir(dir2)) {
-						dir2 = G.GetSideOfAngle(_593, dirNow);
+						dir2 = G.GetSideOfAngle(m_walkAngle, dirNow);
 					}
 
 					// 두 방향으로 돌아서 이동해본 후, 짧은 경로로 둘 중 하나를 선택하자!
@@ -876,85 +876,85 @@ public class SceneObj
 						int nTurnCnt = animDirs.Count - 2; // 마지막에는 dir2로 변경해야 하므로
 						if (nTurnCnt > 0)
 						{
-							this._583 = new int[nTurnCnt];
+							this.m_turnDirs = new int[nTurnCnt];
 							for (int i = 0; i < nTurnCnt; i++)
 							{
-								_583[i] = animDirs[i+1].m_direction;
+								m_turnDirs[i] = animDirs[i+1].m_direction;
 							}
-							_582 = 0;
-							_584 = 0.0f;
-							__293(_546);
-							__295(_583[0]);
+							m_turnIndex = 0;
+							m_turnTime = 0.0f;
+							SetAnim(m_stopAnim);
+							SetDir(m_turnDirs[0]);
 						}
 					}
 				}
 			}
 
-			_592 = string.Empty;
+			m_areaName = string.Empty;
 
-			__316();
+			AdvanceWalk();
 
 			Scene scene = G.Game.GetCurrentScene();
 			// Scene event kind 7 with "BEGIN" is raised after movement is set up, so handlers see
 			// the new path state.
-			scene.FireEvent(7, _397._1, "BEGIN", false, false, null);
+			scene.FireEvent(7, m_obj._1, "BEGIN", false, false, null);
 		}
 		else
 		{
-			__311(false);
+			CancelWalk(false);
 		}
 	}
 
 	public void Stop()
 	{
-		if (_587 == 0) return;
+		if (m_walkState == 0) return;
 
-		_587 = 0;
+		m_walkState = 0;
 
-		__293(_546);
+		SetAnim(m_stopAnim);
 
 		// Only a message still waiting for arrival (stage 1) is acted on here; with no action
 		// animation the command runs at once, otherwise it moves to stage 2 and the animation is
 		// started.
-		if(_581 != null && _581.m_stage == 1)
+		if(m_message != null && m_message.m_stage == 1)
 		{
 			Scene scene = G.Game.GetCurrentScene();
 			if (scene == null)
 			{
-				_581 = null;
+				m_message = null;
 				return;
 			}
 
-			Message _msg = _581;
+			Message _msg = m_message;
 
-			switch (_581.m_command)
+			switch (m_message.m_command)
 			{
 				case (int)CMD.TOUCH:
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
-							G.Game.FireTouchEvent(_msg.m_sceneObj._397, _msg.m_subObj);
+							G.Game.FireTouchEvent(_msg.m_sceneObj.m_obj, _msg.m_subObj);
 						}
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 						}
 					}
@@ -963,28 +963,28 @@ public class SceneObj
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
-							G.Game.FireUseEvent(_msg.m_sceneObj._397, _msg.m_subObj);
+							G.Game.FireUseEvent(_msg.m_sceneObj.m_obj, _msg.m_subObj);
 						}
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 						}
 					}
@@ -993,28 +993,28 @@ public class SceneObj
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 							G.Game.FireGiveEvent(_msg.m_objA, _msg.m_objB, _msg.m_subObj, _msg.m_twice);
 						}
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 						}
 					}
@@ -1023,28 +1023,28 @@ public class SceneObj
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_label);
+								FaceTowards(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 							scene.FireLabelUseEvent(_msg.m_objA, _msg.m_label);
 						}
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_label);
+								FaceTowards(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 						}
 					}
@@ -1053,28 +1053,28 @@ public class SceneObj
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_label);
+								FaceTowards(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 							scene.FireLabelEvent(_msg.m_label);
 						}
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction == -1)
 							{
-								__297(_msg.m_label);
+								FaceTowards(_msg.m_label);
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 						}
 					}
@@ -1083,28 +1083,28 @@ public class SceneObj
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 							scene.FireDoorEvent(_msg.m_door);
 						}
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 						}
 					}
@@ -1113,28 +1113,28 @@ public class SceneObj
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
-							scene.FirePostEvent(_msg.m_sceneObj._397, _msg.m_post);
+							scene.FirePostEvent(_msg.m_sceneObj.m_obj, _msg.m_post);
 						}
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 						}
 					}
@@ -1143,14 +1143,14 @@ public class SceneObj
 					{
 						if (_msg.m_anim == null)
 						{
-							_581 = null;
+							m_message = null;
 							if (_msg.m_direction != -1)
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 							else if (_msg.m_sceneObj != null)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 							// The goal only advances if it is still at the step this message was
 							// made for.
@@ -1166,14 +1166,14 @@ public class SceneObj
 						else
 						{
 							_msg.m_stage++;
-							__293(_msg.m_anim);
+							SetAnim(_msg.m_anim);
 							if (_msg.m_direction != -1)
 							{
-								__295(_msg.m_direction);
+								SetDir(_msg.m_direction);
 							}
 							else if (_msg.m_sceneObj != null)
 							{
-								__297(_msg.m_sceneObj);
+								FaceTowards(_msg.m_sceneObj);
 							}
 						}
 					}
@@ -1182,53 +1182,53 @@ public class SceneObj
 		}
 	}
 
-	public void __311(bool keepCurAnim=false)
+	public void CancelWalk(bool keepCurAnim=false)
 	{
-		_587 = 0;
-		_581 = null;
+		m_walkState = 0;
+		m_message = null;
 
 		if (!keepCurAnim)
 		{
-			__293(_546);
+			SetAnim(m_stopAnim);
 		}
 	}
 
-	public void __312()
+	public void EndSpeech()
 	{
 		// -1 means no speech line is active; the list clears and facing restore below run only
 		// when one ends.
-		if (_563 == -1) return;
+		if (m_speechPageStart == -1) return;
 
-		_563 = -1;
-		_564 = 0;
+		m_speechPageStart = -1;
+		m_speechPageLineCount = 0;
 
-		_565.Clear();
-		_566.Clear();
-		_567.Clear();
-		_568.Clear();
+		m_speechLines.Clear();
+		m_speechWordCounts.Clear();
+		m_speechLineRects.Clear();
+		m_speechPageSizes.Clear();
 
-		_571 = 0;
-		_572 = 0;
+		m_speechElapsed = 0;
+		m_speechDuration = 0;
 
-		if(_397 != null)
+		if(m_obj != null)
 		{
-			if (_574)
+			if (m_keepSpeechAnim)
 			{
-				if (_587 == 1) // move
+				if (m_walkState == 1) // move
 				{
-					__293(_547);
+					SetAnim(m_walkAnim);
 				}
 			}
 			else
 			{
 				bool pass = false;
-				if (_587 == 1) // move
+				if (m_walkState == 1) // move
 				{
-					__293(_547);
+					SetAnim(m_walkAnim);
 				}
-				else if (__294() == null || __294().m_name != _546)
+				else if (GetAnim() == null || GetAnim().m_name != m_stopAnim)
 				{
-					__293(_546);
+					SetAnim(m_stopAnim);
 				}
 				else 
 				{
@@ -1237,9 +1237,9 @@ public class SceneObj
 				
 				// Restore the facing saved when speech began, unless the idle animation was
 				// already playing.
-				if (_573 != -1 && !pass)
+				if (m_dirBeforeSpeech != -1 && !pass)
 				{
-					__295(_573);
+					SetDir(m_dirBeforeSpeech);
 				}
 			}
 		}
@@ -1247,72 +1247,72 @@ public class SceneObj
 		G.Game.StopVoice();
 	}
 
-	public int __313(Sentence sentence, int indexParagraph)
+	public int StartSpeech(Sentence sentence, int indexParagraph)
 	{
 		// A new speech line is ignored while one is still active.
-		if (_563 != -1) return 0;
+		if (m_speechPageStart != -1) return 0;
 
 		int width = G.Game.m_viewRect.width / 2;
 
-		if(_397 == null)
+		if(m_obj == null)
 		{
 			width = (int)(G.Game.m_viewRect.width / 1.5f);
 		}
 		else
 		{
-			AnimDir dir = __296();
-			_573 = dir == null ? -1 : dir.m_direction;
-			_575 = false;
-			_574 = false;
+			AnimDir dir = GetAnimDir();
+			m_dirBeforeSpeech = dir == null ? -1 : dir.m_direction;
+			m_speechWaitsForAnim = false;
+			m_keepSpeechAnim = false;
 
 			Anim anim = null;
 			if (sentence._44 != string.Empty)
 			{
-				anim = _397.__218(sentence._44);
+				anim = m_obj.__218(sentence._44);
 				if (anim != null && anim.m_maxFrameCount > 0 && anim.m_repeatCount != -1 && anim.m_loopRepeatCount != -1)
 				{
-					_575 = true;
+					m_speechWaitsForAnim = true;
 				}
 			}
 			if (anim == null || anim.m_maxFrameCount == 0)
 			{
-				anim = _397.__218(_548);
+				anim = m_obj.__218(m_talkAnim);
 			}
 			else
 			{
-				_574 = sentence._45;
+				m_keepSpeechAnim = sentence._45;
 			}
 
 			if (anim == null || anim.m_maxFrameCount == 0)
 			{
-				if (__294() == null || __294().m_name != _546)
+				if (GetAnim() == null || GetAnim().m_name != m_stopAnim)
 				{
-					__293(_546);
+					SetAnim(m_stopAnim);
 				}
 			}
 			else 
 			{
-				__293(anim.m_name);
+				SetAnim(anim.m_name);
 			}
 
 			// Facing a named object takes precedence over a fixed direction in the sentence.
-			SceneObj sceneObj = _529.FindSceneObj(sentence._42);
+			SceneObj sceneObj = m_scene.FindSceneObj(sentence._42);
 			if (sceneObj != null)
 			{
-				__297(sceneObj);
+				FaceTowards(sceneObj);
 			}
 			else if (sentence._41 != -1)
 			{
-				__295(sentence._41);
+				SetDir(sentence._41);
 			}
 
 			// A locked facing makes the speaking direction also the one kept after speech.
-			if (sentence._43 && _41 != -1)
+			if (sentence._43 && m_dir != -1)
 			{
-				_573 = _41;
+				m_dirBeforeSpeech = m_dir;
 			}
 
-			__24();
+			UpdateRects();
 		}
 
 		string[] lines = sentence._8.GetParts();
@@ -1328,12 +1328,12 @@ public class SceneObj
 			indexParagraph = G.Random(lines.Length);
 		}
 
-		_563 = 0;
-		_564 = 0;
+		m_speechPageStart = 0;
+		m_speechPageLineCount = 0;
 
-		G.WrapText(_565, _566, _567, _568, lines[indexParagraph], G.Game.GetFont(), width);
+		G.WrapText(m_speechLines, m_speechWordCounts, m_speechLineRects, m_speechPageSizes, lines[indexParagraph], G.Game.GetFont(), width);
 
-		__314();
+		NextSpeechPage();
 
 		if (sentence._49 == null)
 		{
@@ -1347,34 +1347,34 @@ public class SceneObj
 		return indexParagraph;
 	}
 
-	public void __314()
+	public void NextSpeechPage()
 	{
-		if (_563 == -1) return;
+		if (m_speechPageStart == -1) return;
 
 		G.Game.m_menuDialog._348 = G.Game.m_time;
 
 		// Move past the lines just shown; when none are left the speech ends.
-		_563 += _564;
-		if (_563 >= _565.Count)
+		m_speechPageStart += m_speechPageLineCount;
+		if (m_speechPageStart >= m_speechLines.Count)
 		{
-			__312();
+			EndSpeech();
 			return;
 		}
 
 		int length1 = 0;
 		int length2 = 0;
 
-		_564 = 0;
+		m_speechPageLineCount = 0;
 
-		for (int i = _563; i < _565.Count; i++)
+		for (int i = m_speechPageStart; i < m_speechLines.Count; i++)
 		{
 			// An empty string separates pages: leading blanks are skipped, the next blank ends
 			// this page.
-			if (_565[i] == string.Empty)
+			if (m_speechLines[i] == string.Empty)
 			{
-				if (_564 == 0)
+				if (m_speechPageLineCount == 0)
 				{
-					_563++;
+					m_speechPageStart++;
 					continue;
 				}
 				else 
@@ -1382,152 +1382,152 @@ public class SceneObj
 					break;
 				}
 			}
-			_564++;
+			m_speechPageLineCount++;
 
-			length2 += _566[i];
-			length1 += _565[i].Length;
+			length2 += m_speechWordCounts[i];
+			length1 += m_speechLines[i].Length;
 		}
 
-		_570 = false;
+		m_speechScrolled = false;
 
-		_569.x = __287();
-		_569.y = _529.ViewToWorldY( _408.y - 20 );
+		m_speechAnchor.x = GetPixelX();
+		m_speechAnchor.y = m_scene.ViewToWorldY( m_rect.y - 20 );
 
-		_571 = 0;
+		m_speechElapsed = 0;
 
 		// CJK reading time counts characters; other scripts use the summed line widths.
 		if( G.Game.GetAlphabet() == Localization.ALPHABET.CJK )
 		{
-			_572 = Localization.GetSubtitleDuration( length1 );
+			m_speechDuration = Localization.GetSubtitleDuration( length1 );
 		}
 		else
 		{
-			_572 = Localization.GetSubtitleDuration( length2 );
+			m_speechDuration = Localization.GetSubtitleDuration( length2 );
 		}
 	}
 
-	public bool __315()
+	public bool IsSpeaking()
 	{
-		return _563 != -1;
+		return m_speechPageStart != -1;
 	}
 
-	public void __289()
+	public void Update()
 	{
 		bool flag = false;
 
-		if (__315())
+		if (IsSpeaking())
 		{
-			_571 += G.Game.m_deltaTime;
+			m_speechElapsed += G.Game.m_deltaTime;
 			// A duration of -1 keeps the page up until something else advances it.
-			if (_571 >= _572 && _572 != -1)
+			if (m_speechElapsed >= m_speechDuration && m_speechDuration != -1)
 			{
 				// The last page stays while m_playingVoice is set; earlier pages always advance.
-				if (G.Game.m_playingVoice == null || _563 + _564 < _565.Count)
+				if (G.Game.m_playingVoice == null || m_speechPageStart + m_speechPageLineCount < m_speechLines.Count)
 				{
-					if (!_575)
+					if (!m_speechWaitsForAnim)
 					{
-						// Speech animations with set loop counts (_575) advance the text from the
+						// Speech animations with set loop counts (m_speechWaitsForAnim) advance the text from the
 						// animation end instead.
-						__314();
+						NextSpeechPage();
 						flag = true;
 					}
 				}
 			}
 		}
 
-		__317();
+		AdvanceSpotPath();
 
 		// NOTE: 움직이는 경로의 애니메이션 처리:
-		if (_587 == 1 && !__315())
+		if (m_walkState == 1 && !IsSpeaking())
 		{
-			if (_582 != -1)
+			if (m_turnIndex != -1)
 			{
-				_584 += G.Game.m_deltaTime;
-				if (_584 >= _397._383)
+				m_turnTime += G.Game.m_deltaTime;
+				if (m_turnTime >= m_obj._383)
 				{
-					_584 = 0.0f;
+					m_turnTime = 0.0f;
 
-					_582++;
-					if (_582 >= _583.Length)
+					m_turnIndex++;
+					if (m_turnIndex >= m_turnDirs.Length)
 					{
-						_582 = -1;
-						if (_585)
+						m_turnIndex = -1;
+						if (m_hasWalkAnim)
 						{
-							__293(_547);
+							SetAnim(m_walkAnim);
 						}
 					}
 					else
 					{
-						__295(_583[_582]);
+						SetDir(m_turnDirs[m_turnIndex]);
 					}
 				}
 
 				// Until every queued turn has played, the straight-line walk animation must not
 				// start.
-				if (_582 != -1)
+				if (m_turnIndex != -1)
 				{
 					// 경로가 끝나기 전 까지는 직선으로 가는 애니메이션이 나와서는 안된다!
 					return;
 				}
 			}
-			__316();
+			AdvanceWalk();
 		}
 
 
 		// 따라가기 처리:
-		if(_576 != null && !__315())
+		if(m_leader != null && !IsSpeaking())
 		{
-			int ix = _576.__291();
-			int iy = _576.__292();
-			if(_579 != ix || _580 != iy)
+			int ix = m_leader.GetColumn();
+			int iy = m_leader.GetRow();
+			if(m_leaderColumn != ix || m_leaderRow != iy)
 			{
-				_579 = ix;
-				_580 = iy;
+				m_leaderColumn = ix;
+				m_leaderRow = iy;
 
-				// Target is the centre of the leader's cell plus the (_577, _578) offset, in pixels;
+				// Target is the centre of the leader's cell plus the (m_followColumnOffset, m_followRowOffset) offset, in pixels;
 				// the names iy/ix are swapped but the values passed are x first, then y.
-				iy = (_576.__291() + _577) * 16 + 8;
-				ix = (_576.__292() + _578) * 16 + 8;
+				iy = (m_leader.GetColumn() + m_followColumnOffset) * 16 + 8;
+				ix = (m_leader.GetRow() + m_followRowOffset) * 16 + 8;
 
 				Message msg = new Message();
 				msg.m_command = (int)CMD.TALK;
-				msg.m_sceneObj = _576;
+				msg.m_sceneObj = m_leader;
 				// Stage 1 marks the message as waiting for arrival; Stop() then dispatches or
 				// moves it to stage 2.
 				msg.m_stage = 1;
-				__310(iy, ix, msg, false);
+				WalkTo(iy, ix, msg, false);
 			}
 		}
 
-		Anim anim = __294();
-		AnimDir dir = __296();
+		Anim anim = GetAnim();
+		AnimDir dir = GetAnimDir();
 
 		if (anim == null || dir == null) return;
 
 		bool frameTick = false;
 
-		_552 += G.Game.m_deltaTime;
-		if (_552 >= 1.0f / anim.m_frameRate)
+		m_frameTime += G.Game.m_deltaTime;
+		if (m_frameTime >= 1.0f / anim.m_frameRate)
 		{
-			_552 = 0.0f;
+			m_frameTime = 0.0f;
 			frameTick = true;
 		}
 
-		int prevIndexFrame = _25;
+		int prevIndexFrame = m_frameIndex;
 		bool outFrameForBegin = false;
 		if (frameTick)
 		{
 			if (anim.m_profile != PROFILE.NEUTRAL)
 			{
-				__319();
+				NextRandomFrame();
 			}
 			else
 			{
-				_25++;
+				m_frameIndex++;
 
-				prevIndexFrame = _25;
+				prevIndexFrame = m_frameIndex;
 
-				// Goal and dialog are copied first because __293 below clears them when falling
+				// Goal and dialog are copied first because SetAnim below clears them when falling
 				// back to the idle animation.
 				Goal _animGoal = m_animGoal;
 				string _animDialog = m_animDialog;
@@ -1535,48 +1535,48 @@ public class SceneObj
 
 				// A last frame of -1 means the loop range ends at the direction's final frame.
 				int finalFrame = (anim.m_loopEnd == -1) ? dir.GetFrameCount() - 1 : anim.m_loopEnd;
-				// _554 == -1 marks the inner loop (frames m_loopStart..m_loopEnd) as done; m_loopRepeatCount == -1 loops it
+				// m_innerLoopCount == -1 marks the inner loop (frames m_loopStart..m_loopEnd) as done; m_loopRepeatCount == -1 loops it
 				// forever, a positive value repeats it that many times, 0 never repeats.
-				if (_25 > finalFrame && _554 != -1)
+				if (m_frameIndex > finalFrame && m_innerLoopCount != -1)
 				{
 					if (anim.m_loopRepeatCount == -1)
 					{
-						_25 = anim.m_loopStart;
+						m_frameIndex = anim.m_loopStart;
 					}
 					else if (anim.m_loopRepeatCount > 0)
 					{
-						_554++;
-						if (_554 <= anim.m_loopRepeatCount)
+						m_innerLoopCount++;
+						if (m_innerLoopCount <= anim.m_loopRepeatCount)
 						{
-							_25 = anim.m_loopStart;
+							m_frameIndex = anim.m_loopStart;
 						}
 						else
 						{
-							_554 = -1;
+							m_innerLoopCount = -1;
 						}
 					}
 					else
 					{
-						_554 = -1;
+						m_innerLoopCount = -1;
 					}
 				}
 
 				// After the last frame the whole clip restarts if m_repeatCount is -1, or up to m_repeatCount more
 				// times; otherwise the clip ends.
-				if (_25 >= dir.GetFrameCount())
+				if (m_frameIndex >= dir.GetFrameCount())
 				{
 					if (anim.m_repeatCount == -1)
 					{
-						_25 = 0;
-						_554 = 0;
+						m_frameIndex = 0;
+						m_innerLoopCount = 0;
 					}
 					else if (anim.m_repeatCount > 0)
 					{
-						_553++;
-						if (_553 <= anim.m_repeatCount)
+						m_loopCount++;
+						if (m_loopCount <= anim.m_repeatCount)
 						{
-							_25 = 0;
-							_554 = 0;
+							m_frameIndex = 0;
+							m_innerLoopCount = 0;
 						}
 						else
 						{
@@ -1591,16 +1591,16 @@ public class SceneObj
 
 				if (outFrameForBegin)
 				{
-					__293(_546);
+					SetAnim(m_stopAnim);
 
 					// If the clip ended while speech is up and the speech timer did not already
 					// advance this frame, the next line is shown now so it waits for the
 					// animation.
-					if (!flag && __315())
+					if (!flag && IsSpeaking())
 					{
-						if (G.Game.m_playingVoice == null || _563 + _564 < _565.Count)
+						if (G.Game.m_playingVoice == null || m_speechPageStart + m_speechPageLineCount < m_speechLines.Count)
 						{
-							__314();
+							NextSpeechPage();
 						}
 					}
 
@@ -1620,18 +1620,18 @@ public class SceneObj
 				}
 			}
 		}
-		__24();
+		UpdateRects();
 
 		// Stage 2 message: the action animation is playing and the command fires at a trigger
 		// frame; -2 uses the animation's own trigger frame, -1 waits for the clip to end, any
 		// other value is a frame index.
-		if (_581 != null && _581.m_stage == 2 && G.Game.GetCurrentScene() != null)
+		if (m_message != null && m_message.m_stage == 2 && G.Game.GetCurrentScene() != null)
 		{
 			bool flagEnd = false;
-			switch (_581.m_triggerFrame)
+			switch (m_message.m_triggerFrame)
 			{
 				case -2:
-					if (_581.m_anim.m_triggerFrame == -1)
+					if (m_message.m_anim.m_triggerFrame == -1)
 					{
 						if (prevIndexFrame >= dir.GetFrameCount() && outFrameForBegin)
 						{
@@ -1641,7 +1641,7 @@ public class SceneObj
 					}
 					else
 					{
-						if (prevIndexFrame >= _581.m_anim.m_triggerFrame)
+						if (prevIndexFrame >= m_message.m_anim.m_triggerFrame)
 						{
 							flagEnd = true;
 						}
@@ -1654,7 +1654,7 @@ public class SceneObj
 					}
 					break;
 				default:
-					if (prevIndexFrame >= ((Message)_581).m_triggerFrame)
+					if (prevIndexFrame >= ((Message)m_message).m_triggerFrame)
 					{
 						flagEnd = true;
 					}
@@ -1664,31 +1664,31 @@ public class SceneObj
 			{
 				Scene scene = G.Game.GetCurrentScene();
 
-				int m_cmd = _581.m_command;
-				SceneObj m_sceneObj = _581.m_sceneObj;
-				SubObj m_subObj = _581.m_subObj;
-				Obj m_objA = _581.m_objA;
-				Obj m_objB = _581.m_objB;
-				bool m_twice = _581.m_twice;
-				SceneLabel m_label = _581.m_label;
-				SceneDoor m_door = _581.m_door;
-				string m_post = _581.m_post;
-				string m_filename = _581.m_dialogUid;
-				int m_sentence = _581.m_sentenceId;
-				Goal m_goalA = _581.m_goal;
-				int m_goalNextFrame = _581.m_goalStateIndex;
+				int m_cmd = m_message.m_command;
+				SceneObj m_sceneObj = m_message.m_sceneObj;
+				SubObj m_subObj = m_message.m_subObj;
+				Obj m_objA = m_message.m_objA;
+				Obj m_objB = m_message.m_objB;
+				bool m_twice = m_message.m_twice;
+				SceneLabel m_label = m_message.m_label;
+				SceneDoor m_door = m_message.m_door;
+				string m_post = m_message.m_post;
+				string m_filename = m_message.m_dialogUid;
+				int m_sentence = m_message.m_sentenceId;
+				Goal m_goalA = m_message.m_goal;
+				int m_goalNextFrame = m_message.m_goalStateIndex;
 
 				// Fields are copied and the message cleared before dispatch, since the handlers
 				// may start a new message on this object.
-				_581 = null;
+				m_message = null;
 
 				switch (m_cmd)
 				{
 					case (int)CMD.TOUCH:
-						G.Game.FireTouchEvent(m_sceneObj._397, m_subObj);
+						G.Game.FireTouchEvent(m_sceneObj.m_obj, m_subObj);
 						break;
 					case (int)CMD.USE:
-						G.Game.FireUseEvent(m_sceneObj._397, m_subObj);
+						G.Game.FireUseEvent(m_sceneObj.m_obj, m_subObj);
 						break;
 					case (int)CMD.GIVE:
 						G.Game.FireGiveEvent(m_objA, m_objB, m_subObj, m_twice);
@@ -1703,7 +1703,7 @@ public class SceneObj
 						scene.FireDoorEvent(m_door);
 						break;
 					case (int)CMD.LOOK:
-						scene.FirePostEvent(m_sceneObj._397, m_post);
+						scene.FirePostEvent(m_sceneObj.m_obj, m_post);
 						break;
 					case (int)CMD.TALK:
 						{
@@ -1723,51 +1723,51 @@ public class SceneObj
 
 		// A trail frame is kept every _380 seconds; the list is trimmed to _381 entries, newest
 		// first.
-		if (_397._379 && (G.Game.m_time - _560) > _397._380)
+		if (m_obj._379 && (G.Game.m_time - m_trailTime) > m_obj._380)
 		{
-			Frame frame = __299();
+			Frame frame = GetFrame();
 			if (frame != null)
 			{
-				_558.Insert(0, frame);
+				m_trailFrames.Insert(0, frame);
 
-				Rectangle r = _557;
+				Rectangle r = m_fineRect;
 				// Trail rectangles are stored in tenth-pixel units with the scroll at capture time
 				// added, so they stay fixed in the world when drawn.
-				r.x += _529.m_scroll * 10;
-				_559.Insert(0, r);
-				if (_558.Count > _397._381)
+				r.x += m_scene.m_scroll * 10;
+				m_trailRects.Insert(0, r);
+				if (m_trailFrames.Count > m_obj._381)
 				{
-					_558.RemoveRange( _397._381, _558.Count - _397._381 );
-					_559.RemoveRange( _397._381, _559.Count - _397._381 );
+					m_trailFrames.RemoveRange( m_obj._381, m_trailFrames.Count - m_obj._381 );
+					m_trailRects.RemoveRange( m_obj._381, m_trailRects.Count - m_obj._381 );
 				}
 
-				_560 = G.Game.m_time;
+				m_trailTime = G.Game.m_time;
 			}
 		}
 	}
 
-	public void __316()
+	public void AdvanceWalk()
 	{
-		// While the turn-in-place sequence runs (_582 != -1), no movement happens, so the object
+		// While the turn-in-place sequence runs (m_turnIndex != -1), no movement happens, so the object
 		// pivots before walking.
-		if (_582 != -1) return;
+		if (m_turnIndex != -1) return;
 
-		Sheet sheet = _536[_551];
+		Sheet sheet = m_sheets[m_sheetIndex];
 
 		float speedX = 0.0f;
 		float speedY = 0.0f;
 
-		__307(out speedX, out speedY);
+		GetSpeed(out speedX, out speedY);
 
-		_68 = __308((int)__288());
+		m_scale = GetDepthScale((int)GetPixelY());
 
-		int px1 = sheet._601._431;
-		int py1 = sheet._601._432;
+		int px1 = sheet.m_primaryRouter.m_waypointX;
+		int py1 = sheet.m_primaryRouter.m_waypointY;
 
-		int _lastX16000 = _588;
-		int _lastY16000 = _589;
+		int _lastX16000 = m_x1K;
+		int _lastY16000 = m_y1K;
 
-		float radianDegree = _593;
+		float radianDegree = m_walkAngle;
 
 		// NOTE: 무조건 radian에서 상대적인 speedX와 speedY 성분을 강제로 만들고 있다.
 		float fSin = Mathf.Abs(Mathf.Sin(radianDegree));
@@ -1782,7 +1782,7 @@ public class SceneObj
 
 		float speedMutiplyResult = (speedX * fRateSpeedX + speedY * fRateSpeedY);
 
-		float fScaledSpeed = speedMutiplyResult * _68;
+		float fScaledSpeed = speedMutiplyResult * m_scale;
 		// Step length in 1/1000 units for this frame: speed times depth scale times frame time,
 		// e.g. speed 60, scale 0.5, dt 0.02 gives 600.
 		int speedPower8 = (int)(fScaledSpeed * G.Game.m_deltaTime * 1000.0f);
@@ -1797,125 +1797,125 @@ public class SceneObj
 		}
 		// The path is advanced before the position is stepped, so 'finish' reflects the waypoint
 		// being reached within this step's length.
-		bool finish = sheet._601.__243(_588, _589, speedPower8);
+		bool finish = sheet.m_primaryRouter.HasReachedWaypoint(m_x1K, m_y1K, speedPower8);
 
-		_588 += (int)( Mathf.Sin( radianDegree ) * speedPower8 );
-		_589 += (int)( Mathf.Cos( radianDegree ) * speedPower8 );
+		m_x1K += (int)( Mathf.Sin( radianDegree ) * speedPower8 );
+		m_y1K += (int)( Mathf.Cos( radianDegree ) * speedPower8 );
 
 		// On reaching a waypoint, snap to it exactly and re-aim at the next one so float drift
 		// does not pile up across segments.
 		if (finish)
 		{
-			_588 = px1;
-			_589 = py1;
-			_590 = _588 / 16000;
-			_591 = _589 / 16000;
+			m_x1K = px1;
+			m_y1K = py1;
+			m_column = m_x1K / 16000;
+			m_row = m_y1K / 16000;
 
-			_593 = G.GetAngle( _588, _589, sheet._601._431, sheet._601._432 );
-			if (_593 == -1.0f)
+			m_walkAngle = G.GetAngle( m_x1K, m_y1K, sheet.m_primaryRouter.m_waypointX, sheet.m_primaryRouter.m_waypointY );
+			if (m_walkAngle == -1.0f)
 			{
-				_593 = 0.0f;
+				m_walkAngle = 0.0f;
 			}
 		}
 
 		// Arrival at the last node is detected only when the previous position already equals the
 		// final target, so END fires one tick after the snap, never mid-segment.
-		if (sheet._601._430 == sheet._601._429 &&
-			_lastX16000 == sheet._601._431 && _lastY16000 == sheet._601._432)
+		if (sheet.m_primaryRouter.m_waypointIndex == sheet.m_primaryRouter.m_lastWaypointIndex &&
+			_lastX16000 == sheet.m_primaryRouter.m_waypointX && _lastY16000 == sheet.m_primaryRouter.m_waypointY)
 		{
-			_588 = sheet._601._431;
-			_589 = sheet._601._432;
-			_590 = _588 / 16000;
-			_591 = _589 / 16000;
+			m_x1K = sheet.m_primaryRouter.m_waypointX;
+			m_y1K = sheet.m_primaryRouter.m_waypointY;
+			m_column = m_x1K / 16000;
+			m_row = m_y1K / 16000;
 
 			// HACK: 최종 위치가 Scene의 벽 너머일 수 있으니 좌표값을 보정해준다!
-			_588 = G.CentreInCell(_588);
-			_589 = G.CentreInCell(_589);
+			m_x1K = G.CentreInCell(m_x1K);
+			m_y1K = G.CentreInCell(m_y1K);
 			Stop();
 
 			Scene scene = G.Game.GetCurrentScene();
-			scene.FireEvent(7, _397._1, "END", false, false, null);
+			scene.FireEvent(7, m_obj._1, "END", false, false, null);
 		}
 		else
 		{
-			SceneCell cell = __300( __287(), __288() );
-			if (cell != null && cell._502 != string.Empty &&
-				_44 != null && _44.m_name != cell._502)
+			SceneCell cell = FindCellAtPixel( GetPixelX(), GetPixelY() );
+			if (cell != null && cell.m_walkAnim != string.Empty &&
+				m_anim != null && m_anim.m_name != cell.m_walkAnim)
 			{
-				__293(cell._502);
+				SetAnim(cell.m_walkAnim);
 			}
 
-			float finalRadian = G.GetAngle( ( G.CentreInCell(_588) ), G.CentreInCell(_589), sheet._601._431, sheet._601._432 );
+			float finalRadian = G.GetAngle( ( G.CentreInCell(m_x1K) ), G.CentreInCell(m_y1K), sheet.m_primaryRouter.m_waypointX, sheet.m_primaryRouter.m_waypointY );
 			if (finalRadian != -1.0f)
 			{
 				int dir = G.GetDirectionOfAngle( finalRadian );
-				if (dir != _41 && _44 != null && !_44.HasDir( dir ))
+				if (dir != m_dir && m_anim != null && !m_anim.HasDir( dir ))
 				{
-					dir = G.GetSideOfAngle( finalRadian, _41 );
+					dir = G.GetSideOfAngle( finalRadian, m_dir );
 				}
-				if (dir != _41 && _44 != null && _44.HasDir( dir ))
+				if (dir != m_dir && m_anim != null && m_anim.HasDir( dir ))
 				{
-					if (cell == null || cell._503[dir])
+					if (cell == null || cell.m_allowedDirs[dir])
 					{
-						__295(dir);
+						SetDir(dir);
 					}
 				}
 			}
 		}
 
-		// If an area refuses entry (__318 returns false), movement stops and the position rolls
+		// If an area refuses entry (TryEnterArea returns false), movement stops and the position rolls
 		// back to where this tick began.
-		if (!__318())
+		if (!TryEnterArea())
 		{
-			__311(false);
-			_588 = G.CentreInCell(_lastX16000);
-			_589 = G.CentreInCell(_lastY16000);
-			_590 = _588 / 16000;
-			_591 = _589 / 16000;
-			_593 = 0.0f;
-			_592 = string.Empty;
+			CancelWalk(false);
+			m_x1K = G.CentreInCell(_lastX16000);
+			m_y1K = G.CentreInCell(_lastY16000);
+			m_column = m_x1K / 16000;
+			m_row = m_y1K / 16000;
+			m_walkAngle = 0.0f;
+			m_areaName = string.Empty;
 		}
 	}
 
-	public void __317()
+	public void AdvanceSpotPath()
 	{
-		if (_53 == null || _53[_549] == null || !_550) return;
+		if (m_paths == null || m_paths[m_pathIndex] == null || !m_pathPlaying) return;
 
-		SpotPath path = _53[_549];
-		if (_397 == null || path._594.Length < 2 || path._7 >= path._594.Length || path._597) return;
+		SpotPath path = m_paths[m_pathIndex];
+		if (m_obj == null || path.spots.Length < 2 || path.currentIndex >= path.spots.Length || path.paused) return;
 
-		Spot spot1 = path._594[path._7];
-		if (path._596 > 0.0f)
+		Spot spot1 = path.spots[path.currentIndex];
+		if (path.wait > 0.0f)
 		{
-			path._595 += G.Game.m_deltaTime;
-			if (path._595 < path._596) return;
+			path.elapsed += G.Game.m_deltaTime;
+			if (path.elapsed < path.wait) return;
 
-			path._596 = 0.0f;
+			path.wait = 0.0f;
 		}
 
-		float tickSpeed = spot1._598 * G.Game.m_deltaTime;
+		float tickSpeed = spot1.speed * G.Game.m_deltaTime;
 
-		float x1 = _588 / 1000.0f;
-		float y1 = _589 / 1000.0f;
+		float x1 = m_x1K / 1000.0f;
+		float y1 = m_y1K / 1000.0f;
 
-		int prevIndexSpot = path._7;
+		int prevIndexSpot = path.currentIndex;
 		// The per-tick distance may cross several spots; the loop consumes it spot by spot.
 		while (tickSpeed > 0.0f)
 		{
 			prevIndexSpot++;
 			// Past the last spot the object jumps back to the first spot rather than walking
 			// there.
-			if (prevIndexSpot >= path._594.Length)
+			if (prevIndexSpot >= path.spots.Length)
 			{
-				x1 = path._594[0]._297;
-				y1 = path._594[0]._298;
-				path._7 = 0;
+				x1 = path.spots[0].x;
+				y1 = path.spots[0].y;
+				path.currentIndex = 0;
 				break;
 			}
 
-			Spot spot2 = path._594[prevIndexSpot];
-			float finalRadian = G.GetAngle((int)x1, (int)y1, spot2._297, spot2._298);
-			float dist = G.Distance((int)x1, (int)y1, spot2._297, spot2._298);
+			Spot spot2 = path.spots[prevIndexSpot];
+			float finalRadian = G.GetAngle((int)x1, (int)y1, spot2.x, spot2.y);
+			float dist = G.Distance((int)x1, (int)y1, spot2.x, spot2.y);
 
 			if (tickSpeed < dist)
 			{
@@ -1929,54 +1929,54 @@ public class SceneObj
 				y1 += Mathf.Cos( finalRadian ) * dist;
 				tickSpeed -= dist;
 
-				path._7++;
+				path.currentIndex++;
 				// Spots named other than "SPOT" raise scene event 10; a handler may halt the path
-				// through _597.
-				if (spot2._290 != "SPOT")
+				// through paused.
+				if (spot2.name != "SPOT")
 				{
-					_529.FireEvent(10, _397._1, spot2._290, false, false, null);
-					if (path._597) break;
+					m_scene.FireEvent(10, m_obj._1, spot2.name, false, false, null);
+					if (path.paused) break;
 				}
 
 				// A positive wait value on the reached spot pauses the patrol for that many
 				// seconds.
-				float speedTimeOverride = path._594[path._7]._107;
+				float speedTimeOverride = path.spots[path.currentIndex].duration;
 				if (speedTimeOverride > 0.0f)
 				{
-					path._596 = speedTimeOverride;
-					path._595 = 0.0f;
+					path.wait = speedTimeOverride;
+					path.elapsed = 0.0f;
 					break;
 				}
 			}
 		}
 
-		_588 = (int)(x1 * 1000.0f);
-		_589 = (int)(y1 * 1000.0f);
+		m_x1K = (int)(x1 * 1000.0f);
+		m_y1K = (int)(y1 * 1000.0f);
 	}
 
-	public bool __318()
+	public bool TryEnterArea()
 	{
-		string keyBefore = _592;
+		string keyBefore = m_areaName;
 
-		_592 = __303(__287(), __288());
+		m_areaName = GetAreaNameAt(GetPixelX(), GetPixelY());
 		// Events fire only when the area key changes: 9 on leaving the old area, 8 on entering the
 		// new one.
-		if (_592 == keyBefore) return true;
+		if (m_areaName == keyBefore) return true;
 
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null) return true;
 
 		if (keyBefore != string.Empty)
 		{
-			scene.FireEvent(9, _397._1, keyBefore, false, false, null);
+			scene.FireEvent(9, m_obj._1, keyBefore, false, false, null);
 		}
 
 		bool flagLeft = false;
 
-		if (_592 != string.Empty)
+		if (m_areaName != string.Empty)
 		{
 			Variable vLeft = new Variable();
-			scene.FireEvent(8, _397._1, _592, false, false, vLeft);
+			scene.FireEvent(8, m_obj._1, m_areaName, false, false, vLeft);
 			// The enter handler refuses entry by setting the variable to anything other than "0".
 			if (vLeft.m_value != "0")
 			{
@@ -1987,14 +1987,14 @@ public class SceneObj
 		return !flagLeft;
 	}
 
-	public void __24()
+	public void UpdateRects()
 	{
-		if (_397 == null) return;
+		if (m_obj == null) return;
 
 		Rectangle aniRect;
 		Rectangle topRect;
 
-		Frame frame = __299();
+		Frame frame = GetFrame();
 		if (frame == null)
 		{
 			aniRect.x = aniRect.y = aniRect.width = aniRect.height = 0;
@@ -2006,55 +2006,55 @@ public class SceneObj
 			topRect = aniRect;
 		}
 
-		int yForWorldPosFromScreenY = __288();
-		_561 = yForWorldPosFromScreenY;
+		int yForWorldPosFromScreenY = GetPixelY();
+		m_scaleY = yForWorldPosFromScreenY;
 		// A fixed depth uses the placed Y for scaling instead of the current position.
-		if(_533)
+		if(m_hasFixedDepth)
 		{
-			_561 = _298;
+			m_scaleY = m_y;
 		}
 
-		int screenX = _529.WorldToViewX(__287(), !_535);
-		int screenY = _529.WorldToViewY(yForWorldPosFromScreenY);
+		int screenX = m_scene.WorldToViewX(GetPixelX(), !m_isScreenFixed);
+		int screenY = m_scene.WorldToViewY(yForWorldPosFromScreenY);
 
-		_68 = __308((int)_561);
-		_408.x = screenX + (int)Mathf.Round((float)( aniRect.x - _397._373 ) * _68);
-		_408.y = screenY + (int)Mathf.Round((float)( aniRect.y - _397._374 ) * _68);
-		_408.width = (int)Mathf.Round( (aniRect.width * _68) );
-		_408.height = (int)Mathf.Round( (aniRect.height * _68) );
+		m_scale = GetDepthScale((int)m_scaleY);
+		m_rect.x = screenX + (int)Mathf.Round((float)( aniRect.x - m_obj._373 ) * m_scale);
+		m_rect.y = screenY + (int)Mathf.Round((float)( aniRect.y - m_obj._374 ) * m_scale);
+		m_rect.width = (int)Mathf.Round( (aniRect.width * m_scale) );
+		m_rect.height = (int)Mathf.Round( (aniRect.height * m_scale) );
 
 		// The draw rectangle is kept in tenth-pixel units to keep sub-pixel placement under
 		// scaling.
-		_557.x = (int)( screenX * 10.0f + (float)( topRect.x - _397._373 ) * _68 * 10.0f );
-		_557.y = (int)( screenY * 10.0f + (float)( topRect.y - _397._374 ) * _68 * 10.0f );
-		_557.width = (int)((float)( topRect.width ) * _68 * 10.0f);
-		_557.height = (int)((float)( topRect.height ) * _68 * 10.0f);
+		m_fineRect.x = (int)( screenX * 10.0f + (float)( topRect.x - m_obj._373 ) * m_scale * 10.0f );
+		m_fineRect.y = (int)( screenY * 10.0f + (float)( topRect.y - m_obj._374 ) * m_scale * 10.0f );
+		m_fineRect.width = (int)((float)( topRect.width ) * m_scale * 10.0f);
+		m_fineRect.height = (int)((float)( topRect.height ) * m_scale * 10.0f);
 	}
 
-	public void __319()
+	public void NextRandomFrame()
 	{
-		AnimDir animDir = __296();
+		AnimDir animDir = GetAnimDir();
 		if (animDir == null || animDir.GetFrameCount() == 0) return;
 
-		_556++;
+		m_randomFrameIndex++;
 		// Playback of a prebuilt random frame sequence; -1 ends it and a new one is built below.
-		int nFrameIndex = _555[_556];
+		int nFrameIndex = m_randomFrames[m_randomFrameIndex];
 		if (nFrameIndex != -1)
 		{
 			if (nFrameIndex < animDir.GetFrameCount())
 			{
-				_25 = nFrameIndex;
+				m_frameIndex = nFrameIndex;
 			}
 			else
 			{
-				_25 = 0;
+				m_frameIndex = 0;
 			}
 			return;
 		}
 
 		{
 			int valN = 0;
-			switch (_44.m_profile)
+			switch (m_anim.m_profile)
 			{
 				case PROFILE.ARROGANT:
 				case PROFILE.CALM:
@@ -2078,15 +2078,15 @@ public class SceneObj
 			int splitCnt = animDir.GetFrameCount() / 3;
 			if(splitCnt == 0)
 			{
-				_556--;
+				m_randomFrameIndex--;
 				return;
 			}
-			int idNow = _25 / splitCnt;
+			int idNow = m_frameIndex / splitCnt;
 
 			int idSpecial = 0;
 			if (idNow == 0)
 			{
-				switch (_44.m_profile)
+				switch (m_anim.m_profile)
 				{
 					case PROFILE.MODEST:
 					case PROFILE.NERVOUS:
@@ -2108,10 +2108,10 @@ public class SceneObj
 				}
 			}
 
-			_556 = 0;
+			m_randomFrameIndex = 0;
 
 			// Terminator placed after valN entries; valN is at most 6, within the 7-slot array.
-			_555[valN] = -1;
+			m_randomFrames[valN] = -1;
 
 			int m;
 
@@ -2122,59 +2122,59 @@ public class SceneObj
 					m = idSpecial * splitCnt + G.Random(splitCnt);
 					// No frame repeats twice in a row; NEUTRAL also avoids the same position
 					// within a group. A group of one frame has no other to pick.
-					if(splitCnt > 1 && i > 0 && m == _555[i-1])
+					if(splitCnt > 1 && i > 0 && m == m_randomFrames[i-1])
 					{
 						continue;
 					}
 
-					if( _44.m_profile == PROFILE.NEUTRAL && splitCnt > 1 &&
-						i>0 && _555[i-1] % splitCnt == m % splitCnt)
+					if( m_anim.m_profile == PROFILE.NEUTRAL && splitCnt > 1 &&
+						i>0 && m_randomFrames[i-1] % splitCnt == m % splitCnt)
 					{
 						continue;
 					}
 
-					_555[i] = m;
+					m_randomFrames[i] = m;
 					break;
 				} while (true);
 			}
 
-			_25 = (_555[_556] == -1) ? 0 : _555[_556];
+			m_frameIndex = (m_randomFrames[m_randomFrameIndex] == -1) ? 0 : m_randomFrames[m_randomFrameIndex];
 		}
 	}
 
-	public void __29()
+	public void Draw()
 	{
-		if (_545 != 1 || _397._384) return;
+		if (m_visibility != 1 || m_obj._384) return;
 
-		if (_397._379)
+		if (m_obj._379)
 		{
-			for (int i = 0; i < _558.Count; i++)
+			for (int i = 0; i < m_trailFrames.Count; i++)
 			{
 				// Older trail frames fade linearly, e.g. with _381 = 4 the alphas are 0.75, 0.5,
 				// 0.25, 0.
-				float transparency = 1.0f - (float)( i + 1 ) / (float)_397._381;
+				float transparency = 1.0f - (float)( i + 1 ) / (float)m_obj._381;
 
-				Frame trFrame = _558[i];
+				Frame trFrame = m_trailFrames[i];
 				if (trFrame == null || trFrame.m_sprite == null) continue;
 
-				Rectangle r = _559[i];
-				r.x -= _529.m_scroll * 10;
+				Rectangle r = m_trailRects[i];
+				r.x -= m_scene.m_scroll * 10;
 				G.Device.Draw(trFrame, r, transparency);
 			}
 		}
 
-		Frame frame = __299();
-		if (frame != null && frame.m_sprite != null && !_529.IsOffScreen(_557.x / 10, _557.width / 10))
+		Frame frame = GetFrame();
+		if (frame != null && frame.m_sprite != null && !m_scene.IsOffScreen(m_fineRect.x / 10, m_fineRect.width / 10))
 		{
-			if ((int)_534 == (int)BLENDMODE.NONE)
+			if ((int)m_blendMode == (int)BLENDMODE.NONE)
 			{
-				G.Device.Draw(frame, _557, 1.0f);
+				G.Device.Draw(frame, m_fineRect, 1.0f);
 			}
 			else
 			{
 				G.BlendMaterial.mainTexture = (Texture)frame.m_sprite.m_texture;
 
-				G.Device.SetFineRect(_557);
+				G.Device.SetFineRect(m_fineRect);
 				G.Device.SetSource(frame.m_source, frame.m_sprite.m_width, frame.m_sprite.m_height, frame.m_isRotated, frame.m_isFlipped);
 				G.Device.Render(G.BlendMaterial, 1.0f);
 				G.Device.ResetSource();
@@ -2184,15 +2184,15 @@ public class SceneObj
 		}
 	}
 
-	public void __320()
+	public void DrawSpeech()
 	{
-		if (_563 == -1 || (int)G.Game.m_subtitle == (int)PLAYMODE.PREV || !G.Game.m_isSpeechTextEnabled) return;
+		if (m_speechPageStart == -1 || (int)G.Game.m_subtitle == (int)PLAYMODE.PREV || !G.Game.m_isSpeechTextEnabled) return;
 
 		int cnt = 0;
-		for (int i = 0; i < _564; i++)
+		for (int i = 0; i < m_speechPageLineCount; i++)
 		{
-			int index = _563 + i;
-			if (_568[index].y == 0) continue;
+			int index = m_speechPageStart + i;
+			if (m_speechPageSizes[index].y == 0) continue;
 			cnt++;
 		}
 		if (cnt == 0) return;
@@ -2206,15 +2206,15 @@ public class SceneObj
 		// NOTE: 대화할 사물의 screenPos를 구하는 부분
 		int screenX = 0;
 		int screenY = 0;
-		if (_397 == null)
+		if (m_obj == null)
 		{
 			screenX = G.Game.m_viewRect.width / 2;
 			screenY = G.Game.m_viewRect.height; // NOTE: 사운드 형태로 출력되는 대사의 스크린Y 값을 찾고 있으므로, height가 기준이다!
 		}
 		else
 		{
-			screenX = _529.WorldToScreenX( _569.x );
-			screenY = _529.WorldToScreenY( _569.y );
+			screenX = m_scene.WorldToScreenX( m_speechAnchor.x );
+			screenY = m_scene.WorldToScreenY( m_speechAnchor.y );
 		}
 		// Keep the bubble above the bottom margin so text is not cut off the screen.
 		if (screenY > G.Game.m_viewRect.height - marginUp) // margin값이 아직 화면아래에 텍스트가 잘리지 않는가?
@@ -2222,22 +2222,22 @@ public class SceneObj
 			screenY = G.Game.m_viewRect.height - marginUp; // 텍스트가 화면밖으로 날아가지 않도록 하드코어딩~
 		}
 
-		int worldMinX = _529.m_width;
+		int worldMinX = m_scene.m_width;
 		int worldMaxX = 0;
-		for (int i = 0; i < _564; i++)
+		for (int i = 0; i < m_speechPageLineCount; i++)
 		{
-			int index = _563 + i;
-			if (_568[index].y != 0)
+			int index = m_speechPageStart + i;
+			if (m_speechPageSizes[index].y != 0)
 			{
 				// 내용 중 가장 화면 밖으로 넘어간 좌측 부분의 값을 얻어옴.
-				int worldX = _529.ScreenToWorldX( screenX - _568[index].x / 2 + _567[index].x );
+				int worldX = m_scene.ScreenToWorldX( screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x );
 				if (worldX < worldMinX)
 				{
 					worldMinX = worldX;
 				}
 
 				// 내용 중 가장 화면 밖으로 넘어간 우측 부분의 값을 얻어옴.
-				worldX = _529.ScreenToWorldX( screenX - _568[index].x / 2 + _567[index].Right() );
+				worldX = m_scene.ScreenToWorldX( screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].Right() );
 				if (worldX > worldMaxX)
 				{
 					worldMaxX = worldX;
@@ -2245,38 +2245,38 @@ public class SceneObj
 			}
 		}
 
-		int screenMinX = _529.WorldToViewX(worldMinX, true);
-		int screenMaxX = _529.WorldToViewX(worldMaxX, true);
+		int screenMinX = m_scene.WorldToViewX(worldMinX, true);
+		int screenMaxX = m_scene.WorldToViewX(worldMaxX, true);
 		// The camera is scrolled once per page so the bubble fits, preferring the left edge.
-		if (!_570)
+		if (!m_speechScrolled)
 		{
-			_570 = true;
+			m_speechScrolled = true;
 			if (screenMinX < 0)
 			{
-				_529.ScrollToEdge(worldMinX, true);
+				m_scene.ScrollToEdge(worldMinX, true);
 			}
 			else if (screenMaxX > G.Game.m_viewRect.width)
 			{
-				_529.ScrollToEdge(worldMaxX, false);
+				m_scene.ScrollToEdge(worldMaxX, false);
 			}
 		}
 
 		int screenY2 = screenY;
 		// NOTE: 천장에 붙어서 위에가 잘리는가?
-		if (screenY - _568[_563].y < 0) // marginUp 값만큼 아래로 내려가 있다면?
+		if (screenY - m_speechPageSizes[m_speechPageStart].y < 0) // marginUp 값만큼 아래로 내려가 있다면?
 		{
-			screenY2 = screenY - ( screenY - _568[_563].y );	// 아무리 큰 마진이더라도, 윗 쪽만큼은 항상 보여야 한다.
+			screenY2 = screenY - ( screenY - m_speechPageSizes[m_speechPageStart].y );	// 아무리 큰 마진이더라도, 윗 쪽만큼은 항상 보여야 한다.
 		}
 
 		int diffX = 0;
 		int diffX2 = 0;
-		for (int i = 0; i < _564; i++)
+		for (int i = 0; i < m_speechPageLineCount; i++)
 		{
-			int index = _563 + i;
-			if (_568[index].y == 0) continue;
+			int index = m_speechPageStart + i;
+			if (m_speechPageSizes[index].y == 0) continue;
 
 			// 겉 틀이 안 잘리나?
-			int _x = screenX - _568[index].x / 2 + _567[index].x;
+			int _x = screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x;
 			if (_x < marginScreen)
 			{
 				_x = marginScreen - _x;
@@ -2285,9 +2285,9 @@ public class SceneObj
 					diffX = _x;
 				}
 			}
-			else if (_x + _567[index].width > G.Game.m_viewRect.width - marginScreen)
+			else if (_x + m_speechLineRects[index].width > G.Game.m_viewRect.width - marginScreen)
 			{
-				_x = _x + _567[index].width - (G.Game.m_viewRect.width - marginScreen);
+				_x = _x + m_speechLineRects[index].width - (G.Game.m_viewRect.width - marginScreen);
 				if (_x > diffX2)
 				{
 					diffX2 = _x;
@@ -2297,33 +2297,33 @@ public class SceneObj
 
 		int j = 0;
 		int k = 0;
-		for (; j < _564; j++)
+		for (; j < m_speechPageLineCount; j++)
 		{
-			int index = _563 + j;
-			if (_568[index].y == 0) continue;
+			int index = m_speechPageStart + j;
+			if (m_speechPageSizes[index].y == 0) continue;
 
 			// 밑 그림자 기준으로 배치.
-			int _x = screenX - _568[index].x / 2 + _567[index].x;
+			int _x = screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x;
 			// Shift all lines by the same amount so the bubble stays whole inside the side
 			// margins.
 			_x += diffX;
 			_x -= diffX2;
 
-			int _y = screenY2 - _568[index].y + _567[index].y;
+			int _y = screenY2 - m_speechPageSizes[index].y + m_speechLineRects[index].y;
 
-			textArray[k] = _565[index];
+			textArray[k] = m_speechLines[index];
 			pointArray[k] = new Point(_x, _y);
 
 			k++;
 		}
 
-		if (_397 == null)
+		if (m_obj == null)
 		{
 			G.Game.GetFont().Draw( G.Game.m_textColor, ref textArray, ref pointArray, 1.0f );
 		}
 		else
 		{
-			G.Game.GetFont().Draw( _397._385, ref textArray, ref pointArray, 1.0f );
+			G.Game.GetFont().Draw( m_obj._385, ref textArray, ref pointArray, 1.0f );
 		}
 	}
 }

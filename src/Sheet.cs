@@ -5,12 +5,12 @@ using System.Collections.Generic;
 /// </summary>
 public class Sheet
 {
-  public SceneCell[] _423;
+  public SceneCell[] m_cells;
   public Dictionary<int, SceneCell> m_mapCellByIndex;
-  public Dictionary<string, SceneCell> _599;
-  public SceneCell[] _600;
-  public Router _601;
-  public Router _602;
+  public Dictionary<string, SceneCell> m_mapCellByName;
+  public SceneCell[] m_extraCells;
+  public Router m_primaryRouter;
+  public Router m_secondaryRouter;
 
   public Sheet()
   {

@@ -3,11 +3,11 @@
 /// </summary>
 public class Spot
 {
-  public string _290;
-  public int _297;
-  public int _298;
-  public int _598;
-  public float _107;
+  public string name;
+  public int x;
+  public int y;
+  public int speed;
+  public float duration;
 
   public Spot()
   {

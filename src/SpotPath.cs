@@ -1,10 +1,10 @@
 public class SpotPath
 {
-  public Spot[] _594;
-  public int _7;
-  public float _596;
-  public float _595;
-  public bool _597;
+  public Spot[] spots;
+  public int currentIndex;
+  public float wait;
+  public float elapsed;
+  public bool paused;
 
   public SpotPath()
   {
@@ -15,20 +15,20 @@ public class SpotPath
   /// </summary>
   public void Restart()
   {
-    this._7 = 0;
-    this._595 = 0.0f;
-    this._597 = false;
+    this.currentIndex = 0;
+    this.elapsed = 0.0f;
+    this.paused = false;
   }
 
   public void Stop()
   {
-    this._7 = 0;
-    this._595 = 0.0f;
-    this._597 = false;
+    this.currentIndex = 0;
+    this.elapsed = 0.0f;
+    this.paused = false;
   }
 
-  public void __322()
+  public void TogglePause()
   {
-    this._597 = !this._597;
+    this.paused = !this.paused;
   }
 }

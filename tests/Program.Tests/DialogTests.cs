@@ -74,18 +74,18 @@ public class DialogTests
 		Host host = Talk();
 		Assert.True( Menu.__23() );
 		Assert.Same( Bob(), Menu._40 );
-		Assert.True( Bob().__315() );
-		Assert.Contains( "Hello there", Bob()._565 );
+		Assert.True( Bob().IsSpeaking() );
+		Assert.Contains( "Hello there", Bob().m_speechLines );
 		Assert.Equal( "hello.wav", Host.Game.m_playingVoice._290 );
 		int talking = host.Draws();
 
 		// A frame counts 25 ms of game time at most.
 		int frames = (int)( Localization.GetSubtitleDuration( 2 ) / 0.025f );
 		host.Frames( frames - 6 );
-		Assert.True( Bob().__315() );
+		Assert.True( Bob().IsSpeaking() );
 		Assert.False( Menu._345 );
 		host.Frames( 10 );
-		Assert.False( Bob().__315() );
+		Assert.False( Bob().IsSpeaking() );
 		Assert.True( Menu._345 );
 		Assert.Equal( 1, Menu._344._34 );
 
@@ -93,7 +93,7 @@ public class DialogTests
 		Pick( host, 1, false );
 		// The scene's voice says it, as there is no player.
 		Assert.Same( Host.Game.GetCurrentScene().m_speaker, Menu._40 );
-		Assert.Contains( "Ask", Menu._40._565 );
+		Assert.Contains( "Ask", Menu._40.m_speechLines );
 		UntilChoices( host );
 		Sentence ask = Host.Game.FindDialog( "dChat" ).__33( 2 );
 		Assert.True( ask._52 );

@@ -49,7 +49,7 @@ public class DrawingTests
 
 		host.Seconds( 0.4f );
 		SceneObj mate = Game.GetCurrentScene().m_objs[1];
-		Assert.True( mate.__315() );
+		Assert.True( mate.IsSpeaking() );
 		Assert.True( host.Draws() > scene );
 	}
 

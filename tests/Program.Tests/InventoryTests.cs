@@ -91,7 +91,7 @@ public class InventoryTests
 		// The held item's icon is the cursor: it follows the pointer.
 		Assert.Equal( Game.m_slotRects[1].Centre(), O( "O1" )._389.m_rect.Centre() );
 
-		Click( host, Game.GetCurrentScene().FindSceneObj( O( "Otree" ) )._408 );
+		Click( host, Game.GetCurrentScene().FindSceneObj( O( "Otree" ) ).m_rect );
 		Assert.Equal( "yes", Var( "had" ) );
 		Assert.Null( Var( "kept" ) );
 		Assert.Null( Game.m_heldItem );
@@ -107,9 +107,9 @@ public class InventoryTests
 		Enter( Writer( out room, Cmd( "show" ).O( "O1", "O2" ), Cmd( "take" ).P( "Phero" ).O( "O1", "O2" ),
 			Cmd( "dump" ).O( "O1" ), Cmd( "show" ).O( "O1", "O2" ) ) );
 		Scene scene = Game.GetCurrentScene();
-		Assert.Equal( 1, scene.FindSceneObj( O( "O1" ) )._545 );
+		Assert.Equal( 1, scene.FindSceneObj( O( "O1" ) ).m_visibility );
 		Assert.Empty( Game.m_players[0]._54 );
-		Assert.Equal( 0, scene.FindSceneObj( O( "O2" ) )._545 );
+		Assert.Equal( 0, scene.FindSceneObj( O( "O2" ) ).m_visibility );
 		Assert.Equal( new[] { O( "O2" ) }, Game.GetCurrentPlayer()._54 );
 	}
 
@@ -191,7 +191,7 @@ public class InventoryTests
 		Click( host, Bag );
 		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 2] );
 		Assert.Equal( "Pmate", Game.GetCurrentPlayer()._1 );
-		Assert.Equal( O( "Omate" ), Game.GetCurrentPlayer()._422._397 );
+		Assert.Equal( O( "Omate" ), Game.GetCurrentPlayer()._422.m_obj );
 		Assert.Equal( "Pmate", Var( "switched" ) );
 		Assert.Equal( 0, Game.m_fade );
 
@@ -202,7 +202,7 @@ public class InventoryTests
 		Assert.NotEqual( 0, Game.m_fade );
 		host.Seconds( 1 );
 		Assert.Equal( "Sfar", Game.GetCurrentScene().m_uid );
-		Assert.Equal( O( "Ofar" ), Game.GetCurrentPlayer()._422._397 );
+		Assert.Equal( O( "Ofar" ), Game.GetCurrentPlayer()._422.m_obj );
 		Assert.Equal( "Sfar", Var( "arrived" ) );
 	}
 }

@@ -111,9 +111,9 @@ public class SceneTests
 		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { _34 = 1, Text = "Far away" } } } );
 		w.Scenes[2].Events[0].Script.Add( Cmd( "talk" ).D( "Dvoice" ) );
 		Host host = Enter( w, "S2" );
-		Assert.True( Game.GetCurrentScene().m_speaker.__315() );
+		Assert.True( Game.GetCurrentScene().m_speaker.IsSpeaking() );
 		host.Seconds( 10 );
-		Assert.False( Game.GetCurrentScene().m_speaker.__315() );
+		Assert.False( Game.GetCurrentScene().m_speaker.IsSpeaking() );
 		Assert.False( Game.m_menuDialog.__23() );
 	}
 
@@ -125,7 +125,7 @@ public class SceneTests
 		Host host = Enter( w, "S1" );
 		Game.ChangeScene( "S2" );
 		host.Frames( 1 );
-		Game.GetCurrentScene().FindSceneObj( "Ohero" )._588 = 150000;
+		Game.GetCurrentScene().FindSceneObj( "Ohero" ).m_x1K = 150000;
 		Assert.True( Game.Save( 3 ) );
 		Game.ChangeScene( "S1" );
 		Game.Reset();
@@ -137,7 +137,7 @@ public class SceneTests
 		Assert.Equal( 1, scene.FindGoal( "quest" ).StateIndex );
 		Assert.False( scene.m_background.m_visible );
 		Assert.True( Game.FindScene( "S1" ).m_background.m_visible );
-		Assert.Equal( 150, scene.FindSceneObj( "Ohero" ).__287() );
+		Assert.Equal( 150, scene.FindSceneObj( "Ohero" ).GetPixelX() );
 		Assert.Same( scene.FindSceneObj( "Ohero" ), Game.GetCurrentPlayer()._422 );
 	}
 
@@ -176,7 +176,7 @@ public class SceneTests
 		Assert.Equal( 10, s.WorldToViewX( 330, true ) );
 		Assert.Equal( 330, s.WorldToViewX( 330, false ) );
 		// The camera brings the player back into the middle third of the screen (from 106).
-		Game.GetCurrentPlayer()._422._588 = 200000;
+		Game.GetCurrentPlayer()._422.m_x1K = 200000;
 		host.Frames( 1 );
 		Assert.Equal( 94, s.m_scroll );
 	}
@@ -194,8 +194,8 @@ public class SceneTests
 		Assert.Equal( "lid", s.FindSubObjAt( box, 105, 105 ).m_name );
 		Assert.Null( s.FindSubObjAt( box, 105, 120 ) );
 		// Standing lower on the screen, the player is drawn over the box; the flag looks past it.
-		hero._588 = 104000;
-		hero._589 = 110000;
+		hero.m_x1K = 104000;
+		hero.m_y1K = 110000;
 		host.Frames( 1 );
 		Assert.Same( hero, s.FindSceneObjAt( 110, 115, false ) );
 		Assert.Same( box, s.FindSceneObjAt( 110, 115, true ) );

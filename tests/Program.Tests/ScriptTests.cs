@@ -215,9 +215,9 @@ public class ScriptTests
 		{
 			Host host = Play( w );
 			SceneObj so = Host.Game.GetCurrentScene().FindSceneObj( "Oa" );
-			so.__293( "TALK" );
+			so.SetAnim( "TALK" );
 			host.Seconds( 2f );
-			so.__293( "MUTE" );
+			so.SetAnim( "MUTE" );
 			host.Seconds( 2f );
 		} );
 		Assert.Same( run, await Task.WhenAny( run, Task.Delay( 20000 ) ) );

@@ -57,11 +57,11 @@ public class WalkTests
 	static int WalkTo( Host host, int col, int row, int x = 8 )
 	{
 		host.Click( col * 16 + x, row * 16 + 8 );
-		int lowest = Hero.__292();
-		for( int i = 0; i < 300 && Hero._587 != 0; i ++ )
+		int lowest = Hero.GetRow();
+		for( int i = 0; i < 300 && Hero.m_walkState != 0; i ++ )
 		{
 			host.Frames( 1 );
-			lowest = System.Math.Max( lowest, Hero.__292() );
+			lowest = System.Math.Max( lowest, Hero.GetRow() );
 		}
 		return lowest;
 	}
@@ -76,11 +76,11 @@ public class WalkTests
 		Host host = Enter( Walk( out scene, rows ) );
 		Assert.Equal( 9, WalkTo( host, 8, 1 ) );
 		Assert.Equal( "BE", Var( "walk" ) );
-		Assert.Equal( 8 * 16 + 8, Hero.__287() );
-		Assert.Equal( 24, Hero.__288() );
+		Assert.Equal( 8 * 16 + 8, Hero.GetPixelX() );
+		Assert.Equal( 24, Hero.GetPixelY() );
 		// A click on a blocked cell walks to the nearest walkable one.
 		WalkTo( host, 4, 0, 12 );
-		Assert.Equal( new[] { 5, 0 }, new[] { Hero.__291(), Hero.__292() } );
+		Assert.Equal( new[] { 5, 0 }, new[] { Hero.GetColumn(), Hero.GetRow() } );
 	}
 
 	[Fact]
@@ -97,15 +97,15 @@ public class WalkTests
 		CellAt( scene, "3_1" ).Bridges.Add( 1 * 20 + 5 );
 		Host host = Enter( w );
 		WalkTo( host, 8, 1 );
-		Assert.Equal( new[] { 8, 1 }, new[] { Hero.__291(), Hero.__292() } );
+		Assert.Equal( new[] { 8, 1 }, new[] { Hero.GetColumn(), Hero.GetRow() } );
 		Assert.Equal( "BE", Var( "walk" ) );
 		// The island's cell is walkable but nothing leads there: no walk starts.
 		WalkTo( host, 10, 6 );
-		Assert.Equal( new[] { 8, 1 }, new[] { Hero.__291(), Hero.__292() } );
+		Assert.Equal( new[] { 8, 1 }, new[] { Hero.GetColumn(), Hero.GetRow() } );
 		Assert.Equal( "BE", Var( "walk" ) );
 		// Bridges lead both ways.
 		WalkTo( host, 1, 1 );
-		Assert.Equal( new[] { 1, 1 }, new[] { Hero.__291(), Hero.__292() } );
+		Assert.Equal( new[] { 1, 1 }, new[] { Hero.GetColumn(), Hero.GetRow() } );
 	}
 
 	[Fact]
@@ -119,7 +119,7 @@ public class WalkTests
 		Host host = Enter( w );
 		host.Click( 208, 108 );
 		Assert.Null( Var( "touched" ) );
-		Assert.Equal( 1, Hero._587 );
+		Assert.Equal( 1, Hero.m_walkState );
 		host.Frames( 60 );
 		Assert.Equal( "T@", Var( "touched" ) );
 		Assert.Equal( "BE", Var( "walk" ) );
@@ -138,12 +138,12 @@ public class WalkTests
 		Host host = Enter( w );
 		WalkTo( host, 8, 1 );
 		Assert.Equal( "inout", Var( "log" ) );
-		Assert.Equal( 8, Hero.__291() );
+		Assert.Equal( 8, Hero.GetColumn() );
 		WalkTo( host, 14, 1 );
 		Assert.Equal( "inoutlava", Var( "log" ) );
 		Assert.Equal( "BEB", Var( "walk" ) );
-		Assert.Equal( 9, Hero.__291() );
-		Assert.Equal( 0, Hero._587 );
+		Assert.Equal( 9, Hero.GetColumn() );
+		Assert.Equal( 0, Hero.m_walkState );
 	}
 
 	[Fact]
@@ -162,14 +162,14 @@ public class WalkTests
 		Host host = Enter( w );
 		SceneObj o = Game.GetCurrentScene().FindSceneObj( "Obox" );
 		// 400 pixels a second make 10 a frame.
-		Assert.Equal( 50, o.__287() );
+		Assert.Equal( 50, o.GetPixelX() );
 		host.Frames( 9 );
-		Assert.Equal( new[] { 140, 150 }, new[] { o.__287(), o.__288() } );
+		Assert.Equal( new[] { 140, 150 }, new[] { o.GetPixelX(), o.GetPixelY() } );
 		Assert.Equal( "gate", Var( "log" ) );
 		// It waits 100 ms there, then goes on.
 		host.Frames( 6 );
-		Assert.Equal( 140, o.__287() );
-		Assert.InRange( o.__288(), 120, 140 );
+		Assert.Equal( 140, o.GetPixelX() );
+		Assert.InRange( o.GetPixelY(), 120, 140 );
 		Assert.Equal( "gate", Var( "log" ) );
 	}
 
@@ -181,10 +181,10 @@ public class WalkTests
 		scene.Events[0].Script.Add( Cmd( "chase", "-1", "0" ).O( "Ohero", "Obox" ) );
 		Host host = Enter( w );
 		host.Frames( 40 );
-		Assert.Equal( new[] { 11, 6 }, new[] { Hero.__291(), Hero.__292() } );
-		Game.GetCurrentScene().FindSceneObj( "Obox" )._588 = 40000;
+		Assert.Equal( new[] { 11, 6 }, new[] { Hero.GetColumn(), Hero.GetRow() } );
+		Game.GetCurrentScene().FindSceneObj( "Obox" ).m_x1K = 40000;
 		host.Frames( 40 );
-		Assert.Equal( new[] { 1, 6 }, new[] { Hero.__291(), Hero.__292() } );
-		Assert.Equal( 0, Hero._587 );
+		Assert.Equal( new[] { 1, 6 }, new[] { Hero.GetColumn(), Hero.GetRow() } );
+		Assert.Equal( 0, Hero.m_walkState );
 	}
 }
