@@ -89,7 +89,7 @@ public class Asset
 	public Script ReadScript( )
 	{
 		Script script = new Script();
-		script.__51( this );
+		script.Load( this );
 		return script;
 	}
 
@@ -133,7 +133,7 @@ public class Asset
 	public Sound ReadSound( Sound.TYPE type )
 	{
 		Sound sound = new Sound( type );
-		sound._290 = ReadString();
+		sound.m_name = ReadString();
 		sound.m_data = ReadBytes( ReadInt() );
 		return sound;
 	}

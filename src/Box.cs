@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A step of the game's story: a puzzle the player solves or a destiny the scripts settle. A box
-/// starts once every box it waits on (_441) is resolved; resolving it (__27) runs its script and
-/// starts the boxes that wait on it (_442, its outcomes).
+/// starts once every box it waits on (m_waitsOn) is resolved; resolving it (Resolve) runs its script and
+/// starts the boxes that wait on it (m_nextBoxes, its outcomes).
 /// </summary>
 public class Box
 {
@@ -13,18 +13,18 @@ public class Box
 		DESTINY
 	}
 
-	public int _34;
-	public TYPE _55;
+	public int m_id;
+	public TYPE m_type;
 	// The resolve script runs quietly: no sounds, no pick-up effect, a jump cuts without fade and
-	// without enter/exit events (Script.__324 reads it together with __248).
-	public bool _444;
-	public Box[] _441 = new Box[0];
+	// without enter/exit events (Script.IsBoxInactive reads it together with IsResolving).
+	public bool m_isSilent;
+	public Box[] m_waitsOn = new Box[0];
 	// A destiny keeps its candidates here until it is settled; then only the chosen one is left.
-	public Box[] _442 = new Box[0];
-	public bool _293;
-	public bool _446;
+	public Box[] m_nextBoxes = new Box[0];
+	public bool m_isStarted;
+	public bool m_isResolved;
 
-	// Every box that waits on this one, as read; _442 starts from it on a new game.
+	// Every box that waits on this one, as read; m_nextBoxes starts from it on a new game.
 	public Box[] m_outcomes = new Box[0];
 	public Script m_onResolve;
 	private bool m_resolving;
@@ -32,7 +32,7 @@ public class Box
 	/// <summary>
 	/// True while the box runs its resolve script.
 	/// </summary>
-	public bool __248( )
+	public bool IsResolving( )
 	{
 		return m_resolving;
 	}
@@ -40,25 +40,25 @@ public class Box
 	/// <summary>
 	/// Resolves the box once: the dialog choices waiting on its success are shown, its script runs,
 	/// then the boxes that waited on it start when nothing else holds them. A destiny's outcome
-	/// starts only once it is settled on one of them (Scenario.__28 settles it at random when no
+	/// starts only once it is settled on one of them (Scenario.Update settles it at random when no
 	/// one did).
 	/// </summary>
-	public void __27( )
+	public void Resolve( )
 	{
-		if( _446 )
+		if( m_isResolved )
 			return;
-		_446 = true;
+		m_isResolved = true;
 		List<Sentence> sentences = G.Game.m_onSuccessSentences;
 		for( int i = 0; i < sentences.Count; i ++ )
 		{
-			if( sentences[i].m_onSuccess == _34 )
-				sentences[i]._51 = true;
+			if( sentences[i].m_onSuccess == m_id )
+				sentences[i].m_isShown = true;
 		}
 		m_resolving = true;
-		m_onResolve.__323();
+		m_onResolve.Run();
 		m_resolving = false;
-		for( int i = 0; i < _442.Length; i ++ )
-			_442[i].TryStart();
+		for( int i = 0; i < m_nextBoxes.Length; i ++ )
+			m_nextBoxes[i].TryStart();
 	}
 
 	/// <summary>
@@ -67,16 +67,16 @@ public class Box
 	/// </summary>
 	public void TryStart( )
 	{
-		if( _293 || _446 )
+		if( m_isStarted || m_isResolved )
 			return;
-		for( int i = 0; i < _441.Length; i ++ )
+		for( int i = 0; i < m_waitsOn.Length; i ++ )
 		{
-			Box wait = _441[i];
-			if( wait._446 == false )
+			Box wait = m_waitsOn[i];
+			if( wait.m_isResolved == false )
 				return;
-			if( wait._55 == TYPE.DESTINY && ( wait._442.Length != 1 || wait._442[0] != this ) )
+			if( wait.m_type == TYPE.DESTINY && ( wait.m_nextBoxes.Length != 1 || wait.m_nextBoxes[0] != this ) )
 				return;
 		}
-		_293 = true;
+		m_isStarted = true;
 	}
 }

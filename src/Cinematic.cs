@@ -1,15 +1,15 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A cinematic as Game.LoadCinematic reads it: _5 in seconds, two strings per language (_2, _3), the
-/// subtitles per language (_4) and a flag (_6).
+/// A cinematic as Game.LoadCinematic reads it: m_duration in seconds, two strings per language (m_videoFiles, m_soundFiles), the
+/// subtitles per language (m_subtitles) and a flag (m_isSkippable).
 /// </summary>
 public class Cinematic
 {
-	public string _1;
-	public string[] _2;
-	public string[] _3;
-	public List<CinematicText>[] _4;
-	public float _5;
-	public bool _6;
+	public string m_uid;
+	public string[] m_videoFiles;
+	public string[] m_soundFiles;
+	public List<CinematicText>[] m_subtitles;
+	public float m_duration;
+	public bool m_isSkippable;
 }

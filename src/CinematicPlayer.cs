@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Video;
 
 /// <summary>
-/// Plays a cinematic (_9) full screen: its video for the text language and its sound for the audio
+/// Plays a cinematic (m_cinematic) full screen: its video for the text language and its sound for the audio
 /// language, both files in the game's folder, with its subtitles for the text language, each shown
 /// from its start to its end time on the video's clock. It ends with the video or when skipped.
 /// </summary>
@@ -14,7 +14,7 @@ public class CinematicPlayer
 	// top.
 	private const int SubtitleMargin = 16;
 
-	public Cinematic _9;
+	public Cinematic m_cinematic;
 
 	private VideoPlayer m_video;
 	private Sound m_sound;
@@ -33,18 +33,18 @@ public class CinematicPlayer
 	/// <summary>
 	/// Starts a cinematic; false, with nothing playing, when its video file is missing.
 	/// </summary>
-	public bool __25( Cinematic cinematic )
+	public bool Play( Cinematic cinematic )
 	{
 		Stop();
 		string folder = Path.GetDirectoryName( G.GameDataFile );
-		string video = Path.Combine( folder, cinematic._2[G.Game.m_textLanguage] );
+		string video = Path.Combine( folder, cinematic.m_videoFiles[G.Game.m_textLanguage] );
 		if( G.FileExists( video ) == false )
 			return false;
-		_9 = cinematic;
+		m_cinematic = cinematic;
 		m_video.url = video;
 		m_video.Play();
-		m_sound._290 = cinematic._3[G.Game.m_audioLanguage];
-		m_sound.__25( 1f );
+		m_sound.m_name = cinematic.m_soundFiles[G.Game.m_audioLanguage];
+		m_sound.Play( 1f );
 		return true;
 	}
 
@@ -53,21 +53,21 @@ public class CinematicPlayer
 		m_video.Stop();
 		m_sound.Stop();
 		m_text = null;
-		_9 = null;
+		m_cinematic = null;
 	}
 
-	public bool __23( )
+	public bool IsPlaying( )
 	{
-		return _9 != null;
+		return m_cinematic != null;
 	}
 
 	/// <summary>
 	/// The end of the video ends the cinematic; until then the subtitle due at the video's time is
 	/// picked, none when the subtitle option is off.
 	/// </summary>
-	public void __28( )
+	public void Update( )
 	{
-		m_sound.__28();
+		m_sound.Update();
 		if( m_video.isPlaying == false )
 		{
 			Stop();
@@ -77,7 +77,7 @@ public class CinematicPlayer
 		if( G.Game.m_subtitle == SUBTITLE.NONE )
 			return;
 		float time = (float)m_video.time;
-		List<CinematicText> texts = _9._4[G.Game.m_textLanguage];
+		List<CinematicText> texts = m_cinematic.m_subtitles[G.Game.m_textLanguage];
 		for( int i = 0; i < texts.Count; i ++ )
 		{
 			if( time >= texts[i].m_start && time < texts[i].m_end )
@@ -88,18 +88,18 @@ public class CinematicPlayer
 		}
 	}
 
-	public void __29( )
+	public void Draw( )
 	{
 		G.ClearFrame();
 		Texture frame = m_video.texture;
 		if( frame != null )
 			G.Device.DrawFull( frame );
 		if( m_text != null )
-			G.GetFont().DrawWrapped( m_text._8, G.Game.m_subtitleColor, G.Game.m_viewRect.width, SubtitleMargin, true );
+			G.GetFont().DrawWrapped( m_text.m_text, G.Game.m_subtitleColor, G.Game.m_viewRect.width, SubtitleMargin, true );
 	}
 
-	// The player skips the cinematic (InputManager lets it when _6 allows).
-	public void __26( )
+	// The player skips the cinematic (InputManager lets it when m_isSkippable allows).
+	public void Skip( )
 	{
 		Stop();
 	}

@@ -2,30 +2,30 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// A conversation: a tree of sentences under a root (_29) that has no text of its own.
+/// A conversation: a tree of sentences under a root (m_root) that has no text of its own.
 /// </summary>
 public class Dialog
 {
-	public string _1;
-	public Sentence _29;
+	public string m_uid;
+	public Sentence m_root;
 	// Sentences a talk opens with at random when the root has no choice to show.
-	public int[] _30;
+	public int[] m_openingIds;
 	// Run when it starts and when it ends.
-	public Script _27;
-	public Script _28;
+	public Script m_onStart;
+	public Script m_onEnd;
 
-	public Sentence __33( int id )
+	public Sentence FindSentence( int id )
 	{
-		return _29.__33( id );
+		return m_root.FindSentence( id );
 	}
 
-	public void __30( )
+	public void Reset( )
 	{
 		List<Sentence> sentences = Sentences();
 		for( int i = 0; i < sentences.Count; i ++ )
 		{
-			sentences[i]._51 = sentences[i]._36;
-			sentences[i]._52 = false;
+			sentences[i].m_isShown = sentences[i].m_shownAtStart;
+			sentences[i].m_wasSaid = false;
 			sentences[i].m_paragraph = 0;
 		}
 	}
@@ -34,26 +34,26 @@ public class Dialog
 	/// Writes what is shown and said by sentence id, since the order of the tree may be shuffled
 	/// differently when the save is read.
 	/// </summary>
-	public void __31( Stream stream )
+	public void Save( Stream stream )
 	{
 		List<Sentence> sentences = Sentences();
 		G.WriteShort( stream, sentences.Count );
 		for( int i = 0; i < sentences.Count; i ++ )
 		{
-			G.WriteShort( stream, sentences[i]._34 );
-			G.WriteBool( stream, sentences[i]._51 );
-			G.WriteBool( stream, sentences[i]._52 );
+			G.WriteShort( stream, sentences[i].m_id );
+			G.WriteBool( stream, sentences[i].m_isShown );
+			G.WriteBool( stream, sentences[i].m_wasSaid );
 		}
 	}
 
-	public void __32( Asset asset )
+	public void Restore( Asset asset )
 	{
 		int count = asset.ReadShort();
 		for( int i = 0; i < count; i ++ )
 		{
-			Sentence sentence = __33( asset.ReadShort() );
-			sentence._51 = asset.ReadBool();
-			sentence._52 = asset.ReadBool();
+			Sentence sentence = FindSentence( asset.ReadShort() );
+			sentence.m_isShown = asset.ReadBool();
+			sentence.m_wasSaid = asset.ReadBool();
 		}
 	}
 
@@ -61,18 +61,18 @@ public class Dialog
 	private List<Sentence> Sentences( )
 	{
 		List<Sentence> sentences = new List<Sentence>();
-		AddChildren( _29, sentences );
+		AddChildren( m_root, sentences );
 		return sentences;
 	}
 
 	private void AddChildren( Sentence parent, List<Sentence> sentences )
 	{
-		if( parent._4 == null )
+		if( parent.m_children == null )
 			return;
-		for( int i = 0; i < parent._4.Length; i ++ )
+		for( int i = 0; i < parent.m_children.Length; i ++ )
 		{
-			sentences.Add( parent._4[i] );
-			AddChildren( parent._4[i], sentences );
+			sentences.Add( parent.m_children[i] );
+			AddChildren( parent.m_children[i], sentences );
 		}
 	}
 }

@@ -214,10 +214,10 @@ public class Game
 		m_voice = new Sound( Sound.TYPE.VOICE );
 
 		m_music = new Sound( Sound.TYPE.MUSIC );
-		m_music._615 = true;
+		m_music.m_isLooping = true;
 		
 		m_secondMusic = new Sound( Sound.TYPE.MUSIC );
-		m_secondMusic._615 = true;
+		m_secondMusic.m_isLooping = true;
 		
 		m_shaders = new Shader[8];
 		m_shaders[(int)(SHADER.ALPHA_PREMULTIPLIED)] = Shader.Find("AGE/AlphaPre");
@@ -406,7 +406,7 @@ public class Game
 
 	public void ApplyResolution( bool atStart = false )
 	{
-		m_menuGame._361 = false;
+		m_menuGame.m_isLaidOut = false;
 		int width = G.ScreenRect.width;
 		int height = G.ScreenRect.height;
 		if( G.IsHandheld() && m_resolutionIndex != -1 )
@@ -583,12 +583,12 @@ public class Game
 				if( s == string.Empty )
 					break;
 				Term you;
-				if( me < m_menuGame._357.Count )
-					you = m_menuGame._357[me];
+				if( me < m_menuGame.m_terms.Count )
+					you = m_menuGame.m_terms[me];
 				else
 				{
 					you = new Term();
-					m_menuGame._357.Add( you );
+					m_menuGame.m_terms.Add( you );
 				}
 				you.m_texts[l] = s;
 				me ++;
@@ -661,7 +661,7 @@ public class Game
 		m_variableByName = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
 
 		m_scenario = new Scenario( );
-		m_scenario.__51( asset );
+		m_scenario.Load( asset );
 		
 		LoadEntries( asset );
 		
@@ -733,16 +733,16 @@ public class Game
 			m_walkMarkSprite.LoadContent( assetGraphics );
 		
 		for( int i = 0; i < m_players.Length; i ++ )
-			if( m_players[i] != null && m_players[i]._389 != null )
-				m_players[i]._389.LoadContent( assetGraphics);
+			if( m_players[i] != null && m_players[i].m_icon != null )
+				m_players[i].m_icon.LoadContent( assetGraphics);
 					
-		m_menuGame._362 = m_inventoryIconSprite;
+		m_menuGame.m_cornerIcon = m_inventoryIconSprite;
 		
 		int soundCount = asset.ReadShort();
 		for( int i = 0; i < soundCount; i ++ )
 		{
 			Sound so = asset.ReadSound( Sound.TYPE.SFX );
-			m_soundByName.Add( so._290, so );
+			m_soundByName.Add( so.m_name, so );
 		}
 		
 		// extra
@@ -762,11 +762,11 @@ public class Game
 		if( m_isDebug == false )
 		{ // if devmod is off then gofast in menu main
 			if( m_startPictures[0] != null ) // new game
-				m_menuGame.__1(8, true, false, false);
+				m_menuGame.Show(8, true, false, false);
 			else if( m_startPictures[1] != null ) // continue
-				m_menuGame.__1(9, true, false, false);
+				m_menuGame.Show(9, true, false, false);
 			else // quit
-				m_menuGame.__1(1, true, false, false);
+				m_menuGame.Show(1, true, false, false);
 		}
 
 		return true;
@@ -778,7 +778,7 @@ public class Game
 		userEvent.m_type = asset.ReadByte();
 		userEvent.m_param1 = asset.ReadString();
 		userEvent.m_param2 = asset.ReadString();
-		userEvent.m_script.__51( asset );
+		userEvent.m_script.Load( asset );
 		return userEvent;
 	}
 
@@ -844,16 +844,16 @@ public class Game
 		for( int ig = 0; ig < m_objs.Length; ig ++ )
 		{
 			Obj lm = m_objs[ig];
-			if( lm._371 == string.Empty )
+			if( lm.m_libraryUid == string.Empty )
 				continue;
-			lm._372 = FindObj(lm._371);
-			if( lm._372 == null )
+			lm.m_library = FindObj(lm.m_libraryUid);
+			if( lm.m_library == null )
 				continue;
-			lm._389 = lm._372._389;
-			lm._390 = lm._372._390;
-			lm._391 = lm._372._391;
-			lm._392 = lm._372._392;
-			lm._393 = lm._372._393;
+			lm.m_icon = lm.m_library.m_icon;
+			lm.m_hoverIcon = lm.m_library.m_hoverIcon;
+			lm.m_sprites = lm.m_library.m_sprites;
+			lm.m_anims = lm.m_library.m_anims;
+			lm.m_subObjs = lm.m_library.m_subObjs;
 		}
 	}
 
@@ -909,10 +909,10 @@ public class Game
 			me.m_y = asset.ReadShort();
 			me.m_speedX = asset.ReadShort();
 			if (me.m_speedX == 0)
-				me.m_speedX = me.m_obj._377;
+				me.m_speedX = me.m_obj.m_speedX;
 			me.m_speedY = asset.ReadShort();
 			if (me.m_speedY == 0)
-				me.m_speedY = me.m_obj._378;
+				me.m_speedY = me.m_obj.m_speedY;
 			me.m_depthOffset = asset.ReadShort();
 			me.m_hasFixedDepth = asset.ReadBool();
 			me.m_blendMode = asset.ReadBool() == true ? BLENDMODE.ALPHA : BLENDMODE.OPAQUE;
@@ -1182,9 +1182,9 @@ public class Game
 				goal.States[j] = state;
 				state.Name = asset.ReadString();
 				state.EnterScript = asset.ReadScript();
-				state.EnterScript._369 = goal;
+				state.EnterScript.goal = goal;
 				state.ExitScript = asset.ReadScript();
-				state.ExitScript._369 = goal;
+				state.ExitScript.goal = goal;
 			}
 		}
 
@@ -1194,87 +1194,87 @@ public class Game
 	public Obj LoadObj( Asset asset, string uid )
 	{
 		Obj obj = new Obj();
-		obj._1 = uid;
+		obj.m_uid = uid;
 
-		obj._371 = asset.ReadString();
-		obj._373 = asset.ReadShort();
-		obj._374 = asset.ReadShort();
-		obj._375 = asset.ReadShort();
-		obj._376 = asset.ReadShort();
-		obj._384 = false;
-		obj._385 = asset.ReadColor( 255, 255, 255 );
-		obj._386 = asset.ReadTerm();
-		obj._387 = asset.ReadBool();
-		obj._388 = asset.ReadBool();
-		obj._377 = asset.ReadShort();
-		obj._378 = asset.ReadShort();
+		obj.m_libraryUid = asset.ReadString();
+		obj.m_boxX = asset.ReadShort();
+		obj.m_boxY = asset.ReadShort();
+		obj.m_boxWidth = asset.ReadShort();
+		obj.m_boxHeight = asset.ReadShort();
+		obj.m_isHidden = false;
+		obj.m_textColor = asset.ReadColor( 255, 255, 255 );
+		obj.m_title = asset.ReadTerm();
+		obj.m_unusedFlag1 = asset.ReadBool();
+		obj.m_unusedFlag2 = asset.ReadBool();
+		obj.m_speedX = asset.ReadShort();
+		obj.m_speedY = asset.ReadShort();
 
-		obj._379 = asset.ReadBool();
+		obj.m_hasTrail = asset.ReadBool();
 		// Frame rectangles are read for every sprite frame even when a later record points the
 		// frame at another frame's pose, so the stream stays aligned whatever the flags say.
-		if (obj._379)
+		if (obj.m_hasTrail)
 		{
-			obj._380 = (float)asset.ReadShort() / 1000f;
-			obj._381 = asset.ReadByte();
+			obj.m_trailInterval = (float)asset.ReadShort() / 1000f;
+			obj.m_trailLength = asset.ReadByte();
 		}
 
-		obj._382 = asset.ReadBool();
-		if (obj._382)
+		obj.m_turnsBeforeWalking = asset.ReadBool();
+		if (obj.m_turnsBeforeWalking)
 		{
 			// The stored value is a divisor, so a value of 4 gives 0.25; a stored zero would make
 			// this infinity.
-			obj._383 = 1f / (float)asset.ReadByte();
+			obj.m_turnStepDuration = 1f / (float)asset.ReadByte();
 		}
 
-		obj._389 = asset.ReadSprite();
-		obj._390 = asset.ReadSprite();
+		obj.m_icon = asset.ReadSprite();
+		obj.m_hoverIcon = asset.ReadSprite();
 		
-		obj._393 = new SubObj[asset.ReadByte()];
-		for( int i = 0; i < obj._393.Length; i ++ )
+		obj.m_subObjs = new SubObj[asset.ReadByte()];
+		for( int i = 0; i < obj.m_subObjs.Length; i ++ )
 		{
-			obj._393[i] = new SubObj();
-			obj._393[i].m_obj = obj;
-			obj._393[i].m_name = asset.ReadString();
-			obj._393[i].m_title = asset.ReadTerm();
+			obj.m_subObjs[i] = new SubObj();
+			obj.m_subObjs[i].m_obj = obj;
+			obj.m_subObjs[i].m_name = asset.ReadString();
+			obj.m_subObjs[i].m_title = asset.ReadTerm();
 		}
 		List<Frame> iframes = new List<Frame>();
-		obj._392 = new Anim[asset.ReadShort()];
-		for( int i = 0; i < obj._392.Length; i ++ )
+		obj.m_anims = new Anim[asset.ReadShort()];
+		for( int i = 0; i < obj.m_anims.Length; i ++ )
 		{
-			obj._392[i] = new Anim();
-			obj._392[i].m_name = asset.ReadString();
-			obj._392[i].m_frameRate = asset.ReadByte();
-			obj._392[i].m_triggerFrame = asset.ReadShort();
-			obj._392[i].m_repeatCount = asset.ReadShort();
-			obj._392[i].m_loopStart = asset.ReadShort();
-			obj._392[i].m_loopEnd = asset.ReadShort();
-			obj._392[i].m_loopRepeatCount = asset.ReadShort();
-			obj._392[i].m_profile = (PROFILE)asset.ReadByte();
-			obj._392[i].m_maxFrameCount = 0;
+			obj.m_anims[i] = new Anim();
+			obj.m_anims[i].m_name = asset.ReadString();
+			obj.m_anims[i].m_frameRate = asset.ReadByte();
+			obj.m_anims[i].m_triggerFrame = asset.ReadShort();
+			obj.m_anims[i].m_repeatCount = asset.ReadShort();
+			obj.m_anims[i].m_loopStart = asset.ReadShort();
+			obj.m_anims[i].m_loopEnd = asset.ReadShort();
+			obj.m_anims[i].m_loopRepeatCount = asset.ReadShort();
+			obj.m_anims[i].m_profile = (PROFILE)asset.ReadByte();
+			obj.m_anims[i].m_maxFrameCount = 0;
 			
-			obj._392[i].m_dirs = new AnimDir[8];
+			obj.m_anims[i].m_dirs = new AnimDir[8];
 			for( int j = 0; j < 8; j ++ )
 			{
 				// Directions 0 and 1 are stored swapped in the data file: stream slot 0 fills
 				// direction 1 and slot 1 fills direction 0; slots 2 to 7 map straight through.
 				int me = j == 0 ? 1 : j == 1 ? 0 : j;
-				obj._392[i].m_dirs[me] = new AnimDir();
-				obj._392[i].m_dirs[me].m_direction = me;
+				obj.m_anims[i].m_dirs[me] = new AnimDir();
+				obj.m_anims[i].m_dirs[me].m_direction = me;
 				
 				int framesCount = asset.ReadShort();
-				if( framesCount > obj._392[i].m_maxFrameCount )
-					obj._392[i].m_maxFrameCount = framesCount;
+				if( framesCount > obj.m_anims[i].m_maxFrameCount )
+					obj.m_anims[i].m_maxFrameCount = framesCount;
 				
-				obj._392[i].m_dirs[me].m_frames = new Frame[framesCount];
+				obj.m_anims[i].m_dirs[me].m_frames = new Frame[framesCount];
 				for( int k = 0; k < framesCount; k ++ )
 				{
-					obj._392[i].m_dirs[me].m_frames[k] = new Frame();
-					obj._392[i].m_dirs[me].m_frames[k].m_index = k;
-					obj._392[i].m_dirs[me].m_frames[k].m_sameFrameIndex = -1;
-					obj._392[i].m_dirs[me].m_frames[k].m_rect.x = asset.ReadShort();
-					obj._392[i].m_dirs[me].m_frames[k].m_rect.y = asset.ReadShort();
-					obj._392[i].m_dirs[me].m_frames[k].m_rect.width = asset.ReadShort();
-					obj._392[i].m_dirs[me].m_frames[k].m_rect.height = asset.ReadShort();
+					obj.m_anims[i].m_dirs[me].m_frames[k] = new Frame();
+					obj.m_anims[i].m_dirs[me].m_frames[k].m_index = k;
+					obj.m_anims[i].m_dirs[me].m_frames[k].m_sameFrameIndex = -1;
+					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.x = asset.ReadShort();
+					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.y = asset.ReadShort();
+					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.width = asset.ReadShort();
+					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.height = asset.ReadShort();
 					int samePoseDirIndex = -1;
 					int samePoseFrameIndex = -1;
 					int samePoseAnimIndex = asset.ReadByte();
@@ -1288,44 +1288,44 @@ public class Game
 					
 					if( samePoseAnimIndex == 0xFF )
 					{
-						obj._392[i].m_dirs[me].m_frames[k].m_isMaskShared = false;
-						obj._392[i].m_dirs[me].m_frames[k].m_mask = asset.ReadMask();
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_isMaskShared = false;
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_mask = asset.ReadMask();
 					}
 					else
 					{
-						obj._392[i].m_dirs[me].m_frames[k].m_isMaskShared = true;
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_isMaskShared = true;
 						// Indexes run animation, then direction table, then frame, so the
 						// referenced animation must already be loaded, meaning it has a lower
 						// index than this one.
-						obj._392[i].m_dirs[me].m_frames[k].m_mask = obj._392[samePoseAnimIndex].m_dirs[samePoseFrameIndex].m_frames[samePoseDirIndex].m_mask;
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_mask = obj.m_anims[samePoseAnimIndex].m_dirs[samePoseFrameIndex].m_frames[samePoseDirIndex].m_mask;
 						// The skipped int keeps the stream aligned with frames that store their
 						// own pose here.
 						asset.ReadInt();
 					}
 					
-					obj._392[i].m_dirs[me].m_frames[k].m_subObjRects = new Rectangle[obj._393.Length];
-					for( int s = 0; s < obj._393.Length; s ++ )
+					obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects = new Rectangle[obj.m_subObjs.Length];
+					for( int s = 0; s < obj.m_subObjs.Length; s ++ )
 					{
-						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s] = new Rectangle();
-						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].x = asset.ReadShort();
-						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].y = asset.ReadShort();
-						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].width = asset.ReadShort();
-						obj._392[i].m_dirs[me].m_frames[k].m_subObjRects[s].height = asset.ReadShort();
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s] = new Rectangle();
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].x = asset.ReadShort();
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].y = asset.ReadShort();
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].width = asset.ReadShort();
+						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].height = asset.ReadShort();
 					}
 					
-					iframes.Add ( obj._392[i].m_dirs[me].m_frames[k] );
+					iframes.Add ( obj.m_anims[i].m_dirs[me].m_frames[k] );
 				}
 			}
 			
 			// The byte picks the default direction after all eight directions exist.
-			obj._392[i].m_defaultDir = obj._392[i].m_dirs[asset.ReadByte()];
+			obj.m_anims[i].m_defaultDir = obj.m_anims[i].m_dirs[asset.ReadByte()];
 		}
 		
-		obj._391 = new Sprite[asset.ReadByte()];
-		for( int i = 0; i < obj._391.Length; i ++ )
+		obj.m_sprites = new Sprite[asset.ReadByte()];
+		for( int i = 0; i < obj.m_sprites.Length; i ++ )
 		{
 			Sprite value = asset.ReadSprite();
-			obj._391[i] = value;
+			obj.m_sprites[i] = value;
 			value.m_packGroup = (PACKGROUP)asset.ReadByte ();
 			// A scene-group sprite stores a scene name; a fly-group sprite names an animation of
 			// this object and is attached to it when that animation exists.
@@ -1334,7 +1334,7 @@ public class Game
 			else if( value.m_packGroup == PACKGROUP.FLY ) // fly
 			{
 				string v = asset.ReadString ();
-				Anim anim = obj.__218( v );
+				Anim anim = obj.FindAnim( v );
 				if( anim != null )
 				{
 					if( anim.m_sprites == null )
@@ -1353,7 +1353,7 @@ public class Game
 			int frameSameIndex = asset.ReadShort();
 			// The flag is read before the same-frame check because every record carries it.
 			iframes[frameIndex].m_isFlipped = asset.ReadBool();
-			iframes[frameIndex].m_sprite = obj._391[spriteIndex];
+			iframes[frameIndex].m_sprite = obj.m_sprites[spriteIndex];
 			if( frameSameIndex == -1 )
 			{
 				iframes[frameIndex].m_source.x = asset.ReadShort();
@@ -1380,10 +1380,10 @@ public class Game
 			}
 		}
 		
-		obj._394 = new UserEvent[asset.ReadShort()];
-		for( int i = 0; i < obj._394.Length; i ++ )
+		obj.m_events = new UserEvent[asset.ReadShort()];
+		for( int i = 0; i < obj.m_events.Length; i ++ )
 		{
-			obj._394[i] = LoadUserEvent( asset );
+			obj.m_events[i] = LoadUserEvent( asset );
 		}
 		return obj;
 	}
@@ -1391,78 +1391,78 @@ public class Game
 	public Dialog LoadDialog( Asset asset, string uid )
 	{
 		Dialog dialog = new Dialog();
-		dialog._1 = uid;
+		dialog.m_uid = uid;
 		
-		dialog._29 = new Sentence();
-		dialog._29._31 = dialog;
+		dialog.m_root = new Sentence();
+		dialog.m_root.m_dialog = dialog;
 		int sentenceCount = asset.ReadShort();
 		if( sentenceCount > 0 )
 		{
-			dialog._29._4 = new Sentence[sentenceCount];
-			LoadChildSentences(asset, dialog._29 );
+			dialog.m_root.m_children = new Sentence[sentenceCount];
+			LoadChildSentences(asset, dialog.m_root );
 		}
 
-		dialog._30 = new int[asset.ReadByte()];
-		for( int i = 0; i < dialog._30.Length; i ++ )
-			dialog._30[i] = asset.ReadShort();
+		dialog.m_openingIds = new int[asset.ReadByte()];
+		for( int i = 0; i < dialog.m_openingIds.Length; i ++ )
+			dialog.m_openingIds[i] = asset.ReadShort();
 		
-		dialog._27 = asset.ReadScript();
-		dialog._28 = asset.ReadScript();
+		dialog.m_onStart = asset.ReadScript();
+		dialog.m_onEnd = asset.ReadScript();
 		
 		return dialog;
 	}
 
 	public void LoadSentence( Asset asset, Sentence sentence )
 	{
-		sentence._34 = asset.ReadShort();
-		sentence._35 = asset.ReadBool();
-		sentence._36 = asset.ReadBool();
-		sentence._37 = asset.ReadShort();
+		sentence.m_id = asset.ReadShort();
+		sentence.m_isChoice = asset.ReadBool();
+		sentence.m_shownAtStart = asset.ReadBool();
+		sentence.m_subChoice = asset.ReadShort();
 		int mdv = asset.ReadByte();
 		if( mdv != 0 )
 		{
-			sentence._38 = new int[mdv];
+			sentence.m_idsToHide = new int[mdv];
 			for( int kdv = 0; kdv < mdv; kdv ++ )
-				sentence._38[kdv] = asset.ReadShort();
+				sentence.m_idsToHide[kdv] = asset.ReadShort();
 		}
-		sentence._39 = asset.ReadBool();
+		sentence.m_endsDialog = asset.ReadBool();
 		sentence.m_onShow = asset.ReadInt();
 		sentence.m_onSuccess = asset.ReadInt();
 		if( sentence.m_onSuccess != 0 )
 			m_onSuccessSentences.Add( sentence );
-		sentence._545 = asset.ReadBool();
-		sentence._40 = asset.ReadString();
+		sentence.m_unusedFlag = asset.ReadBool();
+		sentence.m_speakerName = asset.ReadString();
 		sentence.m_doNotSay = asset.ReadBool();
 		sentence.m_neverHide = asset.ReadBool();
-		sentence._250 = asset.ReadBool();
-		sentence._41 = asset.ReadSByte();
-		sentence._42 = asset.ReadString();
-		sentence._43 = asset.ReadBool();
-		sentence._44 = asset.ReadString();
-		sentence._45 = asset.ReadBool();
-		sentence._48 = asset.ReadString();
-		sentence._46 = asset.ReadBool();
-		sentence._47 = asset.ReadBool();
+		sentence.m_isLocked = asset.ReadBool();
+		sentence.m_direction = asset.ReadSByte();
+		sentence.m_faceTargetName = asset.ReadString();
+		sentence.m_keepDirection = asset.ReadBool();
+		sentence.m_talkAnim = asset.ReadString();
+		sentence.m_keepTalkAnim = asset.ReadBool();
+		sentence.m_unusedString = asset.ReadString();
+		sentence.m_randomParagraph = asset.ReadBool();
+		sentence.m_sayOnce = asset.ReadBool();
 
-		sentence._8 = asset.ReadTerm();
-		if( sentence._35 == false )
+		sentence.m_text = asset.ReadTerm();
+		if( sentence.m_isChoice == false )
 		{
-			for( int kk = 0; kk < sentence._8.m_texts.Length; kk ++ )
-				if( sentence._8.m_texts[kk] == string.Empty ) // blank line
-					sentence._8.m_texts[kk] += '\u0001';
+			for( int kk = 0; kk < sentence.m_text.m_texts.Length; kk ++ )
+				if( sentence.m_text.m_texts[kk] == string.Empty ) // blank line
+					sentence.m_text.m_texts[kk] += '\u0001';
 		}
-		sentence._50 = asset.ReadScript();
-		sentence._49 = new SentenceVoice();
+		sentence.m_script = asset.ReadScript();
+		sentence.m_voice = new SentenceVoice();
 		for( int i = 0; i < m_languages.Length; i ++ )
 		{
 			int vc = asset.ReadByte();
 			for( int j = 0; j < vc; j ++ )
-				sentence._49._53[i].Add( asset.ReadString() );
+				sentence.m_voice.m_voices[i].Add( asset.ReadString() );
 		}
 		int childsCount = asset.ReadShort(); // childs
 		if( childsCount > 0 )
 		{
-			sentence._4 = new Sentence[childsCount];
+			sentence.m_children = new Sentence[childsCount];
 			LoadChildSentences(asset, sentence);
 		}
 	}
@@ -1477,17 +1477,17 @@ public class Game
 			bool has = false;
 			List<Sentence> conds = new List<Sentence>();
 			List<Sentence> swaps = new List<Sentence>();
-			for( int i = 0; i < parent._4.Length; i ++ )
+			for( int i = 0; i < parent.m_children.Length; i ++ )
 			{
 				Sentence se = new Sentence();
-				se._33 = i;
-				se._31 = parent._31;
-				se._32 = parent;
+				se.m_index = i;
+				se.m_dialog = parent.m_dialog;
+				se.m_parent = parent;
 				LoadSentence( asset, se );
-				if( se._35 )
+				if( se.m_isChoice )
 				{
 					conds.Add( se );
-					if( has == false && se._8.m_texts[m_defaultLanguage] == string.Empty )
+					if( has == false && se.m_text.m_texts[m_defaultLanguage] == string.Empty )
 						has = true;
 				}
 				else
@@ -1498,22 +1498,22 @@ public class Game
 			while( o < l )
 			{
 				int k = has ? o : G.Random( conds.Count );
-				parent._4[o ++] = conds[k];
+				parent.m_children[o ++] = conds[k];
 				if( has == false )
 					conds.RemoveAt( k );
 			}
 			for( int i = 0; i < swaps.Count; i ++ )
-				parent._4[o ++] = swaps[i];
+				parent.m_children[o ++] = swaps[i];
 		}
 		else
 		{
-			for( int i = 0; i < parent._4.Length; i ++ )
+			for( int i = 0; i < parent.m_children.Length; i ++ )
 			{
-				parent._4[i] = new Sentence();
-				parent._4[i]._33 = i;
-				parent._4[i]._31 = parent._31;
-				parent._4[i]._32 = parent;
-				LoadSentence( asset, parent._4[i] );
+				parent.m_children[i] = new Sentence();
+				parent.m_children[i].m_index = i;
+				parent.m_children[i].m_dialog = parent.m_dialog;
+				parent.m_children[i].m_parent = parent;
+				LoadSentence( asset, parent.m_children[i] );
 			}
 		}
 	}
@@ -1521,54 +1521,54 @@ public class Game
 	public Cinematic LoadCinematic( Asset asset, string uid )
 	{
 		Cinematic cinematic = new Cinematic();
-		cinematic._1 = uid;
-		cinematic._5 = (float)asset.ReadShort() / 1000f;
-		cinematic._2 = new string[m_languages.Length];
+		cinematic.m_uid = uid;
+		cinematic.m_duration = (float)asset.ReadShort() / 1000f;
+		cinematic.m_videoFiles = new string[m_languages.Length];
 		for( int i = 0; i < m_languages.Length; i ++ )
-			cinematic._2[i] = asset.ReadString();
-		cinematic._3 = new string[m_languages.Length];
+			cinematic.m_videoFiles[i] = asset.ReadString();
+		cinematic.m_soundFiles = new string[m_languages.Length];
 		for( int i = 0; i < m_languages.Length; i ++ )
-			cinematic._3[i] = asset.ReadString();
-		cinematic._4 = new List<CinematicText>[m_languages.Length];
+			cinematic.m_soundFiles[i] = asset.ReadString();
+		cinematic.m_subtitles = new List<CinematicText>[m_languages.Length];
 		for( int i = 0; i < m_languages.Length; i ++ )
 		{
-			cinematic._4[i] = new List<CinematicText>();
+			cinematic.m_subtitles[i] = new List<CinematicText>();
 			for( ; ; )
 			{
 				int start = asset.ReadInt();
 				if( start == 0 )
 					break;
 				CinematicText text = new CinematicText();
-				text._7 = cinematic._4[i].Count;
+				text.m_index = cinematic.m_subtitles[i].Count;
 				// A start of 0 ends the list, so starts are stored plus one millisecond; for
 				// example 1501 means 1.5 s.
 				text.m_start = (float)(start - 1) / 1000f;
 				text.m_end = (float)asset.ReadInt() / 1000f;
-				text._8 = asset.ReadString();
-				cinematic._4[i].Add( text );
+				text.m_text = asset.ReadString();
+				cinematic.m_subtitles[i].Add( text );
 			}
 		}
-		cinematic._6 = asset.ReadBool();
+		cinematic.m_isSkippable = asset.ReadBool();
 		return cinematic;
 	}
 
 	public Player LoadPlayer( Asset asset, string uid )
 	{
 		Player player = new Player();
-		player._1 = uid;
+		player.m_uid = uid;
 
-		player._417 = asset.ReadBool();
-		player._418 = asset.ReadBool();
-		player._419 = asset.ReadBool();
-		if( player._419 )
+		player.m_scrollingEnabledDefault = asset.ReadBool();
+		player.m_unusedFlagDefault = asset.ReadBool();
+		player.m_usesRouter = asset.ReadBool();
+		if( player.m_usesRouter )
 			m_needDoors = true;
 
-		player._389 = asset.ReadSprite();
+		player.m_icon = asset.ReadSprite();
 		
-		player._394 = new UserEvent[asset.ReadShort()];
-		for( int i = 0; i < player._394.Length; i ++ )
+		player.m_events = new UserEvent[asset.ReadShort()];
+		for( int i = 0; i < player.m_events.Length; i ++ )
 		{
-			player._394[i] = LoadUserEvent( asset );
+			player.m_events[i] = LoadUserEvent( asset );
 		}
 		
 		return player;
@@ -1593,11 +1593,11 @@ public class Game
 		for( int i = 0; i < m_scenes.Length; i ++ )
 			m_scenes[i].Reset();
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__30();
+			m_objs[i].Reset();
 		for( int i = 0; i < m_dialogs.Length; i ++ )
-			m_dialogs[i].__30();
+			m_dialogs[i].Reset();
 		for( int i = 0; i < m_players.Length; i ++ )
-			m_players[i].__30();
+			m_players[i].Reset();
 		for( int i = 0; i < m_effects.Length; i ++ )
 			m_effects[i].Reset();
 		
@@ -1607,8 +1607,8 @@ public class Game
 		values = null;
 		m_variableByName.Clear();
 
-		m_menuDialog.__30();
-		m_scenario.__30( );
+		m_menuDialog.Reset();
+		m_scenario.Reset( );
 		
 		LayoutInventory( new string[0] );
 
@@ -1668,24 +1668,24 @@ public class Game
 
 		G.WriteInt( stream, m_party.Length );
 		for( int i = 0; i < m_party.Length; i ++ )
-			G.WriteString( stream, m_party[i]._1 );
+			G.WriteString( stream, m_party[i].m_uid );
 		G.WriteBool( stream, m_isLocked );
 		G.WriteBool( stream, m_isInventoryLocked );
 		G.WriteBool( stream, m_isAnimationLocked );
 
 		for( int i = 0; i < m_players.Length; i ++ )
-			m_players[i].__31( stream );
+			m_players[i].Save( stream );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__31( stream );
+			m_objs[i].Save( stream );
 		
 		for( int i = 0; i < m_scenes.Length; i ++ )
 			m_scenes[i].Save( stream );
 		
 		for( int i = 0; i < m_dialogs.Length; i ++ )
-			m_dialogs[i].__31( stream );
+			m_dialogs[i].Save( stream );
 
-		m_scenario.__31( stream );
+		m_scenario.Save( stream );
 		
 		if( m_playingMusic == null )
 		{
@@ -1694,9 +1694,9 @@ public class Game
 		}
 		else
 		{
-			G.WriteString( stream, m_playingMusic._290 );
+			G.WriteString( stream, m_playingMusic.m_name );
 			// The volume is stored as a percent in one byte, for example 0.8 is stored as 80.
-			G.WriteByte( stream, ( byte )( m_playingMusic._618 * 100 ) );
+			G.WriteByte( stream, ( byte )( m_playingMusic.m_volume * 100 ) );
 		}
 		
 		stream.Dispose();
@@ -1753,18 +1753,18 @@ public class Game
 		asset.ReadBool();
 
 		for( int i = 0; i < m_players.Length; i ++ )
-			m_players[i].__32(asset);
+			m_players[i].Restore(asset);
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__32(asset);
+			m_objs[i].Restore(asset);
 		
 		for( int i = 0; i < m_scenes.Length; i ++ )
 			m_scenes[i].Restore(asset);
 
 		for( int i = 0; i < m_dialogs.Length; i ++ )
-			m_dialogs[i].__32(asset);
+			m_dialogs[i].Restore(asset);
 
-		m_scenario.__32(asset);
+		m_scenario.Restore(asset);
 		
 		// The inventory layout is rebuilt for the saved party before music starts and the scene is
 		// entered.
@@ -1904,25 +1904,25 @@ public class Game
 
 	public void OpenMenu( bool escapeKey )
 	{
-		if( m_cinematicPlayer.__23() )
+		if( m_cinematicPlayer.IsPlaying() )
 			return;
 		// The menu is shown over the game without the UI when the UI is hidden or m_isInventoryLocked is set.
 		bool ui = IsUIVisible() == false || m_isInventoryLocked;
-		if( escapeKey && m_menuGame.__23( ) )
+		if( escapeKey && m_menuGame.IsOpen( ) )
 		{
-			if( m_menuGame._34 == 1 )
+			if( m_menuGame.m_page == 1 )
 			{
-				if( m_menuGame._358 == false )
+				if( m_menuGame.m_noGame == false )
 					m_menuGame.Close();
 			}
 			else
-				m_menuGame.__1(1, m_menuGame._358, ui, false);
+				m_menuGame.Show(1, m_menuGame.m_noGame, ui, false);
 		}
 		else
 		{
 			m_heldItem = null;
 			m_isInventoryOpen = false;
-			m_menuGame.__1(1, false, ui, false);
+			m_menuGame.Show(1, false, ui, false);
 		}
 	}
 
@@ -1930,36 +1930,36 @@ public class Game
 	{
 		if( m_isPaused )
 			return false;
-		if( m_cinematicPlayer.__23() )
+		if( m_cinematicPlayer.IsPlaying() )
 			return false;
-		if( G.Game.m_menuGame.__23() )
+		if( G.Game.m_menuGame.IsOpen() )
 			return false;
-		if( G.Game.m_menuDialog.__23() )
+		if( G.Game.m_menuDialog.IsOpen() )
 			return false;
 		if( IsLocked() )
 			return false;
 		if( m_fade != 0 || m_shake != 0)
 			return false;
 		Player pr = GetCurrentPlayer();
-		if( pr == null || pr._422 == null )
+		if( pr == null || pr.m_sceneObj == null )
 			return false;
 
-		if( pr._422.m_scene.m_isTrackingShot )
+		if( pr.m_sceneObj.m_scene.m_isTrackingShot )
 			return false;
 		
 		// When m_walkState is 1, the UI shows only while m_ignoreLock holds and m_turnIndex is -1.
-		if( pr._422.m_walkState == 1 )
+		if( pr.m_sceneObj.m_walkState == 1 )
 		{
-			if( pr._422.m_ignoreLock == false || pr._422.m_turnIndex != -1 )
+			if( pr.m_sceneObj.m_ignoreLock == false || pr.m_sceneObj.m_turnIndex != -1 )
 				return false;
 		}
 
-		if( pr._422.m_message != null && pr._422.m_message.m_stage == 2 )
+		if( pr.m_sceneObj.m_message != null && pr.m_sceneObj.m_message.m_stage == 2 )
 			return false;
-		if( pr._422.m_anim != null )
+		if( pr.m_sceneObj.m_anim != null )
 		{
-			string n = pr._422.m_anim.m_name;
-			if( n != pr._422.m_stopAnim && n != pr._422.m_walkAnim )
+			string n = pr.m_sceneObj.m_anim.m_name;
+			if( n != pr.m_sceneObj.m_stopAnim && n != pr.m_sceneObj.m_walkAnim )
 				return false;
 		}
 
@@ -1985,7 +1985,7 @@ public class Game
 			m_musicFadeMode = 1;
 			m_musicFadeElapsed = 0;
 			m_musicFadeDuration = fadeDuration;
-			m_musicFadeFrom = m_playingMusic.__478();
+			m_musicFadeFrom = m_playingMusic.GetVolume();
 			m_musicFadeTo = 0;
 		}
 		else
@@ -2004,11 +2004,11 @@ public class Game
 			m_musicFadeMode = 2;
 			m_musicFadeElapsed = 0;
 			m_musicFadeDuration = fadeDuration;
-			m_musicFadeFrom = m_playingMusic.__478();
+			m_musicFadeFrom = m_playingMusic.GetVolume();
 			m_musicFadeTo = volume;
 		}
 		else
-			m_playingMusic.__477( volume );
+			m_playingMusic.SetVolume( volume );
 	}
 
 	public bool PlayMusic( string name, float volume = 1.0f )
@@ -2016,8 +2016,8 @@ public class Game
 		StopMusic(0f);
 		if( name != string.Empty )
 		{
-			m_music._290 = name;
-			return m_music.__25(volume);
+			m_music.m_name = name;
+			return m_music.Play(volume);
 		}
 		return false;
 	}
@@ -2035,8 +2035,8 @@ public class Game
 		StopVoice();
 		if( name != string.Empty )
 		{
-			m_voice._290 = name;
-			return m_voice.__25( 1f );
+			m_voice.m_name = name;
+			return m_voice.Play( 1f );
 		}
 		return false;
 	}
@@ -2178,9 +2178,9 @@ public class Game
 		if( !G.Game.m_needDoors )
 			return null;
 		Player player = G.Game.GetCurrentPlayer();
-		if( player == null || player._422 == null )
+		if( player == null || player.m_sceneObj == null )
 			return null;
-		return player.__167();
+		return player.GetRouter();
 	}
 
 	public void LoadCurrentScene( )
@@ -2192,13 +2192,13 @@ public class Game
 		Player player = GetCurrentPlayer();
 		if( player != null )
 		{
-			player._422 = m_scenes[m_sceneIndex].FindSceneObj( player._397 );
+			player.m_sceneObj = m_scenes[m_sceneIndex].FindSceneObj( player.m_obj );
 		}
 		
 		// look for obj overlaps
-		if( player != null && player._422 != null )
+		if( player != null && player.m_sceneObj != null )
 		{
-			SetObjVisible( m_scenes[m_sceneIndex].m_uid, player._422.m_obj._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex].m_uid, player.m_sceneObj.m_obj.m_uid, true );
 		}
 		
 		for( int i = 0; i < m_scenes[m_sceneIndex].m_objs.Length; i ++ )
@@ -2241,13 +2241,13 @@ public class Game
 		if( pr != null )
 		{
 			if( m_sceneIndex == -1 )
-				pr._422 = null;
+				pr.m_sceneObj = null;
 			else
-				pr._422 = m_scenes[m_sceneIndex].FindSceneObj(pr._397);
+				pr.m_sceneObj = m_scenes[m_sceneIndex].FindSceneObj(pr.m_obj);
 		}
-		if( m_sceneIndex != -1 && pr != null && pr._422 != null )
+		if( m_sceneIndex != -1 && pr != null && pr.m_sceneObj != null )
 		{
-			SetObjVisible( m_scenes[m_sceneIndex].m_uid, pr._422.m_obj._1, true );
+			SetObjVisible( m_scenes[m_sceneIndex].m_uid, pr.m_sceneObj.m_obj.m_uid, true );
 		}
 		if( m_sceneIndex != -1 )
 		{
@@ -2281,7 +2281,7 @@ public class Game
 		int n = -1;
 		for( int i = 1; i < m_players.Length; i ++ )
 		{
-			if( G.Compare( m_players[i]._1, uid ) == 0 )
+			if( G.Compare( m_players[i].m_uid, uid ) == 0 )
 			{
 				n = i;
 				break;
@@ -2292,7 +2292,7 @@ public class Game
 
 		Scene current = GetCurrentScene();
 		Scene last = m_players[n].m_lastScene;
-		Obj obj = m_players[n]._397;
+		Obj obj = m_players[n].m_obj;
 		SceneObj sceneObj = null;
 		if( last != null )
 			sceneObj = last.FindSceneObj( obj );
@@ -2303,17 +2303,17 @@ public class Game
 		// after a fade.
 		if( m_playerIndex != -1 )
 		{
-			m_players[m_playerIndex].__54();
+			m_players[m_playerIndex].UnloadContent();
 			m_players[m_playerIndex].m_lastScene = current;
-			m_players[m_playerIndex].m_lastX1K = m_players[m_playerIndex]._422.m_x1K;
-			m_players[m_playerIndex].m_lastY1K = m_players[m_playerIndex]._422.m_y1K;
-			m_players[m_playerIndex]._422 = null;
+			m_players[m_playerIndex].m_lastX1K = m_players[m_playerIndex].m_sceneObj.m_x1K;
+			m_players[m_playerIndex].m_lastY1K = m_players[m_playerIndex].m_sceneObj.m_y1K;
+			m_players[m_playerIndex].m_sceneObj = null;
 		}
 		
 		m_playerIndex = n;
 		m_isInventoryOpen = false;
-		m_players[m_playerIndex].__53( );
-		m_players[m_playerIndex]._422 = sceneObj;
+		m_players[m_playerIndex].LoadContent( );
+		m_players[m_playerIndex].m_sceneObj = sceneObj;
 		FireSwitchPlayerEvent( m_players[m_playerIndex] );
 		
 		// A player in another scene starts a fade that switches scene halfway without enter or
@@ -2449,10 +2449,10 @@ public class Game
 		if( visible == false )
 			return;
 		
-		if( mk._396 )
+		if( mk.m_isKilled )
 			return;
 
-		if( mk.__166() != null && mk.__166().__226() == false )
+		if( mk.FindOwner() != null && mk.FindOwner().IsBuiltIn() == false )
 			return;
 
 		Scene ms = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
@@ -2462,8 +2462,8 @@ public class Game
 			if( so != null )
 			{
 				so.m_visibility = 1;
-				if( mk.__166() != null )
-					mk.__166().__228( mk );
+				if( mk.FindOwner() != null )
+					mk.FindOwner().RemoveItem( mk );
 			}
 		}
 	}
@@ -2485,19 +2485,19 @@ public class Game
 		if( d == null )
 			return;
 		
-		m_menuDialog._344 = d.__33( idSentence );
-		if( m_menuDialog._344 == null )
-			m_menuDialog._344 = d._29;
-		if( m_menuDialog._344 == d._29 && d._29.__41() == 0 && d._30.Length > 0 )
+		m_menuDialog.m_sentence = d.FindSentence( idSentence );
+		if( m_menuDialog.m_sentence == null )
+			m_menuDialog.m_sentence = d.m_root;
+		if( m_menuDialog.m_sentence == d.m_root && d.m_root.CountShownChoices() == 0 && d.m_openingIds.Length > 0 )
 		{
 			// choosePreset
-			int sId = d._30[G.Random(d._30.Length)];
-			m_menuDialog._344 = d.__33(sId);
+			int sId = d.m_openingIds[G.Random(d.m_openingIds.Length)];
+			m_menuDialog.m_sentence = d.FindSentence(sId);
 		}
-		m_menuDialog._343 ++;
-		m_menuDialog._31 = d;
-		m_menuDialog._31._27.__323();
-		m_menuDialog.Next(m_menuDialog._344, true, true);
+		m_menuDialog.m_dialogsStarted ++;
+		m_menuDialog.m_dialog = d;
+		m_menuDialog.m_dialog.m_onStart.Run();
+		m_menuDialog.Next(m_menuDialog.m_sentence, true, true);
 	}
 
 	public void QuitDialog( )
@@ -2509,15 +2509,15 @@ public class Game
 
 	public bool IsDialogOpen( )
 	{
-		return m_menuDialog.__23();
+		return m_menuDialog.IsOpen();
 	}
 
 	public bool IsBoxStarted( int id )
 	{
-		Box ab = m_scenario.__245( id );
+		Box ab = m_scenario.FindBox( id );
 		if( ab == null )
 			return false;
-		return ab._446;
+		return ab.m_isResolved;
 	}
 
 	public void AddTaker( Obj obj )
@@ -2526,9 +2526,9 @@ public class Game
 		entity.m_obj = obj;
 		Scene scene = GetCurrentScene();
 		Player player = GetCurrentPlayer();
-		if( scene != null && player != null && player._422 != null )
+		if( scene != null && player != null && player.m_sceneObj != null )
 		{
-			Point point = player._422.m_fineRect.Centre();
+			Point point = player.m_sceneObj.m_fineRect.Centre();
 			// The start point is stored divided by 10.
 			entity.m_x = point.x / 10;
 			entity.m_y = point.y / 10;
@@ -2572,13 +2572,13 @@ public class Game
 		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
 		if( scene != null )
-			scene.FireEvent( 1, obj._1, string.Empty, false, false, null );
+			scene.FireEvent( 1, obj.m_uid, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__219( 1, obj._1, string.Empty, false, false );
+			m_objs[i].FireEvent( 1, obj.m_uid, string.Empty, false, false );
 
 		if( player != null )
-			player.__219( 1, obj._1, string.Empty, false, false );
+			player.FireEvent( 1, obj.m_uid, string.Empty, false, false );
 		m_eventSubObj = null;
 	}
 
@@ -2588,13 +2588,13 @@ public class Game
 		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
 		if( scene != null )
-			scene.FireEvent( 2, obj._1, string.Empty, false, false, null );
+			scene.FireEvent( 2, obj.m_uid, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__219( 2, obj._1, string.Empty, false, false );
+			m_objs[i].FireEvent( 2, obj.m_uid, string.Empty, false, false );
 
 		if( player != null )
-			player.__219( 2, obj._1, string.Empty, false, false );
+			player.FireEvent( 2, obj.m_uid, string.Empty, false, false );
 		m_eventSubObj = null;
 	}
 
@@ -2606,14 +2606,14 @@ public class Game
 		bool ea = false;
 		// The combine event stops at the first handler that takes it: scene, then objects, then
 		// the player.
-		if( scene != null && scene.FireEvent( 5, objA._1, objB._1, ea, twice, null ) == true )
+		if( scene != null && scene.FireEvent( 5, objA.m_uid, objB.m_uid, ea, twice, null ) == true )
 			ea = true;
 		if( ea == false )
 			for( int i = 0; i < m_objs.Length; i ++ )
-				if( m_objs[i].__219( 5, objA._1, objB._1, ea, twice ) == true )
+				if( m_objs[i].FireEvent( 5, objA.m_uid, objB.m_uid, ea, twice ) == true )
 					ea = true;
 
-		if( ea == false && player != null && player.__219( 5, objA._1, objB._1, ea, twice ) == true )
+		if( ea == false && player != null && player.FireEvent( 5, objA.m_uid, objB.m_uid, ea, twice ) == true )
 			ea = true;
 		m_eventSubObj = null;
 	}
@@ -2623,14 +2623,14 @@ public class Game
 		Scene scene = GetCurrentScene();
 		Player current = GetCurrentPlayer();
 		if( scene != null )
-			scene.FireEvent( 21, player._1, string.Empty, false, false, null );
+			scene.FireEvent( 21, player.m_uid, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__219( 21, player._1, string.Empty, false, false );
+			m_objs[i].FireEvent( 21, player.m_uid, string.Empty, false, false );
 
 		if( current != null )
-			current.__219( 21, player._1, string.Empty, false, false );
-		player.__219( 21, player._1, string.Empty, false, false );
+			current.FireEvent( 21, player.m_uid, string.Empty, false, false );
+		player.FireEvent( 21, player.m_uid, string.Empty, false, false );
 	}
 
 	public void FirePluginEvent( string name )
@@ -2640,11 +2640,11 @@ public class Game
 			scene.FireEvent( 23, name, string.Empty, false, false, null );
 		
 		for( int i = 0; i < m_objs.Length; i ++ )
-			m_objs[i].__219( 23, name, string.Empty, false, false );
+			m_objs[i].FireEvent( 23, name, string.Empty, false, false );
 
 		Player player = GetCurrentPlayer();
 		if( player != null )
-			player.__219( 23, name, string.Empty, false, false );
+			player.FireEvent( 23, name, string.Empty, false, false );
 	}
 
 	public void Update( )
@@ -2656,7 +2656,7 @@ public class Game
 			m_deltaTime = 0.025f;
 		m_time += m_deltaTime;
 		
-		if( m_cinematicPlayer.__23() == false )
+		if( m_cinematicPlayer.IsPlaying() == false )
 		{
 			if( Input.GetKeyDown( KeyCode.P ) || Input.GetKeyDown( KeyCode.Space ) )
 				m_isPaused = !m_isPaused;
@@ -2667,30 +2667,30 @@ public class Game
 		if( Input.GetKeyDown( KeyCode.Escape ) )
 			OpenMenu(true);
 		if( m_playingMusic != null )
-			m_playingMusic.__28( );
+			m_playingMusic.Update( );
 		if( m_otherMusic != null )
-			m_otherMusic.__28( );
+			m_otherMusic.Update( );
 		if( m_playingVoice != null )
-			m_playingVoice.__28();
+			m_playingVoice.Update();
 		for( int i = 0; i < m_playingSounds.Count; i ++ )
 		{
 			// Update returns true when the sound removed itself from the list, so the index steps
 			// back.
-			if( m_playingSounds[i].__28() )
+			if( m_playingSounds[i].Update() )
 				i --;
 		}
 		m_input.Update();
-		if( m_menuGame.__23() )
+		if( m_menuGame.IsOpen() )
 		{
 			m_menuGame.Update();
 		}
-		else if( m_cinematicPlayer.__23() )
+		else if( m_cinematicPlayer.IsPlaying() )
 		{
-			m_cinematicPlayer.__28();
+			m_cinematicPlayer.Update();
 		}
 		else
 		{
-			m_scenario.__28( );
+			m_scenario.Update( );
 			m_menuDialog.Update();
 			if( m_sceneIndex != -1 )
 				m_scenes[m_sceneIndex].Update();
@@ -2717,16 +2717,16 @@ public class Game
 
 	public void Draw( )
 	{
-		if( m_menuGame.__23() )
+		if( m_menuGame.IsOpen() )
 		{
 			m_menuGame.Draw();
-			if( m_menuGame.__211() && m_cursorSprite.m_material != null )
+			if( m_menuGame.ShowsCursor() && m_cursorSprite.m_material != null )
 				G.Device.Draw( m_cursorSprite.m_material, m_cursorSprite.m_rect, 1.0f );
 			return;
 		}
-		if( m_cinematicPlayer.__23() )
+		if( m_cinematicPlayer.IsPlaying() )
 		{
-			m_cinematicPlayer.__29();
+			m_cinematicPlayer.Draw();
 			return;
 		}
 
@@ -2758,14 +2758,14 @@ public class Game
 				}
 			}
 			// Scrolling is offered only when the player has more items than there are item slots.
-			bool canScroll = player != null && player._54.Count > m_itemSlotCount;
+			bool canScroll = player != null && player.m_inventory.Count > m_itemSlotCount;
 			bool canScrollLeft = false;
 			bool canScrollRight = false;
 			if( canScroll )
 			{
-				if( player._347 > 0 )
+				if( player.m_inventoryScroll > 0 )
 					canScrollLeft = true;
-				if( player._54.Count - player._347 > m_itemSlotCount )
+				if( player.m_inventory.Count - player.m_inventoryScroll > m_itemSlotCount )
 					canScrollRight = true;
 			}
 			int arrows = 0;
@@ -2795,9 +2795,9 @@ public class Game
 				G.Device.Draw( icon.m_material, m_slotRects[i], 1.0f );
 			}
 		}
-		else if( m_menuDialog.__23() )
+		else if( m_menuDialog.IsOpen() )
 		{
-			if( m_isSkipIconVisible && m_menuDialog._345 && m_menuDialog._250 == false && m_slotRects[m_slotRects.Length - 1].width > 0 )
+			if( m_isSkipIconVisible && m_menuDialog.m_offersChoices && m_menuDialog.m_isLocked == false && m_slotRects[m_slotRects.Length - 1].width > 0 )
 				G.Device.Draw( m_skipIconSprite.m_material, m_slotRects[m_slotRects.Length - 1], 1.0f );
 		}
 		else if( m_isInventoryLocked == false && m_slotRects[m_slotRects.Length - 1].width > 0 )
@@ -2809,14 +2809,14 @@ public class Game
 		}
 
 		if( player != null )
-			player.__29();
+			player.Draw();
 
 		// taken objects fly to the inventory
 		for( int i = 0; i < m_takers.Count; i ++ )
 		{
 			bool done = false;
 			Taker taker = m_takers[i];
-			if( taker.m_obj._389.m_texture == null )
+			if( taker.m_obj.m_icon.m_texture == null )
 				done = true;
 			else if( taker.m_startTime > 0f )
 			{
@@ -2830,7 +2830,7 @@ public class Game
 				int takerWidth = (int)( G.Game.m_iconWidth * 2 * scale );
 				int takerHeight = (int)( G.Game.m_iconHeight * 2 * scale );
 				Rectangle takerRect = new Rectangle( takerX - takerWidth / 2, takerY - takerHeight / 2, takerWidth, takerHeight );
-				G.Device.Draw( taker.m_obj._389.m_material, takerRect, 1f - progress );
+				G.Device.Draw( taker.m_obj.m_icon.m_material, takerRect, 1f - progress );
 				if( progress == 1f )
 					done = true;
 			}
@@ -2864,7 +2864,7 @@ public class Game
 		if( IsLocked() == false )
 		{
 			// labels first in order to hide objects behind texts
-			if( scene != null && m_menuDialog.__23() == false )
+			if( scene != null && m_menuDialog.IsOpen() == false )
 			{
 				label = scene.FindLabelAt( m_sceneX, m_sceneY, true );
 				if( label != null )
@@ -2874,7 +2874,7 @@ public class Game
 			// objects
 			if( label == null )
 			{
-				if( scene != null && m_menuDialog.__23() == false )
+				if( scene != null && m_menuDialog.IsOpen() == false )
 				{
 					SceneObj so = scene.FindSceneObjAt( m_sceneX, m_sceneY, m_heldItem == null );
 					if( so != null )
@@ -2886,19 +2886,19 @@ public class Game
 				
 				// look for emanations
 				if( objHov == null && player != null )
-					objHov = player.__231( m_screenX, m_screenY );
+					objHov = player.FindItemAt( m_screenX, m_screenY );
 				
 				if( objHov != null )
 				{
 					if( subObjHov == null || subObjHov.m_title.GetText() == string.Empty )
-						commandText = objHov._386.GetText();
+						commandText = objHov.m_title.GetText();
 					else
 						commandText = subObjHov.m_title.GetText();
 				}
 			}
 			
 			// labels later in order to avoid hide object texts
-			if( label == null && objHov == null && scene != null && m_menuDialog.__23() == false )
+			if( label == null && objHov == null && scene != null && m_menuDialog.IsOpen() == false )
 			{
 				label = scene.FindLabelAt(m_sceneX, m_sceneY, false);
 				if( label != null )
@@ -2906,15 +2906,15 @@ public class Game
 			}
 
 			// players
-			if( label == null && objHov == null && scene != null && m_menuDialog.__23() == false )
+			if( label == null && objHov == null && scene != null && m_menuDialog.IsOpen() == false )
 			{
 				playerHov = FindPartyPlayerAt( m_screenX, m_screenY );
-				if( playerHov != null && playerHov._397 != null )
-					commandText = playerHov._397._386.GetText();
+				if( playerHov != null && playerHov.m_obj != null )
+					commandText = playerHov.m_obj.m_title.GetText();
 			}
 
 			// doors
-			if( objHov == null && label == null && playerHov == null && scene != null && m_menuDialog.__23() == false )
+			if( objHov == null && label == null && playerHov == null && scene != null && m_menuDialog.IsOpen() == false )
 			{
 				door = scene.FindDoorAt(m_sceneX, m_sceneY);
 				if( door != null )
@@ -2930,7 +2930,7 @@ public class Game
 		{
 			toolRect = m_cursorSprite.m_rect;
 			
-			if( isUIVisible == false && m_menuDialog.__23() == false )
+			if( isUIVisible == false && m_menuDialog.IsOpen() == false )
 				toolImage = m_cursorInactiveSprite.m_material;
 			else if( commandText == string.Empty )
 				toolImage = m_cursorSprite.m_material;
@@ -2950,34 +2950,34 @@ public class Game
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else if( label != null )
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else if( playerHov != null )
 			{
 				has = true;
 				commandText =
-					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else
 				commandText =
-					Localization.UseVerb.GetText() + " « " + m_heldItem._386.GetText() + " » " +
+					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText();
 			
 			if( has == true )
 			{
-				if( m_heldItem._390 == null )
+				if( m_heldItem.m_hoverIcon == null )
 				{
-					toolImage = m_heldItem._389.m_material;
-					toolRect = m_heldItem._389.m_rect;
+					toolImage = m_heldItem.m_icon.m_material;
+					toolRect = m_heldItem.m_icon.m_rect;
 					toolRect.x += toolRect.width / 2;
 					toolRect.y += toolRect.height / 2;
 					float znv = 1f - Mathf.Sin( m_time * 5 ) * 0.05f;
@@ -2990,14 +2990,14 @@ public class Game
 				}
 				else
 				{
-					toolImage = m_heldItem._390.m_material;
-					toolRect = m_heldItem._390.m_rect;
+					toolImage = m_heldItem.m_hoverIcon.m_material;
+					toolRect = m_heldItem.m_hoverIcon.m_rect;
 				}
 			}
 			else
 			{
-				toolImage = m_heldItem._389.m_material;
-				toolRect = m_heldItem._389.m_rect;
+				toolImage = m_heldItem.m_icon.m_material;
+				toolRect = m_heldItem.m_icon.m_rect;
 			}
 		}
 		// The cursor rectangle is raised by half its height.
@@ -3062,19 +3062,19 @@ public class Game
 				if( m_fadeSwitchesScene )
 				{
 					ChangeScene( m_fadeName, m_fadeCallsEnterExitEvents, m_fadeCallsSwitchEvent );
-					if( m_fadeRestoresPosition && player != null && player._422 != null )
+					if( m_fadeRestoresPosition && player != null && player.m_sceneObj != null )
 					{
 						if( player.m_lastX1K != -1 )
 						{
-							player._422.m_x1K = player.m_lastX1K;
+							player.m_sceneObj.m_x1K = player.m_lastX1K;
 							// The 1K coordinates divided by 16000 give the grid cell.
-							player._422.m_column = player._422.m_x1K / 16000;
+							player.m_sceneObj.m_column = player.m_sceneObj.m_x1K / 16000;
 						}
 
 						if( player.m_lastY1K != -1 )
 						{
-							player._422.m_y1K = player.m_lastY1K;
-							player._422.m_row = player._422.m_y1K / 16000;
+							player.m_sceneObj.m_y1K = player.m_lastY1K;
+							player.m_sceneObj.m_row = player.m_sceneObj.m_y1K / 16000;
 						}
 					}
 				}
@@ -3171,7 +3171,7 @@ public class Game
 					m_musicFadeElapsed = m_musicFadeDuration;
 				float copyval = m_musicFadeElapsed / m_musicFadeDuration;
 				float newval = m_musicFadeFrom + ( m_musicFadeTo - m_musicFadeFrom ) * copyval;
-				m_playingMusic.__477( newval );
+				m_playingMusic.SetVolume( newval );
 				if( m_musicFadeElapsed == m_musicFadeDuration )
 				{
 					// Mode 1 fades out to silence and stops the music; mode 2 only ends at the

@@ -73,7 +73,7 @@ public class Goal
 			}
 		}
 		StateIndex = index;
-		States[StateIndex].EnterScript.__323();
+		States[StateIndex].EnterScript.Run();
 	}
 
 	public void Stop()
@@ -96,12 +96,12 @@ public class Goal
 		{
 			OnChanged();
 			Locked = true;
-			States[StateIndex].ExitScript.__323();
+			States[StateIndex].ExitScript.Run();
 			Locked = false;
 			StateIndex = index;
 			if (StateIndex != -1)
 			{
-				States[StateIndex].EnterScript.__323();
+				States[StateIndex].EnterScript.Run();
 			}
 		}
 	}
@@ -594,7 +594,7 @@ public class InputManager
 				DownTime = G.Game.m_time;
 				isClick = true;
 			}
-			if (G.Game.m_isDebug && G.Game.m_menuDialog.__23() && G.Game.m_menuDialog._40 != null && (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X)))
+			if (G.Game.m_isDebug && G.Game.m_menuDialog.IsOpen() && G.Game.m_menuDialog.m_speaker != null && (Input.GetKey(KeyCode.Z) || Input.GetKeyDown(KeyCode.X)))
 			{
 				isSkip = true;
 			}
@@ -607,7 +607,7 @@ public class InputManager
 				G.Game.OpenMenu(escapeKey: false);
 				return;
 			}
-			if (G.Game.m_isDebug && G.Game.m_menuDialog.__23() && G.Game.m_menuDialog._40 != null && Input.touchCount == 3)
+			if (G.Game.m_isDebug && G.Game.m_menuDialog.IsOpen() && G.Game.m_menuDialog.m_speaker != null && Input.touchCount == 3)
 			{
 				isSkip = true;
 			}
@@ -753,10 +753,10 @@ public class InputManager
 		G.Game.m_cursorSprite.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
 		if (G.Game.m_heldItem != null)
 		{
-			G.Game.m_heldItem._389.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
-			if (G.Game.m_heldItem._390 != null)
+			G.Game.m_heldItem.m_icon.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
+			if (G.Game.m_heldItem.m_hoverIcon != null)
 			{
-				G.Game.m_heldItem._390.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
+				G.Game.m_heldItem.m_hoverIcon.Set(ScreenX - G.Game.m_iconWidth / 2, ScreenY - G.Game.m_iconHeight / 2, G.Game.m_iconWidth, G.Game.m_iconHeight);
 			}
 		}
 		// The primary click takes priority; the alternate action runs only when there was no click
@@ -771,8 +771,8 @@ public class InputManager
 		}
 		if (isSkip)
 		{
-			G.Game.m_menuDialog._40.NextSpeechPage();
-			G.Game.m_menuDialog._346 = -1;
+			G.Game.m_menuDialog.m_speaker.NextSpeechPage();
+			G.Game.m_menuDialog.m_overChoice = -1;
 		}
 		if (isClick)
 		{
@@ -781,7 +781,7 @@ public class InputManager
 				Player player = G.Game.GetCurrentPlayer();
 				if (player != null)
 				{
-					player.__232();
+					player.ClearRoute();
 				}
 			}
 		}
@@ -793,7 +793,7 @@ public class InputManager
 				Point point = new Point(SceneX, SceneY);
 				scene.ViewToWorld(ref point);
 				Player player = G.Game.GetCurrentPlayer();
-				SceneObj sceneObj = player._422;
+				SceneObj sceneObj = player.m_sceneObj;
 				SceneCell sceneCell = sceneObj.FindNearestWalkableCell(point.x, point.y);
 				if (sceneCell != null && router.FindPath(sceneObj.m_x1K, sceneObj.m_y1K, sceneObj.m_column, sceneObj.m_row, sceneCell.GetPixelX(), sceneCell.GetPixelY()) == 1)
 				{
@@ -809,27 +809,27 @@ public class InputManager
 		{
 			return;
 		}
-		if (G.Game.m_cinematicPlayer.__23())
+		if (G.Game.m_cinematicPlayer.IsPlaying())
 		{
-			if (!isTouch && !G.Game.IsLocked() && G.Game.m_cinematicPlayer._9._6)
+			if (!isTouch && !G.Game.IsLocked() && G.Game.m_cinematicPlayer.m_cinematic.m_isSkippable)
 			{
-				G.Game.m_cinematicPlayer.__26();
+				G.Game.m_cinematicPlayer.Skip();
 			}
 			return;
 		}
-		if (G.Game.m_menuGame.__23())
+		if (G.Game.m_menuGame.IsOpen())
 		{
 			if (!isTouch)
 			{
-				G.Game.m_menuGame.__210(ScreenX, ScreenY);
+				G.Game.m_menuGame.Click(ScreenX, ScreenY);
 			}
 			return;
 		}
-		if (G.Game.m_menuDialog.__23())
+		if (G.Game.m_menuDialog.IsOpen())
 		{
 			if (!isTouch)
 			{
-				G.Game.m_menuDialog.__210(ScreenX, ScreenY);
+				G.Game.m_menuDialog.Click(ScreenX, ScreenY);
 			}
 			return;
 		}
@@ -839,13 +839,13 @@ public class InputManager
 			return;
 		}
 		Player player = G.Game.GetCurrentPlayer();
-		if (player == null || player._422 == null)
+		if (player == null || player.m_sceneObj == null)
 		{
 			return;
 		}
 		if (!isTouch && !scene.FireClickEvents())
 		{
-			player.__233();
+			player.FireClickEvents();
 		}
 		if (!G.Game.IsUIVisible())
 		{
@@ -877,15 +877,15 @@ public class InputManager
 		{
 			if (G.Game.m_slotRects[0].Contains(ScreenX, ScreenY))
 			{
-				player._347--;
-				player.__230();
+				player.m_inventoryScroll--;
+				player.ClampInventoryScroll();
 				LastScrollTime = G.Game.m_time;
 				return;
 			}
 			if (G.Game.m_slotRects[G.Game.m_itemSlotCount + 1].Contains(ScreenX, ScreenY))
 			{
-				player._347++;
-				player.__230();
+				player.m_inventoryScroll++;
+				player.ClampInventoryScroll();
 				LastScrollTime = G.Game.m_time;
 				return;
 			}
@@ -897,16 +897,16 @@ public class InputManager
 		}
 		if (ScreenY > G.Game.m_viewRect.height - G.Game.m_iconHeight && G.Game.m_isInventoryOpen)
 		{
-			Obj obj = player.__231(ScreenX, ScreenY);
+			Obj obj = player.FindItemAt(ScreenX, ScreenY);
 			if (obj != null)
 			{
 				if (G.Game.m_heldItem == null)
 				{
 					G.Game.m_heldItem = obj;
-					G.Game.m_heldItem._389.Set(0, 0, 0, 0);
-					if (G.Game.m_heldItem._390 != null)
+					G.Game.m_heldItem.m_icon.Set(0, 0, 0, 0);
+					if (G.Game.m_heldItem.m_hoverIcon != null)
 					{
-						G.Game.m_heldItem._390.Set(0, 0, 0, 0);
+						G.Game.m_heldItem.m_hoverIcon.Set(0, 0, 0, 0);
 					}
 				}
 				else if (!isTouch && obj != G.Game.m_heldItem)
@@ -925,11 +925,11 @@ public class InputManager
 			{
 				if (G.Game.m_heldItem == null)
 				{
-					G.Game.SwitchPlayer(otherPlayer._1);
+					G.Game.SwitchPlayer(otherPlayer.m_uid);
 				}
-				else if (otherPlayer._397 != null)
+				else if (otherPlayer.m_obj != null)
 				{
-					CallUseEvent(player, G.Game.m_heldItem, otherPlayer._397, null, null, twice: false, null);
+					CallUseEvent(player, G.Game.m_heldItem, otherPlayer.m_obj, null, null, twice: false, null);
 				}
 				return;
 			}
@@ -937,7 +937,7 @@ public class InputManager
 			{
 				G.Game.m_heldItem = null;
 				G.Game.m_isInventoryOpen = false;
-				G.Game.m_menuGame.__1(1, exitPop: false, G.Game.m_isSaveMenuLocked, exitMenu: false);
+				G.Game.m_menuGame.Show(1, exitPop: false, G.Game.m_isSaveMenuLocked, exitMenu: false);
 				return;
 			}
 			if (G.Game.m_slotRects[0].Contains(ScreenX, ScreenY))
@@ -946,8 +946,8 @@ public class InputManager
 				{
 					G.Game.m_heldItem = null;
 				}
-				player._347--;
-				player.__230();
+				player.m_inventoryScroll--;
+				player.ClampInventoryScroll();
 				return;
 			}
 			if (G.Game.m_slotRects[G.Game.m_itemSlotCount + 1].Contains(ScreenX, ScreenY))
@@ -956,8 +956,8 @@ public class InputManager
 				{
 					G.Game.m_heldItem = null;
 				}
-				player._347++;
-				player.__230();
+				player.m_inventoryScroll++;
+				player.ClampInventoryScroll();
 				return;
 			}
 			if (G.IsTouchMode)
@@ -990,7 +990,7 @@ public class InputManager
 				if (sceneObj != null)
 				{
 					subObj = scene.FindSubObjAt(sceneObj, SceneX, SceneY);
-					if (sceneObj == player._422)
+					if (sceneObj == player.m_sceneObj)
 					{
 						if (G.Game.m_heldItem != null)
 						{
@@ -1005,10 +1005,10 @@ public class InputManager
 							// A null cell means no approach spot applies, so the action runs in
 							// place. Otherwise the player walks to the cell and a message runs the
 							// action on arrival.
-							SceneCell sceneCell = player._422.FindApproachCell(sceneObj.m_obj);
+							SceneCell sceneCell = player.m_sceneObj.FindApproachCell(sceneObj.m_obj);
 							if (sceneCell == null)
 							{
-								player._422.CancelWalk(false);
+								player.m_sceneObj.CancelWalk(false);
 								G.Game.FireTouchEvent(sceneObj.m_obj, subObj);
 							}
 							else
@@ -1022,12 +1022,12 @@ public class InputManager
 								// no condition (m_objBoxId == 0) or its condition holds.
 								if (sceneCell.m_objBoxId == 0 || G.Game.IsBoxStarted(sceneCell.m_objBoxId))
 								{
-									message.m_anim = player._397.__218(sceneCell.m_objAnim);
+									message.m_anim = player.m_obj.FindAnim(sceneCell.m_objAnim);
 									message.m_direction = sceneCell.m_objDir;
 								}
 								message.m_triggerFrame = -2;
 								message.m_stage = 1;
-								player._422.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, ignoreLock: true);
+								player.m_sceneObj.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, ignoreLock: true);
 							}
 						}
 						else
@@ -1046,10 +1046,10 @@ public class InputManager
 			{
 				if (G.Game.m_heldItem == null)
 				{
-					SceneCell labelCell = player._422.FindApproachCell(sceneLabel);
+					SceneCell labelCell = player.m_sceneObj.FindApproachCell(sceneLabel);
 					if (labelCell == null)
 					{
-						player._422.CancelWalk(false);
+						player.m_sceneObj.CancelWalk(false);
 						scene.FireLabelEvent(sceneLabel);
 					}
 					else
@@ -1060,12 +1060,12 @@ public class InputManager
 						labelMessage.m_label = sceneLabel;
 						if (labelCell.m_labelBoxId == 0 || G.Game.IsBoxStarted(labelCell.m_labelBoxId))
 						{
-							labelMessage.m_anim = player._397.__218(labelCell.m_labelAnim);
+							labelMessage.m_anim = player.m_obj.FindAnim(labelCell.m_labelAnim);
 							labelMessage.m_direction = labelCell.m_labelDir;
 						}
 						labelMessage.m_triggerFrame = -2;
 						labelMessage.m_stage = 1;
-						player._422.WalkTo(labelCell.GetPixelX(), labelCell.GetPixelY(), labelMessage, ignoreLock: true);
+						player.m_sceneObj.WalkTo(labelCell.GetPixelX(), labelCell.GetPixelY(), labelMessage, ignoreLock: true);
 					}
 				}
 				else
@@ -1082,10 +1082,10 @@ public class InputManager
 				SceneDoor sceneDoor = scene.FindDoorAt(SceneX, SceneY);
 				if (sceneDoor != null)
 				{
-					SceneCell doorCell = player._422.FindApproachCell(sceneDoor);
+					SceneCell doorCell = player.m_sceneObj.FindApproachCell(sceneDoor);
 					if (doorCell == null)
 					{
-						player._422.CancelWalk(false);
+						player.m_sceneObj.CancelWalk(false);
 						scene.FireDoorEvent(sceneDoor);
 					}
 					else
@@ -1096,30 +1096,30 @@ public class InputManager
 						doorMessage.m_door = sceneDoor;
 						if (doorCell.m_doorBoxId == 0 || G.Game.IsBoxStarted(doorCell.m_doorBoxId))
 						{
-							doorMessage.m_anim = player._397.__218(doorCell.m_doorAnim);
+							doorMessage.m_anim = player.m_obj.FindAnim(doorCell.m_doorAnim);
 							doorMessage.m_direction = doorCell.m_doorDir;
 						}
 						doorMessage.m_triggerFrame = -2;
 						doorMessage.m_stage = 1;
-						player._422.WalkTo(doorCell.GetPixelX(), doorCell.GetPixelY(), doorMessage, ignoreLock: true);
+						player.m_sceneObj.WalkTo(doorCell.GetPixelX(), doorCell.GetPixelY(), doorMessage, ignoreLock: true);
 					}
 					return;
 				}
 				Point point = new Point(SceneX, SceneY);
 				scene.ViewToWorld(ref point);
 				scene.MarkWalk(point.x, point.y);
-				player._422.WalkTo(point.x, point.y, null, ignoreLock: true);
+				player.m_sceneObj.WalkTo(point.x, point.y, null, ignoreLock: true);
 			}
 		}
 	}
 
 	private void OnAltAction()
 	{
-		// A right click closes m_menuDialog only when _345 is set and _250 is not; otherwise it toggles
+		// A right click closes m_menuDialog only when m_offersChoices is set and _250 is not; otherwise it toggles
 		// the inventory in a playable scene.
-		if (G.Game.m_menuDialog.__23() && G.Game.m_menuDialog._345)
+		if (G.Game.m_menuDialog.IsOpen() && G.Game.m_menuDialog.m_offersChoices)
 		{
-			if (!G.Game.m_menuDialog._250)
+			if (!G.Game.m_menuDialog.m_isLocked)
 			{
 				G.Game.m_menuDialog.Quit();
 			}
@@ -1127,7 +1127,7 @@ public class InputManager
 		else if (G.Game.GetCurrentScene() != null)
 		{
 			Player player = G.Game.GetCurrentPlayer();
-			if (player != null && player._422 != null && G.Game.IsUIVisible() && !G.Game.m_isInventoryLocked)
+			if (player != null && player.m_sceneObj != null && G.Game.IsUIVisible() && !G.Game.m_isInventoryLocked)
 			{
 				G.Game.m_isInventoryOpen = !G.Game.m_isInventoryOpen;
 			}
@@ -1138,10 +1138,10 @@ public class InputManager
 	{
 		SceneCell sceneCell = null;
 		// When objTrg is null, the label is used as the target.
-		sceneCell = ((objTrg == null) ? player._422.FindUseCell(labelTrg, objCursor) : player._422.FindUseCell(objTrg, objCursor));
+		sceneCell = ((objTrg == null) ? player.m_sceneObj.FindUseCell(labelTrg, objCursor) : player.m_sceneObj.FindUseCell(objTrg, objCursor));
 		if (sceneCell == null)
 		{
-			player._422.CancelWalk(false);
+			player.m_sceneObj.CancelWalk(false);
 			G.Game.m_heldItem = null;
 			if (objTrg != null)
 			{
@@ -1173,18 +1173,18 @@ public class InputManager
 		{
 			if (sceneCell.m_useLabelBoxId == 0 || G.Game.IsBoxStarted(sceneCell.m_useLabelBoxId))
 			{
-				message.m_anim = player._397.__218(sceneCell.m_useLabelAnim);
+				message.m_anim = player.m_obj.FindAnim(sceneCell.m_useLabelAnim);
 				message.m_direction = sceneCell.m_useLabelDir;
 			}
 		}
 		else if (sceneCell.m_useObjBoxId == 0 || G.Game.IsBoxStarted(sceneCell.m_useObjBoxId))
 		{
-			message.m_anim = player._397.__218(sceneCell.m_useObjAnim);
+			message.m_anim = player.m_obj.FindAnim(sceneCell.m_useObjAnim);
 			message.m_direction = sceneCell.m_useObjDir;
 		}
 		message.m_triggerFrame = -2;
 		message.m_stage = 1;
-		player._422.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, ignoreLock: true);
+		player.m_sceneObj.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, ignoreLock: true);
 	}
 }
 

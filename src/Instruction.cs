@@ -786,7 +786,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Passes every listed box id to the box store's __27. Each id must parse as int. Always true
+	/// Passes every listed box id to the box store's Resolve. Each id must parse as int. Always true
 	/// once at least one id is given.
 	/// </summary>
 	public bool __342()
@@ -797,14 +797,14 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			G.Game.m_scenario.__27(int.Parse(_614[i]));
+			G.Game.m_scenario.Resolve(int.Parse(_614[i]));
 		}
 		return true;
 	}
 
 	/// <summary>
-	/// Settles a destiny box. The box must exist, be of type DESTINY and be started (_293). On
-	/// success it is resolved and its outcome list _442 is reduced to exactly one box.
+	/// Settles a destiny box. The box must exist, be of type DESTINY and be started (m_isStarted). On
+	/// success it is resolved and its outcome list m_nextBoxes is reduced to exactly one box.
 	/// </summary>
 	public bool __343()
 	{
@@ -812,46 +812,46 @@ public class Instruction
 		{
 			return false;
 		}
-		Box box = G.Game.m_scenario.__245(int.Parse(_614[0]));
-		if (box == null || box._55 != Box.TYPE.DESTINY)
+		Box box = G.Game.m_scenario.FindBox(int.Parse(_614[0]));
+		if (box == null || box.m_type != Box.TYPE.DESTINY)
 		{
 			return false;
 		}
-		if (!box._293)
+		if (!box.m_isStarted)
 		{
 			// Builds a comma-separated list of the ids of prerequisite boxes that are not
 			// resolved. The list is written to both logs so a failing script shows what blocks the
 			// box.
 			string text = string.Empty;
-			for (int i = 0; i < box._441.Length; i++)
+			for (int i = 0; i < box.m_waitsOn.Length; i++)
 			{
-				if (!box._441[i]._446)
+				if (!box.m_waitsOn[i].m_isResolved)
 				{
-					text = text + box._441[i]._34 + ",";
+					text = text + box.m_waitsOn[i].m_id + ",";
 				}
 			}
-			string text2 = "destiny failed (box not started) #" + box._34 + "/" + text;
+			string text2 = "destiny failed (box not started) #" + box.m_id + "/" + text;
 			G.Log(text2);
 			G.Game.Log(text2);
 			return false;
 		}
-		G.Game.Log("destiny ok #" + box._34);
+		G.Game.Log("destiny ok #" + box.m_id);
 		Box box2 = null;
 		if (_614.Length > 1)
 		{
-			box2 = G.Game.m_scenario.__245(int.Parse(_614[1]));
+			box2 = G.Game.m_scenario.FindBox(int.Parse(_614[1]));
 		}
 		// With no explicit outcome id, or one that does not exist, an outcome is picked at random
 		// from the box's current candidates. An empty candidate list would make the index out of
 		// range.
 		if (box2 == null)
 		{
-			box2 = box._442[G.Random(box._442.Length)];
+			box2 = box.m_nextBoxes[G.Random(box.m_nextBoxes.Length)];
 		}
-		// __27 is called before _442 is replaced, so it still sees the full candidate list.
-		box.__27();
-		box._442 = new Box[1];
-		box._442[0] = box2;
+		// Resolve is called before m_nextBoxes is replaced, so it still sees the full candidate list.
+		box.Resolve();
+		box.m_nextBoxes = new Box[1];
+		box.m_nextBoxes[0] = box2;
 		return true;
 	}
 
@@ -866,8 +866,8 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Box box = G.Game.m_scenario.__245(int.Parse(_614[i]));
-			if (box != null && box._446)
+			Box box = G.Game.m_scenario.FindBox(int.Parse(_614[i]));
+			if (box != null && box.m_isResolved)
 			{
 				return true;
 			}
@@ -886,8 +886,8 @@ public class Instruction
 		}
 		for (int i = 0; i < _614.Length; i++)
 		{
-			Box box = G.Game.m_scenario.__245(int.Parse(_614[i]));
-			if (box != null && box._293 && !box._446)
+			Box box = G.Game.m_scenario.FindBox(int.Parse(_614[i]));
+			if (box != null && box.m_isStarted && !box.m_isResolved)
 			{
 				return true;
 			}
@@ -946,10 +946,10 @@ public class Instruction
 		Cinematic cinematic = G.Game.FindCinematic(_609[0]);
 		if (cinematic != null)
 		{
-			return G.Game.m_cinematicPlayer.__25(cinematic);
+			return G.Game.m_cinematicPlayer.Play(cinematic);
 		}
-		bool flag = _50.__324();
-		// With no duration, or when __324 reports false, the switch happens at once. Otherwise a
+		bool flag = _50.IsBoxInactive();
+		// With no duration, or when IsBoxInactive reports false, the switch happens at once. Otherwise a
 		// fade is started and the scene changes when it reaches its midpoint.
 		if (_614.Length == 0 || !flag)
 		{
@@ -1530,7 +1530,7 @@ public class Instruction
 		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
-			goal = _50._369;
+			goal = _50.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
@@ -1574,7 +1574,7 @@ public class Instruction
 		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
-			goal = _50._369;
+			goal = _50.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
@@ -1605,7 +1605,7 @@ public class Instruction
 		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
-			goal = _50._369;
+			goal = _50.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
@@ -1637,7 +1637,7 @@ public class Instruction
 		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
-			goal = _50._369;
+			goal = _50.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
@@ -1670,7 +1670,7 @@ public class Instruction
 		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
-			goal = _50._369;
+			goal = _50.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
@@ -1701,7 +1701,7 @@ public class Instruction
 		Goal goal = ((_614.Length == 0 || _614[0].Length == 0) ? null : scene.FindGoal(_614[0]));
 		if (goal == null)
 		{
-			goal = _50._369;
+			goal = _50.goal;
 		}
 		if (goal == null)
 		{
@@ -1728,7 +1728,7 @@ public class Instruction
 		for (int i = 0; i < G.Game.m_objs.Length; i++)
 		{
 			Obj obj = G.Game.m_objs[i];
-			obj._386.m_sub = 0;
+			obj.m_title.m_sub = 0;
 		}
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
@@ -1745,14 +1745,14 @@ public class Instruction
 				sceneObj.m_walkAnim = "WALK";
 				sceneObj.SetDir(1);
 				sceneObj.CancelWalk(false);
-				G.Game.SetObjVisible(scene.m_uid, sceneObj.m_obj._1, true);
+				G.Game.SetObjVisible(scene.m_uid, sceneObj.m_obj.m_uid, true);
 			}
 		}
 		return true;
 	}
 
 	/// <summary>
-	/// Clears the killed flag (_396) on the listed objects. Unknown names are skipped. Nothing is
+	/// Clears the killed flag (m_isKilled) on the listed objects. Unknown names are skipped. Nothing is
 	/// reloaded here, unlike reviveNow.
 	/// </summary>
 	public bool __375()
@@ -1765,9 +1765,9 @@ public class Instruction
 		{
 			string text = _610[i];
 			Obj obj = G.Game.FindObj(text);
-			if (obj != null && obj._396)
+			if (obj != null && obj.m_isKilled)
 			{
-				obj._396 = false;
+				obj.m_isKilled = false;
 			}
 		}
 		return true;
@@ -1790,10 +1790,10 @@ public class Instruction
 		{
 			string text = _610[i];
 			Obj obj = G.Game.FindObj(text);
-			if (obj != null && obj._396)
+			if (obj != null && obj.m_isKilled)
 			{
-				obj._396 = false;
-				obj.__53(asset, G.Game.GetCurrentScene());
+				obj.m_isKilled = false;
+				obj.LoadContent(asset, G.Game.GetCurrentScene());
 			}
 		}
 		asset.Close();
@@ -1810,9 +1810,9 @@ public class Instruction
 		{
 			string text = _610[i];
 			Obj obj = G.Game.FindObj(text);
-			if (obj != null && !obj._396)
+			if (obj != null && !obj.m_isKilled)
 			{
-				obj._396 = true;
+				obj.m_isKilled = true;
 			}
 		}
 		return true;
@@ -1833,10 +1833,10 @@ public class Instruction
 			string text = _610[i];
 			G.Game.SetObjVisible(string.Empty, text, false);
 			Obj obj = G.Game.FindObj(text);
-			if (obj != null && !obj._396)
+			if (obj != null && !obj.m_isKilled)
 			{
-				obj._396 = true;
-				obj.__54(null, null);
+				obj.m_isKilled = true;
+				obj.UnloadContent(null, null);
 			}
 		}
 		return true;
@@ -2444,7 +2444,7 @@ public class Instruction
 			}
 			if (dialog != null)
 			{
-				message.m_dialogUid = dialog._1;
+				message.m_dialogUid = dialog.m_uid;
 				// The sentence index is in the third argument when a target object is given, and
 				// in the fourth otherwise, where the third is the direction.
 				message.m_sentenceId = ((_610.Length >= 2) ? ((_614.Length >= 3) ? int.Parse(_614[2]) : 0) : ((_614.Length < 4) ? 0 : int.Parse(_614[3])));
@@ -2573,7 +2573,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Anim anim = sceneObj.m_obj.__218(_614[0]);
+		Anim anim = sceneObj.m_obj.FindAnim(_614[0]);
 		if (anim != null)
 		{
 			sceneObj.SetAnim(anim);
@@ -2873,7 +2873,7 @@ public class Instruction
 		Anim anim = null;
 		if (_614.Length > 2)
 		{
-			anim = sceneObj.m_obj.__218(_614[2]);
+			anim = sceneObj.m_obj.FindAnim(_614[2]);
 			if (anim != null)
 			{
 				flag = true;
@@ -2955,7 +2955,7 @@ public class Instruction
 		}
 		// Colour is parsed from the upper-cased text by G.ParseColor. 255, 255, 255 is passed alongside
 		// it, and no argument passes the empty string.
-		obj._385 = G.ParseColor((_614.Length == 0) ? string.Empty : _614[0].ToUpper(), 255, 255, 255);
+		obj.m_textColor = G.ParseColor((_614.Length == 0) ? string.Empty : _614[0].ToUpper(), 255, 255, 255);
 		return true;
 	}
 
@@ -2970,7 +2970,7 @@ public class Instruction
 		{
 			return false;
 		}
-		obj._386.m_sub = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
+		obj.m_title.m_sub = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
 		return true;
 	}
 
@@ -3002,12 +3002,12 @@ public class Instruction
 			return false;
 		}
 		// True when the numbered sentence has been said. A missing dialog or sentence is false.
-		Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
+		Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
 		if (sentence == null)
 		{
 			return false;
 		}
-		return sentence._52;
+		return sentence.m_wasSaid;
 	}
 
 	public bool __419()
@@ -3021,13 +3021,13 @@ public class Instruction
 		{
 			return false;
 		}
-		// Only sentences marked as choices (_35) report whether they are shown.
-		Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
-		if (sentence == null || !sentence._35)
+		// Only sentences marked as choices (m_isChoice) report whether they are shown.
+		Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
+		if (sentence == null || !sentence.m_isChoice)
 		{
 			return false;
 		}
-		return sentence._51;
+		return sentence.m_isShown;
 	}
 
 	public bool __420()
@@ -3039,32 +3039,32 @@ public class Instruction
 		Dialog dialog = G.Game.FindDialog(_611[0]);
 		if (dialog != null)
 		{
-			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
-			if (sentence != null && sentence._35)
+			Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
+			if (sentence != null && sentence.m_isChoice)
 			{
-				sentence._51 = true;
-				Box box = G.Game.m_scenario.__245(sentence.m_onShow);
+				sentence.m_isShown = true;
+				Box box = G.Game.m_scenario.FindBox(sentence.m_onShow);
 				// Showing a choice may resolve its linked puzzle box. An unstarted box fails the
 				// command and logs which prerequisites are still open. The choice stays shown
 				// anyway.
-				if (box != null && box._55 == Box.TYPE.PUZZLE)
+				if (box != null && box.m_type == Box.TYPE.PUZZLE)
 				{
-					if (box._293)
+					if (box.m_isStarted)
 					{
-						box.__27();
-						G.Game.Log("success ok from ShowChoice #" + box._34);
+						box.Resolve();
+						G.Game.Log("success ok from ShowChoice #" + box.m_id);
 					}
 					else
 					{
 						string text = string.Empty;
-						for (int i = 0; i < box._441.Length; i++)
+						for (int i = 0; i < box.m_waitsOn.Length; i++)
 						{
-							if (!box._441[i]._446)
+							if (!box.m_waitsOn[i].m_isResolved)
 							{
-								text = text + box._441[i]._34 + ",";
+								text = text + box.m_waitsOn[i].m_id + ",";
 							}
 						}
-						string text2 = "success failed from ShowChoice (box not started) #" + box._34 + "/" + text;
+						string text2 = "success failed from ShowChoice (box not started) #" + box.m_id + "/" + text;
 						G.Log(text2);
 						G.Game.Log(text2);
 						return false;
@@ -3084,10 +3084,10 @@ public class Instruction
 		Dialog dialog = G.Game.FindDialog(_611[0]);
 		if (dialog != null)
 		{
-			Sentence sentence = dialog._29.__33(int.Parse(_614[0]));
-			if (sentence != null && sentence._35)
+			Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
+			if (sentence != null && sentence.m_isChoice)
 			{
-				sentence._51 = false;
+				sentence.m_isShown = false;
 			}
 		}
 		return true;
@@ -3118,7 +3118,7 @@ public class Instruction
 			return false;
 		}
 		// True when the current sub-choice number, compared as text, matches any argument.
-		string text = G.Game.m_menuDialog._349.ToString();
+		string text = G.Game.m_menuDialog.m_subChoice.ToString();
 		for (int i = 0; i < _614.Length; i++)
 		{
 			if (_614[i] == text)
@@ -3131,7 +3131,7 @@ public class Instruction
 
 	public bool __425()
 	{
-		return G.Game.m_menuDialog.__23();
+		return G.Game.m_menuDialog.IsOpen();
 	}
 
 	public bool __426()
@@ -3161,7 +3161,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _612.Length; i++)
 		{
-			if (_612[i] == G.Game.m_players[G.Game.m_playerIndex]._1)
+			if (_612[i] == G.Game.m_players[G.Game.m_playerIndex].m_uid)
 			{
 				return true;
 			}
@@ -3180,14 +3180,14 @@ public class Instruction
 		{
 			return false;
 		}
-		player._397 = G.Game.FindObj(_610[0]);
-		player._422 = null;
+		player.m_obj = G.Game.FindObj(_610[0]);
+		player.m_sceneObj = null;
 		Scene scene = G.Game.GetCurrentScene();
 		// Only the active player in a loaded scene gets its scene object rebound and the scene
 		// refreshed. Others update when they become active.
-		if (scene != null && player == G.Game.GetCurrentPlayer() && player._397 != null)
+		if (scene != null && player == G.Game.GetCurrentPlayer() && player.m_obj != null)
 		{
-			player._422 = scene.FindSceneObj(player._397);
+			player.m_sceneObj = scene.FindSceneObj(player.m_obj);
 			scene.CentreOnPlayer();
 		}
 		return true;
@@ -3233,8 +3233,8 @@ public class Instruction
 		{
 			return false;
 		}
-		// The pickup effect only plays when __324 reports true.
-		if (!_50.__324())
+		// The pickup effect only plays when IsBoxInactive reports true.
+		if (!_50.IsBoxInactive())
 		{
 			withFx = false;
 		}
@@ -3247,13 +3247,13 @@ public class Instruction
 			// order keeps an item from being held by two players.
 			G.Game.SetObjVisible(text, objName, false);
 			Obj obj = G.Game.FindObj(objName);
-			Player player2 = obj.__166();
+			Player player2 = obj.FindOwner();
 			if (player2 != null)
 			{
-				player2.__228(obj);
+				player2.RemoveItem(obj);
 			}
-			player.__227(obj);
-			if (withFx && obj._389 != null)
+			player.AddItem(obj);
+			if (withFx && obj.m_icon != null)
 			{
 				G.Game.AddTaker(obj);
 			}
@@ -3274,13 +3274,13 @@ public class Instruction
 			G.SplitSceneObject(_610[i], ref text, ref objName);
 			G.Game.SetObjVisible(text, objName, false);
 			Obj obj = G.Game.FindObj(objName);
-			Player player = obj.__166();
+			Player player = obj.FindOwner();
 			if (player != null)
 			{
-				player.__228(obj);
+				player.RemoveItem(obj);
 			}
 			// Dropped objects go to the player returned by GetDumpPlayer, not to a named one.
-			G.Game.GetDumpPlayer().__227(obj);
+			G.Game.GetDumpPlayer().AddItem(obj);
 		}
 		return true;
 	}
@@ -3298,7 +3298,7 @@ public class Instruction
 		}
 		for (int i = 0; i < _610.Length; i++)
 		{
-			if (player.__229(G.Game.FindObj(_610[i])))
+			if (player.HasItem(G.Game.FindObj(_610[i])))
 			{
 				return true;
 			}
@@ -3330,17 +3330,17 @@ public class Instruction
 		string text2 = string.Empty;
 		G.SplitSceneObject(_610[0], ref text, ref text2);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, text2);
-		if (sceneObj == null || sceneObj == player._422 || sceneObj.m_scene != scene)
+		if (sceneObj == null || sceneObj == player.m_sceneObj || sceneObj.m_scene != scene)
 		{
 			return false;
 		}
-		SubObj subObj = ((_614.Length == 0) ? null : sceneObj.m_obj.__217(_614[0]));
-		SceneCell sceneCell = player._422.FindApproachCell(sceneObj.m_obj);
+		SubObj subObj = ((_614.Length == 0) ? null : sceneObj.m_obj.FindSubObj(_614[0]));
+		SceneCell sceneCell = player.m_sceneObj.FindApproachCell(sceneObj.m_obj);
 		// With no approach cell, the player stops and acts at once. Otherwise it walks there and
 		// acts on arrival, using the cell's animation and direction.
 		if (sceneCell == null)
 		{
-			player._422.Stop();
+			player.m_sceneObj.Stop();
 			G.Game.FireUseEvent(sceneObj.m_obj, subObj);
 		}
 		else
@@ -3350,11 +3350,11 @@ public class Instruction
 			message.m_player = player;
 			message.m_sceneObj = sceneObj;
 			message.m_subObj = subObj;
-			message.m_anim = player._397.__218(sceneCell.m_objAnim);
+			message.m_anim = player.m_obj.FindAnim(sceneCell.m_objAnim);
 			message.m_direction = sceneCell.m_objDir;
 			message.m_triggerFrame = -2;
 			message.m_stage = 1;
-			player._422.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, false);
+			player.m_sceneObj.WalkTo(sceneCell.GetPixelX(), sceneCell.GetPixelY(), message, false);
 		}
 		return true;
 	}
@@ -3371,7 +3371,7 @@ public class Instruction
 			return false;
 		}
 		// Enabling scrolling refreshes the scene so the view applies it straight away.
-		player._420 = true;
+		player.m_scrollingEnabled = true;
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene != null)
 		{
@@ -3391,7 +3391,7 @@ public class Instruction
 		{
 			return false;
 		}
-		player._420 = false;
+		player.m_scrollingEnabled = false;
 		return true;
 	}
 
@@ -3399,7 +3399,7 @@ public class Instruction
 	{
 		G.Game.m_heldItem = null;
 		G.Game.m_isInventoryOpen = false;
-		G.Game.m_menuGame.__1(1, false, G.Game.m_isSaveMenuLocked, false);
+		G.Game.m_menuGame.Show(1, false, G.Game.m_isSaveMenuLocked, false);
 		return true;
 	}
 
@@ -3558,11 +3558,11 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Does nothing and fails when __324 reports false. Unknown sound names are skipped.
+	/// Does nothing and fails when IsBoxInactive reports false. Unknown sound names are skipped.
 	/// </summary>
 	public bool __461()
 	{
-		if (!_50.__324())
+		if (!_50.IsBoxInactive())
 		{
 			return false;
 		}
@@ -3575,7 +3575,7 @@ public class Instruction
 			Sound sound = G.Game.FindSound(_614[i]);
 			if (sound != null)
 			{
-				sound.__25(1f);
+				sound.Play(1f);
 			}
 		}
 		return true;
@@ -3583,7 +3583,7 @@ public class Instruction
 
 	public bool __462()
 	{
-		if (!_50.__324())
+		if (!_50.IsBoxInactive())
 		{
 			return false;
 		}

@@ -9,22 +9,22 @@ public class MenuDialog : Menu
 	// A click skips a page only once it has been up this long, so one click skips one page.
 	private const float SkipDelay = 0.3f;
 
-	public Dialog _31;
+	public Dialog m_dialog;
 	// The speaker saying the current sentence, null while none speaks.
-	public SceneObj _40;
+	public SceneObj m_speaker;
 	// The choices shown can't be left.
-	public bool _250;
+	public bool m_isLocked;
 	// Dialogs started so far: a script that starts another dialog ends the flow of this one.
-	public int _343;
-	public Sentence _344;
-	// The choices of _344 are offered.
-	public bool _345;
+	public int m_dialogsStarted;
+	public Sentence m_sentence;
+	// The choices of m_sentence are offered.
+	public bool m_offersChoices;
 	// The choice under the pointer, -1 when none.
-	public int _346 = -1;
+	public int m_overChoice = -1;
 	// When the page being said came up.
-	public float _348;
+	public float m_pageTime;
 	// The sub-choice number of the last choice picked.
-	public int _349;
+	public int m_subChoice;
 
 	// The choices offered, their text lines, where these are drawn and the area of each choice.
 	private List<Sentence> m_choices = new List<Sentence>();
@@ -32,22 +32,22 @@ public class MenuDialog : Menu
 	private List<Point[]> m_choicePoints = new List<Point[]>();
 	private List<Rectangle> m_choiceRects = new List<Rectangle>();
 
-	public bool __23( )
+	public bool IsOpen( )
 	{
-		return _31 != null;
+		return m_dialog != null;
 	}
 
-	public void __30( )
+	public void Reset( )
 	{
-		_31 = null;
-		_40 = null;
-		_250 = false;
-		_343 = 0;
-		_344 = null;
-		_345 = false;
-		_346 = -1;
-		_348 = 0f;
-		_349 = 0;
+		m_dialog = null;
+		m_speaker = null;
+		m_isLocked = false;
+		m_dialogsStarted = 0;
+		m_sentence = null;
+		m_offersChoices = false;
+		m_overChoice = -1;
+		m_pageTime = 0f;
+		m_subChoice = 0;
 		m_choices.Clear();
 		m_choiceLines.Clear();
 		m_choicePoints.Clear();
@@ -62,38 +62,38 @@ public class MenuDialog : Menu
 	/// </summary>
 	public void Next( Sentence sentence, bool say, bool enter )
 	{
-		if( _31 == null )
+		if( m_dialog == null )
 			return;
-		_344 = sentence;
-		_345 = false;
-		_346 = -1;
-		bool isRoot = sentence._32 == null;
+		m_sentence = sentence;
+		m_offersChoices = false;
+		m_overChoice = -1;
+		bool isRoot = sentence.m_parent == null;
 		if( enter && isRoot == false )
 		{
-			sentence._52 = true;
-			if( sentence._35 )
+			sentence.m_wasSaid = true;
+			if( sentence.m_isChoice )
 			{
-				_349 = sentence._37;
+				m_subChoice = sentence.m_subChoice;
 				if( sentence.m_neverHide == false )
-					sentence._51 = false;
+					sentence.m_isShown = false;
 			}
-			if( sentence._38 != null )
+			if( sentence.m_idsToHide != null )
 			{
-				for( int i = 0; i < sentence._38.Length; i ++ )
-					_31.__33( sentence._38[i] )._51 = false;
+				for( int i = 0; i < sentence.m_idsToHide.Length; i ++ )
+					m_dialog.FindSentence( sentence.m_idsToHide[i] ).m_isShown = false;
 			}
-			int dialogs = _343;
-			sentence._50.__323();
+			int dialogs = m_dialogsStarted;
+			sentence.m_script.Run();
 			// The script may have ended this dialog or started another.
-			if( _31 == null || _343 != dialogs )
+			if( m_dialog == null || m_dialogsStarted != dialogs )
 				return;
 		}
 		if( say && isRoot == false )
 		{
-			_40 = Speaker( sentence );
-			if( _40 != null )
+			m_speaker = Speaker( sentence );
+			if( m_speaker != null )
 			{
-				sentence.m_paragraph = _40.StartSpeech( sentence, sentence.m_paragraph ) + 1;
+				sentence.m_paragraph = m_speaker.StartSpeech( sentence, sentence.m_paragraph ) + 1;
 				return;
 			}
 		}
@@ -102,18 +102,18 @@ public class MenuDialog : Menu
 
 	public void Quit( )
 	{
-		if( _31 == null )
+		if( m_dialog == null )
 			return;
-		Dialog dialog = _31;
-		if( _40 != null )
-			_40.EndSpeech();
-		_31 = null;
-		_40 = null;
-		_250 = false;
-		_344 = null;
-		_345 = false;
-		_346 = -1;
-		dialog._28.__323();
+		Dialog dialog = m_dialog;
+		if( m_speaker != null )
+			m_speaker.EndSpeech();
+		m_dialog = null;
+		m_speaker = null;
+		m_isLocked = false;
+		m_sentence = null;
+		m_offersChoices = false;
+		m_overChoice = -1;
+		dialog.m_onEnd.Run();
 	}
 
 	/// <summary>
@@ -122,20 +122,20 @@ public class MenuDialog : Menu
 	/// </summary>
 	public override void Update( )
 	{
-		if( _31 == null )
+		if( m_dialog == null )
 			return;
-		if( _40 != null )
+		if( m_speaker != null )
 		{
-			if( _40.IsSpeaking() )
+			if( m_speaker.IsSpeaking() )
 				return;
-			_40 = null;
-			After( _344, true );
+			m_speaker = null;
+			After( m_sentence, true );
 			return;
 		}
-		if( _345 )
+		if( m_offersChoices )
 		{
 			LayoutChoices();
-			_346 = ChoiceAt( G.Game.m_screenX, G.Game.m_screenY );
+			m_overChoice = ChoiceAt( G.Game.m_screenX, G.Game.m_screenY );
 		}
 	}
 
@@ -145,7 +145,7 @@ public class MenuDialog : Menu
 	/// </summary>
 	public override void Draw( )
 	{
-		if( _31 == null || _345 == false )
+		if( m_dialog == null || m_offersChoices == false )
 			return;
 		LayoutChoices();
 		FontType font = G.GetFont();
@@ -153,7 +153,7 @@ public class MenuDialog : Menu
 		{
 			string[] lines = m_choiceLines[i];
 			Point[] points = m_choicePoints[i];
-			font.Draw( i == _346 ? G.Game.m_menuHoverColor : G.Game.m_menuTextColor, ref lines, ref points, 1.0f );
+			font.Draw( i == m_overChoice ? G.Game.m_menuHoverColor : G.Game.m_menuTextColor, ref lines, ref points, 1.0f );
 		}
 	}
 
@@ -161,17 +161,17 @@ public class MenuDialog : Menu
 	/// A click while a line is said skips its page; while choices are offered it picks the one
 	/// under it, or leaves the dialog on the exit icon when the choices may be left.
 	/// </summary>
-	public void __210( int x, int y )
+	public void Click( int x, int y )
 	{
-		if( _40 != null )
+		if( m_speaker != null )
 		{
-			if( G.Game.m_time - _348 > SkipDelay )
-				_40.NextSpeechPage();
+			if( G.Game.m_time - m_pageTime > SkipDelay )
+				m_speaker.NextSpeechPage();
 			return;
 		}
-		if( _345 == false )
+		if( m_offersChoices == false )
 			return;
-		if( G.Game.m_isSkipIconVisible && _250 == false && G.Game.m_slotRects[G.Game.m_slotRects.Length - 1].Contains( x, y ) )
+		if( G.Game.m_isSkipIconVisible && m_isLocked == false && G.Game.m_slotRects[G.Game.m_slotRects.Length - 1].Contains( x, y ) )
 		{
 			Quit();
 			return;
@@ -193,17 +193,17 @@ public class MenuDialog : Menu
 	{
 		if( withLines )
 		{
-			if( sentence._39 )
+			if( sentence.m_endsDialog )
 			{
 				Quit();
 				return;
 			}
-			if( sentence._4 != null )
+			if( sentence.m_children != null )
 			{
-				for( int i = 0; i < sentence._4.Length; i ++ )
+				for( int i = 0; i < sentence.m_children.Length; i ++ )
 				{
-					Sentence line = sentence._4[i];
-					if( line._35 == false && ( line._47 == false || line._52 == false ) )
+					Sentence line = sentence.m_children[i];
+					if( line.m_isChoice == false && ( line.m_sayOnce == false || line.m_wasSaid == false ) )
 					{
 						Next( line, true, true );
 						return;
@@ -211,20 +211,20 @@ public class MenuDialog : Menu
 				}
 			}
 		}
-		if( sentence.__41() > 0 )
+		if( sentence.CountShownChoices() > 0 )
 		{
-			_344 = sentence;
-			_345 = true;
-			_250 = sentence._250;
-			_346 = -1;
+			m_sentence = sentence;
+			m_offersChoices = true;
+			m_isLocked = sentence.m_isLocked;
+			m_overChoice = -1;
 			return;
 		}
-		if( sentence._32 == null )
+		if( sentence.m_parent == null )
 		{
 			Quit();
 			return;
 		}
-		Next( sentence._32, false, false );
+		Next( sentence.m_parent, false, false );
 	}
 
 	/// <summary>
@@ -236,20 +236,20 @@ public class MenuDialog : Menu
 		Scene scene = G.Game.GetCurrentScene();
 		if( scene == null )
 			return null;
-		SceneObj speaker = scene.FindSceneObj( sentence._40 );
+		SceneObj speaker = scene.FindSceneObj( sentence.m_speakerName );
 		if( speaker != null )
 			return speaker;
-		if( sentence._35 )
+		if( sentence.m_isChoice )
 		{
 			Player player = G.Game.GetCurrentPlayer();
-			if( player != null && player._422 != null )
-				return player._422;
+			if( player != null && player.m_sceneObj != null )
+				return player.m_sceneObj;
 		}
 		return scene.m_speaker;
 	}
 
 	/// <summary>
-	/// Wraps the text of each choice shown under _344 to the screen width less the side margins and
+	/// Wraps the text of each choice shown under m_sentence to the screen width less the side margins and
 	/// stacks them, first on top, above the bottom margin.
 	/// </summary>
 	private void LayoutChoices( )
@@ -264,16 +264,16 @@ public class MenuDialog : Menu
 		int width = G.Game.m_viewRect.width - margin * 2;
 		List<List<Rectangle>> sizes = new List<List<Rectangle>>();
 		int total = 0;
-		for( int i = 0; i < _344._4.Length; i ++ )
+		for( int i = 0; i < m_sentence.m_children.Length; i ++ )
 		{
-			Sentence choice = _344._4[i];
-			if( choice._35 == false || choice._51 == false )
+			Sentence choice = m_sentence.m_children[i];
+			if( choice.m_isChoice == false || choice.m_isShown == false )
 				continue;
 			List<string> texts = new List<string>();
 			List<int> wordCounts = new List<int>();
 			List<Rectangle> lineSizes = new List<Rectangle>();
 			List<Point> positions = new List<Point>();
-			G.WrapText( texts, wordCounts, lineSizes, positions, choice._8.GetText(), font, width );
+			G.WrapText( texts, wordCounts, lineSizes, positions, choice.m_text.GetText(), font, width );
 			m_choices.Add( choice );
 			m_choiceLines.Add( texts.ToArray() );
 			sizes.Add( lineSizes );

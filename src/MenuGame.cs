@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The game's menu. It shows a page (_34) of entries laid out as rows on the view, each labelled
-/// with a menu term of the game (_357); a click on an entry does what it says with what the game
+/// The game's menu. It shows a page (m_page) of entries laid out as rows on the view, each labelled
+/// with a menu term of the game (m_terms); a click on an entry does what it says with what the game
 /// has: new game from a preset, continue, save, the options (kept in the settings file), quit. The
-/// icon _362 in the top corner leaves the page, as the escape key does.
+/// icon m_cornerIcon in the top corner leaves the page, as the escape key does.
 /// </summary>
 public class MenuGame : Menu
 {
@@ -17,7 +17,7 @@ public class MenuGame : Menu
 	private const int PageNewGame = 8;
 	private const int PageContinue = 9;
 
-	// The game's menu terms (_357), by position.
+	// The game's menu terms (m_terms), by position.
 	private const int TermResume = 0;
 	private const int TermNewGame = 1;
 	private const int TermContinue = 2;
@@ -74,13 +74,13 @@ public class MenuGame : Menu
 		public Rectangle m_rect;
 	}
 
-	public int _34;
-	public List<Term> _357 = new List<Term>();
+	public int m_page;
+	public List<Term> m_terms = new List<Term>();
 	// No game stands behind the menu, so it can't be closed.
-	public bool _358;
+	public bool m_noGame;
 	// The entries are laid out for the page and the screen (Game.ApplyResolution clears it).
-	public bool _361;
-	public Sprite _362;
+	public bool m_isLaidOut;
+	public Sprite m_cornerIcon;
 
 	// Saving is not offered (the game's interface is not available).
 	private bool m_noSave;
@@ -90,12 +90,12 @@ public class MenuGame : Menu
 	// The entry under the pointer, -1 when none.
 	private int m_over = -1;
 
-	public void __1( int page, bool exitPop, bool ui, bool exitMenu )
+	public void Show( int page, bool exitPop, bool ui, bool exitMenu )
 	{
-		_358 = exitPop;
+		m_noGame = exitPop;
 		// Only a menu opening over the game decides it: while the menu is open the game's
 		// interface reads as unavailable.
-		if( _34 == 0 )
+		if( m_page == 0 )
 			m_noSave = ui;
 		m_exitMenu = exitMenu;
 		Open( page );
@@ -103,18 +103,18 @@ public class MenuGame : Menu
 
 	public void Close( )
 	{
-		_34 = 0;
+		m_page = 0;
 		m_entries.Clear();
 		m_over = -1;
 	}
 
-	public bool __23( )
+	public bool IsOpen( )
 	{
-		return _34 != 0;
+		return m_page != 0;
 	}
 
 	// The cursor is drawn over the menu while the mouse is in use.
-	public bool __211( )
+	public bool ShowsCursor( )
 	{
 		return G.IsTouchMode == false;
 	}
@@ -146,10 +146,10 @@ public class MenuGame : Menu
 			font.Draw( entry.m_text, x, y, i == m_over ? G.Game.m_menuHoverColor : G.Game.m_menuTextColor, 1.0f );
 		}
 		if( CanLeave() )
-			G.Device.Draw( _362.m_material, CornerRect(), 1.0f );
+			G.Device.Draw( m_cornerIcon.m_material, CornerRect(), 1.0f );
 	}
 
-	public void __210( int x, int y )
+	public void Click( int x, int y )
 	{
 		Layout();
 		if( CanLeave() && CornerRect().Contains( x, y ) )
@@ -164,20 +164,20 @@ public class MenuGame : Menu
 
 	private void Open( int page )
 	{
-		_34 = page;
-		_361 = false;
+		m_page = page;
+		m_isLaidOut = false;
 		m_over = -1;
 	}
 
 	// The menu page can be left only when a game stands behind it.
 	private bool CanLeave( )
 	{
-		return _34 != PageMenu || _358 == false;
+		return m_page != PageMenu || m_noGame == false;
 	}
 
 	private void Back( )
 	{
-		if( _358 == false && ( _34 == PageMenu || m_exitMenu ) )
+		if( m_noGame == false && ( m_page == PageMenu || m_exitMenu ) )
 			Close();
 		else
 			Open( PageMenu );
@@ -190,18 +190,18 @@ public class MenuGame : Menu
 
 	private Sprite Background( )
 	{
-		if( _34 == PageNewGame && G.Game.m_startPictures[0] != null )
+		if( m_page == PageNewGame && G.Game.m_startPictures[0] != null )
 			return G.Game.m_startPictures[0];
-		if( _34 == PageContinue && G.Game.m_startPictures[1] != null )
+		if( m_page == PageContinue && G.Game.m_startPictures[1] != null )
 			return G.Game.m_startPictures[1];
 		return G.Game.m_menuBackgroundSprite;
 	}
 
 	private string Text( int term )
 	{
-		if( term >= _357.Count )
+		if( term >= m_terms.Count )
 			return string.Empty;
-		return _357[term].GetText();
+		return m_terms[term].GetText();
 	}
 
 	// The presets that have a saved game to start from (Game.LoadGameData sets the others to 0).
@@ -230,20 +230,20 @@ public class MenuGame : Menu
 	/// </summary>
 	private void Layout( )
 	{
-		if( _361 )
+		if( m_isLaidOut )
 			return;
-		_361 = true;
+		m_isLaidOut = true;
 		m_entries.Clear();
 		Game game = G.Game;
-		switch( _34 )
+		switch( m_page )
 		{
 		case PageMenu:
-			if( _358 == false )
+			if( m_noGame == false )
 				Add( ACTION.RESUME, Text( TermResume ) );
 			Add( ACTION.NEW_GAME, Text( TermNewGame ) );
 			if( G.SaveExists( 0 ) )
 				Add( ACTION.CONTINUE, Text( TermContinue ) );
-			if( _358 == false && m_noSave == false && game.m_isSaveMenuLocked == false )
+			if( m_noGame == false && m_noSave == false && game.m_isSaveMenuLocked == false )
 				Add( ACTION.SAVE, Text( TermSave ) );
 			Add( ACTION.OPTIONS, Text( TermOptions ) );
 			Add( ACTION.QUIT, Text( TermQuit ) );
@@ -311,7 +311,7 @@ public class MenuGame : Menu
 			Close();
 		else
 		{
-			_358 = true;
+			m_noGame = true;
 			Open( PageMenu );
 		}
 	}
@@ -320,7 +320,7 @@ public class MenuGame : Menu
 	private void Keep( )
 	{
 		G.Game.SaveSettings();
-		_361 = false;
+		m_isLaidOut = false;
 	}
 
 	private void Do( Entry entry )

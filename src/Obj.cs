@@ -2,157 +2,157 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Game item. Sprite, animation and mask loading only happens when _372 is null, and __53 does
-/// nothing while _396 is set.
+/// Game item. Sprite, animation and mask loading only happens when m_library is null, and LoadContent does
+/// nothing while m_isKilled is set.
 /// </summary>
 public class Obj
 {
-	public string _1;
-	public string _371;
-	public Obj _372;
-	public int _373;
-	public int _374;
-	public int _375;
-	public int _376;
-	public int _377;
-	public int _378;
-	public bool _379;
-	public float _380 = 0.02f;
-	public int _381 = 8;
-	public bool _382;
-	public float _383 = 0.1f;
-	public bool _384;
-	public Color _385;
-	public Term _386;
-	public bool _387;
-	public bool _388;
-	public Sprite _389;
-	public Sprite _390;
-	public Sprite[] _391;
-	public Anim[] _392;
-	public SubObj[] _393;
-	public UserEvent[] _394;
-	public bool _395;
-	public bool _396;
+	public string m_uid;
+	public string m_libraryUid;
+	public Obj m_library;
+	public int m_boxX;
+	public int m_boxY;
+	public int m_boxWidth;
+	public int m_boxHeight;
+	public int m_speedX;
+	public int m_speedY;
+	public bool m_hasTrail;
+	public float m_trailInterval = 0.02f;
+	public int m_trailLength = 8;
+	public bool m_turnsBeforeWalking;
+	public float m_turnStepDuration = 0.1f;
+	public bool m_isHidden;
+	public Color m_textColor;
+	public Term m_title;
+	public bool m_unusedFlag1;
+	public bool m_unusedFlag2;
+	public Sprite m_icon;
+	public Sprite m_hoverIcon;
+	public Sprite[] m_sprites;
+	public Anim[] m_anims;
+	public SubObj[] m_subObjs;
+	public UserEvent[] m_events;
+	public bool m_isLoaded;
+	public bool m_isKilled;
 
 	/// <summary>
-	/// Resets to the start-of-game state. A null next scene makes __54 unload everything.
+	/// Resets to the start-of-game state. A null next scene makes UnloadContent unload everything.
 	/// </summary>
-	public void __30()
+	public void Reset()
 	{
-		__54(null, null);
-		_386.m_sub = 0;
-		_396 = false;
+		UnloadContent(null, null);
+		m_title.m_sub = 0;
+		m_isKilled = false;
 	}
 
 	/// <summary>
-	/// The write order must match the read order in __32.
+	/// The write order must match the read order in Restore.
 	/// </summary>
-	public void __31(Stream stream)
+	public void Save(Stream stream)
 	{
-		G.WriteByte(stream, _386.m_sub);
-		G.WriteBool(stream, _396);
+		G.WriteByte(stream, m_title.m_sub);
+		G.WriteBool(stream, m_isKilled);
 	}
 
-	public void __32(Asset asset)
+	public void Restore(Asset asset)
 	{
-		_386.m_sub = asset.ReadByte();
-		_396 = asset.ReadBool();
+		m_title.m_sub = asset.ReadByte();
+		m_isKilled = asset.ReadBool();
 	}
 
 	/// <summary>
 	/// The first call loads shared sprites, sprites tied to this scene, and the frame masks. Later
-	/// calls, with _395 still true, only add sprites tied to the new scene.
+	/// calls, with m_isLoaded still true, only add sprites tied to the new scene.
 	/// </summary>
-	public void __53(Asset asset, Scene scene)
+	public void LoadContent(Asset asset, Scene scene)
 	{
-		if (_396)
+		if (m_isKilled)
 			return;
-		if (_395) {
-			if (_372 == null) {
-				for (int index = 0; index < _391.Length; index++) {
-					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene.m_uid)) {
-						_391[index].LoadContent(asset);
+		if (m_isLoaded) {
+			if (m_library == null) {
+				for (int index = 0; index < m_sprites.Length; index++) {
+					if ((m_sprites[index] != null) && (m_sprites[index].m_packGroup == PACKGROUP.SCN) && (m_sprites[index].m_sceneUid == scene.m_uid)) {
+						m_sprites[index].LoadContent(asset);
 					}
 				}
 			}
 		} else {
-			if (_372 == null) {
-				for (int index = 0; index < _391.Length; ++index) {
-					if ((_391[index] != null) && ((_391[index].m_packGroup == PACKGROUP.NONE) || ((_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene.m_uid))))
-						_391[index].LoadContent(asset);
+			if (m_library == null) {
+				for (int index = 0; index < m_sprites.Length; ++index) {
+					if ((m_sprites[index] != null) && ((m_sprites[index].m_packGroup == PACKGROUP.NONE) || ((m_sprites[index].m_packGroup == PACKGROUP.SCN) && (m_sprites[index].m_sceneUid == scene.m_uid))))
+						m_sprites[index].LoadContent(asset);
 				}
 			}
-			if (_372 == null) {
-				for (int index = 0; index < _392.Length; ++index) {
-					for (int index2 = 0; index2 < _392[index].m_dirs.Length; ++index2) {
-						for (int index3 = 0; index3 < _392[index].m_dirs[index2].GetFrameCount(); ++index3) {
-							if ((_392[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!_392[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
-								_392[index].m_dirs[index2].m_frames[index3].m_mask.LoadContent(asset);
+			if (m_library == null) {
+				for (int index = 0; index < m_anims.Length; ++index) {
+					for (int index2 = 0; index2 < m_anims[index].m_dirs.Length; ++index2) {
+						for (int index3 = 0; index3 < m_anims[index].m_dirs[index2].GetFrameCount(); ++index3) {
+							if ((m_anims[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!m_anims[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
+								m_anims[index].m_dirs[index2].m_frames[index3].m_mask.LoadContent(asset);
 						}
 					}
 				}
 			}
-			_395 = true;
+			m_isLoaded = true;
 		}
 	}
 
 	/// <summary>
 	/// If the next scene still holds this object, only sprites tied to the leaving scene are
-	/// dropped. _395 stays true, so the next __53 skips shared data.
+	/// dropped. m_isLoaded stays true, so the next LoadContent skips shared data.
 	/// </summary>
-	public void __54(Scene scene, Scene nextScene)
+	public void UnloadContent(Scene scene, Scene nextScene)
 	{
-		if (!_396 && (nextScene != null) && (nextScene.FindSceneObj(this) != null)) {
-			if (_372 == null) {
-				for (int index = 0; index < _391.Length; index++) {
-					if ((_391[index] != null) && (_391[index].m_packGroup == PACKGROUP.SCN) && (_391[index].m_sceneUid == scene.m_uid)) {
-						_391[index].UnloadContent();
+		if (!m_isKilled && (nextScene != null) && (nextScene.FindSceneObj(this) != null)) {
+			if (m_library == null) {
+				for (int index = 0; index < m_sprites.Length; index++) {
+					if ((m_sprites[index] != null) && (m_sprites[index].m_packGroup == PACKGROUP.SCN) && (m_sprites[index].m_sceneUid == scene.m_uid)) {
+						m_sprites[index].UnloadContent();
 					}
 				}
 			}
 			return;
 		}
-		if (_372 == null) {
-			for (int index = 0; index < _391.Length; index++) {
-				if (_391[index] != null)
-					_391[index].UnloadContent();
+		if (m_library == null) {
+			for (int index = 0; index < m_sprites.Length; index++) {
+				if (m_sprites[index] != null)
+					m_sprites[index].UnloadContent();
 			}
 		}
-		if (_372 == null) {
-			for (int index = 0; index < _392.Length; index++) {
-				for (int index2 = 0; index2 < _392[index].m_dirs.Length; ++index2) {
-					for (int index3 = 0; index3 < _392[index].m_dirs[index2].GetFrameCount(); ++index3) {
-						if ((_392[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!_392[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
-							_392[index].m_dirs[index2].m_frames[index3].m_mask.UnloadContent();
+		if (m_library == null) {
+			for (int index = 0; index < m_anims.Length; index++) {
+				for (int index2 = 0; index2 < m_anims[index].m_dirs.Length; ++index2) {
+					for (int index3 = 0; index3 < m_anims[index].m_dirs[index2].GetFrameCount(); ++index3) {
+						if ((m_anims[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!m_anims[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
+							m_anims[index].m_dirs[index2].m_frames[index3].m_mask.UnloadContent();
 					}
 				}
 			}
 		}
-		_395 = false;
+		m_isLoaded = false;
 	}
 
 	/// <summary>
 	/// Returns the first sub-object whose name matches by G.Compare. An empty name returns null.
 	/// </summary>
-	public SubObj __217(string name)
+	public SubObj FindSubObj(string name)
 	{
 		if (name == string.Empty)
 			return null;
-		for (int index = 0; index < _393.Length; index++) {
-			if (G.Compare(_393[index].m_name, name) == 0)
-				return _393[index];
+		for (int index = 0; index < m_subObjs.Length; index++) {
+			if (G.Compare(m_subObjs[index].m_name, name) == 0)
+				return m_subObjs[index];
 		}
 		return null;
 	}
 
-	public Anim __218(string name)
+	public Anim FindAnim(string name)
 	{
 		if (name == string.Empty)
 			return null;
-		for (int index = 0; index < _392.Length; index++) {
-			if (G.Compare(_392[index].m_name, name) == 0)
-				return _392[index];
+		for (int index = 0; index < m_anims.Length; index++) {
+			if (G.Compare(m_anims[index].m_name, name) == 0)
+				return m_anims[index];
 		}
 		return null;
 	}
@@ -161,11 +161,11 @@ public class Obj
 	/// Finds the owner by scanning every player's inventory. Returns null if no inventory holds
 	/// this object.
 	/// </summary>
-	public Player __166()
+	public Player FindOwner()
 	{
 		for (int index1 = 0; index1 < G.Game.m_players.Length; index1++) {
-			for (int index2 = 0; index2 < G.Game.m_players[index1]._54.Count; index2++) {
-				if (G.Game.m_players[index1]._54[index2] == this)
+			for (int index2 = 0; index2 < G.Game.m_players[index1].m_inventory.Count; index2++) {
+				if (G.Game.m_players[index1].m_inventory[index2] == this)
 					return G.Game.m_players[index1];
 			}
 		}
@@ -176,37 +176,37 @@ public class Obj
 	/// Every matching event fires, not just the first. Wildcards are tried only when no exact match
 	/// fired and alreadyFound is false: first param1 with "*", then "*" with "*".
 	/// </summary>
-	public bool __219(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
+	public bool FireEvent(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
 	{
 		bool found = false;
 
-		for (int index = 0; index < _394.Length; index++) {
-			if ((_394[index].m_type == type) && (_394[index].m_param1 == param1) && (_394[index].m_param2 == param2)) {
+		for (int index = 0; index < m_events.Length; index++) {
+			if ((m_events[index].m_type == type) && (m_events[index].m_param1 == param1) && (m_events[index].m_param2 == param2)) {
 				found = true;
-				_394[index].m_script.__323();
+				m_events[index].m_script.Run();
 			}
 		}
 		// For type 5 with twice set, the pair also matches in reversed order.
 		if (twice && (type == 5)) {
-			for (int index = 0; index < _394.Length; index++) {
-				if ((_394[index].m_type == type) && (_394[index].m_param1 == param2) && (_394[index].m_param2 == param1)) {
+			for (int index = 0; index < m_events.Length; index++) {
+				if ((m_events[index].m_type == type) && (m_events[index].m_param1 == param2) && (m_events[index].m_param2 == param1)) {
 					found = true;
-					_394[index].m_script.__323();
+					m_events[index].m_script.Run();
 				}
 			}
 		}
 		if (!found && !alreadyFound) {
-			for (int index = 0; index < _394.Length; index++) {
-				if ((_394[index].m_type == type) && (_394[index].m_param1 == param1) && (_394[index].m_param2 == "*")) {
+			for (int index = 0; index < m_events.Length; index++) {
+				if ((m_events[index].m_type == type) && (m_events[index].m_param1 == param1) && (m_events[index].m_param2 == "*")) {
 					found = true;
-					_394[index].m_script.__323();
+					m_events[index].m_script.Run();
 				}
 			}
 			if (!found) {
-				for (int index = 0; index < _394.Length; index++) {
-					if ((_394[index].m_type == type) && (_394[index].m_param1 == "*") && (_394[index].m_param2 == "*")) {
+				for (int index = 0; index < m_events.Length; index++) {
+					if ((m_events[index].m_type == type) && (m_events[index].m_param1 == "*") && (m_events[index].m_param2 == "*")) {
 						found = true;
-						_394[index].m_script.__323();
+						m_events[index].m_script.Run();
 					}
 				}
 			}

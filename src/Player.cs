@@ -4,114 +4,114 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// A character with an inventory (_54), a scroll offset into it (_347), and scripted events.
+/// A character with an inventory (m_inventory), a scroll offset into it (m_inventoryScroll), and scripted events.
 /// </summary>
 public class Player
 {
-	public string _1 = string.Empty;
-	public bool _417 = true;
-	public bool _418 = true;
+	public string m_uid = string.Empty;
+	public bool m_scrollingEnabledDefault = true;
+	public bool m_unusedFlagDefault = true;
 	public bool m_dump;
-	public bool _419;
-	public bool _420;
-	public bool _421;
-	public List<Obj> _54 = new List<Obj>();
-	public UserEvent[] _394;
-	public Sprite _389;
-	public Obj _397;
-	public SceneObj _422;
-	public int _347;
+	public bool m_usesRouter;
+	public bool m_scrollingEnabled;
+	public bool m_unusedFlag;
+	public List<Obj> m_inventory = new List<Obj>();
+	public UserEvent[] m_events;
+	public Sprite m_icon;
+	public Obj m_obj;
+	public SceneObj m_sceneObj;
+	public int m_inventoryScroll;
 	public Scene m_lastScene;
 	public int m_lastX1K = -1;
 	public int m_lastY1K = -1;
 
 	/// <summary>
-	/// Unloads inventory icons before clearing the list. Restores _420 and _421 from their defaults
-	/// _417 and _418.
+	/// Unloads inventory icons before clearing the list. Restores m_scrollingEnabled and m_unusedFlag from their defaults
+	/// m_scrollingEnabledDefault and m_unusedFlagDefault.
 	/// </summary>
-	public void __30()
+	public void Reset()
 	{
-		__54();
-		_422 = null;
-		for (int index = 0; index < _54.Count; index++) {
-			if (_54[index]._389 != null)
-				_54[index]._389.UnloadContent();
-			if (_54[index]._390 != null)
-				_54[index]._390.UnloadContent();
+		UnloadContent();
+		m_sceneObj = null;
+		for (int index = 0; index < m_inventory.Count; index++) {
+			if (m_inventory[index].m_icon != null)
+				m_inventory[index].m_icon.UnloadContent();
+			if (m_inventory[index].m_hoverIcon != null)
+				m_inventory[index].m_hoverIcon.UnloadContent();
 		}
-		_54.Clear();
-		_397 = null;
-		_420 = _417;
-		_421 = _418;
+		m_inventory.Clear();
+		m_obj = null;
+		m_scrollingEnabled = m_scrollingEnabledDefault;
+		m_unusedFlag = m_unusedFlagDefault;
 		m_lastScene = null;
 		m_lastX1K = -1;
 		m_lastY1K = -1;
 	}
 
 	/// <summary>
-	/// The field order must match __32. Items are stored by name, and an empty string stands for
+	/// The field order must match Restore. Items are stored by name, and an empty string stands for
 	/// none.
 	/// </summary>
-	public void __31(Stream stream)
+	public void Save(Stream stream)
 	{
-		G.WriteBool(stream, _420);
-		G.WriteBool(stream, _421);
-		G.WriteString(stream, _397 == null ? string.Empty : _397._1);
-		G.WriteInt(stream, _54.Count);
-		for (int index = 0; index < _54.Count; index++)
-			G.WriteString(stream, _54[index]._1);
+		G.WriteBool(stream, m_scrollingEnabled);
+		G.WriteBool(stream, m_unusedFlag);
+		G.WriteString(stream, m_obj == null ? string.Empty : m_obj.m_uid);
+		G.WriteInt(stream, m_inventory.Count);
+		for (int index = 0; index < m_inventory.Count; index++)
+			G.WriteString(stream, m_inventory[index].m_uid);
 		G.WriteString(stream, m_lastScene == null ? string.Empty : m_lastScene.m_uid);
 		G.WriteInt(stream, m_lastX1K);
 		G.WriteInt(stream, m_lastY1K);
 	}
 
-	public void __32(Asset asset)
+	public void Restore(Asset asset)
 	{
-		_420 = asset.ReadBool();
-		_421 = asset.ReadBool();
-		// If a stored name resolves to null, __227 skips it and that item drops out of the
+		m_scrollingEnabled = asset.ReadBool();
+		m_unusedFlag = asset.ReadBool();
+		// If a stored name resolves to null, AddItem skips it and that item drops out of the
 		// inventory.
-		_397 = G.Game.FindObj(asset.ReadString());
+		m_obj = G.Game.FindObj(asset.ReadString());
 		int num = asset.ReadInt();
 		for (int index = 0; index < num; ++index)
-			__227(G.Game.FindObj(asset.ReadString()));
+			AddItem(G.Game.FindObj(asset.ReadString()));
 		m_lastScene = G.Game.FindScene(asset.ReadString());
 		m_lastX1K = asset.ReadInt();
 		m_lastY1K = asset.ReadInt();
 	}
 
-	public void __53()
+	public void LoadContent()
 	{
 	}
 
-	public void __54()
+	public void UnloadContent()
 	{
-		_347 = 0;
+		m_inventoryScroll = 0;
 	}
 
-	public bool __226()
+	public bool IsBuiltIn()
 	{
-		return _1 == string.Empty;
+		return m_uid == string.Empty;
 	}
 
 	/// <summary>
 	/// Ignores null and duplicates. Icons are loaded unless m_dump is set. If the asset cannot be
 	/// opened, the item is still added, just without icons.
 	/// </summary>
-	public void __227(Obj obj)
+	public void AddItem(Obj obj)
 	{
-		if (obj == null || _54.IndexOf(obj) != -1)
+		if (obj == null || m_inventory.IndexOf(obj) != -1)
 			return;
-		_54.Add(obj);
+		m_inventory.Add(obj);
 		if (m_dump)
 			return;
 		Asset asset = G.OpenAsset(G.GraphicsFile);
 		if (asset != null)
 		{
-			if (obj._389 != null)
-				obj._389.LoadContent(asset);
-			if (obj._390 != null)
-				obj._390.LoadContent(asset);
+			if (obj.m_icon != null)
+				obj.m_icon.LoadContent(asset);
+			if (obj.m_hoverIcon != null)
+				obj.m_hoverIcon.LoadContent(asset);
 			asset.Close();
 		}
 	}
@@ -119,46 +119,46 @@ public class Player
 	/// <summary>
 	/// Re-clamps the scroll offset after removal so it cannot point past the end of the list.
 	/// </summary>
-	public void __228(Obj obj)
+	public void RemoveItem(Obj obj)
 	{
-		int index = _54.IndexOf(obj);
+		int index = m_inventory.IndexOf(obj);
 		if (index == -1)
 			return;
-		_54.RemoveAt(index);
-		__230();
+		m_inventory.RemoveAt(index);
+		ClampInventoryScroll();
 		if (m_dump)
 			return;
-		if (obj._389 != null)
-			obj._389.UnloadContent();
-		if (obj._390 != null)
-			obj._390.UnloadContent();
+		if (obj.m_icon != null)
+			obj.m_icon.UnloadContent();
+		if (obj.m_hoverIcon != null)
+			obj.m_hoverIcon.UnloadContent();
 	}
 
-	public bool __229(Obj obj)
+	public bool HasItem(Obj obj)
 	{
-		return obj != null && _54.IndexOf(obj) != -1;
+		return obj != null && m_inventory.IndexOf(obj) != -1;
 	}
 
 	/// <summary>
-	/// Keeps _347 between 0 and Count minus m_itemSlotCount (the visible slots). Example: with 6 slots and 9
+	/// Keeps m_inventoryScroll between 0 and Count minus m_itemSlotCount (the visible slots). Example: with 6 slots and 9
 	/// items the offset is at most 3. With 6 or fewer items it is always 0.
 	/// </summary>
-	public void __230()
+	public void ClampInventoryScroll()
 	{
-		if (_347 < 0)
+		if (m_inventoryScroll < 0)
 		{
-			_347 = 0;
+			m_inventoryScroll = 0;
 			return;
 		}
-		int num = G.Game.m_itemSlotCount - _54.Count;
+		int num = G.Game.m_itemSlotCount - m_inventory.Count;
 		if (num >= 0)
 		{
-			_347 = 0;
+			m_inventoryScroll = 0;
 			return;
 		}
-		if (_347 > -num)
+		if (m_inventoryScroll > -num)
 		{
-			_347 = _54.Count - G.Game.m_itemSlotCount;
+			m_inventoryScroll = m_inventory.Count - G.Game.m_itemSlotCount;
 			return;
 		}
 	}
@@ -167,44 +167,44 @@ public class Player
 	/// Returns the item under a view point. Returns null if the panel is hidden, the point is
 	/// outside it, or the slot is empty. Slot rectangles start at m_slotRects[1].
 	/// </summary>
-	public Obj __231(int xView, int yView)
+	public Obj FindItemAt(int xView, int yView)
 	{
 		if (!G.Game.m_isInventoryOpen)
 			return null;
 		if (!G.Game.m_viewRect.Contains(xView, yView))
 			return null;
-		int num = _347;
+		int num = m_inventoryScroll;
 		for (int index = 0; index < G.Game.m_itemSlotCount; ++index)
 		{
-			if (num >= _54.Count)
+			if (num >= m_inventory.Count)
 				break;
 			if (G.Game.m_slotRects[index + 1].Contains(xView, yView))
-				return _54[num];
+				return m_inventory[num];
 			++num;
 		}
 		return null;
 	}
 
 	/// <summary>
-	/// Returns a router only when _419 is set and m_sheetIndex indexes into the sheets of _422.
+	/// Returns a router only when m_usesRouter is set and m_sheetIndex indexes into the sheets of m_sceneObj.
 	/// </summary>
-	public Router __167()
+	public Router GetRouter()
 	{
-		if (!_419)
+		if (!m_usesRouter)
 			return null;
-		if (_422 == null)
+		if (m_sceneObj == null)
 			return null;
-		if (_422.m_sheets == null)
+		if (m_sceneObj.m_sheets == null)
 			return null;
-		if (_422.m_sheets.Length == 0 || _422.m_sheetIndex >= _422.m_sheets.Length)
+		if (m_sceneObj.m_sheets.Length == 0 || m_sceneObj.m_sheetIndex >= m_sceneObj.m_sheets.Length)
 			return null;
-		Sheet router1 = _422.m_sheets[_422.m_sheetIndex];
+		Sheet router1 = m_sceneObj.m_sheets[m_sceneObj.m_sheetIndex];
 		return router1 == null ? null : router1.m_secondaryRouter;
 	}
 
-	public void __232()
+	public void ClearRoute()
 	{
-		Router router = __167();
+		Router router = GetRouter();
 		if (router == null)
 			return;
 		router.ClearPath();
@@ -213,59 +213,59 @@ public class Player
 	/// <summary>
 	/// Fires every type-22 event and returns true if any fired.
 	/// </summary>
-	public bool __233()
+	public bool FireClickEvents()
 	{
 		bool flag = false;
-		for (int index = 0; index < _394.Length; ++index)
+		for (int index = 0; index < m_events.Length; ++index)
 		{
-			if (_394[index].m_type != 22)
+			if (m_events[index].m_type != 22)
 				continue;
-			_394[index].m_script.__323();
+			m_events[index].m_script.Run();
 			flag = true;
 		}
 		return flag;
 	}
 
-	public bool __219(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
+	public bool FireEvent(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
 	{
 		bool flag = false;
-		for (int index = 0; index < _394.Length; ++index)
+		for (int index = 0; index < m_events.Length; ++index)
 		{
-			if (_394[index].m_type == type && _394[index].m_param1 == param1 && _394[index].m_param2 == param2)
+			if (m_events[index].m_type == type && m_events[index].m_param1 == param1 && m_events[index].m_param2 == param2)
 			{
 				flag = true;
-				_394[index].m_script.__323();
+				m_events[index].m_script.Run();
 			}
 		}
 		if (twice && type == 5)
 		{
-			for (int index = 0; index < _394.Length; ++index)
+			for (int index = 0; index < m_events.Length; ++index)
 			{
-				if (_394[index].m_type == type && _394[index].m_param1 == param2 && _394[index].m_param2 == param1)
+				if (m_events[index].m_type == type && m_events[index].m_param1 == param2 && m_events[index].m_param2 == param1)
 				{
 					flag = true;
-					_394[index].m_script.__323();
+					m_events[index].m_script.Run();
 				}
 			}
 		}
 		if (!flag && !alreadyFound)
 		{
-			for (int index = 0; index < _394.Length; ++index)
+			for (int index = 0; index < m_events.Length; ++index)
 			{
-				if (_394[index].m_type == type && _394[index].m_param1 == param1 && _394[index].m_param2 == "*")
+				if (m_events[index].m_type == type && m_events[index].m_param1 == param1 && m_events[index].m_param2 == "*")
 				{
 					flag = true;
-					_394[index].m_script.__323();
+					m_events[index].m_script.Run();
 				}
 			}
 			if (!flag)
 			{
-				for (int index = 0; index < _394.Length; ++index)
+				for (int index = 0; index < m_events.Length; ++index)
 				{
-					if (_394[index].m_type == type && _394[index].m_param1 == "*" && _394[index].m_param2 == "*")
+					if (m_events[index].m_type == type && m_events[index].m_param1 == "*" && m_events[index].m_param2 == "*")
 					{
 						flag = true;
-						_394[index].m_script.__323();
+						m_events[index].m_script.Run();
 					}
 				}
 			}
@@ -277,11 +277,11 @@ public class Player
 	/// Route points in m_pathCells are flat x,y pairs in 16-pixel cells, shifted by the scroll of GetCurrentScene.
 	/// Example: cell (3, 2) with scroll 10 draws at (38, 32).
 	/// </summary>
-	public void __29()
+	public void Draw()
 	{
 		if (G.Game.IsUIVisible())
 		{
-			Router router = __167();
+			Router router = GetRouter();
 			if (router != null && router.m_pathCells.Count > 2)
 			{
 				G.FillMaterial.color = new Color(1f, 1f, 1f);
@@ -328,14 +328,14 @@ public class Player
 		}
 		if (!G.Game.m_isInventoryOpen)
 			return;
-		int num5 = _347;
+		int num5 = m_inventoryScroll;
 		for (int index = 0; index < G.Game.m_itemSlotCount; ++index)
 		{
-			if (num5 >= _54.Count)
+			if (num5 >= m_inventory.Count)
 				break;
-			Obj obj = _54[num5];
-			if (obj != null && obj._389 != null && obj._389.m_material != null)
-				G.Device.Draw(obj._389.m_material, G.Game.m_slotRects[index + 1], 1f);
+			Obj obj = m_inventory[num5];
+			if (obj != null && obj.m_icon != null && obj.m_icon.m_material != null)
+				G.Device.Draw(obj.m_icon.m_material, G.Game.m_slotRects[index + 1], 1f);
 			++num5;
 		}
 		// Other players' icons follow the inventory slots after one skipped rectangle. This player
@@ -346,8 +346,8 @@ public class Player
 			Player player = G.Game.m_party[index2];
 			if (player == this)
 				continue;
-			if (player != null && player._389 != null && player._389.m_material != null)
-				G.Device.Draw(player._389.m_material, G.Game.m_slotRects[index1], 1f);
+			if (player != null && player.m_icon != null && player.m_icon.m_material != null)
+				G.Device.Draw(player.m_icon.m_material, G.Game.m_slotRects[index1], 1f);
 			++index1;
 		}
 	}

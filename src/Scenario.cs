@@ -16,7 +16,7 @@ public class Scenario
 	/// Reads the boxes; the ids a box waits on may name boxes further on, so they are joined once
 	/// all are read. The outcomes of a box are the boxes that wait on it, in file order.
 	/// </summary>
-	public void __51( Asset asset )
+	public void Load( Asset asset )
 	{
 		m_boxes = new Box[asset.ReadShort()];
 		m_boxById = new Dictionary<int, Box>( m_boxes.Length );
@@ -24,25 +24,25 @@ public class Scenario
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = new Box();
-			box._34 = asset.ReadInt();
-			box._55 = ( Box.TYPE )asset.ReadByte();
-			box._444 = asset.ReadBool();
+			box.m_id = asset.ReadInt();
+			box.m_type = ( Box.TYPE )asset.ReadByte();
+			box.m_isSilent = asset.ReadBool();
 			waitIds[i] = new int[asset.ReadShort()];
 			for( int j = 0; j < waitIds[i].Length; j ++ )
 				waitIds[i][j] = asset.ReadInt();
 			box.m_onResolve = asset.ReadScript();
 			box.m_onResolve.box = box;
 			m_boxes[i] = box;
-			m_boxById.Add( box._34, box );
+			m_boxById.Add( box.m_id, box );
 		}
 
 		for( int i = 0; i < m_boxes.Length; i ++ )
-			m_boxes[i]._441 = Array.ConvertAll( waitIds[i], id => m_boxById[id] );
+			m_boxes[i].m_waitsOn = Array.ConvertAll( waitIds[i], id => m_boxById[id] );
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = m_boxes[i];
-			box.m_outcomes = Array.FindAll( m_boxes, b => Array.IndexOf( b._441, box ) != -1 );
-			box._442 = box.m_outcomes;
+			box.m_outcomes = Array.FindAll( m_boxes, b => Array.IndexOf( b.m_waitsOn, box ) != -1 );
+			box.m_nextBoxes = box.m_outcomes;
 		}
 	}
 
@@ -50,41 +50,41 @@ public class Scenario
 	/// New-game state: nothing resolved, every destiny open again, the boxes that wait on nothing
 	/// started.
 	/// </summary>
-	public void __30( )
+	public void Reset( )
 	{
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
-			m_boxes[i]._293 = false;
-			m_boxes[i]._446 = false;
-			m_boxes[i]._442 = m_boxes[i].m_outcomes;
+			m_boxes[i].m_isStarted = false;
+			m_boxes[i].m_isResolved = false;
+			m_boxes[i].m_nextBoxes = m_boxes[i].m_outcomes;
 		}
 		for( int i = 0; i < m_boxes.Length; i ++ )
 			m_boxes[i].TryStart();
 	}
 
-	public void __31( Stream stream )
+	public void Save( Stream stream )
 	{
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = m_boxes[i];
-			G.WriteBool( stream, box._293 );
-			G.WriteBool( stream, box._446 );
-			G.WriteShort( stream, box._442.Length );
-			for( int j = 0; j < box._442.Length; j ++ )
-				G.WriteInt( stream, box._442[j]._34 );
+			G.WriteBool( stream, box.m_isStarted );
+			G.WriteBool( stream, box.m_isResolved );
+			G.WriteShort( stream, box.m_nextBoxes.Length );
+			for( int j = 0; j < box.m_nextBoxes.Length; j ++ )
+				G.WriteInt( stream, box.m_nextBoxes[j].m_id );
 		}
 	}
 
-	public void __32( Asset asset )
+	public void Restore( Asset asset )
 	{
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = m_boxes[i];
-			box._293 = asset.ReadBool();
-			box._446 = asset.ReadBool();
-			box._442 = new Box[asset.ReadShort()];
-			for( int j = 0; j < box._442.Length; j ++ )
-				box._442[j] = __245( asset.ReadInt() );
+			box.m_isStarted = asset.ReadBool();
+			box.m_isResolved = asset.ReadBool();
+			box.m_nextBoxes = new Box[asset.ReadShort()];
+			for( int j = 0; j < box.m_nextBoxes.Length; j ++ )
+				box.m_nextBoxes[j] = FindBox( asset.ReadInt() );
 		}
 	}
 
@@ -92,19 +92,19 @@ public class Scenario
 	/// A resolved destiny that nobody settled picks one of its outcomes at random; then the boxes
 	/// whose waits are over start.
 	/// </summary>
-	public void __28( )
+	public void Update( )
 	{
 		for( int i = 0; i < m_boxes.Length; i ++ )
 		{
 			Box box = m_boxes[i];
-			if( box._55 == Box.TYPE.DESTINY && box._446 && box._442.Length > 1 )
-				box._442 = new Box[] { box._442[G.Random( box._442.Length )] };
+			if( box.m_type == Box.TYPE.DESTINY && box.m_isResolved && box.m_nextBoxes.Length > 1 )
+				box.m_nextBoxes = new Box[] { box.m_nextBoxes[G.Random( box.m_nextBoxes.Length )] };
 		}
 		for( int i = 0; i < m_boxes.Length; i ++ )
 			m_boxes[i].TryStart();
 	}
 
-	public Box __245( int id )
+	public Box FindBox( int id )
 	{
 		Box box;
 		if( m_boxById.TryGetValue( id, out box ) == false )
@@ -116,25 +116,25 @@ public class Scenario
 	/// The success command: resolves a started box. A box not started stays as it is and the logs
 	/// tell which boxes it still waits on.
 	/// </summary>
-	public void __27( int id )
+	public void Resolve( int id )
 	{
-		Box box = __245( id );
+		Box box = FindBox( id );
 		if( box == null )
 			return;
-		if( box._293 == false )
+		if( box.m_isStarted == false )
 		{
 			string waits = string.Empty;
-			for( int i = 0; i < box._441.Length; i ++ )
+			for( int i = 0; i < box.m_waitsOn.Length; i ++ )
 			{
-				if( box._441[i]._446 == false )
-					waits = waits + box._441[i]._34 + ",";
+				if( box.m_waitsOn[i].m_isResolved == false )
+					waits = waits + box.m_waitsOn[i].m_id + ",";
 			}
-			string text = "success failed (box not started) #" + box._34 + "/" + waits;
+			string text = "success failed (box not started) #" + box.m_id + "/" + waits;
 			G.Log( text );
 			G.Game.Log( text );
 			return;
 		}
-		G.Game.Log( "success ok #" + box._34 );
-		box.__27();
+		G.Game.Log( "success ok #" + box.m_id );
+		box.Resolve();
 	}
 }

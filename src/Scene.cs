@@ -239,13 +239,13 @@ public class Scene
 
 		SortByDepth();
 
-		if( m_music != string.Empty && ( !G.Game.IsMusicPlaying() || G.Compare( G.Game.m_playingMusic._290, m_music ) != 0 ) )
+		if( m_music != string.Empty && ( !G.Game.IsMusicPlaying() || G.Compare( G.Game.m_playingMusic.m_name, m_music ) != 0 ) )
 			G.Game.PlayMusic( m_music );
 	}
 
 	/// <summary>
 	/// Unloads what LoadContent loaded. Objects that the next scene also holds keep their shared data
-	/// (SceneObj.UnloadContent, Obj.__54); the layers stay when the next scene is this one.
+	/// (SceneObj.UnloadContent, Obj.UnloadContent); the layers stay when the next scene is this one.
 	/// </summary>
 	public void UnloadContent( Scene nextScene )
 	{
@@ -351,10 +351,10 @@ public class Scene
 		else
 		{
 			Player player = G.Game.GetCurrentPlayer();
-			if( player != null && player._420 && player._422 != null && player._422.m_scene == this )
+			if( player != null && player.m_scrollingEnabled && player.m_sceneObj != null && player.m_sceneObj.m_scene == this )
 			{
 				// The player is kept in the middle third of the screen.
-				int x = player._422.GetPixelX();
+				int x = player.m_sceneObj.GetPixelX();
 				int screenX = WorldToScreenX( x );
 				int left = G.Game.m_viewRect.width / 3;
 				int right = G.Game.m_viewRect.width - left;
@@ -450,7 +450,7 @@ public class Scene
 		if( m_walkMarked )
 		{
 			Player player = G.Game.GetCurrentPlayer();
-			if( player == null || player._422 == null || player._422.m_scene != this || player._422.m_walkState == 0 )
+			if( player == null || player.m_sceneObj == null || player.m_sceneObj.m_scene != this || player.m_sceneObj.m_walkState == 0 )
 				m_walkMarked = false;
 			else if( G.Game.m_walkMarkSprite != null )
 			{
@@ -547,9 +547,9 @@ public class Scene
 	public void CentreOnPlayer( )
 	{
 		Player player = G.Game.GetCurrentPlayer();
-		if( player == null || player._420 == false || player._422 == null || player._422.m_scene != this )
+		if( player == null || player.m_scrollingEnabled == false || player.m_sceneObj == null || player.m_sceneObj.m_scene != this )
 			return;
-		CentreScrollOn( player._422.GetPixelX(), true );
+		CentreScrollOn( player.m_sceneObj.GetPixelX(), true );
 	}
 
 	/// <summary>
@@ -597,8 +597,8 @@ public class Scene
 	{
 		SortByDepth();
 		Player player = G.Game.GetCurrentPlayer();
-		if( player != null && player._422 != null && player._422.m_scene == this )
-			CentreScrollOn( player._422.GetPixelX(), true );
+		if( player != null && player.m_sceneObj != null && player.m_sceneObj.m_scene == this )
+			CentreScrollOn( player.m_sceneObj.GetPixelX(), true );
 	}
 
 	/// <summary>
@@ -624,7 +624,7 @@ public class Scene
 		if( name == string.Empty )
 			return null;
 		for( int i = 0; i < m_objs.Length; i ++ )
-			if( G.Compare( m_objs[i].m_obj._1, name ) == 0 )
+			if( G.Compare( m_objs[i].m_obj.m_uid, name ) == 0 )
 				return m_objs[i];
 		return null;
 	}
@@ -660,7 +660,7 @@ public class Scene
 	public SceneObj FindSceneObjAt( int x, int y, bool ignorePlayer )
 	{
 		Player player = G.Game.GetCurrentPlayer();
-		SceneObj skip = ignorePlayer && player != null ? player._422 : null;
+		SceneObj skip = ignorePlayer && player != null ? player.m_sceneObj : null;
 		for( int i = m_maskObjs.Length - 1; i >= 0; i -- )
 			if( m_maskObjs[i] != skip && Covers( m_maskObjs[i], x, y ) )
 				return m_maskObjs[i];
@@ -694,12 +694,12 @@ public class Scene
 		{
 			Rectangle r = frame.m_subObjRects[s];
 			Rectangle rc = new Rectangle(
-				viewX + (int)Mathf.Round( ( r.x - sceneObj.m_obj._373 ) * scale ),
-				viewY + (int)Mathf.Round( ( r.y - sceneObj.m_obj._374 ) * scale ),
+				viewX + (int)Mathf.Round( ( r.x - sceneObj.m_obj.m_boxX ) * scale ),
+				viewY + (int)Mathf.Round( ( r.y - sceneObj.m_obj.m_boxY ) * scale ),
 				(int)Mathf.Round( r.width * scale ),
 				(int)Mathf.Round( r.height * scale ) );
 			if( rc.Contains( x, y ) )
-				return sceneObj.m_obj._393[s];
+				return sceneObj.m_obj.m_subObjs[s];
 		}
 		return null;
 	}
@@ -734,7 +734,7 @@ public class Scene
 	}
 
 	/// <summary>
-	/// Fires the scene's events as Obj.__219 does; a Variable given receives each script's result.
+	/// Fires the scene's events as Obj.FireEvent does; a Variable given receives each script's result.
 	/// </summary>
 	public bool FireEvent( int type, string param1, string param2, bool alreadyFound, bool twice, Variable variable )
 	{
@@ -794,7 +794,7 @@ public class Scene
 		{
 			if( m_events[i].m_type != EVENT_CLICK )
 				continue;
-			m_events[i].m_script.__323();
+			m_events[i].m_script.Run();
 			found = true;
 		}
 		return found;
@@ -809,7 +809,7 @@ public class Scene
 	// An item used on a label.
 	public void FireLabelUseEvent( Obj obj, SceneLabel label )
 	{
-		FireEvent( EVENT_LABEL_USE, obj._1, label.m_name, false, false, null );
+		FireEvent( EVENT_LABEL_USE, obj.m_uid, label.m_name, false, false, null );
 	}
 
 	// A door taken.
@@ -821,7 +821,7 @@ public class Scene
 	// An object reached its post.
 	public void FirePostEvent( Obj obj, string post )
 	{
-		FireEvent( EVENT_POST, obj._1, post, false, false, null );
+		FireEvent( EVENT_POST, obj.m_uid, post, false, false, null );
 	}
 
 	// A goal of the scene is about to change state (or has stopped).
@@ -832,7 +832,7 @@ public class Scene
 
 	private void Run( UserEvent userEvent, Variable variable )
 	{
-		int result = userEvent.m_script.__323();
+		int result = userEvent.m_script.Run();
 		if( variable != null )
 			variable.m_value = result.ToString();
 	}
@@ -849,7 +849,7 @@ public class Scene
 
 	private bool Covers( SceneObj sceneObj, int x, int y )
 	{
-		if( sceneObj.m_visibility != 1 || sceneObj.m_obj._384 )
+		if( sceneObj.m_visibility != 1 || sceneObj.m_obj.m_isHidden )
 			return false;
 		Frame frame = sceneObj.GetFrame();
 		if( frame == null || frame.m_sprite == null )

@@ -174,7 +174,7 @@ public class SceneObj
 		G.WriteShort(stream, m_animSentence);
 		G.WriteByte(stream, m_dir);
 
-		G.WriteString(stream, (m_leader != null && m_leader.m_obj != null) ? m_leader.m_obj._1 : string.Empty);
+		G.WriteString(stream, (m_leader != null && m_leader.m_obj != null) ? m_leader.m_obj.m_uid : string.Empty);
 		G.WriteShort(stream, m_followColumnOffset);
 		G.WriteShort(stream, m_followRowOffset);
 
@@ -235,13 +235,13 @@ public class SceneObj
 		m_trailFrames.Clear();
 		m_trailRects.Clear();
 
-		// For objects with _396 set the state is forced to 0 on load.
-		if (m_obj._396 && m_visibility != 0)
+		// For objects with m_isKilled set the state is forced to 0 on load.
+		if (m_obj.m_isKilled && m_visibility != 0)
 		{
 			m_visibility = 0;
 		}
 
-		m_obj.__53(asset, m_scene);
+		m_obj.LoadContent(asset, m_scene);
 
 		if(m_dataLoaded)
 		{
@@ -324,7 +324,7 @@ public class SceneObj
 		}
 
 		m_walkState = 0;
-		m_obj.__54(m_scene, nextScene);
+		m_obj.UnloadContent(m_scene, nextScene);
 
 		m_message = null;
 		m_leaderColumn = -1;
@@ -353,7 +353,7 @@ public class SceneObj
 
 	public void SetAnim(string name)
 	{
-		SetAnim(m_obj.__218(name));
+		SetAnim(m_obj.FindAnim(name));
 	}
 
 	public void SetAnim(Anim anim)
@@ -586,7 +586,7 @@ public class SceneObj
 
 		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_objUid, obj._1) == 0)
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_objUid, obj.m_uid) == 0)
 			{
 				return m_sheets[m_sheetIndex].m_cells[i];
 			}
@@ -628,8 +628,8 @@ public class SceneObj
 
 		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useObjCursorUid, cursor._1) == 0 &&
-				G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useObjUid, obj._1) == 0)
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useObjCursorUid, cursor.m_uid) == 0 &&
+				G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useObjUid, obj.m_uid) == 0)
 			{
 				return m_sheets[m_sheetIndex].m_cells[i];
 			}
@@ -643,7 +643,7 @@ public class SceneObj
 
 		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
-			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useLabelCursorUid, cursor._1) == 0 &&
+			if (G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useLabelCursorUid, cursor.m_uid) == 0 &&
 				G.Compare(m_sheets[m_sheetIndex].m_cells[i].m_useLabelName, label.m_name) == 0)
 			{
 				return m_sheets[m_sheetIndex].m_cells[i];
@@ -801,7 +801,7 @@ public class SceneObj
 			if (!keepCurAnim)
 			{
 				bUpdateDir = true;
-				Anim anim = m_obj.__218(m_walkAnim);
+				Anim anim = m_obj.FindAnim(m_walkAnim);
 				if(anim == null || anim.m_maxFrameCount == 0)
 				{
 					m_hasWalkAnim = false;
@@ -835,10 +835,10 @@ public class SceneObj
 				Stop();
 			}
 
-			if (bUpdateDir && m_obj._382)
+			if (bUpdateDir && m_obj.m_turnsBeforeWalking)
 			{
 				AnimDir dir1 = GetAnimDir(); // 현재 방향
-				Anim anim_wait = m_obj.__218(m_stopAnim);
+				Anim anim_wait = m_obj.FindAnim(m_stopAnim);
 
 				if (dir1 != null && anim_wait != null && anim_wait.m_maxFrameCount > 0)
 				{
@@ -897,7 +897,7 @@ public class SceneObj
 			Scene scene = G.Game.GetCurrentScene();
 			// Scene event kind 7 with "BEGIN" is raised after movement is set up, so handlers see
 			// the new path state.
-			scene.FireEvent(7, m_obj._1, "BEGIN", false, false, null);
+			scene.FireEvent(7, m_obj.m_uid, "BEGIN", false, false, null);
 		}
 		else
 		{
@@ -1266,9 +1266,9 @@ public class SceneObj
 			m_keepSpeechAnim = false;
 
 			Anim anim = null;
-			if (sentence._44 != string.Empty)
+			if (sentence.m_talkAnim != string.Empty)
 			{
-				anim = m_obj.__218(sentence._44);
+				anim = m_obj.FindAnim(sentence.m_talkAnim);
 				if (anim != null && anim.m_maxFrameCount > 0 && anim.m_repeatCount != -1 && anim.m_loopRepeatCount != -1)
 				{
 					m_speechWaitsForAnim = true;
@@ -1276,11 +1276,11 @@ public class SceneObj
 			}
 			if (anim == null || anim.m_maxFrameCount == 0)
 			{
-				anim = m_obj.__218(m_talkAnim);
+				anim = m_obj.FindAnim(m_talkAnim);
 			}
 			else
 			{
-				m_keepSpeechAnim = sentence._45;
+				m_keepSpeechAnim = sentence.m_keepTalkAnim;
 			}
 
 			if (anim == null || anim.m_maxFrameCount == 0)
@@ -1296,18 +1296,18 @@ public class SceneObj
 			}
 
 			// Facing a named object takes precedence over a fixed direction in the sentence.
-			SceneObj sceneObj = m_scene.FindSceneObj(sentence._42);
+			SceneObj sceneObj = m_scene.FindSceneObj(sentence.m_faceTargetName);
 			if (sceneObj != null)
 			{
 				FaceTowards(sceneObj);
 			}
-			else if (sentence._41 != -1)
+			else if (sentence.m_direction != -1)
 			{
-				SetDir(sentence._41);
+				SetDir(sentence.m_direction);
 			}
 
 			// A locked facing makes the speaking direction also the one kept after speech.
-			if (sentence._43 && m_dir != -1)
+			if (sentence.m_keepDirection && m_dir != -1)
 			{
 				m_dirBeforeSpeech = m_dir;
 			}
@@ -1315,7 +1315,7 @@ public class SceneObj
 			UpdateRects();
 		}
 
-		string[] lines = sentence._8.GetParts();
+		string[] lines = sentence.m_text.GetParts();
 		if (indexParagraph >= lines.Length)
 		{
 			indexParagraph = 0;
@@ -1323,7 +1323,7 @@ public class SceneObj
 
 		// Random paragraph choice applies only when the sentence is not sequential and random is
 		// set.
-		if (sentence._35 == false && sentence._46 == true)
+		if (sentence.m_isChoice == false && sentence.m_randomParagraph == true)
 		{
 			indexParagraph = G.Random(lines.Length);
 		}
@@ -1335,13 +1335,13 @@ public class SceneObj
 
 		NextSpeechPage();
 
-		if (sentence._49 == null)
+		if (sentence.m_voice == null)
 		{
 			G.Game.PlayVoice(string.Empty);
 		}
 		else
 		{
-			G.Game.PlayVoice(sentence._49.__49(indexParagraph));
+			G.Game.PlayVoice(sentence.m_voice.GetVoice(indexParagraph));
 		}
 
 		return indexParagraph;
@@ -1351,7 +1351,7 @@ public class SceneObj
 	{
 		if (m_speechPageStart == -1) return;
 
-		G.Game.m_menuDialog._348 = G.Game.m_time;
+		G.Game.m_menuDialog.m_pageTime = G.Game.m_time;
 
 		// Move past the lines just shown; when none are left the speech ends.
 		m_speechPageStart += m_speechPageLineCount;
@@ -1443,7 +1443,7 @@ public class SceneObj
 			if (m_turnIndex != -1)
 			{
 				m_turnTime += G.Game.m_deltaTime;
-				if (m_turnTime >= m_obj._383)
+				if (m_turnTime >= m_obj.m_turnStepDuration)
 				{
 					m_turnTime = 0.0f;
 
@@ -1721,9 +1721,9 @@ public class SceneObj
 			}
 		}
 
-		// A trail frame is kept every _380 seconds; the list is trimmed to _381 entries, newest
+		// A trail frame is kept every m_trailInterval seconds; the list is trimmed to m_trailLength entries, newest
 		// first.
-		if (m_obj._379 && (G.Game.m_time - m_trailTime) > m_obj._380)
+		if (m_obj.m_hasTrail && (G.Game.m_time - m_trailTime) > m_obj.m_trailInterval)
 		{
 			Frame frame = GetFrame();
 			if (frame != null)
@@ -1735,10 +1735,10 @@ public class SceneObj
 				// added, so they stay fixed in the world when drawn.
 				r.x += m_scene.m_scroll * 10;
 				m_trailRects.Insert(0, r);
-				if (m_trailFrames.Count > m_obj._381)
+				if (m_trailFrames.Count > m_obj.m_trailLength)
 				{
-					m_trailFrames.RemoveRange( m_obj._381, m_trailFrames.Count - m_obj._381 );
-					m_trailRects.RemoveRange( m_obj._381, m_trailRects.Count - m_obj._381 );
+					m_trailFrames.RemoveRange( m_obj.m_trailLength, m_trailFrames.Count - m_obj.m_trailLength );
+					m_trailRects.RemoveRange( m_obj.m_trailLength, m_trailRects.Count - m_obj.m_trailLength );
 				}
 
 				m_trailTime = G.Game.m_time;
@@ -1834,7 +1834,7 @@ public class SceneObj
 			Stop();
 
 			Scene scene = G.Game.GetCurrentScene();
-			scene.FireEvent(7, m_obj._1, "END", false, false, null);
+			scene.FireEvent(7, m_obj.m_uid, "END", false, false, null);
 		}
 		else
 		{
@@ -1934,7 +1934,7 @@ public class SceneObj
 				// through paused.
 				if (spot2.name != "SPOT")
 				{
-					m_scene.FireEvent(10, m_obj._1, spot2.name, false, false, null);
+					m_scene.FireEvent(10, m_obj.m_uid, spot2.name, false, false, null);
 					if (path.paused) break;
 				}
 
@@ -1968,7 +1968,7 @@ public class SceneObj
 
 		if (keyBefore != string.Empty)
 		{
-			scene.FireEvent(9, m_obj._1, keyBefore, false, false, null);
+			scene.FireEvent(9, m_obj.m_uid, keyBefore, false, false, null);
 		}
 
 		bool flagLeft = false;
@@ -1976,7 +1976,7 @@ public class SceneObj
 		if (m_areaName != string.Empty)
 		{
 			Variable vLeft = new Variable();
-			scene.FireEvent(8, m_obj._1, m_areaName, false, false, vLeft);
+			scene.FireEvent(8, m_obj.m_uid, m_areaName, false, false, vLeft);
 			// The enter handler refuses entry by setting the variable to anything other than "0".
 			if (vLeft.m_value != "0")
 			{
@@ -2018,15 +2018,15 @@ public class SceneObj
 		int screenY = m_scene.WorldToViewY(yForWorldPosFromScreenY);
 
 		m_scale = GetDepthScale((int)m_scaleY);
-		m_rect.x = screenX + (int)Mathf.Round((float)( aniRect.x - m_obj._373 ) * m_scale);
-		m_rect.y = screenY + (int)Mathf.Round((float)( aniRect.y - m_obj._374 ) * m_scale);
+		m_rect.x = screenX + (int)Mathf.Round((float)( aniRect.x - m_obj.m_boxX ) * m_scale);
+		m_rect.y = screenY + (int)Mathf.Round((float)( aniRect.y - m_obj.m_boxY ) * m_scale);
 		m_rect.width = (int)Mathf.Round( (aniRect.width * m_scale) );
 		m_rect.height = (int)Mathf.Round( (aniRect.height * m_scale) );
 
 		// The draw rectangle is kept in tenth-pixel units to keep sub-pixel placement under
 		// scaling.
-		m_fineRect.x = (int)( screenX * 10.0f + (float)( topRect.x - m_obj._373 ) * m_scale * 10.0f );
-		m_fineRect.y = (int)( screenY * 10.0f + (float)( topRect.y - m_obj._374 ) * m_scale * 10.0f );
+		m_fineRect.x = (int)( screenX * 10.0f + (float)( topRect.x - m_obj.m_boxX ) * m_scale * 10.0f );
+		m_fineRect.y = (int)( screenY * 10.0f + (float)( topRect.y - m_obj.m_boxY ) * m_scale * 10.0f );
 		m_fineRect.width = (int)((float)( topRect.width ) * m_scale * 10.0f);
 		m_fineRect.height = (int)((float)( topRect.height ) * m_scale * 10.0f);
 	}
@@ -2144,15 +2144,15 @@ public class SceneObj
 
 	public void Draw()
 	{
-		if (m_visibility != 1 || m_obj._384) return;
+		if (m_visibility != 1 || m_obj.m_isHidden) return;
 
-		if (m_obj._379)
+		if (m_obj.m_hasTrail)
 		{
 			for (int i = 0; i < m_trailFrames.Count; i++)
 			{
-				// Older trail frames fade linearly, e.g. with _381 = 4 the alphas are 0.75, 0.5,
+				// Older trail frames fade linearly, e.g. with m_trailLength = 4 the alphas are 0.75, 0.5,
 				// 0.25, 0.
-				float transparency = 1.0f - (float)( i + 1 ) / (float)m_obj._381;
+				float transparency = 1.0f - (float)( i + 1 ) / (float)m_obj.m_trailLength;
 
 				Frame trFrame = m_trailFrames[i];
 				if (trFrame == null || trFrame.m_sprite == null) continue;
@@ -2323,7 +2323,7 @@ public class SceneObj
 		}
 		else
 		{
-			G.Game.GetFont().Draw( m_obj._385, ref textArray, ref pointArray, 1.0f );
+			G.Game.GetFont().Draw( m_obj.m_textColor, ref textArray, ref pointArray, 1.0f );
 		}
 	}
 }

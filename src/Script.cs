@@ -1,11 +1,11 @@
 /// <summary>
-/// Holds a flat list of instructions that jump between each other by index; __323 walks it from index
+/// Holds a flat list of instructions that jump between each other by index; Run walks it from index
 /// 0.
 /// </summary>
 public class Script
 {
   public Box box;
-  public Goal _369;
+  public Goal goal;
   public Instruction[] instructions;
 
   public Script()
@@ -16,7 +16,7 @@ public class Script
   /// Reads a count, then per instruction two ints, a command, two strings and six length-prefixed
   /// string arrays, in this fixed order; a count of zero gives an empty array.
   /// </summary>
-  public void __51(Asset asset)
+  public void Load(Asset asset)
   {
     int num2 = asset.ReadShort();
     this.instructions = new Instruction[num2];
@@ -61,7 +61,7 @@ public class Script
   /// Jump targets are used as indices unchecked; reaching or passing the array end stops the loop
   /// and returns 0.
   /// </summary>
-  public int __323()
+  public int Run()
   {
     int i = 0;
     while (i < this.instructions.Length)
@@ -100,10 +100,10 @@ public class Script
     return 0;
   }
 
-  public bool __324()
+  public bool IsBoxInactive()
   {
     // True when there is no box, its flag is off, or its check fails.
-    if (this.box == null || !this.box._444 || !this.box.__248())
+    if (this.box == null || !this.box.m_isSilent || !this.box.IsResolving())
       return true;
     return false;
   }

@@ -1,73 +1,73 @@
 /// <summary>
-/// A node of a dialog's tree: a line a speaker says, or a choice (_35) the player may pick while
-/// it is shown (_51). Its children (_4) follow it.
+/// A node of a dialog's tree: a line a speaker says, or a choice (m_isChoice) the player may pick while
+/// it is shown (m_isShown). Its children (m_children) follow it.
 /// </summary>
 public class Sentence
 {
-	public Sentence[] _4;
-	public Dialog _31;
-	public Sentence _32;
-	public int _33;
+	public Sentence[] m_children;
+	public Dialog m_dialog;
+	public Sentence m_parent;
+	public int m_index;
 
-	public int _34;
-	public bool _35;
+	public int m_id;
+	public bool m_isChoice;
 	// Shown at the start of a game.
-	public bool _36;
-	// Its sub-choice number: picking it makes it MenuDialog._349.
-	public int _37;
+	public bool m_shownAtStart;
+	// Its sub-choice number: picking it makes it MenuDialog.m_subChoice.
+	public int m_subChoice;
 	// Ids of the choices hidden once it is said (null when none).
-	public int[] _38;
+	public int[] m_idsToHide;
 	// The dialog ends once it is said.
-	public bool _39;
+	public bool m_endsDialog;
 	// The puzzle box that showChoice resolves when it shows it.
 	public int m_onShow;
-	// The box whose success shows it (Box.__27).
+	// The box whose success shows it (Box.Resolve).
 	public int m_onSuccess;
-	public bool _545;
+	public bool m_unusedFlag;
 	// The name of the object that says it.
-	public string _40;
+	public string m_speakerName;
 	// A choice picked goes on without being said.
 	public bool m_doNotSay;
 	// A choice picked stays shown.
 	public bool m_neverHide;
 	// While its choices are shown the dialog can't be left.
-	public bool _250;
+	public bool m_isLocked;
 	// The facing while it is said (-1 keeps the current one).
-	public int _41;
+	public int m_direction;
 	// The name of an object the speaker faces.
-	public string _42;
+	public string m_faceTargetName;
 	// The facing it gives is kept after the line.
-	public bool _43;
-	// The speaking animation, and whether it stays after the line (_45).
-	public string _44;
-	public bool _45;
-	public string _48;
+	public bool m_keepDirection;
+	// The speaking animation, and whether it stays after the line (m_keepTalkAnim).
+	public string m_talkAnim;
+	public bool m_keepTalkAnim;
+	public string m_unusedString;
 	// A paragraph picked at random each time.
-	public bool _46;
+	public bool m_randomParagraph;
 	// Said once: afterwards the line is passed over.
-	public bool _47;
+	public bool m_sayOnce;
 
-	public Term _8;
-	public Script _50;
-	public SentenceVoice _49;
+	public Term m_text;
+	public Script m_script;
+	public SentenceVoice m_voice;
 
-	public bool _51;
-	public bool _52;
+	public bool m_isShown;
+	public bool m_wasSaid;
 	// The paragraph said next time.
 	public int m_paragraph;
 
 	/// <summary>
 	/// This sentence or the first in its tree with the id.
 	/// </summary>
-	public Sentence __33( int id )
+	public Sentence FindSentence( int id )
 	{
-		if( _34 == id )
+		if( m_id == id )
 			return this;
-		if( _4 == null )
+		if( m_children == null )
 			return null;
-		for( int i = 0; i < _4.Length; i ++ )
+		for( int i = 0; i < m_children.Length; i ++ )
 		{
-			Sentence found = _4[i].__33( id );
+			Sentence found = m_children[i].FindSentence( id );
 			if( found != null )
 				return found;
 		}
@@ -77,14 +77,14 @@ public class Sentence
 	/// <summary>
 	/// The number of its choices shown now.
 	/// </summary>
-	public int __41( )
+	public int CountShownChoices( )
 	{
 		int count = 0;
-		if( _4 == null )
+		if( m_children == null )
 			return count;
-		for( int i = 0; i < _4.Length; i ++ )
+		for( int i = 0; i < m_children.Length; i ++ )
 		{
-			if( _4[i]._35 && _4[i]._51 )
+			if( m_children[i].m_isChoice && m_children[i].m_isShown )
 				count ++;
 		}
 		return count;

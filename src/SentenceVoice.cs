@@ -5,21 +5,21 @@ using System.Collections.Generic;
 /// </summary>
 public class SentenceVoice
 {
-	public List<string>[] _53;
+	public List<string>[] m_voices;
 
 	public SentenceVoice( )
 	{
-		_53 = new List<string>[G.Game.m_languages.Length];
-		for( int i = 0; i < _53.Length; i ++ )
-			_53[i] = new List<string>();
+		m_voices = new List<string>[G.Game.m_languages.Length];
+		for( int i = 0; i < m_voices.Length; i ++ )
+			m_voices[i] = new List<string>();
 	}
 
 	/// <summary>
 	/// The voice of a paragraph in the audio language; empty when it has none.
 	/// </summary>
-	public string __49( int index )
+	public string GetVoice( int index )
 	{
-		List<string> voices = _53[G.Game.m_audioLanguage];
+		List<string> voices = m_voices[G.Game.m_audioLanguage];
 		if( index >= voices.Count )
 			return string.Empty;
 		return voices[index];

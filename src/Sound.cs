@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// A sound: an effect whose audio data the game data holds (m_data, read by Asset.ReadSound), or a song
-/// or a voice named by _290 in the game's folder. It plays at its volume _618 times the option
+/// or a voice named by m_name in the game's folder. It plays at its volume m_volume times the option
 /// volume of its type (Game.m_soundVolume effects, m_voiceVolume voices, m_songVolume songs) and holds its part in the game
 /// while it plays: an effect is in Game.m_playingSounds, a song is Game.m_playingMusic (the other music channel is
 /// Game.m_otherMusic), the voice of Game.m_voice is Game.m_playingVoice. It gives the part up when it stops or ends.
@@ -22,9 +22,9 @@ public class Sound
 	// The option volumes run from 0 (silent) to this (full).
 	public const int VolumeSteps = 10;
 
-	public string _290 = string.Empty;
-	public bool _615;
-	public float _618 = 1f;
+	public string m_name = string.Empty;
+	public bool m_isLooping;
+	public float m_volume = 1f;
 	// The audio data of an effect, as the game data holds it.
 	public byte[] m_data;
 
@@ -43,19 +43,19 @@ public class Sound
 	/// Plays the sound from its start at the given volume; false when there is nothing to play
 	/// (no file by that name, or audio data it can't read).
 	/// </summary>
-	public bool __25( float volume )
+	public bool Play( float volume )
 	{
-		if( m_clip == null || m_clipName != _290 )
+		if( m_clip == null || m_clipName != m_name )
 		{
-			m_clipName = _290;
+			m_clipName = m_name;
 			m_clip = LoadClip();
 		}
 		if( m_clip == null )
 			return false;
 
-		_618 = volume;
+		m_volume = volume;
 		m_source.clip = m_clip;
-		m_source.loop = _615;
+		m_source.loop = m_isLooping;
 		m_source.volume = Volume();
 		m_source.Play();
 
@@ -91,7 +91,7 @@ public class Sound
 	/// Each frame: while it plays it follows the option volume; once it has ended it stops as Stop
 	/// does. True when that took it out of Game.m_playingSounds.
 	/// </summary>
-	public bool __28( )
+	public bool Update( )
 	{
 		if( m_source.isPlaying )
 		{
@@ -103,15 +103,15 @@ public class Sound
 		return listed;
 	}
 
-	public void __477( float volume )
+	public void SetVolume( float volume )
 	{
-		_618 = volume;
+		m_volume = volume;
 		m_source.volume = Volume();
 	}
 
-	public float __478( )
+	public float GetVolume( )
 	{
-		return _618;
+		return m_volume;
 	}
 
 	// The volume the source plays at.
@@ -124,19 +124,19 @@ public class Sound
 		case TYPE.VOICE: option = G.Game.m_voiceVolume; break;
 		default: option = G.Game.m_songVolume; break;
 		}
-		return _618 * option / VolumeSteps;
+		return m_volume * option / VolumeSteps;
 	}
 
-	// An effect's clip comes from its data; a song's or a voice's from the file named _290 in the
+	// An effect's clip comes from its data; a song's or a voice's from the file named m_name in the
 	// game's folder (the folder of the game data).
 	private AudioClip LoadClip( )
 	{
 		if( m_type == TYPE.SFX )
-			return Decode( _290, m_data );
-		string file = Path.Combine( Path.GetDirectoryName( G.GameDataFile ), _290 );
+			return Decode( m_name, m_data );
+		string file = Path.Combine( Path.GetDirectoryName( G.GameDataFile ), m_name );
 		if( G.FileExists( file ) == false )
 			return null;
-		return Decode( _290, File.ReadAllBytes( file ) );
+		return Decode( m_name, File.ReadAllBytes( file ) );
 	}
 
 	/// <summary>

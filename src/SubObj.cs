@@ -1,5 +1,5 @@
 /// <summary>
-/// A named part of an Obj, looked up through Obj.__217.
+/// A named part of an Obj, looked up through Obj.FindSubObj.
 /// </summary>
 public class SubObj
 {

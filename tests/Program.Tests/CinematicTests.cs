@@ -39,7 +39,7 @@ public class CinematicTests
 	public void ACinematicShowsEachSubtitleAtItsTimeThenTheGameGoesOn()
 	{
 		Host host = Play( false );
-		Assert.Same( Game.FindCinematic( "Cintro" ), Game.m_cinematicPlayer._9 );
+		Assert.Same( Game.FindCinematic( "Cintro" ), Game.m_cinematicPlayer.m_cinematic );
 		host.Frames( 14 );
 		int plain = host.Draws(); // 0.5 s: the subtitle due adds a draw a line
 		host.Frames( 29 );
@@ -49,10 +49,10 @@ public class CinematicTests
 		host.Frames( 20 );
 		Assert.Equal( plain, host.Draws() ); // 3.7 s
 		host.Click( 160, 100, 0 );
-		Assert.True( Game.m_cinematicPlayer.__23() );
+		Assert.True( Game.m_cinematicPlayer.IsPlaying() );
 		Assert.False( GoneOn() );
 		host.Frames( 10 ); // past 4 s
-		Assert.False( Game.m_cinematicPlayer.__23() );
+		Assert.False( Game.m_cinematicPlayer.IsPlaying() );
 		Assert.True( GoneOn() );
 	}
 
@@ -62,7 +62,7 @@ public class CinematicTests
 		Host host = Play( true );
 		host.Frames( 5 );
 		host.Click( 160, 100, 2 );
-		Assert.False( Game.m_cinematicPlayer.__23() );
+		Assert.False( Game.m_cinematicPlayer.IsPlaying() );
 		Assert.True( GoneOn() );
 	}
 }

@@ -57,8 +57,8 @@ public class DataTests
 		W.Goal goal = W.MakeGoal( "quest", "begin", "end" );
 		goal.States[1].Enter.Add( W.Cmd( "set", "b", "2" ) );
 		room.Goals.Add( goal );
-		W.Sentence hello = new W.Sentence { _34 = 1, _40 = "Ohero", Text = "Hi|Bye^Salut", OnSuccess = 7, Voices = new[] { new System.Collections.Generic.List<string> { "v1" }, null } };
-		w.Dialogs.Add( new W.Dialog { Name = "Dchat", Sentences = { hello.Add( new W.Sentence { _34 = 2, _35 = true, Text = "Yes" } ) }, _30 = { 1 } } );
+		W.Sentence hello = new W.Sentence { m_id = 1, m_speakerName = "Ohero", Text = "Hi|Bye^Salut", OnSuccess = 7, Voices = new[] { new System.Collections.Generic.List<string> { "v1" }, null } };
+		w.Dialogs.Add( new W.Dialog { Name = "Dchat", Sentences = { hello.Add( new W.Sentence { m_id = 2, m_isChoice = true, Text = "Yes" } ) }, m_openingIds = { 1 } } );
 		w.Cinematics.Add( new W.Cinematic { Name = "Cintro", Ms = 2500, Files = "intro.mp4^intro_fr.mp4", F6 = true }.Sub( 1, 500, 1500, "Bonjour" ) );
 		w.Sounds.Add( new W.Sound { Name = "song", Data = new byte[] { 9, 8, 7 } } );
 		return w;
@@ -91,24 +91,24 @@ public class DataTests
 		Assert.Equal( new Color( 16 / 255f, 32 / 255f, 48 / 255f ), g.m_textColor );
 		Assert.Equal( new Color( 87 / 255f, 230 / 255f, 87 / 255f ), g.m_unusedColor );
 
-		Box b5 = g.m_scenario.__245( 5 ), b7 = g.m_scenario.__245( 7 );
-		Assert.True( b5._293 && !b7._293 && b7._444 );
-		Assert.Equal( Box.TYPE.DESTINY, b7._55 );
-		Assert.Same( b5, b7._441.Single() );
-		Assert.Same( b7, b5._442.Single() );
+		Box b5 = g.m_scenario.FindBox( 5 ), b7 = g.m_scenario.FindBox( 7 );
+		Assert.True( b5.m_isStarted && !b7.m_isStarted && b7.m_isSilent );
+		Assert.Equal( Box.TYPE.DESTINY, b7.m_type );
+		Assert.Same( b5, b7.m_waitsOn.Single() );
+		Assert.Same( b7, b5.m_nextBoxes.Single() );
 		Assert.Equal( "9", b7.m_onResolve.instructions[0]._614[0] );
 
 		Obj hero = g.FindObj( "ohero" );
-		Assert.Equal( new[] { 1, 2, 3, 4, 16, 32 }, new[] { hero._373, hero._374, hero._375, hero._376, hero._377, hero._378 } );
-		Assert.Equal( new Color( 1f, 0f, 0f ), hero._385 );
-		Assert.Equal( new[] { "Hero|Man", "Heros" }, hero._386.m_texts );
-		Assert.Equal( 0.5f, hero._380 );
-		Assert.Equal( 6, hero._381 );
-		Assert.Equal( 0.25f, hero._383 );
-		Assert.Equal( 8, hero._389.m_width );
-		Assert.Null( hero._390 );
-		Assert.Equal( "Chapeau", hero._393[0].m_title.m_texts[1] );
-		Anim walk = hero.__218( "walk" );
+		Assert.Equal( new[] { 1, 2, 3, 4, 16, 32 }, new[] { hero.m_boxX, hero.m_boxY, hero.m_boxWidth, hero.m_boxHeight, hero.m_speedX, hero.m_speedY } );
+		Assert.Equal( new Color( 1f, 0f, 0f ), hero.m_textColor );
+		Assert.Equal( new[] { "Hero|Man", "Heros" }, hero.m_title.m_texts );
+		Assert.Equal( 0.5f, hero.m_trailInterval );
+		Assert.Equal( 6, hero.m_trailLength );
+		Assert.Equal( 0.25f, hero.m_turnStepDuration );
+		Assert.Equal( 8, hero.m_icon.m_width );
+		Assert.Null( hero.m_hoverIcon );
+		Assert.Equal( "Chapeau", hero.m_subObjs[0].m_title.m_texts[1] );
+		Anim walk = hero.FindAnim( "walk" );
 		Assert.Equal( PROFILE.CALM, walk.m_profile );
 		Assert.Same( walk.m_dirs[AnimDir.FRONT], walk.m_defaultDir );
 		Frame left = walk.m_dirs[AnimDir.LEFT].m_frames[0], front = walk.m_dirs[AnimDir.FRONT].m_frames[0];
@@ -117,16 +117,16 @@ public class DataTests
 		Assert.Equal( 3, left.m_mask.m_size );
 		Assert.Equal( new Rectangle( 0, 0, 32, 16 ), left.m_source );
 		Assert.Same( left.m_sprite, front.m_sprite );
-		Assert.Equal( "Sroom", hero._391[2].m_sceneUid );
-		Assert.Same( hero._391[3], hero.__218( "talk" ).m_sprites.Single() );
-		Assert.Equal( "Ohero", hero._394[0].m_param1 );
-		Assert.Equal( "set", hero._394[0].m_script.instructions[0]._608 );
-		Assert.Same( hero._391, g.FindObj( "Ocopy" )._391 );
+		Assert.Equal( "Sroom", hero.m_sprites[2].m_sceneUid );
+		Assert.Same( hero.m_sprites[3], hero.FindAnim( "talk" ).m_sprites.Single() );
+		Assert.Equal( "Ohero", hero.m_events[0].m_param1 );
+		Assert.Equal( "set", hero.m_events[0].m_script.instructions[0]._608 );
+		Assert.Same( hero.m_sprites, g.FindObj( "Ocopy" ).m_sprites );
 
 		Player pl = g.FindPlayer( "Phero" );
 		Assert.Same( pl, g.m_players[1] );
-		Assert.True( pl._419 && g.m_needDoors );
-		Assert.Equal( 21, pl._394[0].m_type );
+		Assert.True( pl.m_usesRouter && g.m_needDoors );
+		Assert.Equal( 21, pl.m_events[0].m_type );
 
 		Scene room = g.FindScene( "Sroom" );
 		Effect night = g.FindEffect( "Xnight" );
@@ -166,19 +166,19 @@ public class DataTests
 		Assert.Equal( ( "quest", "end", "set" ), ( goal.Name, goal.States[1].Name, goal.States[1].EnterScript.instructions[0]._608 ) );
 
 		Dialog chat = g.FindDialog( "Dchat" );
-		Sentence hello = chat.__33( 1 );
-		Assert.Equal( ( "Ohero", 7 ), ( hello._40, hello.m_onSuccess ) );
-		Assert.Equal( new[] { "Hi", "Bye" }, hello._8.GetParts() );
-		Assert.Equal( "v1", hello._49.__49( 0 ) );
+		Sentence hello = chat.FindSentence( 1 );
+		Assert.Equal( ( "Ohero", 7 ), ( hello.m_speakerName, hello.m_onSuccess ) );
+		Assert.Equal( new[] { "Hi", "Bye" }, hello.m_text.GetParts() );
+		Assert.Equal( "v1", hello.m_voice.GetVoice( 0 ) );
 		Assert.Contains( hello, g.m_onSuccessSentences );
-		Assert.Same( hello, chat.__33( 2 )._32 );
-		Assert.Equal( new[] { 1 }, chat._30 );
+		Assert.Same( hello, chat.FindSentence( 2 ).m_parent );
+		Assert.Equal( new[] { 1 }, chat.m_openingIds );
 
 		Cinematic intro = g.FindCinematic( "Cintro" );
-		Assert.Equal( ( 2.5f, "intro_fr.mp4", true ), ( intro._5, intro._2[1], intro._6 ) );
-		Assert.Empty( intro._4[0] );
-		CinematicText sub = intro._4[1].Single();
-		Assert.Equal( ( 0.5f, 1.5f, "Bonjour" ), ( sub.m_start, sub.m_end, sub._8 ) );
+		Assert.Equal( ( 2.5f, "intro_fr.mp4", true ), ( intro.m_duration, intro.m_videoFiles[1], intro.m_isSkippable ) );
+		Assert.Empty( intro.m_subtitles[0] );
+		CinematicText sub = intro.m_subtitles[1].Single();
+		Assert.Equal( ( 0.5f, 1.5f, "Bonjour" ), ( sub.m_start, sub.m_end, sub.m_text ) );
 
 		Assert.Equal( new byte[] { 9, 8, 7 }, g.m_soundByName["SONG"].m_data );
 		Assert.Equal( 16, g.m_menuBackgroundSprite.m_texture.width );
@@ -193,7 +193,7 @@ public class DataTests
 		Application.systemLanguage = SystemLanguage.French;
 		Host host = Host.Boot( w );
 		Game g = Host.Game;
-		Assert.Equal( ( 1, 1, "Heros" ), ( g.m_textLanguage, g.m_audioLanguage, g.FindObj( "Ohero" )._386.GetText() ) );
+		Assert.Equal( ( 1, 1, "Heros" ), ( g.m_textLanguage, g.m_audioLanguage, g.FindObj( "Ohero" ).m_title.GetText() ) );
 		g.m_textLanguage = 0; g.m_subtitle = SUBTITLE.MANUAL; g.m_soundVolume = 3; g.m_voiceVolume = 4; g.m_songVolume = 5;
 		g.m_fontSize = 7; g.m_iconSize = 5; g.m_quality = QUALITY.LOW; g.m_optionNewgame = 2;
 		g.SaveSettings();
@@ -202,6 +202,6 @@ public class DataTests
 		g = Host.Game;
 		Assert.Equal( ( 0, 1, SUBTITLE.MANUAL, 3, 4, 5, 7, 5, QUALITY.LOW, 2 ),
 			( g.m_textLanguage, g.m_audioLanguage, g.m_subtitle, g.m_soundVolume, g.m_voiceVolume, g.m_songVolume, g.m_fontSize, g.m_iconSize, g.m_quality, g.m_optionNewgame ) );
-		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g.m_fontScale, g.m_iconWidth, g.FindObj( "Ohero" )._386.GetText() ) );
+		Assert.Equal( ( 1.5f, 256, "Hero" ), ( g.m_fontScale, g.m_iconWidth, g.FindObj( "Ohero" ).m_title.GetText() ) );
 	}
 }

@@ -19,12 +19,12 @@ public class DialogTests
 
 	static GameWriter.Sentence Line( int id, string speaker, string text, params GameWriter.Sentence[] children )
 	{
-		return new GameWriter.Sentence { _34 = id, _40 = speaker, Text = text }.Add( children );
+		return new GameWriter.Sentence { m_id = id, m_speakerName = speaker, Text = text }.Add( children );
 	}
 
 	static GameWriter.Sentence Choice( int id, bool shown, string text, params Ins[] script )
 	{
-		return new GameWriter.Sentence { _34 = id, _35 = true, _36 = shown, Text = text, Script = new List<Ins>( script ) };
+		return new GameWriter.Sentence { m_id = id, m_isChoice = true, m_shownAtStart = shown, Text = text, Script = new List<Ins>( script ) };
 	}
 
 	// Bob says hello; then "Ask" (which Bob answers, shows "Secret" and hides "Bye"), the hidden
@@ -38,8 +38,8 @@ public class DialogTests
 			Choice( 2, true, "Ask", Cmd( "showChoice", "3" ).D( "dChat" ), Cmd( "hideChoice", "4" ).D( "dChat" ) ).Add( Line( 5, "oBob", "Fine" ) ),
 			Choice( 3, false, "Secret", Cmd( "showChoice", "4" ).D( "dChat" ) ),
 			Choice( 4, true, "Bye" ) );
-		hello.Children[2]._39 = true;
-		hello._250 = hold;
+		hello.Children[2].m_endsDialog = true;
+		hello.m_isLocked = hold;
 		hello.Voices = new[] { new List<string> { "hello.wav" } };
 		GameWriter.Dialog chat = new GameWriter.Dialog { Name = "dChat", Sentences = { hello } };
 		chat.Script28.AddRange( new[] { Flow( C.IF, 1, 2, "said", "2" ).D( "dChat" ), Cmd( "set", "saidAsk", "yes" ), Cmd( "set", "ended", "yes" ) } );
@@ -53,7 +53,7 @@ public class DialogTests
 	// Steps until the choices are offered (or the dialog is over).
 	static void UntilChoices( Host host )
 	{
-		for( int i = 0; i < 1000 && Menu.__23() && Menu._345 == false; i ++ )
+		for( int i = 0; i < 1000 && Menu.IsOpen() && Menu.m_offersChoices == false; i ++ )
 			host.Frames( 1 );
 	}
 
@@ -72,39 +72,39 @@ public class DialogTests
 	public void TalkSaysLinesOffersChoicesAndEnds()
 	{
 		Host host = Talk();
-		Assert.True( Menu.__23() );
-		Assert.Same( Bob(), Menu._40 );
+		Assert.True( Menu.IsOpen() );
+		Assert.Same( Bob(), Menu.m_speaker );
 		Assert.True( Bob().IsSpeaking() );
 		Assert.Contains( "Hello there", Bob().m_speechLines );
-		Assert.Equal( "hello.wav", Host.Game.m_playingVoice._290 );
+		Assert.Equal( "hello.wav", Host.Game.m_playingVoice.m_name );
 		int talking = host.Draws();
 
 		// A frame counts 25 ms of game time at most.
 		int frames = (int)( Localization.GetSubtitleDuration( 2 ) / 0.025f );
 		host.Frames( frames - 6 );
 		Assert.True( Bob().IsSpeaking() );
-		Assert.False( Menu._345 );
+		Assert.False( Menu.m_offersChoices );
 		host.Frames( 10 );
 		Assert.False( Bob().IsSpeaking() );
-		Assert.True( Menu._345 );
-		Assert.Equal( 1, Menu._344._34 );
+		Assert.True( Menu.m_offersChoices );
+		Assert.Equal( 1, Menu.m_sentence.m_id );
 
 		// "Secret" is hidden: the choice above the bottom one is "Ask".
 		Pick( host, 1, false );
 		// The scene's voice says it, as there is no player.
-		Assert.Same( Host.Game.GetCurrentScene().m_speaker, Menu._40 );
-		Assert.Contains( "Ask", Menu._40.m_speechLines );
+		Assert.Same( Host.Game.GetCurrentScene().m_speaker, Menu.m_speaker );
+		Assert.Contains( "Ask", Menu.m_speaker.m_speechLines );
 		UntilChoices( host );
-		Sentence ask = Host.Game.FindDialog( "dChat" ).__33( 2 );
-		Assert.True( ask._52 );
-		Assert.False( ask._51 );
+		Sentence ask = Host.Game.FindDialog( "dChat" ).FindSentence( 2 );
+		Assert.True( ask.m_wasSaid );
+		Assert.False( ask.m_isShown );
 		// Ask showed "Secret" and hid "Bye": "Secret" alone is offered now.
-		Assert.Equal( 1, Menu._344.__41() );
+		Assert.Equal( 1, Menu.m_sentence.CountShownChoices() );
 		Pick( host, 0 );
-		Assert.True( Host.Game.FindDialog( "dChat" ).__33( 3 )._52 );
+		Assert.True( Host.Game.FindDialog( "dChat" ).FindSentence( 3 ).m_wasSaid );
 		Assert.Null( Host.Var( "ended" ) );
 		Pick( host, 0 );
-		Assert.False( Menu.__23() );
+		Assert.False( Menu.IsOpen() );
 		Assert.Equal( "yes", Host.Var( "ended" ) );
 		Assert.Equal( "yes", Host.Var( "saidAsk" ) );
 		// The line was drawn once a frame: one text draw more than a frame with nothing said.
@@ -114,7 +114,7 @@ public class DialogTests
 		// A save keeps what was said and shown.
 		Assert.True( Host.Game.Save( 0 ) && Host.Game.Restore( 0 ) );
 		Dialog chat = Host.Game.FindDialog( "dChat" );
-		Assert.Equal( new[] { true, false, true }, new[] { chat.__33( 2 )._52, chat.__33( 2 )._51, chat.__33( 4 )._52 } );
+		Assert.Equal( new[] { true, false, true }, new[] { chat.FindSentence( 2 ).m_wasSaid, chat.FindSentence( 2 ).m_isShown, chat.FindSentence( 4 ).m_wasSaid } );
 	}
 
 	[Fact]
@@ -125,7 +125,7 @@ public class DialogTests
 			Host host = Talk( hold );
 			UntilChoices( host );
 			host.Click( 10, 10, 5, 1 );
-			Assert.Equal( hold, Menu.__23() );
+			Assert.Equal( hold, Menu.IsOpen() );
 			Assert.Equal( hold ? null : "yes", Host.Var( "ended" ) );
 		}
 	}

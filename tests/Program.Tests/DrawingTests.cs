@@ -35,7 +35,7 @@ public class DrawingTests
 	{
 		W w = new W();
 		w.Ui[148] = new W.Spr( 64, 16 );
-		W.Sentence line = new W.Sentence { _34 = 1, _40 = "Omate", Text = "Hello there, traveller from far away" };
+		W.Sentence line = new W.Sentence { m_id = 1, m_speakerName = "Omate", Text = "Hello there, traveller from far away" };
 		w.Dialogs.Add( new W.Dialog { Name = "Dchat", Sentences = { line } } );
 		Room( w, W.Cmd( "delay", "talk", "400" ) ).Events.Add( W.Event( 17, "talk", "", W.Cmd( "talk", "1" ).D( "Dchat" ) ) );
 		Host host = Enter( w );

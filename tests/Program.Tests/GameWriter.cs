@@ -209,10 +209,10 @@ public class GameWriter
 
 	public class Sentence
 	{
-		public int _34, _37, OnShow, OnSuccess, _41;
-		public bool _35, _36, _39, _545, DoNotSay, NeverHide, _250, _43, _45, _46, _47;
-		public List<int> _38 = new List<int>();
-		public string _40 = "", _42 = "", _44 = "", _48 = "", Text = "";
+		public int m_id, m_subChoice, OnShow, OnSuccess, m_direction;
+		public bool m_isChoice, m_shownAtStart, m_endsDialog, m_unusedFlag, DoNotSay, NeverHide, m_isLocked, m_keepDirection, m_keepTalkAnim, m_randomParagraph, m_sayOnce;
+		public List<int> m_idsToHide = new List<int>();
+		public string m_speakerName = "", m_faceTargetName = "", m_talkAnim = "", m_unusedString = "", Text = "";
 		public List<Ins> Script = new List<Ins>();
 		public List<string>[] Voices;
 		public List<Sentence> Children = new List<Sentence>();
@@ -223,7 +223,7 @@ public class GameWriter
 	{
 		public string Name;
 		public List<Sentence> Sentences = new List<Sentence>();
-		public List<int> _30 = new List<int>();
+		public List<int> m_openingIds = new List<int>();
 		public List<Ins> Script27 = new List<Ins>(), Script28 = new List<Ins>();
 	}
 
@@ -467,8 +467,8 @@ public class GameWriter
 			G.WriteShort( s, d.Sentences.Count );
 			foreach( Sentence se in d.Sentences )
 				WriteSentence( se );
-			G.WriteByte( s, d._30.Count );
-			foreach( int v in d._30 )
+			G.WriteByte( s, d.m_openingIds.Count );
+			foreach( int v in d.m_openingIds )
 				G.WriteShort( s, v );
 			Script( d.Script27 );
 			Script( d.Script28 );
@@ -722,28 +722,28 @@ public class GameWriter
 
 	void WriteSentence( Sentence se )
 	{
-		G.WriteShort( s, se._34 );
-		G.WriteBool( s, se._35 );
-		G.WriteBool( s, se._36 );
-		G.WriteShort( s, se._37 );
-		G.WriteByte( s, se._38.Count );
-		foreach( int v in se._38 )
+		G.WriteShort( s, se.m_id );
+		G.WriteBool( s, se.m_isChoice );
+		G.WriteBool( s, se.m_shownAtStart );
+		G.WriteShort( s, se.m_subChoice );
+		G.WriteByte( s, se.m_idsToHide.Count );
+		foreach( int v in se.m_idsToHide )
 			G.WriteShort( s, v );
-		G.WriteBool( s, se._39 );
+		G.WriteBool( s, se.m_endsDialog );
 		G.WriteInt( s, se.OnShow );
 		G.WriteInt( s, se.OnSuccess );
-		G.WriteBool( s, se._545 );
-		G.WriteString( s, se._40 );
-		foreach( bool b in new[] { se.DoNotSay, se.NeverHide, se._250 } )
+		G.WriteBool( s, se.m_unusedFlag );
+		G.WriteString( s, se.m_speakerName );
+		foreach( bool b in new[] { se.DoNotSay, se.NeverHide, se.m_isLocked } )
 			G.WriteBool( s, b );
-		G.WriteByte( s, se._41 );
-		G.WriteString( s, se._42 );
-		G.WriteBool( s, se._43 );
-		G.WriteString( s, se._44 );
-		G.WriteBool( s, se._45 );
-		G.WriteString( s, se._48 );
-		G.WriteBool( s, se._46 );
-		G.WriteBool( s, se._47 );
+		G.WriteByte( s, se.m_direction );
+		G.WriteString( s, se.m_faceTargetName );
+		G.WriteBool( s, se.m_keepDirection );
+		G.WriteString( s, se.m_talkAnim );
+		G.WriteBool( s, se.m_keepTalkAnim );
+		G.WriteString( s, se.m_unusedString );
+		G.WriteBool( s, se.m_randomParagraph );
+		G.WriteBool( s, se.m_sayOnce );
 		Term( se.Text );
 		Script( se.Script );
 		for( int l = 0; l < Languages.Count; l ++ )

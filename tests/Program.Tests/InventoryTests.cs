@@ -77,27 +77,27 @@ public class InventoryTests
 			Cmd( "set", "kept", "yes" ) ) );
 		Host host = Enter( w );
 		Player hero = Game.GetCurrentPlayer();
-		Assert.Equal( "Phero", hero._1 );
-		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, hero._54 );
+		Assert.Equal( "Phero", hero.m_uid );
+		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, hero.m_inventory );
 
 		Click( host, Bag );
 		Assert.True( Game.m_isInventoryOpen );
-		Assert.Equal( O( "O1" ), hero.__231( Game.m_slotRects[1].Centre().x, Game.m_slotRects[1].Centre().y ) );
-		Assert.Equal( O( "O2" ), hero.__231( Game.m_slotRects[2].Centre().x, Game.m_slotRects[2].Centre().y ) );
-		Assert.NotNull( O( "O2" )._389.m_material );
+		Assert.Equal( O( "O1" ), hero.FindItemAt( Game.m_slotRects[1].Centre().x, Game.m_slotRects[1].Centre().y ) );
+		Assert.Equal( O( "O2" ), hero.FindItemAt( Game.m_slotRects[2].Centre().x, Game.m_slotRects[2].Centre().y ) );
+		Assert.NotNull( O( "O2" ).m_icon.m_material );
 
 		Click( host, Game.m_slotRects[1] );
 		Assert.Equal( O( "O1" ), Game.m_heldItem );
 		// The held item's icon is the cursor: it follows the pointer.
-		Assert.Equal( Game.m_slotRects[1].Centre(), O( "O1" )._389.m_rect.Centre() );
+		Assert.Equal( Game.m_slotRects[1].Centre(), O( "O1" ).m_icon.m_rect.Centre() );
 
 		Click( host, Game.GetCurrentScene().FindSceneObj( O( "Otree" ) ).m_rect );
 		Assert.Equal( "yes", Var( "had" ) );
 		Assert.Null( Var( "kept" ) );
 		Assert.Null( Game.m_heldItem );
-		Assert.Equal( new[] { O( "O2" ) }, hero._54 );
-		Assert.Contains( O( "O1" ), Game.m_players[0]._54 );
-		Assert.Null( O( "O1" )._389.m_texture );
+		Assert.Equal( new[] { O( "O2" ) }, hero.m_inventory );
+		Assert.Contains( O( "O1" ), Game.m_players[0].m_inventory );
+		Assert.Null( O( "O1" ).m_icon.m_texture );
 	}
 
 	[Fact]
@@ -108,9 +108,9 @@ public class InventoryTests
 			Cmd( "dump" ).O( "O1" ), Cmd( "show" ).O( "O1", "O2" ) ) );
 		Scene scene = Game.GetCurrentScene();
 		Assert.Equal( 1, scene.FindSceneObj( O( "O1" ) ).m_visibility );
-		Assert.Empty( Game.m_players[0]._54 );
+		Assert.Empty( Game.m_players[0].m_inventory );
 		Assert.Equal( 0, scene.FindSceneObj( O( "O2" ) ).m_visibility );
-		Assert.Equal( new[] { O( "O2" ) }, Game.GetCurrentPlayer()._54 );
+		Assert.Equal( new[] { O( "O2" ) }, Game.GetCurrentPlayer().m_inventory );
 	}
 
 	[Fact]
@@ -124,15 +124,15 @@ public class InventoryTests
 		Assert.True( Game.m_isInventoryOpen );
 		Rectangle right = Game.m_slotRects[Game.m_itemSlotCount + 1];
 		Click( host, right );
-		Assert.Equal( 1, hero._347 );
-		Assert.Equal( O( "O2" ), hero.__231( Game.m_slotRects[1].Centre().x, Game.m_slotRects[1].Centre().y ) );
+		Assert.Equal( 1, hero.m_inventoryScroll );
+		Assert.Equal( O( "O2" ), hero.FindItemAt( Game.m_slotRects[1].Centre().x, Game.m_slotRects[1].Centre().y ) );
 		Click( host, right );
-		Assert.Equal( 1, hero._347 );
+		Assert.Equal( 1, hero.m_inventoryScroll );
 		Click( host, Game.m_slotRects[0] );
-		Assert.Equal( 0, hero._347 );
+		Assert.Equal( 0, hero.m_inventoryScroll );
 		// The slot before the bag opens the game menu.
 		Click( host, Game.m_slotRects[Game.m_slotRects.Length - 2] );
-		Assert.True( Game.m_menuGame.__23() );
+		Assert.True( Game.m_menuGame.IsOpen() );
 		Assert.False( Game.m_isInventoryOpen );
 	}
 
@@ -156,7 +156,7 @@ public class InventoryTests
 		Click( host, Game.m_slotRects[1] );
 		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 2] );
 		Assert.Equal( "yes", Var( "mate" ) );
-		Assert.Equal( "Phero", Game.GetCurrentPlayer()._1 );
+		Assert.Equal( "Phero", Game.GetCurrentPlayer().m_uid );
 	}
 
 	[Fact]
@@ -165,7 +165,7 @@ public class InventoryTests
 		W.Scene room;
 		Host host = Enter( Writer( out room, Cmd( "takeWithFx" ).P( "Phero" ).O( "O1", "O2" ) ) );
 		Assert.Equal( 2, Game.m_takers.Count );
-		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, Game.GetCurrentPlayer()._54 );
+		Assert.Equal( new[] { O( "O1" ), O( "O2" ) }, Game.GetCurrentPlayer().m_inventory );
 		for( int i = 0; i < 60 && Game.m_takers[0].m_startTime <= 0f; i ++ )
 			host.Frames( 1 );
 		Assert.True( Game.m_takers[0].m_startTime > 0f );
@@ -190,19 +190,19 @@ public class InventoryTests
 
 		Click( host, Bag );
 		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 2] );
-		Assert.Equal( "Pmate", Game.GetCurrentPlayer()._1 );
-		Assert.Equal( O( "Omate" ), Game.GetCurrentPlayer()._422.m_obj );
+		Assert.Equal( "Pmate", Game.GetCurrentPlayer().m_uid );
+		Assert.Equal( O( "Omate" ), Game.GetCurrentPlayer().m_sceneObj.m_obj );
 		Assert.Equal( "Pmate", Var( "switched" ) );
 		Assert.Equal( 0, Game.m_fade );
 
 		// Pmate's party now shows Phero then Pfar.
 		Click( host, Bag );
 		Click( host, Game.m_slotRects[Game.m_itemSlotCount + 3] );
-		Assert.Equal( "Pfar", Game.GetCurrentPlayer()._1 );
+		Assert.Equal( "Pfar", Game.GetCurrentPlayer().m_uid );
 		Assert.NotEqual( 0, Game.m_fade );
 		host.Seconds( 1 );
 		Assert.Equal( "Sfar", Game.GetCurrentScene().m_uid );
-		Assert.Equal( O( "Ofar" ), Game.GetCurrentPlayer()._422.m_obj );
+		Assert.Equal( O( "Ofar" ), Game.GetCurrentPlayer().m_sceneObj.m_obj );
 		Assert.Equal( "Sfar", Var( "arrived" ) );
 	}
 }

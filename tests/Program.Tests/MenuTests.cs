@@ -34,9 +34,9 @@ public class MenuTests
 		w.Presets.Add( new Preset { Value = 1, Save = Preset( w, 1 ) } );
 		Host host = Host.Boot( w );
 		host.Frames( 2 );
-		Assert.Equal( 1, Host.Game.m_menuGame._34 );
+		Assert.Equal( 1, Host.Game.m_menuGame.m_page );
 		Pick( host, 0, 3 ); // New game, Options, Quit
-		Assert.False( Host.Game.m_menuGame.__23() );
+		Assert.False( Host.Game.m_menuGame.IsOpen() );
 		Assert.Equal( "Sstart", Host.Game.GetCurrentScene().m_uid );
 		Assert.Equal( "yes", Var( "loaded" ) );
 	}
@@ -54,7 +54,7 @@ public class MenuTests
 		Pick( host, 2, 11 );
 		Assert.Equal( 1, Host.Game.m_textLanguage );
 		Pick( host, 10, 11 );
-		Assert.Equal( 1, Host.Game.m_menuGame._34 );
+		Assert.Equal( 1, Host.Game.m_menuGame.m_page );
 		Host.Boot( w, host.Folder ).Frames( 1 );
 		Assert.Equal( 1, Host.Game.m_textLanguage );
 		Assert.Equal( 0, Host.Game.m_audioLanguage );
@@ -76,18 +76,18 @@ public class MenuTests
 		Host host = Host.Boot( w );
 		host.Frames( 2 );
 		Pick( host, 0, 3 );
-		Assert.Equal( 1, Host.Game.m_menuGame._34 );
+		Assert.Equal( 1, Host.Game.m_menuGame.m_page );
 		Pick( host, 3, 5 );
 		host.Key( "escape" ); // from the options back to the menu page, which still offers Save
 		Pick( host, 2, 5 ); // Resume, New game, Save, Options, Quit
-		Assert.False( Host.Game.m_menuGame.__23() );
+		Assert.False( Host.Game.m_menuGame.IsOpen() );
 		host = Host.Boot( w, host.Folder );
 		host.Frames( 2 );
 		Assert.Null( Host.Game.GetCurrentScene() );
 		Pick( host, 1, 4 ); // New game, Continue, Options, Quit
 		Assert.Equal( "Snext", Host.Game.GetCurrentScene().m_uid );
 		Assert.Equal( "7", Var( "v" ) );
-		Assert.Contains( Host.Game.FindObj( "Okey" ), Host.Game.FindPlayer( "Phero" )._54 );
+		Assert.Contains( Host.Game.FindObj( "Okey" ), Host.Game.FindPlayer( "Phero" ).m_inventory );
 	}
 
 	[Fact]
@@ -96,7 +96,7 @@ public class MenuTests
 		Host host = SoundTests.Enter( SoundTests.Room( Event( 12, "Sroom", "", Cmd( "lockSaveMenu" ), Cmd( "showMenu" ) ) ) );
 		host.Frames( 1 );
 		Pick( host, 1, 4 ); // Resume, New game, Options, Quit: where Save would be with 5 entries
-		Assert.Equal( 8, Host.Game.m_menuGame._34 );
+		Assert.Equal( 8, Host.Game.m_menuGame.m_page );
 		Assert.False( G.SaveExists( 0 ) );
 	}
 }

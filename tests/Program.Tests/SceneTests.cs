@@ -73,7 +73,7 @@ public class SceneTests
 	public void NewGameEntersTheFirstSceneAndItsDoorLeadsToTheSecond( )
 	{
 		Host host = NewGame( World(), "Sintro" );
-		Assert.False( Game.m_menuGame.__23() );
+		Assert.False( Game.m_menuGame.IsOpen() );
 		Assert.Equal( "S1", Game.GetCurrentScene().m_uid );
 		Assert.Equal( "x0e1", Var( "order" ) );
 		Assert.Equal( "Sintro", Game.m_scenes[Game.m_previousSceneIndex].m_uid );
@@ -81,7 +81,7 @@ public class SceneTests
 		host.Click( 15, 70 );
 		Assert.Equal( "S2", Game.GetCurrentScene().m_uid );
 		Assert.Equal( "x0e1x1e2", Var( "order" ) );
-		Assert.Same( Game.GetCurrentScene().FindSceneObj( "Ohero" ), Game.GetCurrentPlayer()._422 );
+		Assert.Same( Game.GetCurrentScene().FindSceneObj( "Ohero" ), Game.GetCurrentPlayer().m_sceneObj );
 	}
 
 	[Fact]
@@ -108,13 +108,13 @@ public class SceneTests
 	public void TheScenesVoiceSaysALineThatEnds( )
 	{
 		W w = World();
-		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { _34 = 1, Text = "Far away" } } } );
+		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { m_id = 1, Text = "Far away" } } } );
 		w.Scenes[2].Events[0].Script.Add( Cmd( "talk" ).D( "Dvoice" ) );
 		Host host = Enter( w, "S2" );
 		Assert.True( Game.GetCurrentScene().m_speaker.IsSpeaking() );
 		host.Seconds( 10 );
 		Assert.False( Game.GetCurrentScene().m_speaker.IsSpeaking() );
-		Assert.False( Game.m_menuDialog.__23() );
+		Assert.False( Game.m_menuDialog.IsOpen() );
 	}
 
 	[Fact]
@@ -138,7 +138,7 @@ public class SceneTests
 		Assert.False( scene.m_background.m_visible );
 		Assert.True( Game.FindScene( "S1" ).m_background.m_visible );
 		Assert.Equal( 150, scene.FindSceneObj( "Ohero" ).GetPixelX() );
-		Assert.Same( scene.FindSceneObj( "Ohero" ), Game.GetCurrentPlayer()._422 );
+		Assert.Same( scene.FindSceneObj( "Ohero" ), Game.GetCurrentPlayer().m_sceneObj );
 	}
 
 	[Fact]
@@ -176,7 +176,7 @@ public class SceneTests
 		Assert.Equal( 10, s.WorldToViewX( 330, true ) );
 		Assert.Equal( 330, s.WorldToViewX( 330, false ) );
 		// The camera brings the player back into the middle third of the screen (from 106).
-		Game.GetCurrentPlayer()._422.m_x1K = 200000;
+		Game.GetCurrentPlayer().m_sceneObj.m_x1K = 200000;
 		host.Frames( 1 );
 		Assert.Equal( 94, s.m_scroll );
 	}

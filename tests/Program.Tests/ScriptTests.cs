@@ -24,7 +24,7 @@ public class ScriptTests
 
 	static Box Box( int id )
 	{
-		return Host.Game.m_scenario.__245( id );
+		return Host.Game.m_scenario.FindBox( id );
 	}
 
 	static Goal Door( )
@@ -102,18 +102,18 @@ public class ScriptTests
 	{
 		Host host = Play( Boxes( Cmd( "success", "2" ), Cmd( "success", "1" ), Cmd( "destiny", "2", "4" ), Cmd( "success", "6" ) ) );
 		host.Frames( 1 );
-		Assert.True( Box( 1 )._446 );
+		Assert.True( Box( 1 ).m_isResolved );
 		Assert.Equal( "1", Var( "solved" ) );
 		// Box 2 was not started when its first success came: only the destiny resolved it.
-		Assert.True( Box( 2 )._446 );
-		Assert.Equal( new[] { Box( 4 ) }, Box( 2 )._442 );
-		Assert.True( Box( 4 )._293 );
-		Assert.False( Box( 3 )._293 );
+		Assert.True( Box( 2 ).m_isResolved );
+		Assert.Equal( new[] { Box( 4 ) }, Box( 2 ).m_nextBoxes );
+		Assert.True( Box( 4 ).m_isStarted );
+		Assert.False( Box( 3 ).m_isStarted );
 		// A destiny resolved by success settles at random on one of the boxes that wait on it.
-		Assert.Single( Box( 6 )._442 );
-		Assert.NotEqual( Box( 7 )._293, Box( 8 )._293 );
+		Assert.Single( Box( 6 ).m_nextBoxes );
+		Assert.NotEqual( Box( 7 ).m_isStarted, Box( 8 ).m_isStarted );
 		// A box starts only once all it waits on are resolved.
-		Assert.False( Box( 5 )._293 );
+		Assert.False( Box( 5 ).m_isStarted );
 	}
 
 	[Fact]
@@ -129,10 +129,10 @@ public class ScriptTests
 		Assert.Equal( "1", Var( "solved" ) );
 		Assert.Equal( "E2", Var( "log" ) );
 		Assert.Equal( 1, Door().StateIndex );
-		Assert.True( Box( 1 )._446 );
-		Assert.Equal( new[] { Box( 3 ) }, Box( 2 )._442 );
-		Assert.True( Box( 3 )._293 );
-		Assert.False( Box( 4 )._293 );
+		Assert.True( Box( 1 ).m_isResolved );
+		Assert.Equal( new[] { Box( 3 ) }, Box( 2 ).m_nextBoxes );
+		Assert.True( Box( 3 ).m_isStarted );
+		Assert.False( Box( 4 ).m_isStarted );
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ public class SoundTests
 
 	static string[] Playing( )
 	{
-		return Game.m_playingSounds.ConvertAll( s => s._290 ).ToArray();
+		return Game.m_playingSounds.ConvertAll( s => s.m_name ).ToArray();
 	}
 
 	[Fact]
@@ -63,13 +63,13 @@ public class SoundTests
 			Event( 17, "out", "", Cmd( "stopSong", "1000" ) ) );
 		Host host = Enter( w, "song.wav", MakeWav( 800 ) );
 		Assert.Same( Game.m_music, Game.m_playingMusic );
-		Assert.Equal( "song.wav", Game.m_playingMusic._290 );
+		Assert.Equal( "song.wav", Game.m_playingMusic.m_name );
 		host.Frames( 40 ); // half way down
-		Assert.InRange( Game.m_playingMusic.__478(), 0.6f, 0.9f );
+		Assert.InRange( Game.m_playingMusic.GetVolume(), 0.6f, 0.9f );
 		host.Frames( 40 );
-		Assert.Equal( 0.5f, Game.m_playingMusic.__478(), 3 );
+		Assert.Equal( 0.5f, Game.m_playingMusic.GetVolume(), 3 );
 		host.Frames( 40 ); // half way out, and the song loops on
-		Assert.InRange( Game.m_playingMusic.__478(), 0.1f, 0.4f );
+		Assert.InRange( Game.m_playingMusic.GetVolume(), 0.1f, 0.4f );
 		host.Frames( 40 );
 		Assert.Null( Game.m_playingMusic );
 	}
@@ -82,19 +82,19 @@ public class SoundTests
 		Assert.Null( Game.m_playingMusic );
 		Assert.True( Game.Restore( 0 ) );
 		host.Frames( 5 );
-		Assert.Equal( "song.wav", Game.m_playingMusic._290 );
-		Assert.Equal( 0.8f, Game.m_playingMusic.__478(), 3 );
+		Assert.Equal( "song.wav", Game.m_playingMusic.m_name );
+		Assert.Equal( 0.8f, Game.m_playingMusic.GetVolume(), 3 );
 	}
 
 	[Fact]
 	public void ASaidLinePlaysItsVoice()
 	{
 		GameWriter w = Room( Event( 12, "Sroom", "", Cmd( "talk", "1" ).D( "Dtalk" ) ) );
-		GameWriter.Sentence line = new GameWriter.Sentence { _34 = 1, Text = "Hello", Voices = new[] { new List<string> { "hello.wav" } } };
+		GameWriter.Sentence line = new GameWriter.Sentence { m_id = 1, Text = "Hello", Voices = new[] { new List<string> { "hello.wav" } } };
 		w.Dialogs.Add( new GameWriter.Dialog { Name = "Dtalk", Sentences = { line } } );
 		Host host = Enter( w, "hello.wav", MakeWav( 8000 ) );
 		Assert.Same( Game.m_voice, Game.m_playingVoice );
-		Assert.Equal( "hello.wav", Game.m_voice._290 );
+		Assert.Equal( "hello.wav", Game.m_voice.m_name );
 		host.Frames( 40 ); // its second is over
 		Assert.Null( Game.m_playingVoice );
 	}

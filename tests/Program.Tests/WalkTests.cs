@@ -9,7 +9,7 @@ public class WalkTests
 {
 	static Game Game { get { return Host.Game; } }
 
-	static SceneObj Hero { get { return Game.GetCurrentPlayer()._422; } }
+	static SceneObj Hero { get { return Game.GetCurrentPlayer().m_sceneObj; } }
 
 	// Phero plays Ohero, standing in cell 1_1 and walking 8 pixels a frame over the given grid.
 	static GameWriter Walk( out W.Scene scene, params string[] rows )
