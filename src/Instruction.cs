@@ -14,339 +14,339 @@ public class Instruction
 		GOTO
 	}
 
-	public Script _50;
+	public Script m_script;
 
-	public int _604;
+	public int m_trueIndex;
 
-	public int _605;
+	public int m_falseIndex;
 
-	public COMMAND _606;
+	public COMMAND m_flowCommand;
 
-	public string _607;
+	public string m_result;
 
-	public string _608;
+	public string m_commandName;
 
-	public string[] _609;
+	public string[] m_sceneUids;
 
-	public string[] _610;
+	public string[] m_objUids;
 
-	public string[] _611;
+	public string[] m_dialogUids;
 
-	public string[] _612;
+	public string[] m_playerUids;
 
-	public string[] _613;
+	public string[] m_effectUids;
 
-	public string[] _614;
+	public string[] m_arguments;
 
 	/// <summary>
-	/// Runs the command named by _608 and reports whether it succeeded. Condition commands return
+	/// Runs the command named by m_commandName and reports whether it succeeded. Condition commands return
 	/// their test result, so a false here may mean "test not met" as well as "bad arguments". A
 	/// command name not listed falls to the default branch and counts as success.
 	/// </summary>
-	public bool __323()
+	public bool Run()
 	{
-		switch (_608)
+		switch (m_commandName)
 		{
 		case "audioLanguage":
-			return __325();
+			return RunAudioLanguage();
 		case "textLanguage":
-			return __326();
+			return RunTextLanguage();
 		case "assign":
-			return __327();
+			return RunAssign();
 		case "set":
-			return __328();
+			return RunSet();
 		case "var":
-			return __329();
+			return RunVar();
 		case "varEqual":
-			return __330();
+			return RunVarEqual();
 		case "varLess":
-			return __331();
+			return RunVarLess();
 		case "varLessEqual":
-			return __332();
+			return RunVarLessEqual();
 		case "varGreater":
-			return __333();
+			return RunVarGreater();
 		case "varGreaterEqual":
-			return __334();
+			return RunVarGreaterEqual();
 		case "random":
-			return __335();
+			return RunRandom();
 		case "add":
-			return __336();
+			return RunAdd();
 		case "sub":
-			return __337();
+			return RunSub();
 		case "mul":
-			return __338();
+			return RunMul();
 		case "div":
-			return __339();
+			return RunDiv();
 		case "mod":
-			return __340();
+			return RunMod();
 		case "cat":
-			return __341();
+			return RunCat();
 		case "success":
-			return __342();
+			return RunSuccess();
 		case "destiny":
-			return __343();
+			return RunDestiny();
 		case "isResolved":
-			return __344();
+			return RunIsResolved();
 		case "isResolving":
-			return __345();
+			return RunIsResolving();
 		case "isScene":
-			return __346();
+			return RunIsScene();
 		case "isOldScene":
-			return __347();
+			return RunIsOldScene();
 		case "jump":
-			return __348();
+			return RunJump();
 		case "delay":
-			return __349();
+			return RunDelay();
 		case "fade":
-			return __350();
+			return RunFade();
 		case "shake":
-			return __351();
+			return RunShake();
 		case "trackingShot":
-			return __352();
+			return RunTrackingShot();
 		case "setActiveField":
-			return __353();
+			return RunSetActiveField();
 		case "showBackground":
-			return __354();
+			return RunShowBackground();
 		case "hideBackground":
-			return __355();
+			return RunHideBackground();
 		case "showSceneMask":
-			return __356();
+			return RunShowSceneMask();
 		case "hideSceneMask":
-			return __357();
+			return RunHideSceneMask();
 		case "setSceneMaskOpacity":
-			return __358();
+			return RunSetSceneMaskOpacity();
 		case "setSceneShader_post":
-			return __359();
+			return RunSetSceneShaderPost();
 		case "setSceneShader_back":
-			return __360();
+			return RunSetSceneShaderBack();
 		case "setSceneShader_mask":
-			return __361();
+			return RunSetSceneShaderMask();
 		case "setSceneShader_far":
-			return __362();
+			return RunSetSceneShaderFar();
 		case "setDoorTitle":
-			return __363();
+			return RunSetDoorTitle();
 		case "setLabelTitle":
-			return __364();
+			return RunSetLabelTitle();
 		case "startGoal":
-			return __365();
+			return RunStartGoal();
 		case "stopGoal":
-			return __366();
+			return RunStopGoal();
 		case "isGoal":
-			return __367();
+			return RunIsGoal();
 		case "toState":
-			return __368();
+			return RunToState();
 		case "firstState":
-			return __369();
+			return RunFirstState();
 		case "lastState":
-			return __370();
+			return RunLastState();
 		case "nextState":
-			return __371();
+			return RunNextState();
 		case "prevState":
-			return __372();
+			return RunPrevState();
 		case "isState":
-			return __373();
+			return RunIsState();
 		case "resetObjects":
-			return __374();
+			return RunResetObjects();
 		case "revive":
-			return __375();
+			return RunRevive();
 		case "reviveNow":
-			return __376();
+			return RunReviveNow();
 		case "kill":
-			return __377();
+			return RunKill();
 		case "killNow":
-			return __378();
+			return RunKillNow();
 		case "setFlag":
-			return __379();
+			return RunSetFlag();
 		case "hasFlag":
-			return __380();
+			return RunHasFlag();
 		case "setDefaultAnims":
-			return __381();
+			return RunSetDefaultAnims();
 		case "setDefaultStop":
-			return __382();
+			return RunSetDefaultStop();
 		case "setDefaultWalk":
-			return __383();
+			return RunSetDefaultWalk();
 		case "setDefaultTalk":
-			return __384();
+			return RunSetDefaultTalk();
 		case "show":
-			return __385();
+			return RunShow();
 		case "hide":
-			return __386();
+			return RunHide();
 		case "isVisible":
-			return __387();
+			return RunIsVisible();
 		case "setPath":
-			return __388();
+			return RunSetPath();
 		case "startPath":
-			return __389();
+			return RunStartPath();
 		case "stopPath":
-			return __390();
+			return RunStopPath();
 		case "pausePath":
-			return __391();
+			return RunPausePath();
 		case "setSheet":
-			return __392();
+			return RunSetSheet();
 		case "setHeight":
-			return __393();
+			return RunSetHeight();
 		case "isCell":
-			return __394();
+			return RunIsCell();
 		case "isCurCellFlag":
-			return __395();
+			return RunIsCurCellFlag();
 		case "isSameCell":
-			return __396();
+			return RunIsSameCell();
 		case "stop":
-			return __397();
+			return RunStop();
 		case "chase":
-			return __398();
+			return RunChase();
 		case "walk":
-			return __399();
+			return RunWalk();
 		case "move":
-			return __400();
+			return RunMove();
 		case "moveInCells":
-			return __401();
+			return RunMoveInCells();
 		case "moveInPixels":
-			return __402();
+			return RunMoveInPixels();
 		case "push":
-			return __403();
+			return RunPush();
 		case "anim":
-			return __404(withLock: false);
+			return RunAnim(withLock: false);
 		case "animWithLock":
-			return __404(withLock: true);
+			return RunAnim(withLock: true);
 		case "lookAt":
-			return __405();
+			return RunLookAt();
 		case "left":
-			return __406();
+			return RunLeft();
 		case "right":
-			return __407();
+			return RunRight();
 		case "front":
-			return __408();
+			return RunFront();
 		case "back":
-			return __409();
+			return RunBack();
 		case "isLookingAt":
-			return __410();
+			return RunIsLookingAt();
 		case "isAnim":
-			return __411();
+			return RunIsAnim();
 		case "isDir":
-			return __412();
+			return RunIsDir();
 		case "isFrame":
-			return __413();
+			return RunIsFrame();
 		case "post":
-			return __414();
+			return RunPost();
 		case "setColor":
-			return __415();
+			return RunSetColor();
 		case "setTitle":
-			return __416();
+			return RunSetTitle();
 		case "isSubObj":
-			return __417();
+			return RunIsSubObj();
 		case "said":
-			return __418();
+			return RunSaid();
 		case "hasChoice":
-			return __419();
+			return RunHasChoice();
 		case "showChoice":
-			return __420();
+			return RunShowChoice();
 		case "hideChoice":
-			return __421();
+			return RunHideChoice();
 		case "talk":
-			return __422();
+			return RunTalk();
 		case "shutup":
-			return __423();
+			return RunShutup();
 		case "isSubChoice":
-			return __424();
+			return RunIsSubChoice();
 		case "isTalking":
-			return __425();
+			return RunIsTalking();
 		case "setPlayerList":
-			return __426();
+			return RunSetPlayerList();
 		case "isPlayer":
-			return __427();
+			return RunIsPlayer();
 		case "control":
-			return __428();
+			return RunControl();
 		case "switch":
-			return __429();
+			return RunSwitch();
 		case "setPlayerScene":
-			return __430();
+			return RunSetPlayerScene();
 		case "take":
-			return __431(withFx: false);
+			return RunTake(withFx: false);
 		case "takeWithFx":
-			return __431(withFx: true);
+			return RunTake(withFx: true);
 		case "dump":
-			return __432();
+			return RunDump();
 		case "has":
-			return __433();
+			return RunHas();
 		case "selectEx":
-			return __434();
+			return RunSelectEx();
 		case "enableScrolling":
-			return __435();
+			return RunEnableScrolling();
 		case "disableScrolling":
-			return __436();
+			return RunDisableScrolling();
 		case "showMenu":
-			return __437();
+			return RunShowMenu();
 		case "load":
-			return __438();
+			return RunLoad();
 		case "save":
-			return __439();
+			return RunSave();
 		case "lock":
-			return __440();
+			return RunLock();
 		case "unlock":
-			return __441();
+			return RunUnlock();
 		case "isLocked":
-			return __442();
+			return RunIsLocked();
 		case "lockInventory":
-			return __443();
+			return RunLockInventory();
 		case "unlockInventory":
-			return __444();
+			return RunUnlockInventory();
 		case "lockSaveMenu":
-			return __445();
+			return RunLockSaveMenu();
 		case "unlockSaveMenu":
-			return __446();
+			return RunUnlockSaveMenu();
 		case "showInventoryIcon":
-			return __447();
+			return RunShowInventoryIcon();
 		case "hideInventoryIcon":
-			return __448();
+			return RunHideInventoryIcon();
 		case "showCursor":
-			return __449();
+			return RunShowCursor();
 		case "hideCursor":
-			return __450();
+			return RunHideCursor();
 		case "isKey":
-			return __451();
+			return RunIsKey();
 		case "isEarlyAccess":
-			return __452();
+			return RunIsEarlyAccess();
 		case "isWindows":
-			return __453();
+			return RunIsWindows();
 		case "isMac":
-			return __454();
+			return RunIsMac();
 		case "isLinux":
-			return __455();
+			return RunIsLinux();
 		case "isIOS":
-			return __456();
+			return RunIsIOS();
 		case "isAndroid":
-			return __457();
+			return RunIsAndroid();
 		case "isWSA":
-			return __458();
+			return RunIsWSA();
 		case "isWebGL":
-			return __459();
+			return RunIsWebGL();
 		case "isMobile":
-			return __460();
+			return RunIsMobile();
 		case "playSound":
-			return __461();
+			return RunPlaySound();
 		case "stopSound":
-			return __462();
+			return RunStopSound();
 		case "playSong":
-			return __463();
+			return RunPlaySong();
 		case "stopSong":
-			return __464();
+			return RunStopSong();
 		case "setSongVolume":
-			return __465();
+			return RunSetSongVolume();
 		case "resetAchievements":
-			return __466();
+			return RunResetAchievements();
 		case "lockAchievement":
-			return __467();
+			return RunLockAchievement();
 		case "unlockAchievement":
-			return __468();
+			return RunUnlockAchievement();
 		case "hasAchievement":
-			return __469();
+			return RunHasAchievement();
 		case "alert":
-			return __470();
+			return RunAlert();
 		case "isDebug":
-			return __471();
+			return RunIsDebug();
 		case "callback":
-			return __472();
+			return RunCallback();
 		// Unknown command names succeed silently, so a misspelt command in a script does nothing
 		// and does not stop the script.
 		default:
@@ -358,15 +358,15 @@ public class Instruction
 	/// True when any listed language matches the current audio language. The comparison ignores
 	/// case, so "en" and "EN" are equal. An empty list is always false.
 	/// </summary>
-	public bool __325()
+	public bool RunAudioLanguage()
 	{
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (_614[i].ToUpper() == G.Game.GetAudioLanguage().ToUpper())
+			if (m_arguments[i].ToUpper() == G.Game.GetAudioLanguage().ToUpper())
 			{
 				return true;
 			}
@@ -377,15 +377,15 @@ public class Instruction
 	/// <summary>
 	/// Same rule as the audio check, but against the text language.
 	/// </summary>
-	public bool __326()
+	public bool RunTextLanguage()
 	{
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (_614[i].ToUpper() == G.Game.GetTextLanguage().ToUpper())
+			if (m_arguments[i].ToUpper() == G.Game.GetTextLanguage().ToUpper())
 			{
 				return true;
 			}
@@ -397,14 +397,14 @@ public class Instruction
 	/// Copies the value of the variable named second into the variable named first, creating the
 	/// target if needed. A missing source fails and leaves the target untouched.
 	/// </summary>
-	public bool __327()
+	public bool RunAssign()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
-		Variable variable2 = G.Game.FindVariable(_614[1]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
+		Variable variable2 = G.Game.FindVariable(m_arguments[1]);
 		if (variable2 == null)
 		{
 			return false;
@@ -412,7 +412,7 @@ public class Instruction
 		if (variable == null)
 		{
 			Variable variable3 = new Variable();
-			variable3.m_name = _614[0];
+			variable3.m_name = m_arguments[0];
 			variable3.m_value = variable2.m_value;
 			G.Game.m_variableByName.Add(variable3.m_name, variable3);
 		}
@@ -427,23 +427,23 @@ public class Instruction
 	/// Stores the literal second argument as the variable's value, creating the variable on first
 	/// use.
 	/// </summary>
-	public bool __328()
+	public bool RunSet()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
-			variable2.m_value = _614[1];
+			variable2.m_name = m_arguments[0];
+			variable2.m_value = m_arguments[1];
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable.m_value = _614[1];
+			variable.m_value = m_arguments[1];
 		}
 		return true;
 	}
@@ -451,29 +451,29 @@ public class Instruction
 	/// <summary>
 	/// True when the variable's value equals any of the listed values.
 	/// </summary>
-	public bool __329()
+	public bool RunVar()
 	{
-		if (_614.Length < 2)
+		if (m_arguments.Length < 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		// An unset variable counts as holding the empty string, so it matches only when an empty
 		// value is listed.
 		if (variable == null)
 		{
-			for (int i = 1; i < _614.Length; i++)
+			for (int i = 1; i < m_arguments.Length; i++)
 			{
-				if (_614[i] == string.Empty)
+				if (m_arguments[i] == string.Empty)
 				{
 					return true;
 				}
 			}
 			return false;
 		}
-		for (int j = 1; j < _614.Length; j++)
+		for (int j = 1; j < m_arguments.Length; j++)
 		{
-			if (_614[j] == variable.m_value)
+			if (m_arguments[j] == variable.m_value)
 			{
 				return true;
 			}
@@ -484,20 +484,20 @@ public class Instruction
 	/// <summary>
 	/// True when the first variable's value equals the value of any listed variable.
 	/// </summary>
-	public bool __330()
+	public bool RunVarEqual()
 	{
-		if (_614.Length < 2)
+		if (m_arguments.Length < 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			return false;
 		}
-		for (int i = 1; i < _614.Length; i++)
+		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(_614[i]);
+			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
 			// The first listed name that does not exist ends the whole test as false, even if a
 			// later variable would have matched.
 			if (variable2 == null)
@@ -517,20 +517,20 @@ public class Instruction
 	/// required against any listed variable. Values are parsed as int, so non-numeric text makes
 	/// int.Parse throw a FormatException instead of returning false.
 	/// </summary>
-	public bool __331()
+	public bool RunVarLess()
 	{
-		if (_614.Length < 2)
+		if (m_arguments.Length < 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			return false;
 		}
-		for (int i = 1; i < _614.Length; i++)
+		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(_614[i]);
+			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -543,20 +543,20 @@ public class Instruction
 		return false;
 	}
 
-	public bool __332()
+	public bool RunVarLessEqual()
 	{
-		if (_614.Length < 2)
+		if (m_arguments.Length < 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			return false;
 		}
-		for (int i = 1; i < _614.Length; i++)
+		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(_614[i]);
+			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -569,20 +569,20 @@ public class Instruction
 		return false;
 	}
 
-	public bool __333()
+	public bool RunVarGreater()
 	{
-		if (_614.Length < 2)
+		if (m_arguments.Length < 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			return false;
 		}
-		for (int i = 1; i < _614.Length; i++)
+		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(_614[i]);
+			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -595,20 +595,20 @@ public class Instruction
 		return false;
 	}
 
-	public bool __334()
+	public bool RunVarGreaterEqual()
 	{
-		if (_614.Length < 2)
+		if (m_arguments.Length < 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			return false;
 		}
-		for (int i = 1; i < _614.Length; i++)
+		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(_614[i]);
+			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
 			if (variable2 == null)
 			{
 				return false;
@@ -625,18 +625,18 @@ public class Instruction
 	/// Stores a random integer drawn by G.Random between the second and third arguments into the
 	/// first variable. Both bounds must parse as int.
 	/// </summary>
-	public bool __335()
+	public bool RunRandom()
 	{
-		if (_614.Length != 3)
+		if (m_arguments.Length != 3)
 		{
 			return false;
 		}
-		string text = G.Random(int.Parse(_614[1]), int.Parse(_614[2])).ToString();
-		Variable variable = G.Game.FindVariable(_614[0]);
+		string text = G.Random(int.Parse(m_arguments[1]), int.Parse(m_arguments[2])).ToString();
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
+			variable2.m_name = m_arguments[0];
 			variable2.m_value = text;
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
@@ -652,111 +652,111 @@ public class Instruction
 	/// with the operand and written back as text. A missing variable is created holding the operand
 	/// unchanged, so "add x 5" and "sub x 5" on an unset x both leave "5".
 	/// </summary>
-	public bool __336()
+	public bool RunAdd()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
-			variable2.m_value = _614[1];
+			variable2.m_name = m_arguments[0];
+			variable2.m_value = m_arguments[1];
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
 			// For example, a value of "7" with operand "3" becomes "10".
-			variable.m_value = (int.Parse(variable.m_value) + int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) + int.Parse(m_arguments[1])).ToString();
 		}
 		return true;
 	}
 
-	public bool __337()
+	public bool RunSub()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
-			variable2.m_value = _614[1];
+			variable2.m_name = m_arguments[0];
+			variable2.m_value = m_arguments[1];
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable.m_value = (int.Parse(variable.m_value) - int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) - int.Parse(m_arguments[1])).ToString();
 		}
 		return true;
 	}
 
-	public bool __338()
+	public bool RunMul()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
-			variable2.m_value = _614[1];
+			variable2.m_name = m_arguments[0];
+			variable2.m_value = m_arguments[1];
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable.m_value = (int.Parse(variable.m_value) * int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) * int.Parse(m_arguments[1])).ToString();
 		}
 		return true;
 	}
 
-	public bool __339()
+	public bool RunDiv()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
-			variable2.m_value = _614[1];
+			variable2.m_name = m_arguments[0];
+			variable2.m_value = m_arguments[1];
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
 			// Integer division truncates toward zero, so "7" / "2" gives "3". An operand of "0"
 			// throws DivideByZeroException.
-			variable.m_value = (int.Parse(variable.m_value) / int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) / int.Parse(m_arguments[1])).ToString();
 		}
 		return true;
 	}
 
-	public bool __340()
+	public bool RunMod()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
-			variable2.m_value = _614[1];
+			variable2.m_name = m_arguments[0];
+			variable2.m_value = m_arguments[1];
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
 			// The remainder takes the sign of the dividend, so "-7" % "3" gives "-1".
-			variable.m_value = (int.Parse(variable.m_value) % int.Parse(_614[1])).ToString();
+			variable.m_value = (int.Parse(variable.m_value) % int.Parse(m_arguments[1])).ToString();
 		}
 		return true;
 	}
@@ -764,23 +764,23 @@ public class Instruction
 	/// <summary>
 	/// Appends text. "ab" cat "cd" gives "abcd". No number parsing is done.
 	/// </summary>
-	public bool __341()
+	public bool RunCat()
 	{
-		if (_614.Length != 2)
+		if (m_arguments.Length != 2)
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(_614[0]);
+		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
 			Variable variable2 = new Variable();
-			variable2.m_name = _614[0];
-			variable2.m_value = _614[1];
+			variable2.m_name = m_arguments[0];
+			variable2.m_value = m_arguments[1];
 			G.Game.m_variableByName.Add(variable2.m_name, variable2);
 		}
 		else
 		{
-			variable.m_value += _614[1];
+			variable.m_value += m_arguments[1];
 		}
 		return true;
 	}
@@ -789,15 +789,15 @@ public class Instruction
 	/// Passes every listed box id to the box store's Resolve. Each id must parse as int. Always true
 	/// once at least one id is given.
 	/// </summary>
-	public bool __342()
+	public bool RunSuccess()
 	{
-		if (_614.Length < 1)
+		if (m_arguments.Length < 1)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			G.Game.m_scenario.Resolve(int.Parse(_614[i]));
+			G.Game.m_scenario.Resolve(int.Parse(m_arguments[i]));
 		}
 		return true;
 	}
@@ -806,13 +806,13 @@ public class Instruction
 	/// Settles a destiny box. The box must exist, be of type DESTINY and be started (m_isStarted). On
 	/// success it is resolved and its outcome list m_nextBoxes is reduced to exactly one box.
 	/// </summary>
-	public bool __343()
+	public bool RunDestiny()
 	{
-		if (_614.Length < 1 || _614.Length > 2)
+		if (m_arguments.Length < 1 || m_arguments.Length > 2)
 		{
 			return false;
 		}
-		Box box = G.Game.m_scenario.FindBox(int.Parse(_614[0]));
+		Box box = G.Game.m_scenario.FindBox(int.Parse(m_arguments[0]));
 		if (box == null || box.m_type != Box.TYPE.DESTINY)
 		{
 			return false;
@@ -837,9 +837,9 @@ public class Instruction
 		}
 		G.Game.Log("destiny ok #" + box.m_id);
 		Box box2 = null;
-		if (_614.Length > 1)
+		if (m_arguments.Length > 1)
 		{
-			box2 = G.Game.m_scenario.FindBox(int.Parse(_614[1]));
+			box2 = G.Game.m_scenario.FindBox(int.Parse(m_arguments[1]));
 		}
 		// With no explicit outcome id, or one that does not exist, an outcome is picked at random
 		// from the box's current candidates. An empty candidate list would make the index out of
@@ -858,15 +858,15 @@ public class Instruction
 	/// <summary>
 	/// True when any listed box is resolved. Unknown ids are skipped.
 	/// </summary>
-	public bool __344()
+	public bool RunIsResolved()
 	{
-		if (_614.Length < 1)
+		if (m_arguments.Length < 1)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			Box box = G.Game.m_scenario.FindBox(int.Parse(_614[i]));
+			Box box = G.Game.m_scenario.FindBox(int.Parse(m_arguments[i]));
 			if (box != null && box.m_isResolved)
 			{
 				return true;
@@ -878,15 +878,15 @@ public class Instruction
 	/// <summary>
 	/// True when any listed box is started but not yet resolved.
 	/// </summary>
-	public bool __345()
+	public bool RunIsResolving()
 	{
-		if (_614.Length < 1)
+		if (m_arguments.Length < 1)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			Box box = G.Game.m_scenario.FindBox(int.Parse(_614[i]));
+			Box box = G.Game.m_scenario.FindBox(int.Parse(m_arguments[i]));
 			if (box != null && box.m_isStarted && !box.m_isResolved)
 			{
 				return true;
@@ -899,15 +899,15 @@ public class Instruction
 	/// True when the current scene's name matches any listed scene. An index of -1 means no current
 	/// scene, so the test is false.
 	/// </summary>
-	public bool __346()
+	public bool RunIsScene()
 	{
-		if (_609.Length == 0 || G.Game.m_sceneIndex == -1)
+		if (m_sceneUids.Length == 0 || G.Game.m_sceneIndex == -1)
 		{
 			return false;
 		}
-		for (int i = 0; i < _609.Length; i++)
+		for (int i = 0; i < m_sceneUids.Length; i++)
 		{
-			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_sceneIndex].m_uid) == 0)
+			if (G.Compare(m_sceneUids[i], G.Game.m_scenes[G.Game.m_sceneIndex].m_uid) == 0)
 			{
 				return true;
 			}
@@ -918,15 +918,15 @@ public class Instruction
 	/// <summary>
 	/// Same test against the previous scene index m_previousSceneIndex.
 	/// </summary>
-	public bool __347()
+	public bool RunIsOldScene()
 	{
-		if (_609.Length == 0 || G.Game.m_previousSceneIndex == -1)
+		if (m_sceneUids.Length == 0 || G.Game.m_previousSceneIndex == -1)
 		{
 			return false;
 		}
-		for (int i = 0; i < _609.Length; i++)
+		for (int i = 0; i < m_sceneUids.Length; i++)
 		{
-			if (G.Compare(_609[i], G.Game.m_scenes[G.Game.m_previousSceneIndex].m_uid) == 0)
+			if (G.Compare(m_sceneUids[i], G.Game.m_scenes[G.Game.m_previousSceneIndex].m_uid) == 0)
 			{
 				return true;
 			}
@@ -937,23 +937,23 @@ public class Instruction
 	/// <summary>
 	/// Switches scene, or plays the cinematic the uid names. The third argument to ChangeScene is false here.
 	/// </summary>
-	public bool __348()
+	public bool RunJump()
 	{
-		if (_609.Length != 1)
+		if (m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Cinematic cinematic = G.Game.FindCinematic(_609[0]);
+		Cinematic cinematic = G.Game.FindCinematic(m_sceneUids[0]);
 		if (cinematic != null)
 		{
 			return G.Game.m_cinematicPlayer.Play(cinematic);
 		}
-		bool flag = _50.IsBoxInactive();
+		bool flag = m_script.IsBoxInactive();
 		// With no duration, or when IsBoxInactive reports false, the switch happens at once. Otherwise a
 		// fade is started and the scene changes when it reaches its midpoint.
-		if (_614.Length == 0 || !flag)
+		if (m_arguments.Length == 0 || !flag)
 		{
-			G.Game.ChangeScene(_609[0], flag, false);
+			G.Game.ChangeScene(m_sceneUids[0], flag, false);
 		}
 		else
 		{
@@ -961,10 +961,10 @@ public class Instruction
 			G.Game.m_fadeCallsEnterExitEvents = true;
 			G.Game.m_fadeCallsSwitchEvent = false;
 			G.Game.m_fadeRestoresPosition = false;
-			G.Game.m_fadeName = _609[0];
+			G.Game.m_fadeName = m_sceneUids[0];
 			// The duration is given in milliseconds. For example, 1000 gives a 1 s fade with the
 			// switch at 0.5 s.
-			G.Game.m_fadeDarkenDuration = (float)int.Parse(_614[0]) / 1000f;
+			G.Game.m_fadeDarkenDuration = (float)int.Parse(m_arguments[0]) / 1000f;
 			G.Game.m_fadeBlackDuration = 0f;
 			G.Game.m_fadeClearDuration = G.Game.m_fadeDarkenDuration / 2f;
 			G.Game.m_fadeElapsed = 0f;
@@ -978,9 +978,9 @@ public class Instruction
 	/// second is milliseconds. For example, "delay t 1500" fires after 1.5 s, and a lone name fires
 	/// on the next update.
 	/// </summary>
-	public bool __349()
+	public bool RunDelay()
 	{
-		if (_614.Length < 1 || _614.Length > 2)
+		if (m_arguments.Length < 1 || m_arguments.Length > 2)
 		{
 			return false;
 		}
@@ -989,8 +989,8 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = ((_614.Length != 1) ? int.Parse(_614[1]) : 0);
-		Delay delay = new Delay(1, (float)num / 1000f, _614[0]);
+		int num = ((m_arguments.Length != 1) ? int.Parse(m_arguments[1]) : 0);
+		Delay delay = new Delay(1, (float)num / 1000f, m_arguments[0]);
 		scene.m_delays.Add(delay);
 		return true;
 	}
@@ -998,17 +998,17 @@ public class Instruction
 	/// <summary>
 	/// Starts a fade that does not change scene (m_fadeSwitchesScene false). The duration defaults to 2 s, or is
 	/// given in milliseconds, and its midpoint is half of it. With no arguments at all, reading
-	/// _614[0] throws.
+	/// m_arguments[0] throws.
 	/// </summary>
-	public bool __350()
+	public bool RunFade()
 	{
-		if (_614.Length > 2)
+		if (m_arguments.Length > 2)
 		{
 			return false;
 		}
 		G.Game.m_fadeSwitchesScene = false;
-		G.Game.m_fadeName = (string)_614[0].Clone();
-		G.Game.m_fadeDarkenDuration = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 2f);
+		G.Game.m_fadeName = (string)m_arguments[0].Clone();
+		G.Game.m_fadeDarkenDuration = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 2f);
 		G.Game.m_fadeBlackDuration = G.Game.m_fadeDarkenDuration / 2f;
 		G.Game.m_fadeClearDuration = G.Game.m_fadeDarkenDuration / 2f;
 		G.Game.m_fadeElapsed = 0f;
@@ -1021,17 +1021,17 @@ public class Instruction
 	/// milliseconds (default 1 s), and two raw numbers that default to 1000 and 0. Elapsed time
 	/// restarts at 0.
 	/// </summary>
-	public bool __351()
+	public bool RunShake()
 	{
-		if (_614.Length > 5)
+		if (m_arguments.Length > 5)
 		{
 			return false;
 		}
-		G.Game.m_shakeName = ((_614.Length == 0) ? string.Empty : ((string)_614[0].Clone()));
-		G.Game.m_shake = ((_614.Length <= 1) ? 1 : int.Parse(_614[1]));
-		G.Game.m_shakeDuration = ((_614.Length <= 2) ? 1f : ((float)int.Parse(_614[2]) / 1000f));
-		G.Game.m_shakeStartAmplitude = ((_614.Length <= 3) ? 1000f : ((float)int.Parse(_614[3])));
-		G.Game.m_shakeEndAmplitude = ((_614.Length <= 4) ? 0f : ((float)int.Parse(_614[4])));
+		G.Game.m_shakeName = ((m_arguments.Length == 0) ? string.Empty : ((string)m_arguments[0].Clone()));
+		G.Game.m_shake = ((m_arguments.Length <= 1) ? 1 : int.Parse(m_arguments[1]));
+		G.Game.m_shakeDuration = ((m_arguments.Length <= 2) ? 1f : ((float)int.Parse(m_arguments[2]) / 1000f));
+		G.Game.m_shakeStartAmplitude = ((m_arguments.Length <= 3) ? 1000f : ((float)int.Parse(m_arguments[3])));
+		G.Game.m_shakeEndAmplitude = ((m_arguments.Length <= 4) ? 0f : ((float)int.Parse(m_arguments[4])));
 		G.Game.m_shakeElapsed = 0f;
 		return true;
 	}
@@ -1040,9 +1040,9 @@ public class Instruction
 	/// Moves the camera toward an object of the current scene. Argument order: name, duration in
 	/// milliseconds (default 0), zoom in percent.
 	/// </summary>
-	public bool __352()
+	public bool RunTrackingShot()
 	{
-		if (_610.Length != 1 || _614.Length < 1)
+		if (m_objUids.Length != 1 || m_arguments.Length < 1)
 		{
 			return false;
 		}
@@ -1051,14 +1051,14 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
 		// Zoom is a percentage, so 200 gives 2.0. Anything outside 100 to 400, or no zoom given,
 		// keeps the current zoom.
-		float num = ((_614.Length < 3) ? 0f : ((float)int.Parse(_614[2]) / 100f));
+		float num = ((m_arguments.Length < 3) ? 0f : ((float)int.Parse(m_arguments[2]) / 100f));
 		if (num < 1f || num > 4f)
 		{
 			num = scene.m_zoom;
@@ -1070,8 +1070,8 @@ public class Instruction
 		scene.m_trackingScrollTo = scene.CentreScrollOn(sceneObj.GetPixelX(), false);
 		scene.m_trackingZoomFrom = scene.m_zoom;
 		scene.m_trackingZoomTo = num;
-		scene.m_trackingShotName = (string)_614[0].Clone();
-		scene.m_trackingShotDuration = ((_614.Length < 2) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
+		scene.m_trackingShotName = (string)m_arguments[0].Clone();
+		scene.m_trackingShotDuration = ((m_arguments.Length < 2) ? 0f : ((float)int.Parse(m_arguments[1]) / 1000f));
 		scene.m_trackingShotElapsed = 0f;
 		scene.m_trackingShotTarget = sceneObj;
 		scene.UpdateTrackingShot();
@@ -1082,28 +1082,28 @@ public class Instruction
 	/// Sets the active field index, where -1 means none when no argument is given. The second value
 	/// is made positive with Abs and defaults to 16.
 	/// </summary>
-	public bool __353()
+	public bool RunSetActiveField()
 	{
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		scene.m_activeFieldIndex = ((_614.Length > 0) ? int.Parse(_614[0]) : (-1));
-		scene.m_activeFieldSize = ((_614.Length > 1) ? Mathf.Abs(int.Parse(_614[1])) : 16);
+		scene.m_activeFieldIndex = ((m_arguments.Length > 0) ? int.Parse(m_arguments[0]) : (-1));
+		scene.m_activeFieldSize = ((m_arguments.Length > 1) ? Mathf.Abs(int.Parse(m_arguments[1])) : 16);
 		return true;
 	}
 
 	/// <summary>
 	/// Shows or hides the background of a named scene. The scene need not be the current one.
 	/// </summary>
-	public bool __354()
+	public bool RunShowBackground()
 	{
-		if (_609.Length != 1)
+		if (m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1112,13 +1112,13 @@ public class Instruction
 		return true;
 	}
 
-	public bool __355()
+	public bool RunHideBackground()
 	{
-		if (_609.Length != 1)
+		if (m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1131,19 +1131,19 @@ public class Instruction
 	/// Mask slots are named A to D and map to indexes 0 to 3. Any other letter fails. A slot with
 	/// no mask also fails.
 	/// </summary>
-	public bool __356()
+	public bool RunShowSceneMask()
 	{
-		if (_614.Length < 1 || _614.Length > 2 || _609.Length != 1)
+		if (m_arguments.Length < 1 || m_arguments.Length > 2 || m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
 		}
 		int num = -1;
-		switch (_614[0])
+		switch (m_arguments[0])
 		{
 		case "A":
 			num = 0;
@@ -1166,7 +1166,7 @@ public class Instruction
 		}
 		// The fade time is in milliseconds. A zero time, or a scene that is not on screen, applies
 		// the change at once so no fade is left pending on an inactive scene.
-		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
+		float num2 = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
 		if (num2 == 0f || scene != G.Game.GetCurrentScene())
 		{
 			scene.m_maskLayers[num].SetVisible(true);
@@ -1184,19 +1184,19 @@ public class Instruction
 		return true;
 	}
 
-	public bool __357()
+	public bool RunHideSceneMask()
 	{
-		if (_614.Length < 1 || _614.Length > 2 || _609.Length != 1)
+		if (m_arguments.Length < 1 || m_arguments.Length > 2 || m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
 		}
 		int num = -1;
-		switch (_614[0])
+		switch (m_arguments[0])
 		{
 		case "A":
 			num = 0;
@@ -1217,7 +1217,7 @@ public class Instruction
 		{
 			return false;
 		}
-		float num2 = ((_614.Length != 1) ? ((float)int.Parse(_614[1]) / 1000f) : 0f);
+		float num2 = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
 		if (num2 == 0f || scene != G.Game.GetCurrentScene())
 		{
 			scene.m_maskLayers[num].SetVisible(false);
@@ -1234,19 +1234,19 @@ public class Instruction
 		return true;
 	}
 
-	public bool __358()
+	public bool RunSetSceneMaskOpacity()
 	{
-		if (_614.Length < 1 || _614.Length > 2 || _609.Length != 1)
+		if (m_arguments.Length < 1 || m_arguments.Length > 2 || m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
 		}
 		int num = -1;
-		switch (_614[0])
+		switch (m_arguments[0])
 		{
 		case "A":
 			num = 0;
@@ -1269,7 +1269,7 @@ public class Instruction
 		}
 		// Opacity is a percentage clamped by G.Clamp. With no value the opacity is full (1). For
 		// example, 50 gives 0.5.
-		float num2 = ((_614.Length != 1) ? G.Clamp((float)int.Parse(_614[1]) / 100f) : 1f);
+		float num2 = ((m_arguments.Length != 1) ? G.Clamp((float)int.Parse(m_arguments[1]) / 100f) : 1f);
 		scene.m_maskOpacities[num] = num2;
 		return true;
 	}
@@ -1279,13 +1279,13 @@ public class Instruction
 	/// one (__53) after. This keeps acquire and release paired. With no shader argument, the
 	/// scene's own default is restored.
 	/// </summary>
-	public bool __359()
+	public bool RunSetSceneShaderPost()
 	{
-		if (_613.Length > 1 || _609.Length != 1)
+		if (m_effectUids.Length > 1 || m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1294,7 +1294,7 @@ public class Instruction
 		{
 			scene.m_postEffect.UnloadContent();
 		}
-		scene.m_postEffect = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultPostEffect);
+		scene.m_postEffect = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultPostEffect);
 		if (scene.m_postEffect != null)
 		{
 			scene.m_postEffect.LoadContent();
@@ -1302,13 +1302,13 @@ public class Instruction
 		return true;
 	}
 
-	public bool __360()
+	public bool RunSetSceneShaderBack()
 	{
-		if (_613.Length > 1 || _609.Length != 1)
+		if (m_effectUids.Length > 1 || m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
@@ -1317,7 +1317,7 @@ public class Instruction
 		{
 			scene.m_backgroundEffect.UnloadContent();
 		}
-		scene.m_backgroundEffect = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultBackgroundEffect);
+		scene.m_backgroundEffect = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultBackgroundEffect);
 		if (scene.m_backgroundEffect != null)
 		{
 			scene.m_backgroundEffect.LoadContent();
@@ -1325,19 +1325,19 @@ public class Instruction
 		return true;
 	}
 
-	public bool __361()
+	public bool RunSetSceneShaderMask()
 	{
-		if (_613.Length > 1 || _614.Length != 1 || _609.Length != 1)
+		if (m_effectUids.Length > 1 || m_arguments.Length != 1 || m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
 		}
 		int num = -1;
-		switch (_614[0])
+		switch (m_arguments[0])
 		{
 		case "A":
 			num = 0;
@@ -1358,7 +1358,7 @@ public class Instruction
 		{
 			scene.m_maskEffects[num].UnloadContent();
 		}
-		scene.m_maskEffects[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultMaskEffects[num]);
+		scene.m_maskEffects[num] = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultMaskEffects[num]);
 		if (scene.m_maskEffects[num] != null)
 		{
 			scene.m_maskEffects[num].LoadContent();
@@ -1369,19 +1369,19 @@ public class Instruction
 	/// <summary>
 	/// Far layers exist only for slots A and B, so C and D fail here, unlike for the mask layers.
 	/// </summary>
-	public bool __362()
+	public bool RunSetSceneShaderFar()
 	{
-		if (_613.Length > 1 || _614.Length != 1 || _609.Length != 1)
+		if (m_effectUids.Length > 1 || m_arguments.Length != 1 || m_sceneUids.Length != 1)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
 		}
 		int num = -1;
-		switch (_614[0])
+		switch (m_arguments[0])
 		{
 		case "A":
 			num = 0;
@@ -1396,7 +1396,7 @@ public class Instruction
 		{
 			scene.m_farEffects[num].UnloadContent();
 		}
-		scene.m_farEffects[num] = ((_613.Length != 0) ? G.Game.FindEffect(_613[0]) : scene.m_defaultFarEffects[num]);
+		scene.m_farEffects[num] = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultFarEffects[num]);
 		if (scene.m_farEffects[num] != null)
 		{
 			scene.m_farEffects[num].LoadContent();
@@ -1407,43 +1407,43 @@ public class Instruction
 	/// <summary>
 	/// Sets which title variant a door shows. 0 is used when no index is given.
 	/// </summary>
-	public bool __363()
+	public bool RunSetDoorTitle()
 	{
-		if (_609.Length != 1 || _614.Length < 1 || _614.Length > 2)
+		if (m_sceneUids.Length != 1 || m_arguments.Length < 1 || m_arguments.Length > 2)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
 		}
-		SceneDoor sceneDoor = scene.FindDoor(_614[0]);
+		SceneDoor sceneDoor = scene.FindDoor(m_arguments[0]);
 		if (sceneDoor == null)
 		{
 			return false;
 		}
-		sceneDoor.m_title.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
+		sceneDoor.m_title.m_sub = ((m_arguments.Length == 1) ? 0 : int.Parse(m_arguments[1]));
 		return true;
 	}
 
-	public bool __364()
+	public bool RunSetLabelTitle()
 	{
-		if (_609.Length != 1 || _614.Length < 1 || _614.Length > 2)
+		if (m_sceneUids.Length != 1 || m_arguments.Length < 1 || m_arguments.Length > 2)
 		{
 			return false;
 		}
-		Scene scene = G.Game.FindScene(_609[0]);
+		Scene scene = G.Game.FindScene(m_sceneUids[0]);
 		if (scene == null)
 		{
 			return false;
 		}
-		SceneLabel sceneLabel = scene.FindLabel(_614[0]);
+		SceneLabel sceneLabel = scene.FindLabel(m_arguments[0]);
 		if (sceneLabel == null)
 		{
 			return false;
 		}
-		sceneLabel.m_title.m_sub = ((_614.Length == 1) ? 0 : int.Parse(_614[1]));
+		sceneLabel.m_title.m_sub = ((m_arguments.Length == 1) ? 0 : int.Parse(m_arguments[1]));
 		return true;
 	}
 
@@ -1451,9 +1451,9 @@ public class Instruction
 	/// Starts a goal in the current scene. The optional second argument is passed to Start, or the
 	/// empty string when absent.
 	/// </summary>
-	public bool __365()
+	public bool RunStartGoal()
 	{
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
@@ -1462,18 +1462,18 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = scene.FindGoal(_614[0]);
+		Goal goal = scene.FindGoal(m_arguments[0]);
 		if (goal == null)
 		{
 			return false;
 		}
-		goal.Start(_614.Length == 1 ? string.Empty : _614[1]);
+		goal.Start(m_arguments.Length == 1 ? string.Empty : m_arguments[1]);
 		return true;
 	}
 
-	public bool __366()
+	public bool RunStopGoal()
 	{
-		if (_614.Length != 1)
+		if (m_arguments.Length != 1)
 		{
 			return false;
 		}
@@ -1482,7 +1482,7 @@ public class Instruction
 		{
 			return false;
 		}
-		Goal goal = scene.FindGoal(_614[0]);
+		Goal goal = scene.FindGoal(m_arguments[0]);
 		if (goal == null)
 		{
 			return false;
@@ -1494,9 +1494,9 @@ public class Instruction
 	/// <summary>
 	/// True when any listed goal is active, meaning its state index _292 is not -1.
 	/// </summary>
-	public bool __367()
+	public bool RunIsGoal()
 	{
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
@@ -1505,9 +1505,9 @@ public class Instruction
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			Goal goal = scene.FindGoal(_614[i]);
+			Goal goal = scene.FindGoal(m_arguments[i]);
 			if (goal != null && goal.StateIndex != -1)
 			{
 				return true;
@@ -1520,23 +1520,23 @@ public class Instruction
 	/// The state commands act on the named goal, or on the script's own goal _369 when no name is
 	/// given or the name is unknown. An inactive goal fails.
 	/// </summary>
-	public bool __368()
+	public bool RunToState()
 	{
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
+		Goal goal = ((m_arguments.Length == 0) ? null : scene.FindGoal(m_arguments[0]));
 		if (goal == null)
 		{
-			goal = _50.goal;
+			goal = m_script.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
-		string text = ((_614.Length < 2) ? string.Empty : _614[1]);
+		string text = ((m_arguments.Length < 2) ? string.Empty : m_arguments[1]);
 		// An empty state name means the goal's first state.
 		if (text == string.Empty && goal.States.Length != 0)
 		{
@@ -1549,7 +1549,7 @@ public class Instruction
 		}
 		// The optional delay is in milliseconds. Zero changes state now. Otherwise a type-2 Delay
 		// records the state the goal was in and the target state, for the scene to apply later.
-		int num2 = ((_614.Length < 3) ? 0 : int.Parse(_614[2]));
+		int num2 = ((m_arguments.Length < 3) ? 0 : int.Parse(m_arguments[2]));
 		if (num2 == 0)
 		{
 			goal.SetState(num);
@@ -1564,23 +1564,23 @@ public class Instruction
 		return true;
 	}
 
-	public bool __369()
+	public bool RunFirstState()
 	{
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
+		Goal goal = ((m_arguments.Length == 0) ? null : scene.FindGoal(m_arguments[0]));
 		if (goal == null)
 		{
-			goal = _50.goal;
+			goal = m_script.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
-		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
 		if (num == 0)
 		{
 			goal.SetState(0);
@@ -1595,23 +1595,23 @@ public class Instruction
 		return true;
 	}
 
-	public bool __370()
+	public bool RunLastState()
 	{
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
+		Goal goal = ((m_arguments.Length == 0) ? null : scene.FindGoal(m_arguments[0]));
 		if (goal == null)
 		{
-			goal = _50.goal;
+			goal = m_script.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
-		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
 		if (num == 0)
 		{
 			// The last state index is the count from Count minus 1.
@@ -1627,23 +1627,23 @@ public class Instruction
 		return true;
 	}
 
-	public bool __371()
+	public bool RunNextState()
 	{
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
+		Goal goal = ((m_arguments.Length == 0) ? null : scene.FindGoal(m_arguments[0]));
 		if (goal == null)
 		{
-			goal = _50.goal;
+			goal = m_script.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
-		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
 		if (num == 0)
 		{
 			goal.Next();
@@ -1660,23 +1660,23 @@ public class Instruction
 		return true;
 	}
 
-	public bool __372()
+	public bool RunPrevState()
 	{
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0) ? null : scene.FindGoal(_614[0]));
+		Goal goal = ((m_arguments.Length == 0) ? null : scene.FindGoal(m_arguments[0]));
 		if (goal == null)
 		{
-			goal = _50.goal;
+			goal = m_script.goal;
 		}
 		if (goal == null || goal.StateIndex == -1)
 		{
 			return false;
 		}
-		int num = ((_614.Length < 2) ? 0 : int.Parse(_614[1]));
+		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
 		if (num == 0)
 		{
 			goal.Previous();
@@ -1691,25 +1691,25 @@ public class Instruction
 		return true;
 	}
 
-	public bool __373()
+	public bool RunIsState()
 	{
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		Goal goal = ((_614.Length == 0 || _614[0].Length == 0) ? null : scene.FindGoal(_614[0]));
+		Goal goal = ((m_arguments.Length == 0 || m_arguments[0].Length == 0) ? null : scene.FindGoal(m_arguments[0]));
 		if (goal == null)
 		{
-			goal = _50.goal;
+			goal = m_script.goal;
 		}
 		if (goal == null)
 		{
 			return false;
 		}
-		for (int i = 1; i < _614.Length; i++)
+		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			int num = goal.FindState(_614[i]);
+			int num = goal.FindState(m_arguments[i]);
 			if (goal.StateIndex == num)
 			{
 				return true;
@@ -1723,7 +1723,7 @@ public class Instruction
 	/// it clears the flag, the sheet and the path, restores the default STOP/TALK/WALK animations,
 	/// faces direction 1, stops it and makes it visible again.
 	/// </summary>
-	public bool __374()
+	public bool RunResetObjects()
 	{
 		for (int i = 0; i < G.Game.m_objs.Length; i++)
 		{
@@ -1755,15 +1755,15 @@ public class Instruction
 	/// Clears the killed flag (m_isKilled) on the listed objects. Unknown names are skipped. Nothing is
 	/// reloaded here, unlike reviveNow.
 	/// </summary>
-	public bool __375()
+	public bool RunRevive()
 	{
-		if (_610.Length == 0)
+		if (m_objUids.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = _610[i];
+			string text = m_objUids[i];
 			Obj obj = G.Game.FindObj(text);
 			if (obj != null && obj.m_isKilled)
 			{
@@ -1773,9 +1773,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __376()
+	public bool RunReviveNow()
 	{
-		if (_610.Length == 0)
+		if (m_objUids.Length == 0)
 		{
 			return false;
 		}
@@ -1786,9 +1786,9 @@ public class Instruction
 		{
 			return false;
 		}
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = _610[i];
+			string text = m_objUids[i];
 			Obj obj = G.Game.FindObj(text);
 			if (obj != null && obj.m_isKilled)
 			{
@@ -1800,15 +1800,15 @@ public class Instruction
 		return true;
 	}
 
-	public bool __377()
+	public bool RunKill()
 	{
-		if (_610.Length == 0)
+		if (m_objUids.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = _610[i];
+			string text = m_objUids[i];
 			Obj obj = G.Game.FindObj(text);
 			if (obj != null && !obj.m_isKilled)
 			{
@@ -1822,15 +1822,15 @@ public class Instruction
 	/// Hides each object everywhere (empty scene name) before marking it killed and releasing it
 	/// with __54.
 	/// </summary>
-	public bool __378()
+	public bool RunKillNow()
 	{
-		if (_610.Length == 0)
+		if (m_objUids.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = _610[i];
+			string text = m_objUids[i];
 			G.Game.SetObjVisible(string.Empty, text, false);
 			Obj obj = G.Game.FindObj(text);
 			if (obj != null && !obj.m_isKilled)
@@ -1846,18 +1846,18 @@ public class Instruction
 	/// Sets the same flag text on every listed object, where names are split by G.SplitSceneObject into scene
 	/// and object. With no flag given, the flag is cleared to the empty string.
 	/// </summary>
-	public bool __379()
+	public bool RunSetFlag()
 	{
-		if (_610.Length < 1 || _614.Length > 1)
+		if (m_objUids.Length < 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
-		string flag = ((_614.Length != 0) ? _614[0] : string.Empty);
+		string flag = ((m_arguments.Length != 0) ? m_arguments[0] : string.Empty);
 		string text = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref text, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
 			SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 			if (sceneObj != null)
 			{
@@ -1870,25 +1870,25 @@ public class Instruction
 	/// <summary>
 	/// True when any listed object that exists carries one of the listed flags.
 	/// </summary>
-	public bool __380()
+	public bool RunHasFlag()
 	{
-		if (_610.Length < 1 || _614.Length == 0)
+		if (m_objUids.Length < 1 || m_arguments.Length == 0)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref text, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
 			SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 			if (sceneObj == null)
 			{
 				continue;
 			}
-			for (int j = 0; j < _614.Length; j++)
+			for (int j = 0; j < m_arguments.Length; j++)
 			{
-				if (sceneObj.m_flag == _614[j])
+				if (sceneObj.m_flag == m_arguments[j])
 				{
 					return true;
 				}
@@ -1900,20 +1900,20 @@ public class Instruction
 	/// <summary>
 	/// Empty or missing arguments fall back to STOP, TALK and WALK.
 	/// </summary>
-	public bool __381()
+	public bool RunSetDefaultAnims()
 	{
-		if (_610.Length < 1)
+		if (m_objUids.Length < 1)
 		{
 			return false;
 		}
-		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "STOP");
-		string text2 = ((_614.Length >= 2 && !(_614[1] == string.Empty)) ? _614[1] : "TALK");
-		string text3 = ((_614.Length >= 3 && !(_614[2] == string.Empty)) ? _614[2] : "WALK");
+		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "STOP");
+		string text2 = ((m_arguments.Length >= 2 && !(m_arguments[1] == string.Empty)) ? m_arguments[1] : "TALK");
+		string text3 = ((m_arguments.Length >= 3 && !(m_arguments[2] == string.Empty)) ? m_arguments[2] : "WALK");
 		string scene = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
 			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
@@ -1951,18 +1951,18 @@ public class Instruction
 		return true;
 	}
 
-	public bool __382()
+	public bool RunSetDefaultStop()
 	{
-		if (_610.Length < 1)
+		if (m_objUids.Length < 1)
 		{
 			return false;
 		}
-		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "STOP");
+		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "STOP");
 		string scene = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
 			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
@@ -1982,18 +1982,18 @@ public class Instruction
 		return true;
 	}
 
-	public bool __383()
+	public bool RunSetDefaultWalk()
 	{
-		if (_610.Length < 1)
+		if (m_objUids.Length < 1)
 		{
 			return false;
 		}
-		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "WALK");
+		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "WALK");
 		string scene = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
 			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
@@ -2013,18 +2013,18 @@ public class Instruction
 		return true;
 	}
 
-	public bool __384()
+	public bool RunSetDefaultTalk()
 	{
-		if (_610.Length < 1)
+		if (m_objUids.Length < 1)
 		{
 			return false;
 		}
-		string text = ((_614.Length >= 1 && !(_614[0] == string.Empty)) ? _614[0] : "TALK");
+		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "TALK");
 		string scene = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
 			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
 			if (scene2 == null)
 			{
@@ -2044,33 +2044,33 @@ public class Instruction
 		return true;
 	}
 
-	public bool __385()
+	public bool RunShow()
 	{
-		if (_610.Length < 1)
+		if (m_objUids.Length < 1)
 		{
 			return false;
 		}
 		string scene = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
 			G.Game.SetObjVisible(scene, objName, true);
 		}
 		return true;
 	}
 
-	public bool __386()
+	public bool RunHide()
 	{
-		if (_610.Length < 1)
+		if (m_objUids.Length < 1)
 		{
 			return false;
 		}
 		string scene = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
 			G.Game.SetObjVisible(scene, objName, false);
 		}
 		return true;
@@ -2080,13 +2080,13 @@ public class Instruction
 	/// True when any listed object exists and its visibility state _545 is 1. An empty list is
 	/// false.
 	/// </summary>
-	public bool __387()
+	public bool RunIsVisible()
 	{
 		string scene = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref scene, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
 			SceneObj sceneObj = G.Game.FindSceneObj(scene, objName);
 			if (sceneObj != null && sceneObj.m_visibility == 1)
 			{
@@ -2099,21 +2099,21 @@ public class Instruction
 	/// <summary>
 	/// Path slots run from 0 to 7. Selecting one does not start it, because m_pathPlaying is cleared.
 	/// </summary>
-	public bool __388()
+	public bool RunSetPath()
 	{
-		if (_610.Length != 1 || _614.Length > 1)
+		if (m_objUids.Length != 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(_610[0], ref text, ref objName);
+		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj.m_paths == null)
 		{
 			return false;
 		}
-		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
 		if (num < 0 || num >= 8)
 		{
 			return false;
@@ -2127,15 +2127,15 @@ public class Instruction
 		return true;
 	}
 
-	public bool __389()
+	public bool RunStartPath()
 	{
-		if (_610.Length != 1)
+		if (m_objUids.Length != 1)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(_610[0], ref text, ref objName);
+		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
@@ -2151,15 +2151,15 @@ public class Instruction
 		return true;
 	}
 
-	public bool __390()
+	public bool RunStopPath()
 	{
-		if (_610.Length != 1)
+		if (m_objUids.Length != 1)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(_610[0], ref text, ref objName);
+		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
@@ -2173,15 +2173,15 @@ public class Instruction
 		return true;
 	}
 
-	public bool __391()
+	public bool RunPausePath()
 	{
-		if (_610.Length != 1)
+		if (m_objUids.Length != 1)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(_610[0], ref text, ref objName);
+		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
@@ -2192,21 +2192,21 @@ public class Instruction
 		return true;
 	}
 
-	public bool __392()
+	public bool RunSetSheet()
 	{
-		if (_610.Length != 1 || _614.Length > 1)
+		if (m_objUids.Length != 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(_610[0], ref text, ref objName);
+		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
 		if (num < 0 || num >= 8)
 		{
 			return false;
@@ -2218,21 +2218,21 @@ public class Instruction
 	/// <summary>
 	/// A negative height is ignored, but the command still succeeds.
 	/// </summary>
-	public bool __393()
+	public bool RunSetHeight()
 	{
-		if (_610.Length != 1 || _614.Length > 1)
+		if (m_objUids.Length != 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(_610[0], ref text, ref objName);
+		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
 		if (num >= 0)
 		{
 			sceneObj.m_depthOffset = num;
@@ -2243,9 +2243,9 @@ public class Instruction
 	/// <summary>
 	/// True when a visible object stands on any listed cell, with both coordinates equal.
 	/// </summary>
-	public bool __394()
+	public bool RunIsCell()
 	{
-		if (_610.Length != 1 || _614.Length == 0)
+		if (m_objUids.Length != 1 || m_arguments.Length == 0)
 		{
 			return false;
 		}
@@ -2254,14 +2254,14 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			SceneCell sceneCell = sceneObj.FindCell(_614[i]);
+			SceneCell sceneCell = sceneObj.FindCell(m_arguments[i]);
 			if (sceneCell != null && sceneObj.GetColumn() == sceneCell.m_column && sceneObj.GetRow() == sceneCell.m_row)
 			{
 				return true;
@@ -2273,9 +2273,9 @@ public class Instruction
 	/// <summary>
 	/// True when the flag of the cell under the object equals any listed value.
 	/// </summary>
-	public bool __395()
+	public bool RunIsCurCellFlag()
 	{
-		if (_610.Length != 1 || _614.Length == 0)
+		if (m_objUids.Length != 1 || m_arguments.Length == 0)
 		{
 			return false;
 		}
@@ -2284,7 +2284,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
@@ -2294,9 +2294,9 @@ public class Instruction
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (sceneCell.m_flag == _614[i])
+			if (sceneCell.m_flag == m_arguments[i])
 			{
 				return true;
 			}
@@ -2308,24 +2308,24 @@ public class Instruction
 	/// True when two visible objects are within the given number of cells on both axes. The default
 	/// is 0, meaning the same cell. With 1, diagonal neighbours also count.
 	/// </summary>
-	public bool __396()
+	public bool RunIsSameCell()
 	{
-		if (_610.Length != 2)
+		if (m_objUids.Length != 2)
 		{
 			return false;
 		}
-		int num = ((_614.Length != 0) ? int.Parse(_614[0]) : 0);
+		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
 		}
-		SceneObj sceneObj2 = scene.FindSceneObj(_610[1]);
+		SceneObj sceneObj2 = scene.FindSceneObj(m_objUids[1]);
 		if (sceneObj2 == null || sceneObj2.m_visibility != 1)
 		{
 			return false;
@@ -2341,9 +2341,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __397()
+	public bool RunStop()
 	{
-		if (_610.Length == 0)
+		if (m_objUids.Length == 0)
 		{
 			return false;
 		}
@@ -2352,9 +2352,9 @@ public class Instruction
 		{
 			return false;
 		}
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			SceneObj sceneObj = scene.FindSceneObj(_610[i]);
+			SceneObj sceneObj = scene.FindSceneObj(m_objUids[i]);
 			if (sceneObj != null)
 			{
 				sceneObj.CancelWalk(false);
@@ -2368,9 +2368,9 @@ public class Instruction
 	/// parameters that default to 0. An existing chase is stopped first, so the old one does not
 	/// continue with the new settings.
 	/// </summary>
-	public bool __398()
+	public bool RunChase()
 	{
-		if (_610.Length == 0)
+		if (m_objUids.Length == 0)
 		{
 			return false;
 		}
@@ -2379,8 +2379,8 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
-		SceneObj prey = ((_610.Length <= 1) ? null : scene.FindSceneObj(_610[1]));
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
+		SceneObj prey = ((m_objUids.Length <= 1) ? null : scene.FindSceneObj(m_objUids[1]));
 		if (sceneObj == null)
 		{
 			return false;
@@ -2390,8 +2390,8 @@ public class Instruction
 			sceneObj.Stop();
 		}
 		sceneObj.m_leader = prey;
-		sceneObj.m_followColumnOffset = ((_614.Length > 0) ? int.Parse(_614[0]) : 0);
-		sceneObj.m_followRowOffset = ((_614.Length > 1) ? int.Parse(_614[1]) : 0);
+		sceneObj.m_followColumnOffset = ((m_arguments.Length > 0) ? int.Parse(m_arguments[0]) : 0);
+		sceneObj.m_followRowOffset = ((m_arguments.Length > 1) ? int.Parse(m_arguments[1]) : 0);
 		return true;
 	}
 
@@ -2399,9 +2399,9 @@ public class Instruction
 	/// Walks an object to a named cell. A message is attached only when something must happen on
 	/// arrival: an active goal, a dialog, a target to face, or a direction.
 	/// </summary>
-	public bool __399()
+	public bool RunWalk()
 	{
-		if (_610.Length == 0 || _614.Length == 0 || _611.Length > 1)
+		if (m_objUids.Length == 0 || m_arguments.Length == 0 || m_dialogUids.Length > 1)
 		{
 			return false;
 		}
@@ -2410,26 +2410,26 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		SceneCell sceneCell = sceneObj.FindCell(_614[0]);
+		SceneCell sceneCell = sceneObj.FindCell(m_arguments[0]);
 		if (sceneCell == null)
 		{
 			return false;
 		}
 		int num = -1;
-		SceneObj target = ((_610.Length < 2) ? null : scene.FindSceneObj(_610[1]));
-		if (target == null && _614.Length >= 3)
+		SceneObj target = ((m_objUids.Length < 2) ? null : scene.FindSceneObj(m_objUids[1]));
+		if (target == null && m_arguments.Length >= 3)
 		{
 			// A direction is read from the third argument only when there is no target object,
 			// since a target decides the facing itself.
-			num = G.ParseDirection(_614[2]);
+			num = G.ParseDirection(m_arguments[2]);
 		}
-		Goal goal = ((_614.Length < 2) ? null : scene.FindGoal(_614[1]));
-		Dialog dialog = ((_611.Length == 1) ? G.Game.FindDialog(_611[0]) : null);
+		Goal goal = ((m_arguments.Length < 2) ? null : scene.FindGoal(m_arguments[1]));
+		Dialog dialog = ((m_dialogUids.Length == 1) ? G.Game.FindDialog(m_dialogUids[0]) : null);
 		Message message = null;
 		if ((goal != null && goal.StateIndex != -1) || dialog != null || target != null || num != -1)
 		{
@@ -2447,7 +2447,7 @@ public class Instruction
 				message.m_dialogUid = dialog.m_uid;
 				// The sentence index is in the third argument when a target object is given, and
 				// in the fourth otherwise, where the third is the direction.
-				message.m_sentenceId = ((_610.Length >= 2) ? ((_614.Length >= 3) ? int.Parse(_614[2]) : 0) : ((_614.Length < 4) ? 0 : int.Parse(_614[3])));
+				message.m_sentenceId = ((m_objUids.Length >= 2) ? ((m_arguments.Length >= 3) ? int.Parse(m_arguments[2]) : 0) : ((m_arguments.Length < 4) ? 0 : int.Parse(m_arguments[3])));
 			}
 			message.m_stage = 1;
 		}
@@ -2455,9 +2455,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __400()
+	public bool RunMove()
 	{
-		if (_610.Length != 1 || _614.Length != 1)
+		if (m_objUids.Length != 1 || m_arguments.Length != 1)
 		{
 			return false;
 		}
@@ -2466,12 +2466,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		SceneCell sceneCell = sceneObj.FindCell(_614[0]);
+		SceneCell sceneCell = sceneObj.FindCell(m_arguments[0]);
 		if (sceneCell == null)
 		{
 			return false;
@@ -2484,9 +2484,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __401()
+	public bool RunMoveInCells()
 	{
-		if (_610.Length != 1 || _614.Length != 2)
+		if (m_objUids.Length != 1 || m_arguments.Length != 2)
 		{
 			return false;
 		}
@@ -2495,22 +2495,22 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
 		// Cells are 16 pixels, held as 16000 units. Adding 8000 puts the object at the cell
 		// centre. For example, cell 3 gives 56000.
-		sceneObj.m_x1K = int.Parse(_614[0]) * 16000 + 8000;
-		sceneObj.m_y1K = int.Parse(_614[1]) * 16000 + 8000;
+		sceneObj.m_x1K = int.Parse(m_arguments[0]) * 16000 + 8000;
+		sceneObj.m_y1K = int.Parse(m_arguments[1]) * 16000 + 8000;
 		sceneObj.TryEnterArea();
 		return true;
 	}
 
-	public bool __402()
+	public bool RunMoveInPixels()
 	{
-		if (_610.Length != 1 || _614.Length != 2)
+		if (m_objUids.Length != 1 || m_arguments.Length != 2)
 		{
 			return false;
 		}
@@ -2519,20 +2519,20 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		sceneObj.m_x1K = int.Parse(_614[0]) * 1000;
-		sceneObj.m_y1K = int.Parse(_614[1]) * 1000;
+		sceneObj.m_x1K = int.Parse(m_arguments[0]) * 1000;
+		sceneObj.m_y1K = int.Parse(m_arguments[1]) * 1000;
 		sceneObj.TryEnterArea();
 		return true;
 	}
 
-	public bool __403()
+	public bool RunPush()
 	{
-		if (_610.Length != 1 || _614.Length != 2)
+		if (m_objUids.Length != 1 || m_arguments.Length != 2)
 		{
 			return false;
 		}
@@ -2541,14 +2541,14 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
 		// Pushes by whole cells, adding 16000 units per cell to the value from G.CentreInCell.
-		sceneObj.m_x1K = G.CentreInCell(sceneObj.m_x1K) + int.Parse(_614[0]) * 16000;
-		sceneObj.m_y1K = G.CentreInCell(sceneObj.m_y1K) + int.Parse(_614[1]) * 16000;
+		sceneObj.m_x1K = G.CentreInCell(sceneObj.m_x1K) + int.Parse(m_arguments[0]) * 16000;
+		sceneObj.m_y1K = G.CentreInCell(sceneObj.m_y1K) + int.Parse(m_arguments[1]) * 16000;
 		sceneObj.TryEnterArea();
 		return true;
 	}
@@ -2557,9 +2557,9 @@ public class Instruction
 	/// Plays an animation unless a pending message holds the object. The optional arguments are
 	/// direction, a goal to notify and a sentence of the dialog.
 	/// </summary>
-	public bool __404(bool withLock)
+	public bool RunAnim(bool withLock)
 	{
-		if (_610.Length != 1 || _614.Length < 1 || _614.Length > 4)
+		if (m_objUids.Length != 1 || m_arguments.Length < 1 || m_arguments.Length > 4)
 		{
 			return false;
 		}
@@ -2568,16 +2568,16 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
-		Anim anim = sceneObj.m_obj.FindAnim(_614[0]);
+		Anim anim = sceneObj.m_obj.FindAnim(m_arguments[0]);
 		if (anim != null)
 		{
 			sceneObj.SetAnim(anim);
-			if (_614.Length >= 3)
+			if (m_arguments.Length >= 3)
 			{
 				// The lock flag m_isAnimationLocked is raised only when there is a goal or dialog to wait for, so
 				// withLock with a bare animation locks nothing.
@@ -2585,33 +2585,33 @@ public class Instruction
 				{
 					G.Game.m_isAnimationLocked = true;
 				}
-				sceneObj.m_animGoal = scene.FindGoal(_614[2]);
+				sceneObj.m_animGoal = scene.FindGoal(m_arguments[2]);
 			}
-			if (_611.Length == 1)
+			if (m_dialogUids.Length == 1)
 			{
 				if (withLock)
 				{
 					G.Game.m_isAnimationLocked = true;
 				}
-				sceneObj.m_animDialog = _611[0];
-				if (_614.Length >= 4)
+				sceneObj.m_animDialog = m_dialogUids[0];
+				if (m_arguments.Length >= 4)
 				{
-					sceneObj.m_animSentence = int.Parse(_614[3]);
+					sceneObj.m_animSentence = int.Parse(m_arguments[3]);
 				}
 			}
 		}
 		// An unknown animation name still lets the direction change below.
-		if (_614.Length == 1 || _614[1] == string.Empty)
+		if (m_arguments.Length == 1 || m_arguments[1] == string.Empty)
 		{
 			return true;
 		}
-		sceneObj.SetDir(G.ParseDirection(_614[1]));
+		sceneObj.SetDir(G.ParseDirection(m_arguments[1]));
 		return true;
 	}
 
-	public bool __405()
+	public bool RunLookAt()
 	{
-		if (_610.Length != 2)
+		if (m_objUids.Length != 2)
 		{
 			return false;
 		}
@@ -2620,12 +2620,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
 		}
-		SceneObj sceneObj2 = scene.FindSceneObj(_610[1]);
+		SceneObj sceneObj2 = scene.FindSceneObj(m_objUids[1]);
 		if (sceneObj2 == null)
 		{
 			return false;
@@ -2638,9 +2638,9 @@ public class Instruction
 	/// The facing commands set direction indexes: left 0, right 1, front 2, back 3. They are
 	/// refused while a message holds the object.
 	/// </summary>
-	public bool __406()
+	public bool RunLeft()
 	{
-		if (_610.Length != 1)
+		if (m_objUids.Length != 1)
 		{
 			return false;
 		}
@@ -2649,7 +2649,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
@@ -2658,9 +2658,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __407()
+	public bool RunRight()
 	{
-		if (_610.Length != 1)
+		if (m_objUids.Length != 1)
 		{
 			return false;
 		}
@@ -2669,7 +2669,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
@@ -2678,9 +2678,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __408()
+	public bool RunFront()
 	{
-		if (_610.Length != 1)
+		if (m_objUids.Length != 1)
 		{
 			return false;
 		}
@@ -2689,7 +2689,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
@@ -2698,9 +2698,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __409()
+	public bool RunBack()
 	{
-		if (_610.Length != 1)
+		if (m_objUids.Length != 1)
 		{
 			return false;
 		}
@@ -2709,7 +2709,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_message != null)
 		{
 			return false;
@@ -2718,9 +2718,9 @@ public class Instruction
 		return true;
 	}
 
-	public bool __410()
+	public bool RunIsLookingAt()
 	{
-		if (_610.Length != 2)
+		if (m_objUids.Length != 2)
 		{
 			return false;
 		}
@@ -2729,12 +2729,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		SceneObj target = scene.FindSceneObj(_610[1]);
+		SceneObj target = scene.FindSceneObj(m_objUids[1]);
 		if (target == null)
 		{
 			return false;
@@ -2742,13 +2742,13 @@ public class Instruction
 		// The side argument LEFT maps to 0 and RIGHT to 1. Anything else or no argument passes -1
 		// to IsFacing.
 		int which = -1;
-		if (_614.Length != 0)
+		if (m_arguments.Length != 0)
 		{
-			if (_614[0] == "LEFT")
+			if (m_arguments[0] == "LEFT")
 			{
 				which = 0;
 			}
-			else if (_614[0] == "RIGHT")
+			else if (m_arguments[0] == "RIGHT")
 			{
 				which = 1;
 			}
@@ -2756,9 +2756,9 @@ public class Instruction
 		return sceneObj.IsFacing(target, which);
 	}
 
-	public bool __411()
+	public bool RunIsAnim()
 	{
-		if (_610.Length != 1 || _614.Length == 0)
+		if (m_objUids.Length != 1 || m_arguments.Length == 0)
 		{
 			return false;
 		}
@@ -2767,7 +2767,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2777,9 +2777,9 @@ public class Instruction
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (anim.m_name == _614[i])
+			if (anim.m_name == m_arguments[i])
 			{
 				return true;
 			}
@@ -2787,9 +2787,9 @@ public class Instruction
 		return false;
 	}
 
-	public bool __412()
+	public bool RunIsDir()
 	{
-		if (_610.Length != 1 || _614.Length == 0)
+		if (m_objUids.Length != 1 || m_arguments.Length == 0)
 		{
 			return false;
 		}
@@ -2798,7 +2798,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2809,9 +2809,9 @@ public class Instruction
 			return false;
 		}
 		string text = animDir.GetName();
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (text == _614[i])
+			if (text == m_arguments[i])
 			{
 				return true;
 			}
@@ -2819,9 +2819,9 @@ public class Instruction
 		return false;
 	}
 
-	public bool __413()
+	public bool RunIsFrame()
 	{
-		if (_610.Length != 1 || _614.Length == 0)
+		if (m_objUids.Length != 1 || m_arguments.Length == 0)
 		{
 			return false;
 		}
@@ -2830,7 +2830,7 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null)
 		{
 			return false;
@@ -2841,9 +2841,9 @@ public class Instruction
 			return false;
 		}
 		string text = frame.m_index.ToString();
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (text == _614[i])
+			if (text == m_arguments[i])
 			{
 				return true;
 			}
@@ -2851,9 +2851,9 @@ public class Instruction
 		return false;
 	}
 
-	public bool __414()
+	public bool RunPost()
 	{
-		if (_610.Length != 1 || _614.Length < 1 || _614.Length > 5)
+		if (m_objUids.Length != 1 || m_arguments.Length < 1 || m_arguments.Length > 5)
 		{
 			return false;
 		}
@@ -2862,18 +2862,18 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj = scene.FindSceneObj(_610[0]);
+		SceneObj sceneObj = scene.FindSceneObj(m_objUids[0]);
 		if (sceneObj == null || sceneObj.m_visibility != 1)
 		{
 			return false;
 		}
-		SceneCell sceneCell = ((_614.Length > 1) ? sceneObj.FindCell(_614[1]) : null);
+		SceneCell sceneCell = ((m_arguments.Length > 1) ? sceneObj.FindCell(m_arguments[1]) : null);
 		bool flag = false;
 		bool flag2 = false;
 		Anim anim = null;
-		if (_614.Length > 2)
+		if (m_arguments.Length > 2)
 		{
-			anim = sceneObj.m_obj.FindAnim(_614[2]);
+			anim = sceneObj.m_obj.FindAnim(m_arguments[2]);
 			if (anim != null)
 			{
 				flag = true;
@@ -2889,11 +2889,11 @@ public class Instruction
 		}
 		// Argument order: post name, cell, animation, direction, frame. A frame index of -2 means
 		// no frame was given. A given frame below 0 or above m_maxFrameCount is clamped to m_maxFrameCount.
-		int num = ((_614.Length <= 3) ? (-1) : G.ParseDirection(_614[3]));
+		int num = ((m_arguments.Length <= 3) ? (-1) : G.ParseDirection(m_arguments[3]));
 		int frameIndex = -2;
-		if (anim != null && _614.Length > 4 && _614[4] != string.Empty)
+		if (anim != null && m_arguments.Length > 4 && m_arguments[4] != string.Empty)
 		{
-			frameIndex = int.Parse(_614[4]);
+			frameIndex = int.Parse(m_arguments[4]);
 			if (frameIndex < 0 || frameIndex > anim.m_maxFrameCount)
 			{
 				frameIndex = anim.m_maxFrameCount;
@@ -2906,7 +2906,7 @@ public class Instruction
 		Message message = new Message();
 		message.m_command = 7;
 		message.m_sceneObj = sceneObj;
-		message.m_post = (string)_614[0].Clone();
+		message.m_post = (string)m_arguments[0].Clone();
 		message.m_anim = anim;
 		message.m_direction = num;
 		message.m_triggerFrame = frameIndex;
@@ -2942,47 +2942,47 @@ public class Instruction
 		return true;
 	}
 
-	public bool __415()
+	public bool RunSetColor()
 	{
-		if (_610.Length != 1 || _614.Length > 1)
+		if (m_objUids.Length != 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
-		Obj obj = G.Game.FindObj(_610[0]);
+		Obj obj = G.Game.FindObj(m_objUids[0]);
 		if (obj == null)
 		{
 			return false;
 		}
 		// Colour is parsed from the upper-cased text by G.ParseColor. 255, 255, 255 is passed alongside
 		// it, and no argument passes the empty string.
-		obj.m_textColor = G.ParseColor((_614.Length == 0) ? string.Empty : _614[0].ToUpper(), 255, 255, 255);
+		obj.m_textColor = G.ParseColor((m_arguments.Length == 0) ? string.Empty : m_arguments[0].ToUpper(), 255, 255, 255);
 		return true;
 	}
 
-	public bool __416()
+	public bool RunSetTitle()
 	{
-		if (_610.Length != 1 || _614.Length > 1)
+		if (m_objUids.Length != 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
-		Obj obj = G.Game.FindObj(_610[0]);
+		Obj obj = G.Game.FindObj(m_objUids[0]);
 		if (obj == null)
 		{
 			return false;
 		}
-		obj.m_title.m_sub = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
+		obj.m_title.m_sub = ((m_arguments.Length == 0) ? 0 : int.Parse(m_arguments[0]));
 		return true;
 	}
 
-	public bool __417()
+	public bool RunIsSubObj()
 	{
-		if (_614.Length == 0 || G.Game.m_eventSubObj == null)
+		if (m_arguments.Length == 0 || G.Game.m_eventSubObj == null)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (G.Compare(_614[i], G.Game.m_eventSubObj.m_name) == 0)
+			if (G.Compare(m_arguments[i], G.Game.m_eventSubObj.m_name) == 0)
 			{
 				return true;
 			}
@@ -2990,19 +2990,19 @@ public class Instruction
 		return false;
 	}
 
-	public bool __418()
+	public bool RunSaid()
 	{
-		if (_611.Length != 1 || _614.Length != 1)
+		if (m_dialogUids.Length != 1 || m_arguments.Length != 1)
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.FindDialog(_611[0]);
+		Dialog dialog = G.Game.FindDialog(m_dialogUids[0]);
 		if (dialog == null)
 		{
 			return false;
 		}
 		// True when the numbered sentence has been said. A missing dialog or sentence is false.
-		Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
+		Sentence sentence = dialog.m_root.FindSentence(int.Parse(m_arguments[0]));
 		if (sentence == null)
 		{
 			return false;
@@ -3010,19 +3010,19 @@ public class Instruction
 		return sentence.m_wasSaid;
 	}
 
-	public bool __419()
+	public bool RunHasChoice()
 	{
-		if (_611.Length != 1 || _614.Length != 1)
+		if (m_dialogUids.Length != 1 || m_arguments.Length != 1)
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.FindDialog(_611[0]);
+		Dialog dialog = G.Game.FindDialog(m_dialogUids[0]);
 		if (dialog == null)
 		{
 			return false;
 		}
 		// Only sentences marked as choices (m_isChoice) report whether they are shown.
-		Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
+		Sentence sentence = dialog.m_root.FindSentence(int.Parse(m_arguments[0]));
 		if (sentence == null || !sentence.m_isChoice)
 		{
 			return false;
@@ -3030,16 +3030,16 @@ public class Instruction
 		return sentence.m_isShown;
 	}
 
-	public bool __420()
+	public bool RunShowChoice()
 	{
-		if (_611.Length != 1 || _614.Length != 1)
+		if (m_dialogUids.Length != 1 || m_arguments.Length != 1)
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.FindDialog(_611[0]);
+		Dialog dialog = G.Game.FindDialog(m_dialogUids[0]);
 		if (dialog != null)
 		{
-			Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
+			Sentence sentence = dialog.m_root.FindSentence(int.Parse(m_arguments[0]));
 			if (sentence != null && sentence.m_isChoice)
 			{
 				sentence.m_isShown = true;
@@ -3075,16 +3075,16 @@ public class Instruction
 		return true;
 	}
 
-	public bool __421()
+	public bool RunHideChoice()
 	{
-		if (_611.Length != 1 || _614.Length != 1)
+		if (m_dialogUids.Length != 1 || m_arguments.Length != 1)
 		{
 			return false;
 		}
-		Dialog dialog = G.Game.FindDialog(_611[0]);
+		Dialog dialog = G.Game.FindDialog(m_dialogUids[0]);
 		if (dialog != null)
 		{
-			Sentence sentence = dialog.m_root.FindSentence(int.Parse(_614[0]));
+			Sentence sentence = dialog.m_root.FindSentence(int.Parse(m_arguments[0]));
 			if (sentence != null && sentence.m_isChoice)
 			{
 				sentence.m_isShown = false;
@@ -3093,35 +3093,35 @@ public class Instruction
 		return true;
 	}
 
-	public bool __422()
+	public bool RunTalk()
 	{
-		if (_611.Length != 1 || _614.Length > 1)
+		if (m_dialogUids.Length != 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
 		// Starts the dialog at sentence 0 unless an index is given.
-		int i = ((_614.Length == 0) ? 0 : int.Parse(_614[0]));
-		G.Game.StartDialog(_611[0], i);
+		int i = ((m_arguments.Length == 0) ? 0 : int.Parse(m_arguments[0]));
+		G.Game.StartDialog(m_dialogUids[0], i);
 		return true;
 	}
 
-	public bool __423()
+	public bool RunShutup()
 	{
 		G.Game.QuitDialog();
 		return true;
 	}
 
-	public bool __424()
+	public bool RunIsSubChoice()
 	{
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
 		// True when the current sub-choice number, compared as text, matches any argument.
 		string text = G.Game.m_menuDialog.m_subChoice.ToString();
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (_614[i] == text)
+			if (m_arguments[i] == text)
 			{
 				return true;
 			}
@@ -3129,39 +3129,39 @@ public class Instruction
 		return false;
 	}
 
-	public bool __425()
+	public bool RunIsTalking()
 	{
 		return G.Game.m_menuDialog.IsOpen();
 	}
 
-	public bool __426()
+	public bool RunSetPlayerList()
 	{
-		if (_612.Length == 0)
+		if (m_playerUids.Length == 0)
 		{
 			G.Game.LayoutInventory(new string[0]);
 		}
 		else
 		{
 			// A new array is passed, so the player list does not share the instruction's array.
-			string[] array = new string[_612.Length];
-			for (int i = 0; i < _612.Length; i++)
+			string[] array = new string[m_playerUids.Length];
+			for (int i = 0; i < m_playerUids.Length; i++)
 			{
-				array[i] = _612[i];
+				array[i] = m_playerUids[i];
 			}
 			G.Game.LayoutInventory(array);
 		}
 		return true;
 	}
 
-	public bool __427()
+	public bool RunIsPlayer()
 	{
 		if (G.Game.m_playerIndex == -1)
 		{
 			return false;
 		}
-		for (int i = 0; i < _612.Length; i++)
+		for (int i = 0; i < m_playerUids.Length; i++)
 		{
-			if (_612[i] == G.Game.m_players[G.Game.m_playerIndex].m_uid)
+			if (m_playerUids[i] == G.Game.m_players[G.Game.m_playerIndex].m_uid)
 			{
 				return true;
 			}
@@ -3169,18 +3169,18 @@ public class Instruction
 		return false;
 	}
 
-	public bool __428()
+	public bool RunControl()
 	{
-		if (_612.Length != 1 || _610.Length != 1)
+		if (m_playerUids.Length != 1 || m_objUids.Length != 1)
 		{
 			return false;
 		}
-		Player player = G.Game.FindPlayer(_612[0]);
+		Player player = G.Game.FindPlayer(m_playerUids[0]);
 		if (player == null)
 		{
 			return false;
 		}
-		player.m_obj = G.Game.FindObj(_610[0]);
+		player.m_obj = G.Game.FindObj(m_objUids[0]);
 		player.m_sceneObj = null;
 		Scene scene = G.Game.GetCurrentScene();
 		// Only the active player in a loaded scene gets its scene object rebound and the scene
@@ -3193,56 +3193,56 @@ public class Instruction
 		return true;
 	}
 
-	public bool __429()
+	public bool RunSwitch()
 	{
-		if (_612.Length != 1)
+		if (m_playerUids.Length != 1)
 		{
 			return false;
 		}
-		G.Game.SwitchPlayer(_612[0]);
+		G.Game.SwitchPlayer(m_playerUids[0]);
 		return true;
 	}
 
-	public bool __430()
+	public bool RunSetPlayerScene()
 	{
-		if (_612.Length != 1)
+		if (m_playerUids.Length != 1)
 		{
 			return false;
 		}
-		Player player = G.Game.FindPlayer(_612[0]);
+		Player player = G.Game.FindPlayer(m_playerUids[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		// The last position is reset to -1 so the player does not return to an old spot. With no
 		// scene, it is set to null.
-		player.m_lastScene = ((_609.Length == 0) ? null : G.Game.FindScene(_609[0]));
+		player.m_lastScene = ((m_sceneUids.Length == 0) ? null : G.Game.FindScene(m_sceneUids[0]));
 		player.m_lastX1K = -1;
 		player.m_lastY1K = -1;
 		return true;
 	}
 
-	public bool __431(bool withFx)
+	public bool RunTake(bool withFx)
 	{
-		if (_612.Length != 1 || _610.Length == 0)
+		if (m_playerUids.Length != 1 || m_objUids.Length == 0)
 		{
 			return false;
 		}
-		Player player = G.Game.FindPlayer(_612[0]);
+		Player player = G.Game.FindPlayer(m_playerUids[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		// The pickup effect only plays when IsBoxInactive reports true.
-		if (!_50.IsBoxInactive())
+		if (!m_script.IsBoxInactive())
 		{
 			withFx = false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref text, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
 			// Each object is hidden, taken from its current owner, then given to the player. This
 			// order keeps an item from being held by two players.
 			G.Game.SetObjVisible(text, objName, false);
@@ -3261,17 +3261,17 @@ public class Instruction
 		return true;
 	}
 
-	public bool __432()
+	public bool RunDump()
 	{
-		if (_610.Length == 0)
+		if (m_objUids.Length == 0)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string objName = string.Empty;
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(_610[i], ref text, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
 			G.Game.SetObjVisible(text, objName, false);
 			Obj obj = G.Game.FindObj(objName);
 			Player player = obj.FindOwner();
@@ -3285,20 +3285,20 @@ public class Instruction
 		return true;
 	}
 
-	public bool __433()
+	public bool RunHas()
 	{
-		if (_612.Length != 1 || _610.Length < 1 || _610.Length == 0)
+		if (m_playerUids.Length != 1 || m_objUids.Length < 1 || m_objUids.Length == 0)
 		{
 			return false;
 		}
-		Player player = G.Game.FindPlayer(_612[0]);
+		Player player = G.Game.FindPlayer(m_playerUids[0]);
 		if (player == null)
 		{
 			return false;
 		}
-		for (int i = 0; i < _610.Length; i++)
+		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			if (player.HasItem(G.Game.FindObj(_610[i])))
+			if (player.HasItem(G.Game.FindObj(m_objUids[i])))
 			{
 				return true;
 			}
@@ -3310,9 +3310,9 @@ public class Instruction
 	/// Makes a player act on a scene object in the current scene, optionally on a named sub-object.
 	/// The player's own object and objects from other scenes are refused.
 	/// </summary>
-	public bool __434()
+	public bool RunSelectEx()
 	{
-		if (_612.Length != 1 || _610.Length != 1 || _614.Length > 1)
+		if (m_playerUids.Length != 1 || m_objUids.Length != 1 || m_arguments.Length > 1)
 		{
 			return false;
 		}
@@ -3321,20 +3321,20 @@ public class Instruction
 		{
 			return false;
 		}
-		Player player = G.Game.FindPlayer(_612[0]);
+		Player player = G.Game.FindPlayer(m_playerUids[0]);
 		if (player == null)
 		{
 			return false;
 		}
 		string text = string.Empty;
 		string text2 = string.Empty;
-		G.SplitSceneObject(_610[0], ref text, ref text2);
+		G.SplitSceneObject(m_objUids[0], ref text, ref text2);
 		SceneObj sceneObj = G.Game.FindSceneObj(text, text2);
 		if (sceneObj == null || sceneObj == player.m_sceneObj || sceneObj.m_scene != scene)
 		{
 			return false;
 		}
-		SubObj subObj = ((_614.Length == 0) ? null : sceneObj.m_obj.FindSubObj(_614[0]));
+		SubObj subObj = ((m_arguments.Length == 0) ? null : sceneObj.m_obj.FindSubObj(m_arguments[0]));
 		SceneCell sceneCell = player.m_sceneObj.FindApproachCell(sceneObj.m_obj);
 		// With no approach cell, the player stops and acts at once. Otherwise it walks there and
 		// acts on arrival, using the cell's animation and direction.
@@ -3359,13 +3359,13 @@ public class Instruction
 		return true;
 	}
 
-	public bool __435()
+	public bool RunEnableScrolling()
 	{
-		if (_612.Length != 1)
+		if (m_playerUids.Length != 1)
 		{
 			return false;
 		}
-		Player player = G.Game.FindPlayer(_612[0]);
+		Player player = G.Game.FindPlayer(m_playerUids[0]);
 		if (player == null)
 		{
 			return false;
@@ -3380,13 +3380,13 @@ public class Instruction
 		return true;
 	}
 
-	public bool __436()
+	public bool RunDisableScrolling()
 	{
-		if (_612.Length != 1)
+		if (m_playerUids.Length != 1)
 		{
 			return false;
 		}
-		Player player = G.Game.FindPlayer(_612[0]);
+		Player player = G.Game.FindPlayer(m_playerUids[0]);
 		if (player == null)
 		{
 			return false;
@@ -3395,7 +3395,7 @@ public class Instruction
 		return true;
 	}
 
-	public bool __437()
+	public bool RunShowMenu()
 	{
 		G.Game.m_heldItem = null;
 		G.Game.m_isInventoryOpen = false;
@@ -3403,7 +3403,7 @@ public class Instruction
 		return true;
 	}
 
-	public bool __438()
+	public bool RunLoad()
 	{
 		if (!G.SaveExists(0))
 		{
@@ -3412,7 +3412,7 @@ public class Instruction
 		return G.Game.Restore(0, false);
 	}
 
-	public bool __439()
+	public bool RunSave()
 	{
 		return G.Game.Save(0);
 	}
@@ -3421,7 +3421,7 @@ public class Instruction
 	/// Locking controls, and likewise the inventory, clears m_isInventoryOpen and m_heldItem so nothing left open
 	/// stays active under the lock.
 	/// </summary>
-	public bool __440()
+	public bool RunLock()
 	{
 		G.Game.m_isLocked = true;
 		G.Game.m_isInventoryOpen = false;
@@ -3429,19 +3429,19 @@ public class Instruction
 		return true;
 	}
 
-	public bool __441()
+	public bool RunUnlock()
 	{
 		G.Game.m_isLocked = false;
 		G.Game.m_isInventoryOpen = false;
 		return true;
 	}
 
-	public bool __442()
+	public bool RunIsLocked()
 	{
 		return G.Game.IsLocked();
 	}
 
-	public bool __443()
+	public bool RunLockInventory()
 	{
 		G.Game.m_isInventoryLocked = true;
 		G.Game.m_isInventoryOpen = false;
@@ -3449,44 +3449,44 @@ public class Instruction
 		return true;
 	}
 
-	public bool __444()
+	public bool RunUnlockInventory()
 	{
 		G.Game.m_isInventoryLocked = false;
 		G.Game.m_isInventoryOpen = false;
 		return true;
 	}
 
-	public bool __445()
+	public bool RunLockSaveMenu()
 	{
 		G.Game.m_isSaveMenuLocked = true;
 		return true;
 	}
 
-	public bool __446()
+	public bool RunUnlockSaveMenu()
 	{
 		G.Game.m_isSaveMenuLocked = false;
 		return true;
 	}
 
-	public bool __447()
+	public bool RunShowInventoryIcon()
 	{
 		G.Game.m_isInventoryIconVisible = true;
 		return true;
 	}
 
-	public bool __448()
+	public bool RunHideInventoryIcon()
 	{
 		G.Game.m_isInventoryIconVisible = false;
 		return true;
 	}
 
-	public bool __449()
+	public bool RunShowCursor()
 	{
 		G.Game.m_isCursorVisible = true;
 		return true;
 	}
 
-	public bool __450()
+	public bool RunHideCursor()
 	{
 		G.Game.m_isCursorVisible = false;
 		return true;
@@ -3496,15 +3496,15 @@ public class Instruction
 	/// Always false on mobile. Otherwise true when any listed key is held, with names as accepted
 	/// by Input.GetKey.
 	/// </summary>
-	public bool __451()
+	public bool RunIsKey()
 	{
 		if (G.IsMobile())
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (Input.GetKey(_614[i]))
+			if (Input.GetKey(m_arguments[i]))
 			{
 				return true;
 			}
@@ -3512,47 +3512,47 @@ public class Instruction
 		return false;
 	}
 
-	public bool __452()
+	public bool RunIsEarlyAccess()
 	{
 		return G.Game.m_isEarlyAccess;
 	}
 
-	public bool __453()
+	public bool RunIsWindows()
 	{
 		return false;
 	}
 
-	public bool __454()
+	public bool RunIsMac()
 	{
 		return false;
 	}
 
-	public bool __455()
+	public bool RunIsLinux()
 	{
 		return false;
 	}
 
-	public bool __456()
+	public bool RunIsIOS()
 	{
 		return false;
 	}
 
-	public bool __457()
+	public bool RunIsAndroid()
 	{
 		return true;
 	}
 
-	public bool __458()
+	public bool RunIsWSA()
 	{
 		return false;
 	}
 
-	public bool __459()
+	public bool RunIsWebGL()
 	{
 		return false;
 	}
 
-	public bool __460()
+	public bool RunIsMobile()
 	{
 		return G.IsMobile();
 	}
@@ -3560,19 +3560,19 @@ public class Instruction
 	/// <summary>
 	/// Does nothing and fails when IsBoxInactive reports false. Unknown sound names are skipped.
 	/// </summary>
-	public bool __461()
+	public bool RunPlaySound()
 	{
-		if (!_50.IsBoxInactive())
+		if (!m_script.IsBoxInactive())
 		{
 			return false;
 		}
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			Sound sound = G.Game.FindSound(_614[i]);
+			Sound sound = G.Game.FindSound(m_arguments[i]);
 			if (sound != null)
 			{
 				sound.Play(1f);
@@ -3581,25 +3581,25 @@ public class Instruction
 		return true;
 	}
 
-	public bool __462()
+	public bool RunStopSound()
 	{
-		if (!_50.IsBoxInactive())
+		if (!m_script.IsBoxInactive())
 		{
 			return false;
 		}
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
 			// An empty name stops all sounds and ends the command. Names after it are ignored.
-			if (_614[i] == string.Empty)
+			if (m_arguments[i] == string.Empty)
 			{
 				G.Game.StopAllSounds();
 				return true;
 			}
-			Sound sound = G.Game.FindSound(_614[i]);
+			Sound sound = G.Game.FindSound(m_arguments[i]);
 			if (sound != null)
 			{
 				sound.Stop();
@@ -3608,38 +3608,38 @@ public class Instruction
 		return true;
 	}
 
-	public bool __463()
+	public bool RunPlaySong()
 	{
-		if (_614.Length < 1 || _614.Length > 2)
+		if (m_arguments.Length < 1 || m_arguments.Length > 2)
 		{
 			return false;
 		}
 		// Volume is a percentage clamped by G.Clamp. The default is full.
-		float volume = ((_614.Length == 1) ? 1f : G.Clamp((float)int.Parse(_614[1]) / 100f));
-		return G.Game.PlayMusic(_614[0], volume);
+		float volume = ((m_arguments.Length == 1) ? 1f : G.Clamp((float)int.Parse(m_arguments[1]) / 100f));
+		return G.Game.PlayMusic(m_arguments[0], volume);
 	}
 
-	public bool __464()
+	public bool RunStopSong()
 	{
 		// The fade-out time is in milliseconds. The default is 0.
-		float duration = ((_614.Length == 0) ? 0f : ((float)int.Parse(_614[0]) / 1000f));
+		float duration = ((m_arguments.Length == 0) ? 0f : ((float)int.Parse(m_arguments[0]) / 1000f));
 		G.Game.StopMusic(duration);
 		return true;
 	}
 
-	public bool __465()
+	public bool RunSetSongVolume()
 	{
-		if (_614.Length < 1 || _614.Length > 2)
+		if (m_arguments.Length < 1 || m_arguments.Length > 2)
 		{
 			return false;
 		}
-		float volume = G.Clamp((float)int.Parse(_614[0]) / 100f);
-		float duration = ((_614.Length == 1) ? 0f : ((float)int.Parse(_614[1]) / 1000f));
+		float volume = G.Clamp((float)int.Parse(m_arguments[0]) / 100f);
+		float duration = ((m_arguments.Length == 1) ? 0f : ((float)int.Parse(m_arguments[1]) / 1000f));
 		G.Game.SetMusicVolume(volume, duration);
 		return true;
 	}
 
-	public bool __466()
+	public bool RunResetAchievements()
 	{
 		if (!G.Game.m_hasAchievements)
 		{
@@ -3648,51 +3648,51 @@ public class Instruction
 		return false;
 	}
 
-	public bool __467()
+	public bool RunLockAchievement()
 	{
 		if (!G.Game.m_hasAchievements)
 		{
 			return false;
 		}
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
 		bool result = false;
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
 		}
 		return result;
 	}
 
-	public bool __468()
+	public bool RunUnlockAchievement()
 	{
 		if (!G.Game.m_hasAchievements)
 		{
 			return false;
 		}
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
 		bool result = false;
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
 		}
 		return result;
 	}
 
-	public bool __469()
+	public bool RunHasAchievement()
 	{
 		if (!G.Game.m_hasAchievements)
 		{
 			return false;
 		}
-		if (_614.Length == 0)
+		if (m_arguments.Length == 0)
 		{
 			return false;
 		}
-		for (int i = 0; i < _614.Length; i++)
+		for (int i = 0; i < m_arguments.Length; i++)
 		{
 		}
 		return false;
@@ -3701,28 +3701,28 @@ public class Instruction
 	/// <summary>
 	/// Writes the message to the game's log and to the Unity console.
 	/// </summary>
-	public bool __470()
+	public bool RunAlert()
 	{
-		if (_614.Length != 1)
+		if (m_arguments.Length != 1)
 		{
 			return false;
 		}
-		G.Log(_614[0]);
-		Debug.Log(_614[0]);
+		G.Log(m_arguments[0]);
+		Debug.Log(m_arguments[0]);
 		return true;
 	}
 
-	public bool __471()
+	public bool RunIsDebug()
 	{
 		return G.Game.m_isDebug;
 	}
 
-	public bool __472()
+	public bool RunCallback()
 	{
-		if (_614.Length != 1)
+		if (m_arguments.Length != 1)
 		{
 			return false;
 		}
-		return AgePlugin.Callback(_614[0]);
+		return AgePlugin.Callback(m_arguments[0]);
 	}
 }

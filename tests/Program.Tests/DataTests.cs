@@ -96,7 +96,7 @@ public class DataTests
 		Assert.Equal( Box.TYPE.DESTINY, b7.m_type );
 		Assert.Same( b5, b7.m_waitsOn.Single() );
 		Assert.Same( b7, b5.m_nextBoxes.Single() );
-		Assert.Equal( "9", b7.m_onResolve.instructions[0]._614[0] );
+		Assert.Equal( "9", b7.m_onResolve.instructions[0].m_arguments[0] );
 
 		Obj hero = g.FindObj( "ohero" );
 		Assert.Equal( new[] { 1, 2, 3, 4, 16, 32 }, new[] { hero.m_boxX, hero.m_boxY, hero.m_boxWidth, hero.m_boxHeight, hero.m_speedX, hero.m_speedY } );
@@ -120,7 +120,7 @@ public class DataTests
 		Assert.Equal( "Sroom", hero.m_sprites[2].m_sceneUid );
 		Assert.Same( hero.m_sprites[3], hero.FindAnim( "talk" ).m_sprites.Single() );
 		Assert.Equal( "Ohero", hero.m_events[0].m_param1 );
-		Assert.Equal( "set", hero.m_events[0].m_script.instructions[0]._608 );
+		Assert.Equal( "set", hero.m_events[0].m_script.instructions[0].m_commandName );
 		Assert.Same( hero.m_sprites, g.FindObj( "Ocopy" ).m_sprites );
 
 		Player pl = g.FindPlayer( "Phero" );
@@ -163,7 +163,7 @@ public class DataTests
 		Assert.Equal( ( "exit", 40, 8, "Sortie" ), ( room.m_doors[0].m_name, room.m_doors[0].m_x, room.m_doors[0].m_width, room.m_doors[0].m_title.m_texts[1] ) );
 		Assert.True( room.m_hasFrameEvent );
 		Goal goal = room.m_goals[0];
-		Assert.Equal( ( "quest", "end", "set" ), ( goal.Name, goal.States[1].Name, goal.States[1].EnterScript.instructions[0]._608 ) );
+		Assert.Equal( ( "quest", "end", "set" ), ( goal.Name, goal.States[1].Name, goal.States[1].EnterScript.instructions[0].m_commandName ) );
 
 		Dialog chat = g.FindDialog( "Dchat" );
 		Sentence hello = chat.FindSentence( 1 );
