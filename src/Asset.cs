@@ -106,7 +106,7 @@ public class Asset
 		return sprite;
 	}
 
-	// A background of _463 columns and _464 rows of pages; with no rows it is one sprite.
+	// A background of m_columns columns and m_rows rows of pages; with no rows it is one sprite.
 	public BackgroundSprite ReadBackground( )
 	{
 		if( ReadBool() == false )

@@ -405,7 +405,7 @@ public class GraphicsDevice
 			}
 			return;
 		}
-		// Tile size is 1024 source pixels scaled by rc size over the sprite size (_16, _17).
+		// Tile size is 1024 source pixels scaled by rc size over the sprite size (m_width, m_height).
 		// Integer division can truncate, so tiles may leave small gaps.
 		int tileWidth = 1024 * rc.width;
 		int tileHeight = 1024 * rc.height;
@@ -1115,7 +1115,7 @@ public class InputManager
 
 	private void OnAltAction()
 	{
-		// A right click closes m_menuDialog only when m_offersChoices is set and _250 is not; otherwise it toggles
+		// A right click closes m_menuDialog only when m_offersChoices is set and m_isLocked is not; otherwise it toggles
 		// the inventory in a playable scene.
 		if (G.Game.m_menuDialog.IsOpen() && G.Game.m_menuDialog.m_offersChoices)
 		{

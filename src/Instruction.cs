@@ -1275,8 +1275,8 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// The shader commands release the shader in use (__54) before replacing it and acquire the new
-	/// one (__53) after. This keeps acquire and release paired. With no shader argument, the
+	/// The shader commands release the shader in use (UnloadContent) before replacing it and acquire the new
+	/// one (LoadContent) after. This keeps acquire and release paired. With no shader argument, the
 	/// scene's own default is restored.
 	/// </summary>
 	public bool RunSetSceneShaderPost()
@@ -1492,7 +1492,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// True when any listed goal is active, meaning its state index _292 is not -1.
+	/// True when any listed goal is active, meaning its StateIndex is not -1.
 	/// </summary>
 	public bool RunIsGoal()
 	{
@@ -1517,7 +1517,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// The state commands act on the named goal, or on the script's own goal _369 when no name is
+	/// The state commands act on the named goal, or on the script's own goal when no name is
 	/// given or the name is unknown. An inactive goal fails.
 	/// </summary>
 	public bool RunToState()
@@ -1820,7 +1820,7 @@ public class Instruction
 
 	/// <summary>
 	/// Hides each object everywhere (empty scene name) before marking it killed and releasing it
-	/// with __54.
+	/// with UnloadContent.
 	/// </summary>
 	public bool RunKillNow()
 	{
@@ -2077,7 +2077,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// True when any listed object exists and its visibility state _545 is 1. An empty list is
+	/// True when any listed object exists and its m_visibility is 1. An empty list is
 	/// false.
 	/// </summary>
 	public bool RunIsVisible()

@@ -680,7 +680,7 @@ public class Scene
 
 	/// <summary>
 	/// The sub-object of an object under a view point, by the current frame's rectangles (m_subObjRects, in
-	/// the object's frame space as the frame's own _408).
+	/// the object's frame space as the frame's own m_rect).
 	/// </summary>
 	public SubObj FindSubObjAt( SceneObj sceneObj, int x, int y )
 	{
