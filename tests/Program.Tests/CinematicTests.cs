@@ -3,7 +3,7 @@ using Xunit;
 using static GameWriter;
 
 /// <summary>
-/// Issue 11: a jump to a cinematic's uid plays it (video length from the file, on the real clock,
+/// A jump to a cinematic's uid plays it (video length from the file, on the real clock,
 /// 1/30 s a frame); a delay queued with it tells when the game goes on.
 /// </summary>
 public class CinematicTests
@@ -25,7 +25,7 @@ public class CinematicTests
 		GameWriter w = SoundTests.Room(
 			Event( 12, "Sroom", "", Cmd( "jump" ).S( "Cintro" ), Cmd( "delay", "after" ) ),
 			Event( 17, "after", "", Cmd( "set", "after", "yes" ) ) );
-		w.Cinematics.Add( new GameWriter.Cinematic { Name = "Cintro", Files = "intro.mp4", F6 = skippable }
+		w.Cinematics.Add( new GameWriter.Cinematic { Name = "Cintro", VideoFiles = "intro.mp4", Skippable = skippable }
 			.Sub( 0, 1000, 2000, "One" ).Sub( 0, 2500, 3500, "Two\nlines" ) );
 		return SoundTests.Enter( w, "intro.mp4", Video( 4000 ) );
 	}

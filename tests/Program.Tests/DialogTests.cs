@@ -19,12 +19,12 @@ public class DialogTests
 
 	static GameWriter.Sentence Line( int id, string speaker, string text, params GameWriter.Sentence[] children )
 	{
-		return new GameWriter.Sentence { m_id = id, m_speakerName = speaker, Text = text }.Add( children );
+		return new GameWriter.Sentence { Id = id, SpeakerName = speaker, Text = text }.Add( children );
 	}
 
 	static GameWriter.Sentence Choice( int id, bool shown, string text, params Ins[] script )
 	{
-		return new GameWriter.Sentence { m_id = id, m_isChoice = true, m_shownAtStart = shown, Text = text, Script = new List<Ins>( script ) };
+		return new GameWriter.Sentence { Id = id, IsChoice = true, ShownAtStart = shown, Text = text, Script = new List<Ins>( script ) };
 	}
 
 	// Bob says hello; then "Ask" (which Bob answers, shows "Secret" and hides "Bye"), the hidden
@@ -38,11 +38,11 @@ public class DialogTests
 			Choice( 2, true, "Ask", Cmd( "showChoice", "3" ).D( "dChat" ), Cmd( "hideChoice", "4" ).D( "dChat" ) ).Add( Line( 5, "oBob", "Fine" ) ),
 			Choice( 3, false, "Secret", Cmd( "showChoice", "4" ).D( "dChat" ) ),
 			Choice( 4, true, "Bye" ) );
-		hello.Children[2].m_endsDialog = true;
-		hello.m_isLocked = hold;
+		hello.Children[2].EndsDialog = true;
+		hello.IsLocked = hold;
 		hello.Voices = new[] { new List<string> { "hello.wav" } };
 		GameWriter.Dialog chat = new GameWriter.Dialog { Name = "dChat", Sentences = { hello } };
-		chat.Script28.AddRange( new[] { Flow( C.IF, 1, 2, "said", "2" ).D( "dChat" ), Cmd( "set", "saidAsk", "yes" ), Cmd( "set", "ended", "yes" ) } );
+		chat.OnEnd.AddRange( new[] { Flow( C.IF, 1, 2, "said", "2" ).D( "dChat" ), Cmd( "set", "saidAsk", "yes" ), Cmd( "set", "ended", "yes" ) } );
 		w.Dialogs.Add( chat );
 		string folder = Path.Combine( Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString( "N" ) );
 		Directory.CreateDirectory( folder );

@@ -34,8 +34,8 @@ public class DrawingTests
 	public void AFrameDrawsTheSceneTheInventoryBarAndASpeaker( )
 	{
 		W w = new W();
-		w.Ui[148] = new W.Spr( 64, 16 );
-		W.Sentence line = new W.Sentence { m_id = 1, m_speakerName = "Omate", Text = "Hello there, traveller from far away" };
+		w.Ui["inventoryBar"] = new W.Spr( 64, 16 );
+		W.Sentence line = new W.Sentence { Id = 1, SpeakerName = "Omate", Text = "Hello there, traveller from far away" };
 		w.Dialogs.Add( new W.Dialog { Name = "Dchat", Sentences = { line } } );
 		Room( w, W.Cmd( "delay", "talk", "400" ) ).Events.Add( W.Event( 17, "talk", "", W.Cmd( "talk", "1" ).D( "Dchat" ) ) );
 		Host host = Enter( w );
@@ -60,7 +60,7 @@ public class DrawingTests
 		W w = new W();
 		w.Effects.Add( new W.Effect { Name = "Xnight", Shader = SHADER.COLOR_FILTER, Filter = "Night" } );
 		W.Scene room = Room( w, W.Cmd( "delay", "post", "200" ), W.Cmd( "delay", "back", "500" ) );
-		room.Fx = room.PostFx = "Xnight";
+		room.PostFx = room.BackFx = "Xnight";
 		room.Events.Add( W.Event( 17, "post", "", W.Cmd( "setSceneShader_post" ).S( "Sroom" ).X( "" ) ) );
 		room.Events.Add( W.Event( 17, "back", "", W.Cmd( "setSceneShader_back" ).S( "Sroom" ).X( "" ) ) );
 		Host host = Enter( w );

@@ -119,19 +119,19 @@ public class GameWriter
 	public class Place
 	{
 		public string Obj;
-		public int X, Y, W, H, Z;
-		public bool F533, Alpha, Masked;
+		public int X, Y, SpeedX, SpeedY, DepthOffset;
+		public bool FixedDepth, Alpha, ScreenFixed;
 		public List<Spot>[] Paths;
 		public Sheet[] Sheets;
-		public List<int[]> P537 = new List<int[]>(), P539 = new List<int[]>();
+		public List<int[]> Scales = new List<int[]>(), SecondScales = new List<int[]>();
 	}
 
-	public class Label { public string Name, Title = ""; public int X, Y, W, H; public bool F530, F531; }
+	public class Label { public string Name, Title = ""; public int X, Y, W, H; public bool Tag, SecondFlag; }
 	public class Door { public string Name, Title = ""; public int X, Y, W, H; }
 
 	public class Scene
 	{
-		public string Name, Fx = "", PostFx = "", Music = "";
+		public string Name, PostFx = "", BackFx = "", Music = "";
 		public bool Excluded;
 		public int W, H, Cols, Rows;
 		public Bg Back;
@@ -152,14 +152,14 @@ public class GameWriter
 		public List<int[]> Subs = new List<int[]>();
 		public int Sprite, Same = -1;
 		public int[] Src;
-		public bool F411, F412;
+		public bool Rotated, Flipped;
 	}
 
 	public class Anim
 	{
 		public string Name;
-		public int B18, Profile, DefDir;
-		public int[] V398 = new int[5];
+		public int FrameRate, Profile, DefDir;
+		public int[] Playback = new int[5];
 		public List<Frame>[] Dirs = new List<Frame>[8];
 		public Anim() { for( int i = 0; i < 8; i ++ ) Dirs[i] = new List<Frame>(); }
 		public Anim Add( int dir, params Frame[] frames ) { Dirs[dir].AddRange( frames ); return this; }
@@ -171,8 +171,8 @@ public class GameWriter
 	{
 		public string Name, Lib = "", Color = "", Title = "";
 		public int[] Box = new int[4];
-		public bool F387, F388, F379, F382;
-		public int W = 16, H = 16, S380 = 20, B381 = 8, D383 = 10;
+		public bool UnusedFlag1, UnusedFlag2, Trail, TurnsBeforeWalking;
+		public int SpeedX = 16, SpeedY = 16, TrailInterval = 20, TrailLength = 8, TurnStepDuration = 10;
 		public Spr Icon, Icon2;
 		public List<string[]> Subs = new List<string[]>();
 		public List<Anim> Anims = new List<Anim>();
@@ -202,17 +202,17 @@ public class GameWriter
 	public class Player
 	{
 		public string Name;
-		public bool F417 = true, F418 = true, NeedDoors;
+		public bool ScrollingEnabled = true, UnusedFlag = true, UsesRouter;
 		public Spr Icon;
 		public List<Ev> Events = new List<Ev>();
 	}
 
 	public class Sentence
 	{
-		public int m_id, m_subChoice, OnShow, OnSuccess, m_direction;
-		public bool m_isChoice, m_shownAtStart, m_endsDialog, m_unusedFlag, DoNotSay, NeverHide, m_isLocked, m_keepDirection, m_keepTalkAnim, m_randomParagraph, m_sayOnce;
-		public List<int> m_idsToHide = new List<int>();
-		public string m_speakerName = "", m_faceTargetName = "", m_talkAnim = "", m_unusedString = "", Text = "";
+		public int Id, SubChoice, OnShow, OnSuccess, Direction;
+		public bool IsChoice, ShownAtStart, EndsDialog, UnusedFlag, DoNotSay, NeverHide, IsLocked, KeepDirection, KeepTalkAnim, RandomParagraph, SayOnce;
+		public List<int> IdsToHide = new List<int>();
+		public string SpeakerName = "", FaceTargetName = "", TalkAnim = "", UnusedString = "", Text = "";
 		public List<Ins> Script = new List<Ins>();
 		public List<string>[] Voices;
 		public List<Sentence> Children = new List<Sentence>();
@@ -223,15 +223,15 @@ public class GameWriter
 	{
 		public string Name;
 		public List<Sentence> Sentences = new List<Sentence>();
-		public List<int> m_openingIds = new List<int>();
-		public List<Ins> Script27 = new List<Ins>(), Script28 = new List<Ins>();
+		public List<int> OpeningIds = new List<int>();
+		public List<Ins> OnStart = new List<Ins>(), OnEnd = new List<Ins>();
 	}
 
 	public class Cinematic
 	{
-		public string Name, Files = "", Files3 = "";
-		public int Ms;
-		public bool F6;
+		public string Name, VideoFiles = "", SoundFiles = "";
+		public int DurationMs;
+		public bool Skippable;
 		public List<int[]> Subs = new List<int[]>();
 		public List<string> SubTexts = new List<string>();
 		public Cinematic Sub( int lang, int startMs, int endMs, string text )
@@ -268,10 +268,10 @@ public class GameWriter
 	public class Sound { public string Name; public byte[] Data = MakeWav( 100 ); }
 
 	public int Magic = 1, Version, VersionMinor, VersionPatch, SaveId, Ratio;
-	public string Skipped = "", GameName = "Test", Language = "", HeaderTail = "", S200 = "";
-	public bool SaveFlag, F165, LangIsSystem, Shuffle, F199, F201, F202, F203, F204, F205, F206, HeaderTailFlag;
+	public string Skipped = "", GameName = "Test", Language = "", HeaderTail = "", UnusedOptionText = "";
+	public bool SaveFlag, UnusedHeaderFlag, LangIsSystem, Shuffle, UnusedOptionFlag1, UnusedOptionFlag2, CornerSlotOnLeft, InventoryIconVisibleAtStart, CommandTextHidden, SkipIconVisible, UnusedOptionFlag3, HeaderTailFlag;
 	public bool[] Debug = new bool[4];
-	public int B190, DevMode;
+	public int StraightAlpha, DevMode;
 	public List<string> Languages = new List<string> { "english" };
 	public List<Localization.ALPHABET> Alphabets = new List<Localization.ALPHABET> { Localization.ALPHABET.LATIN };
 	public string[] Terms = new string[37];
@@ -291,14 +291,15 @@ public class GameWriter
 	public List<Cinematic> Cinematics = new List<Cinematic>();
 	public Spr[] Start = new Spr[2];
 	public int[] StartByte = new int[2];
-	public Dictionary<int, Spr> Ui = new Dictionary<int, Spr>();
+	public Dictionary<string, Spr> Ui = new Dictionary<string, Spr>();
 	public List<Sound> Sounds = new List<Sound>();
 
 	public GameWriter()
 	{
 		for( int i = 0; i < 37; i ++ )
 			Terms[i] = "Term" + ( i + 1 ).ToString( "00" );
-		foreach( int k in new[] { 163, 162, 144, 145, 146, 147, 149, 150, 151, 152, 153, 154, 155, 156, 157 } )
+		foreach( string k in new[] { "menuBackground", "menuHighlight", "cursor", "cursorOver", "cursorDoor", "cursorInactive",
+			"itemSlot", "partySlot", "menuSlot", "leftArrow", "leftArrowOff", "rightArrow", "rightArrowOff", "inventoryIcon", "skipIcon" } )
 			Ui[k] = new Spr();
 	}
 
@@ -309,9 +310,9 @@ public class GameWriter
 		return s;
 	}
 
-	public Obj AddObj( string name, int w = 16, int h = 16 )
+	public Obj AddObj( string name, int speedX = 16, int speedY = 16 )
 	{
-		Obj o = new Obj { Name = name, W = w, H = h };
+		Obj o = new Obj { Name = name, SpeedX = speedX, SpeedY = speedY };
 		Objects.Add( o );
 		return o;
 	}
@@ -345,7 +346,7 @@ public class GameWriter
 		G.WriteString( s, GameName );
 		G.WriteBool( s, SaveFlag );
 		G.WriteInt( s, SaveId );
-		G.WriteByte( s, B190 );
+		G.WriteByte( s, StraightAlpha );
 		G.WriteByte( s, DevMode );
 		G.WriteShort( s, Version );
 		if( Version != 0 )
@@ -353,7 +354,7 @@ public class GameWriter
 			G.WriteByte( s, VersionMinor );
 			G.WriteByte( s, VersionPatch );
 		}
-		G.WriteBool( s, F165 );
+		G.WriteBool( s, UnusedHeaderFlag );
 		foreach( bool b in Debug )
 			G.WriteBool( s, b );
 		G.WriteString( s, Language == "" ? Languages[0] : Language );
@@ -380,10 +381,10 @@ public class GameWriter
 		WriteFont( Cyrillic );
 		foreach( string c in Colors )
 			G.WriteString( s, c );
-		foreach( bool b in new[] { Shuffle, F199 } )
+		foreach( bool b in new[] { Shuffle, UnusedOptionFlag1 } )
 			G.WriteBool( s, b );
-		G.WriteString( s, S200 );
-		foreach( bool b in new[] { F201, F202, F203, F204, F205, F206 } )
+		G.WriteString( s, UnusedOptionText );
+		foreach( bool b in new[] { UnusedOptionFlag2, CornerSlotOnLeft, InventoryIconVisibleAtStart, CommandTextHidden, SkipIconVisible, UnusedOptionFlag3 } )
 			G.WriteBool( s, b );
 		G.WriteByte( s, Presets.Count );
 		foreach( Preset p in Presets )
@@ -410,7 +411,8 @@ public class GameWriter
 			Sprite( Start[i] );
 			G.WriteByte( s, StartByte[i] );
 		}
-		foreach( int k in new[] { 161, 163, 162, 144, 145, 146, 147, 148, 149, 150, 151, 152, 153, 154, 155, 156, 157, 158 } )
+		foreach( string k in new[] { "unused", "menuBackground", "menuHighlight", "cursor", "cursorOver", "cursorDoor", "cursorInactive",
+			"inventoryBar", "itemSlot", "partySlot", "menuSlot", "leftArrow", "leftArrowOff", "rightArrow", "rightArrowOff", "inventoryIcon", "skipIcon", "walkMark" } )
 			Sprite( Ui.ContainsKey( k ) ? Ui[k] : null );
 		G.WriteShort( s, Sounds.Count );
 		foreach( Sound so in Sounds )
@@ -454,9 +456,9 @@ public class GameWriter
 		foreach( Player p in Players )
 		{
 			G.WriteString( s, p.Name );
-			G.WriteBool( s, p.F417 );
-			G.WriteBool( s, p.F418 );
-			G.WriteBool( s, p.NeedDoors );
+			G.WriteBool( s, p.ScrollingEnabled );
+			G.WriteBool( s, p.UnusedFlag );
+			G.WriteBool( s, p.UsesRouter );
 			Sprite( p.Icon );
 			Events( p.Events );
 		}
@@ -467,20 +469,20 @@ public class GameWriter
 			G.WriteShort( s, d.Sentences.Count );
 			foreach( Sentence se in d.Sentences )
 				WriteSentence( se );
-			G.WriteByte( s, d.m_openingIds.Count );
-			foreach( int v in d.m_openingIds )
+			G.WriteByte( s, d.OpeningIds.Count );
+			foreach( int v in d.OpeningIds )
 				G.WriteShort( s, v );
-			Script( d.Script27 );
-			Script( d.Script28 );
+			Script( d.OnStart );
+			Script( d.OnEnd );
 		}
 		foreach( Cinematic c in Cinematics )
 		{
 			G.WriteString( s, c.Name );
-			G.WriteShort( s, c.Ms );
+			G.WriteShort( s, c.DurationMs );
 			for( int l = 0; l < Languages.Count; l ++ )
-				G.WriteString( s, Part( c.Files, l ) );
+				G.WriteString( s, Part( c.VideoFiles, l ) );
 			for( int l = 0; l < Languages.Count; l ++ )
-				G.WriteString( s, Part( c.Files3, l ) );
+				G.WriteString( s, Part( c.SoundFiles, l ) );
 			for( int l = 0; l < Languages.Count; l ++ )
 			{
 				for( int i = 0; i < c.Subs.Count; i ++ )
@@ -492,7 +494,7 @@ public class GameWriter
 					}
 				G.WriteInt( s, 0 );
 			}
-			G.WriteBool( s, c.F6 );
+			G.WriteBool( s, c.Skippable );
 		}
 		G.WriteString( s, "" );
 	}
@@ -500,13 +502,13 @@ public class GameWriter
 	void WriteScene( Scene sc )
 	{
 		G.WriteBool( s, !sc.Excluded );
-		G.WriteString( s, sc.Fx );
+		G.WriteString( s, sc.PostFx );
 		G.WriteShort( s, sc.W );
 		G.WriteShort( s, sc.H );
 		G.WriteShort( s, sc.Cols );
 		G.WriteShort( s, sc.Rows );
 		Background( sc.Back );
-		G.WriteString( s, sc.PostFx );
+		G.WriteString( s, sc.BackFx );
 		foreach( Layer l in sc.Far )
 			WriteLayer( l );
 		foreach( Layer l in sc.Masks )
@@ -516,9 +518,9 @@ public class GameWriter
 		foreach( Place p in sc.Objects )
 		{
 			G.WriteString( s, p.Obj );
-			foreach( int v in new[] { p.X, p.Y, p.W, p.H, p.Z } )
+			foreach( int v in new[] { p.X, p.Y, p.SpeedX, p.SpeedY, p.DepthOffset } )
 				G.WriteShort( s, v );
-			foreach( bool b in new[] { p.F533, p.Alpha, p.Masked, p.Paths != null } )
+			foreach( bool b in new[] { p.FixedDepth, p.Alpha, p.ScreenFixed, p.Paths != null } )
 				G.WriteBool( s, b );
 			if( p.Paths != null )
 				for( int j = 0; j < 8; j ++ )
@@ -536,7 +538,7 @@ public class GameWriter
 			if( p.Sheets != null )
 				for( int j = 0; j < 8; j ++ )
 					WriteSheet( p.Sheets[j] );
-			foreach( List<int[]> list in new[] { p.P537, p.P539 } )
+			foreach( List<int[]> list in new[] { p.Scales, p.SecondScales } )
 			{
 				G.WriteByte( s, list.Count );
 				foreach( int[] v in list )
@@ -550,8 +552,8 @@ public class GameWriter
 		foreach( Label l in sc.Labels )
 		{
 			Rect( l.Name, l.X, l.Y, l.W, l.H, l.Title );
-			G.WriteByte( s, l.F530 ? 1 : 0 );
-			G.WriteByte( s, l.F531 ? 1 : 0 );
+			G.WriteByte( s, l.Tag ? 1 : 0 );
+			G.WriteByte( s, l.SecondFlag ? 1 : 0 );
 		}
 		G.WriteShort( s, sc.Doors.Count );
 		foreach( Door d in sc.Doors )
@@ -630,19 +632,19 @@ public class GameWriter
 			G.WriteShort( s, v );
 		G.WriteString( s, o.Color );
 		Term( o.Title );
-		G.WriteBool( s, o.F387 );
-		G.WriteBool( s, o.F388 );
-		G.WriteShort( s, o.W );
-		G.WriteShort( s, o.H );
-		G.WriteBool( s, o.F379 );
-		if( o.F379 )
+		G.WriteBool( s, o.UnusedFlag1 );
+		G.WriteBool( s, o.UnusedFlag2 );
+		G.WriteShort( s, o.SpeedX );
+		G.WriteShort( s, o.SpeedY );
+		G.WriteBool( s, o.Trail );
+		if( o.Trail )
 		{
-			G.WriteShort( s, o.S380 );
-			G.WriteByte( s, o.B381 );
+			G.WriteShort( s, o.TrailInterval );
+			G.WriteByte( s, o.TrailLength );
 		}
-		G.WriteBool( s, o.F382 );
-		if( o.F382 )
-			G.WriteByte( s, o.D383 );
+		G.WriteBool( s, o.TurnsBeforeWalking );
+		if( o.TurnsBeforeWalking )
+			G.WriteByte( s, o.TurnStepDuration );
 		Sprite( o.Icon );
 		Sprite( o.Icon2 );
 		G.WriteByte( s, o.Subs.Count );
@@ -656,8 +658,8 @@ public class GameWriter
 		foreach( Anim a in o.Anims )
 		{
 			G.WriteString( s, a.Name );
-			G.WriteByte( s, a.B18 );
-			foreach( int v in a.V398 )
+			G.WriteByte( s, a.FrameRate );
+			foreach( int v in a.Playback )
 				G.WriteShort( s, v );
 			G.WriteByte( s, a.Profile );
 			for( int j = 0; j < 8; j ++ )
@@ -708,13 +710,13 @@ public class GameWriter
 			G.WriteByte( s, f.Sprite );
 			G.WriteShort( s, i );
 			G.WriteShort( s, f.Same );
-			G.WriteBool( s, f.F412 );
+			G.WriteBool( s, f.Flipped );
 			if( f.Same == -1 )
 			{
 				Spr sp = o.Sprites[f.Sprite].Spr;
 				foreach( int v in f.Src ?? new[] { 0, 0, sp.W, sp.H } )
 					G.WriteShort( s, v );
-				G.WriteBool( s, f.F411 );
+				G.WriteBool( s, f.Rotated );
 			}
 		}
 		Events( o.Events );
@@ -722,28 +724,28 @@ public class GameWriter
 
 	void WriteSentence( Sentence se )
 	{
-		G.WriteShort( s, se.m_id );
-		G.WriteBool( s, se.m_isChoice );
-		G.WriteBool( s, se.m_shownAtStart );
-		G.WriteShort( s, se.m_subChoice );
-		G.WriteByte( s, se.m_idsToHide.Count );
-		foreach( int v in se.m_idsToHide )
+		G.WriteShort( s, se.Id );
+		G.WriteBool( s, se.IsChoice );
+		G.WriteBool( s, se.ShownAtStart );
+		G.WriteShort( s, se.SubChoice );
+		G.WriteByte( s, se.IdsToHide.Count );
+		foreach( int v in se.IdsToHide )
 			G.WriteShort( s, v );
-		G.WriteBool( s, se.m_endsDialog );
+		G.WriteBool( s, se.EndsDialog );
 		G.WriteInt( s, se.OnShow );
 		G.WriteInt( s, se.OnSuccess );
-		G.WriteBool( s, se.m_unusedFlag );
-		G.WriteString( s, se.m_speakerName );
-		foreach( bool b in new[] { se.DoNotSay, se.NeverHide, se.m_isLocked } )
+		G.WriteBool( s, se.UnusedFlag );
+		G.WriteString( s, se.SpeakerName );
+		foreach( bool b in new[] { se.DoNotSay, se.NeverHide, se.IsLocked } )
 			G.WriteBool( s, b );
-		G.WriteByte( s, se.m_direction );
-		G.WriteString( s, se.m_faceTargetName );
-		G.WriteBool( s, se.m_keepDirection );
-		G.WriteString( s, se.m_talkAnim );
-		G.WriteBool( s, se.m_keepTalkAnim );
-		G.WriteString( s, se.m_unusedString );
-		G.WriteBool( s, se.m_randomParagraph );
-		G.WriteBool( s, se.m_sayOnce );
+		G.WriteByte( s, se.Direction );
+		G.WriteString( s, se.FaceTargetName );
+		G.WriteBool( s, se.KeepDirection );
+		G.WriteString( s, se.TalkAnim );
+		G.WriteBool( s, se.KeepTalkAnim );
+		G.WriteString( s, se.UnusedString );
+		G.WriteBool( s, se.RandomParagraph );
+		G.WriteBool( s, se.SayOnce );
 		Term( se.Text );
 		Script( se.Script );
 		for( int l = 0; l < Languages.Count; l ++ )

@@ -4,7 +4,7 @@ using static Host;
 using W = GameWriter;
 
 /// <summary>
-/// Issue 8: take, takeWithFx, dump, has, the inventory bar, using items and switching player. The
+/// The inventory: take, takeWithFx, dump, has, the inventory bar, using items and switching player. The
 /// game is entered as a jump enters a scene (Game.ChangeScene); the scene's enter script makes the party.
 /// </summary>
 public class InventoryTests
@@ -16,7 +16,7 @@ public class InventoryTests
 	static GameWriter Writer( out W.Scene room, params Ins[] enter )
 	{
 		GameWriter w = new GameWriter { ScreenW = 1280, ScreenH = 720 };
-		w.Ui[148] = new Spr( 64, 16 );
+		w.Ui["inventoryBar"] = new Spr( 64, 16 );
 		Spr look = new Spr( 32, 64 );
 		foreach( string name in new[] { "Ohero", "Omate", "Otree", "Ofar" } )
 			w.AddObj( name ).Pose( "STOP", 1, look ).Title = name;

@@ -4,7 +4,7 @@ using static GameWriter;
 using static Host;
 
 /// <summary>
-/// Issue 10: the main menu on a 320x200 game (entries stacked in rows of a 14th of the view,
+/// The main menu on a 320x200 game (entries stacked in rows of a 14th of the view,
 /// centred): new game from a preset, the options kept in the settings file, save and continue.
 /// </summary>
 public class MenuTests

@@ -4,7 +4,7 @@ using static GameWriter;
 using static Host;
 using W = GameWriter;
 
-// Issue 5. Sintro (where the new game starts) jumps to S1 once loaded; S1's door leads to S2.
+// Sintro (where the new game starts) jumps to S1 once loaded; S1's door leads to S2.
 public class SceneTests
 {
 	static Game Game { get { return Host.Game; } }
@@ -26,7 +26,7 @@ public class SceneTests
 		w.Put( s1, "Obox", 100, 100 );
 		s1.Doors.Add( new W.Door { Name = "out", X = 0, Y = 40, W = 30, H = 60 } );
 		s1.Labels.Add( new W.Label { Name = "sign", X = 400, Y = 0, W = 40, H = 40 } );
-		s1.Labels.Add( new W.Label { Name = "tag", X = 400, Y = 20, W = 40, H = 40, F530 = true } );
+		s1.Labels.Add( new W.Label { Name = "tag", X = 400, Y = 20, W = 40, H = 40, Tag = true } );
 		s1.Events.Add( Event( 12, "S1", "", Cmd( "cat", "order", "e1" ), Cmd( "switch" ).P( "Phero" ),
 			Cmd( "control" ).P( "Phero" ).O( "Ohero" ), Cmd( "show" ).O( "Ohero" ) ) );
 		s1.Events.Add( Event( 15, "S1", "", Cmd( "cat", "order", "x1" ) ) );
@@ -108,7 +108,7 @@ public class SceneTests
 	public void TheScenesVoiceSaysALineThatEnds( )
 	{
 		W w = World();
-		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { m_id = 1, Text = "Far away" } } } );
+		w.Dialogs.Add( new W.Dialog { Name = "Dvoice", Sentences = { new W.Sentence { Id = 1, Text = "Far away" } } } );
 		w.Scenes[2].Events[0].Script.Add( Cmd( "talk" ).D( "Dvoice" ) );
 		Host host = Enter( w, "S2" );
 		Assert.True( Game.GetCurrentScene().m_speaker.IsSpeaking() );
@@ -221,7 +221,7 @@ public class SceneTests
 		{
 			w.AddObj( n ).Pose( "STOP", AnimDir.RIGHT, look );
 			Place p = w.Put( scene, n, n == "Ohero" ? 24 : n == "Obox" ? 200 : 280, n == "Ohero" ? 24 : 100 );
-			p.W = p.H = 320;
+			p.SpeedX = p.SpeedY = 320;
 			p.Sheets = new GameWriter.Sheet[8];
 			p.Sheets[0] = GameWriter.Sheet.Grid( WalkTests.Open() );
 		}

@@ -209,7 +209,7 @@ public class ScriptTests
 		oa.Pose( "MUTE", AnimDir.LEFT, look ).Pose( "MUTE", AnimDir.LEFT, look );
 		oa.Anim( "TALK" ).Profile = (int)PROFILE.CALM;
 		oa.Anim( "MUTE" ).Profile = (int)PROFILE.ANGRY;
-		oa.Anim( "TALK" ).B18 = oa.Anim( "MUTE" ).B18 = 20;
+		oa.Anim( "TALK" ).FrameRate = oa.Anim( "MUTE" ).FrameRate = 20;
 		w.Put( w.Scenes[0], "Oa", 40, 40 );
 		Task run = Task.Run( () =>
 		{

@@ -4,7 +4,7 @@ using Xunit;
 using static GameWriter;
 
 /// <summary>
-/// Issue 12: effects, songs with fades, a saved song, voices. Scripts run from the scene's enter
+/// Effects, songs with fades, a saved song, voices. Scripts run from the scene's enter
 /// event and its delays; the game's time moves 25 ms a frame (Game.Update caps the step).
 /// </summary>
 public class SoundTests
@@ -90,7 +90,7 @@ public class SoundTests
 	public void ASaidLinePlaysItsVoice()
 	{
 		GameWriter w = Room( Event( 12, "Sroom", "", Cmd( "talk", "1" ).D( "Dtalk" ) ) );
-		GameWriter.Sentence line = new GameWriter.Sentence { m_id = 1, Text = "Hello", Voices = new[] { new List<string> { "hello.wav" } } };
+		GameWriter.Sentence line = new GameWriter.Sentence { Id = 1, Text = "Hello", Voices = new[] { new List<string> { "hello.wav" } } };
 		w.Dialogs.Add( new GameWriter.Dialog { Name = "Dtalk", Sentences = { line } } );
 		Host host = Enter( w, "hello.wav", MakeWav( 8000 ) );
 		Assert.Same( Game.m_voice, Game.m_playingVoice );

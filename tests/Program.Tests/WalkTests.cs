@@ -4,7 +4,7 @@ using static Host;
 using C = Instruction.COMMAND;
 using W = GameWriter;
 
-// Issue 6. The scene is 20 x 12 cells in a wide game, clear of the inventory's corner icon.
+// The scene is 20 x 12 cells in a wide game, clear of the inventory's corner icon.
 public class WalkTests
 {
 	static Game Game { get { return Host.Game; } }
@@ -21,7 +21,7 @@ public class WalkTests
 		w.Players.Add( new W.Player { Name = "Phero" } );
 		scene = w.AddScene( "Swalk", 320, 192 );
 		Place hero = w.Put( scene, "Ohero", 24, 24 );
-		hero.W = hero.H = 320;
+		hero.SpeedX = hero.SpeedY = 320;
 		hero.Sheets = new W.Sheet[8];
 		hero.Sheets[0] = W.Sheet.Grid( rows );
 		w.Put( scene, "Obox", 200, 100 );
