@@ -275,7 +275,7 @@ public static class G
 		return GetDirectionAtRing( position );
 	}
 
-	// The eight-step ring turns clockwise on screen from the front:
+	// The eight-step ring turns counter-clockwise on screen from the front:
 	// 0 FRONT, 1 FR, 2 RIGHT, 3 BR, 4 BACK, 5 BL, 6 LEFT, 7 FL.
 	public static int GetDirectionAtRing( int position )
 	{
