@@ -879,7 +879,7 @@ public class Game
 			scene.m_farLayers[j] = asset.ReadBackground();
 			scene.m_farLayersShownAtStart[j] = asset.ReadBool();
 			scene.m_defaultFarEffects[j] = FindEffect(asset.ReadString());
-			scene.m_farSpeeds[j] = (float)asset.ReadShort() / 100f;
+			scene.m_farSpeeds[j] = asset.ReadShort() / 100f;
 		}
 		
 		for( int j = 0; j < 4; j ++ )
@@ -887,7 +887,7 @@ public class Game
 			scene.m_maskLayers[j] = asset.ReadBackground();
 			scene.m_maskLayersShownAtStart[j] = asset.ReadBool();
 			scene.m_defaultMaskEffects[j] = FindEffect(asset.ReadString());
-			scene.m_maskSpeeds[j] = (float)asset.ReadShort() / 100f;
+			scene.m_maskSpeeds[j] = asset.ReadShort() / 100f;
 		}
 
 		scene.m_music = asset.ReadString();
@@ -943,7 +943,7 @@ public class Game
 							e.spots[k].x = asset.ReadShort();
 							e.spots[k].y = asset.ReadShort();
 							e.spots[k].speed = asset.ReadShort();
-							e.spots[k].duration = (float)asset.ReadShort() / 1000f;
+							e.spots[k].duration = asset.ReadShort() / 1000f;
 						}
 					}
 				}
@@ -1214,7 +1214,7 @@ public class Game
 		// frame at another frame's pose, so the stream stays aligned whatever the flags say.
 		if (obj.m_hasTrail)
 		{
-			obj.m_trailInterval = (float)asset.ReadShort() / 1000f;
+			obj.m_trailInterval = asset.ReadShort() / 1000f;
 			obj.m_trailLength = asset.ReadByte();
 		}
 
@@ -1223,7 +1223,7 @@ public class Game
 		{
 			// The stored value is a divisor, so a value of 4 gives 0.25; a stored zero would make
 			// this infinity.
-			obj.m_turnStepDuration = 1f / (float)asset.ReadByte();
+			obj.m_turnStepDuration = 1f / asset.ReadByte();
 		}
 
 		obj.m_icon = asset.ReadSprite();
@@ -1522,7 +1522,7 @@ public class Game
 	{
 		Cinematic cinematic = new Cinematic();
 		cinematic.m_uid = uid;
-		cinematic.m_duration = (float)asset.ReadShort() / 1000f;
+		cinematic.m_duration = asset.ReadShort() / 1000f;
 		cinematic.m_videoFiles = new string[m_languages.Length];
 		for( int i = 0; i < m_languages.Length; i ++ )
 			cinematic.m_videoFiles[i] = asset.ReadString();
@@ -1542,8 +1542,8 @@ public class Game
 				text.m_index = cinematic.m_subtitles[i].Count;
 				// A start of 0 ends the list, so starts are stored plus one millisecond; for
 				// example 1501 means 1.5 s.
-				text.m_start = (float)(start - 1) / 1000f;
-				text.m_end = (float)asset.ReadInt() / 1000f;
+				text.m_start = (start - 1) / 1000f;
+				text.m_end = asset.ReadInt() / 1000f;
 				text.m_text = asset.ReadString();
 				cinematic.m_subtitles[i].Add( text );
 			}
@@ -1771,7 +1771,7 @@ public class Game
 		LayoutInventory( players );
 		
 		string musicName = asset.ReadString();
-		float musicVolume = (float)asset.ReadByte() / 100f;
+		float musicVolume = asset.ReadByte() / 100f;
 		if( musicName != string.Empty )
 		{
 			PlayMusic( musicName, musicVolume );
