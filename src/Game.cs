@@ -1604,7 +1604,6 @@ public class Game
 		var values = m_variableByName.ToArray();
 		for( int i = 0; i < values.Length; i ++ )
 			values[i].Value.Reset( );
-		values = null;
 		m_variableByName.Clear();
 
 		m_menuDialog.Reset();
@@ -1658,7 +1657,6 @@ public class Game
 			G.WriteString( stream, values[i].Value.m_name );
 			G.WriteString( stream, values[i].Value.m_value );
 		}
-		values = null;
 
 		// Scene indices are saved counting only scenes whose m_isExcludedFromSaves flag is false, so saves skip
 		// those scenes; ToGameSceneIndex maps them back.
@@ -2924,7 +2922,7 @@ public class Game
 
 		m_menuDialog.Draw();
 		
-		Material toolImage = null;
+		Material toolImage;
 		Rectangle toolRect;
 		if( m_heldItem == null )
 		{
@@ -3007,7 +3005,7 @@ public class Game
 		
 		if( m_isCommandTextHidden == false )
 		{
-			float commandAlpha = 1.0f;
+			float commandAlpha;
 			bool doDraw = false;
 			Color commandColor = door == null ? m_textColor : m_doorTextColor;
 			if( isUIVisible == false )
