@@ -1017,14 +1017,14 @@ public class Game
 							string edges = asset.ReadString();
 							// Only the first four edge flags come from the data, so the edge
 							// string must be at least four characters; flags 4 to 7 are always on.
-							d.m_allowedDirs[0] = edges[0] == '1';
-							d.m_allowedDirs[1] = edges[1] == '1';
-							d.m_allowedDirs[2] = edges[2] == '1';
-							d.m_allowedDirs[3] = edges[3] == '1';
-							d.m_allowedDirs[4] = true;
-							d.m_allowedDirs[5] = true;
-							d.m_allowedDirs[6] = true;
-							d.m_allowedDirs[7] = true;
+							d.m_allowedDirs[AnimDir.LEFT] = edges[0] == '1';
+							d.m_allowedDirs[AnimDir.RIGHT] = edges[1] == '1';
+							d.m_allowedDirs[AnimDir.FRONT] = edges[2] == '1';
+							d.m_allowedDirs[AnimDir.BACK] = edges[3] == '1';
+							d.m_allowedDirs[AnimDir.FL] = true;
+							d.m_allowedDirs[AnimDir.FR] = true;
+							d.m_allowedDirs[AnimDir.BL] = true;
+							d.m_allowedDirs[AnimDir.BR] = true;
 							d.m_objUid = asset.ReadString();
 							d.m_objBoxId = asset.ReadInt();
 							d.m_objAnim = asset.ReadString();
@@ -1252,12 +1252,12 @@ public class Game
 			obj.m_anims[i].m_profile = (PROFILE)asset.ReadByte();
 			obj.m_anims[i].m_maxFrameCount = 0;
 			
-			obj.m_anims[i].m_dirs = new AnimDir[8];
-			for( int j = 0; j < 8; j ++ )
+			obj.m_anims[i].m_dirs = new AnimDir[AnimDir.COUNT];
+			for( int j = 0; j < AnimDir.COUNT; j ++ )
 			{
 				// Directions 0 and 1 are stored swapped in the data file: stream slot 0 fills
 				// direction 1 and slot 1 fills direction 0; slots 2 to 7 map straight through.
-				int me = j == 0 ? 1 : j == 1 ? 0 : j;
+				int me = j == 0 ? AnimDir.RIGHT : j == 1 ? AnimDir.LEFT : j;
 				obj.m_anims[i].m_dirs[me] = new AnimDir();
 				obj.m_anims[i].m_dirs[me].m_direction = me;
 				
@@ -1886,7 +1886,7 @@ public class Game
 			case "quality":
 				m_quality = (QUALITY)int.Parse( t );
 				// Quality 0 picks frame rate G.HighFrameRate and any other value picks G.LowFrameRate.
-				Application.targetFrameRate = ( ( int )( m_quality ) ) == 0 ? G.HighFrameRate : G.LowFrameRate;
+				Application.targetFrameRate = m_quality == QUALITY.HIGH ? G.HighFrameRate : G.LowFrameRate;
 				break;
 			case "newgame":
 				m_optionNewgame = int.Parse( t );
