@@ -411,8 +411,7 @@ public class Game
 		int height = G.ScreenRect.height;
 		if( G.IsHandheld() && m_resolutionIndex != -1 )
 		{
-			string n = m_resolutions[m_resolutionIndex];
-			string[] wh = n.Split(new char[] { '*' });
+			string[] wh = m_resolutions[m_resolutionIndex].Split(new char[] { '*' });
 			width = int.Parse( wh[0] );
 			height = int.Parse( wh[1] );
 			if( atStart == false )
@@ -1333,8 +1332,7 @@ public class Game
 				value.m_sceneUid = asset.ReadString ();
 			else if( value.m_packGroup == PACKGROUP.FLY ) // fly
 			{
-				string v = asset.ReadString ();
-				Anim anim = obj.FindAnim( v );
+				Anim anim = obj.FindAnim( asset.ReadString () );
 				if( anim != null )
 				{
 					if( anim.m_sprites == null )
@@ -3029,8 +3027,7 @@ public class Game
 			}
 			if( doDraw )
 			{
-				FontType f = GetFont( );
-				f.DrawWrapped( commandText, commandColor, m_viewRect.width, 16, false );
+				GetFont( ).DrawWrapped( commandText, commandColor, m_viewRect.width, 16, false );
 			}
 		}
 
