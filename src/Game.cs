@@ -191,14 +191,14 @@ public class Game
 		}
 		else
 		{
-			Resolution[] res = Screen.resolutions;
-			for( int i = 0; i < res.Length; i ++ )
+			Resolution[] resolutions = Screen.resolutions;
+			for( int i = 0; i < resolutions.Length; i ++ )
 			{
-				string v = res[i].width.ToString() + "*" + res[i].height.ToString();
-				if( m_resolutions.IndexOf( v ) == -1 )
+				string resolution = resolutions[i].width.ToString() + "*" + resolutions[i].height.ToString();
+				if( m_resolutions.IndexOf( resolution ) == -1 )
 				{
-					m_resolutions.Add( v );
-					if( res[i].width == G.DeviceWidth && res[i].height == G.DeviceHeight )
+					m_resolutions.Add( resolution );
+					if( resolutions[i].width == G.DeviceWidth && resolutions[i].height == G.DeviceHeight )
 						m_resolutionIndex = m_resolutions.Count - 1;
 				}
 			}
@@ -234,8 +234,8 @@ public class Game
 	{
 		m_colorFilterTexture = (Texture2D)Resources.Load( "Textures/ColorFilter", typeof(Texture2D) );
 
-		TextAsset ta = (TextAsset)Resources.Load( "Texts/ColorFilter", typeof(TextAsset) );
-		string[] colorNames = ta.text.Split( new string[] { "\r\n" }, StringSplitOptions.None );
+		TextAsset colorFilterText = (TextAsset)Resources.Load( "Texts/ColorFilter", typeof(TextAsset) );
+		string[] colorNames = colorFilterText.text.Split( new string[] { "\r\n" }, StringSplitOptions.None );
 		m_colorFilterRowByName = new Dictionary<string,int>();
 		m_colorFilterRowByName.Add( "Grayscale", 0 );
 		for( int i = 0; i < colorNames.Length; i ++ )
@@ -359,10 +359,10 @@ public class Game
 
 	public void ReloadFontTextures( Asset assetGraphics = null )
 	{
-		bool del = false;
+		bool closeAsset = false;
 		if( assetGraphics == null )
 		{
-			del = true;
+			closeAsset = true;
 			assetGraphics = G.OpenAsset(G.GraphicsFile );
 		}
 		if( m_latinFont != null )
@@ -387,7 +387,7 @@ public class Game
 				m_cjkFonts[m_textLanguage].LoadTexture( assetGraphics);
 			break;
 		}
-		if( del )
+		if( closeAsset )
 			assetGraphics.Close();
 	}
 
@@ -411,9 +411,9 @@ public class Game
 		int height = G.ScreenRect.height;
 		if( G.IsHandheld() && m_resolutionIndex != -1 )
 		{
-			string[] wh = m_resolutions[m_resolutionIndex].Split(new char[] { '*' });
-			width = int.Parse( wh[0] );
-			height = int.Parse( wh[1] );
+			string[] widthHeight = m_resolutions[m_resolutionIndex].Split(new char[] { '*' });
+			width = int.Parse( widthHeight[0] );
+			height = int.Parse( widthHeight[1] );
 			if( atStart == false )
 				Screen.SetResolution( width, height, m_isFullscreen );
 		}
@@ -500,23 +500,23 @@ public class Game
 		m_isStraightAlpha = asset.ReadByte() == 0 ? false : true;
 		m_isDebug = asset.ReadByte() == 0 ? false : true;
 		m_isEarlyAccess = false;
-		int dn = asset.ReadShort();
-		if( dn != 0 )
+		int majorVersion = asset.ReadShort();
+		if( majorVersion != 0 )
 		{
 			m_isEarlyAccess = true;
-			int mm = asset.ReadByte();
-			int nn = asset.ReadByte();
+			int minorVersion = asset.ReadByte();
+			int patchVersion = asset.ReadByte();
 			
 			// is version ok?
-			if( G.Version[0] > dn )
+			if( G.Version[0] > majorVersion )
 				m_isEarlyAccess = false;
-			else if( G.Version[0] == dn )
+			else if( G.Version[0] == majorVersion )
 			{
-				if( G.Version[1] > mm )
+				if( G.Version[1] > minorVersion )
 					m_isEarlyAccess = false;
-				else if( G.Version[1] == mm )
+				else if( G.Version[1] == minorVersion )
 				{
-					if( G.Version[2] >= nn )
+					if( G.Version[2] >= patchVersion )
 						m_isEarlyAccess = false;
 				}
 			}
@@ -573,24 +573,24 @@ public class Game
 
 		// Menu terms come per language as lists that end with an empty string, and term objects
 		// are shared across languages by position.
-		for( int l = 0; l < m_languages.Length; l ++ )
+		for( int languageIndex = 0; languageIndex < m_languages.Length; languageIndex ++ )
 		{
-			int me = 0;
+			int termIndex = 0;
 			while( true )
 			{
-				string s = asset.ReadString( );
-				if( s == string.Empty )
+				string text = asset.ReadString( );
+				if( text == string.Empty )
 					break;
-				Term you;
-				if( me < m_menuGame.m_terms.Count )
-					you = m_menuGame.m_terms[me];
+				Term term;
+				if( termIndex < m_menuGame.m_terms.Count )
+					term = m_menuGame.m_terms[termIndex];
 				else
 				{
-					you = new Term();
-					m_menuGame.m_terms.Add( you );
+					term = new Term();
+					m_menuGame.m_terms.Add( term );
 				}
-				you.m_texts[l] = s;
-				me ++;
+				term.m_texts[languageIndex] = text;
+				termIndex ++;
 			}
 		}
 
@@ -641,11 +641,11 @@ public class Game
 			if( iMemorySetSize > 0 )
 			{
 				string sfile = G.SaveFolder + "newgame" + i.ToString() + ".sav";
-				byte[] k = asset.ReadBytes( iMemorySetSize );
+				byte[] data = asset.ReadBytes( iMemorySetSize );
 				Stream sstream = new FileStream( sfile, FileMode.Create, FileAccess.Write );
 				if( sstream != null )
 				{
-					sstream.Write( k, 0, iMemorySetSize );
+					sstream.Write( data, 0, iMemorySetSize );
 					sstream.Dispose();
 				}
 			}
@@ -668,11 +668,11 @@ public class Game
 		// name also ends the list.
 		for( ; ; )
 		{
-			int cc = FindLanguageIndex( asset.ReadString() );
-			if( cc == -1 )
+			int languageIndex = FindLanguageIndex( asset.ReadString() );
+			if( languageIndex == -1 )
 				break;
-			m_cjkFonts[cc] = new FontType();
-			m_cjkFonts[cc].Load( asset,m_fontScale, Localization.ALPHABET.CJK );
+			m_cjkFonts[languageIndex] = new FontType();
+			m_cjkFonts[languageIndex].Load( asset,m_fontScale, Localization.ALPHABET.CJK );
 		}
 		
 		for( int i = 0; i < m_startPictures.Length; i ++ )
@@ -740,8 +740,8 @@ public class Game
 		int soundCount = asset.ReadShort();
 		for( int i = 0; i < soundCount; i ++ )
 		{
-			Sound so = asset.ReadSound( Sound.TYPE.SFX );
-			m_soundByName.Add( so.m_name, so );
+			Sound sound = asset.ReadSound( Sound.TYPE.SFX );
+			m_soundByName.Add( sound.m_name, sound );
 		}
 		
 		// extra
@@ -799,7 +799,7 @@ public class Game
 		m_players[0].m_dump = true;
 		m_effects = new Effect[asset.ReadShort()];
 		m_effectByUid = new Dictionary<string, Effect>( m_effects.Length, StringComparer.OrdinalIgnoreCase );
-		int ii = 0, ij = 0, il = 0, im = 0, io = 1, iu = 0;
+		int sceneCount = 0, objCount = 0, dialogCount = 0, cinematicCount = 0, playerCount = 1, effectCount = 0;
 		// An entry's kind comes from the first letter of its name. Names with any other first
 		// letter are read past by nothing, so the stream would lose alignment.
 		for( string name; ( name = asset.ReadString() ) != string.Empty; )
@@ -808,51 +808,51 @@ public class Game
 			{
 			case 'S':
 			case 's':
-				m_scenes[ii ++] = LoadScene( asset, name );
-				m_sceneByUid.Add( name, m_scenes[ii - 1] );
+				m_scenes[sceneCount ++] = LoadScene( asset, name );
+				m_sceneByUid.Add( name, m_scenes[sceneCount - 1] );
 				break;
 			case 'O':
 			case 'o':
-				m_objs[ij ++] = LoadObj( asset, name );
-				m_objByUid.Add( name, m_objs[ij - 1] );
+				m_objs[objCount ++] = LoadObj( asset, name );
+				m_objByUid.Add( name, m_objs[objCount - 1] );
 				break;
 			case 'D':
 			case 'd':
-				m_dialogs[il ++] = LoadDialog( asset, name );
-				m_dialogByUid.Add( name, m_dialogs[il - 1] );
+				m_dialogs[dialogCount ++] = LoadDialog( asset, name );
+				m_dialogByUid.Add( name, m_dialogs[dialogCount - 1] );
 				break;
 			case 'C':
 			case 'c':
-				m_cinematics[im ++] = LoadCinematic( asset, name );
-				m_cinematicByUid.Add( name, m_cinematics[im - 1] );
+				m_cinematics[cinematicCount ++] = LoadCinematic( asset, name );
+				m_cinematicByUid.Add( name, m_cinematics[cinematicCount - 1] );
 				break;
 			case 'P':
 			case 'p':
-				m_players[io ++] = LoadPlayer( asset, name );
-				m_playerByUid.Add( name, m_players[io - 1] );
+				m_players[playerCount ++] = LoadPlayer( asset, name );
+				m_playerByUid.Add( name, m_players[playerCount - 1] );
 				break;
 			case 'X':
 			case 'x':
-				m_effects[iu ++] = LoadEffect( asset, name );
-				m_effectByUid.Add( name, m_effects[iu - 1] );
+				m_effects[effectCount ++] = LoadEffect( asset, name );
+				m_effectByUid.Add( name, m_effects[effectCount - 1] );
 				break;
 			}
 		}
 		
 		//lib objects
-		for( int ig = 0; ig < m_objs.Length; ig ++ )
+		for( int i = 0; i < m_objs.Length; i ++ )
 		{
-			Obj lm = m_objs[ig];
-			if( lm.m_libraryUid == string.Empty )
+			Obj obj = m_objs[i];
+			if( obj.m_libraryUid == string.Empty )
 				continue;
-			lm.m_library = FindObj(lm.m_libraryUid);
-			if( lm.m_library == null )
+			obj.m_library = FindObj(obj.m_libraryUid);
+			if( obj.m_library == null )
 				continue;
-			lm.m_icon = lm.m_library.m_icon;
-			lm.m_hoverIcon = lm.m_library.m_hoverIcon;
-			lm.m_sprites = lm.m_library.m_sprites;
-			lm.m_anims = lm.m_library.m_anims;
-			lm.m_subObjs = lm.m_library.m_subObjs;
+			obj.m_icon = obj.m_library.m_icon;
+			obj.m_hoverIcon = obj.m_library.m_hoverIcon;
+			obj.m_sprites = obj.m_library.m_sprites;
+			obj.m_anims = obj.m_library.m_anims;
+			obj.m_subObjs = obj.m_library.m_subObjs;
 		}
 	}
 
@@ -897,182 +897,182 @@ public class Game
 		scene.m_objs = new SceneObj[asset.ReadShort()];
 		scene.m_objsByDepth = new SceneObj[scene.m_objs.Length];
 
-		int ih = 0; int mh = 0;
-		for( int h = 0; h < scene.m_objs.Length; h ++ )
+		int alphaCount = 0; int maskCount = 0;
+		for( int i = 0; i < scene.m_objs.Length; i ++ )
 		{
-			SceneObj me = new SceneObj();
-			scene.m_objs[h] = me;
-			me.m_scene = scene;
-			me.m_obj = FindObj(asset.ReadString());
-			me.m_x = asset.ReadShort();
-			me.m_y = asset.ReadShort();
-			me.m_speedX = asset.ReadShort();
-			if (me.m_speedX == 0)
-				me.m_speedX = me.m_obj.m_speedX;
-			me.m_speedY = asset.ReadShort();
-			if (me.m_speedY == 0)
-				me.m_speedY = me.m_obj.m_speedY;
-			me.m_depthOffset = asset.ReadShort();
-			me.m_hasFixedDepth = asset.ReadBool();
-			me.m_blendMode = asset.ReadBool() == true ? BLENDMODE.ALPHA : BLENDMODE.OPAQUE;
-			if( me.m_blendMode == BLENDMODE.ALPHA)
-				ih ++;
-			me.m_isScreenFixed = asset.ReadBool();
-			if( me.m_isScreenFixed )
-				mh ++;
-			bool paths = asset.ReadBool();
-			if( paths )
+			SceneObj sceneObj = new SceneObj();
+			scene.m_objs[i] = sceneObj;
+			sceneObj.m_scene = scene;
+			sceneObj.m_obj = FindObj(asset.ReadString());
+			sceneObj.m_x = asset.ReadShort();
+			sceneObj.m_y = asset.ReadShort();
+			sceneObj.m_speedX = asset.ReadShort();
+			if (sceneObj.m_speedX == 0)
+				sceneObj.m_speedX = sceneObj.m_obj.m_speedX;
+			sceneObj.m_speedY = asset.ReadShort();
+			if (sceneObj.m_speedY == 0)
+				sceneObj.m_speedY = sceneObj.m_obj.m_speedY;
+			sceneObj.m_depthOffset = asset.ReadShort();
+			sceneObj.m_hasFixedDepth = asset.ReadBool();
+			sceneObj.m_blendMode = asset.ReadBool() == true ? BLENDMODE.ALPHA : BLENDMODE.OPAQUE;
+			if( sceneObj.m_blendMode == BLENDMODE.ALPHA)
+				alphaCount ++;
+			sceneObj.m_isScreenFixed = asset.ReadBool();
+			if( sceneObj.m_isScreenFixed )
+				maskCount ++;
+			bool hasPaths = asset.ReadBool();
+			if( hasPaths )
 			{
-				me.m_paths = new SpotPath[8];
+				sceneObj.m_paths = new SpotPath[8];
 				for( int j = 0; j < 8; j ++ )
 				{
-					int c = asset.ReadShort();
-					if( c == 0 )
-						me.m_paths[j] = null;
+					int spotCount = asset.ReadShort();
+					if( spotCount == 0 )
+						sceneObj.m_paths[j] = null;
 					else
 					{
-						me.m_paths[j] = new SpotPath();
-						SpotPath e = me.m_paths[j];
-						e.spots = new Spot[c];
-						e.currentIndex = 0;
-						for( int k = 0; k < e.spots.Length; k ++ )
+						sceneObj.m_paths[j] = new SpotPath();
+						SpotPath path = sceneObj.m_paths[j];
+						path.spots = new Spot[spotCount];
+						path.currentIndex = 0;
+						for( int k = 0; k < path.spots.Length; k ++ )
 						{
-							e.spots[k] = new Spot();
-							e.spots[k].name = asset.ReadString();
-							e.spots[k].x = asset.ReadShort();
-							e.spots[k].y = asset.ReadShort();
-							e.spots[k].speed = asset.ReadShort();
-							e.spots[k].duration = asset.ReadShort() / 1000f;
+							path.spots[k] = new Spot();
+							path.spots[k].name = asset.ReadString();
+							path.spots[k].x = asset.ReadShort();
+							path.spots[k].y = asset.ReadShort();
+							path.spots[k].speed = asset.ReadShort();
+							path.spots[k].duration = asset.ReadShort() / 1000f;
 						}
 					}
 				}
 			}
-			bool cells = asset.ReadBool();
-			if( cells )
+			bool hasCells = asset.ReadBool();
+			if( hasCells )
 			{
-				me.m_sheets = new Sheet[8];
+				sceneObj.m_sheets = new Sheet[8];
 				for( int j = 0; j < 8; j ++ )
 				{
-					int g = asset.ReadShort();
-					if( g == 0 )
-						me.m_sheets[j] = null;
+					int cellCount = asset.ReadShort();
+					if( cellCount == 0 )
+						sceneObj.m_sheets[j] = null;
 					else
 					{
-						me.m_sheets[j] = new Sheet();
-						Sheet u = me.m_sheets[j];
-						u.m_cells = new SceneCell[g];
-						u.m_mapCellByIndex = new Dictionary<int, SceneCell>();
-						u.m_mapCellByName = new Dictionary<string,SceneCell>( StringComparer.OrdinalIgnoreCase );
-						u.m_extraCells = new SceneCell[asset.ReadShort()];
-						u.m_primaryRouter = new Router();
-						u.m_primaryRouter. Init( scene.m_gridColumns, scene.m_gridRows );
+						sceneObj.m_sheets[j] = new Sheet();
+						Sheet sheet = sceneObj.m_sheets[j];
+						sheet.m_cells = new SceneCell[cellCount];
+						sheet.m_mapCellByIndex = new Dictionary<int, SceneCell>();
+						sheet.m_mapCellByName = new Dictionary<string,SceneCell>( StringComparer.OrdinalIgnoreCase );
+						sheet.m_extraCells = new SceneCell[asset.ReadShort()];
+						sheet.m_primaryRouter = new Router();
+						sheet.m_primaryRouter.Init( scene.m_gridColumns, scene.m_gridRows );
 						// The second router exists only when some player set the needDoors flag.
 						// Players are loaded in the same name loop as scenes, so a scene read
 						// before such a player gets no second router.
 						if( m_needDoors ) //needDoors
 						{
-							u.m_secondaryRouter = new Router();
-							u.m_secondaryRouter. Init( scene.m_gridColumns, scene.m_gridRows );
+							sheet.m_secondaryRouter = new Router();
+							sheet.m_secondaryRouter.Init( scene.m_gridColumns, scene.m_gridRows );
 						}
-						int y = 0;
+						int areaCount = 0;
 						List<int> bridgeDoors = new List<int>();
 						List<int> bridgeCells = new List<int>();
-						for( int p = 0; p < u.m_cells.Length; p ++ )
+						for( int k = 0; k < sheet.m_cells.Length; k ++ )
 						{
-							SceneCell d = new SceneCell();
-							u.m_cells[p] = d;
-							d.m_sceneObj = me;
-							d.m_name = asset.ReadString();
-							d.m_column = asset.ReadShort();
-							d.m_row = asset.ReadShort();
+							SceneCell cell = new SceneCell();
+							sheet.m_cells[k] = cell;
+							cell.m_sceneObj = sceneObj;
+							cell.m_name = asset.ReadString();
+							cell.m_column = asset.ReadShort();
+							cell.m_row = asset.ReadShort();
 							// Cells are addressed row-major over the scene page grid, for example
 							// column 3 in row 2 of a 10-wide grid gives 2 * 10 + 3 = 23.
-							int m = d.m_row * scene.m_gridColumns + d.m_column;
+							int cellIndex = cell.m_row * scene.m_gridColumns + cell.m_column;
 							
 							// A duplicate grid index or name keeps the first cell, but every cell
 							// still lands in the cell array.
-							if( u.m_mapCellByIndex.ContainsKey( m ) == false )
-								u.m_mapCellByIndex.Add( m, d );
-							if( u.m_mapCellByName.ContainsKey( d.m_name ) == false )
-								u.m_mapCellByName.Add( d.m_name, d );
-							d.m_isArea = asset.ReadByte() == 0 ? false : true;
-							d.m_isWalkable = asset.ReadByte() == 0 ? false : true;
-							d.m_flag = asset.ReadString();
-							d.m_speedScaleX = (float)asset.ReadShort() / 100;
-							d.m_speedScaleY = (float)asset.ReadShort() / 100;
+							if( sheet.m_mapCellByIndex.ContainsKey( cellIndex ) == false )
+								sheet.m_mapCellByIndex.Add( cellIndex, cell );
+							if( sheet.m_mapCellByName.ContainsKey( cell.m_name ) == false )
+								sheet.m_mapCellByName.Add( cell.m_name, cell );
+							cell.m_isArea = asset.ReadByte() == 0 ? false : true;
+							cell.m_isWalkable = asset.ReadByte() == 0 ? false : true;
+							cell.m_flag = asset.ReadString();
+							cell.m_speedScaleX = (float)asset.ReadShort() / 100;
+							cell.m_speedScaleY = (float)asset.ReadShort() / 100;
 							int bridgesCount = asset.ReadByte();
 							if( bridgesCount > 0 )
 							{
-								d.m_bridgeCells = new List<int>();
+								cell.m_bridgeCells = new List<int>();
 								for( int bi = 0; bi < bridgesCount; bi ++ )
 								{
 									int doorCellIndex = asset.ReadShort();
-									d.m_bridgeCells.Add( doorCellIndex );
+									cell.m_bridgeCells.Add( doorCellIndex );
 									bridgeDoors.Add( doorCellIndex );
-									bridgeCells.Add( m );
+									bridgeCells.Add( cellIndex );
 								}
 							}
-							d.m_walkAnim = asset.ReadString();
+							cell.m_walkAnim = asset.ReadString();
 							string edges = asset.ReadString();
 							// Only the first four edge flags come from the data, so the edge
 							// string must be at least four characters; flags 4 to 7 are always on.
-							d.m_allowedDirs[AnimDir.LEFT] = edges[0] == '1';
-							d.m_allowedDirs[AnimDir.RIGHT] = edges[1] == '1';
-							d.m_allowedDirs[AnimDir.FRONT] = edges[2] == '1';
-							d.m_allowedDirs[AnimDir.BACK] = edges[3] == '1';
-							d.m_allowedDirs[AnimDir.FL] = true;
-							d.m_allowedDirs[AnimDir.FR] = true;
-							d.m_allowedDirs[AnimDir.BL] = true;
-							d.m_allowedDirs[AnimDir.BR] = true;
-							d.m_objUid = asset.ReadString();
-							d.m_objBoxId = asset.ReadInt();
-							d.m_objAnim = asset.ReadString();
-							d.m_objDir = (sbyte)asset.ReadSByte();
-							d.m_labelName = asset.ReadString();
-							d.m_labelBoxId = asset.ReadInt();
-							d.m_labelAnim = asset.ReadString();
-							d.m_labelDir = (sbyte)asset.ReadSByte();
-							d.m_doorName = asset.ReadString();
-							d.m_doorBoxId = asset.ReadInt();
-							d.m_doorAnim = asset.ReadString();
-							d.m_doorDir = (sbyte)asset.ReadSByte();
-							d.m_useObjCursorUid = asset.ReadString();
-							d.m_useObjUid = asset.ReadString();
-							d.m_useObjBoxId = asset.ReadInt();
-							d.m_useObjAnim = asset.ReadString();
-							d.m_useObjDir = (sbyte)asset.ReadSByte();
-							d.m_useLabelCursorUid = asset.ReadString();
-							d.m_useLabelName = asset.ReadString();
-							d.m_useLabelBoxId = asset.ReadInt();
-							d.m_useLabelAnim = asset.ReadString();
-							d.m_useLabelDir = (sbyte)asset.ReadSByte();
+							cell.m_allowedDirs[AnimDir.LEFT] = edges[0] == '1';
+							cell.m_allowedDirs[AnimDir.RIGHT] = edges[1] == '1';
+							cell.m_allowedDirs[AnimDir.FRONT] = edges[2] == '1';
+							cell.m_allowedDirs[AnimDir.BACK] = edges[3] == '1';
+							cell.m_allowedDirs[AnimDir.FL] = true;
+							cell.m_allowedDirs[AnimDir.FR] = true;
+							cell.m_allowedDirs[AnimDir.BL] = true;
+							cell.m_allowedDirs[AnimDir.BR] = true;
+							cell.m_objUid = asset.ReadString();
+							cell.m_objBoxId = asset.ReadInt();
+							cell.m_objAnim = asset.ReadString();
+							cell.m_objDir = (sbyte)asset.ReadSByte();
+							cell.m_labelName = asset.ReadString();
+							cell.m_labelBoxId = asset.ReadInt();
+							cell.m_labelAnim = asset.ReadString();
+							cell.m_labelDir = (sbyte)asset.ReadSByte();
+							cell.m_doorName = asset.ReadString();
+							cell.m_doorBoxId = asset.ReadInt();
+							cell.m_doorAnim = asset.ReadString();
+							cell.m_doorDir = (sbyte)asset.ReadSByte();
+							cell.m_useObjCursorUid = asset.ReadString();
+							cell.m_useObjUid = asset.ReadString();
+							cell.m_useObjBoxId = asset.ReadInt();
+							cell.m_useObjAnim = asset.ReadString();
+							cell.m_useObjDir = (sbyte)asset.ReadSByte();
+							cell.m_useLabelCursorUid = asset.ReadString();
+							cell.m_useLabelName = asset.ReadString();
+							cell.m_useLabelBoxId = asset.ReadInt();
+							cell.m_useLabelAnim = asset.ReadString();
+							cell.m_useLabelDir = (sbyte)asset.ReadSByte();
 							// Out-of-grid cells are kept in the sheet but left out of the router.
-							if( m >= 0 && m < u.m_primaryRouter.m_walkable.Length )
+							if( cellIndex >= 0 && cellIndex < sheet.m_primaryRouter.m_walkable.Length )
 							{
-								u.m_primaryRouter.m_walkable[m] = d.m_isWalkable;
-								if( d.m_bridgeCells != null )
+								sheet.m_primaryRouter.m_walkable[cellIndex] = cell.m_isWalkable;
+								if( cell.m_bridgeCells != null )
 								{
-									Router.Bridge b = new Router.Bridge();
-									u.m_primaryRouter.m_bridges[m] = b;
-									for( int bi = 0; bi < d.m_bridgeCells.Count; bi ++ )
-										b.m_cells.Add( d.m_bridgeCells[bi] );
+									Router.Bridge bridge = new Router.Bridge();
+									sheet.m_primaryRouter.m_bridges[cellIndex] = bridge;
+									for( int bi = 0; bi < cell.m_bridgeCells.Count; bi ++ )
+										bridge.m_cells.Add( cell.m_bridgeCells[bi] );
 								}
 							}
-							if( u.m_secondaryRouter != null && m >= 0 && m < u.m_secondaryRouter.m_walkable.Length )
+							if( sheet.m_secondaryRouter != null && cellIndex >= 0 && cellIndex < sheet.m_secondaryRouter.m_walkable.Length )
 							{
-								u.m_secondaryRouter. m_walkable[m] = d.m_isWalkable;
-								if( d.m_bridgeCells != null )
+								sheet.m_secondaryRouter.m_walkable[cellIndex] = cell.m_isWalkable;
+								if( cell.m_bridgeCells != null )
 								{
-									Router.Bridge b = new Router.Bridge();
-									u.m_secondaryRouter. m_bridges[m] = b;
-									for( int bi = 0; bi < d.m_bridgeCells.Count; bi ++ )
-										b.m_cells.Add( d.m_bridgeCells[bi] );
+									Router.Bridge bridge = new Router.Bridge();
+									sheet.m_secondaryRouter.m_bridges[cellIndex] = bridge;
+									for( int bi = 0; bi < cell.m_bridgeCells.Count; bi ++ )
+										bridge.m_cells.Add( cell.m_bridgeCells[bi] );
 								}
 							}
-							if( d.m_isArea )
+							if( cell.m_isArea )
 							{
-								u.m_extraCells[y] = d;
-								y ++;
+								sheet.m_extraCells[areaCount] = cell;
+								areaCount ++;
 							}
 						}
 						// Bridges are made two-way here: each door cell named by a cell also gets
@@ -1080,55 +1080,55 @@ public class Game
 						// come before the cell that names it.
 						for( int bi = 0; bi < bridgeDoors.Count; bi ++ )
 						{
-							if( u.m_primaryRouter.m_bridges[bridgeDoors[bi]] == null )
-								u.m_primaryRouter.m_bridges[bridgeDoors[bi]] = new Router.Bridge();
-							u.m_primaryRouter.m_bridges[bridgeDoors[bi]].m_cells.Add( bridgeCells[bi] );
-							if( u.m_secondaryRouter != null )
+							if( sheet.m_primaryRouter.m_bridges[bridgeDoors[bi]] == null )
+								sheet.m_primaryRouter.m_bridges[bridgeDoors[bi]] = new Router.Bridge();
+							sheet.m_primaryRouter.m_bridges[bridgeDoors[bi]].m_cells.Add( bridgeCells[bi] );
+							if( sheet.m_secondaryRouter != null )
 							{
-								if( u.m_secondaryRouter.m_bridges[bridgeDoors[bi]] == null )
-									u.m_secondaryRouter.m_bridges[bridgeDoors[bi]] = new Router.Bridge();
-								u.m_secondaryRouter. m_bridges[bridgeDoors[bi]].m_cells.Add( bridgeCells[bi] );
+								if( sheet.m_secondaryRouter.m_bridges[bridgeDoors[bi]] == null )
+									sheet.m_secondaryRouter.m_bridges[bridgeDoors[bi]] = new Router.Bridge();
+								sheet.m_secondaryRouter.m_bridges[bridgeDoors[bi]].m_cells.Add( bridgeCells[bi] );
 							}
 						}
 					}
 				}
 			}
-			int pb = asset.ReadByte();
-			me.m_scaleYs = new int[pb];
-			me.m_scales = new float[pb];
-			for( int pp = 0; pp < pb; pp ++ )
+			int scaleCount = asset.ReadByte();
+			sceneObj.m_scaleYs = new int[scaleCount];
+			sceneObj.m_scales = new float[scaleCount];
+			for( int k = 0; k < scaleCount; k ++ )
 			{
-				me.m_scaleYs[pp] = asset.ReadShort();
-				me.m_scales[pp] = (float)asset.ReadShort() / 100;
+				sceneObj.m_scaleYs[k] = asset.ReadShort();
+				sceneObj.m_scales[k] = (float)asset.ReadShort() / 100;
 			}
-			int qq = asset.ReadByte();
-			me.m_secondScaleYs = new int[qq];
-			me.m_secondScales = new float[qq];
-			for( int rr = 0; rr < qq; rr ++ )
+			int secondScaleCount = asset.ReadByte();
+			sceneObj.m_secondScaleYs = new int[secondScaleCount];
+			sceneObj.m_secondScales = new float[secondScaleCount];
+			for( int k = 0; k < secondScaleCount; k ++ )
 			{
-				me.m_secondScaleYs[rr] = asset.ReadShort();
-				me.m_secondScales[rr] = (float)asset.ReadShort() / 100;
+				sceneObj.m_secondScaleYs[k] = asset.ReadShort();
+				sceneObj.m_secondScales[k] = (float)asset.ReadShort() / 100;
 			}
 		}
 
 		// The alpha and mask lists keep the order of the scene's object list; their sizes are the
 		// counts taken while reading.
-		scene.m_alphaObjs = new SceneObj[ih];
-		int ib = 0; int ic = 0;
-		for( ; ib < scene.m_objs.Length; ib ++ )
-			if( scene.m_objs[ib].m_blendMode == BLENDMODE.ALPHA )
+		scene.m_alphaObjs = new SceneObj[alphaCount];
+		int alphaSourceIndex = 0; int alphaIndex = 0;
+		for( ; alphaSourceIndex < scene.m_objs.Length; alphaSourceIndex ++ )
+			if( scene.m_objs[alphaSourceIndex].m_blendMode == BLENDMODE.ALPHA )
 			{
-				scene.m_alphaObjs[ic] = scene.m_objs[ib];
-				ic ++;
+				scene.m_alphaObjs[alphaIndex] = scene.m_objs[alphaSourceIndex];
+				alphaIndex ++;
 			}
 		
-		scene.m_maskObjs = new SceneObj[mh];
-		int id = 0; int ie = 0;
-		for( ; id < scene.m_objs.Length; id ++ )
-			if( scene.m_objs[id].m_isScreenFixed == true )
+		scene.m_maskObjs = new SceneObj[maskCount];
+		int maskSourceIndex = 0; int maskIndex = 0;
+		for( ; maskSourceIndex < scene.m_objs.Length; maskSourceIndex ++ )
+			if( scene.m_objs[maskSourceIndex].m_isScreenFixed == true )
 			{
-				scene.m_maskObjs[ie] = scene.m_objs[id];
-				ie ++;
+				scene.m_maskObjs[maskIndex] = scene.m_objs[maskSourceIndex];
+				maskIndex ++;
 			}
 
 		scene.m_labels = new SceneLabel[asset.ReadShort()];
@@ -1147,16 +1147,16 @@ public class Game
 		}
 
 		scene.m_doors = new SceneDoor[asset.ReadShort()];
-		for( int q = 0; q < scene.m_doors.Length; q ++ )
+		for( int i = 0; i < scene.m_doors.Length; i ++ )
 		{
-			scene.m_doors[q] = new SceneDoor();
-			scene.m_doors[q].m_scene = scene;
-			scene.m_doors[q].m_name = asset.ReadString();
-			scene.m_doors[q].m_x = asset.ReadShort();
-			scene.m_doors[q].m_y = asset.ReadShort();
-			scene.m_doors[q].m_width = asset.ReadShort();
-			scene.m_doors[q].m_height = asset.ReadShort();
-			scene.m_doors[q].m_title = asset.ReadTerm();
+			scene.m_doors[i] = new SceneDoor();
+			scene.m_doors[i].m_scene = scene;
+			scene.m_doors[i].m_name = asset.ReadString();
+			scene.m_doors[i].m_x = asset.ReadShort();
+			scene.m_doors[i].m_y = asset.ReadShort();
+			scene.m_doors[i].m_width = asset.ReadShort();
+			scene.m_doors[i].m_height = asset.ReadShort();
+			scene.m_doors[i].m_title = asset.ReadTerm();
 		}
 
 		scene.m_events = new UserEvent[asset.ReadShort()];
@@ -1256,24 +1256,24 @@ public class Game
 			{
 				// Directions 0 and 1 are stored swapped in the data file: stream slot 0 fills
 				// direction 1 and slot 1 fills direction 0; slots 2 to 7 map straight through.
-				int me = j == 0 ? AnimDir.RIGHT : j == 1 ? AnimDir.LEFT : j;
-				obj.m_anims[i].m_dirs[me] = new AnimDir();
-				obj.m_anims[i].m_dirs[me].m_direction = me;
+				int dir = j == 0 ? AnimDir.RIGHT : j == 1 ? AnimDir.LEFT : j;
+				obj.m_anims[i].m_dirs[dir] = new AnimDir();
+				obj.m_anims[i].m_dirs[dir].m_direction = dir;
 				
 				int framesCount = asset.ReadShort();
 				if( framesCount > obj.m_anims[i].m_maxFrameCount )
 					obj.m_anims[i].m_maxFrameCount = framesCount;
 				
-				obj.m_anims[i].m_dirs[me].m_frames = new Frame[framesCount];
+				obj.m_anims[i].m_dirs[dir].m_frames = new Frame[framesCount];
 				for( int k = 0; k < framesCount; k ++ )
 				{
-					obj.m_anims[i].m_dirs[me].m_frames[k] = new Frame();
-					obj.m_anims[i].m_dirs[me].m_frames[k].m_index = k;
-					obj.m_anims[i].m_dirs[me].m_frames[k].m_sameFrameIndex = -1;
-					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.x = asset.ReadShort();
-					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.y = asset.ReadShort();
-					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.width = asset.ReadShort();
-					obj.m_anims[i].m_dirs[me].m_frames[k].m_rect.height = asset.ReadShort();
+					obj.m_anims[i].m_dirs[dir].m_frames[k] = new Frame();
+					obj.m_anims[i].m_dirs[dir].m_frames[k].m_index = k;
+					obj.m_anims[i].m_dirs[dir].m_frames[k].m_sameFrameIndex = -1;
+					obj.m_anims[i].m_dirs[dir].m_frames[k].m_rect.x = asset.ReadShort();
+					obj.m_anims[i].m_dirs[dir].m_frames[k].m_rect.y = asset.ReadShort();
+					obj.m_anims[i].m_dirs[dir].m_frames[k].m_rect.width = asset.ReadShort();
+					obj.m_anims[i].m_dirs[dir].m_frames[k].m_rect.height = asset.ReadShort();
 					int samePoseDirIndex = -1;
 					int samePoseFrameIndex = -1;
 					int samePoseAnimIndex = asset.ReadByte();
@@ -1287,32 +1287,32 @@ public class Game
 					
 					if( samePoseAnimIndex == 0xFF )
 					{
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_isMaskShared = false;
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_mask = asset.ReadMask();
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_isMaskShared = false;
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_mask = asset.ReadMask();
 					}
 					else
 					{
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_isMaskShared = true;
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_isMaskShared = true;
 						// Indexes run animation, then direction table, then frame, so the
 						// referenced animation must already be loaded, meaning it has a lower
 						// index than this one.
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_mask = obj.m_anims[samePoseAnimIndex].m_dirs[samePoseFrameIndex].m_frames[samePoseDirIndex].m_mask;
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_mask = obj.m_anims[samePoseAnimIndex].m_dirs[samePoseFrameIndex].m_frames[samePoseDirIndex].m_mask;
 						// The skipped int keeps the stream aligned with frames that store their
 						// own pose here.
 						asset.ReadInt();
 					}
 					
-					obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects = new Rectangle[obj.m_subObjs.Length];
-					for( int s = 0; s < obj.m_subObjs.Length; s ++ )
+					obj.m_anims[i].m_dirs[dir].m_frames[k].m_subObjRects = new Rectangle[obj.m_subObjs.Length];
+					for( int subObjIndex = 0; subObjIndex < obj.m_subObjs.Length; subObjIndex ++ )
 					{
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s] = new Rectangle();
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].x = asset.ReadShort();
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].y = asset.ReadShort();
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].width = asset.ReadShort();
-						obj.m_anims[i].m_dirs[me].m_frames[k].m_subObjRects[s].height = asset.ReadShort();
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_subObjRects[subObjIndex] = new Rectangle();
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_subObjRects[subObjIndex].x = asset.ReadShort();
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_subObjRects[subObjIndex].y = asset.ReadShort();
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_subObjRects[subObjIndex].width = asset.ReadShort();
+						obj.m_anims[i].m_dirs[dir].m_frames[k].m_subObjRects[subObjIndex].height = asset.ReadShort();
 					}
 					
-					iframes.Add ( obj.m_anims[i].m_dirs[me].m_frames[k] );
+					iframes.Add ( obj.m_anims[i].m_dirs[dir].m_frames[k] );
 				}
 			}
 			
@@ -1367,14 +1367,14 @@ public class Game
 		}
 		// Shared frames are resolved in a second pass because a frame may point at one whose
 		// record comes later in the stream.
-		for( int ia = 0; ia < iframes.Count; ia ++ )
+		for( int i = 0; i < iframes.Count; i ++ )
 		{
-			if( iframes[ia].m_sameFrameIndex != -1 )
+			if( iframes[i].m_sameFrameIndex != -1 )
 			{
-				int frameSameIndex = iframes[ia].m_sameFrameIndex;
-				iframes[ia].m_sprite = iframes[frameSameIndex].m_sprite;
-				iframes[ia].m_source = iframes[frameSameIndex].m_source;
-				iframes[ia].m_isRotated = iframes[frameSameIndex].m_isRotated;
+				int frameSameIndex = iframes[i].m_sameFrameIndex;
+				iframes[i].m_sprite = iframes[frameSameIndex].m_sprite;
+				iframes[i].m_source = iframes[frameSameIndex].m_source;
+				iframes[i].m_isRotated = iframes[frameSameIndex].m_isRotated;
 			}
 		}
 		
@@ -1416,12 +1416,12 @@ public class Game
 		sentence.m_isChoice = asset.ReadBool();
 		sentence.m_shownAtStart = asset.ReadBool();
 		sentence.m_subChoice = asset.ReadShort();
-		int mdv = asset.ReadByte();
-		if( mdv != 0 )
+		int hideCount = asset.ReadByte();
+		if( hideCount != 0 )
 		{
-			sentence.m_idsToHide = new int[mdv];
-			for( int kdv = 0; kdv < mdv; kdv ++ )
-				sentence.m_idsToHide[kdv] = asset.ReadShort();
+			sentence.m_idsToHide = new int[hideCount];
+			for( int i = 0; i < hideCount; i ++ )
+				sentence.m_idsToHide[i] = asset.ReadShort();
 		}
 		sentence.m_endsDialog = asset.ReadBool();
 		sentence.m_onShow = asset.ReadInt();
@@ -1445,16 +1445,16 @@ public class Game
 		sentence.m_text = asset.ReadTerm();
 		if( sentence.m_isChoice == false )
 		{
-			for( int kk = 0; kk < sentence.m_text.m_texts.Length; kk ++ )
-				if( sentence.m_text.m_texts[kk] == string.Empty ) // blank line
-					sentence.m_text.m_texts[kk] += '\u0001';
+			for( int i = 0; i < sentence.m_text.m_texts.Length; i ++ )
+				if( sentence.m_text.m_texts[i] == string.Empty ) // blank line
+					sentence.m_text.m_texts[i] += '\u0001';
 		}
 		sentence.m_script = asset.ReadScript();
 		sentence.m_voice = new SentenceVoice();
 		for( int i = 0; i < m_languages.Length; i ++ )
 		{
-			int vc = asset.ReadByte();
-			for( int j = 0; j < vc; j ++ )
+			int voiceCount = asset.ReadByte();
+			for( int j = 0; j < voiceCount; j ++ )
 				sentence.m_voice.m_voices[i].Add( asset.ReadString() );
 		}
 		int childsCount = asset.ReadShort(); // childs
@@ -1472,36 +1472,36 @@ public class Game
 		// m_defaultLanguage, the original order is kept.
 		if( m_shuffleSentences )
 		{
-			bool has = false;
+			bool keepOrder = false;
 			List<Sentence> conds = new List<Sentence>();
 			List<Sentence> swaps = new List<Sentence>();
 			for( int i = 0; i < parent.m_children.Length; i ++ )
 			{
-				Sentence se = new Sentence();
-				se.m_index = i;
-				se.m_dialog = parent.m_dialog;
-				se.m_parent = parent;
-				LoadSentence( asset, se );
-				if( se.m_isChoice )
+				Sentence sentence = new Sentence();
+				sentence.m_index = i;
+				sentence.m_dialog = parent.m_dialog;
+				sentence.m_parent = parent;
+				LoadSentence( asset, sentence );
+				if( sentence.m_isChoice )
 				{
-					conds.Add( se );
-					if( has == false && se.m_text.m_texts[m_defaultLanguage] == string.Empty )
-						has = true;
+					conds.Add( sentence );
+					if( keepOrder == false && sentence.m_text.m_texts[m_defaultLanguage] == string.Empty )
+						keepOrder = true;
 				}
 				else
-					swaps.Add( se );
+					swaps.Add( sentence );
 			}
-			int l = conds.Count;
-			int o = 0;
-			while( o < l )
+			int condCount = conds.Count;
+			int childIndex = 0;
+			while( childIndex < condCount )
 			{
-				int k = has ? o : G.Random( conds.Count );
-				parent.m_children[o ++] = conds[k];
-				if( has == false )
+				int k = keepOrder ? childIndex : G.Random( conds.Count );
+				parent.m_children[childIndex ++] = conds[k];
+				if( keepOrder == false )
 					conds.RemoveAt( k );
 			}
 			for( int i = 0; i < swaps.Count; i ++ )
-				parent.m_children[o ++] = swaps[i];
+				parent.m_children[childIndex ++] = swaps[i];
 		}
 		else
 		{
@@ -1703,8 +1703,8 @@ public class Game
 	{
 		// All state is reset first, so a failed load still leaves a fresh game.
 		Reset();
-		string t = isNewgame ? "newgame" : "game";
-		string file = G.SaveFolder + t + index.ToString() + ".sav";
+		string prefix = isNewgame ? "newgame" : "game";
+		string file = G.SaveFolder + prefix + index.ToString() + ".sav";
 		if( G.FileExists( file ) == false )
 			return false;
 
@@ -1730,10 +1730,10 @@ public class Game
 		int vars = asset.ReadInt();
 		for( int i = 0; i < vars; i ++ )
 		{
-			Variable vb = new Variable();
-			vb.m_name = asset.ReadString();
-			vb.m_value = asset.ReadString();
-			m_variableByName.Add( vb.m_name, vb );
+			Variable variable = new Variable();
+			variable.m_name = asset.ReadString();
+			variable.m_value = asset.ReadString();
+			m_variableByName.Add( variable.m_name, variable );
 		}
 
 		m_sceneIndex = ToGameSceneIndex( asset.ReadInt() );
@@ -1777,9 +1777,9 @@ public class Game
 
 		LoadCurrentScene();
 
-		Scene scn = GetCurrentScene();
-		if( scn != null )
-			scn.FireEvent( 16, scn.m_uid, string.Empty, false, false, null );
+		Scene scene = GetCurrentScene();
+		if( scene != null )
+			scene.FireEvent( 16, scene.m_uid, string.Empty, false, false, null );
 
 		return true;
 	}
@@ -1841,14 +1841,14 @@ public class Game
 		// language not found falls back to index 0.
 		for( ; stream.Position < stream.Length; )
 		{
-			string s = G.ReadString( stream );
-			string t = G.ReadString( stream );
-			switch( s )
+			string key = G.ReadString( stream );
+			string value = G.ReadString( stream );
+			switch( key )
 			{
 			case "audioLanguage": //listener language
 				m_audioLanguage = 0;
 				for( int j = 0; j < m_languages.Length; j ++ )
-					if( G.Compare( m_languages[j], t ) == 0 )
+					if( G.Compare( m_languages[j], value ) == 0 )
 					{
 						m_audioLanguage = j;
 						break;
@@ -1857,37 +1857,37 @@ public class Game
 			case "textLanguage": // text language
 				m_textLanguage = 0;
 				for( int j = 0; j < m_languages.Length; j ++ )
-					if( G.Compare( m_languages[j], t ) == 0 )
+					if( G.Compare( m_languages[j], value ) == 0 )
 					{
 						m_textLanguage = j;
 						break;
 					}
 				break;
 			case "subtitle":
-				m_subtitle = (SUBTITLE)int.Parse( t );
+				m_subtitle = (SUBTITLE)int.Parse( value );
 				break;
 			case "sound":
-				m_soundVolume = int.Parse( t );
+				m_soundVolume = int.Parse( value );
 				break;
 			case "voice":
-				m_voiceVolume = int.Parse( t );
+				m_voiceVolume = int.Parse( value );
 				break;
 			case "song":
-				m_songVolume = int.Parse( t );
+				m_songVolume = int.Parse( value );
 				break;
 			case "font":
-				m_fontSize = int.Parse( t );
+				m_fontSize = int.Parse( value );
 				break;
 			case "icon":
-				m_iconSize = int.Parse( t );
+				m_iconSize = int.Parse( value );
 				break;
 			case "quality":
-				m_quality = (QUALITY)int.Parse( t );
+				m_quality = (QUALITY)int.Parse( value );
 				// Quality 0 picks frame rate G.HighFrameRate and any other value picks G.LowFrameRate.
 				Application.targetFrameRate = m_quality == QUALITY.HIGH ? G.HighFrameRate : G.LowFrameRate;
 				break;
 			case "newgame":
-				m_optionNewgame = int.Parse( t );
+				m_optionNewgame = int.Parse( value );
 				break;
 			}
 		}
@@ -1903,7 +1903,7 @@ public class Game
 		if( m_cinematicPlayer.IsPlaying() )
 			return;
 		// The menu is shown over the game without the UI when the UI is hidden or m_isInventoryLocked is set.
-		bool ui = IsUIVisible() == false || m_isInventoryLocked;
+		bool noSave = IsUIVisible() == false || m_isInventoryLocked;
 		if( escapeKey && m_menuGame.IsOpen( ) )
 		{
 			if( m_menuGame.m_page == 1 )
@@ -1912,13 +1912,13 @@ public class Game
 					m_menuGame.Close();
 			}
 			else
-				m_menuGame.Show(1, m_menuGame.m_noGame, ui, false);
+				m_menuGame.Show(1, m_menuGame.m_noGame, noSave, false);
 		}
 		else
 		{
 			m_heldItem = null;
 			m_isInventoryOpen = false;
-			m_menuGame.Show(1, false, ui, false);
+			m_menuGame.Show(1, false, noSave, false);
 		}
 	}
 
@@ -1936,26 +1936,26 @@ public class Game
 			return false;
 		if( m_fade != 0 || m_shake != 0)
 			return false;
-		Player pr = GetCurrentPlayer();
-		if( pr == null || pr.m_sceneObj == null )
+		Player player = GetCurrentPlayer();
+		if( player == null || player.m_sceneObj == null )
 			return false;
 
-		if( pr.m_sceneObj.m_scene.m_isTrackingShot )
+		if( player.m_sceneObj.m_scene.m_isTrackingShot )
 			return false;
 		
 		// When m_walkState is 1, the UI shows only while m_ignoreLock holds and m_turnIndex is -1.
-		if( pr.m_sceneObj.m_walkState == 1 )
+		if( player.m_sceneObj.m_walkState == 1 )
 		{
-			if( pr.m_sceneObj.m_ignoreLock == false || pr.m_sceneObj.m_turnIndex != -1 )
+			if( player.m_sceneObj.m_ignoreLock == false || player.m_sceneObj.m_turnIndex != -1 )
 				return false;
 		}
 
-		if( pr.m_sceneObj.m_message != null && pr.m_sceneObj.m_message.m_stage == 2 )
+		if( player.m_sceneObj.m_message != null && player.m_sceneObj.m_message.m_stage == 2 )
 			return false;
-		if( pr.m_sceneObj.m_anim != null )
+		if( player.m_sceneObj.m_anim != null )
 		{
-			string n = pr.m_sceneObj.m_anim.m_name;
-			if( n != pr.m_sceneObj.m_stopAnim && n != pr.m_sceneObj.m_walkAnim )
+			string animName = player.m_sceneObj.m_anim.m_name;
+			if( animName != player.m_sceneObj.m_stopAnim && animName != player.m_sceneObj.m_walkAnim )
 				return false;
 		}
 
@@ -2058,28 +2058,28 @@ public class Game
 	{
 		// ToGameSceneIndex and ToSaveSceneIndex are inverses over scenes whose m_isExcludedFromSaves flag is false; both return -1 when
 		// nothing matches.
-		int ic = 0;
+		int saveIndex = 0;
 		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
 			if( m_scenes[i].m_isExcludedFromSaves )
 				continue;
-			if( ic == iSaveScene )
+			if( saveIndex == iSaveScene )
 				return i;
-			ic ++;
+			saveIndex ++;
 		}
 		return -1;
 	}
 	
 	public int ToSaveSceneIndex( int iGameScene )
 	{
-		int ic = 0;
+		int saveIndex = 0;
 		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
 			if( m_scenes[i].m_isExcludedFromSaves )
 				continue;
 			if( i == iGameScene )
-				return ic;
-			ic ++;
+				return saveIndex;
+			saveIndex ++;
 		}
 		return -1;
 	}
@@ -2205,16 +2205,16 @@ public class Game
 
 	public void ChangeScene( string uid, bool callEnterExitEvents = true, bool callSwitchEvent = false )
 	{
-		int n = -1;
+		int sceneIndex = -1;
 		for( int i = 0; i < m_scenes.Length; i ++ )
 		{
 			if( G.Compare( m_scenes[i].m_uid, uid ) == 0 )
 			{
-				n = i;
+				sceneIndex = i;
 				break;
 			}
 		}
-		Scene t = n == -1 ? null : m_scenes[n];
+		Scene nextScene = sceneIndex == -1 ? null : m_scenes[sceneIndex];
 		
 		// Order matters: the exit event fires and the old scene unloads before the index moves;
 		// the new scene loads, then the player is placed, overlaps are checked, objects refresh,
@@ -2223,27 +2223,27 @@ public class Game
 		{
 			if( callEnterExitEvents )
 				m_scenes[m_sceneIndex].FireEvent( 15, m_scenes[m_sceneIndex].m_uid, string.Empty, false, false, null );
-			m_scenes[m_sceneIndex].UnloadContent( t );
+			m_scenes[m_sceneIndex].UnloadContent( nextScene );
 		}
 
 		m_previousSceneIndex = m_sceneIndex;
-		m_sceneIndex = n;
+		m_sceneIndex = sceneIndex;
 		if( m_sceneIndex != -1 )
 		{
 			m_scenes[m_sceneIndex].LoadContent( );
 		}
 		
-		Player pr = GetCurrentPlayer();
-		if( pr != null )
+		Player player = GetCurrentPlayer();
+		if( player != null )
 		{
 			if( m_sceneIndex == -1 )
-				pr.m_sceneObj = null;
+				player.m_sceneObj = null;
 			else
-				pr.m_sceneObj = m_scenes[m_sceneIndex].FindSceneObj(pr.m_obj);
+				player.m_sceneObj = m_scenes[m_sceneIndex].FindSceneObj(player.m_obj);
 		}
-		if( m_sceneIndex != -1 && pr != null && pr.m_sceneObj != null )
+		if( m_sceneIndex != -1 && player != null && player.m_sceneObj != null )
 		{
-			SetObjVisible( m_scenes[m_sceneIndex].m_uid, pr.m_sceneObj.m_obj.m_uid, true );
+			SetObjVisible( m_scenes[m_sceneIndex].m_uid, player.m_sceneObj.m_obj.m_uid, true );
 		}
 		if( m_sceneIndex != -1 )
 		{
@@ -2274,21 +2274,21 @@ public class Game
 
 	public void SwitchPlayer( string uid )
 	{
-		int n = -1;
+		int playerIndex = -1;
 		for( int i = 1; i < m_players.Length; i ++ )
 		{
 			if( G.Compare( m_players[i].m_uid, uid ) == 0 )
 			{
-				n = i;
+				playerIndex = i;
 				break;
 			}
 		}
-		if( n == -1 )
+		if( playerIndex == -1 )
 			return;
 
 		Scene current = GetCurrentScene();
-		Scene last = m_players[n].m_lastScene;
-		Obj obj = m_players[n].m_obj;
+		Scene last = m_players[playerIndex].m_lastScene;
+		Obj obj = m_players[playerIndex].m_obj;
 		SceneObj sceneObj = null;
 		if( last != null )
 			sceneObj = last.FindSceneObj( obj );
@@ -2306,7 +2306,7 @@ public class Game
 			m_players[m_playerIndex].m_sceneObj = null;
 		}
 		
-		m_playerIndex = n;
+		m_playerIndex = playerIndex;
 		m_isInventoryOpen = false;
 		m_players[m_playerIndex].LoadContent( );
 		m_players[m_playerIndex].m_sceneObj = sceneObj;
@@ -2349,19 +2349,19 @@ public class Game
 				break;
 			}
 		}
-		int t = m_party.Length;
+		int partySlotCount = m_party.Length;
 		// The main player has no slot of its own.
-		if( t > 0 && mainPlayer != null )
-			t --;
-		int m = m_viewRect.width - m_iconWidth;
-		int a = m_viewRect.height;
+		if( partySlotCount > 0 && mainPlayer != null )
+			partySlotCount --;
+		int availableWidth = m_viewRect.width - m_iconWidth;
+		int viewHeight = m_viewRect.height;
 		// Slot count follows the view width. For example, a width of 1280 with 128-pixel icons
 		// gives (1152 / 128) + 1 = 10 slots.
-		int iSlots = ( m / m_iconWidth ) + 1;
+		int iSlots = ( availableWidth / m_iconWidth ) + 1;
 		int iScroll = iSlots - 1;
 		// Item slots are what is left after the party slots and 4 fixed slots (two arrows, a
 		// second-to-last slot and a last slot), never below 0.
-		m_itemSlotCount = iSlots - t - 4;
+		m_itemSlotCount = iSlots - partySlotCount - 4;
 		if( m_itemSlotCount < 0 )
 			m_itemSlotCount = 0;
 		int iHorizontalGap = ( m_viewRect.width - ( iScroll * m_iconWidth ) ) / 2;
@@ -2373,7 +2373,7 @@ public class Game
 		m_slotRects = new Rectangle[iSlots];
 		for( int i = 0; i < m_slotRects.Length; i ++ )
 		{
-			m_slotRects[i].y = a - m_iconHeight - iVerticalGap;
+			m_slotRects[i].y = viewHeight - m_iconHeight - iVerticalGap;
 			m_slotRects[i].height = m_iconHeight;
 		}
 		m_slotRects[0].x = iHorizontalGap;
@@ -2418,13 +2418,13 @@ public class Game
 
 	public void SetObjVisible( string uidScene, string uidObj, bool visible )
 	{
-		Obj mk = FindObj( uidObj );
-		if( mk == null )
+		Obj obj = FindObj( uidObj );
+		if( obj == null )
 			return;
 
 		if( visible == false )
 		{
-			if( m_heldItem == mk )
+			if( m_heldItem == obj )
 				m_heldItem = null;
 		}
 		
@@ -2432,7 +2432,7 @@ public class Game
 		{
 			for( int j = 0; j < m_scenes[i].m_objs.Length; j ++ )
 			{
-				if( m_scenes[i].m_objs[j].m_obj == mk )
+				if( m_scenes[i].m_objs[j].m_obj == obj )
 				{
 					// The overlap state of every scene placement of the object is cleared before
 					// the one in the given scene is set to 1.
@@ -2445,21 +2445,21 @@ public class Game
 		if( visible == false )
 			return;
 		
-		if( mk.m_isKilled )
+		if( obj.m_isKilled )
 			return;
 
-		if( mk.FindOwner() != null && mk.FindOwner().IsBuiltIn() == false )
+		if( obj.FindOwner() != null && obj.FindOwner().IsBuiltIn() == false )
 			return;
 
-		Scene ms = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
-		if( ms != null )
+		Scene scene = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
+		if( scene != null )
 		{
-			SceneObj so = ms.FindSceneObj( uidObj );
-			if( so != null )
+			SceneObj sceneObj = scene.FindSceneObj( uidObj );
+			if( sceneObj != null )
 			{
-				so.m_visibility = 1;
-				if( mk.FindOwner() != null )
-					mk.FindOwner().RemoveItem( mk );
+				sceneObj.m_visibility = 1;
+				if( obj.FindOwner() != null )
+					obj.FindOwner().RemoveItem( obj );
 			}
 		}
 	}
@@ -2468,30 +2468,30 @@ public class Game
 	{
 		if( uidObj == string.Empty )
 			return null;
-		Scene ms = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
-		if( ms == null )
+		Scene scene = uidScene == string.Empty ? GetCurrentScene() : FindScene( uidScene );
+		if( scene == null )
 			return null;
-		return ms.FindSceneObj( uidObj );
+		return scene.FindSceneObj( uidObj );
 	}
 
 	public void StartDialog( string uid, int idSentence )
 	{
 		QuitDialog();
-		Dialog d = FindDialog( uid );
-		if( d == null )
+		Dialog dialog = FindDialog( uid );
+		if( dialog == null )
 			return;
 		
-		m_menuDialog.m_sentence = d.FindSentence( idSentence );
+		m_menuDialog.m_sentence = dialog.FindSentence( idSentence );
 		if( m_menuDialog.m_sentence == null )
-			m_menuDialog.m_sentence = d.m_root;
-		if( m_menuDialog.m_sentence == d.m_root && d.m_root.CountShownChoices() == 0 && d.m_openingIds.Length > 0 )
+			m_menuDialog.m_sentence = dialog.m_root;
+		if( m_menuDialog.m_sentence == dialog.m_root && dialog.m_root.CountShownChoices() == 0 && dialog.m_openingIds.Length > 0 )
 		{
 			// choosePreset
-			int sId = d.m_openingIds[G.Random(d.m_openingIds.Length)];
-			m_menuDialog.m_sentence = d.FindSentence(sId);
+			int sentenceId = dialog.m_openingIds[G.Random(dialog.m_openingIds.Length)];
+			m_menuDialog.m_sentence = dialog.FindSentence(sentenceId);
 		}
 		m_menuDialog.m_dialogsStarted ++;
-		m_menuDialog.m_dialog = d;
+		m_menuDialog.m_dialog = dialog;
 		m_menuDialog.m_dialog.m_onStart.Run();
 		m_menuDialog.Next(m_menuDialog.m_sentence, true, true);
 	}
@@ -2510,10 +2510,10 @@ public class Game
 
 	public bool IsBoxStarted( int id )
 	{
-		Box ab = m_scenario.FindBox( id );
-		if( ab == null )
+		Box box = m_scenario.FindBox( id );
+		if( box == null )
 			return false;
-		return ab.m_isResolved;
+		return box.m_isResolved;
 	}
 
 	public void AddTaker( Obj obj )
@@ -2539,24 +2539,24 @@ public class Game
 		if( G.Game.m_viewRect.Contains( xView, yView ) == false )
 			return null;
 		
-		Player x = GetCurrentPlayer();
+		Player current = GetCurrentPlayer();
 		Player mainPlayer = null;
 		for( int i = 0; i < m_party.Length; i ++ )
 		{
-			if( m_party[i] == x )
+			if( m_party[i] == current )
 			{
-				mainPlayer = x;
+				mainPlayer = current;
 				break;
 			}
 		}
 		
-		int j = m_itemSlotCount + 2;
+		int slot = m_itemSlotCount + 2;
 		for( int i = 0; i < m_party.Length; i ++ )
 		{
 			if( m_party[i] == mainPlayer )
 				continue;
-			Rectangle k = m_slotRects[j++];
-			if( k.Contains( xView, yView ) == true )
+			Rectangle slotRect = m_slotRects[slot++];
+			if( slotRect.Contains( xView, yView ) == true )
 				return m_party[i];
 		}
 		return null;
@@ -2599,18 +2599,18 @@ public class Game
 		Scene scene = GetCurrentScene();
 		Player player = GetCurrentPlayer();
 		m_eventSubObj = subObj;
-		bool ea = false;
+		bool handled = false;
 		// The combine event stops at the first handler that takes it: scene, then objects, then
 		// the player.
-		if( scene != null && scene.FireEvent( 5, objA.m_uid, objB.m_uid, ea, twice, null ) == true )
-			ea = true;
-		if( ea == false )
+		if( scene != null && scene.FireEvent( 5, objA.m_uid, objB.m_uid, handled, twice, null ) == true )
+			handled = true;
+		if( handled == false )
 			for( int i = 0; i < m_objs.Length; i ++ )
-				if( m_objs[i].FireEvent( 5, objA.m_uid, objB.m_uid, ea, twice ) == true )
-					ea = true;
+				if( m_objs[i].FireEvent( 5, objA.m_uid, objB.m_uid, handled, twice ) == true )
+					handled = true;
 
-		if( ea == false && player != null && player.FireEvent( 5, objA.m_uid, objB.m_uid, ea, twice ) == true )
-			ea = true;
+		if( handled == false && player != null && player.FireEvent( 5, objA.m_uid, objB.m_uid, handled, twice ) == true )
+			handled = true;
 		m_eventSubObj = null;
 	}
 
@@ -2872,11 +2872,11 @@ public class Game
 			{
 				if( scene != null && m_menuDialog.IsOpen() == false )
 				{
-					SceneObj so = scene.FindSceneObjAt( m_sceneX, m_sceneY, m_heldItem == null );
-					if( so != null )
+					SceneObj sceneObj = scene.FindSceneObjAt( m_sceneX, m_sceneY, m_heldItem == null );
+					if( sceneObj != null )
 					{
-						objHov = so.m_obj;
-						subObjHov = scene.FindSubObjAt( so, m_sceneX, m_sceneY );
+						objHov = sceneObj.m_obj;
+						subObjHov = scene.FindSubObjAt( sceneObj, m_sceneX, m_sceneY );
 					}
 				}
 				
@@ -2940,25 +2940,25 @@ public class Game
 		}
 		else
 		{
-			bool has = false;
+			bool hasTarget = false;
 			door = null;
 			if( objHov != null && objHov != m_heldItem )
 			{
-				has = true;
+				hasTarget = true;
 				commandText =
 					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else if( label != null )
 			{
-				has = true;
+				hasTarget = true;
 				commandText =
 					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText() + " « " + commandText + " »";
 			}
 			else if( playerHov != null )
 			{
-				has = true;
+				hasTarget = true;
 				commandText =
 					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText() + " « " + commandText + " »";
@@ -2968,7 +2968,7 @@ public class Game
 					Localization.UseVerb.GetText() + " « " + m_heldItem.m_title.GetText() + " » " +
 					Localization.UsePreposition.GetText();
 			
-			if( has == true )
+			if( hasTarget == true )
 			{
 				if( m_heldItem.m_hoverIcon == null )
 				{
@@ -2976,13 +2976,13 @@ public class Game
 					toolRect = m_heldItem.m_icon.m_rect;
 					toolRect.x += toolRect.width / 2;
 					toolRect.y += toolRect.height / 2;
-					float znv = 1f - Mathf.Sin( m_time * 5 ) * 0.05f;
-					int v = ( int )( toolRect.width * znv );
-					int b = ( int )( toolRect.height * znv );
-					toolRect.x -= v / 2;
-					toolRect.y -= b / 2;
-					toolRect.width = v;
-					toolRect.height = b;
+					float scale = 1f - Mathf.Sin( m_time * 5 ) * 0.05f;
+					int width = ( int )( toolRect.width * scale );
+					int height = ( int )( toolRect.height * scale );
+					toolRect.x -= width / 2;
+					toolRect.y -= height / 2;
+					toolRect.width = width;
+					toolRect.height = height;
 				}
 				else
 				{
@@ -3039,13 +3039,13 @@ public class Game
 		// holds black for m_fadeBlackDuration, and 4 clears over m_fadeClearDuration and sends EXIT.
 		case 1:
 			{
-				float t = m_fadeDarkenDuration;
+				float duration = m_fadeDarkenDuration;
 				m_fadeElapsed += m_deltaTime;
-				if( m_fadeElapsed >= t )
-					m_fadeElapsed = t;
-				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, G.Ease(m_fadeElapsed / t, 0.0f, 1.0f, true, true ) );
+				if( m_fadeElapsed >= duration )
+					m_fadeElapsed = duration;
+				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, G.Ease(m_fadeElapsed / duration, 0.0f, 1.0f, true, true ) );
 				G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
-				if( m_fadeElapsed == t)
+				if( m_fadeElapsed == duration)
 				{
 					m_fade ++;
 					m_fadeElapsed = 0;
@@ -3085,13 +3085,13 @@ public class Game
 			}
 		case 3:
 			{
-				float t = m_fadeBlackDuration;
+				float duration = m_fadeBlackDuration;
 				m_fadeElapsed += m_deltaTime;
-				if( m_fadeElapsed >= t )
-					m_fadeElapsed = t;
+				if( m_fadeElapsed >= duration )
+					m_fadeElapsed = duration;
 				G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1.0f );
 				G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
-				if( m_fadeElapsed == t)
+				if( m_fadeElapsed == duration)
 				{
 					m_fade ++;
 					m_fadeElapsed = 0;
@@ -3100,9 +3100,9 @@ public class Game
 			}
 		case 4:
 			{
-				float t = m_fadeClearDuration;
+				float duration = m_fadeClearDuration;
 				m_fadeElapsed += m_deltaTime;
-				if( m_fadeElapsed >= t)
+				if( m_fadeElapsed >= duration)
 				{
 					m_fade = 0;
 					if( scene != null && m_fadeSwitchesScene == false )
@@ -3112,7 +3112,7 @@ public class Game
 				}
 				else
 				{
-					G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1 - G.Ease(m_fadeElapsed / t, 0.0f, 1.0f, true, true ) );
+					G.FadeMaterial.color = new Color( 0.0f, 0.0f, 0.0f, 1 - G.Ease(m_fadeElapsed / duration, 0.0f, 1.0f, true, true ) );
 					G.Device.Draw( G.FadeMaterial, m_viewRect, 1.0f);
 				}
 				break; 
@@ -3164,9 +3164,9 @@ public class Game
 				m_musicFadeElapsed += m_deltaTime;
 				if( m_musicFadeElapsed >= m_musicFadeDuration )
 					m_musicFadeElapsed = m_musicFadeDuration;
-				float copyval = m_musicFadeElapsed / m_musicFadeDuration;
-				float newval = m_musicFadeFrom + ( m_musicFadeTo - m_musicFadeFrom ) * copyval;
-				m_playingMusic.SetVolume( newval );
+				float progress = m_musicFadeElapsed / m_musicFadeDuration;
+				float volume = m_musicFadeFrom + ( m_musicFadeTo - m_musicFadeFrom ) * progress;
+				m_playingMusic.SetVolume( volume );
 				if( m_musicFadeElapsed == m_musicFadeDuration )
 				{
 					// Mode 1 fades out to silence and stops the music; mode 2 only ends at the
