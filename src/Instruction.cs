@@ -403,22 +403,22 @@ public class Instruction
 		{
 			return false;
 		}
-		Variable variable = G.Game.FindVariable(m_arguments[0]);
-		Variable variable2 = G.Game.FindVariable(m_arguments[1]);
-		if (variable2 == null)
+		Variable target = G.Game.FindVariable(m_arguments[0]);
+		Variable source = G.Game.FindVariable(m_arguments[1]);
+		if (source == null)
 		{
 			return false;
 		}
-		if (variable == null)
+		if (target == null)
 		{
-			Variable variable3 = new Variable();
-			variable3.m_name = m_arguments[0];
-			variable3.m_value = variable2.m_value;
-			G.Game.m_variableByName.Add(variable3.m_name, variable3);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = source.m_value;
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
-			variable.m_value = variable2.m_value;
+			target.m_value = source.m_value;
 		}
 		return true;
 	}
@@ -436,10 +436,10 @@ public class Instruction
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = m_arguments[1];
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = m_arguments[1];
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
@@ -497,14 +497,14 @@ public class Instruction
 		}
 		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
+			Variable other = G.Game.FindVariable(m_arguments[i]);
 			// The first listed name that does not exist ends the whole test as false, even if a
 			// later variable would have matched.
-			if (variable2 == null)
+			if (other == null)
 			{
 				return false;
 			}
-			if (variable.m_value == variable2.m_value)
+			if (variable.m_value == other.m_value)
 			{
 				return true;
 			}
@@ -530,12 +530,12 @@ public class Instruction
 		}
 		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
-			if (variable2 == null)
+			Variable other = G.Game.FindVariable(m_arguments[i]);
+			if (other == null)
 			{
 				return false;
 			}
-			if (int.Parse(variable.m_value) < int.Parse(variable2.m_value))
+			if (int.Parse(variable.m_value) < int.Parse(other.m_value))
 			{
 				return true;
 			}
@@ -556,12 +556,12 @@ public class Instruction
 		}
 		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
-			if (variable2 == null)
+			Variable other = G.Game.FindVariable(m_arguments[i]);
+			if (other == null)
 			{
 				return false;
 			}
-			if (int.Parse(variable.m_value) <= int.Parse(variable2.m_value))
+			if (int.Parse(variable.m_value) <= int.Parse(other.m_value))
 			{
 				return true;
 			}
@@ -582,12 +582,12 @@ public class Instruction
 		}
 		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
-			if (variable2 == null)
+			Variable other = G.Game.FindVariable(m_arguments[i]);
+			if (other == null)
 			{
 				return false;
 			}
-			if (int.Parse(variable.m_value) > int.Parse(variable2.m_value))
+			if (int.Parse(variable.m_value) > int.Parse(other.m_value))
 			{
 				return true;
 			}
@@ -608,12 +608,12 @@ public class Instruction
 		}
 		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			Variable variable2 = G.Game.FindVariable(m_arguments[i]);
-			if (variable2 == null)
+			Variable other = G.Game.FindVariable(m_arguments[i]);
+			if (other == null)
 			{
 				return false;
 			}
-			if (int.Parse(variable.m_value) >= int.Parse(variable2.m_value))
+			if (int.Parse(variable.m_value) >= int.Parse(other.m_value))
 			{
 				return true;
 			}
@@ -631,18 +631,18 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = G.Random(int.Parse(m_arguments[1]), int.Parse(m_arguments[2])).ToString();
+		string value = G.Random(int.Parse(m_arguments[1]), int.Parse(m_arguments[2])).ToString();
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = text;
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = value;
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
-			variable.m_value = text;
+			variable.m_value = value;
 		}
 		return true;
 	}
@@ -661,10 +661,10 @@ public class Instruction
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = m_arguments[1];
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = m_arguments[1];
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
@@ -683,10 +683,10 @@ public class Instruction
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = m_arguments[1];
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = m_arguments[1];
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
@@ -704,10 +704,10 @@ public class Instruction
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = m_arguments[1];
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = m_arguments[1];
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
@@ -725,10 +725,10 @@ public class Instruction
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = m_arguments[1];
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = m_arguments[1];
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
@@ -748,10 +748,10 @@ public class Instruction
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = m_arguments[1];
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = m_arguments[1];
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
@@ -773,10 +773,10 @@ public class Instruction
 		Variable variable = G.Game.FindVariable(m_arguments[0]);
 		if (variable == null)
 		{
-			Variable variable2 = new Variable();
-			variable2.m_name = m_arguments[0];
-			variable2.m_value = m_arguments[1];
-			G.Game.m_variableByName.Add(variable2.m_name, variable2);
+			Variable newVariable = new Variable();
+			newVariable.m_name = m_arguments[0];
+			newVariable.m_value = m_arguments[1];
+			G.Game.m_variableByName.Add(newVariable.m_name, newVariable);
 		}
 		else
 		{
@@ -822,36 +822,36 @@ public class Instruction
 			// Builds a comma-separated list of the ids of prerequisite boxes that are not
 			// resolved. The list is written to both logs so a failing script shows what blocks the
 			// box.
-			string text = string.Empty;
+			string openIds = string.Empty;
 			for (int i = 0; i < box.m_waitsOn.Length; i++)
 			{
 				if (!box.m_waitsOn[i].m_isResolved)
 				{
-					text = text + box.m_waitsOn[i].m_id + ",";
+					openIds = openIds + box.m_waitsOn[i].m_id + ",";
 				}
 			}
-			string text2 = "destiny failed (box not started) #" + box.m_id + "/" + text;
-			G.Log(text2);
-			G.Game.Log(text2);
+			string logLine = "destiny failed (box not started) #" + box.m_id + "/" + openIds;
+			G.Log(logLine);
+			G.Game.Log(logLine);
 			return false;
 		}
 		G.Game.Log("destiny ok #" + box.m_id);
-		Box box2 = null;
+		Box outcome = null;
 		if (m_arguments.Length > 1)
 		{
-			box2 = G.Game.m_scenario.FindBox(int.Parse(m_arguments[1]));
+			outcome = G.Game.m_scenario.FindBox(int.Parse(m_arguments[1]));
 		}
 		// With no explicit outcome id, or one that does not exist, an outcome is picked at random
 		// from the box's current candidates. An empty candidate list would make the index out of
 		// range.
-		if (box2 == null)
+		if (outcome == null)
 		{
-			box2 = box.m_nextBoxes[G.Random(box.m_nextBoxes.Length)];
+			outcome = box.m_nextBoxes[G.Random(box.m_nextBoxes.Length)];
 		}
 		// Resolve is called before m_nextBoxes is replaced, so it still sees the full candidate list.
 		box.Resolve();
 		box.m_nextBoxes = new Box[1];
-		box.m_nextBoxes[0] = box2;
+		box.m_nextBoxes[0] = outcome;
 		return true;
 	}
 
@@ -948,12 +948,12 @@ public class Instruction
 		{
 			return G.Game.m_cinematicPlayer.Play(cinematic);
 		}
-		bool flag = m_script.IsBoxInactive();
+		bool isBoxInactive = m_script.IsBoxInactive();
 		// With no duration, or when IsBoxInactive reports false, the switch happens at once. Otherwise a
 		// fade is started and the scene changes when it reaches its midpoint.
-		if (m_arguments.Length == 0 || !flag)
+		if (m_arguments.Length == 0 || !isBoxInactive)
 		{
-			G.Game.ChangeScene(m_sceneUids[0], flag, false);
+			G.Game.ChangeScene(m_sceneUids[0], isBoxInactive, false);
 		}
 		else
 		{
@@ -989,8 +989,8 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length != 1) ? int.Parse(m_arguments[1]) : 0);
-		Delay delay = new Delay(1, (float)num / 1000f, m_arguments[0]);
+		int milliseconds = ((m_arguments.Length != 1) ? int.Parse(m_arguments[1]) : 0);
+		Delay delay = new Delay(1, (float)milliseconds / 1000f, m_arguments[0]);
 		scene.m_delays.Add(delay);
 		return true;
 	}
@@ -1058,10 +1058,10 @@ public class Instruction
 		}
 		// Zoom is a percentage, so 200 gives 2.0. Anything outside 100 to 400, or no zoom given,
 		// keeps the current zoom.
-		float num = ((m_arguments.Length < 3) ? 0f : ((float)int.Parse(m_arguments[2]) / 100f));
-		if (num < 1f || num > 4f)
+		float zoom = ((m_arguments.Length < 3) ? 0f : ((float)int.Parse(m_arguments[2]) / 100f));
+		if (zoom < 1f || zoom > 4f)
 		{
-			num = scene.m_zoom;
+			zoom = scene.m_zoom;
 		}
 		scene.m_isTrackingShot = true;
 		scene.m_trackingScrollFrom = scene.m_scroll;
@@ -1069,7 +1069,7 @@ public class Instruction
 		// stored, so the shot blends from wherever the view is now.
 		scene.m_trackingScrollTo = scene.CentreScrollOn(sceneObj.GetPixelX(), false);
 		scene.m_trackingZoomFrom = scene.m_zoom;
-		scene.m_trackingZoomTo = num;
+		scene.m_trackingZoomTo = zoom;
 		scene.m_trackingShotName = (string)m_arguments[0].Clone();
 		scene.m_trackingShotDuration = ((m_arguments.Length < 2) ? 0f : ((float)int.Parse(m_arguments[1]) / 1000f));
 		scene.m_trackingShotElapsed = 0f;
@@ -1142,44 +1142,44 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = -1;
+		int slot = -1;
 		switch (m_arguments[0])
 		{
 		case "A":
-			num = 0;
+			slot = 0;
 			break;
 		case "B":
-			num = 1;
+			slot = 1;
 			break;
 		case "C":
-			num = 2;
+			slot = 2;
 			break;
 		case "D":
-			num = 3;
+			slot = 3;
 			break;
 		default:
 			return false;
 		}
-		if (scene.m_maskLayers[num] == null)
+		if (scene.m_maskLayers[slot] == null)
 		{
 			return false;
 		}
 		// The fade time is in milliseconds. A zero time, or a scene that is not on screen, applies
 		// the change at once so no fade is left pending on an inactive scene.
-		float num2 = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
-		if (num2 == 0f || scene != G.Game.GetCurrentScene())
+		float duration = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
+		if (duration == 0f || scene != G.Game.GetCurrentScene())
 		{
-			scene.m_maskLayers[num].SetVisible(true);
-			scene.m_maskFadeDirections[num] = 0f;
+			scene.m_maskLayers[slot].SetVisible(true);
+			scene.m_maskFadeDirections[slot] = 0f;
 		}
 		else
 		{
-			scene.m_maskLayers[num].SetVisible(true);
+			scene.m_maskLayers[slot].SetVisible(true);
 			// m_maskFadeDirections holds the fade direction: 1 fades in, -1 fades out, 0 means no fade. m_maskFadeElapsed is
 			// the elapsed time and m_maskFadeDurations the total time.
-			scene.m_maskFadeDirections[num] = 1f;
-			scene.m_maskFadeElapsed[num] = 0f;
-			scene.m_maskFadeDurations[num] = num2;
+			scene.m_maskFadeDirections[slot] = 1f;
+			scene.m_maskFadeElapsed[slot] = 0f;
+			scene.m_maskFadeDurations[slot] = duration;
 		}
 		return true;
 	}
@@ -1195,41 +1195,41 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = -1;
+		int slot = -1;
 		switch (m_arguments[0])
 		{
 		case "A":
-			num = 0;
+			slot = 0;
 			break;
 		case "B":
-			num = 1;
+			slot = 1;
 			break;
 		case "C":
-			num = 2;
+			slot = 2;
 			break;
 		case "D":
-			num = 3;
+			slot = 3;
 			break;
 		default:
 			return false;
 		}
-		if (scene.m_maskLayers[num] == null)
+		if (scene.m_maskLayers[slot] == null)
 		{
 			return false;
 		}
-		float num2 = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
-		if (num2 == 0f || scene != G.Game.GetCurrentScene())
+		float duration = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
+		if (duration == 0f || scene != G.Game.GetCurrentScene())
 		{
-			scene.m_maskLayers[num].SetVisible(false);
-			scene.m_maskFadeDirections[num] = 0f;
+			scene.m_maskLayers[slot].SetVisible(false);
+			scene.m_maskFadeDirections[slot] = 0f;
 		}
 		else
 		{
 			// When fading out, the mask stays shown. Only the direction is set, so it remains
 			// visible until the fade completes.
-			scene.m_maskFadeDirections[num] = -1f;
-			scene.m_maskFadeElapsed[num] = 0f;
-			scene.m_maskFadeDurations[num] = num2;
+			scene.m_maskFadeDirections[slot] = -1f;
+			scene.m_maskFadeElapsed[slot] = 0f;
+			scene.m_maskFadeDurations[slot] = duration;
 		}
 		return true;
 	}
@@ -1245,32 +1245,32 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = -1;
+		int slot = -1;
 		switch (m_arguments[0])
 		{
 		case "A":
-			num = 0;
+			slot = 0;
 			break;
 		case "B":
-			num = 1;
+			slot = 1;
 			break;
 		case "C":
-			num = 2;
+			slot = 2;
 			break;
 		case "D":
-			num = 3;
+			slot = 3;
 			break;
 		default:
 			return false;
 		}
-		if (scene.m_maskLayers[num] == null)
+		if (scene.m_maskLayers[slot] == null)
 		{
 			return false;
 		}
 		// Opacity is a percentage clamped by G.Clamp. With no value the opacity is full (1). For
 		// example, 50 gives 0.5.
-		float num2 = ((m_arguments.Length != 1) ? G.Clamp((float)int.Parse(m_arguments[1]) / 100f) : 1f);
-		scene.m_maskOpacities[num] = num2;
+		float opacity = ((m_arguments.Length != 1) ? G.Clamp((float)int.Parse(m_arguments[1]) / 100f) : 1f);
+		scene.m_maskOpacities[slot] = opacity;
 		return true;
 	}
 
@@ -1336,32 +1336,32 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = -1;
+		int slot = -1;
 		switch (m_arguments[0])
 		{
 		case "A":
-			num = 0;
+			slot = 0;
 			break;
 		case "B":
-			num = 1;
+			slot = 1;
 			break;
 		case "C":
-			num = 2;
+			slot = 2;
 			break;
 		case "D":
-			num = 3;
+			slot = 3;
 			break;
 		default:
 			return false;
 		}
-		if (scene.m_maskEffects[num] != null)
+		if (scene.m_maskEffects[slot] != null)
 		{
-			scene.m_maskEffects[num].UnloadContent();
+			scene.m_maskEffects[slot].UnloadContent();
 		}
-		scene.m_maskEffects[num] = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultMaskEffects[num]);
-		if (scene.m_maskEffects[num] != null)
+		scene.m_maskEffects[slot] = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultMaskEffects[slot]);
+		if (scene.m_maskEffects[slot] != null)
 		{
-			scene.m_maskEffects[num].LoadContent();
+			scene.m_maskEffects[slot].LoadContent();
 		}
 		return true;
 	}
@@ -1380,26 +1380,26 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = -1;
+		int slot = -1;
 		switch (m_arguments[0])
 		{
 		case "A":
-			num = 0;
+			slot = 0;
 			break;
 		case "B":
-			num = 1;
+			slot = 1;
 			break;
 		default:
 			return false;
 		}
-		if (scene.m_farEffects[num] != null)
+		if (scene.m_farEffects[slot] != null)
 		{
-			scene.m_farEffects[num].UnloadContent();
+			scene.m_farEffects[slot].UnloadContent();
 		}
-		scene.m_farEffects[num] = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultFarEffects[num]);
-		if (scene.m_farEffects[num] != null)
+		scene.m_farEffects[slot] = ((m_effectUids.Length != 0) ? G.Game.FindEffect(m_effectUids[0]) : scene.m_defaultFarEffects[slot]);
+		if (scene.m_farEffects[slot] != null)
 		{
-			scene.m_farEffects[num].LoadContent();
+			scene.m_farEffects[slot].LoadContent();
 		}
 		return true;
 	}
@@ -1536,29 +1536,29 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = ((m_arguments.Length < 2) ? string.Empty : m_arguments[1]);
+		string stateName = ((m_arguments.Length < 2) ? string.Empty : m_arguments[1]);
 		// An empty state name means the goal's first state.
-		if (text == string.Empty && goal.States.Length != 0)
+		if (stateName == string.Empty && goal.States.Length != 0)
 		{
-			text = goal.States[0].Name;
+			stateName = goal.States[0].Name;
 		}
-		int num = goal.FindState(text);
-		if (num == -1)
+		int stateIndex = goal.FindState(stateName);
+		if (stateIndex == -1)
 		{
 			return false;
 		}
 		// The optional delay is in milliseconds. Zero changes state now. Otherwise a type-2 Delay
 		// records the state the goal was in and the target state, for the scene to apply later.
-		int num2 = ((m_arguments.Length < 3) ? 0 : int.Parse(m_arguments[2]));
-		if (num2 == 0)
+		int milliseconds = ((m_arguments.Length < 3) ? 0 : int.Parse(m_arguments[2]));
+		if (milliseconds == 0)
 		{
-			goal.SetState(num);
+			goal.SetState(stateIndex);
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num2 / 1000f, goal.Name);
+			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
-			delay.m_toState = num;
+			delay.m_toState = stateIndex;
 			scene.m_delays.Add(delay);
 		}
 		return true;
@@ -1580,14 +1580,14 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
-		if (num == 0)
+		int milliseconds = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
+		if (milliseconds == 0)
 		{
 			goal.SetState(0);
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			delay.m_toState = 0;
 			scene.m_delays.Add(delay);
@@ -1611,15 +1611,15 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
-		if (num == 0)
+		int milliseconds = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
+		if (milliseconds == 0)
 		{
 			// The last state index is the count from Count minus 1.
 			goal.SetState(goal.Count() - 1);
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			delay.m_toState = goal.Count() - 1;
 			scene.m_delays.Add(delay);
@@ -1643,14 +1643,14 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
-		if (num == 0)
+		int milliseconds = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
+		if (milliseconds == 0)
 		{
 			goal.Next();
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			// A delayed "next" past the last state stores -1 as its target instead of an index
 			// past the end. A delayed "prev" before the first state does the same.
@@ -1676,14 +1676,14 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
-		if (num == 0)
+		int milliseconds = ((m_arguments.Length < 2) ? 0 : int.Parse(m_arguments[1]));
+		if (milliseconds == 0)
 		{
 			goal.Previous();
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)num / 1000f, goal.Name);
+			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			delay.m_toState = ((goal.StateIndex - 1 < 0) ? (-1) : (goal.StateIndex - 1));
 			scene.m_delays.Add(delay);
@@ -1709,8 +1709,8 @@ public class Instruction
 		}
 		for (int i = 1; i < m_arguments.Length; i++)
 		{
-			int num = goal.FindState(m_arguments[i]);
-			if (goal.StateIndex == num)
+			int stateIndex = goal.FindState(m_arguments[i]);
+			if (goal.StateIndex == stateIndex)
 			{
 				return true;
 			}
@@ -1763,8 +1763,8 @@ public class Instruction
 		}
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = m_objUids[i];
-			Obj obj = G.Game.FindObj(text);
+			string objUid = m_objUids[i];
+			Obj obj = G.Game.FindObj(objUid);
 			if (obj != null && obj.m_isKilled)
 			{
 				obj.m_isKilled = false;
@@ -1788,8 +1788,8 @@ public class Instruction
 		}
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = m_objUids[i];
-			Obj obj = G.Game.FindObj(text);
+			string objUid = m_objUids[i];
+			Obj obj = G.Game.FindObj(objUid);
 			if (obj != null && obj.m_isKilled)
 			{
 				obj.m_isKilled = false;
@@ -1808,8 +1808,8 @@ public class Instruction
 		}
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = m_objUids[i];
-			Obj obj = G.Game.FindObj(text);
+			string objUid = m_objUids[i];
+			Obj obj = G.Game.FindObj(objUid);
 			if (obj != null && !obj.m_isKilled)
 			{
 				obj.m_isKilled = true;
@@ -1830,9 +1830,9 @@ public class Instruction
 		}
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			string text = m_objUids[i];
-			G.Game.SetObjVisible(string.Empty, text, false);
-			Obj obj = G.Game.FindObj(text);
+			string objUid = m_objUids[i];
+			G.Game.SetObjVisible(string.Empty, objUid, false);
+			Obj obj = G.Game.FindObj(objUid);
 			if (obj != null && !obj.m_isKilled)
 			{
 				obj.m_isKilled = true;
@@ -1853,12 +1853,12 @@ public class Instruction
 			return false;
 		}
 		string flag = ((m_arguments.Length != 0) ? m_arguments[0] : string.Empty);
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
-			SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 			if (sceneObj != null)
 			{
 				sceneObj.m_flag = flag;
@@ -1876,12 +1876,12 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
-			SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 			if (sceneObj == null)
 			{
 				continue;
@@ -1906,28 +1906,28 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "STOP");
-		string text2 = ((m_arguments.Length >= 2 && !(m_arguments[1] == string.Empty)) ? m_arguments[1] : "TALK");
-		string text3 = ((m_arguments.Length >= 3 && !(m_arguments[2] == string.Empty)) ? m_arguments[2] : "WALK");
-		string scene = string.Empty;
+		string stopAnim = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "STOP");
+		string talkAnim = ((m_arguments.Length >= 2 && !(m_arguments[1] == string.Empty)) ? m_arguments[1] : "TALK");
+		string walkAnim = ((m_arguments.Length >= 3 && !(m_arguments[2] == string.Empty)) ? m_arguments[2] : "WALK");
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
-			if (scene2 == null)
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			Scene scene = ((sceneName == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(sceneName));
+			if (scene == null)
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.FindSceneObj(objName);
+			SceneObj sceneObj = scene.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldStop = sceneObj.m_stopAnim;
 				string oldTalk = sceneObj.m_talkAnim;
 				string oldWalk = sceneObj.m_walkAnim;
-				sceneObj.m_stopAnim = text;
-				sceneObj.m_talkAnim = text2;
-				sceneObj.m_walkAnim = text3;
+				sceneObj.m_stopAnim = stopAnim;
+				sceneObj.m_talkAnim = talkAnim;
+				sceneObj.m_walkAnim = walkAnim;
 				// The animation is replaced only if the object is not held by a pending message
 				// (m_message) and is currently playing the default that just changed. Otherwise the new
 				// default takes effect the next time the object falls back to it.
@@ -1957,22 +1957,22 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "STOP");
-		string scene = string.Empty;
+		string stopAnim = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "STOP");
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
-			if (scene2 == null)
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			Scene scene = ((sceneName == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(sceneName));
+			if (scene == null)
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.FindSceneObj(objName);
+			SceneObj sceneObj = scene.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldStop = sceneObj.m_stopAnim;
-				sceneObj.m_stopAnim = text;
+				sceneObj.m_stopAnim = stopAnim;
 				if (sceneObj.m_message == null && sceneObj.m_anim != null && sceneObj.m_anim.m_name == oldStop && sceneObj.m_stopAnim != oldStop)
 				{
 					sceneObj.SetAnim(sceneObj.m_stopAnim);
@@ -1988,22 +1988,22 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "WALK");
-		string scene = string.Empty;
+		string walkAnim = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "WALK");
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
-			if (scene2 == null)
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			Scene scene = ((sceneName == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(sceneName));
+			if (scene == null)
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.FindSceneObj(objName);
+			SceneObj sceneObj = scene.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldWalk = sceneObj.m_walkAnim;
-				sceneObj.m_walkAnim = text;
+				sceneObj.m_walkAnim = walkAnim;
 				if (sceneObj.m_message == null && sceneObj.m_anim != null && sceneObj.m_anim.m_name == oldWalk && sceneObj.m_walkAnim != oldWalk)
 				{
 					sceneObj.SetAnim(sceneObj.m_walkAnim);
@@ -2019,22 +2019,22 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "TALK");
-		string scene = string.Empty;
+		string talkAnim = ((m_arguments.Length >= 1 && !(m_arguments[0] == string.Empty)) ? m_arguments[0] : "TALK");
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
-			Scene scene2 = ((scene == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(scene));
-			if (scene2 == null)
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			Scene scene = ((sceneName == string.Empty) ? G.Game.GetCurrentScene() : G.Game.FindScene(sceneName));
+			if (scene == null)
 			{
 				continue;
 			}
-			SceneObj sceneObj = scene2.FindSceneObj(objName);
+			SceneObj sceneObj = scene.FindSceneObj(objName);
 			if (sceneObj != null)
 			{
 				string oldTalk = sceneObj.m_talkAnim;
-				sceneObj.m_talkAnim = text;
+				sceneObj.m_talkAnim = talkAnim;
 				if (sceneObj.m_message == null && sceneObj.m_anim != null && sceneObj.m_anim.m_name == oldTalk && sceneObj.m_talkAnim != oldTalk)
 				{
 					sceneObj.SetAnim(sceneObj.m_talkAnim);
@@ -2050,12 +2050,12 @@ public class Instruction
 		{
 			return false;
 		}
-		string scene = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
-			G.Game.SetObjVisible(scene, objName, true);
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			G.Game.SetObjVisible(sceneName, objName, true);
 		}
 		return true;
 	}
@@ -2066,12 +2066,12 @@ public class Instruction
 		{
 			return false;
 		}
-		string scene = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
-			G.Game.SetObjVisible(scene, objName, false);
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			G.Game.SetObjVisible(sceneName, objName, false);
 		}
 		return true;
 	}
@@ -2082,12 +2082,12 @@ public class Instruction
 	/// </summary>
 	public bool RunIsVisible()
 	{
-		string scene = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref scene, ref objName);
-			SceneObj sceneObj = G.Game.FindSceneObj(scene, objName);
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 			if (sceneObj != null && sceneObj.m_visibility == 1)
 			{
 				return true;
@@ -2105,24 +2105,24 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+		G.SplitSceneObject(m_objUids[0], ref sceneName, ref objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 		if (sceneObj == null || sceneObj.m_paths == null)
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
-		if (num < 0 || num >= 8)
+		int pathIndex = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
+		if (pathIndex < 0 || pathIndex >= 8)
 		{
 			return false;
 		}
-		if (sceneObj.m_paths[num] == null)
+		if (sceneObj.m_paths[pathIndex] == null)
 		{
 			return false;
 		}
-		sceneObj.m_pathIndex = num;
+		sceneObj.m_pathIndex = pathIndex;
 		sceneObj.m_pathPlaying = false;
 		return true;
 	}
@@ -2133,10 +2133,10 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+		G.SplitSceneObject(m_objUids[0], ref sceneName, ref objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
 			return false;
@@ -2157,10 +2157,10 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+		G.SplitSceneObject(m_objUids[0], ref sceneName, ref objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
 			return false;
@@ -2179,10 +2179,10 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+		G.SplitSceneObject(m_objUids[0], ref sceneName, ref objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 		if (sceneObj == null || sceneObj.m_paths == null || sceneObj.m_paths[sceneObj.m_pathIndex] == null)
 		{
 			return false;
@@ -2198,20 +2198,20 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+		G.SplitSceneObject(m_objUids[0], ref sceneName, ref objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
-		if (num < 0 || num >= 8)
+		int sheetIndex = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
+		if (sheetIndex < 0 || sheetIndex >= 8)
 		{
 			return false;
 		}
-		sceneObj.m_sheetIndex = num;
+		sceneObj.m_sheetIndex = sheetIndex;
 		return true;
 	}
 
@@ -2224,18 +2224,18 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
-		G.SplitSceneObject(m_objUids[0], ref text, ref objName);
-		SceneObj sceneObj = G.Game.FindSceneObj(text, objName);
+		G.SplitSceneObject(m_objUids[0], ref sceneName, ref objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 		if (sceneObj == null)
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
-		if (num >= 0)
+		int height = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
+		if (height >= 0)
 		{
-			sceneObj.m_depthOffset = num;
+			sceneObj.m_depthOffset = height;
 		}
 		return true;
 	}
@@ -2314,7 +2314,7 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
+		int maxDistance = ((m_arguments.Length != 0) ? int.Parse(m_arguments[0]) : 0);
 		Scene scene = G.Game.GetCurrentScene();
 		if (scene == null)
 		{
@@ -2325,16 +2325,16 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj2 = scene.FindSceneObj(m_objUids[1]);
-		if (sceneObj2 == null || sceneObj2.m_visibility != 1)
+		SceneObj other = scene.FindSceneObj(m_objUids[1]);
+		if (other == null || other.m_visibility != 1)
 		{
 			return false;
 		}
-		if (Mathf.Abs(sceneObj.GetColumn() - sceneObj2.GetColumn()) > num)
+		if (Mathf.Abs(sceneObj.GetColumn() - other.GetColumn()) > maxDistance)
 		{
 			return false;
 		}
-		if (Mathf.Abs(sceneObj.GetRow() - sceneObj2.GetRow()) > num)
+		if (Mathf.Abs(sceneObj.GetRow() - other.GetRow()) > maxDistance)
 		{
 			return false;
 		}
@@ -2420,23 +2420,23 @@ public class Instruction
 		{
 			return false;
 		}
-		int num = -1;
+		int direction = -1;
 		SceneObj target = ((m_objUids.Length < 2) ? null : scene.FindSceneObj(m_objUids[1]));
 		if (target == null && m_arguments.Length >= 3)
 		{
 			// A direction is read from the third argument only when there is no target object,
 			// since a target decides the facing itself.
-			num = G.ParseDirection(m_arguments[2]);
+			direction = G.ParseDirection(m_arguments[2]);
 		}
 		Goal goal = ((m_arguments.Length < 2) ? null : scene.FindGoal(m_arguments[1]));
 		Dialog dialog = ((m_dialogUids.Length == 1) ? G.Game.FindDialog(m_dialogUids[0]) : null);
 		Message message = null;
-		if ((goal != null && goal.StateIndex != -1) || dialog != null || target != null || num != -1)
+		if ((goal != null && goal.StateIndex != -1) || dialog != null || target != null || direction != -1)
 		{
 			message = new Message();
 			message.m_command = 8;
 			message.m_sceneObj = target;
-			message.m_direction = num;
+			message.m_direction = direction;
 			if (goal != null && goal.StateIndex != -1)
 			{
 				message.m_goal = goal;
@@ -2625,12 +2625,12 @@ public class Instruction
 		{
 			return false;
 		}
-		SceneObj sceneObj2 = scene.FindSceneObj(m_objUids[1]);
-		if (sceneObj2 == null)
+		SceneObj target = scene.FindSceneObj(m_objUids[1]);
+		if (target == null)
 		{
 			return false;
 		}
-		sceneObj.FaceTowards(sceneObj2);
+		sceneObj.FaceTowards(target);
 		return true;
 	}
 
@@ -2808,10 +2808,10 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = animDir.GetName();
+		string dirName = animDir.GetName();
 		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (text == m_arguments[i])
+			if (dirName == m_arguments[i])
 			{
 				return true;
 			}
@@ -2840,10 +2840,10 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = frame.m_index.ToString();
+		string frameText = frame.m_index.ToString();
 		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (text == m_arguments[i])
+			if (frameText == m_arguments[i])
 			{
 				return true;
 			}
@@ -2868,15 +2868,15 @@ public class Instruction
 			return false;
 		}
 		SceneCell sceneCell = ((m_arguments.Length > 1) ? sceneObj.FindCell(m_arguments[1]) : null);
-		bool flag = false;
-		bool flag2 = false;
+		bool keepsAnim = false;
+		bool setsAnim = false;
 		Anim anim = null;
 		if (m_arguments.Length > 2)
 		{
 			anim = sceneObj.m_obj.FindAnim(m_arguments[2]);
 			if (anim != null)
 			{
-				flag = true;
+				keepsAnim = true;
 			}
 		}
 		if (anim == null)
@@ -2885,11 +2885,11 @@ public class Instruction
 		}
 		else
 		{
-			flag2 = true;
+			setsAnim = true;
 		}
 		// Argument order: post name, cell, animation, direction, frame. A frame index of -2 means
 		// no frame was given. A given frame below 0 or above m_maxFrameCount is clamped to m_maxFrameCount.
-		int num = ((m_arguments.Length <= 3) ? (-1) : G.ParseDirection(m_arguments[3]));
+		int direction = ((m_arguments.Length <= 3) ? (-1) : G.ParseDirection(m_arguments[3]));
 		int frameIndex = -2;
 		if (anim != null && m_arguments.Length > 4 && m_arguments[4] != string.Empty)
 		{
@@ -2908,7 +2908,7 @@ public class Instruction
 		message.m_sceneObj = sceneObj;
 		message.m_post = (string)m_arguments[0].Clone();
 		message.m_anim = anim;
-		message.m_direction = num;
+		message.m_direction = direction;
 		message.m_triggerFrame = frameIndex;
 		// With no cell, the post happens in place. An explicitly named animation starts now, and
 		// the message is parked on the object as m_message, which blocks facing and anim commands until
@@ -2916,13 +2916,13 @@ public class Instruction
 		if (sceneCell == null)
 		{
 			message.m_stage = 2;
-			if (flag2)
+			if (setsAnim)
 			{
 				sceneObj.SetAnim(anim);
 			}
-			if (num != -1)
+			if (direction != -1)
 			{
-				sceneObj.SetDir(num);
+				sceneObj.SetDir(direction);
 			}
 			sceneObj.m_message = message;
 		}
@@ -2931,7 +2931,7 @@ public class Instruction
 			message.m_stage = 1;
 			// When walking to a cell, an animation not named by the script is dropped, so the
 			// object does not play its current animation on arrival.
-			if (!flag)
+			if (!keepsAnim)
 			{
 				message.m_anim = null;
 				message.m_direction = -1;
@@ -3056,17 +3056,17 @@ public class Instruction
 					}
 					else
 					{
-						string text = string.Empty;
+						string openIds = string.Empty;
 						for (int i = 0; i < box.m_waitsOn.Length; i++)
 						{
 							if (!box.m_waitsOn[i].m_isResolved)
 							{
-								text = text + box.m_waitsOn[i].m_id + ",";
+								openIds = openIds + box.m_waitsOn[i].m_id + ",";
 							}
 						}
-						string text2 = "success failed from ShowChoice (box not started) #" + box.m_id + "/" + text;
-						G.Log(text2);
-						G.Game.Log(text2);
+						string logLine = "success failed from ShowChoice (box not started) #" + box.m_id + "/" + openIds;
+						G.Log(logLine);
+						G.Game.Log(logLine);
 						return false;
 					}
 				}
@@ -3100,8 +3100,8 @@ public class Instruction
 			return false;
 		}
 		// Starts the dialog at sentence 0 unless an index is given.
-		int i = ((m_arguments.Length == 0) ? 0 : int.Parse(m_arguments[0]));
-		G.Game.StartDialog(m_dialogUids[0], i);
+		int sentenceId = ((m_arguments.Length == 0) ? 0 : int.Parse(m_arguments[0]));
+		G.Game.StartDialog(m_dialogUids[0], sentenceId);
 		return true;
 	}
 
@@ -3118,10 +3118,10 @@ public class Instruction
 			return false;
 		}
 		// True when the current sub-choice number, compared as text, matches any argument.
-		string text = G.Game.m_menuDialog.m_subChoice.ToString();
+		string subChoice = G.Game.m_menuDialog.m_subChoice.ToString();
 		for (int i = 0; i < m_arguments.Length; i++)
 		{
-			if (m_arguments[i] == text)
+			if (m_arguments[i] == subChoice)
 			{
 				return true;
 			}
@@ -3143,12 +3143,12 @@ public class Instruction
 		else
 		{
 			// A new array is passed, so the player list does not share the instruction's array.
-			string[] array = new string[m_playerUids.Length];
+			string[] uids = new string[m_playerUids.Length];
 			for (int i = 0; i < m_playerUids.Length; i++)
 			{
-				array[i] = m_playerUids[i];
+				uids[i] = m_playerUids[i];
 			}
-			G.Game.LayoutInventory(array);
+			G.Game.LayoutInventory(uids);
 		}
 		return true;
 	}
@@ -3238,19 +3238,19 @@ public class Instruction
 		{
 			withFx = false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
 			// Each object is hidden, taken from its current owner, then given to the player. This
 			// order keeps an item from being held by two players.
-			G.Game.SetObjVisible(text, objName, false);
+			G.Game.SetObjVisible(sceneName, objName, false);
 			Obj obj = G.Game.FindObj(objName);
-			Player player2 = obj.FindOwner();
-			if (player2 != null)
+			Player owner = obj.FindOwner();
+			if (owner != null)
 			{
-				player2.RemoveItem(obj);
+				owner.RemoveItem(obj);
 			}
 			player.AddItem(obj);
 			if (withFx && obj.m_icon != null)
@@ -3267,12 +3267,12 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		string objName = string.Empty;
 		for (int i = 0; i < m_objUids.Length; i++)
 		{
-			G.SplitSceneObject(m_objUids[i], ref text, ref objName);
-			G.Game.SetObjVisible(text, objName, false);
+			G.SplitSceneObject(m_objUids[i], ref sceneName, ref objName);
+			G.Game.SetObjVisible(sceneName, objName, false);
 			Obj obj = G.Game.FindObj(objName);
 			Player player = obj.FindOwner();
 			if (player != null)
@@ -3326,10 +3326,10 @@ public class Instruction
 		{
 			return false;
 		}
-		string text = string.Empty;
-		string text2 = string.Empty;
-		G.SplitSceneObject(m_objUids[0], ref text, ref text2);
-		SceneObj sceneObj = G.Game.FindSceneObj(text, text2);
+		string sceneName = string.Empty;
+		string objName = string.Empty;
+		G.SplitSceneObject(m_objUids[0], ref sceneName, ref objName);
+		SceneObj sceneObj = G.Game.FindSceneObj(sceneName, objName);
 		if (sceneObj == null || sceneObj == player.m_sceneObj || sceneObj.m_scene != scene)
 		{
 			return false;

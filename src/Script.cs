@@ -18,9 +18,9 @@ public class Script
   /// </summary>
   public void Load(Asset asset)
   {
-    int num2 = asset.ReadShort();
-    this.instructions = new Instruction[num2];
-    for (int index = 0; index < num2; ++index)
+    int count = asset.ReadShort();
+    this.instructions = new Instruction[count];
+    for (int index = 0; index < count; ++index)
     {
       this.instructions[index] = new Instruction();
       // Each instruction keeps a reference back to its owning script.
@@ -30,30 +30,30 @@ public class Script
       this.instructions[index].m_flowCommand = (Instruction.COMMAND) asset.ReadByte();
       this.instructions[index].m_result = asset.ReadString();
       this.instructions[index].m_commandName = asset.ReadString();
-      int num3 = asset.ReadShort();
-      this.instructions[index].m_sceneUids = new string[num3];
-      for (int index1 = 0; index1 < num3; ++index1)
-        this.instructions[index].m_sceneUids[index1] = asset.ReadString();
-      int num4 = asset.ReadShort();
-      this.instructions[index].m_objUids = new string[num4];
-      for (int index2 = 0; index2 < num4; ++index2)
-        this.instructions[index].m_objUids[index2] = asset.ReadString();
-      int num5 = asset.ReadShort();
-      this.instructions[index].m_dialogUids = new string[num5];
-      for (int index3 = 0; index3 < num5; ++index3)
-        this.instructions[index].m_dialogUids[index3] = asset.ReadString();
-      int num6 = asset.ReadShort();
-      this.instructions[index].m_playerUids = new string[num6];
-      for (int index4 = 0; index4 < num6; ++index4)
-        this.instructions[index].m_playerUids[index4] = asset.ReadString();
-      int num7 = asset.ReadShort();
-      this.instructions[index].m_effectUids = new string[num7];
-      for (int index5 = 0; index5 < num7; ++index5)
-        this.instructions[index].m_effectUids[index5] = asset.ReadString();
-      int num8 = asset.ReadShort();
-      this.instructions[index].m_arguments = new string[num8];
-      for (int index6 = 0; index6 < num8; ++index6)
-        this.instructions[index].m_arguments[index6] = asset.ReadString();
+      int sceneCount = asset.ReadShort();
+      this.instructions[index].m_sceneUids = new string[sceneCount];
+      for (int j = 0; j < sceneCount; ++j)
+        this.instructions[index].m_sceneUids[j] = asset.ReadString();
+      int objCount = asset.ReadShort();
+      this.instructions[index].m_objUids = new string[objCount];
+      for (int j = 0; j < objCount; ++j)
+        this.instructions[index].m_objUids[j] = asset.ReadString();
+      int dialogCount = asset.ReadShort();
+      this.instructions[index].m_dialogUids = new string[dialogCount];
+      for (int j = 0; j < dialogCount; ++j)
+        this.instructions[index].m_dialogUids[j] = asset.ReadString();
+      int playerCount = asset.ReadShort();
+      this.instructions[index].m_playerUids = new string[playerCount];
+      for (int j = 0; j < playerCount; ++j)
+        this.instructions[index].m_playerUids[j] = asset.ReadString();
+      int effectCount = asset.ReadShort();
+      this.instructions[index].m_effectUids = new string[effectCount];
+      for (int j = 0; j < effectCount; ++j)
+        this.instructions[index].m_effectUids[j] = asset.ReadString();
+      int argumentCount = asset.ReadShort();
+      this.instructions[index].m_arguments = new string[argumentCount];
+      for (int j = 0; j < argumentCount; ++j)
+        this.instructions[index].m_arguments[j] = asset.ReadString();
     }
   }
 
