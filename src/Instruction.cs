@@ -964,7 +964,7 @@ public class Instruction
 			G.Game.m_fadeName = m_sceneUids[0];
 			// The duration is given in milliseconds. For example, 1000 gives a 1 s fade with the
 			// switch at 0.5 s.
-			G.Game.m_fadeDarkenDuration = (float)int.Parse(m_arguments[0]) / 1000f;
+			G.Game.m_fadeDarkenDuration = int.Parse(m_arguments[0]) / 1000f;
 			G.Game.m_fadeBlackDuration = 0f;
 			G.Game.m_fadeClearDuration = G.Game.m_fadeDarkenDuration / 2f;
 			G.Game.m_fadeElapsed = 0f;
@@ -990,7 +990,7 @@ public class Instruction
 			return false;
 		}
 		int milliseconds = ((m_arguments.Length != 1) ? int.Parse(m_arguments[1]) : 0);
-		Delay delay = new Delay(1, (float)milliseconds / 1000f, m_arguments[0]);
+		Delay delay = new Delay(1, milliseconds / 1000f, m_arguments[0]);
 		scene.m_delays.Add(delay);
 		return true;
 	}
@@ -1008,7 +1008,7 @@ public class Instruction
 		}
 		G.Game.m_fadeSwitchesScene = false;
 		G.Game.m_fadeName = (string)m_arguments[0].Clone();
-		G.Game.m_fadeDarkenDuration = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 2f);
+		G.Game.m_fadeDarkenDuration = ((m_arguments.Length != 1) ? (int.Parse(m_arguments[1]) / 1000f) : 2f);
 		G.Game.m_fadeBlackDuration = G.Game.m_fadeDarkenDuration / 2f;
 		G.Game.m_fadeClearDuration = G.Game.m_fadeDarkenDuration / 2f;
 		G.Game.m_fadeElapsed = 0f;
@@ -1029,9 +1029,9 @@ public class Instruction
 		}
 		G.Game.m_shakeName = ((m_arguments.Length == 0) ? string.Empty : ((string)m_arguments[0].Clone()));
 		G.Game.m_shake = ((m_arguments.Length <= 1) ? 1 : int.Parse(m_arguments[1]));
-		G.Game.m_shakeDuration = ((m_arguments.Length <= 2) ? 1f : ((float)int.Parse(m_arguments[2]) / 1000f));
-		G.Game.m_shakeStartAmplitude = ((m_arguments.Length <= 3) ? 1000f : ((float)int.Parse(m_arguments[3])));
-		G.Game.m_shakeEndAmplitude = ((m_arguments.Length <= 4) ? 0f : ((float)int.Parse(m_arguments[4])));
+		G.Game.m_shakeDuration = ((m_arguments.Length <= 2) ? 1f : (int.Parse(m_arguments[2]) / 1000f));
+		G.Game.m_shakeStartAmplitude = ((m_arguments.Length <= 3) ? 1000f : int.Parse(m_arguments[3]));
+		G.Game.m_shakeEndAmplitude = ((m_arguments.Length <= 4) ? 0f : int.Parse(m_arguments[4]));
 		G.Game.m_shakeElapsed = 0f;
 		return true;
 	}
@@ -1058,7 +1058,7 @@ public class Instruction
 		}
 		// Zoom is a percentage, so 200 gives 2.0. Anything outside 100 to 400, or no zoom given,
 		// keeps the current zoom.
-		float zoom = ((m_arguments.Length < 3) ? 0f : ((float)int.Parse(m_arguments[2]) / 100f));
+		float zoom = ((m_arguments.Length < 3) ? 0f : (int.Parse(m_arguments[2]) / 100f));
 		if (zoom < 1f || zoom > 4f)
 		{
 			zoom = scene.m_zoom;
@@ -1071,7 +1071,7 @@ public class Instruction
 		scene.m_trackingZoomFrom = scene.m_zoom;
 		scene.m_trackingZoomTo = zoom;
 		scene.m_trackingShotName = (string)m_arguments[0].Clone();
-		scene.m_trackingShotDuration = ((m_arguments.Length < 2) ? 0f : ((float)int.Parse(m_arguments[1]) / 1000f));
+		scene.m_trackingShotDuration = ((m_arguments.Length < 2) ? 0f : (int.Parse(m_arguments[1]) / 1000f));
 		scene.m_trackingShotElapsed = 0f;
 		scene.m_trackingShotTarget = sceneObj;
 		scene.UpdateTrackingShot();
@@ -1166,7 +1166,7 @@ public class Instruction
 		}
 		// The fade time is in milliseconds. A zero time, or a scene that is not on screen, applies
 		// the change at once so no fade is left pending on an inactive scene.
-		float duration = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
+		float duration = ((m_arguments.Length != 1) ? (int.Parse(m_arguments[1]) / 1000f) : 0f);
 		if (duration == 0f || scene != G.Game.GetCurrentScene())
 		{
 			scene.m_maskLayers[slot].SetVisible(true);
@@ -1217,7 +1217,7 @@ public class Instruction
 		{
 			return false;
 		}
-		float duration = ((m_arguments.Length != 1) ? ((float)int.Parse(m_arguments[1]) / 1000f) : 0f);
+		float duration = ((m_arguments.Length != 1) ? (int.Parse(m_arguments[1]) / 1000f) : 0f);
 		if (duration == 0f || scene != G.Game.GetCurrentScene())
 		{
 			scene.m_maskLayers[slot].SetVisible(false);
@@ -1269,7 +1269,7 @@ public class Instruction
 		}
 		// Opacity is a percentage clamped by G.Clamp. With no value the opacity is full (1). For
 		// example, 50 gives 0.5.
-		float opacity = ((m_arguments.Length != 1) ? G.Clamp((float)int.Parse(m_arguments[1]) / 100f) : 1f);
+		float opacity = ((m_arguments.Length != 1) ? G.Clamp(int.Parse(m_arguments[1]) / 100f) : 1f);
 		scene.m_maskOpacities[slot] = opacity;
 		return true;
 	}
@@ -1556,7 +1556,7 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
+			Delay delay = new Delay(2, milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			delay.m_toState = stateIndex;
 			scene.m_delays.Add(delay);
@@ -1587,7 +1587,7 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
+			Delay delay = new Delay(2, milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			delay.m_toState = 0;
 			scene.m_delays.Add(delay);
@@ -1619,7 +1619,7 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
+			Delay delay = new Delay(2, milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			delay.m_toState = goal.Count() - 1;
 			scene.m_delays.Add(delay);
@@ -1650,7 +1650,7 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
+			Delay delay = new Delay(2, milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			// A delayed "next" past the last state stores -1 as its target instead of an index
 			// past the end. A delayed "prev" before the first state does the same.
@@ -1683,7 +1683,7 @@ public class Instruction
 		}
 		else
 		{
-			Delay delay = new Delay(2, (float)milliseconds / 1000f, goal.Name);
+			Delay delay = new Delay(2, milliseconds / 1000f, goal.Name);
 			delay.m_fromState = goal.StateIndex;
 			delay.m_toState = ((goal.StateIndex - 1 < 0) ? (-1) : (goal.StateIndex - 1));
 			scene.m_delays.Add(delay);
@@ -3615,14 +3615,14 @@ public class Instruction
 			return false;
 		}
 		// Volume is a percentage clamped by G.Clamp. The default is full.
-		float volume = ((m_arguments.Length == 1) ? 1f : G.Clamp((float)int.Parse(m_arguments[1]) / 100f));
+		float volume = ((m_arguments.Length == 1) ? 1f : G.Clamp(int.Parse(m_arguments[1]) / 100f));
 		return G.Game.PlayMusic(m_arguments[0], volume);
 	}
 
 	public bool RunStopSong()
 	{
 		// The fade-out time is in milliseconds. The default is 0.
-		float duration = ((m_arguments.Length == 0) ? 0f : ((float)int.Parse(m_arguments[0]) / 1000f));
+		float duration = ((m_arguments.Length == 0) ? 0f : (int.Parse(m_arguments[0]) / 1000f));
 		G.Game.StopMusic(duration);
 		return true;
 	}
@@ -3633,8 +3633,8 @@ public class Instruction
 		{
 			return false;
 		}
-		float volume = G.Clamp((float)int.Parse(m_arguments[0]) / 100f);
-		float duration = ((m_arguments.Length == 1) ? 0f : ((float)int.Parse(m_arguments[1]) / 1000f));
+		float volume = G.Clamp(int.Parse(m_arguments[0]) / 100f);
+		float duration = ((m_arguments.Length == 1) ? 0f : (int.Parse(m_arguments[1]) / 1000f));
 		G.Game.SetMusicVolume(volume, duration);
 		return true;
 	}
