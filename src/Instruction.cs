@@ -1142,7 +1142,7 @@ public class Instruction
 		{
 			return false;
 		}
-		int slot = -1;
+		int slot;
 		switch (m_arguments[0])
 		{
 		case "A":
@@ -1195,7 +1195,7 @@ public class Instruction
 		{
 			return false;
 		}
-		int slot = -1;
+		int slot;
 		switch (m_arguments[0])
 		{
 		case "A":
@@ -1245,7 +1245,7 @@ public class Instruction
 		{
 			return false;
 		}
-		int slot = -1;
+		int slot;
 		switch (m_arguments[0])
 		{
 		case "A":
@@ -1336,7 +1336,7 @@ public class Instruction
 		{
 			return false;
 		}
-		int slot = -1;
+		int slot;
 		switch (m_arguments[0])
 		{
 		case "A":
@@ -1380,7 +1380,7 @@ public class Instruction
 		{
 			return false;
 		}
-		int slot = -1;
+		int slot;
 		switch (m_arguments[0])
 		{
 		case "A":
