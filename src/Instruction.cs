@@ -2434,7 +2434,7 @@ public class Instruction
 		if ((goal != null && goal.StateIndex != -1) || dialog != null || target != null || direction != -1)
 		{
 			message = new Message();
-			message.m_command = 8;
+			message.m_command = (int)CMD.TALK;
 			message.m_sceneObj = target;
 			message.m_direction = direction;
 			if (goal != null && goal.StateIndex != -1)
@@ -2904,7 +2904,7 @@ public class Instruction
 			return false;
 		}
 		Message message = new Message();
-		message.m_command = 7;
+		message.m_command = (int)CMD.LOOK;
 		message.m_sceneObj = sceneObj;
 		message.m_post = (string)m_arguments[0].Clone();
 		message.m_anim = anim;
@@ -3346,7 +3346,7 @@ public class Instruction
 		else
 		{
 			Message message = new Message();
-			message.m_command = 2;
+			message.m_command = (int)CMD.USE;
 			message.m_player = player;
 			message.m_sceneObj = sceneObj;
 			message.m_subObj = subObj;
