@@ -1743,7 +1743,7 @@ public class Instruction
 				sceneObj.m_stopAnim = "STOP";
 				sceneObj.m_talkAnim = "TALK";
 				sceneObj.m_walkAnim = "WALK";
-				sceneObj.SetDir(1);
+				sceneObj.SetDir(AnimDir.RIGHT);
 				sceneObj.CancelWalk(false);
 				G.Game.SetObjVisible(scene.m_uid, sceneObj.m_obj.m_uid, true);
 			}
@@ -2654,7 +2654,7 @@ public class Instruction
 		{
 			return false;
 		}
-		sceneObj.SetDir(0);
+		sceneObj.SetDir(AnimDir.LEFT);
 		return true;
 	}
 
@@ -2674,7 +2674,7 @@ public class Instruction
 		{
 			return false;
 		}
-		sceneObj.SetDir(1);
+		sceneObj.SetDir(AnimDir.RIGHT);
 		return true;
 	}
 
@@ -2694,7 +2694,7 @@ public class Instruction
 		{
 			return false;
 		}
-		sceneObj.SetDir(2);
+		sceneObj.SetDir(AnimDir.FRONT);
 		return true;
 	}
 
@@ -2714,7 +2714,7 @@ public class Instruction
 		{
 			return false;
 		}
-		sceneObj.SetDir(3);
+		sceneObj.SetDir(AnimDir.BACK);
 		return true;
 	}
 
@@ -2746,11 +2746,11 @@ public class Instruction
 		{
 			if (m_arguments[0] == "LEFT")
 			{
-				which = 0;
+				which = AnimDir.LEFT;
 			}
 			else if (m_arguments[0] == "RIGHT")
 			{
-				which = 1;
+				which = AnimDir.RIGHT;
 			}
 		}
 		return sceneObj.IsFacing(target, which);
