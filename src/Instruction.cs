@@ -2143,7 +2143,7 @@ public class Instruction
 		}
 		SpotPath spotPath = sceneObj.m_paths[sceneObj.m_pathIndex];
 		spotPath.Restart();
-		// Positions are kept in thousandths of a pixel, so the object's target is set to the
+		// Positions are kept in thousandths of a pixel, so the object's position is set to the
 		// path's current point times 1000.
 		sceneObj.m_x1K = spotPath.spots[spotPath.currentIndex].x * 1000;
 		sceneObj.m_y1K = spotPath.spots[spotPath.currentIndex].y * 1000;
@@ -3699,7 +3699,7 @@ public class Instruction
 	}
 
 	/// <summary>
-	/// Writes the message to the game's log and to the Unity console.
+	/// Writes the message to the Unity console twice: G.Log and Debug.Log both print it there.
 	/// </summary>
 	public bool RunAlert()
 	{
