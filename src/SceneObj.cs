@@ -837,43 +837,43 @@ public class SceneObj
 
 			if (bUpdateDir && m_obj.m_turnsBeforeWalking)
 			{
-				AnimDir dir1 = GetAnimDir(); // 현재 방향
+				AnimDir currentDir = GetAnimDir(); // 현재 방향
 				Anim anim_wait = m_obj.FindAnim(m_stopAnim);
 
-				if (dir1 != null && anim_wait != null && anim_wait.m_maxFrameCount > 0)
+				if (currentDir != null && anim_wait != null && anim_wait.m_maxFrameCount > 0)
 				{
 					// 움직이기 시작할 때 방향을 바꾸도록 변경!
-					int dirNow = dir1.m_direction;
-					int dir2 = G.GetDirectionOfAngle(m_walkAngle); // 걸어갈 방향을 의미하는 360도 기준 각도로 변환하기.
-					if (dir2 == -1 || !anim_wait.HasDir(dir2)) {
-						dir2 = G.GetSideOfAngle(m_walkAngle, dirNow);
+					int dirNow = currentDir.m_direction;
+					int targetDir = G.GetDirectionOfAngle(m_walkAngle); // 걸어갈 방향을 의미하는 360도 기준 각도로 변환하기.
+					if (targetDir == -1 || !anim_wait.HasDir(targetDir)) {
+						targetDir = G.GetSideOfAngle(m_walkAngle, dirNow);
 					}
 
 					// 두 방향으로 돌아서 이동해본 후, 짧은 경로로 둘 중 하나를 선택하자!
-					List<AnimDir> animDirs1 = anim_wait.GetTurnClockwise(dirNow, dir2);
-					List<AnimDir> animDirs2 = anim_wait.GetTurnCounterClockwise(dirNow, dir2);
+					List<AnimDir> clockwiseDirs = anim_wait.GetTurnClockwise(dirNow, targetDir);
+					List<AnimDir> counterClockwiseDirs = anim_wait.GetTurnCounterClockwise(dirNow, targetDir);
 
 					// Both turn directions are tried and the shorter list of intermediate facings
 					// is used; on a tie, turning from 1 to 0 takes the first list, otherwise the
 					// second.
-					if (animDirs1.Count > 0 && animDirs2.Count > 0)
+					if (clockwiseDirs.Count > 0 && counterClockwiseDirs.Count > 0)
 					{
-						List<AnimDir> animDirs = animDirs2;
-						if(animDirs1.Count < animDirs2.Count)
+						List<AnimDir> animDirs = counterClockwiseDirs;
+						if(clockwiseDirs.Count < counterClockwiseDirs.Count)
 						{
-							animDirs = animDirs1;
+							animDirs = clockwiseDirs;
 						}
-						else if(animDirs1.Count > animDirs2.Count)
+						else if(clockwiseDirs.Count > counterClockwiseDirs.Count)
 						{
-							animDirs = animDirs2;
+							animDirs = counterClockwiseDirs;
 						}
-						else if(dirNow == 1 && dir2 == 0)
+						else if(dirNow == 1 && targetDir == 0)
 						{
-							animDirs = animDirs1;
+							animDirs = clockwiseDirs;
 						}
 						// The list holds start and end facings; only the ones between are queued,
 						// e.g. 4 entries give 2 intermediate turns.
-						int nTurnCnt = animDirs.Count - 2; // 마지막에는 dir2로 변경해야 하므로
+						int nTurnCnt = animDirs.Count - 2; // 마지막에는 targetDir로 변경해야 하므로
 						if (nTurnCnt > 0)
 						{
 							this.m_turnDirs = new int[nTurnCnt];
@@ -1361,8 +1361,8 @@ public class SceneObj
 			return;
 		}
 
-		int length1 = 0;
-		int length2 = 0;
+		int charCount = 0;
+		int wordCount = 0;
 
 		m_speechPageLineCount = 0;
 
@@ -1384,8 +1384,8 @@ public class SceneObj
 			}
 			m_speechPageLineCount++;
 
-			length2 += m_speechWordCounts[i];
-			length1 += m_speechLines[i].Length;
+			wordCount += m_speechWordCounts[i];
+			charCount += m_speechLines[i].Length;
 		}
 
 		m_speechScrolled = false;
@@ -1398,11 +1398,11 @@ public class SceneObj
 		// CJK reading time counts characters; other scripts use the summed line widths.
 		if( G.Game.GetAlphabet() == Localization.ALPHABET.CJK )
 		{
-			m_speechDuration = Localization.GetSubtitleDuration( length1 );
+			m_speechDuration = Localization.GetSubtitleDuration( charCount );
 		}
 		else
 		{
-			m_speechDuration = Localization.GetSubtitleDuration( length2 );
+			m_speechDuration = Localization.GetSubtitleDuration( wordCount );
 		}
 	}
 
@@ -1413,7 +1413,7 @@ public class SceneObj
 
 	public void Update()
 	{
-		bool flag = false;
+		bool speechAdvanced = false;
 
 		if (IsSpeaking())
 		{
@@ -1429,7 +1429,7 @@ public class SceneObj
 						// Speech animations with set loop counts (m_speechWaitsForAnim) advance the text from the
 						// animation end instead.
 						NextSpeechPage();
-						flag = true;
+						speechAdvanced = true;
 					}
 				}
 			}
@@ -1596,7 +1596,7 @@ public class SceneObj
 					// If the clip ended while speech is up and the speech timer did not already
 					// advance this frame, the next line is shown now so it waits for the
 					// animation.
-					if (!flag && IsSpeaking())
+					if (!speechAdvanced && IsSpeaking())
 					{
 						if (G.Game.m_playingVoice == null || m_speechPageStart + m_speechPageLineCount < m_speechLines.Count)
 						{
@@ -1664,56 +1664,56 @@ public class SceneObj
 			{
 				Scene scene = G.Game.GetCurrentScene();
 
-				int m_cmd = m_message.m_command;
-				SceneObj m_sceneObj = m_message.m_sceneObj;
-				SubObj m_subObj = m_message.m_subObj;
-				Obj m_objA = m_message.m_objA;
-				Obj m_objB = m_message.m_objB;
-				bool m_twice = m_message.m_twice;
-				SceneLabel m_label = m_message.m_label;
-				SceneDoor m_door = m_message.m_door;
-				string m_post = m_message.m_post;
-				string m_filename = m_message.m_dialogUid;
-				int m_sentence = m_message.m_sentenceId;
-				Goal m_goalA = m_message.m_goal;
-				int m_goalNextFrame = m_message.m_goalStateIndex;
+				int command = m_message.m_command;
+				SceneObj sceneObj = m_message.m_sceneObj;
+				SubObj subObj = m_message.m_subObj;
+				Obj objA = m_message.m_objA;
+				Obj objB = m_message.m_objB;
+				bool twice = m_message.m_twice;
+				SceneLabel label = m_message.m_label;
+				SceneDoor door = m_message.m_door;
+				string post = m_message.m_post;
+				string dialogUid = m_message.m_dialogUid;
+				int sentenceId = m_message.m_sentenceId;
+				Goal goal = m_message.m_goal;
+				int goalStateIndex = m_message.m_goalStateIndex;
 
 				// Fields are copied and the message cleared before dispatch, since the handlers
 				// may start a new message on this object.
 				m_message = null;
 
-				switch (m_cmd)
+				switch (command)
 				{
 					case (int)CMD.TOUCH:
-						G.Game.FireTouchEvent(m_sceneObj.m_obj, m_subObj);
+						G.Game.FireTouchEvent(sceneObj.m_obj, subObj);
 						break;
 					case (int)CMD.USE:
-						G.Game.FireUseEvent(m_sceneObj.m_obj, m_subObj);
+						G.Game.FireUseEvent(sceneObj.m_obj, subObj);
 						break;
 					case (int)CMD.GIVE:
-						G.Game.FireGiveEvent(m_objA, m_objB, m_subObj, m_twice);
+						G.Game.FireGiveEvent(objA, objB, subObj, twice);
 						break;
 					case (int)CMD.USE_ON:
-						scene.FireLabelUseEvent(m_objA, m_label);
+						scene.FireLabelUseEvent(objA, label);
 						break;
 					case (int)CMD.SAY:
-						scene.FireLabelEvent(m_label);
+						scene.FireLabelEvent(label);
 						break;
 					case (int)CMD.EXIT:
-						scene.FireDoorEvent(m_door);
+						scene.FireDoorEvent(door);
 						break;
 					case (int)CMD.LOOK:
-						scene.FirePostEvent(m_sceneObj.m_obj, m_post);
+						scene.FirePostEvent(sceneObj.m_obj, post);
 						break;
 					case (int)CMD.TALK:
 						{
-							if (m_goalA != null && m_goalA.StateIndex == m_goalNextFrame)
+							if (goal != null && goal.StateIndex == goalStateIndex)
 							{
-								m_goalA.Next();
+								goal.Next();
 							}
-							if (m_filename != string.Empty)
+							if (dialogUid != string.Empty)
 							{
-								G.Game.StartDialog(m_filename, m_sentence);
+								G.Game.StartDialog(dialogUid, sentenceId);
 							}
 						}
 						break;
@@ -1761,8 +1761,8 @@ public class SceneObj
 
 		m_scale = GetDepthScale((int)GetPixelY());
 
-		int px1 = sheet.m_primaryRouter.m_waypointX;
-		int py1 = sheet.m_primaryRouter.m_waypointY;
+		int waypointX = sheet.m_primaryRouter.m_waypointX;
+		int waypointY = sheet.m_primaryRouter.m_waypointY;
 
 		int _lastX16000 = m_x1K;
 		int _lastY16000 = m_y1K;
@@ -1806,8 +1806,8 @@ public class SceneObj
 		// does not pile up across segments.
 		if (finish)
 		{
-			m_x1K = px1;
-			m_y1K = py1;
+			m_x1K = waypointX;
+			m_y1K = waypointY;
 			m_column = m_x1K / 16000;
 			m_row = m_y1K / 16000;
 
@@ -1884,7 +1884,7 @@ public class SceneObj
 		SpotPath path = m_paths[m_pathIndex];
 		if (m_obj == null || path.spots.Length < 2 || path.currentIndex >= path.spots.Length || path.paused) return;
 
-		Spot spot1 = path.spots[path.currentIndex];
+		Spot currentSpot = path.spots[path.currentIndex];
 		if (path.wait > 0.0f)
 		{
 			path.elapsed += G.Game.m_deltaTime;
@@ -1893,10 +1893,10 @@ public class SceneObj
 			path.wait = 0.0f;
 		}
 
-		float tickSpeed = spot1.speed * G.Game.m_deltaTime;
+		float tickSpeed = currentSpot.speed * G.Game.m_deltaTime;
 
-		float x1 = m_x1K / 1000.0f;
-		float y1 = m_y1K / 1000.0f;
+		float x = m_x1K / 1000.0f;
+		float y = m_y1K / 1000.0f;
 
 		int prevIndexSpot = path.currentIndex;
 		// The per-tick distance may cross several spots; the loop consumes it spot by spot.
@@ -1907,34 +1907,34 @@ public class SceneObj
 			// there.
 			if (prevIndexSpot >= path.spots.Length)
 			{
-				x1 = path.spots[0].x;
-				y1 = path.spots[0].y;
+				x = path.spots[0].x;
+				y = path.spots[0].y;
 				path.currentIndex = 0;
 				break;
 			}
 
-			Spot spot2 = path.spots[prevIndexSpot];
-			float finalRadian = G.GetAngle((int)x1, (int)y1, spot2.x, spot2.y);
-			float dist = G.Distance((int)x1, (int)y1, spot2.x, spot2.y);
+			Spot nextSpot = path.spots[prevIndexSpot];
+			float finalRadian = G.GetAngle((int)x, (int)y, nextSpot.x, nextSpot.y);
+			float dist = G.Distance((int)x, (int)y, nextSpot.x, nextSpot.y);
 
 			if (tickSpeed < dist)
 			{
-				x1 += Mathf.Sin( finalRadian ) * tickSpeed;
-				y1 += Mathf.Cos( finalRadian ) * tickSpeed;
+				x += Mathf.Sin( finalRadian ) * tickSpeed;
+				y += Mathf.Cos( finalRadian ) * tickSpeed;
 				tickSpeed = 0.0f;
 			}
 			else
 			{
-				x1 += Mathf.Sin( finalRadian ) * dist;
-				y1 += Mathf.Cos( finalRadian ) * dist;
+				x += Mathf.Sin( finalRadian ) * dist;
+				y += Mathf.Cos( finalRadian ) * dist;
 				tickSpeed -= dist;
 
 				path.currentIndex++;
 				// Spots named other than "SPOT" raise scene event 10; a handler may halt the path
 				// through paused.
-				if (spot2.name != "SPOT")
+				if (nextSpot.name != "SPOT")
 				{
-					m_scene.FireEvent(10, m_obj.m_uid, spot2.name, false, false, null);
+					m_scene.FireEvent(10, m_obj.m_uid, nextSpot.name, false, false, null);
 					if (path.paused) break;
 				}
 
@@ -1950,8 +1950,8 @@ public class SceneObj
 			}
 		}
 
-		m_x1K = (int)(x1 * 1000.0f);
-		m_y1K = (int)(y1 * 1000.0f);
+		m_x1K = (int)(x * 1000.0f);
+		m_y1K = (int)(y * 1000.0f);
 	}
 
 	public bool TryEnterArea()
@@ -2261,15 +2261,15 @@ public class SceneObj
 			}
 		}
 
-		int screenY2 = screenY;
+		int textBottomY = screenY;
 		// NOTE: 천장에 붙어서 위에가 잘리는가?
 		if (screenY - m_speechPageSizes[m_speechPageStart].y < 0) // marginUp 값만큼 아래로 내려가 있다면?
 		{
-			screenY2 = screenY - ( screenY - m_speechPageSizes[m_speechPageStart].y );	// 아무리 큰 마진이더라도, 윗 쪽만큼은 항상 보여야 한다.
+			textBottomY = screenY - ( screenY - m_speechPageSizes[m_speechPageStart].y );	// 아무리 큰 마진이더라도, 윗 쪽만큼은 항상 보여야 한다.
 		}
 
-		int diffX = 0;
-		int diffX2 = 0;
+		int leftOverflow = 0;
+		int rightOverflow = 0;
 		for (int i = 0; i < m_speechPageLineCount; i++)
 		{
 			int index = m_speechPageStart + i;
@@ -2280,17 +2280,17 @@ public class SceneObj
 			if (_x < marginScreen)
 			{
 				_x = marginScreen - _x;
-				if (_x > diffX)
+				if (_x > leftOverflow)
 				{
-					diffX = _x;
+					leftOverflow = _x;
 				}
 			}
 			else if (_x + m_speechLineRects[index].width > G.Game.m_viewRect.width - marginScreen)
 			{
 				_x = _x + m_speechLineRects[index].width - (G.Game.m_viewRect.width - marginScreen);
-				if (_x > diffX2)
+				if (_x > rightOverflow)
 				{
-					diffX2 = _x;
+					rightOverflow = _x;
 				}
 			}
 		}
@@ -2306,10 +2306,10 @@ public class SceneObj
 			int _x = screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x;
 			// Shift all lines by the same amount so the bubble stays whole inside the side
 			// margins.
-			_x += diffX;
-			_x -= diffX2;
+			_x += leftOverflow;
+			_x -= rightOverflow;
 
-			int _y = screenY2 - m_speechPageSizes[index].y + m_speechLineRects[index].y;
+			int _y = textBottomY - m_speechPageSizes[index].y + m_speechLineRects[index].y;
 
 			textArray[k] = m_speechLines[index];
 			pointArray[k] = new Point(_x, _y);
