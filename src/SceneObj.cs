@@ -657,7 +657,7 @@ public class SceneObj
 		speedX = m_speedX;
 		speedY = m_speedY;
 
-		SceneCell cell = FindCellAtPixel((int)GetPixelX(), (int)GetPixelY());
+		SceneCell cell = FindCellAtPixel(GetPixelX(), GetPixelY());
 		if (cell != null)
 		{
 			speedX = speedX * cell.m_speedScaleX;
@@ -704,7 +704,7 @@ public class SceneObj
 						float localSpanT = 0.5f;
 						if (y1 != y2)
 						{
-							localSpanT = (float)(y - y1) / (float)(y2 - y1);
+							localSpanT = (float)(y - y1) / (y2 - y1);
 						}
 
 						scale = G.Lerp(localSpanT, m_scales[i], m_scales[i + 1]);
@@ -757,7 +757,7 @@ public class SceneObj
 						float localSpanT = 0.5f;
 						if (y1 != y2)
 						{
-							localSpanT = (float)(y - y1) / (float)(y2 - y1);
+							localSpanT = (float)(y - y1) / (y2 - y1);
 						}
 
 						scale = G.Lerp(localSpanT, m_secondScales[i], m_secondScales[i + 1]);
@@ -1654,7 +1654,7 @@ public class SceneObj
 					}
 					break;
 				default:
-					if (prevIndexFrame >= ((Message)m_message).m_triggerFrame)
+					if (prevIndexFrame >= m_message.m_triggerFrame)
 					{
 						flagEnd = true;
 					}
@@ -1754,12 +1754,12 @@ public class SceneObj
 
 		Sheet sheet = m_sheets[m_sheetIndex];
 
-		float speedX = 0.0f;
-		float speedY = 0.0f;
+		float speedX;
+		float speedY;
 
 		GetSpeed(out speedX, out speedY);
 
-		m_scale = GetDepthScale((int)GetPixelY());
+		m_scale = GetDepthScale(GetPixelY());
 
 		int waypointX = sheet.m_primaryRouter.m_waypointX;
 		int waypointY = sheet.m_primaryRouter.m_waypointY;
@@ -2017,18 +2017,18 @@ public class SceneObj
 		int screenX = m_scene.WorldToViewX(GetPixelX(), !m_isScreenFixed);
 		int screenY = m_scene.WorldToViewY(yForWorldPosFromScreenY);
 
-		m_scale = GetDepthScale((int)m_scaleY);
-		m_rect.x = screenX + (int)Mathf.Round((float)( aniRect.x - m_obj.m_boxX ) * m_scale);
-		m_rect.y = screenY + (int)Mathf.Round((float)( aniRect.y - m_obj.m_boxY ) * m_scale);
+		m_scale = GetDepthScale(m_scaleY);
+		m_rect.x = screenX + (int)Mathf.Round(( aniRect.x - m_obj.m_boxX ) * m_scale);
+		m_rect.y = screenY + (int)Mathf.Round(( aniRect.y - m_obj.m_boxY ) * m_scale);
 		m_rect.width = (int)Mathf.Round( (aniRect.width * m_scale) );
 		m_rect.height = (int)Mathf.Round( (aniRect.height * m_scale) );
 
 		// The draw rectangle is kept in tenth-pixel units to keep sub-pixel placement under
 		// scaling.
-		m_fineRect.x = (int)( screenX * 10.0f + (float)( topRect.x - m_obj.m_boxX ) * m_scale * 10.0f );
-		m_fineRect.y = (int)( screenY * 10.0f + (float)( topRect.y - m_obj.m_boxY ) * m_scale * 10.0f );
-		m_fineRect.width = (int)((float)( topRect.width ) * m_scale * 10.0f);
-		m_fineRect.height = (int)((float)( topRect.height ) * m_scale * 10.0f);
+		m_fineRect.x = (int)( screenX * 10.0f + ( topRect.x - m_obj.m_boxX ) * m_scale * 10.0f );
+		m_fineRect.y = (int)( screenY * 10.0f + ( topRect.y - m_obj.m_boxY ) * m_scale * 10.0f );
+		m_fineRect.width = (int)(topRect.width * m_scale * 10.0f);
+		m_fineRect.height = (int)(topRect.height * m_scale * 10.0f);
 	}
 
 	public void NextRandomFrame()
@@ -2152,7 +2152,7 @@ public class SceneObj
 			{
 				// Older trail frames fade linearly, e.g. with m_trailLength = 4 the alphas are 0.75, 0.5,
 				// 0.25, 0.
-				float transparency = 1.0f - (float)( i + 1 ) / (float)m_obj.m_trailLength;
+				float transparency = 1.0f - (float)( i + 1 ) / m_obj.m_trailLength;
 
 				Frame trFrame = m_trailFrames[i];
 				if (trFrame == null || trFrame.m_sprite == null) continue;
@@ -2166,13 +2166,13 @@ public class SceneObj
 		Frame frame = GetFrame();
 		if (frame != null && frame.m_sprite != null && !m_scene.IsOffScreen(m_fineRect.x / 10, m_fineRect.width / 10))
 		{
-			if ((int)m_blendMode == (int)BLENDMODE.NONE)
+			if (m_blendMode == BLENDMODE.NONE)
 			{
 				G.Device.Draw(frame, m_fineRect, 1.0f);
 			}
 			else
 			{
-				G.BlendMaterial.mainTexture = (Texture)frame.m_sprite.m_texture;
+				G.BlendMaterial.mainTexture = frame.m_sprite.m_texture;
 
 				G.Device.SetFineRect(m_fineRect);
 				G.Device.SetSource(frame.m_source, frame.m_sprite.m_width, frame.m_sprite.m_height, frame.m_isRotated, frame.m_isFlipped);
@@ -2204,8 +2204,8 @@ public class SceneObj
 		int marginUp = G.Game.GetFont().m_rowHeight / 2; // marginUp = marginDown 와 같다고 가정하고 변수를 하나만 만듬.
 
 		// NOTE: 대화할 사물의 screenPos를 구하는 부분
-		int screenX = 0;
-		int screenY = 0;
+		int screenX;
+		int screenY;
 		if (m_obj == null)
 		{
 			screenX = G.Game.m_viewRect.width / 2;
