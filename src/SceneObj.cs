@@ -114,7 +114,7 @@ public class SceneObj
 		m_animGoal = null;
 		m_animDialog = string.Empty;
 		m_animSentence = 0;
-		m_dir = 1;
+		m_dir = AnimDir.RIGHT;
 		m_frameIndex = 0;
 		m_frameTime = 0.0f;
 		m_loopCount = 0;
@@ -377,7 +377,7 @@ public class SceneObj
 		m_anim = anim;
 		if (m_anim == null)
 		{
-			m_dir = 1;
+			m_dir = AnimDir.RIGHT;
 			m_frameIndex = 0;
 			m_frameTime = 0.0f;
 			m_loopCount = 0;
@@ -449,14 +449,14 @@ public class SceneObj
 	{
 		if (m_anim == null || sceneObj == null) return;
 
-		SetDir((m_x1K > sceneObj.m_x1K) ? 0 : 1);
+		SetDir((m_x1K > sceneObj.m_x1K) ? AnimDir.LEFT : AnimDir.RIGHT);
 	}
 
 	public void FaceTowards(SceneLabel sceneLabel)
 	{
 		if (m_anim == null || sceneLabel == null) return;
 
-		SetDir(((GetPixelX() > sceneLabel.GetCentreX())) ? 0 : 1);
+		SetDir(((GetPixelX() > sceneLabel.GetCentreX())) ? AnimDir.LEFT : AnimDir.RIGHT);
 	}
 
 	public bool IsFacing(SceneObj sceneObj, int dir = -1)
@@ -465,8 +465,8 @@ public class SceneObj
 
 		switch (m_dir)
 		{
-			case 0:
-				if (dir == -1 || dir == 0)
+			case AnimDir.LEFT:
+				if (dir == -1 || dir == AnimDir.LEFT)
 				{
 					if (sceneObj.GetColumn() < GetColumn())
 					{
@@ -474,8 +474,8 @@ public class SceneObj
 					}
 				}
 				break;
-			case 1:
-				if (dir == -1 || dir == 1)
+			case AnimDir.RIGHT:
+				if (dir == -1 || dir == AnimDir.RIGHT)
 				{
 					if (sceneObj.GetColumn() > GetColumn())
 					{
@@ -867,7 +867,7 @@ public class SceneObj
 						{
 							animDirs = counterClockwiseDirs;
 						}
-						else if(dirNow == 1 && targetDir == 0)
+						else if(dirNow == AnimDir.RIGHT && targetDir == AnimDir.LEFT)
 						{
 							animDirs = clockwiseDirs;
 						}
@@ -2186,7 +2186,7 @@ public class SceneObj
 
 	public void DrawSpeech()
 	{
-		if (m_speechPageStart == -1 || (int)G.Game.m_subtitle == (int)PLAYMODE.PREV || !G.Game.m_isSpeechTextEnabled) return;
+		if (m_speechPageStart == -1 || G.Game.m_subtitle == SUBTITLE.NONE || !G.Game.m_isSpeechTextEnabled) return;
 
 		int cnt = 0;
 		for (int i = 0; i < m_speechPageLineCount; i++)
