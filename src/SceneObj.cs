@@ -791,8 +791,8 @@ public class SceneObj
 		m_turnIndex = -1;
 		m_ignoreLock = ignoreLock;
 
-		// Path search works in 1/1000 units for the start and in cell coordinates from the target
-		// cell; a result of 1 means a path exists and movement begins.
+		// Path search works in 1/1000 units for the start and in pixels (the centre of the target
+		// cell) for the target; a result of 1 means a path exists and movement begins.
 		m_walkState = sheet.m_primaryRouter.FindPath(m_x1K, m_y1K, m_column, m_row, cell.GetPixelX(), cell.GetPixelY());
 		if (m_walkState == 1)
 		{
@@ -1321,7 +1321,7 @@ public class SceneObj
 			indexParagraph = 0;
 		}
 
-		// Random paragraph choice applies only when the sentence is not sequential and random is
+		// Random paragraph choice applies only when the sentence is not a choice and random is
 		// set.
 		if (sentence.m_isChoice == false && sentence.m_randomParagraph == true)
 		{
@@ -1395,7 +1395,7 @@ public class SceneObj
 
 		m_speechElapsed = 0;
 
-		// CJK reading time counts characters; other scripts use the summed line widths.
+		// CJK reading time counts characters; other scripts use the summed word counts.
 		if( G.Game.GetAlphabet() == Localization.ALPHABET.CJK )
 		{
 			m_speechDuration = Localization.GetSubtitleDuration( charCount );
