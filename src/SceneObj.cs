@@ -358,9 +358,9 @@ public class SceneObj
 
 	public void SetAnim(Anim anim)
 	{
-		bool animated = m_anim == anim;
+		bool sameAnim = m_anim == anim;
 
-		if (m_anim != null && m_anim.m_sprites != null && !animated)
+		if (m_anim != null && m_anim.m_sprites != null && !sameAnim)
 		{
 			for (int i = 0; i < m_anim.m_sprites.Count; i++)
 			{
@@ -392,7 +392,7 @@ public class SceneObj
 
 			if (m_anim.m_sprites != null)
 			{
-				if (!animated || shouldLoad)
+				if (!sameAnim || shouldLoad)
 				{
 					Asset asset = G.OpenAsset(G.GraphicsFile);
 					if (asset != null)
@@ -559,25 +559,25 @@ public class SceneObj
 		if (m_sheets == null || m_sheets[m_sheetIndex] == null) return null;
 
 		int minDist = 268435455;
-		SceneCell neareest = null;
+		SceneCell nearest = null;
 
 		for (int i = 0; i < m_sheets[m_sheetIndex].m_cells.Length; i++)
 		{
 			SceneCell cell = m_sheets[m_sheetIndex].m_cells[i];
 			if (!cell.m_isWalkable) continue;
 
-			int _x = cell.GetPixelX();
-			int _y = cell.GetPixelY();
+			int cellX = cell.GetPixelX();
+			int cellY = cell.GetPixelY();
 
-			int dist = G.DistanceSquared(x, y, _x, _y);
+			int dist = G.DistanceSquared(x, y, cellX, cellY);
 			if (dist < minDist)
 			{
 				minDist = dist;
-				neareest = cell;
+				nearest = cell;
 			}
 		}
 
-		return neareest;
+		return nearest;
 	}
 
 	public SceneCell FindApproachCell(Obj obj)
@@ -838,20 +838,20 @@ public class SceneObj
 			if (bUpdateDir && m_obj.m_turnsBeforeWalking)
 			{
 				AnimDir currentDir = GetAnimDir(); // 현재 방향
-				Anim anim_wait = m_obj.FindAnim(m_stopAnim);
+				Anim stopAnim = m_obj.FindAnim(m_stopAnim);
 
-				if (currentDir != null && anim_wait != null && anim_wait.m_maxFrameCount > 0)
+				if (currentDir != null && stopAnim != null && stopAnim.m_maxFrameCount > 0)
 				{
 					// 움직이기 시작할 때 방향을 바꾸도록 변경!
 					int dirNow = currentDir.m_direction;
 					int targetDir = G.GetDirectionOfAngle(m_walkAngle); // 걸어갈 방향을 의미하는 360도 기준 각도로 변환하기.
-					if (targetDir == -1 || !anim_wait.HasDir(targetDir)) {
+					if (targetDir == -1 || !stopAnim.HasDir(targetDir)) {
 						targetDir = G.GetSideOfAngle(m_walkAngle, dirNow);
 					}
 
 					// 두 방향으로 돌아서 이동해본 후, 짧은 경로로 둘 중 하나를 선택하자!
-					List<AnimDir> clockwiseDirs = anim_wait.GetTurnClockwise(dirNow, targetDir);
-					List<AnimDir> counterClockwiseDirs = anim_wait.GetTurnCounterClockwise(dirNow, targetDir);
+					List<AnimDir> clockwiseDirs = stopAnim.GetTurnClockwise(dirNow, targetDir);
+					List<AnimDir> counterClockwiseDirs = stopAnim.GetTurnCounterClockwise(dirNow, targetDir);
 
 					// Both turn directions are tried and the shorter list of intermediate facings
 					// is used; on a tie, turning from 1 to 0 takes the first list, otherwise the
@@ -925,255 +925,255 @@ public class SceneObj
 				return;
 			}
 
-			Message _msg = m_message;
+			Message message = m_message;
 
 			switch (m_message.m_command)
 			{
 				case (int)CMD.TOUCH:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction == -1)
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							G.Game.FireTouchEvent(_msg.m_sceneObj.m_obj, _msg.m_subObj);
+							G.Game.FireTouchEvent(message.m_sceneObj.m_obj, message.m_subObj);
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction == -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.USE:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction == -1)
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							G.Game.FireUseEvent(_msg.m_sceneObj.m_obj, _msg.m_subObj);
+							G.Game.FireUseEvent(message.m_sceneObj.m_obj, message.m_subObj);
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction == -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.GIVE:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction == -1)
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							G.Game.FireGiveEvent(_msg.m_objA, _msg.m_objB, _msg.m_subObj, _msg.m_twice);
+							G.Game.FireGiveEvent(message.m_objA, message.m_objB, message.m_subObj, message.m_twice);
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction == -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.USE_ON:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction == -1)
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_label);
+								FaceTowards(message.m_label);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							scene.FireLabelUseEvent(_msg.m_objA, _msg.m_label);
+							scene.FireLabelUseEvent(message.m_objA, message.m_label);
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction == -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_label);
+								FaceTowards(message.m_label);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.SAY:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction == -1)
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_label);
+								FaceTowards(message.m_label);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							scene.FireLabelEvent(_msg.m_label);
+							scene.FireLabelEvent(message.m_label);
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction == -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction == -1)
 							{
-								FaceTowards(_msg.m_label);
+								FaceTowards(message.m_label);
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.EXIT:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction == -1)
+							if (message.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							scene.FireDoorEvent(_msg.m_door);
+							scene.FireDoorEvent(message.m_door);
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction == -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.LOOK:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction == -1)
+							if (message.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							scene.FirePostEvent(_msg.m_sceneObj.m_obj, _msg.m_post);
+							scene.FirePostEvent(message.m_sceneObj.m_obj, message.m_post);
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction == -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction == -1)
 							{
 								;
 							}
 							else
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
 						}
 					}
 					break;
 				case (int)CMD.TALK:
 					{
-						if (_msg.m_anim == null)
+						if (message.m_anim == null)
 						{
 							m_message = null;
-							if (_msg.m_direction != -1)
+							if (message.m_direction != -1)
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							else if (_msg.m_sceneObj != null)
+							else if (message.m_sceneObj != null)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 							// The goal only advances if it is still at the step this message was
 							// made for.
-							if (_msg.m_goal != null && _msg.m_goal.StateIndex == _msg.m_goalStateIndex)
+							if (message.m_goal != null && message.m_goal.StateIndex == message.m_goalStateIndex)
 							{
-								_msg.m_goal.Next();
+								message.m_goal.Next();
 							}
-							if (_msg.m_dialogUid != string.Empty)
+							if (message.m_dialogUid != string.Empty)
 							{
-								G.Game.StartDialog(_msg.m_dialogUid, _msg.m_sentenceId);
+								G.Game.StartDialog(message.m_dialogUid, message.m_sentenceId);
 							}
 						}
 						else
 						{
-							_msg.m_stage++;
-							SetAnim(_msg.m_anim);
-							if (_msg.m_direction != -1)
+							message.m_stage++;
+							SetAnim(message.m_anim);
+							if (message.m_direction != -1)
 							{
-								SetDir(_msg.m_direction);
+								SetDir(message.m_direction);
 							}
-							else if (_msg.m_sceneObj != null)
+							else if (message.m_sceneObj != null)
 							{
-								FaceTowards(_msg.m_sceneObj);
+								FaceTowards(message.m_sceneObj);
 							}
 						}
 					}
@@ -1529,9 +1529,9 @@ public class SceneObj
 
 				// Goal and dialog are copied first because SetAnim below clears them when falling
 				// back to the idle animation.
-				Goal _animGoal = m_animGoal;
-				string _animDialog = m_animDialog;
-				int _animSentence = m_animSentence;
+				Goal animGoal = m_animGoal;
+				string animDialog = m_animDialog;
+				int animSentence = m_animSentence;
 
 				// A last frame of -1 means the loop range ends at the direction's final frame.
 				int finalFrame = (anim.m_loopEnd == -1) ? dir.GetFrameCount() - 1 : anim.m_loopEnd;
@@ -1604,18 +1604,18 @@ public class SceneObj
 						}
 					}
 
-					if (_animGoal != null)
+					if (animGoal != null)
 					{
 						G.Game.m_isAnimationLocked = false;
 						m_animGoal = null;
-						_animGoal.Next();
+						animGoal.Next();
 					}
-					if (_animDialog != string.Empty)
+					if (animDialog != string.Empty)
 					{
 						G.Game.m_isAnimationLocked = false;
 						m_animDialog = string.Empty;
 						m_animSentence = 0;
-						G.Game.StartDialog(_animDialog, _animSentence);
+						G.Game.StartDialog(animDialog, animSentence);
 					}
 				}
 			}
@@ -1764,8 +1764,8 @@ public class SceneObj
 		int waypointX = sheet.m_primaryRouter.m_waypointX;
 		int waypointY = sheet.m_primaryRouter.m_waypointY;
 
-		int _lastX16000 = m_x1K;
-		int _lastY16000 = m_y1K;
+		int lastX1K = m_x1K;
+		int lastY1K = m_y1K;
 
 		float radianDegree = m_walkAngle;
 
@@ -1780,14 +1780,14 @@ public class SceneObj
 		float fRateSpeedX = approximately ? 0.0f : fSin / fTot;
 		float fRateSpeedY = approximately ? 0.0f : fCos / fTot;
 
-		float speedMutiplyResult = (speedX * fRateSpeedX + speedY * fRateSpeedY);
+		float speedMultiplyResult = (speedX * fRateSpeedX + speedY * fRateSpeedY);
 
-		float fScaledSpeed = speedMutiplyResult * m_scale;
+		float fScaledSpeed = speedMultiplyResult * m_scale;
 		// Step length in 1/1000 units for this frame: speed times depth scale times frame time,
 		// e.g. speed 60, scale 0.5, dt 0.02 gives 600.
 		int speedPower8 = (int)(fScaledSpeed * G.Game.m_deltaTime * 1000.0f);
 		// NOTE: radianDegree가 0,90,180,270도 일 때, Mathf.Sin과 Mathf.Cos 이 계산은 같은 결과를 리턴하지 못해, 16000 값을 초과하여
-		// _lastX와 _lastY엔 16000이 고정으로 남아, 어디서 막혔는지 문제 파악이 어려웠었다!
+		// lastX1K와 lastY1K엔 16000이 고정으로 남아, 어디서 막혔는지 문제 파악이 어려웠었다!
 		// (단, 정확히 0, 90, 180, 270도는 잘 되었나, 그 근처 (예: 0.00001245) 각도 일 때 안되었다!
 		// 실수의 정밀도 때문인데,
 		// HACK: 꺼림칙하기 때문에 일단 방어 코드를 넣어둔다!
@@ -1821,7 +1821,7 @@ public class SceneObj
 		// Arrival at the last node is detected only when the previous position already equals the
 		// final target, so END fires one tick after the snap, never mid-segment.
 		if (sheet.m_primaryRouter.m_waypointIndex == sheet.m_primaryRouter.m_lastWaypointIndex &&
-			_lastX16000 == sheet.m_primaryRouter.m_waypointX && _lastY16000 == sheet.m_primaryRouter.m_waypointY)
+			lastX1K == sheet.m_primaryRouter.m_waypointX && lastY1K == sheet.m_primaryRouter.m_waypointY)
 		{
 			m_x1K = sheet.m_primaryRouter.m_waypointX;
 			m_y1K = sheet.m_primaryRouter.m_waypointY;
@@ -1868,8 +1868,8 @@ public class SceneObj
 		if (!TryEnterArea())
 		{
 			CancelWalk(false);
-			m_x1K = G.CentreInCell(_lastX16000);
-			m_y1K = G.CentreInCell(_lastY16000);
+			m_x1K = G.CentreInCell(lastX1K);
+			m_y1K = G.CentreInCell(lastY1K);
 			m_column = m_x1K / 16000;
 			m_row = m_y1K / 16000;
 			m_walkAngle = 0.0f;
@@ -2053,23 +2053,23 @@ public class SceneObj
 		}
 
 		{
-			int valN = 0;
+			int runLength = 0;
 			switch (m_anim.m_profile)
 			{
 				case PROFILE.ARROGANT:
 				case PROFILE.CALM:
 				case PROFILE.MODEST:
-					valN = G.Random(4, 6);
+					runLength = G.Random(4, 6);
 					break;
 				case PROFILE.NEUTRAL:
 				case PROFILE.PROUD:
 				case PROFILE.SHY:
-					valN = G.Random(2, 5);
+					runLength = G.Random(2, 5);
 					break;
 				case PROFILE.ANGRY:
 				case PROFILE.HYSTERIC:
 				case PROFILE.NERVOUS:
-					valN = G.Random(1, 3);
+					runLength = G.Random(1, 3);
 					break;
 			}
 
@@ -2110,30 +2110,30 @@ public class SceneObj
 
 			m_randomFrameIndex = 0;
 
-			// Terminator placed after valN entries; valN is at most 6, within the 7-slot array.
-			m_randomFrames[valN] = -1;
+			// Terminator placed after runLength entries; runLength is at most 6, within the 7-slot array.
+			m_randomFrames[runLength] = -1;
 
-			int m;
+			int randomFrame;
 
-			for(int i=0; i<valN; ++i)
+			for(int i=0; i<runLength; ++i)
 			{
 				do
 				{
-					m = idSpecial * splitCnt + G.Random(splitCnt);
+					randomFrame = idSpecial * splitCnt + G.Random(splitCnt);
 					// No frame repeats twice in a row; NEUTRAL also avoids the same position
 					// within a group. A group of one frame has no other to pick.
-					if(splitCnt > 1 && i > 0 && m == m_randomFrames[i-1])
+					if(splitCnt > 1 && i > 0 && randomFrame == m_randomFrames[i-1])
 					{
 						continue;
 					}
 
 					if( m_anim.m_profile == PROFILE.NEUTRAL && splitCnt > 1 &&
-						i>0 && m_randomFrames[i-1] % splitCnt == m % splitCnt)
+						i>0 && m_randomFrames[i-1] % splitCnt == randomFrame % splitCnt)
 					{
 						continue;
 					}
 
-					m_randomFrames[i] = m;
+					m_randomFrames[i] = randomFrame;
 					break;
 				} while (true);
 			}
@@ -2276,21 +2276,21 @@ public class SceneObj
 			if (m_speechPageSizes[index].y == 0) continue;
 
 			// 겉 틀이 안 잘리나?
-			int _x = screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x;
-			if (_x < marginScreen)
+			int lineX = screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x;
+			if (lineX < marginScreen)
 			{
-				_x = marginScreen - _x;
-				if (_x > leftOverflow)
+				lineX = marginScreen - lineX;
+				if (lineX > leftOverflow)
 				{
-					leftOverflow = _x;
+					leftOverflow = lineX;
 				}
 			}
-			else if (_x + m_speechLineRects[index].width > G.Game.m_viewRect.width - marginScreen)
+			else if (lineX + m_speechLineRects[index].width > G.Game.m_viewRect.width - marginScreen)
 			{
-				_x = _x + m_speechLineRects[index].width - (G.Game.m_viewRect.width - marginScreen);
-				if (_x > rightOverflow)
+				lineX = lineX + m_speechLineRects[index].width - (G.Game.m_viewRect.width - marginScreen);
+				if (lineX > rightOverflow)
 				{
-					rightOverflow = _x;
+					rightOverflow = lineX;
 				}
 			}
 		}
@@ -2303,16 +2303,16 @@ public class SceneObj
 			if (m_speechPageSizes[index].y == 0) continue;
 
 			// 밑 그림자 기준으로 배치.
-			int _x = screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x;
+			int lineX = screenX - m_speechPageSizes[index].x / 2 + m_speechLineRects[index].x;
 			// Shift all lines by the same amount so the bubble stays whole inside the side
 			// margins.
-			_x += leftOverflow;
-			_x -= rightOverflow;
+			lineX += leftOverflow;
+			lineX -= rightOverflow;
 
-			int _y = textBottomY - m_speechPageSizes[index].y + m_speechLineRects[index].y;
+			int lineY = textBottomY - m_speechPageSizes[index].y + m_speechLineRects[index].y;
 
 			textArray[k] = m_speechLines[index];
-			pointArray[k] = new Point(_x, _y);
+			pointArray[k] = new Point(lineX, lineY);
 
 			k++;
 		}
