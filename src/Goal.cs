@@ -912,7 +912,7 @@ public class InputManager
 				else if (!isTouch && obj != G.Game.m_heldItem)
 				{
 					G.Game.m_isInventoryOpen = false;
-					CallUseEvent(player, G.Game.m_heldItem, obj, null, null, twice: true, null);
+					GiveOrUseOn(player, G.Game.m_heldItem, obj, null, null, twice: true, null);
 				}
 				return;
 			}
@@ -929,7 +929,7 @@ public class InputManager
 				}
 				else if (otherPlayer.m_obj != null)
 				{
-					CallUseEvent(player, G.Game.m_heldItem, otherPlayer.m_obj, null, null, twice: false, null);
+					GiveOrUseOn(player, G.Game.m_heldItem, otherPlayer.m_obj, null, null, twice: false, null);
 				}
 				return;
 			}
@@ -994,7 +994,7 @@ public class InputManager
 					{
 						if (G.Game.m_heldItem != null)
 						{
-							CallUseEvent(player, G.Game.m_heldItem, sceneObj.m_obj, sceneObj, subObj, twice: false, null);
+							GiveOrUseOn(player, G.Game.m_heldItem, sceneObj.m_obj, sceneObj, subObj, twice: false, null);
 							return;
 						}
 					}
@@ -1032,7 +1032,7 @@ public class InputManager
 						}
 						else
 						{
-							CallUseEvent(player, G.Game.m_heldItem, sceneObj.m_obj, sceneObj, subObj, twice: false, null);
+							GiveOrUseOn(player, G.Game.m_heldItem, sceneObj.m_obj, sceneObj, subObj, twice: false, null);
 						}
 						return;
 					}
@@ -1070,7 +1070,7 @@ public class InputManager
 				}
 				else
 				{
-					CallUseEvent(player, G.Game.m_heldItem, null, null, null, twice: false, sceneLabel);
+					GiveOrUseOn(player, G.Game.m_heldItem, null, null, null, twice: false, sceneLabel);
 				}
 			}
 			else if (G.Game.m_heldItem != null)
@@ -1134,7 +1134,7 @@ public class InputManager
 		}
 	}
 
-	private void CallUseEvent(Player player, Obj objCursor, Obj objTrg, SceneObj sceneObjTrg, SubObj subObjTrg, bool twice, SceneLabel labelTrg)
+	private void GiveOrUseOn(Player player, Obj objCursor, Obj objTrg, SceneObj sceneObjTrg, SubObj subObjTrg, bool twice, SceneLabel labelTrg)
 	{
 		SceneCell sceneCell = null;
 		// When objTrg is null, the label is used as the target.
