@@ -28,12 +28,12 @@ public class Anim
 
 	public int CountDirs()
 	{
-		int num = 0;
+		int count = 0;
 		for (int index = 0; index < m_dirs.Length; ++index) {
 			if (HasDir(index))
-				++num;
+				++count;
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -44,18 +44,18 @@ public class Anim
 	public List<AnimDir> GetTurnClockwise(int idSrc, int idTrg)
 	{
 		List<AnimDir> animDirList = new List<AnimDir>();
-		int num1 = G.GetRingPosition(idSrc);
-		int num2 = G.GetRingPosition(idTrg);
-		for (int index1 = num2 <= num1 ? num2 : 0, index2 = num1; index2 >= index1; --index2) {
-			int index3 = G.GetDirectionAtRing(index2);
-			if (HasDir(index3))
-				animDirList.Add(m_dirs[index3]);
+		int sourcePosition = G.GetRingPosition(idSrc);
+		int targetPosition = G.GetRingPosition(idTrg);
+		for (int end = targetPosition <= sourcePosition ? targetPosition : 0, position = sourcePosition; position >= end; --position) {
+			int dir = G.GetDirectionAtRing(position);
+			if (HasDir(dir))
+				animDirList.Add(m_dirs[dir]);
 		}
-		if (num2 > num1) {
-			for (int index = 7; index >= num2; --index) {
-				int index2 = G.GetDirectionAtRing(index);
-				if (HasDir(index2))
-					animDirList.Add(m_dirs[index2]);
+		if (targetPosition > sourcePosition) {
+			for (int position = 7; position >= targetPosition; --position) {
+				int dir = G.GetDirectionAtRing(position);
+				if (HasDir(dir))
+					animDirList.Add(m_dirs[dir]);
 			}
 		}
 		return animDirList;
@@ -67,18 +67,18 @@ public class Anim
 	public List<AnimDir> GetTurnCounterClockwise(int idSrc, int idTrg)
 	{
 		List<AnimDir> animDirList = new List<AnimDir>();
-		int num1 = G.GetRingPosition(idSrc);
-		int num2 = G.GetRingPosition(idTrg);
-		for (int index1 = num2 >= num1 ? num2 : 7, index2 = num1; index2 <= index1; ++index2) {
-			int index3 = G.GetDirectionAtRing(index2);
-			if (HasDir(index3))
-				animDirList.Add(m_dirs[index3]);
+		int sourcePosition = G.GetRingPosition(idSrc);
+		int targetPosition = G.GetRingPosition(idTrg);
+		for (int end = targetPosition >= sourcePosition ? targetPosition : 7, position = sourcePosition; position <= end; ++position) {
+			int dir = G.GetDirectionAtRing(position);
+			if (HasDir(dir))
+				animDirList.Add(m_dirs[dir]);
 		}
-		if (num2 < num1) {
-			for (int index = 0; index <= num2; ++index) {
-				int index2 = G.GetDirectionAtRing(index);
-				if (HasDir(index2))
-					animDirList.Add(m_dirs[index2]);
+		if (targetPosition < sourcePosition) {
+			for (int position = 0; position <= targetPosition; ++position) {
+				int dir = G.GetDirectionAtRing(position);
+				if (HasDir(dir))
+					animDirList.Add(m_dirs[dir]);
 			}
 		}
 		return animDirList;
