@@ -85,10 +85,10 @@ public class Obj
 			}
 			if (m_library == null) {
 				for (int index = 0; index < m_anims.Length; ++index) {
-					for (int index2 = 0; index2 < m_anims[index].m_dirs.Length; ++index2) {
-						for (int index3 = 0; index3 < m_anims[index].m_dirs[index2].GetFrameCount(); ++index3) {
-							if ((m_anims[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!m_anims[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
-								m_anims[index].m_dirs[index2].m_frames[index3].m_mask.LoadContent(asset);
+					for (int dirIndex = 0; dirIndex < m_anims[index].m_dirs.Length; ++dirIndex) {
+						for (int frameIndex = 0; frameIndex < m_anims[index].m_dirs[dirIndex].GetFrameCount(); ++frameIndex) {
+							if ((m_anims[index].m_dirs[dirIndex].m_frames[frameIndex].m_mask != null) && (!m_anims[index].m_dirs[dirIndex].m_frames[frameIndex].m_isMaskShared))
+								m_anims[index].m_dirs[dirIndex].m_frames[frameIndex].m_mask.LoadContent(asset);
 						}
 					}
 				}
@@ -121,10 +121,10 @@ public class Obj
 		}
 		if (m_library == null) {
 			for (int index = 0; index < m_anims.Length; index++) {
-				for (int index2 = 0; index2 < m_anims[index].m_dirs.Length; ++index2) {
-					for (int index3 = 0; index3 < m_anims[index].m_dirs[index2].GetFrameCount(); ++index3) {
-						if ((m_anims[index].m_dirs[index2].m_frames[index3].m_mask != null) && (!m_anims[index].m_dirs[index2].m_frames[index3].m_isMaskShared))
-							m_anims[index].m_dirs[index2].m_frames[index3].m_mask.UnloadContent();
+				for (int dirIndex = 0; dirIndex < m_anims[index].m_dirs.Length; ++dirIndex) {
+					for (int frameIndex = 0; frameIndex < m_anims[index].m_dirs[dirIndex].GetFrameCount(); ++frameIndex) {
+						if ((m_anims[index].m_dirs[dirIndex].m_frames[frameIndex].m_mask != null) && (!m_anims[index].m_dirs[dirIndex].m_frames[frameIndex].m_isMaskShared))
+							m_anims[index].m_dirs[dirIndex].m_frames[frameIndex].m_mask.UnloadContent();
 					}
 				}
 			}
@@ -163,10 +163,10 @@ public class Obj
 	/// </summary>
 	public Player FindOwner()
 	{
-		for (int index1 = 0; index1 < G.Game.m_players.Length; index1++) {
-			for (int index2 = 0; index2 < G.Game.m_players[index1].m_inventory.Count; index2++) {
-				if (G.Game.m_players[index1].m_inventory[index2] == this)
-					return G.Game.m_players[index1];
+		for (int playerIndex = 0; playerIndex < G.Game.m_players.Length; playerIndex++) {
+			for (int itemIndex = 0; itemIndex < G.Game.m_players[playerIndex].m_inventory.Count; itemIndex++) {
+				if (G.Game.m_players[playerIndex].m_inventory[itemIndex] == this)
+					return G.Game.m_players[playerIndex];
 			}
 		}
 		return null;
