@@ -72,8 +72,8 @@ public class Player
 		// If a stored name resolves to null, AddItem skips it and that item drops out of the
 		// inventory.
 		m_obj = G.Game.FindObj(asset.ReadString());
-		int num = asset.ReadInt();
-		for (int index = 0; index < num; ++index)
+		int count = asset.ReadInt();
+		for (int index = 0; index < count; ++index)
 			AddItem(G.Game.FindObj(asset.ReadString()));
 		m_lastScene = G.Game.FindScene(asset.ReadString());
 		m_lastX1K = asset.ReadInt();
@@ -150,13 +150,13 @@ public class Player
 			m_inventoryScroll = 0;
 			return;
 		}
-		int num = G.Game.m_itemSlotCount - m_inventory.Count;
-		if (num >= 0)
+		int spareSlots = G.Game.m_itemSlotCount - m_inventory.Count;
+		if (spareSlots >= 0)
 		{
 			m_inventoryScroll = 0;
 			return;
 		}
-		if (m_inventoryScroll > -num)
+		if (m_inventoryScroll > -spareSlots)
 		{
 			m_inventoryScroll = m_inventory.Count - G.Game.m_itemSlotCount;
 			return;
@@ -173,14 +173,14 @@ public class Player
 			return null;
 		if (!G.Game.m_viewRect.Contains(xView, yView))
 			return null;
-		int num = m_inventoryScroll;
+		int itemIndex = m_inventoryScroll;
 		for (int index = 0; index < G.Game.m_itemSlotCount; ++index)
 		{
-			if (num >= m_inventory.Count)
+			if (itemIndex >= m_inventory.Count)
 				break;
 			if (G.Game.m_slotRects[index + 1].Contains(xView, yView))
-				return m_inventory[num];
-			++num;
+				return m_inventory[itemIndex];
+			++itemIndex;
 		}
 		return null;
 	}
@@ -198,8 +198,8 @@ public class Player
 			return null;
 		if (m_sceneObj.m_sheets.Length == 0 || m_sceneObj.m_sheetIndex >= m_sceneObj.m_sheets.Length)
 			return null;
-		Sheet router1 = m_sceneObj.m_sheets[m_sceneObj.m_sheetIndex];
-		return router1 == null ? null : router1.m_secondaryRouter;
+		Sheet sheet = m_sceneObj.m_sheets[m_sceneObj.m_sheetIndex];
+		return sheet == null ? null : sheet.m_secondaryRouter;
 	}
 
 	public void ClearRoute()
@@ -215,25 +215,25 @@ public class Player
 	/// </summary>
 	public bool FireClickEvents()
 	{
-		bool flag = false;
+		bool fired = false;
 		for (int index = 0; index < m_events.Length; ++index)
 		{
 			if (m_events[index].m_type != 22)
 				continue;
 			m_events[index].m_script.Run();
-			flag = true;
+			fired = true;
 		}
-		return flag;
+		return fired;
 	}
 
 	public bool FireEvent(int type, string param1, string param2, bool alreadyFound = false, bool twice = false)
 	{
-		bool flag = false;
+		bool found = false;
 		for (int index = 0; index < m_events.Length; ++index)
 		{
 			if (m_events[index].m_type == type && m_events[index].m_param1 == param1 && m_events[index].m_param2 == param2)
 			{
-				flag = true;
+				found = true;
 				m_events[index].m_script.Run();
 			}
 		}
@@ -243,34 +243,34 @@ public class Player
 			{
 				if (m_events[index].m_type == type && m_events[index].m_param1 == param2 && m_events[index].m_param2 == param1)
 				{
-					flag = true;
+					found = true;
 					m_events[index].m_script.Run();
 				}
 			}
 		}
-		if (!flag && !alreadyFound)
+		if (!found && !alreadyFound)
 		{
 			for (int index = 0; index < m_events.Length; ++index)
 			{
 				if (m_events[index].m_type == type && m_events[index].m_param1 == param1 && m_events[index].m_param2 == "*")
 				{
-					flag = true;
+					found = true;
 					m_events[index].m_script.Run();
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				for (int index = 0; index < m_events.Length; ++index)
 				{
 					if (m_events[index].m_type == type && m_events[index].m_param1 == "*" && m_events[index].m_param2 == "*")
 					{
-						flag = true;
+						found = true;
 						m_events[index].m_script.Run();
 					}
 				}
 			}
 		}
-		return flag;
+		return found;
 	}
 
 	/// <summary>
@@ -288,18 +288,18 @@ public class Player
 				Color color = new Color(0.0f, 0.5f, 1f);
 				for (int index = 0; index < router.m_pathCells.Count - 2; index += 2)
 				{
-					int num1 = router.m_pathCells[index];
-					int num2 = router.m_pathCells[index + 1];
-					int num3 = router.m_pathCells[index + 2];
-					int num4 = router.m_pathCells[index + 3];
-					int x1 = num1 * 16 - G.Game.GetCurrentScene().m_scroll;
-					int y1 = num2 * 16;
-					int x2 = num3 * 16 - G.Game.GetCurrentScene().m_scroll;
-					int y2 = num4 * 16;
-					if (num3 != 0 || num4 != 0)
+					int cellX1 = router.m_pathCells[index];
+					int cellY1 = router.m_pathCells[index + 1];
+					int cellX2 = router.m_pathCells[index + 2];
+					int cellY2 = router.m_pathCells[index + 3];
+					int x1 = cellX1 * 16 - G.Game.GetCurrentScene().m_scroll;
+					int y1 = cellY1 * 16;
+					int x2 = cellX2 * 16 - G.Game.GetCurrentScene().m_scroll;
+					int y2 = cellY2 * 16;
+					if (cellX2 != 0 || cellY2 != 0)
 					{
 						// Adjacent cells get no line; only jumps longer than one cell are drawn.
-						if (Mathf.Abs(num1 - num3) > 1 || Mathf.Abs(num2 - num4) > 1)
+						if (Mathf.Abs(cellX1 - cellX2) > 1 || Mathf.Abs(cellY1 - cellY2) > 1)
 						{
 							int borderSize = 7;
 							G.Device.DrawLine(x1 + borderSize, y1 + borderSize, x2 + borderSize, y2 + borderSize, color, 3);
@@ -310,13 +310,13 @@ public class Player
 				// are skipped.
 				for (int index = 2; index < router.m_pathCells.Count; index += 2)
 				{
-					int num1 = router.m_pathCells[index];
-					int num2 = router.m_pathCells[index + 1];
-					int num3 = num1 * 16 - G.Game.GetCurrentScene().m_scroll;
-					int num4 = num2 * 16;
-					if (num1 != 0 || num2 != 0)
+					int cellX = router.m_pathCells[index];
+					int cellY = router.m_pathCells[index + 1];
+					int x = cellX * 16 - G.Game.GetCurrentScene().m_scroll;
+					int y = cellY * 16;
+					if (cellX != 0 || cellY != 0)
 					{
-						Rectangle rectangle = new Rectangle(num3, num4, 16, 16);
+						Rectangle rectangle = new Rectangle(x, y, 16, 16);
 						if (G.Game.m_walkMarkSprite == null)
 							G.Device.Draw(G.FillMaterial, rectangle, 1f);
 						else
@@ -328,27 +328,27 @@ public class Player
 		}
 		if (!G.Game.m_isInventoryOpen)
 			return;
-		int num5 = m_inventoryScroll;
+		int itemIndex = m_inventoryScroll;
 		for (int index = 0; index < G.Game.m_itemSlotCount; ++index)
 		{
-			if (num5 >= m_inventory.Count)
+			if (itemIndex >= m_inventory.Count)
 				break;
-			Obj obj = m_inventory[num5];
+			Obj obj = m_inventory[itemIndex];
 			if (obj != null && obj.m_icon != null && obj.m_icon.m_material != null)
 				G.Device.Draw(obj.m_icon.m_material, G.Game.m_slotRects[index + 1], 1f);
-			++num5;
+			++itemIndex;
 		}
 		// Other players' icons follow the inventory slots after one skipped rectangle. This player
 		// takes no slot, but a null entry still uses one.
-		int index1 = G.Game.m_itemSlotCount + 2;
-		for (int index2 = 0; index2 < G.Game.m_party.Length; index2++)
+		int slotIndex = G.Game.m_itemSlotCount + 2;
+		for (int partyIndex = 0; partyIndex < G.Game.m_party.Length; partyIndex++)
 		{
-			Player player = G.Game.m_party[index2];
+			Player player = G.Game.m_party[partyIndex];
 			if (player == this)
 				continue;
 			if (player != null && player.m_icon != null && player.m_icon.m_material != null)
-				G.Device.Draw(player.m_icon.m_material, G.Game.m_slotRects[index1], 1f);
-			++index1;
+				G.Device.Draw(player.m_icon.m_material, G.Game.m_slotRects[slotIndex], 1f);
+			++slotIndex;
 		}
 	}
 }
