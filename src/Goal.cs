@@ -213,10 +213,10 @@ public class GraphicsDevice
 		// both sizes double because the target range is 2 units wide.
 		float scaleX = (float)rc.width / (float)G.ScreenRect.width * G.ScreenRatio * 2f;
 		float scaleY = (float)rc.height / (float)G.ScreenRect.height * 2f;
-		Vector3 vector = new Vector3(rc.x, rc.y, 0f);
-		vector = Camera.main.ScreenToWorldPoint(vector);
+		Vector3 position = new Vector3(rc.x, rc.y, 0f);
+		position = Camera.main.ScreenToWorldPoint(position);
 		// The y is negated because rect y counts downward while world y counts upward.
-		World.SetTRS(new Vector3(vector.x, 0f - vector.y, 0f), Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
+		World.SetTRS(new Vector3(position.x, 0f - position.y, 0f), Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
 	}
 
 	public void SetRect(Rectangle rc)
@@ -512,17 +512,17 @@ public class GraphicsDevice
 		Rectangle rect = new Rectangle(0, 0, size, size);
 		Vector2 a = new Vector2(ax, ay);
 		Vector2 b = new Vector2(bx, by);
-		Vector2 vector = new Vector2(ax, ay);
+		Vector2 position = new Vector2(ax, ay);
 		// The step is one over the line length, so roughly one square is drawn per pixel along the
 		// line. The loop ends only once the truncated position lands exactly on b.
 		float step = 1f / Mathf.Sqrt(Mathf.Pow(bx - ax, 2f) + Mathf.Pow(by - ay, 2f));
 		float t = 0f;
-		while ((int)vector.x != bx || (int)vector.y != by)
+		while ((int)position.x != bx || (int)position.y != by)
 		{
-			vector = Vector2.Lerp(a, b, t);
+			position = Vector2.Lerp(a, b, t);
 			t += step;
-			rect.x = (int)vector.x;
-			rect.y = (int)vector.y;
+			rect.x = (int)position.x;
+			rect.y = (int)position.y;
 			Draw(G.FillMaterial, rect);
 		}
 	}
