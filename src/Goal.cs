@@ -211,8 +211,8 @@ public class GraphicsDevice
 	{
 		// The width is scaled by G.ScreenRatio so that x fills the horizontal extent of -G.ScreenRatio..G.ScreenRatio;
 		// both sizes double because the target range is 2 units wide.
-		float scaleX = (float)rc.width / (float)G.ScreenRect.width * G.ScreenRatio * 2f;
-		float scaleY = (float)rc.height / (float)G.ScreenRect.height * 2f;
+		float scaleX = (float)rc.width / G.ScreenRect.width * G.ScreenRatio * 2f;
+		float scaleY = (float)rc.height / G.ScreenRect.height * 2f;
 		Vector3 position = new Vector3(rc.x, rc.y, 0f);
 		position = Camera.main.ScreenToWorldPoint(position);
 		// The y is negated because rect y counts downward while world y counts upward.
@@ -221,14 +221,14 @@ public class GraphicsDevice
 
 	public void SetRect(Rectangle rc)
 	{
-		float scaleX = (float)rc.width / (float)G.Game.m_viewRect.width * G.ScreenRatio * 2f;
-		float scaleY = (float)rc.height / (float)G.Game.m_viewRect.height * 2f;
+		float scaleX = (float)rc.width / G.Game.m_viewRect.width * G.ScreenRatio * 2f;
+		float scaleY = (float)rc.height / G.Game.m_viewRect.height * 2f;
 		Vector3 position;
 		// Converts a pixel x in G.Game.m_viewRect to -1..1 and then scales it by G.ScreenRatio. For example,
 		// with width 800, x = 400 gives 0 and x = 0 gives -G.ScreenRatio.
-		position.x = (float)rc.x / (float)G.Game.m_viewRect.width * 2f - 1f;
+		position.x = (float)rc.x / G.Game.m_viewRect.width * 2f - 1f;
 		position.x *= G.ScreenRatio;
-		position.y = (float)(-rc.y) / (float)G.Game.m_viewRect.height * 2f + 1f;
+		position.y = (float)(-rc.y) / G.Game.m_viewRect.height * 2f + 1f;
 		position.z = 0f;
 		World.SetTRS(position, Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
 	}
@@ -237,23 +237,23 @@ public class GraphicsDevice
 	{
 		// Same mapping as SetRect, but rect values are in tenths of a pixel, so 4000 here equals
 		// 400 in SetRect.
-		float scaleX = (float)rc.width / 10f / (float)G.Game.m_viewRect.width * G.ScreenRatio * 2f;
-		float scaleY = (float)rc.height / 10f / (float)G.Game.m_viewRect.height * 2f;
+		float scaleX = rc.width / 10f / G.Game.m_viewRect.width * G.ScreenRatio * 2f;
+		float scaleY = rc.height / 10f / G.Game.m_viewRect.height * 2f;
 		Vector3 position;
-		position.x = (float)rc.x / 10f / (float)G.Game.m_viewRect.width * 2f - 1f;
+		position.x = rc.x / 10f / G.Game.m_viewRect.width * 2f - 1f;
 		position.x *= G.ScreenRatio;
-		position.y = (float)(-rc.y) / 10f / (float)G.Game.m_viewRect.height * 2f + 1f;
+		position.y = -rc.y / 10f / G.Game.m_viewRect.height * 2f + 1f;
 		position.z = 0f;
 		World.SetTRS(position, Quaternion.identity, new Vector3(scaleX, scaleY, 1f));
 	}
 
 	public void SetSource(Rectangle rc, int width, int height, bool rotated = false, bool flipped = false)
 	{
-		float left = (float)rc.x / (float)width;
+		float left = (float)rc.x / width;
 		// V is flipped because texture v grows upward while rect y grows downward.
-		float top = 1f - (float)rc.y / (float)height;
-		float right = (float)rc.Right() / (float)width;
-		float bottom = 1f - (float)rc.Bottom() / (float)height;
+		float top = 1f - (float)rc.y / height;
+		float right = (float)rc.Right() / width;
+		float bottom = 1f - (float)rc.Bottom() / height;
 		// Rotated and flipped frames only change which UV corner each vertex gets; the quad
 		// geometry stays the same.
 		if (rotated)
@@ -687,20 +687,20 @@ public class InputManager
 		{
 			// Converts mouse pixels into the letterboxed game area and then into G.Game.m_viewRect
 			// units. Screen y is flipped because Unity's mouse origin is the bottom-left.
-			ScreenX = (int)((Input.mousePosition.x / (float)G.ViewRect.width - (float)G.ViewRect.x / (float)G.ViewRect.width) * (float)G.Game.m_viewRect.width);
+			ScreenX = (int)((Input.mousePosition.x / G.ViewRect.width - (float)G.ViewRect.x / G.ViewRect.width) * G.Game.m_viewRect.width);
 			switch (G.Game.m_ratioMode)
 			{
 			case RATIOMODE.BOTH:
-				ScreenY = G.Game.m_viewRect.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)G.ViewRect.y / (float)G.ViewRect.height) * (float)G.Game.m_viewRect.height);
+				ScreenY = G.Game.m_viewRect.height - (int)((Input.mousePosition.y / G.ViewRect.height - (float)G.ViewRect.y / G.ViewRect.height) * G.Game.m_viewRect.height);
 				break;
 			case RATIOMODE.TOP:
-				ScreenY = G.Game.m_viewRect.height - (int)(Input.mousePosition.y / (float)G.ViewRect.height * (float)G.Game.m_viewRect.height);
+				ScreenY = G.Game.m_viewRect.height - (int)(Input.mousePosition.y / G.ViewRect.height * G.Game.m_viewRect.height);
 				break;
 			case RATIOMODE.BOTTOM:
-				ScreenY = G.Game.m_viewRect.height - (int)((Input.mousePosition.y / (float)G.ViewRect.height - (float)(G.ScreenRect.height - G.ViewRect.height) / (float)G.ViewRect.height) * (float)G.Game.m_viewRect.height);
+				ScreenY = G.Game.m_viewRect.height - (int)((Input.mousePosition.y / G.ViewRect.height - (float)(G.ScreenRect.height - G.ViewRect.height) / G.ViewRect.height) * G.Game.m_viewRect.height);
 				break;
 			default:
-				ScreenY = G.Game.m_viewRect.height - (int)(Input.mousePosition.y / (float)G.ScreenRect.height * (float)G.Game.m_viewRect.height);
+				ScreenY = G.Game.m_viewRect.height - (int)(Input.mousePosition.y / G.ScreenRect.height * G.Game.m_viewRect.height);
 				break;
 			}
 			if (scene == null)
@@ -723,8 +723,8 @@ public class InputManager
 		else if (Input.touchCount > 0)
 		{
 			Vector2 position = Input.GetTouch(0).position;
-			ScreenX = (int)((position.x - (float)G.ViewRect.x) / (float)G.ViewRect.width * (float)G.Game.m_viewRect.width);
-			ScreenY = G.Game.m_viewRect.height - (int)((position.y - (float)G.ViewRect.y) / (float)G.ViewRect.height * (float)G.Game.m_viewRect.height);
+			ScreenX = (int)((position.x - G.ViewRect.x) / G.ViewRect.width * G.Game.m_viewRect.width);
+			ScreenY = G.Game.m_viewRect.height - (int)((position.y - G.ViewRect.y) / G.ViewRect.height * G.Game.m_viewRect.height);
 			if (scene == null)
 			{
 				SceneX = ScreenX;
@@ -1373,10 +1373,10 @@ public static class Localization
 		case SUBTITLE.SLOW:
 			// Seconds per word are indexed by G.Game.m_textLanguage, which must be a valid index into the
 			// arrays built in Load; calling this before Load throws on the null arrays.
-			duration = (float)wordCount * SlowWordTimes[G.Game.m_textLanguage];
+			duration = wordCount * SlowWordTimes[G.Game.m_textLanguage];
 			break;
 		case SUBTITLE.FAST:
-			duration = (float)wordCount * FastWordTimes[G.Game.m_textLanguage];
+			duration = wordCount * FastWordTimes[G.Game.m_textLanguage];
 			break;
 		case SUBTITLE.MANUAL:
 			duration = 0f;
