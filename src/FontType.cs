@@ -235,7 +235,7 @@ public class FontType
 		}
 
 		// Example: width 100 at scale 1.5 gives 150 pixels, truncated toward zero.
-		return new Point((int)((float)width * GetScale()), (int)((float)maxHeight * GetScale()));
+		return new Point((int)(width * GetScale()), (int)(maxHeight * GetScale()));
 	}
 
 
@@ -252,11 +252,11 @@ public class FontType
 		//	Divide pixels by screen size to make everything pixel perfect on the current screen.
 		//	By default specify coords in screen height, and generate width as needed.
 		float scale = G.ScreenRatio;
-		float screen_width = (float)G.Game.m_viewRect.width;
-		float screen_height = (float)G.Game.m_viewRect.height;
-		float row_height = ((float)m_rowHeight * GetScale()) / screen_height * 2f;
-		float character_space = ((float)m_spaceWidth * GetScale()) / screen_width * 2f * scale;
-		float character_extra_space = ((float)m_charSpacing * GetScale()) / screen_width * 2f * scale;
+		float screen_width = G.Game.m_viewRect.width;
+		float screen_height = G.Game.m_viewRect.height;
+		float row_height = (m_rowHeight * GetScale()) / screen_height * 2f;
+		float character_space = (m_spaceWidth * GetScale()) / screen_width * 2f * scale;
+		float character_extra_space = (m_charSpacing * GetScale()) / screen_width * 2f * scale;
 
 		// Counting only non-space characters sizes the buffers; unknown characters are counted
 		// too, so their quads stay zeroed at the end of the arrays.
@@ -278,8 +278,8 @@ public class FontType
 		for(int k = 0, qc = 0; k < lines.Length; k++)
 		{
 			// Horizontal values are multiplied by the extra factor, vertical values are not.
-			float x = ((float)positions[k].x / screen_width * 2f - 1f) * scale;
-			float y = (float)positions[k].y / screen_height * 2f - 1f;
+			float x = (positions[k].x / screen_width * 2f - 1f) * scale;
+			float y = positions[k].y / screen_height * 2f - 1f;
 
 			for(int j = 0; j < lines[k].Length; j++)
 			{
@@ -300,7 +300,7 @@ public class FontType
 					continue;
 				}
 
-				float width = (float)m_glyphs[idx].width * GetScale() / screen_width * 2f;
+				float width = m_glyphs[idx].width * GetScale() / screen_width * 2f;
 				width *= scale;
 
 				m_vertices[q + 0].z = 0f;
@@ -320,9 +320,9 @@ public class FontType
 				m_uvs[q + 0].x = m_glyphs[idx].x / (float)m_textureDim;
 				// Texture V is flipped because glyph rectangles are measured from the top of the
 				// texture.
-				m_uvs[q + 0].y = 1f - (float)m_glyphs[idx].y / (float)m_textureDim;
+				m_uvs[q + 0].y = 1f - m_glyphs[idx].y / (float)m_textureDim;
 				m_uvs[q + 1].x = m_glyphs[idx].Right() / (float)m_textureDim;
-				m_uvs[q + 1].y = 1f - (float)m_glyphs[idx].y / (float)m_textureDim;
+				m_uvs[q + 1].y = 1f - m_glyphs[idx].y / (float)m_textureDim;
 				m_uvs[q + 2].x = m_glyphs[idx].Right() / (float)m_textureDim;
 				m_uvs[q + 2].y = 1f - m_glyphs[idx].Bottom() / (float)m_textureDim;
 				m_uvs[q + 3].x = m_glyphs[idx].x / (float)m_textureDim;
