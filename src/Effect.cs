@@ -33,7 +33,7 @@ public class Effect
 		if( G.Game.m_colorFilterRowByName.TryGetValue( filter, out m_filter ) == false )
 			m_filter = 0;
 		m_color = asset.ReadColor( 255, 255, 255 );
-		m_strength = (float)asset.ReadShort() / 100f;
+		m_strength = asset.ReadShort() / 100f;
 	}
 
 	public void Reset( )
