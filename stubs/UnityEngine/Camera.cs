@@ -12,9 +12,9 @@ namespace UnityEngine
 		// Screen pixels (from the bottom-left) to world units; z is kept.
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			float aspect = (float)Screen.width / (float)Screen.height;
-			float x = (position.x / (float)Screen.width * 2f - 1f) * OrthographicSize * aspect;
-			float y = (position.y / (float)Screen.height * 2f - 1f) * OrthographicSize;
+			float aspect = (float)Screen.width / Screen.height;
+			float x = (position.x / Screen.width * 2f - 1f) * OrthographicSize * aspect;
+			float y = (position.y / Screen.height * 2f - 1f) * OrthographicSize;
 			return new Vector3(x, y, position.z);
 		}
 	}
