@@ -397,7 +397,7 @@ public class MenuGame : Menu
 		case ACTION.QUALITY:
 			game.m_quality = game.IsHighQuality() ? QUALITY.LOW : QUALITY.HIGH;
 			// As the settings are read (Game.LoadSettings): quality 0 runs at G.HighFrameRate, any other at G.LowFrameRate.
-			Application.targetFrameRate = ( (int)game.m_quality ) == 0 ? G.HighFrameRate : G.LowFrameRate;
+			Application.targetFrameRate = game.m_quality == QUALITY.HIGH ? G.HighFrameRate : G.LowFrameRate;
 			Keep();
 			break;
 		case ACTION.RESOLUTION:
