@@ -219,7 +219,7 @@ public class FontType
 			}
 
 			char currentChar = text[i];
-			int idx = -1;
+			int idx;
 			// Characters missing from the font advance by a space width, matching how Draw skips
 			// them.
 			if(!m_charIndices.TryGetValue(currentChar, out idx))
@@ -293,7 +293,7 @@ public class FontType
 				int index = qc * 6;
 
 				char currentChar = lines[k][j];
-				int idx = -1;
+				int idx;
 				if(!m_charIndices.TryGetValue(currentChar, out idx))
 				{
 					x += character_space;
