@@ -982,8 +982,8 @@ public class InputManager
 			// Tagged labels are checked first, then objects, then untagged labels, then doors, and
 			// finally a plain walk.
 			SceneLabel sceneLabel = scene.FindLabelAt(SceneX, SceneY, true);
-			SceneObj sceneObj = null;
-			SubObj subObj = null;
+			SceneObj sceneObj;
+			SubObj subObj;
 			if (sceneLabel == null)
 			{
 				sceneObj = scene.FindSceneObjAt(SceneX, SceneY, G.Game.m_heldItem == null);
@@ -1136,7 +1136,7 @@ public class InputManager
 
 	private void GiveOrUseOn(Player player, Obj objCursor, Obj objTrg, SceneObj sceneObjTrg, SubObj subObjTrg, bool twice, SceneLabel labelTrg)
 	{
-		SceneCell sceneCell = null;
+		SceneCell sceneCell;
 		// When objTrg is null, the label is used as the target.
 		sceneCell = ((objTrg == null) ? player.m_sceneObj.FindUseCell(labelTrg, objCursor) : player.m_sceneObj.FindUseCell(objTrg, objCursor));
 		if (sceneCell == null)
