@@ -1014,7 +1014,7 @@ public class InputManager
 							else
 							{
 								Message message = new Message();
-								message.m_command = 1;
+								message.m_command = (int)CMD.TOUCH;
 								message.m_player = player;
 								message.m_sceneObj = sceneObj;
 								message.m_subObj = subObj;
@@ -1056,7 +1056,7 @@ public class InputManager
 					{
 						Message labelMessage = new Message();
 						labelMessage.m_player = player;
-						labelMessage.m_command = 5;
+						labelMessage.m_command = (int)CMD.SAY;
 						labelMessage.m_label = sceneLabel;
 						if (labelCell.m_labelBoxId == 0 || G.Game.IsBoxStarted(labelCell.m_labelBoxId))
 						{
@@ -1092,7 +1092,7 @@ public class InputManager
 					{
 						Message doorMessage = new Message();
 						doorMessage.m_player = player;
-						doorMessage.m_command = 6;
+						doorMessage.m_command = (int)CMD.EXIT;
 						doorMessage.m_door = sceneDoor;
 						if (doorCell.m_doorBoxId == 0 || G.Game.IsBoxStarted(doorCell.m_doorBoxId))
 						{
@@ -1158,7 +1158,7 @@ public class InputManager
 		Message message = new Message();
 		// Message kind 3 means use on an object and 4 means use on a label; the two read different
 		// cell fields.
-		message.m_command = ((objTrg != null) ? 3 : 4);
+		message.m_command = ((objTrg != null) ? (int)CMD.GIVE : (int)CMD.USE_ON);
 		message.m_player = player;
 		message.m_sceneObj = sceneObjTrg;
 		message.m_subObj = subObjTrg;
