@@ -1385,10 +1385,9 @@ public static class Localization
 			duration = 0.5f;
 			break;
 		}
-		// Every mode but the first enum value gets at least two seconds, so a one-word line in
-		// SLOW mode (1 × 0.44 = 0.44 s) is held for 2 s. NONE's 0.5 is raised to 2 the same way
-		// unless NONE is that first value.
-		if (mode != 0 && duration < 2f)
+		// Every mode but NONE gets at least two seconds, so a one-word line in SLOW mode
+		// (1 × 0.44 = 0.44 s) is held for 2 s. NONE keeps its 0.5.
+		if (mode != SUBTITLE.NONE && duration < 2f)
 		{
 			duration = 2f;
 		}
