@@ -1,5 +1,5 @@
 /// <summary>
-/// One timed point of a path, with a position, a frame and how long it lasts.
+/// One timed point of a path, with a position, a speed and how long it lasts.
 /// </summary>
 public class Spot
 {
