@@ -8,8 +8,8 @@ using UnityEngine;
 /// </summary>
 public class Asset
 {
-	// Set while a save is read (Game.Restore); saves use the same encoding as the game data.
-	public bool m_isSave;
+	// Set for a save (Game.Restore), which is read with compression on; saves use the same encoding as the game data.
+	public bool m_isCompressed;
 
 	private FileStream m_stream;
 

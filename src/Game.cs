@@ -1712,7 +1712,7 @@ public class Game
 		if( asset == null )
 			return false;
 		// Save files are read with compression on, although Save writes through a plain stream.
-		asset.m_isSave = true; // compression=on
+		asset.m_isCompressed = true; // compression=on
 
 		if( asset.ReadInt() != 25 )
 		{

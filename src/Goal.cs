@@ -432,7 +432,7 @@ public class GraphicsDevice
 
 	public void Render(Material material, float opacity = 1f)
 	{
-		if (!(material != null))
+		if (material == null)
 		{
 			return;
 		}
@@ -465,7 +465,7 @@ public class GraphicsDevice
 
 	public void RenderPass(Material material, int pass, float opacity = 1f)
 	{
-		if (!(material != null))
+		if (material == null)
 		{
 			return;
 		}

@@ -90,13 +90,13 @@ public class MenuGame : Menu
 	// The entry under the pointer, -1 when none.
 	private int m_over = -1;
 
-	public void Show( int page, bool exitPop, bool ui, bool exitMenu )
+	public void Show( int page, bool exitPop, bool noSave, bool exitMenu )
 	{
 		m_noGame = exitPop;
 		// Only a menu opening over the game decides it: while the menu is open the game's
 		// interface reads as unavailable.
 		if( m_page == 0 )
-			m_noSave = ui;
+			m_noSave = noSave;
 		m_exitMenu = exitMenu;
 		Open( page );
 	}

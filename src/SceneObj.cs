@@ -1785,22 +1785,22 @@ public class SceneObj
 		float fScaledSpeed = speedMultiplyResult * m_scale;
 		// Step length in 1/1000 units for this frame: speed times depth scale times frame time,
 		// e.g. speed 60, scale 0.5, dt 0.02 gives 600.
-		int speedPower8 = (int)(fScaledSpeed * G.Game.m_deltaTime * 1000.0f);
+		int step1K = (int)(fScaledSpeed * G.Game.m_deltaTime * 1000.0f);
 		// NOTE: radianDegree가 0,90,180,270도 일 때, Mathf.Sin과 Mathf.Cos 이 계산은 같은 결과를 리턴하지 못해, 16000 값을 초과하여
 		// lastX1K와 lastY1K엔 16000이 고정으로 남아, 어디서 막혔는지 문제 파악이 어려웠었다!
 		// (단, 정확히 0, 90, 180, 270도는 잘 되었나, 그 근처 (예: 0.00001245) 각도 일 때 안되었다!
 		// 실수의 정밀도 때문인데,
 		// HACK: 꺼림칙하기 때문에 일단 방어 코드를 넣어둔다!
-		if (speedPower8 >= 16000 - 1)
+		if (step1K >= 16000 - 1)
 		{
-			speedPower8 = 16000 - 2;
+			step1K = 16000 - 2;
 		}
 		// The path is advanced before the position is stepped, so 'finish' reflects the waypoint
 		// being reached within this step's length.
-		bool finish = sheet.m_primaryRouter.HasReachedWaypoint(m_x1K, m_y1K, speedPower8);
+		bool finish = sheet.m_primaryRouter.HasReachedWaypoint(m_x1K, m_y1K, step1K);
 
-		m_x1K += (int)( Mathf.Sin( radianDegree ) * speedPower8 );
-		m_y1K += (int)( Mathf.Cos( radianDegree ) * speedPower8 );
+		m_x1K += (int)( Mathf.Sin( radianDegree ) * step1K );
+		m_y1K += (int)( Mathf.Cos( radianDegree ) * step1K );
 
 		// On reaching a waypoint, snap to it exactly and re-aim at the next one so float drift
 		// does not pile up across segments.
