@@ -2434,7 +2434,7 @@ public class Game
 			{
 				if( m_scenes[i].m_objs[j].m_obj == obj )
 				{
-					// The overlap state of every scene placement of the object is cleared before
+					// The visibility of every scene placement of the object is cleared before
 					// the one in the given scene is set to 1.
 					m_scenes[i].m_objs[j].m_visibility = 0;
 					break;
